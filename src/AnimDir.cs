@@ -1,0 +1,59 @@
+/// <summary>
+/// Holds the frames of one direction, where m_id is one of the constants LEFT through BR. __212
+/// gives the frame count, which Anim uses to decide whether the direction is available. __213
+/// returns the constant's name, or an empty string for any id outside 0 to 7.
+/// </summary>
+public class AnimDir
+{
+    public const int COUNT = 8;
+
+    public const int LEFT = 0;
+
+    public const int RIGHT = 1;
+
+    public const int FRONT = 2;
+
+    public const int BACK = 3;
+
+    public const int FL = 4;
+
+    public const int FR = 5;
+
+    public const int BL = 6;
+
+    public const int BR = 7;
+
+    public int m_id;
+
+    public Frame[] _380;
+
+    public int __212()
+    {
+        return this._380.Length;
+    }
+
+    public string __213()
+    {
+        switch (this.m_id)
+        {
+            case 0:
+                return "LEFT";
+            case 1:
+                return "RIGHT";
+            case 2:
+                return "FRONT";
+            case 3:
+                return "BACK";
+            case 4:
+                return "FL";
+            case 5:
+                return "FR";
+            case 6:
+                return "BL";
+            case 7:
+                return "BR";
+            default:
+                return string.Empty;
+        }
+    }
+}

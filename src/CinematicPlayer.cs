@@ -1,0 +1,285 @@
+/*
+ * Plays a frame-by-frame video file read through an Asset, with its soundtrack and subtitles.
+ * paoPlay checks the header, decodes the first image into paoTexture2D and starts the soundtrack.
+ * If the soundtrack starts, m_waitingForSound holds playback until Update sees m_sound._570 set.
+ * Update then turns audio time or an accumulated clock into a frame number and decodes images in
+ * sequence from the stream. paoShow draws the current image. Whether playback ends or fails,
+ * CompleteBox marks the box done, and Stop resets all state.
+ */
+using UnityEngine;
+
+public class CinematicPlayer
+{
+    public Cinematic m_cinematic;
+    public Box m_box;
+    public Material paoSpriteMaterial;
+
+    public Asset m_asset = new Asset();
+    public Sound m_sound = new Sound(Sound.TYPE.CINEMATIC);
+    public Texture2D paoTexture2D;
+
+    public Color[] m_pixels;
+
+    public int width, height;
+    public int m_fps; // frames per second (FPS)
+    public int pao_length; // number of frames in this Cinematic
+    public float m_duration; // the length of this Cinematic
+    public Rectangle rectangle;
+
+    public bool m_waitingForSound;
+    public bool m_isPlaying;
+    public float m_time;
+
+    public int m_frame;
+
+    public int m_lastSubtitle;
+
+    /// <summary>
+    /// Makes m_asset read bytes without table decoding; Stop and Close leave the flag set.
+    /// </summary>
+    public void SetRawAsset()
+    {
+        m_asset.paoDoesAssetExist = true;
+    }
+
+    public bool paoIsValid()
+    {
+        return m_isPlaying || m_waitingForSound;
+    }
+
+    /// <summary>
+    /// Fits the video to the screen while keeping m_aspectRatio. On 1280×720, a 4:3 video becomes
+    /// 960×720 at x 160. A 2.35 ratio is too wide and becomes 1280×544 at y 88.
+    /// </summary>
+    public void UpdateRectangle()
+    {
+        int width = (int)(G.paoGameReference.paoScreenArea.height * m_cinematic.m_aspectRatio), height = G.paoGameReference.paoScreenArea.height;
+        if (width <= G.paoGameReference.paoScreenArea.width)
+        {
+            rectangle = new Rectangle((G.paoGameReference.paoScreenArea.width - width) / 2, 0, width, G.paoGameReference.paoScreenArea.height);
+        }
+        else
+        {
+            height = (int)(G.paoGameReference.paoScreenArea.width / m_cinematic.m_aspectRatio);
+            width = G.paoGameReference.paoScreenArea.width;
+            rectangle = new Rectangle(0, (G.paoGameReference.paoScreenArea.height - height) / 2, G.paoGameReference.paoScreenArea.width, height);
+        }
+    }
+
+    public bool paoPlay(Box box)
+    {
+        Stop();
+        m_sound.Stop();
+
+        Cinematic cinematic = G.paoGameReference.paoOpenFile51(box._9);
+        if (cinematic == null)
+        {
+            // Every early exit still calls CompleteBox, so the box is finished as if the video had
+            // played.
+            CompleteBox(box);
+            return false;
+        }
+
+        string str = cinematic.m_paths[G.paoGameReference._211];
+        if (str == string.Empty)
+        {
+            CompleteBox(box);
+            return false;
+        }
+
+        if (!m_asset.paoOpenFile(G.paoVideos + str))
+        {
+            CompleteBox(box);
+            return false;
+        }
+
+        // The first four bytes must equal these fixed values and the fifth must be 1, or the video
+        // is skipped. The header then holds width and height as int32, fps as one byte and the
+        // frame count as int32.
+        if (m_asset.pao_readDataInt() != 65 || m_asset.pao_readDataInt() != 71 || m_asset.pao_readDataInt() != 69 || m_asset.pao_readDataInt() != 86)
+        {
+            CompleteBox(box);
+            return false;
+        }
+
+        if (m_asset.pao_readDataInt() != 1)
+        {
+            CompleteBox(box);
+            return false;
+        }
+
+        width = m_asset.paoReadDataInt32();
+        height = m_asset.paoReadDataInt32();
+
+        m_fps = m_asset.pao_readDataInt();
+
+        pao_length = m_asset.paoReadDataInt32();
+
+        // E.g. 300 frames at 25 fps last 12 seconds.
+        m_duration = (float)pao_length / (float)m_fps;
+
+        int size = m_asset.paoReadDataInt32();
+        // The header ends with a size-prefixed encoded image; LoadImage replaces the 4×4
+        // placeholder with the image at its real size.
+        byte[] buffer = m_asset.paoReadDataByteArray(size);
+
+        paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
+        paoTexture2D.LoadImage(buffer);
+        paoTexture2D.filterMode = FilterMode.Bilinear;
+        paoTexture2D.wrapMode = TextureWrapMode.Clamp;
+
+        str = cinematic.m_soundtracks[G.paoGameReference._211];
+        m_sound.name = str;
+        // An empty name or a failed start leaves m_waitingForSound false, so playback begins at
+        // once on the internal clock.
+        if (m_sound.name != string.Empty && m_sound.paoPlay(1))
+        {
+            m_waitingForSound = true;
+        }
+
+        m_cinematic = G.paoGameReference.paoOpenFile51(box._9);
+        m_box = box;
+
+        paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.OPAQUE));
+        paoSpriteMaterial.color = new Color(1, 1, 1, 1);
+        paoSpriteMaterial.mainTexture = paoTexture2D;
+
+        UpdateRectangle();
+
+        if (!m_waitingForSound)
+        {
+            m_isPlaying = true;
+            m_time = 0;
+            m_frame = 0;
+            m_lastSubtitle = 0;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// paoPlay calls this first, so the previous video's stream is closed before a new one opens.
+    /// </summary>
+    public void Stop()
+    {
+        m_cinematic = null;
+        m_box = null;
+        paoSpriteMaterial = null;
+        m_asset.Close();
+        m_sound.Stop();
+        m_waitingForSound = false;
+        m_isPlaying = false;
+        m_time = 0;
+        m_frame = 0;
+        m_lastSubtitle = 0;
+    }
+
+    public void Finish()
+    {
+        if (m_box != null)
+        {
+            CompleteBox(m_box);
+            Stop();
+        }
+    }
+
+    public void CompleteBox(Box box)
+    {
+        box._419 = true;
+        G.paoGameReference.paoOpenFile73(box._410);
+    }
+
+    public void Update()
+    {
+        // Nothing advances until the sound reports _570; then time and frame restart at zero.
+        if (m_waitingForSound)
+        {
+            if (m_sound._570 == null)
+            {
+                return;
+            }
+            m_waitingForSound = false;
+            m_isPlaying = true;
+            m_time = 0;
+            m_frame = 0;
+            m_lastSubtitle = 0;
+        }
+
+        if (!m_isPlaying)
+        {
+            return;
+        }
+
+        // While the audio source plays, its playback time is the clock; otherwise m_time grows by
+        // pao_fadingRate each Update.
+        if (m_sound._569 == null || !m_sound.isAudioSourcePlaying())
+        {
+            m_time += G.paoGameReference.pao_fadingRate;
+        }
+        else
+        {
+            m_time = m_sound._569.time;
+        }
+
+        // Time 3.0 in a 12-second, 300-frame video gives frame 75. Reaching pao_length finishes
+        // playback and completes the box.
+        int newPos = (int)(m_time / m_duration * pao_length); // the current frame we're suposed to be on
+        if (newPos != m_frame)
+        {
+            if (newPos >= pao_length)
+            {
+                m_frame = pao_length;
+                m_isPlaying = false;
+                Finish();
+                return;
+            }
+
+            // Each frame is an int32 size followed by its data, so frames in between are skipped
+            // by seeking. Moving from 75 to 78 skips 76 and 77 and decodes only 78.
+            for (int i = m_frame + 1; i <= newPos; i++) // starting from the current frame, display frames until we catch up
+            {
+                int frameSize = m_asset.paoReadDataInt32();
+                if (frameSize == 0)
+                {
+                    // A size of 0 keeps the previous image.
+                    continue; // empty frame, do nothing
+                }
+
+                if (i < newPos)
+                {
+                    m_asset.paoSetFilePosition(m_asset.paoGetFilePosition() + frameSize);
+                }
+                else
+                {
+                    byte[] b = m_asset.paoReadDataByteArray(frameSize);
+                    paoTexture2D.LoadImage(b);
+                }
+            }
+            m_frame = newPos;
+        }
+    }
+
+    public void paoShow()
+    {
+        // The screen is cleared even while waiting for sound, so it stays black until frames play.
+        G.paoGraphicDevice.DrawSprite(G.m_paoMaterialClearOpaque, G.paoGameReference.paoScreenArea, 1);
+
+        if (!m_isPlaying)
+        {
+            return;
+        }
+
+        G.paoGraphicDevice.DrawSprite(paoSpriteMaterial, rectangle, 1);
+
+        if (G.paoGameReference._212 != CUEAVE.FALSE)
+        {
+            // The scan resumes from the last shown subtitle, passing its m_index as the list
+            // position.
+            CinematicText t = m_cinematic.GetSubtitle(m_time, m_lastSubtitle);
+            if (t != null)
+            {
+                m_lastSubtitle = t.m_index;
+                G.paoGameReference.paoShowCaption().paoCreateSubtitle(t.m_text, Color.white, G.paoGameReference.paoScreenArea.width * 2 / 3, 24, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum EFFECT {
+    COLORFILTER,
+    GRAYSCALE,
+    COUNT
+}

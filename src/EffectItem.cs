@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections.Generic;
+public class EffectItem
+{
+	public Effect effect; 
+	public EFFECT type; 
+	
+    public Dictionary<string, string> parameters; 
+	
+	public EffectItem ()
+	{ 
+	}
+
+	
+    public virtual void paoSetupEffect (Asset asset)
+    {
+        int numParameters = asset.paoReadDataInt16();
+        parameters = new Dictionary<string, string>();
+
+        for (int i = 0; i < numParameters; i++) {
+            parameters.Add(asset.paoReadDataString(), asset.paoReadDataString());
+        }
+    }
+
+	public virtual void cleanMemory ()
+	{ 
+		parameters = null;
+	} 
+	
+    public virtual void paoSubCaption ()
+    {
+    }
+
+
+    public virtual void paoFormatText (Texture texture, Rectangle rc, bool isSprite)
+    {
+    }
+} 

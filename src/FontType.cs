@@ -1,0 +1,534 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+
+public class FontType
+{
+	public Shader shader;
+	public Shader shader2;
+	public Texture2D paoTexture2D; 
+	public Texture2D textureTextBackground;
+	public Material paoSpriteMaterial;
+	public Material materialTextBackground;
+
+
+	public int m_textureSize;
+	public int m_lineDistance;
+	public int spaceWidth;
+	public int m_paoNumCharacterRect;
+
+	public string m_availableCharacters;
+	public Dictionary<char,int> m_dictionaryOfAvailableCharacters = new Dictionary<char,int>();
+
+	public Rectangle[] m_paoCharacterRectArray;
+
+	public float m_fontSize = 1.0f;   
+
+	public int numMesh;
+	public Mesh[] meshes = new Mesh[2];
+	Mesh backgroundOfText;
+	public Vector3[] vertices;
+	public Vector2[] uv;
+	public int[] triangles;
+
+
+    public FontType()
+    {
+    }
+	
+	
+	
+	public void paoSetupText ()
+    {
+        paoTexture2D = (Texture2D)Resources.Load("Textures/font", typeof(Texture2D));
+
+        shader = Shader.Find("AGE/Text");
+        paoSpriteMaterial = new Material(shader);
+        paoSpriteMaterial.mainTexture = paoTexture2D;
+        
+        //
+        //---------------------------------------------------
+        //
+        int offset = 0;
+        TextAsset textAsset = (TextAsset)Resources.Load("Texts/font", typeof(TextAsset));
+
+        //
+        //---------------------------------------------------
+        //
+        m_textureSize = G.paoReadDataInt16(textAsset.bytes, ref offset);
+        //
+        //---------------------------------------------------
+        //
+        m_lineDistance = G.paoReadDataSequentially(textAsset.bytes, ref offset);
+        spaceWidth = G.paoReadDataSequentially(textAsset.bytes, ref offset);
+        m_paoNumCharacterRect = G.paoReadDataSequentially(textAsset.bytes, ref offset);
+        m_availableCharacters = G.paoReadDataString(textAsset.bytes, ref offset);
+        //
+        //---------------------------------------------------
+        //
+        m_paoCharacterRectArray = new Rectangle[m_paoNumCharacterRect];
+
+        for (int i = 0; i < m_paoNumCharacterRect; i++) {
+            m_paoCharacterRectArray[i] = new Rectangle();
+
+            m_paoCharacterRectArray[i].x = G.paoReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].y = G.paoReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].width = G.paoReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].height = G.paoReadDataInt16(textAsset.bytes, ref offset);
+        }
+        //
+        //---------------------------------------------------
+        //
+        for (int i = 0; i < m_availableCharacters.Length; i++) {
+            m_dictionaryOfAvailableCharacters.Add(m_availableCharacters[i], i);
+        }
+        //
+        //---------------------------------------------------
+        //
+        for (int i = 0; i < 2; i++) { 
+            meshes[i] = new Mesh();
+            
+            meshes[i].MarkDynamic();
+        }
+    }
+	
+	public void paoSetupGameTextArray (Asset asset, Asset assetGraphics)
+    {
+        int imageFilePosition = asset.paoReadDataInt32();
+        int imageFileSize = asset.paoReadDataInt32();
+
+
+        assetGraphics.paoSetFilePosition(imageFilePosition);
+        byte[] imageData = assetGraphics.paoReadDataByteArray(imageFileSize);
+
+
+        paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
+        paoTexture2D.LoadImage(imageData);
+        paoTexture2D.filterMode = FilterMode.Bilinear;
+        paoTexture2D.wrapMode = TextureWrapMode.Clamp;
+
+
+        shader = Shader.Find("AGE/Text");
+        paoSpriteMaterial = new Material(shader);
+        paoSpriteMaterial.mainTexture = paoTexture2D;
+
+
+        textureTextBackground = (Texture2D)Resources.Load("Textures/backgroundText", typeof(Texture2D));
+        shader2 = Shader.Find("AGE/ClearPaoShadow");
+        materialTextBackground = new Material(shader2);
+        //
+        //---------------------------------------------------
+        //
+        m_textureSize = asset.paoReadDataInt16();
+        m_lineDistance = asset.pao_readDataInt();
+        spaceWidth = asset.pao_readDataInt();
+        m_paoNumCharacterRect = asset.pao_readDataInt();
+        m_availableCharacters = asset.paoReadDataString();
+        //
+        //---------------------------------------------------
+        //
+        m_paoCharacterRectArray = new Rectangle[m_paoNumCharacterRect];
+
+        for (int i = 0; i < m_paoNumCharacterRect; i++) {
+            m_paoCharacterRectArray[i] = new Rectangle();
+
+            m_paoCharacterRectArray[i].x = asset.paoReadDataInt16();
+            m_paoCharacterRectArray[i].y = asset.paoReadDataInt16();
+            m_paoCharacterRectArray[i].width = asset.paoReadDataInt16();
+            m_paoCharacterRectArray[i].height = asset.paoReadDataInt16();
+        }
+        //
+        //---------------------------------------------------
+        //
+        for (int i = 0; i < m_availableCharacters.Length; i++) {
+            m_dictionaryOfAvailableCharacters.Add(m_availableCharacters[i], i);
+        }
+        //
+        //---------------------------------------------------
+        //
+        for (int i = 0; i < 2; i++) { 
+            meshes[i] = new Mesh();
+
+            meshes[i].MarkDynamic();
+        }
+
+        backgroundOfText = new Mesh();
+        backgroundOfText.MarkDynamic();
+    }
+
+    public void cleanMemory ()
+    {
+        Debug.Log("cleanMemory() called!");
+
+        //
+        //---------------------------------------------------
+        //
+        for (int i = 0; i < 2; i++) { 
+            meshes[i] = null;
+        }
+        //
+        //---------------------------------------------------
+        //
+        backgroundOfText = null;
+        //
+        //---------------------------------------------------
+        //
+        vertices = null;
+        uv = null;
+        triangles = null;
+        //
+        //---------------------------------------------------
+        //
+        G.objectDestroyImmediate(paoSpriteMaterial);
+        paoSpriteMaterial = null;
+        //
+        //---------------------------------------------------
+        //
+        G.objectDestroyImmediate(paoTexture2D);        
+        paoTexture2D = null;
+
+        G.objectDestroyImmediate(materialTextBackground);
+        materialTextBackground = null;
+
+        G.objectDestroyImmediate(textureTextBackground);
+        textureTextBackground = null;
+        //
+        //---------------------------------------------------
+        //
+        shader = null;
+        shader2 = null;
+        //
+        //---------------------------------------------------
+        //
+        m_paoCharacterRectArray = null;
+        m_availableCharacters = string.Empty;
+        m_dictionaryOfAvailableCharacters.Clear();
+        //
+        //---------------------------------------------------
+        //
+        m_paoNumCharacterRect = 0;
+        spaceWidth = 0;
+        m_lineDistance = 0;
+        m_textureSize = 0;
+    }
+
+
+    public Point GetTextSize (string text)
+    {
+        //
+        //---------------------------------------------------
+        //
+        if (text.Length == 0) {
+            return new Point(0, 0);
+        }
+        
+        int w = 0;
+        int h = 0; 
+
+        for (int c = 0; c < text.Length; c++) { 
+            if (text[c] == ' ' || text[c] == 1) {
+                w += spaceWidth;
+            }
+            else {
+                char character = text[c];
+
+                int chIndex = -1;
+                bool chFound = m_dictionaryOfAvailableCharacters.TryGetValue(character, out chIndex);
+                    
+                if( chFound == false ) { 
+                    w += spaceWidth;
+                }
+                else { 
+                    w += m_paoCharacterRectArray[chIndex].width;
+
+                    if (m_paoCharacterRectArray[chIndex].height > h) { 
+                        h = m_paoCharacterRectArray[chIndex].height;
+                    }
+                }
+            }
+        }
+
+
+        return new Point((int)((float)w * m_fontSize), (int)((float)h * m_fontSize));
+    }
+
+
+    public void paoFormatText (string text, int x, int y, Color color, float opacity = 1.0f)
+    {
+        //
+        //---------------------------------------------------
+        //
+        string[] paoLineArray = new string[1];
+        paoLineArray[0] = text;
+
+        Point[] paoPositionArray = new Point[1];
+        paoPositionArray[0] = new Point(x, y);
+
+        paoFormatText(color, ref paoLineArray, ref paoPositionArray, 0, 0, 0, 0, opacity);
+    }
+
+
+	public void paoFormatText (Color color, ref string[] lines, ref Point[] positions, int xLabel, int xLabelLength, int yLabel, int yLabelLength, float opacity = 1.0f)
+    {
+        if(G.paoGameReference == null) { 
+            return;
+        }
+
+		float screenRatio = G.paoGameReference.screenRatio;
+		float refWidth = G.paoGameReference.paoScreenArea.width;
+		float refHeight = G.paoGameReference.paoScreenArea.height;
+        //
+        //---------------------------------------------------
+        //
+        float height = (m_lineDistance * m_fontSize) / refHeight * 2.0f;
+		float space = (spaceWidth * m_fontSize) / refWidth * 2.0f * screenRatio; 
+        //
+        //---------------------------------------------------
+        //
+        int numberOfCharacters = 0;
+
+        for (int l = 0; l < lines.Length; l++) {
+            for (int c = 0; c < lines[l].Length; c++) { 
+                if (lines[l][c] != ' ' && lines[l][c] != 1) {
+                    numberOfCharacters++;
+                }
+            }
+        }
+
+
+        if (numberOfCharacters == 0) {
+            return;
+        }
+        //
+        //---------------------------------------------------
+        //
+        meshes[numMesh].Clear(false);
+        backgroundOfText.Clear(false);
+        //
+        //---------------------------------------------------
+        //
+        if (xLabelLength > 0 && yLabelLength > 0) {
+            float x = ((xLabel / refWidth) * 2.0f - 1.0f) * screenRatio;
+            float y = ((yLabel / refHeight) * 2.0f - 1.0f);
+            float width = (xLabelLength / refWidth) * 2.0f;
+            float height2 = (yLabelLength / refHeight) * 2.0f;
+            width *= screenRatio;
+            //
+            //---------------------------------------------------
+            //
+            int numVertices = 4;
+            int numTriangles = 2;
+            //
+            //---------------------------------------------------
+            //
+            Vector3[] vertices = new Vector3[numVertices];
+
+            for (int v = 0; v < vertices.GetLength(0); v++) {
+                vertices[v].z = 0;
+            }
+
+
+            Vector2[] uv = new Vector2[numVertices];
+            int[] triangles = new int[numTriangles * 3];
+            //
+            //---------------------------------------------------
+            //
+            uv[0].x = 0.0f;
+            uv[0].y = 0.0f;
+            uv[1].x = 1.0f;
+            uv[1].y = 0.0f;
+            uv[2].x = 1.0f;
+            uv[2].y = 1.0f;
+            uv[3].x = 0.0f;
+            uv[3].y = 1.0f;
+            //
+            //---------------------------------------------------
+            //
+            for (int i = 0; i < numTriangles; i++) {
+                int ii = i * numTriangles;
+                int jj = ii + i;
+                int count = (numTriangles * 3) - 2;
+
+
+                triangles[0 + jj] = (0 + ii) % count;
+                triangles[1 + jj] = (1 + ii) % count;
+                triangles[2 + jj] = (2 + ii) % count;
+            }
+            //
+            //---------------------------------------------------
+            //
+            float xx = x;
+            float yy = -y;
+
+            vertices[0].x = xx;
+            vertices[0].y = yy;
+            vertices[1].x = xx + width;
+            vertices[1].y = yy;
+            vertices[2].x = xx + width;
+            vertices[2].y = yy - height2;
+            vertices[3].x = xx;
+            vertices[3].y = yy - height2;
+            //
+            //---------------------------------------------------
+            //
+            backgroundOfText.vertices = vertices;
+            backgroundOfText.uv = uv;
+            backgroundOfText.triangles = triangles;
+            //
+            //---------------------------------------------------
+            //
+            G.paoGraphicDevice.pao_drawMesh(backgroundOfText, materialTextBackground);
+        }
+
+        //
+        //---------------------------------------------------
+        //
+        vertices = new Vector3[numberOfCharacters * 4];
+        uv = new Vector2[numberOfCharacters * 4];
+        triangles = new int[numberOfCharacters * 6];
+        //
+        //---------------------------------------------------
+        //
+        int o = 0;
+        int n = 0;
+
+        for (; o < lines.Length; o++) {
+            float x = ((positions[o].x / refWidth) * 2.0f - 1.0f) * screenRatio;
+            float y = ((positions[o].y / refHeight) * 2.0f - 1.0f);
+
+            for (int c = 0; c < lines[o].Length; c++) {
+                if (lines[o][c] == ' ' || lines[o][c] == 1) {
+                    x += space;
+                    continue;
+                }
+                
+                int indexVertices = n * 4;
+                int indexTriangles = n * 6;
+
+
+                char character = lines[o][c];
+
+                int chIndex = -1;
+                bool chFound = m_dictionaryOfAvailableCharacters.TryGetValue(character, out chIndex);
+                    
+                if( chFound == false ) { 
+                    x += space;
+					continue;
+                }
+
+
+
+                float w = (m_paoCharacterRectArray[chIndex].width * m_fontSize) / refWidth * 2.0f;
+
+
+                w *= screenRatio;
+                //
+                //---------------------------------------------------
+                //
+                vertices[indexVertices + 0].z = 0.0f;
+                vertices[indexVertices + 1].z = 0.0f;
+                vertices[indexVertices + 2].z = 0.0f;
+                vertices[indexVertices + 3].z = 0.0f;
+                //
+                //---------------------------------------------------
+                //
+                vertices[indexVertices + 0].x = x;
+                vertices[indexVertices + 0].y = -y;
+                vertices[indexVertices + 1].x = x + w;
+                vertices[indexVertices + 1].y = -y;
+                vertices[indexVertices + 2].x = x + w;
+                vertices[indexVertices + 2].y = -(y + height);
+                vertices[indexVertices + 3].x = x;
+                vertices[indexVertices + 3].y = -(y + height);
+                //
+                //---------------------------------------------------
+                //
+                uv[indexVertices + 0].x = m_paoCharacterRectArray[chIndex].x / (float)m_textureSize;
+                uv[indexVertices + 0].y = 1.0f - (m_paoCharacterRectArray[chIndex].y / (float)m_textureSize);
+                uv[indexVertices + 1].x = m_paoCharacterRectArray[chIndex].Right() / (float)m_textureSize;
+                uv[indexVertices + 1].y = 1.0f - (m_paoCharacterRectArray[chIndex].y / (float)m_textureSize);
+                uv[indexVertices + 2].x = m_paoCharacterRectArray[chIndex].Right() / (float)m_textureSize;
+                uv[indexVertices + 2].y = 1.0f - (m_paoCharacterRectArray[chIndex].Bottom() / (float)m_textureSize);
+                uv[indexVertices + 3].x = m_paoCharacterRectArray[chIndex].x / (float)m_textureSize;
+                uv[indexVertices + 3].y = 1.0f - (m_paoCharacterRectArray[chIndex].Bottom() / (float)m_textureSize);
+                //
+                //---------------------------------------------------
+                //
+                triangles[indexTriangles + 0] = indexVertices;
+                triangles[indexTriangles + 1] = indexVertices + 1;
+                triangles[indexTriangles + 2] = indexVertices + 2;
+                triangles[indexTriangles + 3] = indexVertices + 2;
+                triangles[indexTriangles + 4] = indexVertices + 3;
+                triangles[indexTriangles + 5] = indexVertices;
+                //
+                //---------------------------------------------------
+                //
+                x += w;
+                n++;
+            }
+        }
+        //
+        //---------------------------------------------------
+        //
+        meshes[numMesh].vertices = vertices;
+        meshes[numMesh].uv = uv;
+        meshes[numMesh].triangles = triangles;
+        //
+        //---------------------------------------------------
+        //
+        paoSpriteMaterial.color = new Color(color.r, color.g, color.b, opacity);
+
+        if (meshes[numMesh] != null) {
+            G.paoGraphicDevice.pao_drawMesh(meshes[numMesh], paoSpriteMaterial);
+        }
+        //
+        //---------------------------------------------------
+        //
+        numMesh = 1 - numMesh;
+    }
+
+    public void paoCreateSubtitle (string text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
+    {
+        //
+        //---------------------------------------------------
+        //
+        List<string> sentences = new List<string>();
+        List<int> sentenceWidth = new List<int>();
+        List<Rectangle> paoRectArray = new List<Rectangle>();
+        List<Point> positions = new List<Point>();
+        //
+        //---------------------------------------------------
+        //
+        G.paoSplitTextIntoLines(sentences, sentenceWidth, paoRectArray, positions, text, this, maxRowWidth);
+        //
+        //---------------------------------------------------
+        //
+        if (isBottom) {
+            int yy = G.paoGameReference.paoScreenArea.height - vertMargin;
+
+            for (int i = 0; i < sentences.Count; i++) {
+                yy -= paoRectArray[i].height;
+            }
+
+            for (int i = 0; i < sentences.Count; i++) {
+                int xx = (G.paoGameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
+
+                paoFormatText(sentences[i], xx, yy, color, 1.0f);
+
+                yy += paoRectArray[i].height;
+            }
+        }
+        else {   
+            int yy = vertMargin;
+
+            for(int i = 0; i < sentences.Count; i++)  { 
+                int xx = (G.paoGameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
+                
+                paoFormatText(sentences[i], xx, yy, color, 1.0f);
+                
+                yy += paoRectArray[i].height;
+            }
+        }
+    }
+}

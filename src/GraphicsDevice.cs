@@ -1,0 +1,318 @@
+using UnityEngine;
+
+public class GraphicsDevice
+{
+	public Vector3[] vertices;
+	public Vector2[] uvs;
+	public Vector2[] tempUVs;
+	public int[] triangles;
+	public Mesh mesh;
+	public Matrix4x4 pelrira4x4Transform;
+
+	public void pelriraResetGraphicDevice()
+	{
+		pelrira4x4Transform.SetTRS(new Vector3(-1, 1, 0), Quaternion.identity, new Vector3(2, 2, 1));
+	}
+
+	public void pelriraOpenFile86(Rectangle rc)
+	{
+		float w = (rc.width / (float)G.pelrira_screenView.width) * G.pelriraViewRatio * 2;
+		float h = (rc.height / (float)G.pelrira_screenView.height) * 2;
+
+		Vector3 position = new Vector3(rc.x, rc.y, 0);
+		position = Camera.main.ScreenToWorldPoint(position);
+
+		pelrira4x4Transform.SetTRS(new Vector3(position.x, -position.y, 0), Quaternion.identity, new Vector3(w, h, 1));
+	}
+
+	public void pelriraSetup4x4Transform(Rectangle rc)
+	{
+		float screenWidth;
+		float screenHeight;
+		float w;
+		float h;
+		Vector3 position;
+
+		if (G.pelriraGameReference == null)
+		{
+			screenWidth = 1920;
+			screenHeight = 1080;
+		}
+		else
+		{
+			screenWidth = G.pelriraGameReference.pelriraScreenArea.width;
+			screenHeight = G.pelriraGameReference.pelriraScreenArea.height;
+		}
+
+		w = (rc.width / screenWidth) * G.pelriraViewRatio * 2;
+		h = (rc.height / screenHeight) * 2;
+
+		position = new Vector3();
+		position.x = ((float)rc.x / screenWidth * 2f - 1f) * G.pelriraViewRatio;
+		position.y = (float)-rc.y / screenHeight * 2f + 1f;
+		position.z = 0;
+
+		pelrira4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
+	}
+
+	public void pelriraOpenFile88(Rectangle rc)
+	{
+		float w = ((float)rc.width / 10f / G.pelriraGameReference.pelriraScreenArea.width) * G.pelriraViewRatio * 2;
+		float h = ((float)rc.height / 10f / G.pelriraGameReference.pelriraScreenArea.height) * 2;
+
+		Vector3 position = new Vector3();
+		position.x = ((float)rc.x / 10f / G.pelriraGameReference.pelriraScreenArea.width * 2f - 1f) * G.pelriraViewRatio;
+		position.y = (float)-rc.y / 10f / G.pelriraGameReference.pelriraScreenArea.height * 2f + 1f;
+		position.z = 0;
+
+		pelrira4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
+	}
+
+	public GraphicsDevice()
+	{
+		vertices = new Vector3[4];
+		vertices[0].x = 0;
+		vertices[0].y = 0;
+		vertices[0].z = 0;
+		vertices[1].x = 1;
+		vertices[1].y = 0;
+		vertices[1].z = 0;
+		vertices[2].x = 1;
+		vertices[2].y = -1;
+		vertices[2].z = 0;
+		vertices[3].x = 0;
+		vertices[3].y = -1;
+		vertices[3].z = 0;
+
+		uvs = new Vector2[4];
+		uvs[0].x = 0;
+		uvs[0].y = 1;
+		uvs[1].x = 1;
+		uvs[1].y = 1;
+		uvs[2].x = 1;
+		uvs[2].y = 0;
+		uvs[3].x = 0;
+		uvs[3].y = 0;
+
+		tempUVs = new Vector2[4];
+
+		triangles = new int[6];
+		triangles[0] = 0;
+		triangles[1] = 1;
+		triangles[2] = 2;
+
+		triangles[3] = 2;
+		triangles[4] = 3;
+		triangles[5] = 0;
+
+		mesh = new Mesh();
+		mesh.vertices = vertices;
+		mesh.uv = uvs;
+		mesh.triangles = triangles;
+		mesh.RecalculateNormals();
+		mesh.RecalculateBounds();
+		mesh.Optimize();
+	}
+
+	public void pelriraOpenFile89(Rectangle rc, int width, int height, bool rotated = false, bool flipped = false)
+	{
+		float u = rc.x / (float)width;
+		float v = 1f - rc.y / (float)height;
+		float u2 = rc.__222() / (float)width;
+		float v2 = 1f - rc.Bottom() / (float)height;
+
+		if (rotated)
+		{
+			if (flipped)
+			{
+				tempUVs[0].Set(u2, v2);
+				tempUVs[1].Set(u2, v);
+				tempUVs[2].Set(u, v);
+				tempUVs[3].Set(u, v2);
+			}
+			else
+			{
+				tempUVs[0].Set(u2, v);
+				tempUVs[1].Set(u2, v2);
+				tempUVs[2].Set(u, v2);
+				tempUVs[3].Set(u, v);
+			}
+		}
+		else if (flipped)
+		{
+			tempUVs[0].Set(u2, v);
+			tempUVs[1].Set(u, v);
+			tempUVs[2].Set(u, v2);
+			tempUVs[3].Set(u2, v2);
+		}
+		else
+		{
+			tempUVs[0].Set(u, v);
+			tempUVs[1].Set(u2, v);
+			tempUVs[2].Set(u2, v2);
+			tempUVs[3].Set(u, v2);
+		}
+
+		mesh.uv = tempUVs;
+	}
+
+	public void pelriraOpenFile90()
+	{
+		mesh.uv = uvs;
+	}
+
+	public void pelriraOpenFile91()
+	{
+		pelriraOpenFile86(G.pelriraScreenRect);
+
+		RenderTexture old = G.pelriraSetNewRenderTarget(G.pelriraGameReference.pelriraTextureRender);
+		G.__97();
+
+		G.m_pelriraMaterialOpaque.mainTexture = old;
+		pelrira_assignMaterial(G.m_pelriraMaterialOpaque);
+		G.m_pelriraMaterialOpaque.mainTexture = null;
+		G.__96(old);
+
+		if (G.pelriraScreenRect.x > 0)
+		{
+			int extra = G.pelrira_screenView.width - G.pelriraScreenRect.width;
+			int left = extra / 2;
+			int right = extra / 2 + extra % 2;
+
+			pelriraOpenFile86(new Rectangle(0, 0, left, G.pelrira_screenView.height));
+			pelrira_assignMaterial(G.m_pelriraMaterialClearOpaque);
+			pelriraOpenFile86(new Rectangle(G.pelrira_screenView.width - right, 0, right, G.pelrira_screenView.height));
+			pelrira_assignMaterial(G.m_pelriraMaterialClearOpaque);
+		}
+	}
+
+	public void pelriraOpenFile92(Texture texture, Effect fx)
+	{
+		pelriraSetup4x4Transform(G.pelriraGameReference.pelriraScreenArea);
+
+		// bind texture
+		fx.pelriraFormatText(texture, G.pelriraGameReference.pelriraScreenArea, false);
+	}
+
+	public void DrawSprite(Material material, Rectangle rc, float opacity = 1f)
+	{
+		pelriraSetup4x4Transform(rc);
+
+		// bind texture
+		pelrira_assignMaterial(material, opacity);
+	}
+
+	public void DrawSprite(Texture2D texture, Effect fx, Rectangle rc)
+	{
+		pelriraSetup4x4Transform(rc);
+
+		// bind texture
+		fx.pelriraFormatText(texture, rc, true);
+	}
+
+	public void DrawSprite(Frame frame, Rectangle rc, float opacity = 1)
+	{
+		pelriraOpenFile88(rc);
+
+		pelriraOpenFile89(frame.m_source, frame.m_sprite._579, frame.m_sprite._580, frame._385, frame._386);
+
+		// bind texture
+		pelrira_assignMaterial(frame.m_sprite.pelriraSpriteMaterial, opacity);
+
+		pelriraOpenFile90();
+	}
+
+	public void DrawSprite(BackgroundSprite sprite, Rectangle rc, Effect fx)
+	{
+		if (sprite._436 == 0)
+		{
+			if (fx == null)
+				DrawSprite(sprite._365[0].pelriraSpriteMaterial, rc);
+			else
+				DrawSprite(sprite._365[0].pelriraTexture2D, fx, rc);
+		}
+		else
+		{
+			int w = (1024 * rc.width);
+			int h = (1024 * rc.height);
+
+			// scale down
+			w = w / sprite.width;
+			h = h / sprite.height;
+
+			for (int y = 0; y < (sprite._436); ++y)
+			{
+				for (int x = 0; x < (sprite._435); ++x)
+				{
+					int index = (y * (sprite._435) + x);
+
+					Rectangle newRc = new Rectangle(rc.x + x * w, rc.y + y * h, w, h);
+					pelriraSetup4x4Transform(newRc);
+
+					if (fx == null)
+						pelrira_assignMaterial(sprite._365[index].pelriraSpriteMaterial);
+					else
+						fx.pelriraFormatText(sprite._365[index].pelriraTexture2D, newRc, true);
+				}
+			}
+		}
+	}
+
+	public void pelrira_assignMaterial(Material material, float opacity = 1)
+	{
+		if (material != null)
+		{
+			if (opacity != 1)
+			{
+				if (G.pelriraGameReference.isShaderAlphaPost)
+					material.color = new Color(1, 1, 1, opacity);
+				else
+					material.color = new Color(opacity, opacity, opacity, opacity);
+			}
+
+			for (int i = 0; i < material.passCount; i++)
+			{
+				if (material.SetPass(i))
+				{
+					Graphics.DrawMeshNow(mesh, pelrira4x4Transform);
+				}
+			}
+
+			// reset
+			if (opacity != 1)
+				material.color = new Color(1, 1, 1, 1);
+		}
+	}
+
+	public void pelriraOpenFile94(Material material, int pass, float opacity = 1)
+	{
+		if (material != null)
+		{
+			if (opacity != 1)
+			{
+				if (G.pelriraGameReference.isShaderAlphaPost)
+					material.color = new Color(1, 1, 1, opacity);
+				else
+					material.color = new Color(opacity, opacity, opacity, opacity);
+			}
+
+			if (material.SetPass(pass))
+			{
+				Graphics.DrawMeshNow(mesh, pelrira4x4Transform);
+			}
+
+			// reset
+			if (opacity != 1)
+				material.color = new Color(1, 1, 1, 1);
+		}
+	}
+
+	public void pelrira_drawMesh(Mesh mesh, Material material)
+	{
+		for (int i = 0; i < material.passCount; i++)
+		{
+			if (material.SetPass(i))
+				Graphics.DrawMeshNow(mesh, Matrix4x4.identity);
+		}
+	}
+}

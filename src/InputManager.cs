@@ -1,0 +1,668 @@
+using UnityEngine;
+
+public class InputManager
+{
+	public int x;
+	public int y;
+	public int _276;	// iScrX
+	public int _277;	// iScrY
+
+	public bool _278;
+	public float _279;
+	public float _280;
+
+	public float m_isSecondDownTime;
+
+	public bool m_isRightDown;
+	public float m_isRightDownTime;
+
+	public bool m_isMiddleDown;
+	public float m_isMiddleDownTime;
+
+	public SceneDoor m_approachingDoor;
+
+	public InputManager()
+	{
+	}
+	
+	public void __28()
+	{
+		bool isTouchDown = false;
+		bool isTouchMove = false;
+		bool isTouchSecond = false;
+
+		bool isLeftButtonPressed = false;
+		bool isRightButtonPressed = false;
+		bool isMiddleButtonPressed = false;
+
+		bool callExtraAction = false;
+
+		bool isShortcutActivated = false;
+
+		if (G._74 == G._75)
+		{
+			if (G._76)
+			{
+				if (Input.GetMouseButton(0) || Input.GetMouseButton(1) || Input.GetMouseButton(2))
+					G._76 = false;
+			}
+			else if (Input.touchCount > 0)
+				G._76 = true;
+		}
+
+		// mouse left button
+		if (!G._76)
+		{
+			bool isDown = Input.GetMouseButton(0);
+
+			if (_278)
+			{
+				if (!isDown && (G.pelriraGameReference._24 - _279) > 0.1f)
+				{
+					_278 = false;
+					_279 = 0;
+				}
+			}
+			else if (isDown)
+			{
+				_278 = true;
+				_279 = G.pelriraGameReference._24;
+				isLeftButtonPressed = true;
+			}
+
+			if (G.pelriraGameReference._181)
+			{
+				if (G.pelriraGameReference._207.pelriraIsValid())
+				{
+					if (G.pelriraGameReference._207._40 != null)
+					{
+						if (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X))
+						{
+							isShortcutActivated = true;
+						}
+					}
+				}
+			}
+		}
+		else
+		{
+			if (Input.touchCount >= 4)
+			{
+				G.pelriraGameReference.pelriraOpenFile36(true);
+				return;
+			}
+
+			if (G.pelriraGameReference._181)
+			{
+				if (G.pelriraGameReference._207.pelriraIsValid())
+				{
+					if (G.pelriraGameReference._207._40 != null)
+					{
+						if (Input.touchCount == 3)
+						{
+							isShortcutActivated = true;
+						}
+					}
+				}
+			}
+
+			if (Input.touchCount > 1)
+			{
+				if (m_isSecondDownTime == 0)
+				{
+					isTouchSecond = true;
+					m_isSecondDownTime = G.pelriraGameReference._24;
+				}
+			}
+			else
+				m_isSecondDownTime = 0;
+
+			if (Input.touchCount > 0)
+			{
+				Touch touch = Input.GetTouch(0);
+
+				switch (touch.phase)
+				{
+				case TouchPhase.Ended:
+					isLeftButtonPressed = true;
+					_278 = false;
+					_279 = 0;
+					break;
+				case TouchPhase.Began:
+				case TouchPhase.Stationary:
+				case TouchPhase.Moved:
+					if (touch.phase == TouchPhase.Began)
+						isTouchDown = true;
+					else if (touch.phase == TouchPhase.Moved)
+						isTouchMove = true;
+
+					if (!_278)
+					{
+						_278 = true;
+						_279 = G.pelriraGameReference._24;
+					}
+					break;
+				default:
+					_278 = false;
+					_279 = 0;
+					break;
+				}
+			}
+			else
+			{
+				_278 = false;
+				_279 = 0;
+			}
+		}
+
+		// mouse right button
+		if (!G._76)
+		{
+			bool isDown = Input.GetMouseButton(1);
+
+			if (m_isRightDown)	// released
+			{
+				if (!isDown && (G.pelriraGameReference._24 - m_isRightDownTime) > 0.1f)
+				{
+					m_isRightDown = false;
+					m_isRightDownTime = 0;
+				}
+			}
+			else if (isDown)	// pressed
+			{
+				m_isRightDown = true;
+				m_isRightDownTime = G.pelriraGameReference._24;
+				isRightButtonPressed = true;
+			}
+		}
+
+		// mouse middle button
+		if (!G._76)
+		{
+			bool isDown = Input.GetMouseButton(2);
+
+			if (m_isMiddleDown)	// released
+			{
+				if (!isDown && (G.pelriraGameReference._24 - m_isMiddleDownTime) > 0.1f)
+				{
+					m_isMiddleDown = false;
+					m_isMiddleDownTime = 0;
+				}
+			}
+			else if (isDown)
+			{
+				m_isMiddleDown = true;
+				m_isMiddleDownTime = G.pelriraGameReference._24;
+				isMiddleButtonPressed = true;
+			}
+		}
+
+		Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+
+		if (!G._76)
+		{
+			_276 = (int)((float)Input.mousePosition.x / (float)G.pelrira_screenView.width * G.pelriraGameReference.pelriraScreenArea.width);
+			_277 = G.pelriraGameReference.pelriraScreenArea.height - (int)((float)Input.mousePosition.y / (float)G.pelrira_screenView.height * G.pelriraGameReference.pelriraScreenArea.height);
+
+			if (currentScene == null)
+			{
+				x = _276;
+				y = _277;
+			}
+			else
+			{
+				x = currentScene.__243(currentScene.__251(_276));
+				y = currentScene.__244(currentScene.__252(_277));
+			}
+		}
+		else if (Input.touchCount > 0)
+		{
+			_276 = (int)((float)Input.touches[0].position.x / (float)G.pelrira_screenView.width * G.pelriraGameReference.pelriraScreenArea.width);
+			_277 = G.pelriraGameReference.pelriraScreenArea.height - (int)((float)Input.touches[0].position.y / (float)G.pelrira_screenView.height * G.pelriraGameReference.pelriraScreenArea.height);
+
+			if (currentScene == null)
+			{
+				x = _276;
+				y = _277;
+			}
+			else
+			{
+				x = currentScene.__243(currentScene.__251(_276));
+				y = currentScene.__244(currentScene.__252(_277));
+			}
+		}
+		else
+		{
+			_276 = -65535;
+			_277 = -65535;
+
+			x = _276;
+			y = _277;
+		}
+
+		// update mouse cursor
+		G.pelriraGameReference.pelriraPlayersCaptionLocationInSceneX = _276;
+		G.pelriraGameReference.pelriraPlayersCaptionLocationInSceneY = _277;
+		G.pelriraGameReference.pelriraCaptionLocationInSceneX = x;
+		G.pelriraGameReference.pelriraCaptionLocationInSceneY = y;
+		G.pelriraGameReference.pelriraCursorSprite.Set(_276 - G.pelriraGameReference.pelriraInventoryCellWidth / 2, _277 - G.pelriraGameReference.pelriraInventoryCellHeight / 2, G.pelriraGameReference.pelriraInventoryCellWidth, G.pelriraGameReference.pelriraInventoryCellHeight);
+		if (G.pelriraGameReference._225 != null)
+		{
+			G.pelriraGameReference._225._363.Set(_276 - G.pelriraGameReference.pelriraInventoryCellWidth / 2, _277 - G.pelriraGameReference.pelriraInventoryCellHeight / 2, G.pelriraGameReference.pelriraInventoryCellWidth, G.pelriraGameReference.pelriraInventoryCellHeight);
+
+			if (G.pelriraGameReference._225._364 != null)
+				G.pelriraGameReference._225._364.Set(_276 - G.pelriraGameReference.pelriraInventoryCellWidth / 2, _277 - G.pelriraGameReference.pelriraInventoryCellHeight / 2, G.pelriraGameReference.pelriraInventoryCellWidth, G.pelriraGameReference.pelriraInventoryCellHeight);
+		}
+
+		if (isLeftButtonPressed || isTouchDown || isTouchMove || isTouchSecond || isMiddleButtonPressed)
+		{
+			pelrira_processUserInput(isTouchDown, isTouchMove, isTouchSecond, isMiddleButtonPressed, callExtraAction);
+		}
+		else if (isRightButtonPressed)
+		{
+			OnAltAction();
+		}
+
+		if (isShortcutActivated)
+		{
+			G.pelriraGameReference._207._40.__292();
+			G.pelriraGameReference._207._323 = -1;
+		}
+	}
+
+	void pelrira_processUserInput(bool isTouchDown, bool isTouchMove, bool isTouchSecond, bool callExtraAction, bool isShortcutActivated)
+	{
+		bool toIgnore = isTouchDown || isTouchMove || isTouchSecond;
+
+		if (G.pelriraGameReference.m_pause)
+			return;
+		if (G.pelriraGameReference.cinematicPlayer.pelriraIsValid())
+		{
+			if (!toIgnore && !G.pelriraGameReference.pelriraOpenFile38() && G.pelriraGameReference.cinematicPlayer._9._6)
+				G.pelriraGameReference.cinematicPlayer.__26();
+			
+			return;
+		}
+
+		if (G.pelriraGameReference._206.pelriraIsValid())
+		{
+			if (!toIgnore)
+				G.pelriraGameReference._206.pelrira_processUserInput(_276, _277);
+			
+			return;
+		}
+		
+		if (G.pelriraGameReference._207.pelriraIsValid())
+		{
+			if (!toIgnore)
+				G.pelriraGameReference._207.pelrira_processUserInput(_276, _277);
+			
+			return;
+		}
+
+		if (!G.pelriraGameReference.pelriraOpenFile37())
+			return;
+
+		Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+		if (currentScene == null)
+			return;
+		
+		Player currentActivePlayer = G.pelriraGameReference.getActivePlayer();
+		
+		if (currentActivePlayer == null || currentActivePlayer._395 == null)
+			return;
+
+		// toggle inventory item bar with a second touch
+		if (isTouchSecond)
+		{
+			if (G.pelriraGameReference._225 != null) {
+				G.pelriraGameReference.isInventoryItemBarVisible = !G.pelriraGameReference.isInventoryItemBarVisible;
+			}
+			
+			return;
+		}
+
+		// try to get inventory item bar
+		if (!G.pelriraGameReference._230 && _277 < G.pelriraGameReference.pelriraInventoryCellHeight
+		    && G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraInventoryCells.Length-1].__225(_276, _277))
+		{
+			if (!toIgnore)
+				G.pelriraGameReference.isInventoryItemBarVisible = !G.pelriraGameReference.isInventoryItemBarVisible;
+			else if (isTouchMove && G.pelriraGameReference._225 != null)
+			{
+				G.pelriraGameReference.isInventoryItemBarVisible = false;
+			}
+				
+			return;
+		}
+
+		if (G._76 && isTouchMove && G.pelriraGameReference._225 != null
+		    && _277 > (G.pelriraGameReference.pelriraScreenArea.height - G.pelriraGameReference.pelriraInventoryCellHeight)
+		    && (G.pelriraGameReference.isInventoryItemBarVisible) && G.pelriraGameReference._24 - _280 > 0.5f)
+		{
+			if (G.pelriraGameReference.pelriraInventoryCells[0].__225(_276, _277))
+			{
+				currentActivePlayer._324--;
+				currentActivePlayer.__218();
+				_280 = G.pelriraGameReference._24;
+				return;
+			}
+			else if (G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraNumPlayers+1].__225(_276, _277))
+			{
+				currentActivePlayer._324++;
+				currentActivePlayer.__218();
+				_280 = G.pelriraGameReference._24;
+				return;
+			}
+		}
+
+		if (isTouchMove)
+			return;
+
+		if (_277 > (G.pelriraGameReference.pelriraScreenArea.height - G.pelriraGameReference.pelriraInventoryCellHeight) && G.pelriraGameReference.isInventoryItemBarVisible)
+		{					
+			Obj inventoryObj = currentActivePlayer.__219(_276, _277);
+			
+			if (inventoryObj != null)
+			{
+				if (G.pelriraGameReference._225 == null)
+				{
+					G.pelriraGameReference._225 = inventoryObj;
+
+					G.pelriraGameReference._225._363.Set(0, 0, 0, 0);
+					if (G.pelriraGameReference._225._364 != null)
+						G.pelriraGameReference._225._364.Set(0, 0, 0, 0);
+				}
+				else if (!toIgnore && inventoryObj != G.pelriraGameReference._225)
+				{
+					G.pelriraGameReference.isInventoryItemBarVisible = false;
+					CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, inventoryObj, null, null, true, null);
+				}
+				
+				return;
+			}
+			else if (isTouchDown)
+				return;
+			
+			Player player = G.pelriraGameReference.pelriraOpenFile68(_276, _277);
+			
+			if (player != null)
+			{
+				if (G.pelriraGameReference._225 == null)
+					G.pelriraGameReference.pelriraOpenFile59(player.pelrira_identifier);
+				else if (player.pelrira_currentObject != null)
+					CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, player.pelrira_currentObject, null, null, false, null);
+				
+				return;
+			}
+			else if (G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraInventoryCells.Length-2].__225(_276, _277))
+			{
+				G.pelriraGameReference._225 = null;
+				G.pelriraGameReference.isInventoryItemBarVisible = false;
+				G.pelriraGameReference._206.pelriraOpenFile(1, false, G.pelriraGameReference._229, false);	// closes inventory
+			}
+			else if (G.pelriraGameReference.pelriraInventoryCells[0].__225(_276, _277))
+			{
+				if (G._76)
+					G.pelriraGameReference._225 = null;
+				currentActivePlayer._324--;
+				currentActivePlayer.__218();
+				return;
+			}
+			else if (G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraNumPlayers + 1].__225(_276, _277))
+			{
+				if (G._76)
+					G.pelriraGameReference._225 = null;
+				currentActivePlayer._324++;
+				currentActivePlayer.__218();
+				return;
+			}
+			else if (G._76)
+			{
+				// touch to drop item
+				for (int i = 0; i < G.pelriraGameReference.pelriraNumPlayers; ++i)
+				{
+					if (G.pelriraGameReference.pelriraInventoryCells[i + 1].__225(_276, _277))
+					{
+						G.pelriraGameReference._225 = null;
+						break;
+					}
+				}
+			}
+			
+			return;
+		}
+
+		if (isTouchDown)
+			return;
+
+		// close inventory item bar
+		G.pelriraGameReference.isInventoryItemBarVisible = false;
+		
+		// check if label
+		SceneLabel labelTrg = currentScene.__241(x, y, true);
+		
+		// check if object
+		SceneObj objTrg = null;
+		SubObj subObjTrg = null;
+
+		if (labelTrg == null)
+		{
+			objTrg = currentScene.__239(x, y, G.pelriraGameReference._225 == null);
+			if (objTrg != null)
+			{
+				subObjTrg = currentScene.__240(objTrg, x, y);
+
+				if (objTrg == currentActivePlayer._395)
+				{
+					if (G.pelriraGameReference._225 != null)
+					{
+						CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, objTrg.pelrira_currentObject, objTrg, subObjTrg, false, null);
+						m_approachingDoor = null;
+						return;
+					}
+				}
+				else
+				{
+					if (G.pelriraGameReference._225 == null)
+					{
+						SceneCell cell = currentActivePlayer._395.__284(objTrg.pelrira_currentObject);
+						if (cell == null)
+						{
+							currentActivePlayer._395.__289(false);
+							G.pelriraGameReference.pelriraOpenFile69(objTrg.pelrira_currentObject, subObjTrg);
+						}
+						else
+						{
+							Message m = new Message();
+							m._55 = 1;
+							m._342 = currentActivePlayer;
+							m._395 = objTrg;
+							m.m_subObj = subObjTrg;
+							if (cell._463 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._463) == true)
+							{
+								m._44 = currentActivePlayer.pelrira_currentObject.__206(cell._464);
+								m._343 = cell._465;
+							}
+							m._344 = -2;
+							m._269 = 1;
+							currentActivePlayer._395.__288(cell.__268(), cell.__269(), m, true);
+						}
+					}
+					else
+					{
+						CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, objTrg.pelrira_currentObject, objTrg, subObjTrg, false, null);
+					}
+					
+					m_approachingDoor = null;
+					return;
+				}
+			}
+		}
+		
+		if (labelTrg == null)
+			labelTrg = currentScene.__241(x, y, false);
+		
+		if (labelTrg != null)
+		{
+			if (G.pelriraGameReference._225 == null)
+			{
+				SceneCell cell = currentActivePlayer._395.__284(labelTrg);
+				
+				if (cell == null)
+				{
+					currentActivePlayer._395.__289(false);
+					currentScene.__259(labelTrg);
+				}
+				else
+				{
+					Message m = new Message();
+					m._342 = currentActivePlayer;
+					m._55 = 5;
+					m.m_label = labelTrg;
+					if (cell._467 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._467) == true)
+					{
+						m._44 = currentActivePlayer.pelrira_currentObject.__206(cell._468);
+						m._343 = cell._469;
+					}
+					m._344 = -2;
+					m._269 = 1;
+					currentActivePlayer._395.__288(cell.__268(), cell.__269(), m, true);
+				}
+			}
+			else
+			{
+				CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, null, null, null, false, labelTrg);
+			}
+			
+			m_approachingDoor = null;
+			return;
+		}
+		else if (G.pelriraGameReference._225 != null)
+		{
+			G.pelriraGameReference._225 = null;
+			
+			m_approachingDoor = null;
+			return;
+		}
+		
+		//cursor at door or empty cell
+		SceneDoor door = currentScene.__242(x, y);
+					
+		if (door != null)
+		{
+			SceneCell	cell = currentActivePlayer._395.__284(door);
+			if (cell == null || (isShortcutActivated && (callExtraAction || m_approachingDoor == door)))
+			{
+				currentActivePlayer._395.__289(false);
+				currentScene.__261(door);
+			}
+			else
+			{
+				Message m = new Message();
+				m._342 = currentActivePlayer;
+				m._55 = 6;
+				m.m_door = door;
+				Debug.Log("message = " + door.pelriraCaption.__439()[0]);
+				if (0 == cell._471 || G.pelriraGameReference.pelriraOpenFile66(cell._471) == true)
+				{
+					m._44 = currentActivePlayer.pelrira_currentObject.__206(cell._472);
+					m._343 = cell._473;
+				}
+				m._344 = -2;
+				m._269 = 1;
+				currentActivePlayer._395.__288(cell.__268(), cell.__269(), m, true);
+				m_approachingDoor = door;
+				return;
+			}
+		}
+		else
+		{
+			Point canTarget = new Point(x, y);
+			currentScene.__248(ref canTarget);			
+			currentScene.__258(canTarget.x, canTarget.y);
+			currentActivePlayer._395.__288(canTarget.x, canTarget.y, null, true);
+		}
+		
+		m_approachingDoor = null;
+		
+		return;
+	}
+
+	void OnAltAction()
+	{
+		if (G.pelriraGameReference._207.pelriraIsValid() && G.pelriraGameReference._207._322)
+		{
+			if (!G.pelriraGameReference._207._228)
+				G.pelriraGameReference._207.Quit();
+			
+			return;
+		}
+
+		if (!G.pelriraGameReference.pelriraOpenFile37())
+			return;
+		
+		if (!G.pelriraGameReference._230)
+			G.pelriraGameReference.isInventoryItemBarVisible = !G.pelriraGameReference.isInventoryItemBarVisible;
+	}
+
+	void CallUseEvent(Player player, Obj objCursor, Obj objTrg, SceneObj sceneObjTrg, SubObj subObjTrg, bool twice, SceneLabel labelTrg)
+	{
+		SceneCell cell = null;
+		if (objTrg != null)
+			cell = player._395.__285(objTrg, objCursor);
+		else
+			cell = player._395.__285(labelTrg, objCursor);
+		
+		if (cell == null)
+		{
+			player._395.__289(false);
+			G.pelriraGameReference._225 = null;
+			
+			if (objTrg != null)
+				G.pelriraGameReference.pelriraOpenFile71(objCursor, objTrg, subObjTrg, twice);
+			else
+			{
+				Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+				if (currentScene != null)
+					currentScene.__260(objCursor, labelTrg);
+			}
+		}
+		else
+		{
+			Message m = new Message();
+			m._55 = (objTrg != null ? 3 : 4);
+			m._342 = player;
+			m._395 = sceneObjTrg;
+			m.m_subObj = subObjTrg;
+			m.m_objA = objCursor;
+			m.m_objB = objTrg;
+			m.m_label = labelTrg;
+			m.m_twice = twice;
+			
+			G.pelriraGameReference._225 = null;
+			
+			if (objTrg == null)
+			{
+				if (cell._481 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._481) == true)
+				{
+					m._44 = player.pelrira_currentObject.__206(cell._482);
+					m._343 = cell._483;
+				}
+			}
+			else
+			{
+				if (cell._476 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._476) == true)
+				{
+					m._44 = player.pelrira_currentObject.__206(cell._477);
+					m._343 = cell._478;
+				}
+			}
+			
+			m._344 = -2;
+			m._269 = 1;
+			
+			player._395.__288(cell.__268(), cell.__269(), m, true);
+		}
+	}
+}

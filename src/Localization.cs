@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+
+public static class Localization
+{
+	public enum ALPHABET
+	{
+		LATIN,
+		CYRILLIC
+	}
+
+	public static Localization.ALPHABET[] alphabets;
+
+	public static Term term01;
+
+	public static Term term02;
+
+	public static Term term03;
+
+	public static Term term04;
+
+	public static Term term05;
+
+	public static Term term06;
+
+	public static Term term07;
+
+	public static Term term08;
+
+	public static Term term09;
+
+	public static Term term10;
+
+	public static Term term11;
+
+	public static Term term12;
+
+	public static Term term13;
+
+	public static Term term14;
+
+	public static Term term15;
+
+	public static Term term16;
+
+	public static Term term17;
+
+	public static Term term18;
+
+	public static Term term19;
+
+	public static Term term20;
+
+	public static Term term21;
+
+	public static Term term22;
+
+	public static Term term23;
+
+	public static Term term24;
+
+	public static Term term25;
+
+	public static Term term26;
+
+	public static Term term27;
+
+	public static Term term28;
+
+	public static Term term29;
+
+	public static Term term30;
+
+	public static Term term31;
+
+	public static Term term32;
+
+	public static Term term33;
+
+	public static Term term34;
+
+	public static Term term35;
+
+	public static Term term36;
+
+	public static float[] slowSecondsPerWord;
+
+	public static float[] fastSecondsPerWord;
+
+	private static Dictionary<string, int> languageIndices;
+
+	private static bool m_loaded;
+
+	public static void paoReadMenuInfo(Asset asset)
+	{
+		if (Localization.m_loaded)
+		{
+			return;
+		}
+		Localization.m_loaded = true;
+		Localization.term01 = asset.paoReadDataTerm();
+		Localization.term02 = asset.paoReadDataTerm();
+		Localization.term03 = asset.paoReadDataTerm();
+		Localization.term04 = asset.paoReadDataTerm();
+		Localization.term05 = asset.paoReadDataTerm();
+		Localization.term06 = asset.paoReadDataTerm();
+		Localization.term07 = asset.paoReadDataTerm();
+		Localization.term08 = asset.paoReadDataTerm();
+		Localization.term09 = asset.paoReadDataTerm();
+		UnityEngine.Debug.Log("term09 = " + Localization.term09.paoText());
+		Localization.term10 = asset.paoReadDataTerm();
+		Localization.term11 = asset.paoReadDataTerm();
+		Localization.term12 = asset.paoReadDataTerm();
+		Localization.term13 = asset.paoReadDataTerm();
+		Localization.term14 = asset.paoReadDataTerm();
+		Localization.term15 = asset.paoReadDataTerm();
+		Localization.term16 = asset.paoReadDataTerm();
+		Localization.term17 = asset.paoReadDataTerm();
+		Localization.term18 = asset.paoReadDataTerm();
+		Localization.term19 = asset.paoReadDataTerm();
+		Localization.term20 = asset.paoReadDataTerm();
+		Localization.term21 = asset.paoReadDataTerm();
+		Localization.term22 = asset.paoReadDataTerm();
+		Localization.term23 = asset.paoReadDataTerm();
+		Localization.term24 = asset.paoReadDataTerm();
+		Localization.term25 = asset.paoReadDataTerm();
+		Localization.term26 = asset.paoReadDataTerm();
+		Localization.term27 = asset.paoReadDataTerm();
+		Localization.term28 = asset.paoReadDataTerm();
+		Localization.term29 = asset.paoReadDataTerm();
+		Localization.term30 = asset.paoReadDataTerm();
+		Localization.term31 = asset.paoReadDataTerm();
+		Localization.term32 = asset.paoReadDataTerm();
+		Localization.term33 = asset.paoReadDataTerm();
+		Localization.term34 = asset.paoReadDataTerm();
+		Localization.term35 = asset.paoReadDataTerm();
+		Localization.term36 = asset.paoReadDataTerm();
+		Localization.slowSecondsPerWord = new float[G.paoGameReference._182.Length];
+		Localization.fastSecondsPerWord = new float[G.paoGameReference._182.Length];
+		for (int i = 0; i < G.paoGameReference._182.Length; i++)
+		{
+			string languageName = G.paoGameReference._182[i].ToLower();
+			if (languageName != null)
+			{
+				if (!(languageName == "english"))
+				{
+					if (!(languageName == "french"))
+					{
+						if (!(languageName == "german"))
+						{
+							if (languageName == "russian")
+							{
+								Localization.slowSecondsPerWord[i] = 0.5f;
+								Localization.fastSecondsPerWord[i] = 0.46f;
+								continue;
+							}
+						}
+						else
+						{
+							Localization.slowSecondsPerWord[i] = 0.46f;
+							Localization.fastSecondsPerWord[i] = 0.42f;
+							continue;
+						}
+					}
+					else
+					{
+						Localization.slowSecondsPerWord[i] = 0.42f;
+						Localization.fastSecondsPerWord[i] = 0.38f;
+						continue;
+					}
+				}
+				else
+				{
+					Localization.slowSecondsPerWord[i] = 0.44f;
+					Localization.fastSecondsPerWord[i] = 0.4f;
+					continue;
+				}
+			}
+			Localization.slowSecondsPerWord[i] = 0.44f;
+			Localization.fastSecondsPerWord[i] = 0.4f;
+		}
+	}
+
+	public static float GetSubtitleDuration(int wordCount)
+	{
+		float seconds = 0f;
+		SUBTITLE subtitleSpeed = G.paoGameReference._212;
+		if (subtitleSpeed != SUBTITLE.SLOW)
+		{
+			if (subtitleSpeed != SUBTITLE.FAST)
+			{
+				if (subtitleSpeed != SUBTITLE.MANUAL)
+				{
+					if (subtitleSpeed == SUBTITLE.NONE)
+					{
+						seconds = 0.5f;
+					}
+				}
+				else
+				{
+					seconds = 0f;
+				}
+			}
+			else
+			{
+				seconds = (float)wordCount * Localization.fastSecondsPerWord[G.paoGameReference._210];
+			}
+		}
+		else
+		{
+			seconds = (float)wordCount * Localization.slowSecondsPerWord[G.paoGameReference._210];
+		}
+		if (subtitleSpeed != SUBTITLE.NONE && seconds < 2f)
+		{
+			seconds = 2f;
+		}
+		if (subtitleSpeed == SUBTITLE.MANUAL)
+		{
+			seconds = -1f;
+		}
+		return seconds;
+	}
+}

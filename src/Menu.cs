@@ -1,0 +1,10 @@
+public class Menu
+{
+	public virtual void Update()
+	{
+	}
+
+	public virtual void paoShow()
+	{
+	}
+}

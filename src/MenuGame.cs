@@ -1,0 +1,1274 @@
+/// <summary>
+/// Drives a full-screen menu that switches between several screens (main list, chapter picture
+/// picker, load and save slots, options, help image, scrolling credits and two splash images), with
+/// m_id naming the current one and 0 meaning none is open. paoOpenFile closes the previous screen,
+/// loads that screen's sprites, and fills paoListMenuItems (plus optionsValuesText on the options
+/// screen), so each row's index is the action number in pao_processUserInput. __200, _playerArray
+/// and __202 work out screen rectangles from the current lists; clicks and drawing both use them.
+/// __28 advances the credits scroll, the options indicator fade, the splash timers and the one-time
+/// intro song on each update. paoShow draws the background and then the rows, pictures or credits
+/// for the current screen.
+/// </summary>
+public class MenuGame : Menu
+{
+    /// <summary>
+    /// Screen ids stored in m_id; they start at 1 because 0 is kept for "no screen open", which
+    /// paoIsValid tests.
+    /// </summary>
+    public const int ID_MAIN = 1;
+    public const int ID_NEWGAME = 2;
+    public const int ID_LOADGAME = 3;
+    public const int ID_SAVEGAME = 4;
+    public const int ID_OPTIONS = 5;
+    public const int ID_HELP = 6;
+    public const int ID_CREDITS = 7;
+    public const int ID_SPLASH1 = 8;
+    public const int ID_SPLASH2 = 9;
+
+    /// <summary>
+    /// Set once the first non-splash intro screen has started the menu song; nothing shown here
+    /// clears it, so the song request is made at most once per instance.
+    /// </summary>
+    public bool _330;
+    /// <summary>
+    /// Value of G.paoGameReference._24 taken when the current screen opened; clicks, highlighting
+    /// and splash timing compare against it.
+    /// </summary>
+    public float _331;
+
+    /// <summary>
+    /// Current screen id, one of the ID_ constants, or 0 after Close.
+    /// </summary>
+    public int m_id;
+
+    /// <summary>
+    /// Row texts of the current screen; a row's index is the case number handled in
+    /// pao_processUserInput, so unused rows are filled with empty strings rather than skipped.
+    /// </summary>
+    public System.Collections.Generic.List<string> paoListMenuItems = new System.Collections.Generic.List<string>();
+    /// <summary>
+    /// Value texts on the options screen, one per option row at the same index; it has one item
+    /// fewer than paoListMenuItems because the final apply row has no value.
+    /// </summary>
+    public System.Collections.Generic.List<string> optionsValuesText = new System.Collections.Generic.List<string>();
+    /// <summary>
+    /// Four rectangles for the new-game screen in this order: left arrow, left picture, right
+    /// picture, right arrow. Built by __202 and set to null by Close.
+    /// </summary>
+    public System.Collections.Generic.List<Rectangle> paoListInventoryArrows;
+
+    /// <summary>
+    /// Credit lines drawn from top to bottom; a line starting with '@' is drawn in the highlight
+    /// colour with the '@' removed.
+    /// </summary>
+    public System.Collections.Generic.List<Term> _334 = new System.Collections.Generic.List<Term>();
+
+    public bool m_isIntro;
+    public bool m_disableSave;
+
+    /// <summary>
+    /// How far the credits have scrolled up, in pixels; reset to 0 when credits open and when the
+    /// last line has left the top of the screen.
+    /// </summary>
+    public float _337;
+
+    /// <summary>
+    /// Set when the screen mode or full-screen row changes, so the apply row calls paoOpenFile21
+    /// only when there is something to apply; reopening a screen clears it.
+    /// </summary>
+    public bool _338;
+    public Sprite _339;
+    /// <summary>
+    /// Fade counter for the _339 indicator on the options screen; -1 means hidden, and any other
+    /// value counts up from 0 to just past 5 before it is reset to -1.
+    /// </summary>
+    public float _340 = -1f;
+
+    /// <summary>
+    /// Index of the picture shown on the left of the new-game screen; the right picture is _341 +
+    /// 1.
+    /// </summary>
+    public int _341;
+
+    public MenuGame() { }
+
+    /// <summary>
+    /// Switches to screen id. A request for the screen that is already open does nothing unless
+    /// force is set; the options rows use force to rebuild their own screen after a change that
+    /// alters its rows. Close runs first so the old screen's sprites are freed and both text lists
+    /// are empty before the new rows are added.
+    /// </summary>
+    public void paoOpenFile(int id, bool intro = false, bool disableSave = false, bool force = false)
+    {
+        if (id == m_id && !force)
+        {
+            return;
+        }
+
+        Close();
+        // Starts the 0.25 input delay and the splash timers from this moment.
+        _331 = G.paoGameReference._24;
+
+        m_isIntro = intro;
+        m_disableSave = disableSave;
+        _338 = false;
+
+        this.m_id = id;
+        // Hides the options indicator on every screen change.
+        _340 = -1f;
+
+        switch (m_id)
+        {
+            case ID_MAIN:
+                // Main rows in order: 0 resume, 1 start, 2 load, 3 save, 4 options, 5 help, 6
+                // credits, 7 quit. Resume is left blank in the intro or while _221 is set.
+                paoListMenuItems.Add(m_isIntro || G.paoGameReference._221 ? string.Empty : Localization._288.paoText());
+                paoListMenuItems.Add(Localization._283.paoText());
+
+                // When G.__68() is true, load and save are both blank and the quit row is not
+                // added, so the main list has seven rows instead of eight.
+                if (G.__68())
+                {
+                    paoListMenuItems.Add(string.Empty);
+                    paoListMenuItems.Add(string.Empty);
+                }
+                else if (G.paoGameReference._191)
+                {
+                    paoListMenuItems.Add(Localization._284.paoText());
+
+                    // Save is offered only when it is not disabled, not in the intro and _221 is
+                    // not set. Load still shows as long as _191 is true.
+                    if (!disableSave && !m_isIntro && !G.paoGameReference._221)
+                    {
+                        paoListMenuItems.Add(Localization._285.paoText());
+                    }
+                    else
+                    {
+                        paoListMenuItems.Add(string.Empty);
+                    }
+                }
+                else
+                {
+                    paoListMenuItems.Add(string.Empty);
+                    paoListMenuItems.Add(string.Empty);
+                }
+
+                paoListMenuItems.Add(Localization._289.paoText());
+
+                // Help is left blank when there is no help sprite, because opening ID_HELP reads
+                // and draws that sprite.
+                if (G.paoGameReference.paoHelpSprite == null)
+                {
+                    paoListMenuItems.Add(string.Empty);
+                }
+                else
+                {
+                    paoListMenuItems.Add(Localization._290.paoText());
+                }
+
+                paoListMenuItems.Add(Localization._291.paoText());
+
+                if (!G.__68())
+                {
+                    paoListMenuItems.Add(Localization._292.paoText());
+                }
+                break;
+            case ID_NEWGAME:
+                // Loads the chapter pictures from the graphics asset. _195 is read with the index
+                // range of _194, so it must be at least as long. A null asset leaves the pictures
+                // unread.
+                Asset asset = G.paoLoadAsset(G.paoGraphicPath);
+                if (asset != null)
+                {
+                    for (int i = 0; i < G.paoGameReference._194.Length; i++)
+                    {
+                        if (G.paoGameReference._194[i] != null)
+                        {
+                            G.paoGameReference._194[i].paoRead(asset);
+                        }
+
+                        if (G.paoGameReference._195[i] != null)
+                        {
+                            G.paoGameReference._195[i].paoRead(asset);
+                        }
+                    }
+                    asset.Close();
+                }
+
+                // Each visit to the picker starts with the first two pictures.
+                _341 = 0;
+
+                paoListInventoryArrows = __202();
+                break;
+            case ID_LOADGAME:
+                // Slots are numbered 1 to 4. A slot that fails paoOpenFile06 is deleted before its
+                // time stamp is read, so the row shows whatever the time stamp reader returns for
+                // a missing file.
+                for (int i = 0; i < 4; i++)
+                {
+                    if (!G.paoOpenFile06(i + 1))
+                    {
+                        G.paoDeleteCorruptedOrNotIdealFile(i + 1);
+                    }
+
+                    string timeStamp = G.readTimeStampForSavingAndLoadingGame(i + 1);
+                    // Every '/' in the time stamp becomes '.' before it is shown, e.g. "01/02" is
+                    // shown as "01.02".
+                    timeStamp = timeStamp.Replace('/', '.');
+
+                    paoListMenuItems.Add(timeStamp);
+                }
+                // Row 4 goes back to the main menu and row 5 resumes. In the intro, load has no
+                // row 5.
+                paoListMenuItems.Add(Localization._293.paoText());
+
+                if (!intro)
+                {
+                    paoListMenuItems.Add(Localization._294.paoText());
+                }
+                break;
+            case ID_SAVEGAME:
+                for (int i = 0; i < 4; i++)
+                {
+                    if (!G.paoOpenFile06(i + 1))
+                    {
+                        G.paoDeleteCorruptedOrNotIdealFile(i + 1);
+                    }
+
+                    string timeStamp = G.readTimeStampForSavingAndLoadingGame(i + 1);
+                    timeStamp = timeStamp.Replace('/', '.');
+
+                    paoListMenuItems.Add(timeStamp);
+                }
+                paoListMenuItems.Add(Localization._293.paoText());
+                paoListMenuItems.Add(Localization._294.paoText());
+                break;
+            case ID_OPTIONS:
+                {
+                    // Rows 0 and 1 are resolution rows. When _187 is set, row 1 is blank and only
+                    // row 0 is shown, under a different label.
+                    if (G.paoGameReference._187)
+                    {
+                        paoListMenuItems.Add(Localization._295.paoText());
+                        optionsValuesText.Add(G.paoGameReference.paoOpenFile14());
+
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+                    }
+                    else
+                    {
+                        paoListMenuItems.Add(Localization._296.paoText());
+                        optionsValuesText.Add(G.paoGameReference.paoOpenFile14());
+
+                        paoListMenuItems.Add(Localization._297.paoText());
+                        optionsValuesText.Add(G.paoGameReference.paoOpenFile12());
+                    }
+
+                    paoListMenuItems.Add(Localization._298.paoText());
+                    optionsValuesText.Add(G.paoGameReference.paoOpenFile15());
+
+                    // Volume rows 3 to 5 depend on the _188 mode text. "Global" shows sound and
+                    // music with a blank voices row, "Separate" shows all three, and any other
+                    // value blanks all three so later rows keep their indices.
+                    if (G.paoGameReference._188 == "Global")
+                    {
+                        paoListMenuItems.Add(Localization._300.paoText());
+                        // A volume of 0 shows the _309 text, which is also the text for the
+                        // full-screen row when _220 is false; any other volume is shown as its
+                        // number.
+                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
+
+                        paoListMenuItems.Add(Localization._301.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSongVolume.ToString());
+
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+                    }
+                    else if (G.paoGameReference._188 == "Separate")
+                    {
+                        paoListMenuItems.Add(Localization._300.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
+
+                        paoListMenuItems.Add(Localization._301.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSongVolume.ToString());
+
+                        paoListMenuItems.Add(Localization._302.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuVoicesVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuVoicesVolume.ToString());
+                    }
+                    else
+                    {
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+                    }
+
+                    paoListMenuItems.Add(Localization._303.paoText());
+                    // Detail and view distance are stored from 0 and shown from 1, so a stored 0
+                    // reads "1".
+                    optionsValuesText.Add((G.paoGameReference._216 + 1).ToString());
+
+                    paoListMenuItems.Add(Localization._304.paoText());
+                    optionsValuesText.Add((G.paoGameReference._217 + 1).ToString());
+
+                    paoListMenuItems.Add(Localization._305.paoText());
+                    optionsValuesText.Add(G.paoGameReference.paoOpenFile16());
+
+                    // The screen mode and full-screen rows appear only when G.__66() is true and
+                    // G.__68() is false; otherwise blank rows keep the apply row at index 11.
+                    if (G.__66() && !G.__68())
+                    {
+                        paoListMenuItems.Add(Localization._306.paoText());
+                        // A _219 of -1 is shown as entry 0 of the resolution list.
+                        optionsValuesText.Add(G.paoGameReference.paoScreenResolutionArray[G.paoGameReference._219 == -1 ? 0 : G.paoGameReference._219]);
+
+                        paoListMenuItems.Add(Localization._307.paoText());
+                        optionsValuesText.Add(G.paoGameReference._220 ? Localization._308.paoText() : Localization._309.paoText());
+                    }
+                    else
+                    {
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+
+                        paoListMenuItems.Add(string.Empty);
+                        optionsValuesText.Add(string.Empty);
+                    }
+
+                    // Apply row (index 11). It has no value text, so __200 centres it instead of
+                    // aligning it right.
+                    paoListMenuItems.Add(Localization._293.paoText());
+                    break;
+                }
+            case ID_CREDITS:
+                // Credits always start scrolling from the bottom of the screen.
+                _337 = 0f;
+
+                break;
+            case ID_SPLASH1:
+            case ID_SPLASH2:
+                break;
+            case ID_HELP:
+                // Reads the help image into paoHelpSprite; main only offers this row when that
+                // sprite exists.
+                Asset help_asset = G.paoLoadAsset(G.paoGraphicPath);
+                if (help_asset != null)
+                {
+                    G.paoGameReference.paoHelpSprite.paoRead(help_asset);
+                    help_asset.Close();
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Frees sprites that only the current screen uses, then sets m_id to 0 and empties both text
+    /// lists, so paoIsValid is false until a screen is opened again. Splash sprites are freed when
+    /// leaving a splash, so each splash is shown only once in a row.
+    /// </summary>
+    public void Close()
+    {
+        switch (m_id)
+        {
+            case ID_NEWGAME:
+                paoListInventoryArrows = null;
+
+                for (int i = 0; i < G.paoGameReference._194.Length; i++)
+                {
+                    if (G.paoGameReference._194[i] != null)
+                    {
+                        G.paoGameReference._194[i].paoDestroySprite();
+                    }
+
+                    if (G.paoGameReference._195[i] != null)
+                    {
+                        G.paoGameReference._195[i].paoDestroySprite();
+                    }
+                }
+                break;
+            case ID_SPLASH1:
+                G.paoGameReference.paoSplashScreens[0].paoDestroySprite();
+                break;
+            case ID_SPLASH2:
+                G.paoGameReference.paoSplashScreens[1].paoDestroySprite();
+                break;
+            case ID_HELP:
+                G.paoGameReference.paoHelpSprite.paoDestroySprite();
+                break;
+        }
+
+        this.m_id = 0;
+        paoListMenuItems.Clear();
+        optionsValuesText.Clear();
+    }
+
+    /// <summary>
+    /// True while any screen is open, that is while m_id is not 0.
+    /// </summary>
+    public bool paoIsValid()
+    {
+        return !(m_id == 0);
+    }
+
+    /// <summary>
+    /// True only for the screens that are built from clickable rows or pictures: main, new game,
+    /// load, save and options.
+    /// </summary>
+    public bool paoIsChoiceInRange()
+    {
+        switch (m_id)
+        {
+            case ID_MAIN:
+            case ID_NEWGAME:
+            case ID_LOADGAME:
+            case ID_SAVEGAME:
+            case ID_OPTIONS:
+                return true;
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Lays out one rectangle per row of paoListMenuItems, centred vertically as a block. Each
+    /// row's step is twice (int)(textHeight / 1.75), and the last row only adds one step to the
+    /// block height. For example, three rows 35 high give a step of 20, so rows sit at 0, 40 and 80
+    /// and the block is 100 high; on a 600-high screen they move down by 250 to 250, 290 and 330.
+    /// </summary>
+    public System.Collections.Generic.List<Rectangle> __200()
+    {
+        int width = G.paoGameReference.paoScreenArea.width,
+            height = G.paoGameReference.paoScreenArea.height;
+
+        System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
+
+        Rectangle rect = new Rectangle();
+        int offsetY = 0;
+
+        for (int i = 0; i < paoListMenuItems.Count; i++)
+        {
+            Point textSize = G.paoGameReference.paoShowCaption().GetTextSize(paoListMenuItems[i]);
+            rect.width = textSize.x;
+            rect.height = textSize.y;
+            rect.y = offsetY;
+            // Option labels are right-aligned to end 8 pixels left of centre, across from their
+            // values, which start 8 pixels right of centre. The last row and every other screen's
+            // rows are centred.
+            if (m_id == ID_OPTIONS && i < paoListMenuItems.Count - 1)
+            {
+                rect.x = width / 2 - rect.width - 8;
+            }
+            else
+            {
+                rect.x = width / 2 - rect.width / 2;
+            }
+            rects.Add(rect);
+
+            if (i == paoListMenuItems.Count - 1)
+            {
+                offsetY = rect.y + (int)(rect.height / 1.75f);
+            }
+            else
+            {
+                offsetY = rect.y + (int)(rect.height / 1.75f) * 2;
+            }
+        }
+
+        offsetY = height / 2 - offsetY / 2;
+
+        for (int i = 0; i < paoListMenuItems.Count; i++)
+        {
+            rect = rects[i];
+            rect.y += offsetY;
+            rects[i] = rect;
+        }
+
+        return rects;
+    }
+
+    /// <summary>
+    /// Places each options value text 8 pixels right of the screen centre, level with the row of
+    /// mainRects at the same index. It returns an empty list on screens with no value texts.
+    /// </summary>
+    public System.Collections.Generic.List<Rectangle> _playerArray(System.Collections.Generic.List<Rectangle> mainRects)
+    {
+        int width = G.paoGameReference.paoScreenArea.width;
+
+        System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
+
+        Rectangle rect = new Rectangle();
+
+        for (int i = 0; i < optionsValuesText.Count; i++)
+        {
+            Point textSize = G.paoGameReference.paoShowCaption().GetTextSize(optionsValuesText[i]);
+            rect.width = textSize.x;
+            rect.height = textSize.y;
+            rect.x = width / 2 + 8;
+            rect.y = mainRects[i].y;
+
+            rects.Add(rect);
+        }
+
+        return rects;
+    }
+
+    /// <summary>
+    /// Lays out the picker as arrow, picture, picture, arrow, sized from the screen height and
+    /// centred. For a 800x600 screen: gap 6, arrow gap 24, arrows 60, pictures 270. Left = 400 - 60
+    /// - 24 - 270 - 3 = 43, so x positions are 43, 127, 403 and 697, and the right arrow ends at
+    /// 757, leaving 43 pixels on each side.
+    /// </summary>
+    public System.Collections.Generic.List<Rectangle> __202()
+    {
+        int width = G.paoGameReference.paoScreenArea.width,
+            height = G.paoGameReference.paoScreenArea.height;
+
+        int pictureGap = (int)(height * 0.01f),
+            arrowGap = (int)(height * 0.04f),
+            arrowSize = (int)(height * 0.1f),
+            pictureSize = (int)(height * 0.45f);
+
+        int left = width / 2 - arrowSize - arrowGap - pictureSize - pictureGap / 2,
+            pictureTop = height / 2 - pictureSize / 2,
+            arrowTop = height / 2 - arrowSize / 2;
+
+        System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
+
+        Rectangle rect = new Rectangle();
+
+        rect.y = arrowTop;
+        rect.x = left;
+        rect.width = arrowSize;
+        rect.height = arrowSize;
+        rects.Add(rect);
+
+        rect.y = pictureTop;
+        rect.x += arrowSize + arrowGap;
+        rect.width = pictureSize;
+        rect.height = pictureSize;
+        rects.Add(rect);
+
+        rect.y = pictureTop;
+        rect.x += pictureSize + pictureGap;
+        rect.width = pictureSize;
+        rect.height = pictureSize;
+        rects.Add(rect);
+
+        rect.y = arrowTop;
+        rect.x += pictureSize + arrowGap;
+        rect.width = arrowSize;
+        rect.height = arrowSize;
+        rects.Add(rect);
+
+        return rects;
+    }
+
+    /// <summary>
+    /// Used when a new game starts without a chosen chapter. In the intro it only stops the song;
+    /// otherwise it calls paoOpenFile32. In both cases the menu then closes.
+    /// </summary>
+    public void __203()
+    {
+        if (m_isIntro)
+        {
+            G.paoGameReference.doStopSong();
+            Close();
+        }
+        else
+        {
+            G.paoGameReference.paoOpenFile32();
+            Close();
+        }
+    }
+
+    /// <summary>
+    /// Handles a click at x, y. It ignores clicks until 0.25 of _24 has passed since the screen
+    /// opened, so the click that opened a screen cannot also pick one of its rows. The first
+    /// rectangle containing the point decides the action. A click that hits no rectangle closes the
+    /// picker, credits or help, or skips a splash that has no timer.
+    /// </summary>
+    public void pao_processUserInput(int x, int y)
+    {
+        if (!paoIsValid() || G.paoGameReference._24 - _331 < 0.25f)
+        {
+            return;
+        }
+
+        System.Collections.Generic.List<Rectangle> rects;
+        // The picker is hit-tested against its arrow and picture rectangles; every other screen
+        // uses the text rows. Blank rows still get rectangles, which keeps the indices aligned.
+        switch (m_id)
+        {
+            case ID_NEWGAME:
+                rects = __202();
+                break;
+            default:
+                rects = __200();
+                break;
+        }
+
+        for (int i = 0; i < rects.Count; i++)
+        {
+            if (rects[i].__225(x,y))
+            {
+                switch (m_id)
+                {
+                    case ID_MAIN:
+                        switch (i)
+                        {
+                            case 0:// resume game
+                                Close();
+                                break;
+                            case 1:// start game
+                                // With no chapter pictures (_192 is 0), start skips the picker and
+                                // begins at once.
+                                if (G.paoGameReference._192 == 0)
+                                {
+                                    __203();
+                                }
+                                else
+                                {
+                                    paoOpenFile(ID_NEWGAME, m_isIntro, m_disableSave);
+                                }
+                                break;
+                            case 2:// load game
+                                paoOpenFile(ID_LOADGAME, m_isIntro, m_disableSave);
+                                break;
+                            case 3:// save game
+                                paoOpenFile(ID_SAVEGAME, m_isIntro, m_disableSave);
+                                break;
+                            case 4:// options
+                                paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave);
+                                break;
+                            case 5:// help
+                                paoOpenFile(ID_HELP, m_isIntro, m_disableSave);
+                                break;
+                            case 6:// credits
+                                paoOpenFile(ID_CREDITS, m_isIntro, m_disableSave);
+                                break;
+                            case 7:// quit
+                                UnityEngine.Application.Quit();
+                                break;
+                        }
+                        break;
+                    case ID_NEWGAME:
+                        switch (i)
+                        {
+                            case 0:// back
+                                // The left arrow stops at the first picture.
+                                if (_341 > 0)
+                                {
+                                    _341--;
+                                }
+                                break;
+                            case 1:
+                            case 2:
+                                // Clicking the right picture picks the index one past _341. A
+                                // chapter can be picked only if its index is at most
+                                // m_optionNewgame, or if _181 is set. A _193 entry of 0 for that
+                                // chapter takes the __203 path instead of __32.
+                                int temp_index = _341;
+
+                                if (i == 2)
+                                {
+                                    temp_index++;
+                                }
+
+                                if (temp_index <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181)
+                                {
+                                    if (G.paoGameReference._193[temp_index] == 0)
+                                    {
+                                        __203();
+                                    }
+                                    else
+                                    {
+                                        if (m_isIntro)
+                                        {
+                                            G.paoGameReference.doStopSong();
+                                        }
+
+                                        G.paoGameReference.__32(temp_index, true);
+
+                                        Close();
+                                    }
+                                }
+
+                                break;
+                            case 3:
+                                // The right arrow moves only while a picture exists past the
+                                // current right one. With 5 pictures, _341 stops at 3, so the
+                                // right picture index stops at 4.
+                                if (_341 + 2 < G.paoGameReference._192)
+                                {
+                                    _341++;
+                                }
+                                break;
+                        }
+                        break;
+                    case ID_LOADGAME:
+                        switch (i)
+                        {
+                            case 0:// slot 1
+                            case 1:// slot 2
+                            case 2:// slot 3
+                            case 3:// slot 4
+                                // A load slot acts only if paoOpenFile06 accepts it; otherwise the
+                                // click does nothing and the menu stays open.
+                                if (G.paoOpenFile06(i + 1))
+                                {
+                                    if (m_isIntro)
+                                    {
+                                        G.paoGameReference.doStopSong();
+                                    }
+                                    G.paoGameReference.__32(i + 1, false);
+                                    Close();
+                                }
+                                break;
+                            case 4:// back
+                                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                                break;
+                            case 5:// resume
+                                Close();
+                                break;
+                        }
+                        break;
+                    case ID_SAVEGAME:
+                        switch (i)
+                        {
+                            case 0:// slot 1
+                            case 1:// slot 2
+                            case 2:// slot 3
+                            case 3:// slot 4
+                                // Saves to slot i + 1 and closes. No check is made on whether the
+                                // slot already holds a save.
+                                G.paoGameReference.pao_save(i + 1);
+                                Close();
+                                break;
+                            case 4:// back
+                                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                                break;
+                            case 5:// resume
+                                Close();
+                                break;
+                        }
+                        break;
+                    case ID_OPTIONS:
+                        switch (i)
+                        {
+                            case 0:// resolution
+                                // Moves through _182 and wraps to 0 after the last entry. When
+                                // _187 is set, the windowed index _210 follows, and the screen is
+                                // rebuilt with force so row 0's text comes from paoOpenFile14
+                                // again.
+                                G.paoGameReference._211++;
+                                if (G.paoGameReference._211 >= G.paoGameReference._182.Length)
+                                {
+                                    G.paoGameReference._211 = 0;
+                                }
+
+                                if (G.paoGameReference._187)
+                                {
+                                    G.paoGameReference._210 = G.paoGameReference._211;
+                                }
+
+                                optionsValuesText[i] = G.paoGameReference._182[G.paoGameReference._211];
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                if (G.paoGameReference._187)
+                                {
+                                    paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
+                                }
+                                break;
+                            case 1:// resolution for windowed mode
+                                // Moves through the same _182 list for _210, saves, and then
+                                // rebuilds the options screen with force, since an unforced call
+                                // for the open screen would return at once.
+                                G.paoGameReference._210++;
+                                if (G.paoGameReference._210 >= G.paoGameReference._182.Length)
+                                {
+                                    G.paoGameReference._210 = 0;
+                                }
+                                optionsValuesText[i] = G.paoGameReference._182[G.paoGameReference._210];
+
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
+                                break;
+                            case 2:// subtitles
+                                G.paoGameReference._212++;
+                                // Cycles the subtitle setting from NONE up to SUBTITLE._214 and
+                                // then back to NONE.
+                                if (G.paoGameReference._212 > SUBTITLE._214)
+                                {
+                                    G.paoGameReference._212 = SUBTITLE.NONE;
+                                }
+
+                                optionsValuesText[i] = G.paoGameReference.paoOpenFile15();
+
+                                G.paoGameReference.pao_writeOutOptions();
+                                break;
+                            case 3:// sounds
+                                // Steps from 0 to 10 and wraps to 0 after 10. The ambient volume
+                                // is stepped and wrapped the same way, so the two keep the same
+                                // gap between them. The new ambient level is applied to a
+                                // soundtrack only if one exists.
+                                G.paoGameReference.menuSoundsVolume++;
+                                if (G.paoGameReference.menuSoundsVolume >= 11)
+                                {
+                                    G.paoGameReference.menuSoundsVolume = 0;
+                                }
+
+                                G.paoGameReference.menuAmbientNoiseVolume++;
+                                if (G.paoGameReference.menuAmbientNoiseVolume >= 11)
+                                {
+                                    G.paoGameReference.menuAmbientNoiseVolume = 0;
+                                }
+
+                                optionsValuesText[i] = G.paoGameReference.menuSoundsVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSoundsVolume.ToString();
+
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                if (G.paoGameReference.ambientNoiseSoundtrack != null)
+                                {
+                                    G.paoGameReference.ambientNoiseSoundtrack.pao_setVolume(G.paoGameReference.menuAmbientNoiseVolume);
+                                }
+                                break;
+                            case 4:// music
+                                // Music volume steps 0 to 10 and wraps; an existing song
+                                // soundtrack is given the new level at once.
+                                G.paoGameReference.menuSongVolume++;
+                                if (G.paoGameReference.menuSongVolume >= 11)
+                                {
+                                    G.paoGameReference.menuSongVolume = 0;
+                                }
+
+                                optionsValuesText[i] = G.paoGameReference.menuSongVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSongVolume.ToString();
+
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                if (G.paoGameReference.songSoundtrack != null)
+                                {
+                                    G.paoGameReference.songSoundtrack.pao_setVolume(G.paoGameReference.menuSongVolume);
+                                }
+                                break;
+                            case 5:// voices
+                                G.paoGameReference.menuVoicesVolume++;
+                                if (G.paoGameReference.menuVoicesVolume >= 11)
+                                {
+                                    G.paoGameReference.menuVoicesVolume = 0;
+                                }
+
+                                optionsValuesText[i] = G.paoGameReference.menuVoicesVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuVoicesVolume.ToString();
+
+                                G.paoGameReference.pao_writeOutOptions();
+                                break;
+                            case 6: // detail
+                                // Detail steps 0 to 9 and is shown as 1 to 10. The change is
+                                // applied through paoOpenFile19 and paoOpenFile21 before the
+                                // options are written.
+                                G.paoGameReference._216++;
+                                if (G.paoGameReference._216 > 9)
+                                {
+                                    G.paoGameReference._216 = 0;
+                                }
+
+                                optionsValuesText[i] = (G.paoGameReference._216 + 1).ToString();
+
+                                G.paoGameReference.paoOpenFile19();
+                                G.paoGameReference.paoOpenFile21(false);
+
+                                G.paoGameReference.pao_writeOutOptions();
+                                break;
+                            case 7: // view distance
+                                // View distance steps 0 to 5 and is shown as 1 to 6. Setting _340
+                                // to 0 starts the _339 indicator fade that __28 and paoShow drive.
+                                G.paoGameReference._217++;
+                                if (G.paoGameReference._217 > 5)
+                                {
+                                    G.paoGameReference._217 = 0;
+                                }
+
+                                optionsValuesText[i] = (G.paoGameReference._217 + 1).ToString();
+
+                                G.paoGameReference.paoOpenFile20();
+                                G.paoGameReference.paoOpenFile21(false);
+
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                _340 = 0f;
+                                break;
+                            case 8: // graphic quality
+                                G.paoGameReference._218++;
+                                // Quality cycles from HIGH to LOW and back to HIGH. Only HIGH uses
+                                // frame rate G._77 with vsync on every refresh; every other level
+                                // uses G._78 with vsync off.
+                                if (G.paoGameReference._218 > QUALITY.LOW)
+                                {
+                                    G.paoGameReference._218 = QUALITY.HIGH;
+                                }
+
+                                UnityEngine.Application.targetFrameRate = G.paoGameReference._218 == QUALITY.HIGH ? G._77 : G._78;
+                                UnityEngine.QualitySettings.vSyncCount = G.paoGameReference._218 == QUALITY.HIGH ? 1 : 0;
+
+                                optionsValuesText[i] = G.paoGameReference.paoOpenFile16();
+
+                                G.paoGameReference.pao_writeOutOptions();
+                                break;
+                            case 9: // screen mode
+                                // A stored -1 is treated as 0 before stepping, so the first click
+                                // moves to entry 1. The index wraps to 0 at the end of
+                                // paoScreenResolutionArray.
+                                if (G.paoGameReference._219 == -1)
+                                {
+                                    G.paoGameReference._219 = 0;
+                                }
+
+                                G.paoGameReference._219++;
+
+                                if (G.paoGameReference._219 >= G.paoGameReference.paoScreenResolutionArray.Count)
+                                {
+                                    G.paoGameReference._219 = 0;
+                                }
+
+                                optionsValuesText[i] = G.paoGameReference.paoScreenResolutionArray[G.paoGameReference._219];
+
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                // Screen mode and full screen are saved at once but applied only
+                                // by the apply row.
+                                _338 = true;
+
+                                break;
+                            case 10: // full screen
+                                G.paoGameReference._220 = !G.paoGameReference._220;
+
+                                optionsValuesText[i] = G.paoGameReference._220 ? Localization._308.paoText() : Localization._309.paoText();
+
+                                G.paoGameReference.pao_writeOutOptions();
+
+                                _338 = true;
+                                break;
+                            case 11:// apply
+                                // Apply calls paoOpenFile21 only if the screen mode or full screen
+                                // changed, then goes back to main, which clears _338.
+                                if (_338)
+                                {
+                                    G.paoGameReference.paoOpenFile21(false);
+                                }
+
+                                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                                break;
+                        }
+                        break;
+                }
+                // Stops after one handled hit. Many actions close or rebuild the screen, so the
+                // rectangles from before the click no longer match the lists.
+                return;
+            }
+        }
+
+
+        switch (m_id)
+        {
+            case ID_NEWGAME:
+            case ID_CREDITS:
+            case ID_HELP:
+                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                break;
+            case ID_SPLASH1:
+                // A splash with a duration of 0 waits for a click. Splash one goes to splash two
+                // if that sprite exists, otherwise to main.
+                if (G.paoGameReference.paoSplashScreenRelatedFloats[0] == 0f)
+                {
+                    if (G.paoGameReference.paoSplashScreens[1] == null)
+                    {
+                        paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                    }
+                    else
+                    {
+                        paoOpenFile(ID_SPLASH2, m_isIntro, m_disableSave);
+                    }
+                }
+                break;
+            case ID_SPLASH2:
+                if (G.paoGameReference.paoSplashScreenRelatedFloats[1] == 0f)
+                {
+                    paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Per-update step that runs before the base update. It starts the intro song once, advances
+    /// the options indicator fade and the credits scroll, and moves on from a timed splash.
+    /// </summary>
+    public override void __28()
+    {
+        if (paoIsValid())
+        {
+            // The song waits until the intro reaches a non-splash screen. It is requested only
+            // when _189 is set and no music is already playing.
+            if (m_isIntro && !_330 && m_id != ID_SPLASH1 && m_id != ID_SPLASH2)
+            {
+                _330 = true;
+
+                if (G.paoGameReference._189 && !G.paoGameReference.pao_isMusicOn())
+                {
+                    G.paoGameReference.doPlaySong("MENU", 1f);
+                }
+            }
+
+            if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
+            {
+                // The fade counter grows by pao_fadingRate each update, and once it passes 5 it is
+                // set back to -1, which hides the indicator.
+                _340 += G.paoGameReference.pao_fadingRate;
+
+                if (_340 > 5f)
+                {
+                    _340 = -1f;
+                }
+            }
+
+            if (m_id == ID_CREDITS)
+            {
+                // Scroll speed grows with screen height: for a 600-pixel screen, _337 grows by 30
+                // times pao_fadingRate per update.
+                float rate = G.paoGameReference.paoScreenArea.height / 20f;
+                _337 += G.paoGameReference.pao_fadingRate * rate;
+            }
+
+            if (m_id == ID_SPLASH1)
+            {
+                // A nonzero splash duration ends the splash once _24 has moved that far past _331;
+                // a duration of 0 leaves it to a click.
+                if (G.paoGameReference.paoSplashScreenRelatedFloats[0] != 0f && G.paoGameReference._24 - _331 >= G.paoGameReference.paoSplashScreenRelatedFloats[0])
+                {
+                    if (G.paoGameReference.paoSplashScreens[1] == null)
+                    {
+                        paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                    }
+                    else
+                    {
+                        paoOpenFile(ID_SPLASH2, m_isIntro, m_disableSave);
+                    }
+                }
+            }
+            else if (m_id == ID_SPLASH2 && G.paoGameReference.paoSplashScreenRelatedFloats[1] != 0f && G.paoGameReference._24 - _331 >= G.paoGameReference.paoSplashScreenRelatedFloats[1])
+            {
+                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+            }
+        }
+        base.__28();
+    }
+
+    /// <summary>
+    /// Draws the current screen over a full-screen background, then the picker pictures, the
+    /// options indicator, and either the credits or the text rows with their values, before the
+    /// base drawing.
+    /// </summary>
+    public override void paoShow()
+    {
+        if (paoIsValid())
+        {
+            // Hover highlighting uses the same 0.25 delay as clicks, so rows do not light up
+            // before they can be picked.
+            bool showHighlight = (G.paoGameReference._24 - _331) > 0.25f;
+
+            Rectangle rectangle0 = new Rectangle();
+            rectangle0.width = G.paoGameReference.paoScreenArea.width;
+            rectangle0.height = G.paoGameReference.paoScreenArea.height;
+            // With a width equal to the screen width this is always 0; the background covers the
+            // whole screen area.
+            rectangle0.x = G.paoGameReference.paoScreenArea.width / 2 - rectangle0.width / 2;
+            rectangle0.y = 0;
+
+            G.__98();
+            switch (m_id)
+            {
+                case ID_NEWGAME:
+                    break;
+                case ID_SPLASH1:
+                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoSplashScreens[0].paoSpriteMaterial, rectangle0, 1f);
+                    break;
+                case ID_SPLASH2:
+                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoSplashScreens[1].paoSpriteMaterial, rectangle0, 1f);
+                    break;
+                case ID_HELP:
+                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoHelpSprite.paoSpriteMaterial, rectangle0, 1f);
+                    break;
+                default:
+                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.menuSprite.paoSpriteMaterial, rectangle0, 1f);
+                    break;
+            }
+
+            if (m_id == ID_NEWGAME)
+            {
+                int pictureCount = G.paoGameReference._192;
+
+                // The grey arrow variants (itemLeft2Sprite and itemRight2Sprite) are drawn when
+                // the picker cannot move further in that direction, using the same tests as the
+                // click handler.
+                Sprite arrow = _341 > 0 ? G.paoGameReference.itemLeftSprite : G.paoGameReference.itemLeft2Sprite;
+                G.paoGraphicDevice.DrawSprite(arrow.paoSpriteMaterial, paoListInventoryArrows[0], 1f);
+
+                arrow = _341 + 2 < G.paoGameReference._192 ? G.paoGameReference.itemRightSprite : G.paoGameReference.itemRight2Sprite;
+                G.paoGraphicDevice.DrawSprite(arrow.paoSpriteMaterial, paoListInventoryArrows[3], 1f);
+
+                UnityEngine.Debug.Log("iLeftPic = " + _341);
+                UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.paoGameReference.m_optionNewgame);
+
+                if (_341 < pictureCount)
+                {
+                    // A picture that cannot be picked is drawn from _195 at full alpha when that
+                    // entry exists (usingBlackAndWhite). Without it, the normal _194 picture is
+                    // drawn at 0.3 alpha.
+                    bool available = _341 <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181;
+
+                    bool usingBlackAndWhite = false;
+
+                    Sprite sprite = null;
+                    if (available || G.paoGameReference._195[_341] == null)
+                    {
+                        sprite = G.paoGameReference._194[_341];
+                    }
+                    else
+                    {
+                        sprite = G.paoGameReference._195[_341];
+                        usingBlackAndWhite = true;
+                    }
+
+
+                    if (sprite != null)
+                    {
+                        float alpha = available || usingBlackAndWhite ? 1f : 0.3f;
+
+                        G.paoGraphicDevice.DrawSprite(sprite.paoSpriteMaterial, paoListInventoryArrows[1], alpha);
+                    }
+                }
+
+                // The right slot is drawn only when a picture exists at _341 + 1, so an odd last
+                // picture leaves it empty.
+                int rightIndex = _341 + 1;
+                if (rightIndex < pictureCount)
+                {
+                    bool available = rightIndex <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181;
+
+                    bool usingBlackAndWhite = false;
+
+                    Sprite sprite = null;
+                    if (available || G.paoGameReference._195[rightIndex] == null)
+                    {
+                        sprite = G.paoGameReference._194[rightIndex];
+                    }
+                    else
+                    {
+                        sprite = G.paoGameReference._195[rightIndex];
+                        usingBlackAndWhite = true;
+                    }
+
+
+                    if (sprite != null)
+                    {
+                        float alpha = available || usingBlackAndWhite ? 1f : 0.3f;
+
+                        G.paoGraphicDevice.DrawSprite(sprite.paoSpriteMaterial, paoListInventoryArrows[2], alpha);
+                    }
+                }
+            }
+
+            if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
+            {
+                Rectangle rectangle1 = new Rectangle(G.paoGameReference.paoScreenArea.width - 10 - G.paoGameReference.paoInventoryCellWidth, 10, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
+
+                // The indicator is fully opaque while the counter is below 3 and then fades
+                // linearly to 0 at 5. For example, a counter of 4 gives alpha 1 - 1/2 = 0.5.
+                float alpha = _340 < 3f ? 1f : 1f - (_340 - 3f) / (5f - 3f);
+
+                G.paoGraphicDevice.DrawSprite(_339.paoSpriteMaterial, rectangle1, alpha);
+            }
+
+            if (m_id == ID_CREDITS)
+            {
+                FontType fontType = G.paoGameReference.latinFont;
+                Point point;
+                point.x = point.y = 0;
+                // Lines are laid out from the bottom of the screen minus the scroll distance, so a
+                // larger _337 moves every line up.
+                int top = G.paoGameReference.paoScreenArea.height - (int)_337;
+
+                for (int i = 0; i < _334.Count; i++)
+                {
+                    string text = _334[i].paoText();
+
+                    // An empty credit line becomes a space so the '@' test on its first character
+                    // cannot go out of range.
+                    if (text == string.Empty)
+                    {
+                        text = " ";
+                    }
+
+                    UnityEngine.Color color = text[0] == '@' ? G.paoGameReference.creditsHighlightColor : G.paoGameReference.creditsNormalColor;
+
+                    if (text[0] == '@')
+                    {
+                        text = text.Substring(1);
+                    }
+
+                    point = fontType.GetTextSize(text);
+
+                    // A line with no measured height still moves down by _60 times the font size,
+                    // so blank lines leave a gap.
+                    if (point.y == 0)
+                    {
+                        top += (int)(fontType._60 * fontType.m_fontSize);
+                    }
+                    else
+                    {
+                        int left = G.paoGameReference.paoScreenArea.width / 2 - point.x / 2;
+                        fontType.paoFormatText(text, left, top, color, 1f);
+                        top += point.y;
+                    }
+                }
+
+                // point holds the size of the last line measured. Once top is above minus that
+                // line's height, the last line has left the top of the screen and the scroll
+                // restarts from the bottom.
+                if (top < -point.y)
+                {
+                    _337 = 0f;
+                }
+            }
+            else
+            {
+                FontType fontType = G.paoGameReference.paoShowCaption();
+                // Text rows are laid out again each frame with __200. The picker, splash and help
+                // screens have empty lists, so nothing is drawn here for them. The highlight
+                // colour marks the row under the player's pointer position.
+                System.Collections.Generic.List<Rectangle> rects = __200();
+                for (int i = 0; i < rects.Count; i++)
+                {
+                    UnityEngine.Color color = showHighlight && rects[i].__225(G.paoGameReference.paoPlayersCaptionLocationInSceneX, G.paoGameReference.paoPlayersCaptionLocationInSceneY) ?
+                        G.paoGameReference.creditsHighlightColor :
+                        G.paoGameReference.creditsNormalColor;
+
+                    fontType.paoFormatText(paoListMenuItems[i], rects[i].x, rects[i].y, color, 1f);
+                }
+
+                // Value texts exist only on the options screen; they share each label's vertical
+                // position and use optionsValuesColor without highlighting.
+                rects = _playerArray(rects);
+                for (int i = 0; i < rects.Count; i++)
+                {
+                    fontType.paoFormatText(optionsValuesText[i], rects[i].x, rects[i].y, G.paoGameReference.optionsValuesColor, 1f);
+                }
+            }
+        }
+
+        base.paoShow();
+    }
+}

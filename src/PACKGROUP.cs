@@ -1,0 +1,5 @@
+public enum PACKGROUP {
+    OBJ,
+    SCN,
+    FLY
+}

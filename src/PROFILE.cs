@@ -1,0 +1,12 @@
+public enum PROFILE {
+    NONE,
+    NEUTRAL,
+    ANGRY,
+    ARROGANT,
+    CALM,
+    HYSTERIC,
+    MODEST,
+    NERVOUS,
+    PROUD,
+    SHY
+}

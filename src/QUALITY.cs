@@ -1,0 +1,4 @@
+public enum QUALITY {
+    HIGH,
+    LOW
+}

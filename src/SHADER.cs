@@ -1,0 +1,10 @@
+public enum SHADER {
+    ALPHAPRE,
+    ALPHAPOST,
+    COLORFILTER,
+    FADE,
+    GRAYSCALE,
+    OPAQUE,
+    TEXT,
+    COUNT
+}

@@ -1,0 +1,6 @@
+public enum SUBTITLE {
+    NONE,
+    SLOW,
+    FAST,
+    MANUAL
+}

@@ -1,0 +1,444 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.IO;
+
+public class Scenario {
+
+	public Box[] m_boxes;
+
+	//------------------------------------------------------------------
+
+	public List<Box> m_stack = new List<Box>();
+
+	//==================================================================
+
+	// Scenario
+
+	//==================================================================
+
+	public Scenario() {}
+	
+	//------------------------------------------------------------------
+
+	public void paoReadBoxes(Asset asset) {
+		m_boxes = new Box[ asset.paoReadDataInt32() ];
+
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			m_boxes[i] = new Box();
+			
+			m_boxes[i].m_type = (Box.TYPE)asset.paoReadDataInt16();
+			m_boxes[i].m_id = asset.paoReadDataInt32();
+
+			if(m_boxes[i].m_type == Box.TYPE.CINEMATIC) {
+				m_boxes[i].m_cinematicName = asset.paoReadDataString();
+				m_boxes[i].m_cinematicData = asset.paoReadDataString();
+
+			} else {
+				m_boxes[i].m_cinematicName = string.Empty;
+				m_boxes[i].m_cinematicData = string.Empty;
+			}
+
+			m_boxes[i].m_scriptStart = asset.paoReadScript();
+			m_boxes[i].m_scriptStart._10 = m_boxes[i];
+
+			m_boxes[i].m_scriptEnd = asset.paoReadScript();
+			m_boxes[i].m_scriptEnd._10 = m_boxes[i];
+
+			m_boxes[i].m_path = asset.paoReadDataString();
+
+			m_boxes[i].m_parentIds = new int[asset.pao_readDataInt()];
+			m_boxes[i].m_parents = new Box[m_boxes[i].m_parentIds.Length];
+			for(int j = 0; j < m_boxes[i].m_parentIds.Length; ++j) {
+				m_boxes[i].m_parentIds[j] = asset.paoReadDataInt32();
+			}
+
+			m_boxes[i].m_childIds = new int[asset.pao_readDataInt()];
+			m_boxes[i].m_children = new Box[m_boxes[i].m_childIds.Length];
+			m_boxes[i].m_defaultChildren = m_boxes[i].m_children;
+			for(int j = 0; j < m_boxes[i].m_childIds.Length; ++j) {
+				m_boxes[i].m_childIds[j] = asset.paoReadDataInt32();
+			}
+			
+			m_boxes[i].m_doneAtStart = asset.pao_readDataInt() != 0;
+			
+			if(G.paoGameReference._181) {
+				m_boxes[i].m_idDestinyChoice = asset.paoReadDataInt32();
+			}
+		}
+
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			for(int j = 0; j < m_boxes[i].m_parents.Length; ++j) {
+				m_boxes[i].m_parents[j] = paoFindBox(m_boxes[i].m_parentIds[j]);
+			}
+			for(int k = 0; k < m_boxes[i].m_children.Length; ++k) {
+				m_boxes[i].m_children[k] = paoFindBox(m_boxes[i].m_childIds[k]);
+			}
+
+			m_boxes[i].m_parentIds = null;
+			m_boxes[i].m_childIds = null;
+		}
+
+		paoSubCaption();
+	}
+
+	//------------------------------------------------------------------
+	
+	public void paoSubCaption() {
+
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			m_boxes[i].m_children = m_boxes[i].m_defaultChildren;
+			m_boxes[i].m_done = m_boxes[i].m_doneAtStart;
+
+			m_boxes[i].m_started = false;
+			m_boxes[i].m_finished = false;
+			m_boxes[i].m_succeeded = false;
+		}
+
+		m_boxes[0].m_started = true;
+		m_boxes[0].paoSetDone();
+		m_stack.Clear();
+		m_stack.Add(m_boxes[0]);
+		
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			if(m_boxes[i].m_done) {
+				for(int j = 0; j < G.paoGameReference._205.Count; ++j) {
+					Sentence dialog = G.paoGameReference._205[j];
+		
+					if(dialog.m_onSuccess == m_boxes[i].m_id && dialog._31.__35(dialog.m_id)) {
+						dialog._51 = true;
+					}
+				}
+			}
+		}
+	}
+	
+	//------------------------------------------------------------------
+	
+	public void pao_save(Stream stream) {
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			if(m_boxes[i].m_children == m_boxes[i].m_defaultChildren) {
+				G.paoWriteByteBool(stream, false);
+			
+			} else {
+				G.paoWriteByteBool(stream, true);
+				G.paoWriteFourBytes(stream, m_boxes[i].m_children[0].m_id);
+			}
+			
+			G.paoWriteByteBool(stream, m_boxes[i].m_done);
+			G.paoWriteByteBool(stream, m_boxes[i].m_started);
+			G.paoWriteByteBool(stream, m_boxes[i].m_finished);
+			G.paoWriteByteBool(stream, m_boxes[i].m_succeeded);
+		}
+		
+		G.paoWriteFourBytes(stream, m_stack.Count);
+		for(int i = 0; i < m_stack.Count; ++i) {
+			G.paoWriteFourBytes(stream, m_stack[i].m_id);
+		}
+	}
+	
+	//------------------------------------------------------------------
+
+	public void paoLoad(Asset asset) {
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			if(asset.pao_readDataBool()) {
+				m_boxes[i].m_children = new Box[1];
+				m_boxes[i].m_children[0] = paoFindBox(asset.paoReadDataInt32());
+			}
+
+			m_boxes[i].m_done = asset.pao_readDataBool();
+			m_boxes[i].m_started = asset.pao_readDataBool();
+			m_boxes[i].m_finished = asset.pao_readDataBool();
+			m_boxes[i].m_succeeded = asset.pao_readDataBool();
+		}
+		
+		m_stack.Clear();
+		int number = asset.paoReadDataInt32();
+		for(int i = 0; i < number; ++i) {
+			m_stack.Add(paoFindBox(asset.paoReadDataInt32()));
+		}
+	}
+
+	//------------------------------------------------------------------
+
+	public void paoUpdate() {
+		List<Box> newStack = new List<Box>();
+		
+		do {
+			newStack.Clear();
+
+			for(int i = 0; i < m_stack.Count; ++i) {
+				paoUpdateBox(m_stack[i], newStack);
+			}
+
+			for(int i = 0; i < m_stack.Count; ++i) {
+				if(m_stack[i].m_finished) {
+					m_stack.RemoveAt(i);
+					i--;
+				}
+			}
+			
+			for(int i = 0; i < newStack.Count; ++i) {
+				m_stack.Add(newStack[i]);
+			}
+
+		} while(newStack.Count > 0);
+	}
+
+	//------------------------------------------------------------------
+
+	public void paoUpdateBox(Box box, List<Box> newStack) {
+		if(!box.m_started) {
+			int boxesDone = 0;
+			for(int i = 0; i < box.m_parents.Length; ++i) {
+				if(box.m_parents[i].paoGetDepth() > box.paoGetDepth()) {
+					if(box.m_parents[i].m_finished) {
+						boxesDone++;
+					}
+				
+				} else {
+					if(!box.m_parents[i].m_finished) {
+						return;
+					}
+					boxesDone++;
+				}
+			}
+			if(boxesDone == 0) {
+				return;
+			}
+			
+			box.m_scriptStart.__301();
+			box.m_started = true;
+			
+			switch(box.m_type) {
+			case Box.TYPE.START:
+			case Box.TYPE.STEP:
+			case Box.TYPE.END:
+				box.paoSetDone();
+				break;
+
+			case Box.TYPE.CINEMATIC:
+				if(!box.m_done) {
+					G.paoGameReference.cinematicPlayer.paoPlay(box);
+				}
+				break;
+			}
+		}
+		
+		if(!box.m_finished) {
+			if(!box.m_done) {
+				return;
+			}
+
+			if(!box.m_succeeded) {
+				box.m_scriptEnd.__301();
+			}
+			box.m_finished = true;
+
+            if (box.m_type == Box.TYPE.DESTINY && box.m_children.Length > 1)
+            {
+                Box childBox = G.paoGameReference._196.paoFindBox(box.m_idDestinyChoice);
+                if(childBox == null){
+                    childBox = box.m_children[0];
+                }
+
+                if (newStack.IndexOf(childBox) == -1)
+                {
+                    newStack.Add (childBox);
+                }
+            }
+            else
+            {
+                for (int i = 0; i < box.m_children.Length; ++i)
+                {
+                    Box childBox = box.m_children[i];
+                
+                    if (newStack.IndexOf (childBox) == -1)
+                    {
+                        newStack.Add (childBox);
+                    }
+                }
+            }
+
+			if(box.m_type == Box.TYPE.END && box.m_children.Length == 0){
+				Debug.Log("In the End");
+				
+				G.paoGameReference.isInventoryItemBarVisible = false;
+				G.paoGameReference.paoOpenFile58(string.Empty, true, false);
+				G.paoGameReference._221 = true;
+				
+				G.paoGameReference._206.paoOpenFile(7, false, true, false);
+			}
+		}
+	}
+	
+	//------------------------------------------------------------------
+	
+	public Box paoFindBox(int id) {
+		for(int i = 0; i < m_boxes.Length; ++i) {
+			if(m_boxes[i].m_id == id) {
+				return m_boxes[i];
+			}
+		}
+		return null;
+	}
+	
+	//------------------------------------------------------------------
+	
+	public bool paoSucceed(int id) {
+		if(id == 0) {
+			return false;
+		}
+		Box puzzleBox = paoFindBox(id);
+		if(puzzleBox == null || puzzleBox.m_type != Box.TYPE.PUZZLE) {
+			return false;
+		}
+		if(!puzzleBox.m_started) {
+		
+			string notDoneBoxes = string.Empty;
+			for(int i = 0; i < puzzleBox.m_parents.Length; ++i) {
+				if(!puzzleBox.m_parents[i].m_done) {
+					notDoneBoxes += puzzleBox.m_parents[i].m_id.ToString() + ",";
+				}
+			}
+		
+			string str = "success failed (box not started) #" + puzzleBox.m_id + "/" + notDoneBoxes;
+			G.paoWriteOutError(str);
+			G.paoGameReference.paoOpenFile35(str);
+			return false;
+		}
+		
+		G.paoGameReference.paoOpenFile35("success ok #" + puzzleBox.m_id);
+		
+		if(puzzleBox.m_done) {
+			return true;
+		}
+		
+		puzzleBox.paoSetDone();
+
+		for(int i = 0; i < G.paoGameReference._205.Count; ++i) {
+			Sentence dialog = G.paoGameReference._205[i];
+
+			if(dialog.m_onSuccess == id && dialog._31.__35(dialog.m_id)) {
+				dialog._51 = true;
+			}
+		}
+		
+		puzzleBox.m_succeeded = true;
+		puzzleBox.m_scriptEnd.__301();
+		return true;
+	}
+}
+
+//■--------------------------------------------------------------------------------------
+
+public class Box {
+
+	public enum TYPE {
+		PUZZLE = 256,
+		START = 257,
+		STEP = 258,
+		END = 260,
+		CINEMATIC = 259,
+        DESTINY = 261
+	}
+
+	public TYPE m_type;
+	
+	//------------------------------------------------------------------
+
+	public int m_id;
+
+	//------------------------------------------------------------------
+
+	public string m_cinematicName;
+	public string m_cinematicData;
+
+	//------------------------------------------------------------------
+
+	public Script m_scriptStart;
+	public Script m_scriptEnd;
+	public bool m_succeeded;
+	
+	//------------------------------------------------------------------
+
+	public int[] m_parentIds;
+	public int[] m_childIds;
+
+	//------------------------------------------------------------------
+
+	public Box[] m_parents;
+	public Box[] m_children;
+	
+	//------------------------------------------------------------------
+	
+	public string m_path;
+    public int m_idDestinyChoice;
+	
+	//------------------------------------------------------------------
+
+	public bool m_doneAtStart;
+	public Box[] m_defaultChildren;
+	
+	//------------------------------------------------------------------
+	
+	public bool m_done;
+
+	//------------------------------------------------------------------
+
+	public bool m_started;
+	public bool m_finished;
+
+	//==================================================================
+
+	// Box
+
+	//==================================================================
+
+	public Box() {}
+
+	//------------------------------------------------------------------
+	
+	public int paoGetDepth() {
+		int number = 1;
+		for(int i = 0; i < m_path.Length; ++i) {
+			if(m_path[i] == '.') {
+				number++;
+			}
+		}
+		return number;
+	}
+	
+	//------------------------------------------------------------------
+	
+	public bool paoHasChildDoneAtStart() {
+		for(int i = 0; i < m_children.Length; ++i) {
+			if(m_children[i].m_doneAtStart) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	//------------------------------------------------------------------
+
+	public void paoSetDone() {
+		if(m_done) {
+			return;
+		}
+		m_done = true;
+		
+		//if this box is in memory for the current newgame alternative
+		int newgame_alternative = G.paoGameReference.m_optionNewgame;
+		for(int i = newgame_alternative + 1; i < G.paoGameReference._192; ++i) {
+			if(G.paoGameReference._193[i] == m_id) {
+				newgame_alternative = i;
+			}
+		}
+		
+		//update the current newgame alternative
+		if(newgame_alternative != G.paoGameReference.m_optionNewgame) {
+			G.paoGameReference.m_optionNewgame = newgame_alternative;
+			G.paoGameReference.pao_writeOutOptions();
+		}
+	}
+}

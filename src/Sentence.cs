@@ -1,0 +1,397 @@
+/*
+ * A node of a dialogue tree whose visible and removed flags change during play and are saved and
+ * restored. pao_save writes depth-first: this node's two flags, then for each child its m_index
+ * followed by that child's own data. Load reads the same layout. Searches and exclusion checks
+ * recurse down m_children, while HideIfExhausted and FindNextAvailable climb through m_parent. A
+ * node counts as an offered entry when it is a visible player sentence, or a visible non-player
+ * sentence whose first sibling is a player sentence.
+ */
+using System.IO;
+using UnityEngine;
+
+public class Sentence
+{
+    public int[] m_excludedIds;
+    public Dialog m_dialog;
+    public Sentence m_parent;
+    public int m_index;
+    public int m_id;
+    public bool m_isPlayer;
+    public bool m_flagA;
+    public int m_conditionsCount;
+    public string m_speaker = string.Empty;
+    public int m_number = -1;
+    public string m_label = string.Empty;
+    public bool m_flagB;
+    public string m_note = string.Empty;
+    public int m_onShow, m_onSuccess;
+    public bool m_neverHide;
+    public string m_tag = string.Empty;
+    public bool m_flagE;
+    public bool m_showAtStart = true; // pristine (Show at Start)
+    public bool m_doNotSay = true; // Hide Response When Said
+    public SentenceVoice m_voice;
+    public Term m_text;
+    public Script paoScript;
+    public bool m_young;
+    public bool m_flagC;
+    public bool m_flagD;
+    public bool m_accessGranted;
+    public Sentence[] m_children;
+    public bool m_visible;
+    public bool m_removed;
+
+    /// <summary>
+    /// Restores the play-start state for the whole subtree: removed is cleared and visibility is
+    /// set from m_showAtStart.
+    /// </summary>
+    public void paoSubCaption()
+    {
+        m_removed = false;
+        m_visible = m_showAtStart;
+        if (m_children != null)
+        {
+            for (int i = 0; i < m_children.Length; i++)
+            {
+                m_children[i].paoSubCaption();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A root with two leaf children writes visible, removed, index1, visible, removed, index2,
+    /// visible, removed.
+    /// </summary>
+    public void pao_save(Stream stream)
+    {
+        G.paoWriteByteBool(stream, m_visible);
+        G.paoWriteByteBool(stream, m_removed);
+        if (m_children != null)
+        {
+            for (int i = 0; i < m_children.Length; i++)
+            {
+                G.paoWriteByteInt(stream, m_children[i].m_index);
+                m_children[i].pao_save(stream);
+            }
+        }
+    }
+
+    public void Load(Asset asset)
+    {
+        m_visible = asset.pao_readDataBool();
+        m_removed = asset.pao_readDataBool();
+        if (m_children != null)
+        {
+            for (int i = 0; i < m_children.Length; i++)
+            {
+                // Children are matched by their stored m_index, read back as one unsigned byte, so
+                // the saved order need not follow m_children's order.
+                int index = GetChildIndex(asset.pao_readDataInt());
+                try
+                {
+                    m_children[index].Load(asset);
+                }
+                catch
+                {
+                    Debug.Log("index = " + index);
+                    Debug.Log("_4[index - 1] = " + m_children[index - 1].paoScript);
+                }
+            }
+        }
+    }
+
+    public int GetChildCount()
+    {
+        return (m_children == null) ? 0 : m_children.Length;
+    }
+
+    /// <summary>
+    /// Maps an m_index to an array position; returns -1 when it is absent or there are no children.
+    /// </summary>
+    public int GetChildIndex(int ageIndex)
+    {
+        if (m_children == null)
+        {
+            return -1;
+        }
+
+        for (int i = 0; i < m_children.Length; i++)
+        {
+            if (m_children[i].m_index == ageIndex)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    public int GetChildIndex(Sentence sentence)
+    {
+        if (m_children == null)
+        {
+            return -1;
+        }
+
+        for (int i = 0; i < m_children.Length; i++)
+        {
+            if (m_children[i] == sentence)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    /// <summary>
+    /// Depth-first pre-order over the subtree, not checking this node itself. With duplicate ids
+    /// the first one found wins, and id 0 always gives null.
+    /// </summary>
+    public Sentence FindSentence(int id)
+    {
+        if (id == 0 || m_children == null)
+        {
+            return null;
+        }
+
+        for (int i = 0; i < m_children.Length; i++)
+        {
+            if (m_children[i].m_id == id)
+            {
+                return m_children[i];
+            }
+
+            Sentence s = m_children[i].FindSentence(id);
+            if (s != null)
+            {
+                return s;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Id 0 is never excluded.
+    /// </summary>
+    public bool IsExcluded(int id)
+    {
+        if (id == 0 || m_excludedIds == null)
+        {
+            return false;
+        }
+
+        for (int i = 0; i < m_excludedIds.Length; i++)
+        {
+            if (m_excludedIds[i] == id)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public SceneObj GetSpeaker()
+    {
+        // Player sentences and the root speak as the active player's _395. "VOICE-OVER" uses _430
+        // of the Scene from paoOpenFile55. Any other speaker is looked up by name.
+        if (m_isPlayer || m_parent == null)
+        {
+            Player p = G.paoGameReference.getActivePlayer();
+            if (p == null)
+            {
+                return null;
+            }
+
+            return p._395;
+        }
+        
+        if (m_speaker == "VOICE-OVER")
+        {
+            Scene scene = G.paoGameReference.paoOpenFile55();
+            if (scene == null)
+            {
+                return null;
+            }
+
+            return scene._430;
+        }
+
+        return G.paoGameReference.paoOpenFile62(string.Empty, m_speaker);
+    }
+
+    /// <summary>
+    /// Needs m_children to be non-null.
+    /// </summary>
+    public int CountVisiblePlayerChildren()
+    {
+        int count = 0;
+        for (int i=0; i<m_children.Length; i++) 
+        {
+            if (m_children[i].m_visible && m_children[i].m_isPlayer) {
+                count++;
+            }
+        }
+        return count;
+    }
+
+    public int GetVisiblePlayerTextLength()
+    {
+        int length = 0;
+        for (int i=0; i<m_children.Length; i++) 
+        {
+            if (m_children[i].m_visible && m_children[i].m_isPlayer) {
+                length += m_children[i].m_text.__439().Length;
+            }
+        }
+        return length;
+    }
+
+    public int CountVisibleChildren()
+    {
+        int count = 0;
+        // Counts only when the first child is a player sentence; m_children must then be
+        // non-empty.
+        if (m_children == null || !m_children[0].m_isPlayer)
+        {
+            return count;
+        }
+
+        for (int i=0; i<m_children.Length; i++) 
+        {
+            if (m_children[i].m_visible) {
+                count++;
+            }
+        }
+        return count;
+    }
+
+    /// <summary>
+    /// Climbs through ancestors until a parent has visible children. Returns that parent's first
+    /// visible child not yet m_accessGranted, or null. The search covers the parent's children, so
+    /// this node itself can be returned.
+    /// </summary>
+    public Sentence FindNextAvailable()
+    {
+        if (m_parent == null)
+            return null;
+
+        if (m_parent.CountVisibleChildren() > 0)
+        {
+            for (int i = 0; i < m_parent.m_children.Length; i++)
+            {
+                Sentence s = m_parent.m_children[i];
+                if (s.m_visible && !s.m_accessGranted)
+                {
+                    return s;
+                }
+            }
+            return null;
+        }
+        return m_parent.FindNextAvailable();
+    }
+
+    public bool HasVisibleDescendant(bool skipThis = true)
+    {
+        if (!skipThis)
+        {
+            if (m_isPlayer && m_visible)
+            {
+                return true;
+            }
+
+            // A visible non-player reply counts only when its siblings begin with a player
+            // sentence.
+            if (!m_isPlayer && m_visible && m_parent != null && m_parent.m_children[0].m_isPlayer)
+            {
+                return true;
+            }
+        }
+
+        if (m_children != null)
+        {
+            for (int i = 0; i < m_children.Length; i++)
+            {
+                if (m_children[i].HasVisibleDescendant(false))
+                {
+                    return true;
+                }
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Hides this node, then each ancestor in turn, while none has a visible descendant. It stops
+    /// at the first ancestor that still has one, or at any m_neverHide node. E.g. once a choice's
+    /// last reply is hidden, the choice hides and then its parent is checked.
+    /// </summary>
+    public void HideIfExhausted()
+    {
+        if (m_neverHide)
+        {
+            return;
+        }
+
+        if (HasVisibleDescendant(true))
+        {
+            return;
+        }
+
+        m_visible = false;
+
+        if (m_parent == null)
+        {
+            return;
+        }
+
+        m_parent.HideIfExhausted();
+    }
+
+    public bool CanShow(int idToShow)
+    {
+        if (idToShow == 0)
+        {
+            return false;
+        }
+
+        // False when any non-removed node in the subtree lists the id in m_excludedIds. Removed
+        // nodes' own lists are ignored, but their children are still checked.
+        if (!m_removed && IsExcluded(idToShow))
+        {
+            return false;
+        }
+
+        if (m_children != null)
+        {
+            for (int i = 0; i < m_children.Length; i++)
+            {
+                if (!m_children[i].CanShow(idToShow))
+                {
+                    return false;
+                }
+            }
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// Pending only when m_onSuccess names, via _196.__230, a PUZZLE box whose _419 is still false.
+    /// CinematicPlayer.CompleteBox is one place that sets _419.
+    /// </summary>
+    public bool IsPuzzlePending()
+    {
+        if (m_onSuccess == 0)
+        {
+            return false;
+        }
+
+        Box box = G.paoGameReference._196.__230(m_onSuccess);
+        if (box == null || box._55 != Box.TYPE.PUZZLE)
+        {
+            return false;
+        }
+
+        return !box._419;
+    }
+}

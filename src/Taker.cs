@@ -1,0 +1,6 @@
+public class Taker {
+    public Obj pao_currentObject;
+    public float progress;
+    public int x;
+    public int y;
+}

@@ -1,0 +1,8 @@
+public class Variable {
+    public string name;
+    public string value;
+    public void paoSubCaption() {
+        this.name = string.Empty;
+        this.value = string.Empty;
+    }
+}
