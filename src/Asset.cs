@@ -279,7 +279,7 @@ public class Asset
 		// Reads one string per entry of G.paoGameReference._182, into the matching slot of _583.
 		for (int i=0; i<G.paoGameReference._182.Length; i++)
 		{
-            term._583[i] = paoReadDataString();
+            term.texts[i] = paoReadDataString();
 		}
 		return term;
 	}
@@ -315,13 +315,13 @@ public class Asset
         {
             sprite._579 = paoReadDataInt16();
             sprite._580 = paoReadDataInt16();
-            sprite._577 = paoReadDataString();
+            sprite.fileName = paoReadDataString();
         }
         else
         {
-            sprite._388 = terminalStringLength;
+            sprite.fileOffset = terminalStringLength;
             sprite.m_paoFileLength = fileSize;
-            sprite._578 = offsetInParentFile;
+            sprite.alternativeLength = offsetInParentFile;
             sprite._579 = paoReadDataInt16();
             sprite._580 = paoReadDataInt16();
         }
@@ -340,14 +340,14 @@ public class Asset
         }
 
         BackgroundSprite backgroundSprite = new BackgroundSprite();
-        backgroundSprite._436 = pao_readDataInt(); // offset colum
-        backgroundSprite._435 = pao_readDataInt(); // offset row
+        backgroundSprite.tileRows = pao_readDataInt(); // offset colum
+        backgroundSprite.tileColumns = pao_readDataInt(); // offset row
         backgroundSprite.width = paoReadDataInt16(); // full image width
         backgroundSprite.height = paoReadDataInt16(); // full image height
-        backgroundSprite._365 = new Sprite[j];
+        backgroundSprite.sprites = new Sprite[j];
 
         for (i=0; i<j; i++) {
-            backgroundSprite._365[i] = paoCreateSprite();
+            backgroundSprite.sprites[i] = paoCreateSprite();
         }
 
         return backgroundSprite;
@@ -380,7 +380,7 @@ public class Asset
         {
             case Sound.TYPE.SFX:
             {
-                sound._388 = paoReadDataInt32();
+                sound.fileOffset = paoReadDataInt32();
                 sound.m_paoFileLength = paoReadDataInt32();
                 sound.name = paoReadDataString();
 
@@ -388,29 +388,29 @@ public class Asset
                 // length 5044 and skip 44 become 1044 and 5000.
                 int bytesToAddToOffset = paoReadDataInt32();
                 int remaining = sound.m_paoFileLength - bytesToAddToOffset;
-                sound._388 += bytesToAddToOffset;
+                sound.fileOffset += bytesToAddToOffset;
                 sound.m_paoFileLength = remaining;
 
                 sound.pao_isStereo = paoReadDataInt32() == 2;
                 sound.pao_SFXSampleRate = paoReadDataInt32();
-                sound._574 = paoReadDataInt32() == 16;
+                sound.is16Bit = paoReadDataInt32() == 16;
 
                 // _575 multiplies a factor of 2 for stereo and 2 for 16-bit; _576 holds only the
                 // 16-bit factor. Stereo 16-bit gives 4 and 2, so 5000 remaining bytes make
                 // pao_length 1250.
-                sound._575 = 1;
-                sound._576 = 1;
+                sound.optionA = 1;
+                sound.optionB = 1;
                 if (sound.pao_isStereo)
                 {
-                    sound._575 *= 2;
+                    sound.optionA *= 2;
                 }
-                if (sound._574)
+                if (sound.is16Bit)
                 {
-                    sound._575 *= 2;
-                    sound._576 *= 2;
+                    sound.optionA *= 2;
+                    sound.optionB *= 2;
                 }
 
-                sound.pao_length = remaining / sound._575;
+                sound.pao_length = remaining / sound.optionA;
             }
             break;
 

@@ -20,6 +20,7 @@ public class CameraBehavior : MonoBehaviour
     {
         if (G.m_isGameLoaded)
         {
+            G.pao_loadingFileStatus.__28();
             if (!G.pao_loadingFileStatus.IsBusy())
             {
                 G.paoGameReference.__28();

@@ -13,6 +13,7 @@ public class Cinematic
     public List<CinematicText>[] m_subtitles;
     public float m_aspectRatio; // width / height
     public bool m_hasSubtitles;
+    public bool _6; // a click may skip this cinematic
 
     public CinematicText GetSubtitle(float time, int lastSub = 0)
     {

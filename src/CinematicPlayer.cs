@@ -71,7 +71,7 @@ public class CinematicPlayer
         Stop();
         m_sound.Stop();
 
-        Cinematic cinematic = G.paoGameReference.paoOpenFile51(box._9);
+        Cinematic cinematic = G.paoGameReference.paoOpenFile51(box.m_cinematicName);
         if (cinematic == null)
         {
             // Every early exit still calls CompleteBox, so the box is finished as if the video had
@@ -137,7 +137,7 @@ public class CinematicPlayer
             m_waitingForSound = true;
         }
 
-        m_cinematic = G.paoGameReference.paoOpenFile51(box._9);
+        m_cinematic = G.paoGameReference.paoOpenFile51(box.m_cinematicName);
         m_box = box;
 
         paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.OPAQUE));
@@ -184,8 +184,8 @@ public class CinematicPlayer
 
     public void CompleteBox(Box box)
     {
-        box._419 = true;
-        G.paoGameReference.paoOpenFile73(box._410);
+        box.m_done = true;
+        G.paoGameReference.paoOpenFile73(box.m_cinematicData);
     }
 
     public void Update()
@@ -193,7 +193,7 @@ public class CinematicPlayer
         // Nothing advances until the sound reports _570; then time and frame restart at zero.
         if (m_waitingForSound)
         {
-            if (m_sound._570 == null)
+            if (m_sound.audioClip == null)
             {
                 return;
             }
@@ -211,13 +211,13 @@ public class CinematicPlayer
 
         // While the audio source plays, its playback time is the clock; otherwise m_time grows by
         // pao_fadingRate each Update.
-        if (m_sound._569 == null || !m_sound.isAudioSourcePlaying())
+        if (m_sound.audioSource == null || !m_sound.isAudioSourcePlaying())
         {
             m_time += G.paoGameReference.pao_fadingRate;
         }
         else
         {
-            m_time = m_sound._569.time;
+            m_time = m_sound.audioSource.time;
         }
 
         // Time 3.0 in a 12-second, 300-frame video gives frame 75. Reaching pao_length finishes
@@ -270,7 +270,7 @@ public class CinematicPlayer
 
         G.paoGraphicDevice.DrawSprite(paoSpriteMaterial, rectangle, 1);
 
-        if (G.paoGameReference._212 != CUEAVE.FALSE)
+        if (G.paoGameReference._212 != SUBTITLE.NONE)
         {
             // The scan resumes from the last shown subtitle, passing its m_index as the list
             // position.

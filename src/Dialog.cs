@@ -52,7 +52,7 @@ public class Dialog
             if (s != null && !s.IsPuzzlePending() && !s.m_removed) // given Sentence exists and needs to be shown
             {
                 s.m_visible = true; // show the Sentence
-                G.paoGameReference._196.__27(s.m_onShow);
+                G.paoGameReference._196.paoSucceed(s.m_onShow);
             }
         }
     }

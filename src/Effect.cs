@@ -59,7 +59,7 @@ public class Effect
             for (int i = 0; i < paoEffectArray.Length; i++)
             {
                 // Each item gets __52 before it is dropped.
-                paoEffectArray[i].__52();
+                paoEffectArray[i].cleanMemory();
                 paoEffectArray[i] = null;
             }
             paoEffectArray = null;

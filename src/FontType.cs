@@ -446,9 +446,9 @@ public class FontType
                 //
                 uv[indexVertices + 0].x = m_paoCharacterRectArray[chIndex].x / (float)m_textureSize;
                 uv[indexVertices + 0].y = 1.0f - (m_paoCharacterRectArray[chIndex].y / (float)m_textureSize);
-                uv[indexVertices + 1].x = m_paoCharacterRectArray[chIndex].Right() / (float)m_textureSize;
+                uv[indexVertices + 1].x = m_paoCharacterRectArray[chIndex].__222() / (float)m_textureSize;
                 uv[indexVertices + 1].y = 1.0f - (m_paoCharacterRectArray[chIndex].y / (float)m_textureSize);
-                uv[indexVertices + 2].x = m_paoCharacterRectArray[chIndex].Right() / (float)m_textureSize;
+                uv[indexVertices + 2].x = m_paoCharacterRectArray[chIndex].__222() / (float)m_textureSize;
                 uv[indexVertices + 2].y = 1.0f - (m_paoCharacterRectArray[chIndex].Bottom() / (float)m_textureSize);
                 uv[indexVertices + 3].x = m_paoCharacterRectArray[chIndex].x / (float)m_textureSize;
                 uv[indexVertices + 3].y = 1.0f - (m_paoCharacterRectArray[chIndex].Bottom() / (float)m_textureSize);

@@ -1,7 +1,7 @@
 public class Goal
 {
 	public string name;
-	public GoalState[] pelriraGoalStateArray;
+	public GoalState[] paoGoalStateArray;
 	public int _269;
 	public bool _228;
 
@@ -9,54 +9,54 @@ public class Goal
 	{
 	}
 
-	public void pelriraRead()
+	public void paoRead()
 	{
 		_269 = -1;
 	}
 
-	public void pelriraDestroySprite()
+	public void paoDestroySprite()
 	{
 		_269 = -1;
 	}
 
 	public int __36()
 	{
-		return pelriraGoalStateArray.Length;
+		return paoGoalStateArray.Length;
 	}
 
-	public string pelriraOpenFile76()
+	public string paoOpenFile76()
 	{
 		if (_269 < 0 || _269 >= __36())
 			return string.Empty;
 
-		return pelriraGoalStateArray[_269].name;
+		return paoGoalStateArray[_269].name;
 	}
 
-	public int pelriraOpenFile77(string name)
+	public int paoOpenFile77(string name)
 	{
 		// find the goal name match
 		
-		for (int i = 0; i < pelriraGoalStateArray.Length; ++i)
+		for (int i = 0; i < paoGoalStateArray.Length; ++i)
 		{
-			if (G.Compare(pelriraGoalStateArray[i].name, name) == 0)
+			if (G.Compare(paoGoalStateArray[i].name, name) == 0)
 				return i;
 		}
 
 		return -1;
 	}
 
-	public void pelriraOpenFile78(string state = "")
+	public void paoOpenFile78(string state = "")
 	{
 		if (_228)
 			return;
 
-		pelriraOpenFile83();
+		paoOpenFile83();
 
 		int index = 0;
 
 		if (state != string.Empty)
 		{
-			index = pelriraOpenFile77(state);
+			index = paoOpenFile77(state);
 
 			if (index == -1)
 				return;
@@ -64,20 +64,20 @@ public class Goal
 
 		_269 = index;
 
-		pelriraGoalStateArray[_269]._270.__301();
+		paoGoalStateArray[_269]._270.__301();
 	}
 	
-	public void pelriraOpenFile79()
+	public void paoOpenFile79()
 	{
 		if (_269 == -1 || _228)
 			return;
 
 		_269 = -1;
 
-		pelriraOpenFile83();
+		paoOpenFile83();
 	}
 
-	public void pelriraOpenFile80(int index)
+	public void paoOpenFile80(int index)
 	{
 		if (_269 == -1 || _228)
 			return;
@@ -85,41 +85,41 @@ public class Goal
 		if (index < -1 || index >= __36())
 			return;
 
-		pelriraOpenFile83();
+		paoOpenFile83();
 
 		_228 = true;
-		pelriraGoalStateArray[_269]._39.__301();
+		paoGoalStateArray[_269]._39.__301();
 		_228 = false;
 
 		_269 = index;
 
 		if (_269 != -1)
-			pelriraGoalStateArray[_269]._270.__301();
+			paoGoalStateArray[_269]._270.__301();
 	}
 
-	public void pelriraOpenFile81()
+	public void paoOpenFile81()
 	{
 		if (_269 == -1 || _228)
 			return;
 
 		if (_269 + 1 >= __36())
-			pelriraOpenFile80(-1);
+			paoOpenFile80(-1);
 		else
-			pelriraOpenFile80(_269 + 1);
+			paoOpenFile80(_269 + 1);
 	}
 
-	public void pelriraOpenFile82()
+	public void paoOpenFile82()
 	{
 		if (_269 <= 0 || _228)
 			return;
 
-		pelriraOpenFile80(_269 - 1);
+		paoOpenFile80(_269 - 1);
 	}
 
-	public void pelriraOpenFile83()
+	public void paoOpenFile83()
 	{
-		Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+		Scene currentScene = G.paoGameReference.paoOpenFile55();
 		if (currentScene != null)
-			currentScene.pelriraOpenFile83(this);
+			currentScene.paoOpenFile83(this);
 	}
 }

@@ -7,25 +7,25 @@ public class GraphicsDevice
 	public Vector2[] tempUVs;
 	public int[] triangles;
 	public Mesh mesh;
-	public Matrix4x4 pelrira4x4Transform;
+	public Matrix4x4 pao4x4Transform;
 
-	public void pelriraResetGraphicDevice()
+	public void paoResetGraphicDevice()
 	{
-		pelrira4x4Transform.SetTRS(new Vector3(-1, 1, 0), Quaternion.identity, new Vector3(2, 2, 1));
+		pao4x4Transform.SetTRS(new Vector3(-1, 1, 0), Quaternion.identity, new Vector3(2, 2, 1));
 	}
 
-	public void pelriraOpenFile86(Rectangle rc)
+	public void paoOpenFile86(Rectangle rc)
 	{
-		float w = (rc.width / (float)G.pelrira_screenView.width) * G.pelriraViewRatio * 2;
-		float h = (rc.height / (float)G.pelrira_screenView.height) * 2;
+		float w = (rc.width / (float)G.pao_screenView.width) * G.paoViewRatio * 2;
+		float h = (rc.height / (float)G.pao_screenView.height) * 2;
 
 		Vector3 position = new Vector3(rc.x, rc.y, 0);
 		position = Camera.main.ScreenToWorldPoint(position);
 
-		pelrira4x4Transform.SetTRS(new Vector3(position.x, -position.y, 0), Quaternion.identity, new Vector3(w, h, 1));
+		pao4x4Transform.SetTRS(new Vector3(position.x, -position.y, 0), Quaternion.identity, new Vector3(w, h, 1));
 	}
 
-	public void pelriraSetup4x4Transform(Rectangle rc)
+	public void paoSetup4x4Transform(Rectangle rc)
 	{
 		float screenWidth;
 		float screenHeight;
@@ -33,39 +33,39 @@ public class GraphicsDevice
 		float h;
 		Vector3 position;
 
-		if (G.pelriraGameReference == null)
+		if (G.paoGameReference == null)
 		{
 			screenWidth = 1920;
 			screenHeight = 1080;
 		}
 		else
 		{
-			screenWidth = G.pelriraGameReference.pelriraScreenArea.width;
-			screenHeight = G.pelriraGameReference.pelriraScreenArea.height;
+			screenWidth = G.paoGameReference.paoScreenArea.width;
+			screenHeight = G.paoGameReference.paoScreenArea.height;
 		}
 
-		w = (rc.width / screenWidth) * G.pelriraViewRatio * 2;
+		w = (rc.width / screenWidth) * G.paoViewRatio * 2;
 		h = (rc.height / screenHeight) * 2;
 
 		position = new Vector3();
-		position.x = ((float)rc.x / screenWidth * 2f - 1f) * G.pelriraViewRatio;
+		position.x = ((float)rc.x / screenWidth * 2f - 1f) * G.paoViewRatio;
 		position.y = (float)-rc.y / screenHeight * 2f + 1f;
 		position.z = 0;
 
-		pelrira4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
+		pao4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
 	}
 
-	public void pelriraOpenFile88(Rectangle rc)
+	public void paoOpenFile88(Rectangle rc)
 	{
-		float w = ((float)rc.width / 10f / G.pelriraGameReference.pelriraScreenArea.width) * G.pelriraViewRatio * 2;
-		float h = ((float)rc.height / 10f / G.pelriraGameReference.pelriraScreenArea.height) * 2;
+		float w = ((float)rc.width / 10f / G.paoGameReference.paoScreenArea.width) * G.paoViewRatio * 2;
+		float h = ((float)rc.height / 10f / G.paoGameReference.paoScreenArea.height) * 2;
 
 		Vector3 position = new Vector3();
-		position.x = ((float)rc.x / 10f / G.pelriraGameReference.pelriraScreenArea.width * 2f - 1f) * G.pelriraViewRatio;
-		position.y = (float)-rc.y / 10f / G.pelriraGameReference.pelriraScreenArea.height * 2f + 1f;
+		position.x = ((float)rc.x / 10f / G.paoGameReference.paoScreenArea.width * 2f - 1f) * G.paoViewRatio;
+		position.y = (float)-rc.y / 10f / G.paoGameReference.paoScreenArea.height * 2f + 1f;
 		position.z = 0;
 
-		pelrira4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
+		pao4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
 	}
 
 	public GraphicsDevice()
@@ -114,7 +114,7 @@ public class GraphicsDevice
 		mesh.Optimize();
 	}
 
-	public void pelriraOpenFile89(Rectangle rc, int width, int height, bool rotated = false, bool flipped = false)
+	public void paoOpenFile89(Rectangle rc, int width, int height, bool rotated = false, bool flipped = false)
 	{
 		float u = rc.x / (float)width;
 		float v = 1f - rc.y / (float)height;
@@ -156,80 +156,80 @@ public class GraphicsDevice
 		mesh.uv = tempUVs;
 	}
 
-	public void pelriraOpenFile90()
+	public void paoOpenFile90()
 	{
 		mesh.uv = uvs;
 	}
 
-	public void pelriraOpenFile91()
+	public void paoOpenFile91()
 	{
-		pelriraOpenFile86(G.pelriraScreenRect);
+		paoOpenFile86(G.paoScreenRect);
 
-		RenderTexture old = G.pelriraSetNewRenderTarget(G.pelriraGameReference.pelriraTextureRender);
+		RenderTexture old = G.paoSetNewRenderTarget(G.paoGameReference.paoTextureRender);
 		G.__97();
 
-		G.m_pelriraMaterialOpaque.mainTexture = old;
-		pelrira_assignMaterial(G.m_pelriraMaterialOpaque);
-		G.m_pelriraMaterialOpaque.mainTexture = null;
+		G.m_paoMaterialOpaque.mainTexture = old;
+		pao_assignMaterial(G.m_paoMaterialOpaque);
+		G.m_paoMaterialOpaque.mainTexture = null;
 		G.__96(old);
 
-		if (G.pelriraScreenRect.x > 0)
+		if (G.paoScreenRect.x > 0)
 		{
-			int extra = G.pelrira_screenView.width - G.pelriraScreenRect.width;
+			int extra = G.pao_screenView.width - G.paoScreenRect.width;
 			int left = extra / 2;
 			int right = extra / 2 + extra % 2;
 
-			pelriraOpenFile86(new Rectangle(0, 0, left, G.pelrira_screenView.height));
-			pelrira_assignMaterial(G.m_pelriraMaterialClearOpaque);
-			pelriraOpenFile86(new Rectangle(G.pelrira_screenView.width - right, 0, right, G.pelrira_screenView.height));
-			pelrira_assignMaterial(G.m_pelriraMaterialClearOpaque);
+			paoOpenFile86(new Rectangle(0, 0, left, G.pao_screenView.height));
+			pao_assignMaterial(G.m_paoMaterialClearOpaque);
+			paoOpenFile86(new Rectangle(G.pao_screenView.width - right, 0, right, G.pao_screenView.height));
+			pao_assignMaterial(G.m_paoMaterialClearOpaque);
 		}
 	}
 
-	public void pelriraOpenFile92(Texture texture, Effect fx)
+	public void paoOpenFile92(Texture texture, Effect fx)
 	{
-		pelriraSetup4x4Transform(G.pelriraGameReference.pelriraScreenArea);
+		paoSetup4x4Transform(G.paoGameReference.paoScreenArea);
 
 		// bind texture
-		fx.pelriraFormatText(texture, G.pelriraGameReference.pelriraScreenArea, false);
+		fx.paoFormatText(texture, G.paoGameReference.paoScreenArea, false);
 	}
 
 	public void DrawSprite(Material material, Rectangle rc, float opacity = 1f)
 	{
-		pelriraSetup4x4Transform(rc);
+		paoSetup4x4Transform(rc);
 
 		// bind texture
-		pelrira_assignMaterial(material, opacity);
+		pao_assignMaterial(material, opacity);
 	}
 
 	public void DrawSprite(Texture2D texture, Effect fx, Rectangle rc)
 	{
-		pelriraSetup4x4Transform(rc);
+		paoSetup4x4Transform(rc);
 
 		// bind texture
-		fx.pelriraFormatText(texture, rc, true);
+		fx.paoFormatText(texture, rc, true);
 	}
 
 	public void DrawSprite(Frame frame, Rectangle rc, float opacity = 1)
 	{
-		pelriraOpenFile88(rc);
+		paoOpenFile88(rc);
 
-		pelriraOpenFile89(frame.m_source, frame.m_sprite._579, frame.m_sprite._580, frame._385, frame._386);
+		paoOpenFile89(frame.m_source, frame.m_sprite._579, frame.m_sprite._580, frame._385, frame._386);
 
 		// bind texture
-		pelrira_assignMaterial(frame.m_sprite.pelriraSpriteMaterial, opacity);
+		pao_assignMaterial(frame.m_sprite.paoSpriteMaterial, opacity);
 
-		pelriraOpenFile90();
+		paoOpenFile90();
 	}
 
 	public void DrawSprite(BackgroundSprite sprite, Rectangle rc, Effect fx)
 	{
-		if (sprite._436 == 0)
+		if (sprite.tileRows == 0)
 		{
 			if (fx == null)
-				DrawSprite(sprite._365[0].pelriraSpriteMaterial, rc);
+				DrawSprite(sprite.sprites[0].paoSpriteMaterial, rc);
 			else
-				DrawSprite(sprite._365[0].pelriraTexture2D, fx, rc);
+				DrawSprite(sprite.sprites[0].paoTexture2D, fx, rc);
 		}
 		else
 		{
@@ -240,31 +240,31 @@ public class GraphicsDevice
 			w = w / sprite.width;
 			h = h / sprite.height;
 
-			for (int y = 0; y < (sprite._436); ++y)
+			for (int y = 0; y < (sprite.tileRows); ++y)
 			{
-				for (int x = 0; x < (sprite._435); ++x)
+				for (int x = 0; x < (sprite.tileColumns); ++x)
 				{
-					int index = (y * (sprite._435) + x);
+					int index = (y * (sprite.tileColumns) + x);
 
 					Rectangle newRc = new Rectangle(rc.x + x * w, rc.y + y * h, w, h);
-					pelriraSetup4x4Transform(newRc);
+					paoSetup4x4Transform(newRc);
 
 					if (fx == null)
-						pelrira_assignMaterial(sprite._365[index].pelriraSpriteMaterial);
+						pao_assignMaterial(sprite.sprites[index].paoSpriteMaterial);
 					else
-						fx.pelriraFormatText(sprite._365[index].pelriraTexture2D, newRc, true);
+						fx.paoFormatText(sprite.sprites[index].paoTexture2D, newRc, true);
 				}
 			}
 		}
 	}
 
-	public void pelrira_assignMaterial(Material material, float opacity = 1)
+	public void pao_assignMaterial(Material material, float opacity = 1)
 	{
 		if (material != null)
 		{
 			if (opacity != 1)
 			{
-				if (G.pelriraGameReference.isShaderAlphaPost)
+				if (G.paoGameReference.isShaderAlphaPost)
 					material.color = new Color(1, 1, 1, opacity);
 				else
 					material.color = new Color(opacity, opacity, opacity, opacity);
@@ -274,7 +274,7 @@ public class GraphicsDevice
 			{
 				if (material.SetPass(i))
 				{
-					Graphics.DrawMeshNow(mesh, pelrira4x4Transform);
+					Graphics.DrawMeshNow(mesh, pao4x4Transform);
 				}
 			}
 
@@ -284,13 +284,13 @@ public class GraphicsDevice
 		}
 	}
 
-	public void pelriraOpenFile94(Material material, int pass, float opacity = 1)
+	public void paoOpenFile94(Material material, int pass, float opacity = 1)
 	{
 		if (material != null)
 		{
 			if (opacity != 1)
 			{
-				if (G.pelriraGameReference.isShaderAlphaPost)
+				if (G.paoGameReference.isShaderAlphaPost)
 					material.color = new Color(1, 1, 1, opacity);
 				else
 					material.color = new Color(opacity, opacity, opacity, opacity);
@@ -298,7 +298,7 @@ public class GraphicsDevice
 
 			if (material.SetPass(pass))
 			{
-				Graphics.DrawMeshNow(mesh, pelrira4x4Transform);
+				Graphics.DrawMeshNow(mesh, pao4x4Transform);
 			}
 
 			// reset
@@ -307,7 +307,7 @@ public class GraphicsDevice
 		}
 	}
 
-	public void pelrira_drawMesh(Mesh mesh, Material material)
+	public void pao_drawMesh(Mesh mesh, Material material)
 	{
 		for (int i = 0; i < material.passCount; i++)
 		{

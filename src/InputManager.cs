@@ -57,7 +57,7 @@ public class InputManager
 
 			if (_278)
 			{
-				if (!isDown && (G.pelriraGameReference._24 - _279) > 0.1f)
+				if (!isDown && (G.paoGameReference._24 - _279) > 0.1f)
 				{
 					_278 = false;
 					_279 = 0;
@@ -66,15 +66,15 @@ public class InputManager
 			else if (isDown)
 			{
 				_278 = true;
-				_279 = G.pelriraGameReference._24;
+				_279 = G.paoGameReference._24;
 				isLeftButtonPressed = true;
 			}
 
-			if (G.pelriraGameReference._181)
+			if (G.paoGameReference._181)
 			{
-				if (G.pelriraGameReference._207.pelriraIsValid())
+				if (G.paoGameReference._207.paoIsValid())
 				{
-					if (G.pelriraGameReference._207._40 != null)
+					if (G.paoGameReference._207.speaker != null)
 					{
 						if (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X))
 						{
@@ -88,15 +88,15 @@ public class InputManager
 		{
 			if (Input.touchCount >= 4)
 			{
-				G.pelriraGameReference.pelriraOpenFile36(true);
+				G.paoGameReference.paoOpenFile36(true);
 				return;
 			}
 
-			if (G.pelriraGameReference._181)
+			if (G.paoGameReference._181)
 			{
-				if (G.pelriraGameReference._207.pelriraIsValid())
+				if (G.paoGameReference._207.paoIsValid())
 				{
-					if (G.pelriraGameReference._207._40 != null)
+					if (G.paoGameReference._207.speaker != null)
 					{
 						if (Input.touchCount == 3)
 						{
@@ -111,7 +111,7 @@ public class InputManager
 				if (m_isSecondDownTime == 0)
 				{
 					isTouchSecond = true;
-					m_isSecondDownTime = G.pelriraGameReference._24;
+					m_isSecondDownTime = G.paoGameReference._24;
 				}
 			}
 			else
@@ -139,7 +139,7 @@ public class InputManager
 					if (!_278)
 					{
 						_278 = true;
-						_279 = G.pelriraGameReference._24;
+						_279 = G.paoGameReference._24;
 					}
 					break;
 				default:
@@ -162,7 +162,7 @@ public class InputManager
 
 			if (m_isRightDown)	// released
 			{
-				if (!isDown && (G.pelriraGameReference._24 - m_isRightDownTime) > 0.1f)
+				if (!isDown && (G.paoGameReference._24 - m_isRightDownTime) > 0.1f)
 				{
 					m_isRightDown = false;
 					m_isRightDownTime = 0;
@@ -171,7 +171,7 @@ public class InputManager
 			else if (isDown)	// pressed
 			{
 				m_isRightDown = true;
-				m_isRightDownTime = G.pelriraGameReference._24;
+				m_isRightDownTime = G.paoGameReference._24;
 				isRightButtonPressed = true;
 			}
 		}
@@ -183,7 +183,7 @@ public class InputManager
 
 			if (m_isMiddleDown)	// released
 			{
-				if (!isDown && (G.pelriraGameReference._24 - m_isMiddleDownTime) > 0.1f)
+				if (!isDown && (G.paoGameReference._24 - m_isMiddleDownTime) > 0.1f)
 				{
 					m_isMiddleDown = false;
 					m_isMiddleDownTime = 0;
@@ -192,17 +192,17 @@ public class InputManager
 			else if (isDown)
 			{
 				m_isMiddleDown = true;
-				m_isMiddleDownTime = G.pelriraGameReference._24;
+				m_isMiddleDownTime = G.paoGameReference._24;
 				isMiddleButtonPressed = true;
 			}
 		}
 
-		Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+		Scene currentScene = G.paoGameReference.paoOpenFile55();
 
 		if (!G._76)
 		{
-			_276 = (int)((float)Input.mousePosition.x / (float)G.pelrira_screenView.width * G.pelriraGameReference.pelriraScreenArea.width);
-			_277 = G.pelriraGameReference.pelriraScreenArea.height - (int)((float)Input.mousePosition.y / (float)G.pelrira_screenView.height * G.pelriraGameReference.pelriraScreenArea.height);
+			_276 = (int)((float)Input.mousePosition.x / (float)G.pao_screenView.width * G.paoGameReference.paoScreenArea.width);
+			_277 = G.paoGameReference.paoScreenArea.height - (int)((float)Input.mousePosition.y / (float)G.pao_screenView.height * G.paoGameReference.paoScreenArea.height);
 
 			if (currentScene == null)
 			{
@@ -217,8 +217,8 @@ public class InputManager
 		}
 		else if (Input.touchCount > 0)
 		{
-			_276 = (int)((float)Input.touches[0].position.x / (float)G.pelrira_screenView.width * G.pelriraGameReference.pelriraScreenArea.width);
-			_277 = G.pelriraGameReference.pelriraScreenArea.height - (int)((float)Input.touches[0].position.y / (float)G.pelrira_screenView.height * G.pelriraGameReference.pelriraScreenArea.height);
+			_276 = (int)((float)Input.touches[0].position.x / (float)G.pao_screenView.width * G.paoGameReference.paoScreenArea.width);
+			_277 = G.paoGameReference.paoScreenArea.height - (int)((float)Input.touches[0].position.y / (float)G.pao_screenView.height * G.paoGameReference.paoScreenArea.height);
 
 			if (currentScene == null)
 			{
@@ -241,22 +241,22 @@ public class InputManager
 		}
 
 		// update mouse cursor
-		G.pelriraGameReference.pelriraPlayersCaptionLocationInSceneX = _276;
-		G.pelriraGameReference.pelriraPlayersCaptionLocationInSceneY = _277;
-		G.pelriraGameReference.pelriraCaptionLocationInSceneX = x;
-		G.pelriraGameReference.pelriraCaptionLocationInSceneY = y;
-		G.pelriraGameReference.pelriraCursorSprite.Set(_276 - G.pelriraGameReference.pelriraInventoryCellWidth / 2, _277 - G.pelriraGameReference.pelriraInventoryCellHeight / 2, G.pelriraGameReference.pelriraInventoryCellWidth, G.pelriraGameReference.pelriraInventoryCellHeight);
-		if (G.pelriraGameReference._225 != null)
+		G.paoGameReference.paoPlayersCaptionLocationInSceneX = _276;
+		G.paoGameReference.paoPlayersCaptionLocationInSceneY = _277;
+		G.paoGameReference.paoCaptionLocationInSceneX = x;
+		G.paoGameReference.paoCaptionLocationInSceneY = y;
+		G.paoGameReference.paoCursorSprite.Set(_276 - G.paoGameReference.paoInventoryCellWidth / 2, _277 - G.paoGameReference.paoInventoryCellHeight / 2, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
+		if (G.paoGameReference._225 != null)
 		{
-			G.pelriraGameReference._225._363.Set(_276 - G.pelriraGameReference.pelriraInventoryCellWidth / 2, _277 - G.pelriraGameReference.pelriraInventoryCellHeight / 2, G.pelriraGameReference.pelriraInventoryCellWidth, G.pelriraGameReference.pelriraInventoryCellHeight);
+			G.paoGameReference._225._363.Set(_276 - G.paoGameReference.paoInventoryCellWidth / 2, _277 - G.paoGameReference.paoInventoryCellHeight / 2, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
 
-			if (G.pelriraGameReference._225._364 != null)
-				G.pelriraGameReference._225._364.Set(_276 - G.pelriraGameReference.pelriraInventoryCellWidth / 2, _277 - G.pelriraGameReference.pelriraInventoryCellHeight / 2, G.pelriraGameReference.pelriraInventoryCellWidth, G.pelriraGameReference.pelriraInventoryCellHeight);
+			if (G.paoGameReference._225._364 != null)
+				G.paoGameReference._225._364.Set(_276 - G.paoGameReference.paoInventoryCellWidth / 2, _277 - G.paoGameReference.paoInventoryCellHeight / 2, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
 		}
 
 		if (isLeftButtonPressed || isTouchDown || isTouchMove || isTouchSecond || isMiddleButtonPressed)
 		{
-			pelrira_processUserInput(isTouchDown, isTouchMove, isTouchSecond, isMiddleButtonPressed, callExtraAction);
+			pao_processUserInput(isTouchDown, isTouchMove, isTouchSecond, isMiddleButtonPressed, callExtraAction);
 		}
 		else if (isRightButtonPressed)
 		{
@@ -265,49 +265,49 @@ public class InputManager
 
 		if (isShortcutActivated)
 		{
-			G.pelriraGameReference._207._40.__292();
-			G.pelriraGameReference._207._323 = -1;
+			G.paoGameReference._207.speaker.__292();
+			G.paoGameReference._207.scrollingChoice = -1;
 		}
 	}
 
-	void pelrira_processUserInput(bool isTouchDown, bool isTouchMove, bool isTouchSecond, bool callExtraAction, bool isShortcutActivated)
+	void pao_processUserInput(bool isTouchDown, bool isTouchMove, bool isTouchSecond, bool callExtraAction, bool isShortcutActivated)
 	{
 		bool toIgnore = isTouchDown || isTouchMove || isTouchSecond;
 
-		if (G.pelriraGameReference.m_pause)
+		if (G.paoGameReference.m_pause)
 			return;
-		if (G.pelriraGameReference.cinematicPlayer.pelriraIsValid())
+		if (G.paoGameReference.cinematicPlayer.paoIsValid())
 		{
-			if (!toIgnore && !G.pelriraGameReference.pelriraOpenFile38() && G.pelriraGameReference.cinematicPlayer._9._6)
-				G.pelriraGameReference.cinematicPlayer.__26();
+			if (!toIgnore && !G.paoGameReference.paoOpenFile38() && G.paoGameReference.cinematicPlayer.m_cinematic._6)
+				G.paoGameReference.cinematicPlayer.Finish();
 			
 			return;
 		}
 
-		if (G.pelriraGameReference._206.pelriraIsValid())
+		if (G.paoGameReference._206.paoIsValid())
 		{
 			if (!toIgnore)
-				G.pelriraGameReference._206.pelrira_processUserInput(_276, _277);
+				G.paoGameReference._206.pao_processUserInput(_276, _277);
 			
 			return;
 		}
 		
-		if (G.pelriraGameReference._207.pelriraIsValid())
+		if (G.paoGameReference._207.paoIsValid())
 		{
 			if (!toIgnore)
-				G.pelriraGameReference._207.pelrira_processUserInput(_276, _277);
+				G.paoGameReference._207.pao_processUserInput(_276, _277);
 			
 			return;
 		}
 
-		if (!G.pelriraGameReference.pelriraOpenFile37())
+		if (!G.paoGameReference.paoOpenFile37())
 			return;
 
-		Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+		Scene currentScene = G.paoGameReference.paoOpenFile55();
 		if (currentScene == null)
 			return;
 		
-		Player currentActivePlayer = G.pelriraGameReference.getActivePlayer();
+		Player currentActivePlayer = G.paoGameReference.getActivePlayer();
 		
 		if (currentActivePlayer == null || currentActivePlayer._395 == null)
 			return;
@@ -315,43 +315,43 @@ public class InputManager
 		// toggle inventory item bar with a second touch
 		if (isTouchSecond)
 		{
-			if (G.pelriraGameReference._225 != null) {
-				G.pelriraGameReference.isInventoryItemBarVisible = !G.pelriraGameReference.isInventoryItemBarVisible;
+			if (G.paoGameReference._225 != null) {
+				G.paoGameReference.isInventoryItemBarVisible = !G.paoGameReference.isInventoryItemBarVisible;
 			}
 			
 			return;
 		}
 
 		// try to get inventory item bar
-		if (!G.pelriraGameReference._230 && _277 < G.pelriraGameReference.pelriraInventoryCellHeight
-		    && G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraInventoryCells.Length-1].__225(_276, _277))
+		if (!G.paoGameReference._230 && _277 < G.paoGameReference.paoInventoryCellHeight
+		    && G.paoGameReference.paoInventoryCells[G.paoGameReference.paoInventoryCells.Length-1].__225(_276, _277))
 		{
 			if (!toIgnore)
-				G.pelriraGameReference.isInventoryItemBarVisible = !G.pelriraGameReference.isInventoryItemBarVisible;
-			else if (isTouchMove && G.pelriraGameReference._225 != null)
+				G.paoGameReference.isInventoryItemBarVisible = !G.paoGameReference.isInventoryItemBarVisible;
+			else if (isTouchMove && G.paoGameReference._225 != null)
 			{
-				G.pelriraGameReference.isInventoryItemBarVisible = false;
+				G.paoGameReference.isInventoryItemBarVisible = false;
 			}
 				
 			return;
 		}
 
-		if (G._76 && isTouchMove && G.pelriraGameReference._225 != null
-		    && _277 > (G.pelriraGameReference.pelriraScreenArea.height - G.pelriraGameReference.pelriraInventoryCellHeight)
-		    && (G.pelriraGameReference.isInventoryItemBarVisible) && G.pelriraGameReference._24 - _280 > 0.5f)
+		if (G._76 && isTouchMove && G.paoGameReference._225 != null
+		    && _277 > (G.paoGameReference.paoScreenArea.height - G.paoGameReference.paoInventoryCellHeight)
+		    && (G.paoGameReference.isInventoryItemBarVisible) && G.paoGameReference._24 - _280 > 0.5f)
 		{
-			if (G.pelriraGameReference.pelriraInventoryCells[0].__225(_276, _277))
+			if (G.paoGameReference.paoInventoryCells[0].__225(_276, _277))
 			{
 				currentActivePlayer._324--;
 				currentActivePlayer.__218();
-				_280 = G.pelriraGameReference._24;
+				_280 = G.paoGameReference._24;
 				return;
 			}
-			else if (G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraNumPlayers+1].__225(_276, _277))
+			else if (G.paoGameReference.paoInventoryCells[G.paoGameReference.paoNumPlayers+1].__225(_276, _277))
 			{
 				currentActivePlayer._324++;
 				currentActivePlayer.__218();
-				_280 = G.pelriraGameReference._24;
+				_280 = G.paoGameReference._24;
 				return;
 			}
 		}
@@ -359,24 +359,24 @@ public class InputManager
 		if (isTouchMove)
 			return;
 
-		if (_277 > (G.pelriraGameReference.pelriraScreenArea.height - G.pelriraGameReference.pelriraInventoryCellHeight) && G.pelriraGameReference.isInventoryItemBarVisible)
+		if (_277 > (G.paoGameReference.paoScreenArea.height - G.paoGameReference.paoInventoryCellHeight) && G.paoGameReference.isInventoryItemBarVisible)
 		{					
 			Obj inventoryObj = currentActivePlayer.__219(_276, _277);
 			
 			if (inventoryObj != null)
 			{
-				if (G.pelriraGameReference._225 == null)
+				if (G.paoGameReference._225 == null)
 				{
-					G.pelriraGameReference._225 = inventoryObj;
+					G.paoGameReference._225 = inventoryObj;
 
-					G.pelriraGameReference._225._363.Set(0, 0, 0, 0);
-					if (G.pelriraGameReference._225._364 != null)
-						G.pelriraGameReference._225._364.Set(0, 0, 0, 0);
+					G.paoGameReference._225._363.Set(0, 0, 0, 0);
+					if (G.paoGameReference._225._364 != null)
+						G.paoGameReference._225._364.Set(0, 0, 0, 0);
 				}
-				else if (!toIgnore && inventoryObj != G.pelriraGameReference._225)
+				else if (!toIgnore && inventoryObj != G.paoGameReference._225)
 				{
-					G.pelriraGameReference.isInventoryItemBarVisible = false;
-					CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, inventoryObj, null, null, true, null);
+					G.paoGameReference.isInventoryItemBarVisible = false;
+					CallUseEvent(currentActivePlayer, G.paoGameReference._225, inventoryObj, null, null, true, null);
 				}
 				
 				return;
@@ -384,35 +384,35 @@ public class InputManager
 			else if (isTouchDown)
 				return;
 			
-			Player player = G.pelriraGameReference.pelriraOpenFile68(_276, _277);
+			Player player = G.paoGameReference.paoOpenFile68(_276, _277);
 			
 			if (player != null)
 			{
-				if (G.pelriraGameReference._225 == null)
-					G.pelriraGameReference.pelriraOpenFile59(player.pelrira_identifier);
-				else if (player.pelrira_currentObject != null)
-					CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, player.pelrira_currentObject, null, null, false, null);
+				if (G.paoGameReference._225 == null)
+					G.paoGameReference.paoOpenFile59(player.pao_identifier);
+				else if (player.pao_currentObject != null)
+					CallUseEvent(currentActivePlayer, G.paoGameReference._225, player.pao_currentObject, null, null, false, null);
 				
 				return;
 			}
-			else if (G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraInventoryCells.Length-2].__225(_276, _277))
+			else if (G.paoGameReference.paoInventoryCells[G.paoGameReference.paoInventoryCells.Length-2].__225(_276, _277))
 			{
-				G.pelriraGameReference._225 = null;
-				G.pelriraGameReference.isInventoryItemBarVisible = false;
-				G.pelriraGameReference._206.pelriraOpenFile(1, false, G.pelriraGameReference._229, false);	// closes inventory
+				G.paoGameReference._225 = null;
+				G.paoGameReference.isInventoryItemBarVisible = false;
+				G.paoGameReference._206.paoOpenFile(1, false, G.paoGameReference._229, false);	// closes inventory
 			}
-			else if (G.pelriraGameReference.pelriraInventoryCells[0].__225(_276, _277))
+			else if (G.paoGameReference.paoInventoryCells[0].__225(_276, _277))
 			{
 				if (G._76)
-					G.pelriraGameReference._225 = null;
+					G.paoGameReference._225 = null;
 				currentActivePlayer._324--;
 				currentActivePlayer.__218();
 				return;
 			}
-			else if (G.pelriraGameReference.pelriraInventoryCells[G.pelriraGameReference.pelriraNumPlayers + 1].__225(_276, _277))
+			else if (G.paoGameReference.paoInventoryCells[G.paoGameReference.paoNumPlayers + 1].__225(_276, _277))
 			{
 				if (G._76)
-					G.pelriraGameReference._225 = null;
+					G.paoGameReference._225 = null;
 				currentActivePlayer._324++;
 				currentActivePlayer.__218();
 				return;
@@ -420,11 +420,11 @@ public class InputManager
 			else if (G._76)
 			{
 				// touch to drop item
-				for (int i = 0; i < G.pelriraGameReference.pelriraNumPlayers; ++i)
+				for (int i = 0; i < G.paoGameReference.paoNumPlayers; ++i)
 				{
-					if (G.pelriraGameReference.pelriraInventoryCells[i + 1].__225(_276, _277))
+					if (G.paoGameReference.paoInventoryCells[i + 1].__225(_276, _277))
 					{
-						G.pelriraGameReference._225 = null;
+						G.paoGameReference._225 = null;
 						break;
 					}
 				}
@@ -437,7 +437,7 @@ public class InputManager
 			return;
 
 		// close inventory item bar
-		G.pelriraGameReference.isInventoryItemBarVisible = false;
+		G.paoGameReference.isInventoryItemBarVisible = false;
 		
 		// check if label
 		SceneLabel labelTrg = currentScene.__241(x, y, true);
@@ -448,29 +448,29 @@ public class InputManager
 
 		if (labelTrg == null)
 		{
-			objTrg = currentScene.__239(x, y, G.pelriraGameReference._225 == null);
+			objTrg = currentScene.__239(x, y, G.paoGameReference._225 == null);
 			if (objTrg != null)
 			{
 				subObjTrg = currentScene.__240(objTrg, x, y);
 
 				if (objTrg == currentActivePlayer._395)
 				{
-					if (G.pelriraGameReference._225 != null)
+					if (G.paoGameReference._225 != null)
 					{
-						CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, objTrg.pelrira_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.paoGameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
 						m_approachingDoor = null;
 						return;
 					}
 				}
 				else
 				{
-					if (G.pelriraGameReference._225 == null)
+					if (G.paoGameReference._225 == null)
 					{
-						SceneCell cell = currentActivePlayer._395.__284(objTrg.pelrira_currentObject);
+						SceneCell cell = currentActivePlayer._395.__284(objTrg.pao_currentObject);
 						if (cell == null)
 						{
 							currentActivePlayer._395.__289(false);
-							G.pelriraGameReference.pelriraOpenFile69(objTrg.pelrira_currentObject, subObjTrg);
+							G.paoGameReference.paoOpenFile69(objTrg.pao_currentObject, subObjTrg);
 						}
 						else
 						{
@@ -479,9 +479,9 @@ public class InputManager
 							m._342 = currentActivePlayer;
 							m._395 = objTrg;
 							m.m_subObj = subObjTrg;
-							if (cell._463 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._463) == true)
+							if (cell._463 == 0 || G.paoGameReference.paoOpenFile66(cell._463) == true)
 							{
-								m._44 = currentActivePlayer.pelrira_currentObject.__206(cell._464);
+								m._44 = currentActivePlayer.pao_currentObject.__206(cell._464);
 								m._343 = cell._465;
 							}
 							m._344 = -2;
@@ -491,7 +491,7 @@ public class InputManager
 					}
 					else
 					{
-						CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, objTrg.pelrira_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.paoGameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
 					}
 					
 					m_approachingDoor = null;
@@ -505,7 +505,7 @@ public class InputManager
 		
 		if (labelTrg != null)
 		{
-			if (G.pelriraGameReference._225 == null)
+			if (G.paoGameReference._225 == null)
 			{
 				SceneCell cell = currentActivePlayer._395.__284(labelTrg);
 				
@@ -520,9 +520,9 @@ public class InputManager
 					m._342 = currentActivePlayer;
 					m._55 = 5;
 					m.m_label = labelTrg;
-					if (cell._467 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._467) == true)
+					if (cell._467 == 0 || G.paoGameReference.paoOpenFile66(cell._467) == true)
 					{
-						m._44 = currentActivePlayer.pelrira_currentObject.__206(cell._468);
+						m._44 = currentActivePlayer.pao_currentObject.__206(cell._468);
 						m._343 = cell._469;
 					}
 					m._344 = -2;
@@ -532,15 +532,15 @@ public class InputManager
 			}
 			else
 			{
-				CallUseEvent(currentActivePlayer, G.pelriraGameReference._225, null, null, null, false, labelTrg);
+				CallUseEvent(currentActivePlayer, G.paoGameReference._225, null, null, null, false, labelTrg);
 			}
 			
 			m_approachingDoor = null;
 			return;
 		}
-		else if (G.pelriraGameReference._225 != null)
+		else if (G.paoGameReference._225 != null)
 		{
-			G.pelriraGameReference._225 = null;
+			G.paoGameReference._225 = null;
 			
 			m_approachingDoor = null;
 			return;
@@ -563,10 +563,10 @@ public class InputManager
 				m._342 = currentActivePlayer;
 				m._55 = 6;
 				m.m_door = door;
-				Debug.Log("message = " + door.pelriraCaption.__439()[0]);
-				if (0 == cell._471 || G.pelriraGameReference.pelriraOpenFile66(cell._471) == true)
+				Debug.Log("message = " + door.paoCaption.GetLines()[0]);
+				if (0 == cell._471 || G.paoGameReference.paoOpenFile66(cell._471) == true)
 				{
-					m._44 = currentActivePlayer.pelrira_currentObject.__206(cell._472);
+					m._44 = currentActivePlayer.pao_currentObject.__206(cell._472);
 					m._343 = cell._473;
 				}
 				m._344 = -2;
@@ -591,19 +591,19 @@ public class InputManager
 
 	void OnAltAction()
 	{
-		if (G.pelriraGameReference._207.pelriraIsValid() && G.pelriraGameReference._207._322)
+		if (G.paoGameReference._207.paoIsValid() && G.paoGameReference._207.showingChoices)
 		{
-			if (!G.pelriraGameReference._207._228)
-				G.pelriraGameReference._207.Quit();
+			if (!G.paoGameReference._207.choiceRequired)
+				G.paoGameReference._207.Quit();
 			
 			return;
 		}
 
-		if (!G.pelriraGameReference.pelriraOpenFile37())
+		if (!G.paoGameReference.paoOpenFile37())
 			return;
 		
-		if (!G.pelriraGameReference._230)
-			G.pelriraGameReference.isInventoryItemBarVisible = !G.pelriraGameReference.isInventoryItemBarVisible;
+		if (!G.paoGameReference._230)
+			G.paoGameReference.isInventoryItemBarVisible = !G.paoGameReference.isInventoryItemBarVisible;
 	}
 
 	void CallUseEvent(Player player, Obj objCursor, Obj objTrg, SceneObj sceneObjTrg, SubObj subObjTrg, bool twice, SceneLabel labelTrg)
@@ -617,13 +617,13 @@ public class InputManager
 		if (cell == null)
 		{
 			player._395.__289(false);
-			G.pelriraGameReference._225 = null;
+			G.paoGameReference._225 = null;
 			
 			if (objTrg != null)
-				G.pelriraGameReference.pelriraOpenFile71(objCursor, objTrg, subObjTrg, twice);
+				G.paoGameReference.paoOpenFile71(objCursor, objTrg, subObjTrg, twice);
 			else
 			{
-				Scene currentScene = G.pelriraGameReference.pelriraOpenFile55();
+				Scene currentScene = G.paoGameReference.paoOpenFile55();
 				if (currentScene != null)
 					currentScene.__260(objCursor, labelTrg);
 			}
@@ -640,21 +640,21 @@ public class InputManager
 			m.m_label = labelTrg;
 			m.m_twice = twice;
 			
-			G.pelriraGameReference._225 = null;
+			G.paoGameReference._225 = null;
 			
 			if (objTrg == null)
 			{
-				if (cell._481 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._481) == true)
+				if (cell._481 == 0 || G.paoGameReference.paoOpenFile66(cell._481) == true)
 				{
-					m._44 = player.pelrira_currentObject.__206(cell._482);
+					m._44 = player.pao_currentObject.__206(cell._482);
 					m._343 = cell._483;
 				}
 			}
 			else
 			{
-				if (cell._476 == 0 || G.pelriraGameReference.pelriraOpenFile66(cell._476) == true)
+				if (cell._476 == 0 || G.paoGameReference.paoOpenFile66(cell._476) == true)
 				{
-					m._44 = player.pelrira_currentObject.__206(cell._477);
+					m._44 = player.pao_currentObject.__206(cell._477);
 					m._343 = cell._478;
 				}
 			}

@@ -45,7 +45,7 @@ public class MenuDialog : Menu
 		{
 			this.speaker.__290();
 		}
-		this.dialog._28.__301();
+		this.dialog.m_noGotScript.__301();
 		this.dialog = null;
 		this.speaker = null;
 		this.currentSentence = null;
@@ -76,12 +76,12 @@ public class MenuDialog : Menu
 		this.lastChangeTime = G.paoGameReference._24;
 		if (!init)
 		{
-			this.currentSentence._52 = true;
-			if (this.currentSentence._38 != null)
+			this.currentSentence.m_removed = true;
+			if (this.currentSentence.m_excludedIds != null)
 			{
-				for (int i = 0; i < this.currentSentence._38.Length; i++)
+				for (int i = 0; i < this.currentSentence.m_excludedIds.Length; i++)
 				{
-					this.currentSentence._31.__34(this.currentSentence._38[i]);
+					this.currentSentence.m_dialog.ShowSentence(this.currentSentence.m_excludedIds[i]);
 				}
 			}
 		}
@@ -94,50 +94,50 @@ public class MenuDialog : Menu
 				return;
 			}
 		}
-		if (!init && this.currentSentence._36)
+		if (!init && this.currentSentence.m_flagA)
 		{
-			for (Sentence ancestor = this.currentSentence; ancestor != null; ancestor = ancestor._32)
+			for (Sentence ancestor = this.currentSentence; ancestor != null; ancestor = ancestor.m_parent)
 			{
-				if (ancestor._35)
+				if (ancestor.m_isPlayer)
 				{
-					ancestor._51 = false;
+					ancestor.m_visible = false;
 				}
 			}
 		}
-		if (!init && this.currentSentence._39)
+		if (!init && this.currentSentence.m_young)
 		{
 			this.Quit();
 			return;
 		}
-		if (!init && this.currentSentence._37 != 0)
+		if (!init && this.currentSentence.m_conditionsCount != 0)
 		{
-			if (this.currentSentence._37 == -1)
+			if (this.currentSentence.m_conditionsCount == -1)
 			{
-				sentence = this.dialog._29;
+				sentence = this.dialog.m_root;
 			}
 			else
 			{
-				sentence = this.dialog.__33(this.currentSentence._37);
+				sentence = this.dialog.FindSentence(this.currentSentence.m_conditionsCount);
 			}
 		}
-		if (!init && this.currentSentence._36 && this.currentSentence._37 == 0)
+		if (!init && this.currentSentence.m_flagA && this.currentSentence.m_conditionsCount == 0)
 		{
-			sentence = this.dialog._29;
+			sentence = this.dialog.m_root;
 			byUser = true;
 		}
 		Sentence previousSentence = this.currentSentence;
 		Sentence requestedSentence = sentence;
-		if (sentence == null && this.currentSentence._4 != null)
+		if (sentence == null && this.currentSentence.m_children != null)
 		{
-			sentence = this.currentSentence._4[0];
+			sentence = this.currentSentence.m_children[0];
 		}
 		if (sentence == null)
 		{
-			sentence = this.currentSentence.__44();
+			sentence = this.currentSentence.FindNextAvailable();
 		}
-		else if (sentence._35 && sentence._32.__43() == 0)
+		else if (sentence.m_isPlayer && sentence.m_parent.CountVisibleChildren() == 0)
 		{
-			sentence = sentence.__44();
+			sentence = sentence.FindNextAvailable();
 		}
 		if (sentence == null)
 		{
@@ -145,8 +145,8 @@ public class MenuDialog : Menu
 			return;
 		}
 		this.currentSentence = sentence;
-		this.choiceRequired = (this.currentSentence != null && this.currentSentence._228);
-		this.speaker = this.currentSentence.__40();
+		this.choiceRequired = (this.currentSentence != null && this.currentSentence.m_flagE);
+		this.speaker = this.currentSentence.GetSpeaker();
 		if (this.speaker == null)
 		{
 			this.Quit();
@@ -154,9 +154,9 @@ public class MenuDialog : Menu
 		}
 		if (byUser)
 		{
-			if (this.currentSentence._35 && !this.currentSentence.m_neverHide)
+			if (this.currentSentence.m_isPlayer && !this.currentSentence.m_neverHide)
 			{
-				this.currentSentence.__46();
+				this.currentSentence.HideIfExhausted();
 			}
 			this.showingChoices = false;
 			if (!this.currentSentence.m_doNotSay)
@@ -170,26 +170,26 @@ public class MenuDialog : Menu
 		}
 		else
 		{
-			if (this.currentSentence._35 && !this.currentSentence._51 && this.currentSentence._32 != null)
+			if (this.currentSentence.m_isPlayer && !this.currentSentence.m_visible && this.currentSentence.m_parent != null)
 			{
-				for (int i = 0; i < this.currentSentence._32._4.Length; i++)
+				for (int i = 0; i < this.currentSentence.m_parent.m_children.Length; i++)
 				{
-					Sentence sibling = this.currentSentence._32._4[i];
-					if (sibling._35)
+					Sentence sibling = this.currentSentence.m_parent.m_children[i];
+					if (sibling.m_isPlayer)
 					{
-						if (sibling._51)
+						if (sibling.m_visible)
 						{
 							break;
 						}
-						if (sibling._8.paoText().Length == 0)
+						if (sibling.m_text.paoText().Length == 0)
 						{
-							if (i + 1 == this.currentSentence._32._4.Length)
+							if (i + 1 == this.currentSentence.m_parent.m_children.Length)
 							{
 								this.Quit();
 								return;
 							}
-							this.currentSentence = this.currentSentence._32._4[i + 1];
-							this.speaker = this.currentSentence.__40();
+							this.currentSentence = this.currentSentence.m_parent.m_children[i + 1];
+							this.speaker = this.currentSentence.GetSpeaker();
 							if (this.speaker == null)
 							{
 								this.Quit();
@@ -197,15 +197,15 @@ public class MenuDialog : Menu
 							}
 						}
 					}
-					else if (sibling._51)
+					else if (sibling.m_visible)
 					{
-						if (sibling._47)
+						if (sibling.m_accessGranted)
 						{
 							this.Quit();
 							return;
 						}
 						this.currentSentence = sibling;
-						this.speaker = this.currentSentence.__40();
+						this.speaker = this.currentSentence.GetSpeaker();
 						if (this.speaker == null)
 						{
 							this.Quit();
@@ -215,15 +215,15 @@ public class MenuDialog : Menu
 					}
 				}
 			}
-			if (this.currentSentence._35)
+			if (this.currentSentence.m_isPlayer)
 			{
-				if (this.currentSentence._8.paoText().Length == 0)
+				if (this.currentSentence.m_text.paoText().Length == 0)
 				{
 					this.Next(this.currentSentence, true, false);
 					return;
 				}
 				this.showingChoices = true;
-				this.currentSentence = this.currentSentence._32;
+				this.currentSentence = this.currentSentence.m_parent;
 				this.BuildChoices();
 			}
 			else
@@ -233,7 +233,7 @@ public class MenuDialog : Menu
 					this.Quit();
 					return;
 				}
-				if (this.currentSentence._32 == null)
+				if (this.currentSentence.m_parent == null)
 				{
 					this.Next(this.currentSentence, true, false);
 					return;
@@ -252,14 +252,14 @@ public class MenuDialog : Menu
 			return;
 		}
 		int y = G.paoGameReference.paoScreenArea.Bottom() - 20;
-		for (int i = this.currentSentence._4.Length - 1; i >= 0; i--)
+		for (int i = this.currentSentence.m_children.Length - 1; i >= 0; i--)
 		{
-			if (this.currentSentence._4[i]._51)
+			if (this.currentSentence.m_children[i].m_visible)
 			{
-				if (this.currentSentence._4[i]._35)
+				if (this.currentSentence.m_children[i].m_isPlayer)
 				{
-					bool pickRandomVariant = this.currentSentence._4[i]._46;
-					string[] variants = this.currentSentence._4[i]._8.__439();
+					bool pickRandomVariant = this.currentSentence.m_children[i].m_flagD;
+					string[] variants = this.currentSentence.m_children[i].m_text.GetLines();
 					for (int j = variants.Length - 1; j >= 0; j--)
 					{
 						if (pickRandomVariant)
@@ -307,7 +307,7 @@ public class MenuDialog : Menu
 				{
 					missed = false;
 					this.variantIndex = this.choices[i].variantIndex;
-					this.Next(this.currentSentence._4[this.choices[i].sentenceIndex], true, false);
+					this.Next(this.currentSentence.m_children[this.choices[i].sentenceIndex], true, false);
 					this.scrollingChoice = -1;
 					break;
 				}
@@ -367,7 +367,7 @@ public class MenuDialog : Menu
 				}
 				if (this.scrollingChoice != -1)
 				{
-					float scrollSpeed = (float)G.paoGameReference.paoShowCaption()._60 * G.paoGameReference.paoShowCaption().m_fontSize / (float)G.paoGameReference.paoScreenArea.height * 2000f;
+					float scrollSpeed = (float)G.paoGameReference.paoShowCaption().m_lineDistance * G.paoGameReference.paoShowCaption().m_fontSize / (float)G.paoGameReference.paoScreenArea.height * 2000f;
 					this.scrollOffset += G.paoGameReference.pao_fadingRate * scrollSpeed;
 					float maxOffset = (float)(textWidth - (G.paoGameReference.paoScreenArea.width - 20));
 					if (this.scrollOffset > maxOffset)
@@ -393,9 +393,9 @@ public class MenuDialog : Menu
 			G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoBlack32x32SquareSprite.paoSpriteMaterial, new Rectangle(0, top, G.paoGameReference.paoScreenArea.width, G.paoGameReference.paoScreenArea.height - top), 1f);
 			for (int i = 0; i < this.choices.Count; i++)
 			{
-				if (this.currentSentence._4[this.choices[i].sentenceIndex]._51)
+				if (this.currentSentence.m_children[this.choices[i].sentenceIndex].m_visible)
 				{
-					if (this.currentSentence._4[this.choices[i].sentenceIndex]._35)
+					if (this.currentSentence.m_children[this.choices[i].sentenceIndex].m_isPlayer)
 					{
 						Color color = (!this.choices[i].rectangle.__225(G.paoGameReference.paoPlayersCaptionLocationInSceneX, G.paoGameReference.paoPlayersCaptionLocationInSceneY)) ? G.paoGameReference.assetCaptionColorSubtitle : G.paoGameReference.talkSentecesDisabledColor;
 						int offset = (i != this.scrollingChoice) ? 0 : ((int)this.scrollOffset);

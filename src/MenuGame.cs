@@ -122,8 +122,8 @@ public class MenuGame : Menu
             case ID_MAIN:
                 // Main rows in order: 0 resume, 1 start, 2 load, 3 save, 4 options, 5 help, 6
                 // credits, 7 quit. Resume is left blank in the intro or while _221 is set.
-                paoListMenuItems.Add(m_isIntro || G.paoGameReference._221 ? string.Empty : Localization._288.paoText());
-                paoListMenuItems.Add(Localization._283.paoText());
+                paoListMenuItems.Add(m_isIntro || G.paoGameReference._221 ? string.Empty : Localization.term06.paoText());
+                paoListMenuItems.Add(Localization.term01.paoText());
 
                 // When G.__68() is true, load and save are both blank and the quit row is not
                 // added, so the main list has seven rows instead of eight.
@@ -134,13 +134,13 @@ public class MenuGame : Menu
                 }
                 else if (G.paoGameReference._191)
                 {
-                    paoListMenuItems.Add(Localization._284.paoText());
+                    paoListMenuItems.Add(Localization.term02.paoText());
 
                     // Save is offered only when it is not disabled, not in the intro and _221 is
                     // not set. Load still shows as long as _191 is true.
                     if (!disableSave && !m_isIntro && !G.paoGameReference._221)
                     {
-                        paoListMenuItems.Add(Localization._285.paoText());
+                        paoListMenuItems.Add(Localization.term03.paoText());
                     }
                     else
                     {
@@ -153,7 +153,7 @@ public class MenuGame : Menu
                     paoListMenuItems.Add(string.Empty);
                 }
 
-                paoListMenuItems.Add(Localization._289.paoText());
+                paoListMenuItems.Add(Localization.term07.paoText());
 
                 // Help is left blank when there is no help sprite, because opening ID_HELP reads
                 // and draws that sprite.
@@ -163,14 +163,14 @@ public class MenuGame : Menu
                 }
                 else
                 {
-                    paoListMenuItems.Add(Localization._290.paoText());
+                    paoListMenuItems.Add(Localization.term08.paoText());
                 }
 
-                paoListMenuItems.Add(Localization._291.paoText());
+                paoListMenuItems.Add(Localization.term09.paoText());
 
                 if (!G.__68())
                 {
-                    paoListMenuItems.Add(Localization._292.paoText());
+                    paoListMenuItems.Add(Localization.term10.paoText());
                 }
                 break;
             case ID_NEWGAME:
@@ -220,11 +220,11 @@ public class MenuGame : Menu
                 }
                 // Row 4 goes back to the main menu and row 5 resumes. In the intro, load has no
                 // row 5.
-                paoListMenuItems.Add(Localization._293.paoText());
+                paoListMenuItems.Add(Localization.term11.paoText());
 
                 if (!intro)
                 {
-                    paoListMenuItems.Add(Localization._294.paoText());
+                    paoListMenuItems.Add(Localization.term12.paoText());
                 }
                 break;
             case ID_SAVEGAME:
@@ -240,8 +240,8 @@ public class MenuGame : Menu
 
                     paoListMenuItems.Add(timeStamp);
                 }
-                paoListMenuItems.Add(Localization._293.paoText());
-                paoListMenuItems.Add(Localization._294.paoText());
+                paoListMenuItems.Add(Localization.term11.paoText());
+                paoListMenuItems.Add(Localization.term12.paoText());
                 break;
             case ID_OPTIONS:
                 {
@@ -249,7 +249,7 @@ public class MenuGame : Menu
                     // row 0 is shown, under a different label.
                     if (G.paoGameReference._187)
                     {
-                        paoListMenuItems.Add(Localization._295.paoText());
+                        paoListMenuItems.Add(Localization.term13.paoText());
                         optionsValuesText.Add(G.paoGameReference.paoOpenFile14());
 
                         paoListMenuItems.Add(string.Empty);
@@ -257,14 +257,14 @@ public class MenuGame : Menu
                     }
                     else
                     {
-                        paoListMenuItems.Add(Localization._296.paoText());
+                        paoListMenuItems.Add(Localization.term14.paoText());
                         optionsValuesText.Add(G.paoGameReference.paoOpenFile14());
 
-                        paoListMenuItems.Add(Localization._297.paoText());
+                        paoListMenuItems.Add(Localization.term15.paoText());
                         optionsValuesText.Add(G.paoGameReference.paoOpenFile12());
                     }
 
-                    paoListMenuItems.Add(Localization._298.paoText());
+                    paoListMenuItems.Add(Localization.term16.paoText());
                     optionsValuesText.Add(G.paoGameReference.paoOpenFile15());
 
                     // Volume rows 3 to 5 depend on the _188 mode text. "Global" shows sound and
@@ -272,28 +272,28 @@ public class MenuGame : Menu
                     // value blanks all three so later rows keep their indices.
                     if (G.paoGameReference._188 == "Global")
                     {
-                        paoListMenuItems.Add(Localization._300.paoText());
+                        paoListMenuItems.Add(Localization.term18.paoText());
                         // A volume of 0 shows the _309 text, which is also the text for the
                         // full-screen row when _220 is false; any other volume is shown as its
                         // number.
-                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
+                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
 
-                        paoListMenuItems.Add(Localization._301.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSongVolume.ToString());
+                        paoListMenuItems.Add(Localization.term19.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSongVolume.ToString());
 
                         paoListMenuItems.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
                     else if (G.paoGameReference._188 == "Separate")
                     {
-                        paoListMenuItems.Add(Localization._300.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
+                        paoListMenuItems.Add(Localization.term18.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
 
-                        paoListMenuItems.Add(Localization._301.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSongVolume.ToString());
+                        paoListMenuItems.Add(Localization.term19.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSongVolume.ToString());
 
-                        paoListMenuItems.Add(Localization._302.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuVoicesVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuVoicesVolume.ToString());
+                        paoListMenuItems.Add(Localization.term20.paoText());
+                        optionsValuesText.Add(G.paoGameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuVoicesVolume.ToString());
                     }
                     else
                     {
@@ -307,27 +307,27 @@ public class MenuGame : Menu
                         optionsValuesText.Add(string.Empty);
                     }
 
-                    paoListMenuItems.Add(Localization._303.paoText());
+                    paoListMenuItems.Add(Localization.term21.paoText());
                     // Detail and view distance are stored from 0 and shown from 1, so a stored 0
                     // reads "1".
                     optionsValuesText.Add((G.paoGameReference._216 + 1).ToString());
 
-                    paoListMenuItems.Add(Localization._304.paoText());
+                    paoListMenuItems.Add(Localization.term22.paoText());
                     optionsValuesText.Add((G.paoGameReference._217 + 1).ToString());
 
-                    paoListMenuItems.Add(Localization._305.paoText());
+                    paoListMenuItems.Add(Localization.term23.paoText());
                     optionsValuesText.Add(G.paoGameReference.paoOpenFile16());
 
                     // The screen mode and full-screen rows appear only when G.__66() is true and
                     // G.__68() is false; otherwise blank rows keep the apply row at index 11.
                     if (G.__66() && !G.__68())
                     {
-                        paoListMenuItems.Add(Localization._306.paoText());
+                        paoListMenuItems.Add(Localization.term24.paoText());
                         // A _219 of -1 is shown as entry 0 of the resolution list.
                         optionsValuesText.Add(G.paoGameReference.paoScreenResolutionArray[G.paoGameReference._219 == -1 ? 0 : G.paoGameReference._219]);
 
-                        paoListMenuItems.Add(Localization._307.paoText());
-                        optionsValuesText.Add(G.paoGameReference._220 ? Localization._308.paoText() : Localization._309.paoText());
+                        paoListMenuItems.Add(Localization.term25.paoText());
+                        optionsValuesText.Add(G.paoGameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText());
                     }
                     else
                     {
@@ -340,7 +340,7 @@ public class MenuGame : Menu
 
                     // Apply row (index 11). It has no value text, so __200 centres it instead of
                     // aligning it right.
-                    paoListMenuItems.Add(Localization._293.paoText());
+                    paoListMenuItems.Add(Localization.term11.paoText());
                     break;
                 }
             case ID_CREDITS:
@@ -801,7 +801,7 @@ public class MenuGame : Menu
                                 G.paoGameReference._212++;
                                 // Cycles the subtitle setting from NONE up to SUBTITLE._214 and
                                 // then back to NONE.
-                                if (G.paoGameReference._212 > SUBTITLE._214)
+                                if (G.paoGameReference._212 > SUBTITLE.MANUAL)
                                 {
                                     G.paoGameReference._212 = SUBTITLE.NONE;
                                 }
@@ -827,7 +827,7 @@ public class MenuGame : Menu
                                     G.paoGameReference.menuAmbientNoiseVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.menuSoundsVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSoundsVolume.ToString();
+                                optionsValuesText[i] = G.paoGameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSoundsVolume.ToString();
 
                                 G.paoGameReference.pao_writeOutOptions();
 
@@ -845,7 +845,7 @@ public class MenuGame : Menu
                                     G.paoGameReference.menuSongVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.menuSongVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuSongVolume.ToString();
+                                optionsValuesText[i] = G.paoGameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSongVolume.ToString();
 
                                 G.paoGameReference.pao_writeOutOptions();
 
@@ -861,7 +861,7 @@ public class MenuGame : Menu
                                     G.paoGameReference.menuVoicesVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.menuVoicesVolume == 0 ? Localization._309.paoText() : G.paoGameReference.menuVoicesVolume.ToString();
+                                optionsValuesText[i] = G.paoGameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuVoicesVolume.ToString();
 
                                 G.paoGameReference.pao_writeOutOptions();
                                 break;
@@ -945,7 +945,7 @@ public class MenuGame : Menu
                             case 10: // full screen
                                 G.paoGameReference._220 = !G.paoGameReference._220;
 
-                                optionsValuesText[i] = G.paoGameReference._220 ? Localization._308.paoText() : Localization._309.paoText();
+                                optionsValuesText[i] = G.paoGameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText();
 
                                 G.paoGameReference.pao_writeOutOptions();
 
@@ -1006,7 +1006,7 @@ public class MenuGame : Menu
     /// Per-update step that runs before the base update. It starts the intro song once, advances
     /// the options indicator fade and the credits scroll, and moves on from a timed splash.
     /// </summary>
-    public override void __28()
+    public override void Update()
     {
         if (paoIsValid())
         {
@@ -1063,7 +1063,7 @@ public class MenuGame : Menu
                 paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
             }
         }
-        base.__28();
+        base.Update();
     }
 
     /// <summary>
@@ -1225,7 +1225,7 @@ public class MenuGame : Menu
                     // so blank lines leave a gap.
                     if (point.y == 0)
                     {
-                        top += (int)(fontType._60 * fontType.m_fontSize);
+                        top += (int)(fontType.m_lineDistance * fontType.m_fontSize);
                     }
                     else
                     {

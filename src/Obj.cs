@@ -107,7 +107,7 @@ public class Obj
         {
             for (int i = 0; i < _365.Length; i++)
             {
-                if (_365[i] != null && _365[i]._581 == PACKGROUP.SCN && _365[i]._582 == scene.pao_identifier)
+                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)
                 {
                     _365[i].paoRead(asset);
                 }
@@ -117,7 +117,7 @@ public class Obj
         {
             for (int i = 0; i < _365.Length; i++)
             {
-                if (_365[i] != null && (_365[i]._581 == PACKGROUP.NONE || (_365[i]._581 == PACKGROUP.SCN && _365[i]._582 == scene.pao_identifier)))
+                if (_365[i] != null && (_365[i].packGroup == PACKGROUP.OBJ || (_365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)))
                 {
                     _365[i].paoRead(asset);
                 }
@@ -150,7 +150,7 @@ public class Obj
         {
             for (int i = 0; i < _365.Length; i++)
             {
-                if (_365[i] != null && _365[i]._581 == PACKGROUP.SCN && _365[i]._582 == scene.pao_identifier)
+                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)
                 {
                     _365[i].paoDestroySprite();
                 }
@@ -251,7 +251,7 @@ public class Obj
         bool returnValue = false;
         for (int i = 0; i < pao_userEventArray.Length; i++)
         {
-            if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == param1 && pao_userEventArray[i]._585 == param2)
+            if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == param2)
             {
                 returnValue = true;
                 pao_userEventArray[i].paoScript.__301();
@@ -261,7 +261,7 @@ public class Obj
         {
             for (int i = 0; i < pao_userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == param2 && pao_userEventArray[i]._585 == param1)
+                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param2 && pao_userEventArray[i].targetName == param1)
                 {
                     returnValue = true;
                     pao_userEventArray[i].paoScript.__301();
@@ -272,7 +272,7 @@ public class Obj
         {
             for (int i = 0; i < pao_userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == param1 && pao_userEventArray[i]._585 == "*")
+                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == "*")
                 {
                     returnValue = true;
                     pao_userEventArray[i].paoScript.__301();
@@ -282,7 +282,7 @@ public class Obj
             {
                 for (int i = 0; i < pao_userEventArray.Length; i++)
                 {
-                    if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == "*" && pao_userEventArray[i]._585 == "*")
+                    if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == "*" && pao_userEventArray[i].targetName == "*")
                     {
                         returnValue = true;
                         pao_userEventArray[i].paoScript.__301();

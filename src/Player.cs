@@ -262,7 +262,7 @@ public class Player
         bool returnValue = false;
         for (int i = 0; i < pao_userEventArray.Length; i++)
         {
-            if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == param1 && pao_userEventArray[i]._585 == param2)
+            if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == param2)
             {
                 returnValue = true;
                 pao_userEventArray[i].paoScript.__301();
@@ -272,7 +272,7 @@ public class Player
         {
             for (int i = 0; i < pao_userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == param2 && pao_userEventArray[i]._585 == param1)
+                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param2 && pao_userEventArray[i].targetName == param1)
                 {
                     returnValue = true;
                     pao_userEventArray[i].paoScript.__301();
@@ -283,7 +283,7 @@ public class Player
         {
             for (int i = 0; i < pao_userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == param1 && pao_userEventArray[i]._585 == "*")
+                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == "*")
                 {
                     returnValue = true;
                     pao_userEventArray[i].paoScript.__301();
@@ -293,7 +293,7 @@ public class Player
             {
                 for (int i = 0; i < pao_userEventArray.Length; i++)
                 {
-                    if (pao_userEventArray[i]._55 == type && pao_userEventArray[i]._584 == "*" && pao_userEventArray[i]._585 == "*")
+                    if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == "*" && pao_userEventArray[i].targetName == "*")
                     {
                         returnValue = true;
                         pao_userEventArray[i].paoScript.__301();

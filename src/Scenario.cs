@@ -104,8 +104,8 @@ public class Scenario {
 				for(int j = 0; j < G.paoGameReference._205.Count; ++j) {
 					Sentence dialog = G.paoGameReference._205[j];
 		
-					if(dialog.m_onSuccess == m_boxes[i].m_id && dialog._31.__35(dialog.m_id)) {
-						dialog._51 = true;
+					if(dialog.m_onSuccess == m_boxes[i].m_id && dialog.m_dialog.CanShow(dialog.m_id)) {
+						dialog.m_visible = true;
 					}
 				}
 			}
@@ -318,8 +318,8 @@ public class Scenario {
 		for(int i = 0; i < G.paoGameReference._205.Count; ++i) {
 			Sentence dialog = G.paoGameReference._205[i];
 
-			if(dialog.m_onSuccess == id && dialog._31.__35(dialog.m_id)) {
-				dialog._51 = true;
+			if(dialog.m_onSuccess == id && dialog.m_dialog.CanShow(dialog.m_id)) {
+				dialog.m_visible = true;
 			}
 		}
 		

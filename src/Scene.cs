@@ -73,17 +73,17 @@ public class Scene {
 		this._447 = this._426;
 		for (int i = 0; i < 4; i++) {
 			if (this._424[i] != null) {
-				this._424[i].__435(this._423[i]);
+				this._424[i].SetVisible(this._423[i]);
 			}
 			this._448[i] = this._427[i];
 			this._451[i] = 0f;
 			this._454[i] = 1f;
 		}
-		this._420.__435(this._421);
+		this._420.SetVisible(this._421);
 		this._449 = this._428;
 		for (int j = 0; j < 2; j++) {
 			if (this._425[j] != null) {
-				this._425[j].__435(this._422[j]);
+				this._425[j].SetVisible(this._422[j]);
 			}
 			this._450[j] = this._429[j];
 		}
@@ -101,13 +101,13 @@ public class Scene {
 	public void pao_save(Stream stream) {
 		G.writeOnStream(stream, (this._447 == null) ? string.Empty : this._447.pao_identifier);
 		for (int i = 0; i < 4; i++) {
-			G.paoWriteByteBool(stream, (this._424[i] != null) && this._424[i].__436());
+			G.paoWriteByteBool(stream, (this._424[i] != null) && this._424[i].IsVisible());
 			G.writeOnStream(stream, (this._448[i] == null) ? string.Empty : this._448[i].pao_identifier);
 		}
-		G.paoWriteByteBool(stream, this._420.__436());
+		G.paoWriteByteBool(stream, this._420.IsVisible());
 		G.writeOnStream(stream, (this._449 == null) ? string.Empty : this._449.pao_identifier);
 		for (int j = 0; j < 2; j++) {
-			G.paoWriteByteBool(stream, (this._425[j] != null) && this._425[j].__436());
+			G.paoWriteByteBool(stream, (this._425[j] != null) && this._425[j].IsVisible());
 			G.writeOnStream(stream, (this._450[j] == null) ? string.Empty : this._450[j].pao_identifier);
 		}
 		for (int k = 0; k < this.paoLabelArray.Length; k++) {
@@ -124,17 +124,17 @@ public class Scene {
 		this._447 = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
 		for (int i = 0; i < 4; i++) {
 			if (this._424[i] != null) {
-				this._424[i].__435(asset.pao_readDataBool());
+				this._424[i].SetVisible(asset.pao_readDataBool());
 			} else {
 				asset.pao_readDataBool();
 			}
 			this._448[i] = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
 		}
-		this._420.__435(asset.pao_readDataBool());
+		this._420.SetVisible(asset.pao_readDataBool());
 		this._449 = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
 		for (int j = 0; j < 2; j++) {
 			if (this._425[j] != null) {
-				this._425[j].__435(asset.pao_readDataBool());
+				this._425[j].SetVisible(asset.pao_readDataBool());
 			} else {
 				asset.pao_readDataBool();
 			}
@@ -543,12 +543,12 @@ public class Scene {
 	}
 	public void __258(int xDoc, int yDoc) {
 		for (int i = 0; i < this.pao_userEventArray.Length; i++) {
-			if (this.pao_userEventArray[i]._55 == 16) {
-				if (G.Compare(this.pao_userEventArray[i]._584, this.pao_identifier) == 0) {
-					if (this.pao_userEventArray[i]._585 == string.Empty) {
+			if (this.pao_userEventArray[i].type == 16) {
+				if (G.Compare(this.pao_userEventArray[i].objectName, this.pao_identifier) == 0) {
+					if (this.pao_userEventArray[i].targetName == string.Empty) {
 						this.pao_userEventArray[i].paoScript.__301();
 					} else {
-						string[] array = this.pao_userEventArray[i]._585.Split(new char[]
+						string[] array = this.pao_userEventArray[i].targetName.Split(new char[]
 						{
 							','
 						});
@@ -579,17 +579,17 @@ public class Scene {
 	}
 	public bool __207(int type, string param1, string param2, bool alreadyFound = false, bool twice = false, Variable result = null) {
 		if (result != null) {
-			result._586 = "0";
+			result.value = "0";
 		}
 		bool flag = false;
 		for (int i = 0; i < this.pao_userEventArray.Length; i++) {
-			if (this.pao_userEventArray[i]._55 == type) {
-				if (G.Compare(this.pao_userEventArray[i]._584, param1) == 0) {
-					if (G.Compare(this.pao_userEventArray[i]._585, param2) == 0) {
+			if (this.pao_userEventArray[i].type == type) {
+				if (G.Compare(this.pao_userEventArray[i].objectName, param1) == 0) {
+					if (G.Compare(this.pao_userEventArray[i].targetName, param2) == 0) {
 						flag = true;
 						int num = this.pao_userEventArray[i].paoScript.__301();
 						if (result != null && num != 0) {
-							result._586 = num.ToString();
+							result.value = num.ToString();
 						}
 					}
 				}
@@ -597,13 +597,13 @@ public class Scene {
 		}
 		if (twice && type == 5) {
 			for (int j = 0; j < this.pao_userEventArray.Length; j++) {
-				if (this.pao_userEventArray[j]._55 == type) {
-					if (G.Compare(this.pao_userEventArray[j]._584, param2) == 0) {
-						if (G.Compare(this.pao_userEventArray[j]._585, param1) == 0) {
+				if (this.pao_userEventArray[j].type == type) {
+					if (G.Compare(this.pao_userEventArray[j].objectName, param2) == 0) {
+						if (G.Compare(this.pao_userEventArray[j].targetName, param1) == 0) {
 							flag = true;
 							int num2 = this.pao_userEventArray[j].paoScript.__301();
 							if (result != null && num2 != 0) {
-								result._586 = num2.ToString();
+								result.value = num2.ToString();
 							}
 						}
 					}
@@ -613,13 +613,13 @@ public class Scene {
 		if (!flag) {
 			if (!alreadyFound) {
 				for (int k = 0; k < this.pao_userEventArray.Length; k++) {
-					if (this.pao_userEventArray[k]._55 == type) {
-						if (G.Compare(this.pao_userEventArray[k]._584, param1) == 0) {
-							if (this.pao_userEventArray[k]._585 == "*") {
+					if (this.pao_userEventArray[k].type == type) {
+						if (G.Compare(this.pao_userEventArray[k].objectName, param1) == 0) {
+							if (this.pao_userEventArray[k].targetName == "*") {
 								flag = true;
 								int num3 = this.pao_userEventArray[k].paoScript.__301();
 								if (result != null && num3 != 0) {
-									result._586 = num3.ToString();
+									result.value = num3.ToString();
 								}
 							}
 						}
@@ -627,13 +627,13 @@ public class Scene {
 				}
 				if (!flag) {
 					for (int l = 0; l < this.pao_userEventArray.Length; l++) {
-						if (this.pao_userEventArray[l]._55 == type) {
-							if (this.pao_userEventArray[l]._584 == "*") {
-								if (this.pao_userEventArray[l]._585 == "*") {
+						if (this.pao_userEventArray[l].type == type) {
+							if (this.pao_userEventArray[l].objectName == "*") {
+								if (this.pao_userEventArray[l].targetName == "*") {
 									flag = true;
 									int num4 = this.pao_userEventArray[l].paoScript.__301();
 									if (result != null && num4 != 0) {
-										result._586 = num4.ToString();
+										result.value = num4.ToString();
 									}
 								}
 							}
@@ -811,7 +811,7 @@ public class Scene {
 		int x = rc.x;
 		float num = (this.m_rcAll.width != this.rectangle.width) ? ((float)this._324 / (float)(this.m_rcAll.width - this.rectangle.width)) : 0f;
 		for (int i = 1; i >= 0; i--) {
-			if (this._425[i] != null && this._425[i].__436()) {
+			if (this._425[i] != null && this._425[i].IsVisible()) {
 				Rectangle rc2 = rc;
 				rc2.height = this.rectangle.height;
 				rc2.width = (int)((float)this._425[i].width / (float)this._425[i].height * (float)rc2.height);
@@ -827,14 +827,14 @@ public class Scene {
 			}
 		}
 		rc.x = x - this._324;
-		if (this._420.__436()) {
+		if (this._420.IsVisible()) {
 			G.paoGraphicDevice.DrawSprite(this._420, rc, this._449);
 		}
 		for (int j = 0; j < this._445.Length; j++) {
 			this._445[j].paoShow();
 		}
 		for (int k = 3; k >= 0; k--) {
-			if (this._424[k] != null && this._424[k].__436()) {
+			if (this._424[k] != null && this._424[k].IsVisible()) {
 				float num2 = this._454[k];
 				if (this._451[k] != 0f) {
 					this._452[k] += G.paoGameReference.pao_fadingRate;
@@ -851,16 +851,16 @@ public class Scene {
 						num3 = 1f - this._452[k] / this._453[k];
 						if (num3 <= 0f) {
 							this._451[k] = 0f;
-							this._424[k].__435(false);
+							this._424[k].SetVisible(false);
 						}
 					}
 					num2 = G.__81(G.Clamp(num3), 0f, 1f, true, true);
 				}
-				for (int l = 0; l < this._424[k].__36(); l++) {
+				for (int l = 0; l < this._424[k].GetSpriteCount(); l++) {
 					if (G.paoGameReference.isShaderAlphaPost) {
-						this._424[k]._365[l].paoSpriteMaterial.color = new Color(1f, 1f, 1f, num2);
+						this._424[k].sprites[l].paoSpriteMaterial.color = new Color(1f, 1f, 1f, num2);
 					} else {
-						this._424[k]._365[l].paoSpriteMaterial.color = new Color(num2, num2, num2, num2);
+						this._424[k].sprites[l].paoSpriteMaterial.color = new Color(num2, num2, num2, num2);
 					}
 				}
 				Rectangle rc3 = rc;

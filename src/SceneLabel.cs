@@ -28,7 +28,7 @@ public class SceneLabel
         rectangle.y = y;
         rectangle.width = width;
         rectangle.height = height;
-        paoScene.paoAdjustRectangle(ref rectangle);
+        paoScene.__245(ref rectangle);
     }
 
     public void paoShow()

@@ -6,8 +6,8 @@ using UnityEngine;
  
 public class SceneObj
 {
-	public Scene					pelriraScene;
-	public Obj						pelrira_currentObject;
+	public Scene					paoScene;
+	public Obj						pao_currentObject;
 	public int[]					_509 = new int[7];
 	public List<Frame>				_512 = new List<Frame>();
 	public List<Rectangle>			_513 = new List<Rectangle>();
@@ -52,7 +52,7 @@ public class SceneObj
 	public int						_515 = 0;
 	public int						_516;
 	public int						_517 = -1;
-	public float					m_pelrira_spriteSize;
+	public float					m_pao_spriteSize;
 	public List<string>				_519 = new List<string>();
 	public List<int>				_520 = new List<int>();
 	public List<Rectangle>			_521 = new List<Rectangle>();
@@ -89,9 +89,9 @@ public class SceneObj
 	{
 	}
 	
-	public void pelriraSubCaption()
+	public void paoSubCaption()
 	{
-		this.pelriraDestroySprite();
+		this.paoDestroySprite();
 		this.m_dataLoaded = false;
 		this._500 = "STOP";
 		this._501 = "WALK";
@@ -116,23 +116,23 @@ public class SceneObj
 		this._532 = 0;
 		this._533 = -1;
 		this._534 = -1;
-		if (this.pelrira_currentObject == null)
+		if (this.pao_currentObject == null)
 		{
 			return;
 		}
 		this.__274(this._500);
 	}
 	
-	public void pelrira_save(io.Stream stream)
+	public void pao_save(io.Stream stream)
 	{
 		G.writeOnStream(stream, this._500);
 		G.writeOnStream(stream, this._501);
 		G.writeOnStream(stream, this._502);
 		G.writeOnStream(stream, this._498);
-		G.pelriraWriteByteInt(stream, this._499);
-		G.pelriraWriteByteInt(stream, this._503);
-		G.pelriraWriteByteBool(stream, this._504);
-		G.pelriraWriteByteInt(stream, this._505);
+		G.paoWriteByteInt(stream, this._499);
+		G.paoWriteByteInt(stream, this._503);
+		G.paoWriteByteBool(stream, this._504);
+		G.paoWriteByteInt(stream, this._505);
 		if (this._44 == null)
 		{
 			G.writeOnStream(stream, this._500);
@@ -154,67 +154,67 @@ public class SceneObj
 			G.writeOnStream(stream, this.m_animGoal.name);
 		}
 		G.writeOnStream(stream, this.m_animDialog);
-		G.pelriraWriteTwoBytes(stream, this.m_animSentence);
-		G.pelriraWriteByteInt(stream, this._41);
-		G.writeOnStream(stream, (this._530 != null && this._530.pelrira_currentObject != null) ? this._530.pelrira_currentObject.pelrira_identifier : string.Empty);
-		G.pelriraWriteTwoBytes(stream, this._531);
-		G.pelriraWriteTwoBytes(stream, this._532);
-		if (G.pelriraGameReference.pelriraOpenFile55() == this.pelriraScene)
+		G.paoWriteTwoBytes(stream, this.m_animSentence);
+		G.paoWriteByteInt(stream, this._41);
+		G.writeOnStream(stream, (this._530 != null && this._530.pao_currentObject != null) ? this._530.pao_currentObject.pao_identifier : string.Empty);
+		G.paoWriteTwoBytes(stream, this._531);
+		G.paoWriteTwoBytes(stream, this._532);
+		if (G.paoGameReference.paoOpenFile55() == this.paoScene)
 		{
-			G.pelriraWriteByteBool(stream, true);
-			G.pelriraWriteTwoBytes(stream, this.__268());
-			G.pelriraWriteTwoBytes(stream, this.__269());
-			G.pelriraWriteTwoBytes(stream, this._544);
-			G.pelriraWriteTwoBytes(stream, this._545);
+			G.paoWriteByteBool(stream, true);
+			G.paoWriteTwoBytes(stream, this.__268());
+			G.paoWriteTwoBytes(stream, this.__269());
+			G.paoWriteTwoBytes(stream, this._544);
+			G.paoWriteTwoBytes(stream, this._545);
 		}
 		else
 		{
-			G.pelriraWriteByteBool(stream, false);
+			G.paoWriteByteBool(stream, false);
 		}
 	}
 	
 	public void __32(Asset asset)
 	{
-		this._500 = asset.pelriraReadDataString();
-		this._501 = asset.pelriraReadDataString();
-		this._502 = asset.pelriraReadDataString();
-		this._498 = asset.pelriraReadDataString();
-		this._499 = asset.pelrira_readDataUInt();
-		this._503 = asset.pelrira_readDataUInt();
-		this._504 = asset.pelrira_readDataBool();
-		this._505 = asset.pelrira_readDataUInt();
-		this.__274(asset.pelriraReadDataString());
-		this.m_animGoal = this.pelriraScene.__238(asset.pelriraReadDataString());
-		this.m_animDialog = asset.pelriraReadDataString();
-		this.m_animSentence = (int)asset.pelriraReadDataInt16();
-		this.__276(asset.pelrira_readDataUInt());
-		this._530 = G.pelriraGameReference.pelriraOpenFile62(this.pelriraScene.pelrira_identifier, asset.pelriraReadDataString());
-		this._531 = (int)asset.pelriraReadDataInt16();
-		this._532 = (int)asset.pelriraReadDataInt16();
-		this.m_dataLoaded = asset.pelrira_readDataBool();
+		this._500 = asset.paoReadDataString();
+		this._501 = asset.paoReadDataString();
+		this._502 = asset.paoReadDataString();
+		this._498 = asset.paoReadDataString();
+		this._499 = asset.pao_readDataUInt();
+		this._503 = asset.pao_readDataUInt();
+		this._504 = asset.pao_readDataBool();
+		this._505 = asset.pao_readDataUInt();
+		this.__274(asset.paoReadDataString());
+		this.m_animGoal = this.paoScene.__238(asset.paoReadDataString());
+		this.m_animDialog = asset.paoReadDataString();
+		this.m_animSentence = (int)asset.paoReadDataInt16();
+		this.__276(asset.pao_readDataUInt());
+		this._530 = G.paoGameReference.paoOpenFile62(this.paoScene.pao_identifier, asset.paoReadDataString());
+		this._531 = (int)asset.paoReadDataInt16();
+		this._532 = (int)asset.paoReadDataInt16();
+		this.m_dataLoaded = asset.pao_readDataBool();
 		if (this.m_dataLoaded)
 		{
-			this._494 = (int)asset.pelriraReadDataInt16();
-			this._495 = (int)asset.pelriraReadDataInt16();
-			this._496 = (int)asset.pelriraReadDataInt16();
-			this._497 = (int)asset.pelriraReadDataInt16();
+			this._494 = (int)asset.paoReadDataInt16();
+			this._495 = (int)asset.paoReadDataInt16();
+			this._496 = (int)asset.paoReadDataInt16();
+			this._497 = (int)asset.paoReadDataInt16();
 		}
 	}
 	
-	public void pelriraRead(Asset asset)
+	public void paoRead(Asset asset)
 	{
-		if (this.pelrira_currentObject == null)
+		if (this.pao_currentObject == null)
 		{
 			return;
 		}
 		this._514 = 0f;
 		this._512.Clear();
 		this._513.Clear();
-		if (this.pelrira_currentObject._370 && this._499 != 0)
+		if (this.pao_currentObject._370 && this._499 != 0)
 		{
 			this._499 = 0;
 		}
-		this.pelrira_currentObject.pelriraRead(asset, this.pelriraScene);
+		this.pao_currentObject.paoRead(asset, this.paoScene);
 		if (this.m_dataLoaded)
 		{
 			this.m_dataLoaded = false;
@@ -257,15 +257,15 @@ public class SceneObj
 			{
 				if (this._489[j] != null && this._489[j]._555 != null)
 				{
-					this._489[j]._555.pelriraRead();
+					this._489[j]._555.paoRead();
 				}
 			}
 		}
 	}
 	
-	public void pelriraDestroySprite(Scene nextScene = null)
+	public void paoDestroySprite(Scene nextScene = null)
 	{
-		if (this.pelrira_currentObject == null)
+		if (this.pao_currentObject == null)
 		{
 			return;
 		}
@@ -275,12 +275,12 @@ public class SceneObj
 			{
 				if (this._489[i] != null && this._489[i]._555 != null)
 				{
-					this._489[i]._555.pelriraDestroySprite();
+					this._489[i]._555.paoDestroySprite();
 				}
 			}
 		}
 		this._541 = 0;
-		this.pelrira_currentObject.pelriraDestroySprite(this.pelriraScene, nextScene);
+		this.pao_currentObject.paoDestroySprite(this.paoScene, nextScene);
 		this._535 = null;
 		this._533 = -1;
 		this._534 = -1;
@@ -308,7 +308,7 @@ public class SceneObj
 	
 	public void __274(string name)
 	{
-		this.__274(this.pelrira_currentObject.__206(name));
+		this.__274(this.pao_currentObject.__206(name));
 	}
 	
 	public void __274(Anim anim)
@@ -318,10 +318,10 @@ public class SceneObj
 		{
 			for (int i = 0; i < this._44._365.Count; i++)
 			{
-				this._44._365[i].pelriraDestroySprite();
+				this._44._365[i].paoDestroySprite();
 			}
 		}
-		G.pelriraGameReference._231 = false;
+		G.paoGameReference._231 = false;
 		this.m_animGoal = null;
 		this.m_animDialog = string.Empty;
 		this.m_animSentence = 0;
@@ -339,15 +339,15 @@ public class SceneObj
 		}
 		else
 		{
-			bool needsReload = this._44._365 != null && this._44._365.Count > 0 && this._44._365[0].pelriraSpriteMaterial == null;
+			bool needsReload = this._44._365 != null && this._44._365.Count > 0 && this._44._365[0].paoSpriteMaterial == null;
 			if (this._44._365 != null && (!sameAnim || needsReload))
 			{
-				Asset asset = G.pelriraLoadAsset(G.pelriraGraphicPath);
+				Asset asset = G.paoLoadAsset(G.paoGraphicPath);
 				if (asset != null)
 				{
 					for (int j = 0; j < this._44._365.Count; j++)
 					{
-						this._44._365[j].pelriraRead(asset);
+						this._44._365[j].paoRead(asset);
 					}
 				}
 			}
@@ -411,7 +411,7 @@ public class SceneObj
 		{
 			return;
 		}
-		this.__276((this.__268() <= sceneLabel.pelriraCentreX()) ? 1 : 0);
+		this.__276((this.__268() <= sceneLabel.paoCentreX()) ? 1 : 0);
 	}
 	
 	public Frame __279()
@@ -513,7 +513,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._462, obj.pelrira_identifier) == 0)
+			if (G.Compare(this._489[this._505]._553[i]._462, obj.pao_identifier) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -561,7 +561,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._474, cursor.pelrira_identifier) == 0 && G.Compare(this._489[this._505]._553[i]._475, obj.pelrira_identifier) == 0)
+			if (G.Compare(this._489[this._505]._553[i]._474, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i]._475, obj.pao_identifier) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -577,7 +577,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._479, cursor.pelrira_identifier) == 0 && G.Compare(this._489[this._505]._553[i]._480, label.name) == 0)
+			if (G.Compare(this._489[this._505]._553[i]._479, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i]._480, label.name) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -715,8 +715,8 @@ public class SceneObj
 			if (!isWalking)
 			{
 				turnFirst = true;
-				Anim anim = this.pelrira_currentObject.__206(this._501);
-				if (anim == null || anim.pelrira_length == 0)
+				Anim anim = this.pao_currentObject.__206(this._501);
+				if (anim == null || anim.pao_length == 0)
 				{
 					this._539 = false;
 					this.__274(this._500);
@@ -739,11 +739,11 @@ public class SceneObj
 				turnFirst = false;
 				this.Stop();
 			}
-			if (turnFirst && this.pelrira_currentObject._356)
+			if (turnFirst && this.pao_currentObject._356)
 			{
 				AnimDir animDir = this.__277();
-				Anim stopAnim = this.pelrira_currentObject.__206(this._500);
-				if (animDir != null && stopAnim != null && stopAnim.pelrira_length > 0)
+				Anim stopAnim = this.pao_currentObject.__206(this._500);
+				if (animDir != null && stopAnim != null && stopAnim.pao_length > 0)
 				{
 					int id = animDir.m_id;
 					int targetDir = G.__87(this._547);
@@ -799,7 +799,7 @@ public class SceneObj
 		this.__274(this._500);
 		if (this._535 != null && this._535._269 == 1)
 		{
-			Scene scene = G.pelriraGameReference.pelriraOpenFile55();
+			Scene scene = G.paoGameReference.paoOpenFile55();
 			if (scene == null)
 			{
 				this._535 = null;
@@ -836,11 +836,11 @@ public class SceneObj
 												}
 												if (msg._345 != null && msg._345._269 == msg._346)
 												{
-													msg._345.pelriraOpenFile81();
+													msg._345.paoOpenFile81();
 												}
 												if (msg._31 != string.Empty)
 												{
-													G.pelriraGameReference.pelriraOpenFile63(msg._31, msg._321);
+													G.paoGameReference.paoOpenFile63(msg._31, msg._321);
 												}
 											}
 											else
@@ -865,7 +865,7 @@ public class SceneObj
 										{
 											this.__276(msg._343);
 										}
-										scene.__262(msg._395.pelrira_currentObject, msg.m_post);
+										scene.__262(msg._395.pao_currentObject, msg.m_post);
 									}
 									else
 									{
@@ -961,7 +961,7 @@ public class SceneObj
 						{
 							this.__276(msg._343);
 						}
-						G.pelriraGameReference.pelriraOpenFile71(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
+						G.paoGameReference.paoOpenFile71(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
 					}
 					else
 					{
@@ -988,7 +988,7 @@ public class SceneObj
 					{
 						this.__276(msg._343);
 					}
-					G.pelriraGameReference.pelriraOpenFile70(msg._395.pelrira_currentObject, msg.m_subObj);
+					G.paoGameReference.paoOpenFile70(msg._395.pao_currentObject, msg.m_subObj);
 				}
 				else
 				{
@@ -1015,7 +1015,7 @@ public class SceneObj
 				{
 					this.__276(msg._343);
 				}
-				G.pelriraGameReference.pelriraOpenFile69(msg._395.pelrira_currentObject, msg.m_subObj);
+				G.paoGameReference.paoOpenFile69(msg._395.pao_currentObject, msg.m_subObj);
 			}
 			else
 			{
@@ -1057,7 +1057,7 @@ public class SceneObj
 		this._522.Clear();
 		this._525 = 0f;
 		this._526 = 0f;
-		if (this.pelrira_currentObject != null)
+		if (this.pao_currentObject != null)
 		{
 			if (this._528)
 			{
@@ -1087,7 +1087,7 @@ public class SceneObj
 				}
 			}
 		}
-		G.pelriraGameReference.pelriraOpenFile43();
+		G.paoGameReference.paoOpenFile43();
 	}
 	
 	public int __291(Sentence sentence, int indexParagraph)
@@ -1096,10 +1096,10 @@ public class SceneObj
 		{
 			return 0;
 		}
-		int maxWidth = G.pelriraGameReference.pelriraScreenArea.width / 2;
-		if (this.pelrira_currentObject == null)
+		int maxWidth = G.paoGameReference.paoScreenArea.width / 2;
+		if (this.pao_currentObject == null)
 		{
-			maxWidth = (int)((float)G.pelriraGameReference.pelriraScreenArea.width / 1.5f);
+			maxWidth = (int)((float)G.paoGameReference.paoScreenArea.width / 1.5f);
 		}
 		else
 		{
@@ -1108,23 +1108,23 @@ public class SceneObj
 			this._529 = false;
 			this._528 = false;
 			Anim anim = null;
-			if (sentence._44 != string.Empty)
+			if (sentence.m_note != string.Empty)
 			{
-				anim = this.pelrira_currentObject.__206(sentence._44);
-				if (anim != null && anim.pelrira_length > 0 && anim._373 != -1 && anim._376 != -1)
+				anim = this.pao_currentObject.__206(sentence.m_note);
+				if (anim != null && anim.pao_length > 0 && anim._373 != -1 && anim._376 != -1)
 				{
 					this._529 = true;
 				}
 			}
-			if (anim == null || anim.pelrira_length == 0)
+			if (anim == null || anim.pao_length == 0)
 			{
-				anim = this.pelrira_currentObject.__206(this._502);
+				anim = this.pao_currentObject.__206(this._502);
 			}
 			else
 			{
-				this._528 = sentence._45;
+				this._528 = sentence.m_flagC;
 			}
-			if (anim == null || anim.pelrira_length == 0)
+			if (anim == null || anim.pao_length == 0)
 			{
 				if (this.__275() == null || this.__275().name != this._500)
 				{
@@ -1135,41 +1135,41 @@ public class SceneObj
 			{
 				this.__274(anim.name);
 			}
-			SceneObj sceneObj = this.pelriraScene.pelriraOpenFile48(sentence._42);
+			SceneObj sceneObj = this.paoScene.paoOpenFile48(sentence.m_label);
 			if (sceneObj != null)
 			{
 				this.__278(sceneObj);
 			}
-			else if (sentence._41 != -1)
+			else if (sentence.m_number != -1)
 			{
-				this.__276(sentence._41);
+				this.__276(sentence.m_number);
 			}
-			if (sentence._43 && this._41 != -1)
+			if (sentence.m_flagB && this._41 != -1)
 			{
 				this._527 = this._41;
 			}
 			this.__24();
 		}
-		string[] paragraphs = sentence._8.__439();
+		string[] paragraphs = sentence.m_text.GetLines();
 		if (indexParagraph >= paragraphs.Length)
 		{
 			indexParagraph = 0;
 		}
-		if (!sentence._35 && sentence._46)
+		if (!sentence.m_isPlayer && sentence.m_flagD)
 		{
 			indexParagraph = G.__90(paragraphs.Length);
 		}
 		this._517 = 0;
 		this.numLinesOfSpokenText = 0;
-		G.__91(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.pelriraGameReference.pelriraShowCaption(), maxWidth);
+		G.paoSplitTextIntoLines(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.paoGameReference.paoShowCaption(), maxWidth);
 		this.__292();
-		if (sentence._49 == null)
+		if (sentence.m_voice == null)
 		{
-			G.pelriraGameReference.pelriraOpenFile44(string.Empty);
+			G.paoGameReference.paoOpenFile44(string.Empty);
 		}
 		else
 		{
-			G.pelriraGameReference.pelriraOpenFile44(sentence._49.__49(indexParagraph));
+			G.paoGameReference.paoOpenFile44(sentence.m_voice.GetPath(indexParagraph));
 		}
 		return indexParagraph;
 	}
@@ -1180,7 +1180,7 @@ public class SceneObj
 		{
 			return;
 		}
-		G.pelriraGameReference._207._325 = G.pelriraGameReference._24;
+		G.paoGameReference._207.lastChangeTime = G.paoGameReference._24;
 		this._517 += this.numLinesOfSpokenText;
 		if (this._517 >= this._519.Count)
 		{
@@ -1208,9 +1208,9 @@ public class SceneObj
 		}
 		this._524 = false;
 		this._523.x = this.__268();
-		this._523.y = this.pelriraScene.__247(this._382.y - 20);
+		this._523.y = this.paoScene.__247(this._382.y - 20);
 		this._525 = 0f;
-		this._526 = Localization.pelriraOpenFile96(totalLength);
+		this._526 = Localization.GetSubtitleDuration(totalLength);
 	}
 	
 	public bool __293()
@@ -1218,13 +1218,13 @@ public class SceneObj
 		return this._517 != -1;
 	}
 	
-	public void pelriraCreate()
+	public void paoCreate()
 	{
 		bool advancedText = false;
 		if (this.__293())
 		{
-			this._525 += G.pelriraGameReference.pelrira_fadingRate;
-			if (this._525 >= this._526 && this._526 != -1f && (G.pelriraGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
+			this._525 += G.paoGameReference.pao_fadingRate;
+			if (this._525 >= this._526 && this._526 != -1f && (G.paoGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
 			{
 				this.__292();
 				advancedText = true;
@@ -1235,8 +1235,8 @@ public class SceneObj
 		{
 			if (this._536 != -1)
 			{
-				this._538 += G.pelriraGameReference.pelrira_fadingRate;
-				if (this._538 >= this.pelrira_currentObject._357)
+				this._538 += G.paoGameReference.pao_fadingRate;
+				if (this._538 >= this.pao_currentObject._357)
 				{
 					this._538 = 0f;
 					this._536++;
@@ -1284,7 +1284,7 @@ public class SceneObj
 			return;
 		}
 		bool nextFrame = false;
-		this._506 += G.pelriraGameReference.pelrira_fadingRate;
+		this._506 += G.paoGameReference.pao_fadingRate;
 		if (this._506 >= 1f / anim._18)
 		{
 			this._506 = 0f;
@@ -1357,28 +1357,28 @@ public class SceneObj
 				if (finished)
 				{
 					this.__274(this._500);
-					if (!advancedText && this.__293() && (G.pelriraGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
+					if (!advancedText && this.__293() && (G.paoGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
 					{
 						this.__292();
 					}
 					if (animGoal != null)
 					{
-						G.pelriraGameReference._231 = false;
+						G.paoGameReference._231 = false;
 						this.m_animGoal = null;
-						animGoal.pelriraOpenFile81();
+						animGoal.paoOpenFile81();
 					}
 					if (animDialog != string.Empty)
 					{
-						G.pelriraGameReference._231 = false;
+						G.paoGameReference._231 = false;
 						this.m_animDialog = string.Empty;
 						this.m_animSentence = 0;
-						G.pelriraGameReference.pelriraOpenFile63(animDialog, animSentence);
+						G.paoGameReference.paoOpenFile63(animDialog, animSentence);
 					}
 				}
 			}
 		}
 		this.__24();
-		if (this._535 != null && this._535._269 == 2 && G.pelriraGameReference.pelriraOpenFile55() != null)
+		if (this._535 != null && this._535._269 == 2 && G.paoGameReference.paoOpenFile55() != null)
 		{
 			bool triggerReached = false;
 			switch (this._535._344)
@@ -1411,7 +1411,7 @@ public class SceneObj
 			}
 			if (triggerReached)
 			{
-				Scene scene = G.pelriraGameReference.pelriraOpenFile55();
+				Scene scene = G.paoGameReference.paoOpenFile55();
 				int what = this._535._55;
 				SceneObj sceneObj = this._535._395;
 				SubObj subObj = this._535.m_subObj;
@@ -1433,22 +1433,22 @@ public class SceneObj
 					{
 						if (commandGoal != null && commandGoal._269 == commandGoalId)
 						{
-							commandGoal.pelriraOpenFile81();
+							commandGoal.paoOpenFile81();
 						}
 						if (dialogName != string.Empty)
 						{
-							G.pelriraGameReference.pelriraOpenFile63(dialogName, dialogSentenceId);
+							G.paoGameReference.paoOpenFile63(dialogName, dialogSentenceId);
 						}
 					}
 					break;
 				case 1:
-					G.pelriraGameReference.pelriraOpenFile69(sceneObj.pelrira_currentObject, subObj);
+					G.paoGameReference.paoOpenFile69(sceneObj.pao_currentObject, subObj);
 					break;
 				case 2:
-					G.pelriraGameReference.pelriraOpenFile70(sceneObj.pelrira_currentObject, subObj);
+					G.paoGameReference.paoOpenFile70(sceneObj.pao_currentObject, subObj);
 					break;
 				case 3:
-					G.pelriraGameReference.pelriraOpenFile71(objA, objB, subObj, twice);
+					G.paoGameReference.paoOpenFile71(objA, objB, subObj, twice);
 					break;
 				case 4:
 					scene.__260(objA, label);
@@ -1460,39 +1460,39 @@ public class SceneObj
 					scene.__261(door);
 					break;
 				case 7:
-					scene.__262(sceneObj.pelrira_currentObject, post);
+					scene.__262(sceneObj.pao_currentObject, post);
 					break;
 				}
 			}
 		}
-		if (this.pelrira_currentObject._353 && (float)G.pelriraGameReference._24 - this._514 > (float)this.pelrira_currentObject._354)
+		if (this.pao_currentObject._353 && (float)G.paoGameReference._24 - this._514 > (float)this.pao_currentObject._354)
 		{
 			Frame frame = this.__279();
 			if (frame != null)
 			{
 				this._512.Insert(0, frame);
 				Rectangle item = this._511;
-				item.x += this.pelriraScene._324 * 10;
+				item.x += this.paoScene._324 * 10;
 				this._513.Insert(0, item);
-				if (this._512.Count > this.pelrira_currentObject._355)
+				if (this._512.Count > this.pao_currentObject._355)
 				{
-					this._512.RemoveRange(this.pelrira_currentObject._355, this._512.Count - this.pelrira_currentObject._355);
+					this._512.RemoveRange(this.pao_currentObject._355, this._512.Count - this.pao_currentObject._355);
 				}
-				this._514 = (float)G.pelriraGameReference._24;
+				this._514 = (float)G.paoGameReference._24;
 			}
 		}
 	}
 	
-	public void __294(bool pelrira_isWalking = false)
+	public void __294(bool pao_isWalking = false)
 	{
 		if (this._536 != -1)
 		{
 			return;
 		}
 		Sheet sheet = this._489[this._505];
-		this.m_pelrira_spriteSize = this.__286(this.__269());
-		int pelriraDestinationX = sheet._555._404;
-		int pelriraDestinationY = sheet._555._405;
+		this.m_pao_spriteSize = this.__286(this.__269());
+		int paoDestinationX = sheet._555._404;
+		int paoDestinationY = sheet._555._405;
 		int startX = this._542;
 		int startY = this._543;
 		float sinAbs = Mathf.Abs(Mathf.Sin(this._547));
@@ -1500,13 +1500,13 @@ public class SceneObj
 		float sum = sinAbs + cosAbs;
 		float sinWeight = sinAbs / sum;
 		float cosWeight = cosAbs / sum;
-		float speed = ((float)this._351 * sinWeight + (float)this._352 * cosWeight) * this.m_pelrira_spriteSize;
-		int step = (int)(speed * G.pelriraGameReference.pelrira_fadingRate * 1000f);
+		float speed = ((float)this._351 * sinWeight + (float)this._352 * cosWeight) * this.m_pao_spriteSize;
+		int step = (int)(speed * G.paoGameReference.pao_fadingRate * 1000f);
 		if (step > 16000)
 		{
 			step = 16000;
 		}
-		if (pelrira_isWalking)
+		if (pao_isWalking)
 		{
 			step = 16000;
 			Debug.Log("Acceleration!");
@@ -1517,8 +1517,8 @@ public class SceneObj
 		float moveAngle = G.__84(startX, startY, this._542, this._543);
 		if (arrived)
 		{
-			this._542 = pelriraDestinationX;
-			this._543 = pelriraDestinationY;
+			this._542 = paoDestinationX;
+			this._543 = paoDestinationY;
 			this._544 = this._542 / 16000;
 			this._545 = this._543 / 16000;
 			this._547 = G.__84(this._542, this._543, sheet._555._404, sheet._555._405);
@@ -1570,21 +1570,21 @@ public class SceneObj
 			return;
 		}
 		SpotPath spotPath = this._53[this._503];
-		if (this.pelrira_currentObject == null || spotPath._548.Length < 2 || spotPath._7 >= spotPath._548.Length || spotPath._551)
+		if (this.pao_currentObject == null || spotPath._548.Length < 2 || spotPath._7 >= spotPath._548.Length || spotPath._551)
 		{
 			return;
 		}
 		Spot spot = spotPath._548[spotPath._7];
 		if (spotPath._550 > 0f)
 		{
-			spotPath._549 += G.pelriraGameReference.pelrira_fadingRate;
+			spotPath._549 += G.paoGameReference.pao_fadingRate;
 			if (spotPath._549 < spotPath._550)
 			{
 				return;
 			}
 			spotPath._550 = 0f;
 		}
-		float remaining = spot._552 * G.pelriraGameReference.pelrira_fadingRate;
+		float remaining = spot._552 * G.paoGameReference.pao_fadingRate;
 		float posX = (float)this._542 / 1000f;
 		float posY = (float)this._543 / 1000f;
 		int nextIndex = spotPath._7;
@@ -1615,7 +1615,7 @@ public class SceneObj
 				spotPath._7++;
 				if (target.name != "SPOT")
 				{
-					this.pelriraScene.__207(9, this.pelrira_currentObject.pelrira_identifier, target.name, false, false, null);
+					this.paoScene.__207(9, this.pao_currentObject.pao_identifier, target.name, false, false, null);
 					if (spotPath._551)
 					{
 						break;
@@ -1642,21 +1642,21 @@ public class SceneObj
 		{
 			return true;
 		}
-		Scene scene = G.pelriraGameReference.pelriraOpenFile55();
+		Scene scene = G.paoGameReference.paoOpenFile55();
 		if (scene == null)
 		{
 			return true;
 		}
 		if (previousZone != string.Empty)
 		{
-			scene.__207(8, this.pelrira_currentObject.pelrira_identifier, previousZone, false, false, null);
+			scene.__207(8, this.pao_currentObject.pao_identifier, previousZone, false, false, null);
 		}
 		bool blocked = false;
 		if (this._546 != string.Empty)
 		{
 			Variable variable = new Variable();
-			scene.__207(7, this.pelrira_currentObject.pelrira_identifier, this._546, false, false, variable);
-			if (variable._586 != "0")
+			scene.__207(7, this.pao_currentObject.pao_identifier, this._546, false, false, variable);
+			if (variable.value != "0")
 			{
 				blocked = true;
 			}
@@ -1666,7 +1666,7 @@ public class SceneObj
 	
 	public void __24()
 	{
-		if (this.pelrira_currentObject == null)
+		if (this.pao_currentObject == null)
 		{
 			return;
 		}
@@ -1685,17 +1685,17 @@ public class SceneObj
 		}
 		int posY = this.__269();
 		this._515 = (this._488 ? posY : posY);
-		int screenX = this.pelriraScene.__243(this.__268());
-		int screenY = this.pelriraScene.__244(posY);
-		this.m_pelrira_spriteSize = this.__286(this._515);
-		this._382.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.pelrira_currentObject._347) * this.m_pelrira_spriteSize));
-		this._382.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.pelrira_currentObject._348) * this.m_pelrira_spriteSize));
-		this._382.width = (int)Mathf.Round((float)((float)rectangle.width * this.m_pelrira_spriteSize));
-		this._382.height = (int)Mathf.Round((float)((float)rectangle.height * this.m_pelrira_spriteSize));
-		this._511.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.pelrira_currentObject._347) * this.m_pelrira_spriteSize * 10f));
-		this._511.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.pelrira_currentObject._348) * this.m_pelrira_spriteSize * 10f));
-		this._511.width = (int)((float)rectangle2.width * this.m_pelrira_spriteSize * 10f);
-		this._511.height = (int)((float)rectangle2.height * this.m_pelrira_spriteSize * 10f);
+		int screenX = this.paoScene.__243(this.__268());
+		int screenY = this.paoScene.__244(posY);
+		this.m_pao_spriteSize = this.__286(this._515);
+		this._382.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.pao_currentObject._347) * this.m_pao_spriteSize));
+		this._382.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.pao_currentObject._348) * this.m_pao_spriteSize));
+		this._382.width = (int)Mathf.Round((float)((float)rectangle.width * this.m_pao_spriteSize));
+		this._382.height = (int)Mathf.Round((float)((float)rectangle.height * this.m_pao_spriteSize));
+		this._511.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.pao_currentObject._347) * this.m_pao_spriteSize * 10f));
+		this._511.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.pao_currentObject._348) * this.m_pao_spriteSize * 10f));
+		this._511.width = (int)((float)rectangle2.width * this.m_pao_spriteSize * 10f);
+		this._511.height = (int)((float)rectangle2.height * this.m_pao_spriteSize * 10f);
 	}
 	
 	public void __297()
@@ -1780,36 +1780,36 @@ public class SceneObj
 		this._25 = ((this._509[this._510] == -1) ? 0 : this._509[this._510]);
 	}
 	
-	public void pelriraShow()
+	public void paoShow()
 	{
-		if (this._499 != 1 || this.pelrira_currentObject._358)
+		if (this._499 != 1 || this.pao_currentObject._358)
 		{
 			return;
 		}
-		if (this.pelrira_currentObject._353)
+		if (this.pao_currentObject._353)
 		{
 			for (int i = 0; i < this._512.Count; i++)
 			{
-				float alpha = 1f - (float)(i + 1) / (float)this.pelrira_currentObject._355;
+				float alpha = 1f - (float)(i + 1) / (float)this.pao_currentObject._355;
 				Frame frame = this._512[i];
 				if (frame != null && frame.m_sprite != null)
 				{
 					Rectangle rectangle = this._513[i];
-					rectangle.x -= this.pelriraScene._324 * 10;
-					G.pelriraGraphicDevice.DrawSprite(frame, rectangle, alpha);
+					rectangle.x -= this.paoScene._324 * 10;
+					G.paoGraphicDevice.DrawSprite(frame, rectangle, alpha);
 				}
 			}
 		}
 		Frame currentFrame = this.__279();
 		if (currentFrame != null && currentFrame.m_sprite != null)
 		{
-			G.pelriraGraphicDevice.DrawSprite(currentFrame, this._511, 1f);
+			G.paoGraphicDevice.DrawSprite(currentFrame, this._511, 1f);
 		}
 	}
 	
-	public void pelrira_showText()
+	public void pao_showText()
 	{
-		if (this._517 == -1 || G.pelriraGameReference._212 == MODE.WORKING)
+		if (this._517 == -1 || G.paoGameReference._212 == SUBTITLE.NONE)
 		{
 			return;
 		}
@@ -1828,55 +1828,55 @@ public class SceneObj
 		}
 		string[] lines = new string[visibleLines];
 		Point[] positions = new Point[visibleLines];
-		int margin = G.pelriraGameReference.pelriraShowCaption()._61;
-		int halfLineHeight = G.pelriraGameReference.pelriraShowCaption()._60 / 2;
+		int margin = G.paoGameReference.paoShowCaption().spaceWidth;
+		int halfLineHeight = G.paoGameReference.paoShowCaption().m_lineDistance / 2;
 		int centreX = 0;
 		int baseY = 0;
-		if (this.pelrira_currentObject == null)
+		if (this.pao_currentObject == null)
 		{
-			centreX = G.pelriraGameReference.pelriraScreenArea.width / 2;
-			baseY = G.pelriraGameReference.pelriraScreenArea.height;
+			centreX = G.paoGameReference.paoScreenArea.width / 2;
+			baseY = G.paoGameReference.paoScreenArea.height;
 		}
 		else
 		{
-			centreX = this.pelriraScene.__249(this._523.x);
-			baseY = this.pelriraScene.__250(this._523.y);
+			centreX = this.paoScene.__249(this._523.x);
+			baseY = this.paoScene.__250(this._523.y);
 		}
-		if (baseY > G.pelriraGameReference.pelriraScreenArea.height - halfLineHeight)
+		if (baseY > G.paoGameReference.paoScreenArea.height - halfLineHeight)
 		{
-			baseY = G.pelriraGameReference.pelriraScreenArea.height - halfLineHeight;
+			baseY = G.paoGameReference.paoScreenArea.height - halfLineHeight;
 		}
-		int minX = this.pelriraScene.width;
+		int minX = this.paoScene.width;
 		int maxX = 0;
 		for (int i = 0; i < this.numLinesOfSpokenText; i++)
 		{
 			int index2 = this._517 + i;
 			if (this._522[index2].y != 0)
 			{
-				int edge = this.pelriraScene.__251(centreX - this._522[index2].x / 2 + this._521[index2].x);
+				int edge = this.paoScene.__251(centreX - this._522[index2].x / 2 + this._521[index2].x);
 				if (edge < minX)
 				{
 					minX = edge;
 				}
-				edge = this.pelriraScene.__251(centreX - this._522[index2].x / 2 + this._521[index2].__222());
+				edge = this.paoScene.__251(centreX - this._522[index2].x / 2 + this._521[index2].__222());
 				if (edge > maxX)
 				{
 					maxX = edge;
 				}
 			}
 		}
-		int leftX = this.pelriraScene.__243(minX);
-		int rightX = this.pelriraScene.__243(maxX);
+		int leftX = this.paoScene.__243(minX);
+		int rightX = this.paoScene.__243(maxX);
 		if (!this._524)
 		{
 			this._524 = true;
 			if (leftX < 0)
 			{
-				this.pelriraScene.__254(minX, true);
+				this.paoScene.__254(minX, true);
 			}
-			else if (rightX > G.pelriraGameReference.pelriraScreenArea.width)
+			else if (rightX > G.paoGameReference.paoScreenArea.width)
 			{
-				this.pelriraScene.__254(maxX, false);
+				this.paoScene.__254(maxX, false);
 			}
 		}
 		int topY = baseY;
@@ -1900,9 +1900,9 @@ public class SceneObj
 						shiftRight = lineX;
 					}
 				}
-				else if (lineX + this._521[index3].width > G.pelriraGameReference.pelriraScreenArea.width - margin)
+				else if (lineX + this._521[index3].width > G.paoGameReference.paoScreenArea.width - margin)
 				{
-					lineX = lineX + this._521[index3].width - (G.pelriraGameReference.pelriraScreenArea.width - margin);
+					lineX = lineX + this._521[index3].width - (G.paoGameReference.paoScreenArea.width - margin);
 					if (lineX > shiftLeft)
 					{
 						shiftLeft = lineX;
@@ -1914,7 +1914,7 @@ public class SceneObj
 		int boxWidth = 0;
 		int boxY = 0;
 		int boxHeight = 0;
-		boxX = G.pelriraGameReference.pelriraScreenArea.width;
+		boxX = G.paoGameReference.paoScreenArea.width;
 		boxWidth = 0;
 		int line = 0;
 		int slot = 0;
@@ -1939,13 +1939,13 @@ public class SceneObj
 		}
 		boxY = topY - this._522[0].y + this._521[0].y;
 		boxHeight = this._522[0].y;
-		if (this.pelrira_currentObject == null)
+		if (this.pao_currentObject == null)
 		{
-			G.pelriraGameReference.pelriraShowCaption().pelriraFormatText(G.pelriraGameReference.assetCaptionColorSubtitle, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.paoGameReference.paoShowCaption().paoFormatText(G.paoGameReference.assetCaptionColorSubtitle, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 		else
 		{
-			G.pelriraGameReference.pelriraShowCaption().pelriraFormatText(this.pelrira_currentObject.pelrira_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.paoGameReference.paoShowCaption().paoFormatText(this.pao_currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 	}
 }

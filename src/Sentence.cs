@@ -239,7 +239,7 @@ public class Sentence
         for (int i=0; i<m_children.Length; i++) 
         {
             if (m_children[i].m_visible && m_children[i].m_isPlayer) {
-                length += m_children[i].m_text.__439().Length;
+                length += m_children[i].m_text.GetLines().Length;
             }
         }
         return length;
@@ -386,12 +386,12 @@ public class Sentence
             return false;
         }
 
-        Box box = G.paoGameReference._196.__230(m_onSuccess);
-        if (box == null || box._55 != Box.TYPE.PUZZLE)
+        Box box = G.paoGameReference._196.paoFindBox(m_onSuccess);
+        if (box == null || box.m_type != Box.TYPE.PUZZLE)
         {
             return false;
         }
 
-        return !box._419;
+        return !box.m_done;
     }
 }

@@ -3,6 +3,8 @@ public class Sprite {
     public int fileOffset;
     public int m_paoFileLength;
     public int alternativeLength;
+    public int _579;
+    public int _580;
     public string label = string.Empty;
     public int frame;
     public int layer;

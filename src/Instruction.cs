@@ -1,0 +1,185 @@
+/*
+ * One script command: _561 is the command and extraArrNames its words. __301 runs it and returns
+ * its result, which is the value of a return command and 0 for every other one. Object, scene,
+ * goal and dialog words are the content's identifiers; goals and scene objects are looked up in
+ * the current scene. An unknown command only writes an error.
+ */
+using System.Globalization;
+
+public class Instruction
+{
+	public string _561;
+	public string[] extraArrNames;
+
+	public int __301()
+	{
+		Game game = G.paoGameReference;
+		Scene scene = game.paoOpenFile55();
+		string[] words = this.extraArrNames;
+		switch (this._561)
+		{
+		case "playAmbientNoise":
+			game.paoPlayAmbientNoise(words[0], Number(words[1]) / 100f);
+			break;
+		case "stopAmbientNoise":
+			game.paoStopAmbientNoise(Number(words[0]));
+			break;
+		case "goToScene":
+			game.paoOpenFile58(words[0], false, false);
+			break;
+		case "setPlayer":
+			for (int i = 0; i < game.playerArray.Length; i++)
+			{
+				if (G.Compare(game.playerArray[i].pao_identifier, words[0]) == 0)
+				{
+					game.playerArray[i].pao_currentObject = game.paoOpenFile48(words[1]);
+					game.paoOpenFile59(words[0]);
+				}
+			}
+			break;
+		case "addItem":
+			game.getActivePlayer().__215(game.paoOpenFile48(words[0]));
+			break;
+		case "removeItem":
+			game.getActivePlayer().__216(game.paoOpenFile48(words[0]));
+			break;
+		case "showObject":
+			game.paoOpenFile61(string.Empty, words[0], true);
+			break;
+		case "hideObject":
+			game.paoOpenFile61(string.Empty, words[0], false);
+			break;
+		case "startDialog":
+			game.paoOpenFile63(words[0], words.Length > 1 ? int.Parse(words[1]) : 0);
+			break;
+		case "success":
+			game._196.paoSucceed(int.Parse(words[0]));
+			break;
+		case "startGoal":
+			scene.__238(words[0]).paoOpenFile78(words.Length > 1 ? words[1] : string.Empty);
+			break;
+		case "stopGoal":
+			scene.__238(words[0]).paoOpenFile79();
+			break;
+		case "nextGoal":
+			scene.__238(words[0]).paoOpenFile81();
+			break;
+		case "previousGoal":
+			scene.__238(words[0]).paoOpenFile82();
+			break;
+		case "setGoal":
+			scene.__238(words[0]).paoOpenFile80(int.Parse(words[1]));
+			break;
+		case "delay":
+			scene._446.Add(new Delay(Delay.EVENT, Number(words[1]), words[0]));
+			break;
+		case "delayGoal":
+		{
+			Delay delay = new Delay(Delay.GOAL, Number(words[1]), words[0]);
+			delay._455 = int.Parse(words[2]);
+			delay._456 = int.Parse(words[3]);
+			scene._446.Add(delay);
+			break;
+		}
+		case "setVariable":
+		{
+			Variable variable = game.paoOpenFile53(words[0]);
+			if (variable == null)
+			{
+				variable = new Variable();
+				variable.name = words[0];
+				game.paoVariableList.Add(variable);
+			}
+			variable.value = words[1];
+			break;
+		}
+		case "setCaption":
+			game.paoOpenFile48(words[0]).paoCaption.m_sub = int.Parse(words[1]);
+			break;
+		case "playSound":
+			for (int i = 0; i < game.paoSoundArray.Length; i++)
+			{
+				if (G.Compare(game.paoSoundArray[i].name, words[0]) == 0)
+				{
+					game.paoSoundArray[i].paoPlay(1f);
+					break;
+				}
+			}
+			break;
+		case "playSong":
+			game.doPlaySong(words[0], 1f);
+			break;
+		case "stopSong":
+			game.doStopSong();
+			break;
+		case "walk":
+		{
+			SceneObj walker = scene.paoOpenFile48(words[0]);
+			Message message = null;
+			if (words.Length > 3)
+			{
+				message = new Message();
+				message._55 = 7;
+				message._269 = 1;
+				message._395 = walker;
+				message.m_post = words[3];
+			}
+			walker.__288(int.Parse(words[1]), int.Parse(words[2]), message, false);
+			break;
+		}
+		case "playAnim":
+		{
+			SceneObj actor = scene.paoOpenFile48(words[0]);
+			actor.__274(words[1]);
+			if (words.Length > 3 && words[2] == "goal")
+			{
+				actor.m_animGoal = scene.__238(words[3]);
+			}
+			else if (words.Length > 4 && words[2] == "dialog")
+			{
+				actor.m_animDialog = words[3];
+				actor.m_animSentence = int.Parse(words[4]);
+			}
+			break;
+		}
+		case "follow":
+		{
+			SceneObj follower = scene.paoOpenFile48(words[0]);
+			follower._530 = scene.paoOpenFile48(words[1]);
+			follower._531 = int.Parse(words[2]);
+			follower._532 = int.Parse(words[3]);
+			break;
+		}
+		case "startPath":
+			scene.paoOpenFile48(words[0])._503 = int.Parse(words[1]);
+			scene.paoOpenFile48(words[0])._504 = true;
+			break;
+		case "stopPath":
+			scene.paoOpenFile48(words[0])._504 = false;
+			break;
+		case "fadeMask":
+		{
+			int index = int.Parse(words[0]);
+			scene._451[index] = words[1] == "in" ? 1f : -1f;
+			scene._452[index] = 0f;
+			scene._453[index] = Number(words[2]);
+			if (words[1] == "in")
+			{
+				scene._424[index].SetVisible(true);
+			}
+			break;
+		}
+		case "return":
+			return int.Parse(words[0]);
+		default:
+			G.paoWriteOutError("Unknown script command: " + this._561);
+			break;
+		}
+		return 0;
+	}
+
+	private static float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,43 @@
+/*
+ * A list of Instructions read by paoReadScript (int16 count, then one string per instruction,
+ * "command word word ..." split on single spaces). __301 runs them in order and returns the
+ * script's result: the value of the first return instruction, or 0. _10 is the owning Box, or null.
+ */
+using System.Collections.Generic;
+
+public class Script
+{
+	public Box _10;
+	public List<Instruction> m_instructions = new List<Instruction>();
+
+	public Script()
+	{
+	}
+
+	public void paoReadScript(Asset asset)
+	{
+		int count = asset.paoReadDataInt16();
+		for (int i = 0; i < count; i++)
+		{
+			string[] words = asset.paoReadDataString().Split(' ');
+			Instruction instruction = new Instruction();
+			instruction._561 = words[0];
+			instruction.extraArrNames = new string[words.Length - 1];
+			System.Array.Copy(words, 1, instruction.extraArrNames, 0, words.Length - 1);
+			this.m_instructions.Add(instruction);
+		}
+	}
+
+	public int __301()
+	{
+		for (int i = 0; i < this.m_instructions.Count; i++)
+		{
+			int result = this.m_instructions[i].__301();
+			if (this.m_instructions[i]._561 == "return")
+			{
+				return result;
+			}
+		}
+		return 0;
+	}
+}
