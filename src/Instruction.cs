@@ -28,11 +28,11 @@ public class Instruction
 			game.paoOpenFile58(words[0], false, false);
 			break;
 		case "setPlayer":
-			for (int i = 0; i < game.playerArray.Length; i++)
+			for (int i = 0; i < game.paoPlayerArray.Length; i++)
 			{
-				if (G.Compare(game.playerArray[i].pao_identifier, words[0]) == 0)
+				if (G.Compare(game.paoPlayerArray[i].pao_identifier, words[0]) == 0)
 				{
-					game.playerArray[i].pao_currentObject = game.paoOpenFile48(words[1]);
+					game.paoPlayerArray[i].pao_currentObject = game.paoOpenFile48(words[1]);
 					game.paoOpenFile59(words[0]);
 				}
 			}

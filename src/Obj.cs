@@ -225,13 +225,13 @@ public class Obj
     /// </summary>
     public Player getActivePlayer()
     {
-        for (int i = 0; i < G.paoGameReference.playerArray.Length; i++)
+        for (int i = 0; i < G.paoGameReference.paoPlayerArray.Length; i++)
         {
-            for (int j = 0; j < G.paoGameReference.playerArray[i].paoListPlayerSprites.Count; j++)
+            for (int j = 0; j < G.paoGameReference.paoPlayerArray[i].paoListPlayerSprites.Count; j++)
             {
-                if (G.paoGameReference.playerArray[i].paoListPlayerSprites[j] == this)
+                if (G.paoGameReference.paoPlayerArray[i].paoListPlayerSprites[j] == this)
                 {
-                    return G.paoGameReference.playerArray[i];
+                    return G.paoGameReference.paoPlayerArray[i];
                 }
             }
         }
