@@ -91,6 +91,9 @@ public class FontType
             
             meshes[i].MarkDynamic();
         }
+
+        backgroundOfText = new Mesh();
+        backgroundOfText.MarkDynamic();
     }
 	
 	public void paoSetupGameTextArray (Asset asset, Asset assetGraphics)

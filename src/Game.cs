@@ -78,7 +78,7 @@ public class Game {
 	public Sprite itemRightSprite;
 	public Sprite itemRight2Sprite;
 	public Sprite paoBlack32x32SquareSprite;
-	public Shader[] paoShaderArray = new Shader[(int)SHADER.COUNT];
+	private Shader[] paoShaderArray = new Shader[(int)SHADER.COUNT];
 	public bool isShaderAlphaPost;
 	public Dictionary<string, int> shaderNames = new Dictionary<string, int>();
 	public Texture paoFilterTexture;
@@ -87,15 +87,15 @@ public class Game {
 	public List<Sentence> _205 = new List<Sentence>();
 	public Scene[] paoSceneArray = new Scene[0];
 	public Obj[] paoObjectArray = new Obj[0];
-	public Player[] playerArray = new Player[0];
+	public Player[] paoPlayerArray = new Player[0];
 	public Dialog[] paoDialogArray = new Dialog[0];
 	public Cinematic[] paoCinematicArray = new Cinematic[0];
 	public Effect[] paoEffectArray = new Effect[0];
 	public Sound[] paoSoundArray = new Sound[0];
 	public List<Variable> paoVariableList = new List<Variable>();
-	public Scene m_currentScene;
-	public Player m_activePlayer;
-	public InputManager m_inputManager;
+	private Scene m_currentScene;
+	private Player m_activePlayer;
+	private InputManager m_inputManager;
 
 	public Sound _258;
 	public Sound _262;
@@ -103,11 +103,11 @@ public class Game {
 	public Sound ambientNoiseSoundtrack;
 	public List<Sound> _259 = new List<Sound>();
 	public Sound _260;
-	public Sound m_voiceSound;
-	public Sound m_ambientSound;
-	public float m_ambientFadeSeconds;
-	public float m_ambientFadeElapsed;
-	public float m_ambientFadeVolume;
+	private Sound m_voiceSound;
+	private Sound m_ambientSound;
+	private float m_ambientFadeSeconds;
+	private float m_ambientFadeElapsed;
+	private float m_ambientFadeVolume;
 
 	public Game() {
 		this._206 = new MenuGame();
@@ -129,13 +129,580 @@ public class Game {
 		this.paoScreenResolutionArray.Add("1600x900");
 		this.paoScreenResolutionArray.Add("1920x1080");
 	}
-	public Player[] paoPlayerArray {
-		get { return this.playerArray; }
-	}
 
+	// Layout of game.dat, read by paoReadGame in this order (stubs/GameMaker writes it). b byte
+	// (pao_readDataInt), sb signed byte (pao_readDataUInt), bool, i16, i32, s string, T term (one s
+	// per language), C colour s (Asset.paoReadColor), SP sprite record (Asset.paoCreateSprite), BG
+	// background record (Asset.paoReadBackgroundSprite), SC script (Script.paoReadScript), R rect
+	// (4 x i16: x, y, width, height), EV events: i16 n, n x (b type, s param1, s param2, SC). Times
+	// are i16 milliseconds and ratios i16 per mille unless said otherwise.
+	// Game:      b languages, n x (s name, b Localization.ALPHABET); bool _181, bool _187, s _188,
+	//            bool _189, bool _191, 2 x i16 splash ms; 36 T (Localization.paoReadMenuInfo);
+	//            font (FontType.paoSetupGameTextArray); 5 C (subtitle, hovered choice, credits
+	//            highlight, credits normal, option values); SP menu, help, splash 1, splash 2, arrows
+	//            left, left2, right, right2, cursor, black square, options preview _206._339;
+	//            i32 chapters, n x (i32 box id, SP picture, SP locked picture); i16 credits, n x T;
+	//            i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
+	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
+	//            n x Cinematic; i16 SFX, n x Asset.paoReadSound(SFX); Scenario.paoReadBoxes.
+	// Obj:       s id, i16 hotspot x, y, i16 _349, _350, i16 walk speeds x, y (px/s), bool trail,
+	//            i16 trail period ms, b trail length, bool turn on the spot, i16 turn step ms,
+	//            C speaking, bool never drawn, T caption, bool _361, bool hit box, SP icon, SP icon 2,
+	//            i16 sprites, n x (SP, b PACKGROUP, s scene id), b sub-objects, n x (s name,
+	//            T caption), b anims, n x Anim, EV.
+	// Anim:      s name, b fps, i16 trigger frame, i16 loops, i16 inner loop start, i16 inner loop
+	//            end, i16 inner repeats, b PROFILE, 8 x (b frames, n x Frame) in AnimDir order,
+	//            b default direction, b sprites to load, n x i16 index into the Obj's sprites.
+	// Frame:     i16 _7, i16 _381, R, bool no mask, mask (i32 size, i32 offset: Asset.paoReadMask),
+	//            i16 sprite index (-1 none), R source, bool rotated, bool flipped, b n, n x R.
+	// Player:    s id, bool scene scrolling, bool smooth, bool dump, SP portrait, EV.
+	// Scene:     s id, s soundtrack, i16 width, i16 height, BG background, bool visible,
+	//            s background effect id, s scene effect id, 4 x (BG mask layer, bool visible,
+	//            s effect id, i16 speed per mille), 2 x (BG far layer, bool visible, s effect id,
+	//            i16 speed per mille), b objects, n x SceneObj, b labels, n x (s name, R,
+	//            T caption, bool show title, bool forward), b doors, n x (s name, R, T caption,
+	//            bool hasty), EV, b goals, n x (s name, b states, n x (s name, SC enter, SC leave)).
+	// SceneObj:  s object id, i16 x, i16 y, i16 z bias, bool _488, b n, n x (i16 y, i16 scale per
+	//            mille), b n, n x (i16 y, i16 zoom per mille), 8 x spot path (b spots, n x (i16 x,
+	//            i16 y, s name, i16 speed px/s, i16 pause ms)), 8 x sheet (bool present; when true
+	//            i16 runs, n x (i16 row, i16 first column, i16 count) of cells with every turn
+	//            allowed, i16 cells, n x Cell (replacing the run cell at its place), i16 zone runs,
+	//            n x (s name, i16 row, i16 first column, i16 count)).
+	// Cell:      i16 column, i16 row, b turns (bit d = AnimDir d), bool _458, i16 _459, i16 _460,
+	//            s name, approach to an object (s id, i32 box, s anim, sb direction), a label (s, i32,
+	//            s, sb), a door (s, i32, s, sb), a use (s cursor, s target, i32, s, sb), a use on
+	//            a label (s cursor, s label, i32, s, sb).
+	// Dialog:    s id, SC got, SC no got, Sentence (the root).
+	// Sentence:  i16 id, bool player, s speaker, T text, bool voice (when true, per language b n,
+	//            n x s), bool _36, i16 goto, b n, n x i16 ids shown once said, bool quit after,
+	//            sb direction, s object to face, bool keep facing, s talk anim, bool keep anim,
+	//            bool random variant, bool never picked automatically, bool choice required,
+	//            bool never hide, bool show at start, bool not said, i32 box on show, i32 box on
+	//            success, s tag, SC, b children, n x Sentence.
+	// Cinematic: s id, per language (s video, s soundtrack, b subtitles, n x (i32 start ms,
+	//            i32 end ms, s text)), i16 aspect ratio per mille, bool subtitles, bool skippable.
 	public void paoReadGame() {
-		// Loading: see the layout comment
-		throw new System.NotImplementedException();
+		this.paoReadOptions();
+		Asset asset = G.paoLoadAsset("game.dat");
+		Asset graphicsAsset = G.paoLoadAsset(G.paoGraphicPath);
+		this._182 = new string[asset.pao_readDataInt()];
+		Localization.alphabets = new Localization.ALPHABET[this._182.Length];
+		for (int i = 0; i < this._182.Length; i++) {
+			this._182[i] = asset.paoReadDataString();
+			Localization.alphabets[i] = (Localization.ALPHABET)asset.pao_readDataInt();
+		}
+		this._181 = asset.pao_readDataBool();
+		this._187 = asset.pao_readDataBool();
+		this._188 = asset.paoReadDataString();
+		this._189 = asset.pao_readDataBool();
+		this._191 = asset.pao_readDataBool();
+		this.paoSplashScreenRelatedFloats[0] = asset.paoReadDataInt16() / 1000f;
+		this.paoSplashScreenRelatedFloats[1] = asset.paoReadDataInt16() / 1000f;
+		Localization.paoReadMenuInfo(asset);
+		this.latinFont = new FontType();
+		this.latinFont.paoSetupGameTextArray(asset, graphicsAsset);
+		this.assetCaptionColorSubtitle = asset.paoReadColor();
+		this.talkSentecesDisabledColor = asset.paoReadColor();
+		this.creditsHighlightColor = asset.paoReadColor();
+		this.creditsNormalColor = asset.paoReadColor();
+		this.optionsValuesColor = asset.paoReadColor();
+		this.menuSprite = asset.paoCreateSprite();
+		this.paoHelpSprite = asset.paoCreateSprite();
+		this.paoSplashScreens[0] = asset.paoCreateSprite();
+		this.paoSplashScreens[1] = asset.paoCreateSprite();
+		this.itemLeftSprite = asset.paoCreateSprite();
+		this.itemLeft2Sprite = asset.paoCreateSprite();
+		this.itemRightSprite = asset.paoCreateSprite();
+		this.itemRight2Sprite = asset.paoCreateSprite();
+		this.paoCursorSprite = asset.paoCreateSprite();
+		this.paoBlack32x32SquareSprite = asset.paoCreateSprite();
+		this._206._339 = asset.paoCreateSprite();
+		this._192 = asset.paoReadDataInt32();
+		this._193 = new int[this._192];
+		this._194 = new Sprite[this._192];
+		this._195 = new Sprite[this._192];
+		for (int i = 0; i < this._192; i++) {
+			this._193[i] = asset.paoReadDataInt32();
+			this._194[i] = asset.paoCreateSprite();
+			this._195[i] = asset.paoCreateSprite();
+		}
+		int credits = asset.paoReadDataInt16();
+		for (int i = 0; i < credits; i++) {
+			this._206._334.Add(asset.paoReadDataTerm());
+		}
+		this.paoEffectArray = new Effect[asset.paoReadDataInt16()];
+		for (int i = 0; i < this.paoEffectArray.Length; i++) {
+			this.paoEffectArray[i] = new Effect();
+			this.paoEffectArray[i].pao_identifier = asset.paoReadDataString();
+			this.paoEffectArray[i].paoSetupEffect(asset);
+		}
+		this.paoObjectArray = new Obj[asset.paoReadDataInt16()];
+		for (int i = 0; i < this.paoObjectArray.Length; i++) {
+			this.paoObjectArray[i] = this.paoReadObj(asset);
+		}
+		this.paoPlayerArray = new Player[asset.pao_readDataInt()];
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i] = this.paoReadPlayer(asset);
+		}
+		this.paoSceneArray = new Scene[asset.pao_readDataInt()];
+		for (int i = 0; i < this.paoSceneArray.Length; i++) {
+			this.paoSceneArray[i] = this.paoReadScene(asset);
+		}
+		this.paoDialogArray = new Dialog[asset.paoReadDataInt16()];
+		for (int i = 0; i < this.paoDialogArray.Length; i++) {
+			this.paoDialogArray[i] = this.paoReadDialog(asset);
+		}
+		this.paoCinematicArray = new Cinematic[asset.pao_readDataInt()];
+		for (int i = 0; i < this.paoCinematicArray.Length; i++) {
+			this.paoCinematicArray[i] = this.paoReadCinematic(asset);
+		}
+		this.paoSoundArray = new Sound[asset.paoReadDataInt16()];
+		for (int i = 0; i < this.paoSoundArray.Length; i++) {
+			this.paoSoundArray[i] = asset.paoReadSound(Sound.TYPE.SFX);
+		}
+		this._196 = new Scenario();
+		this._196.paoReadBoxes(asset);
+		asset.Close();
+		// Sprites kept loaded: menu, arrows, cursor, black square, options preview, portraits.
+		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeft2Sprite, this.itemRightSprite, this.itemRight2Sprite, this.paoCursorSprite, this.paoBlack32x32SquareSprite, this._206._339 };
+		for (int i = 0; i < kept.Length; i++) {
+			if (kept[i] != null) {
+				kept[i].paoRead(graphicsAsset);
+			}
+		}
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			if (this.paoPlayerArray[i]._363 != null) {
+				this.paoPlayerArray[i]._363.paoRead(graphicsAsset);
+			}
+		}
+		this.paoOpenFile21(true);
+		for (int i = 0; i < this.paoSceneArray.Length; i++) {
+			this.paoSceneArray[i]._445 = new SceneObj[this.paoSceneArray[i].paoObjArray.Length];
+			this.paoSceneArray[i].paoOpenFile21();
+			this.paoSceneArray[i].paoSubCaption();
+		}
+		for (int i = 0; i < this.paoObjectArray.Length; i++) {
+			this.paoObjectArray[i].paoSubCaption();
+		}
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i].paoSubCaption();
+		}
+		for (int i = 0; i < this.paoDialogArray.Length; i++) {
+			this.paoDialogArray[i].paoSubCaption();
+		}
+		this.paoVariableList.Clear();
+		// The dialog resets undid the sentences the scenario's reset showed.
+		this._196.paoSubCaption();
+		// MenuGame draws the splash screens but never loads them.
+		for (int i = 0; i < 2; i++) {
+			if (this.paoSplashScreens[i] != null) {
+				this.paoSplashScreens[i].paoRead(graphicsAsset);
+			}
+		}
+		graphicsAsset.Close();
+		this._206.paoOpenFile((this.paoSplashScreens[0] != null) ? MenuGame.ID_SPLASH1 : MenuGame.ID_MAIN, true);
+	}
+	private Rectangle paoReadRect(Asset asset) {
+		return new Rectangle(asset.paoReadDataInt16(), asset.paoReadDataInt16(), asset.paoReadDataInt16(), asset.paoReadDataInt16());
+	}
+	private UserEvent[] paoReadEvents(Asset asset) {
+		UserEvent[] events = new UserEvent[asset.paoReadDataInt16()];
+		for (int i = 0; i < events.Length; i++) {
+			events[i] = new UserEvent();
+			events[i].type = asset.pao_readDataInt();
+			events[i].objectName = asset.paoReadDataString();
+			events[i].targetName = asset.paoReadDataString();
+			events[i].paoScript = asset.paoReadScript();
+		}
+		return events;
+	}
+	private Obj paoReadObj(Asset asset) {
+		Obj obj = new Obj();
+		obj.pao_identifier = asset.paoReadDataString();
+		obj._347 = asset.paoReadDataInt16();
+		obj._348 = asset.paoReadDataInt16();
+		obj._349 = asset.paoReadDataInt16();
+		obj._350 = asset.paoReadDataInt16();
+		obj._351 = asset.paoReadDataInt16();
+		obj._352 = asset.paoReadDataInt16();
+		obj._353 = asset.pao_readDataBool();
+		obj._354 = asset.paoReadDataInt16() / 1000f;
+		obj._355 = asset.pao_readDataInt();
+		obj._356 = asset.pao_readDataBool();
+		obj._357 = asset.paoReadDataInt16() / 1000f;
+		obj.pao_speakingColor = asset.paoReadColor();
+		obj._358 = asset.pao_readDataBool();
+		obj.paoCaption = asset.paoReadDataTerm();
+		obj._361 = asset.pao_readDataBool();
+		obj._362 = asset.pao_readDataBool();
+		obj._363 = asset.paoCreateSprite();
+		obj._364 = asset.paoCreateSprite();
+		obj._365 = new Sprite[asset.paoReadDataInt16()];
+		for (int i = 0; i < obj._365.Length; i++) {
+			obj._365[i] = asset.paoCreateSprite();
+			obj._365[i].packGroup = (PACKGROUP)asset.pao_readDataInt();
+			obj._365[i].label = asset.paoReadDataString();
+		}
+		obj._367 = new SubObj[asset.pao_readDataInt()];
+		for (int i = 0; i < obj._367.Length; i++) {
+			obj._367[i] = new SubObj();
+			obj._367[i].pao_currentObject = obj;
+			obj._367[i].name = asset.paoReadDataString();
+			obj._367[i].paoCaption = asset.paoReadDataTerm();
+		}
+		obj._366 = new Anim[asset.pao_readDataInt()];
+		for (int i = 0; i < obj._366.Length; i++) {
+			obj._366[i] = this.paoReadAnim(asset, obj);
+		}
+		obj.pao_userEventArray = this.paoReadEvents(asset);
+		return obj;
+	}
+	private Anim paoReadAnim(Asset asset, Obj obj) {
+		Anim anim = new Anim();
+		anim.name = asset.paoReadDataString();
+		anim._18 = asset.pao_readDataInt();
+		anim._372 = asset.paoReadDataInt16();
+		anim._373 = asset.paoReadDataInt16();
+		anim._374 = asset.paoReadDataInt16();
+		anim._375 = asset.paoReadDataInt16();
+		anim._376 = asset.paoReadDataInt16();
+		anim._377 = (PROFILE)asset.pao_readDataInt();
+		anim._378 = new AnimDir[AnimDir.COUNT];
+		for (int d = 0; d < AnimDir.COUNT; d++) {
+			anim._378[d] = new AnimDir();
+			anim._378[d].m_id = d;
+			anim._378[d]._380 = new Frame[asset.pao_readDataInt()];
+			for (int f = 0; f < anim._378[d]._380.Length; f++) {
+				anim._378[d]._380[f] = this.paoReadFrame(asset, obj);
+			}
+			anim.pao_length += anim._378[d]._380.Length;
+		}
+		anim._379 = anim._378[asset.pao_readDataInt()];
+		anim._365 = new List<Sprite>();
+		int count = asset.pao_readDataInt();
+		for (int i = 0; i < count; i++) {
+			anim._365.Add(obj._365[asset.paoReadDataInt16()]);
+		}
+		return anim;
+	}
+	private Frame paoReadFrame(Asset asset, Obj obj) {
+		Frame frame = new Frame();
+		frame._7 = asset.paoReadDataInt16();
+		frame._381 = asset.paoReadDataInt16();
+		frame._382 = this.paoReadRect(asset);
+		frame._383 = asset.pao_readDataBool();
+		frame._384 = asset.paoReadMask();
+		int sprite = asset.paoReadDataInt16();
+		frame.m_sprite = (sprite == -1) ? null : obj._365[sprite];
+		frame.m_source = this.paoReadRect(asset);
+		frame._385 = asset.pao_readDataBool();
+		frame._386 = asset.pao_readDataBool();
+		frame._387 = new Rectangle[asset.pao_readDataInt()];
+		for (int i = 0; i < frame._387.Length; i++) {
+			frame._387[i] = this.paoReadRect(asset);
+		}
+		return frame;
+	}
+	private Player paoReadPlayer(Asset asset) {
+		Player player = new Player();
+		player.pao_identifier = asset.paoReadDataString();
+		player.pao_sceneScrolling = asset.pao_readDataBool();
+		player.pao_smooth = asset.pao_readDataBool();
+		player.m_dump = asset.pao_readDataBool();
+		player._363 = asset.paoCreateSprite();
+		player.pao_userEventArray = this.paoReadEvents(asset);
+		return player;
+	}
+	private Scene paoReadScene(Asset asset) {
+		Scene scene = new Scene();
+		scene.pao_identifier = asset.paoReadDataString();
+		scene.soundtrack = asset.paoReadDataString();
+		scene.width = asset.paoReadDataInt16();
+		scene.height = asset.paoReadDataInt16();
+		scene._420 = asset.paoReadBackgroundSprite();
+		scene._421 = asset.pao_readDataBool();
+		scene._428 = this.paoOpenFile52(asset.paoReadDataString());
+		scene._426 = this.paoOpenFile52(asset.paoReadDataString());
+		for (int i = 0; i < 4; i++) {
+			scene._424[i] = asset.paoReadBackgroundSprite();
+			scene._423[i] = asset.pao_readDataBool();
+			scene._427[i] = this.paoOpenFile52(asset.paoReadDataString());
+			scene.m_maskSpeeds[i] = asset.paoReadDataInt16() / 1000f;
+		}
+		for (int i = 0; i < 2; i++) {
+			scene._425[i] = asset.paoReadBackgroundSprite();
+			scene._422[i] = asset.pao_readDataBool();
+			scene._429[i] = this.paoOpenFile52(asset.paoReadDataString());
+			scene.m_farSpeeds[i] = asset.paoReadDataInt16() / 1000f;
+		}
+		// The narrator speaks for no object.
+		scene._430 = new SceneObj();
+		scene._430.paoScene = scene;
+		scene.paoObjArray = new SceneObj[asset.pao_readDataInt()];
+		for (int i = 0; i < scene.paoObjArray.Length; i++) {
+			scene.paoObjArray[i] = this.paoReadSceneObj(asset, scene);
+		}
+		scene.paoLabelArray = new SceneLabel[asset.pao_readDataInt()];
+		for (int i = 0; i < scene.paoLabelArray.Length; i++) {
+			SceneLabel label = new SceneLabel();
+			label.paoScene = scene;
+			label.name = asset.paoReadDataString();
+			label.x = asset.paoReadDataInt16();
+			label.y = asset.paoReadDataInt16();
+			label.width = asset.paoReadDataInt16();
+			label.height = asset.paoReadDataInt16();
+			label.paoCaption = asset.paoReadDataTerm();
+			label.showTitle = asset.pao_readDataBool();
+			label.forward = asset.pao_readDataBool();
+			scene.paoLabelArray[i] = label;
+		}
+		scene.paoDoorArray = new SceneDoor[asset.pao_readDataInt()];
+		for (int i = 0; i < scene.paoDoorArray.Length; i++) {
+			SceneDoor door = new SceneDoor();
+			door.paoScene = scene;
+			door.name = asset.paoReadDataString();
+			door.x = asset.paoReadDataInt16();
+			door.y = asset.paoReadDataInt16();
+			door.width = asset.paoReadDataInt16();
+			door.height = asset.paoReadDataInt16();
+			door.paoCaption = asset.paoReadDataTerm();
+			door.complyHastyOnes = asset.pao_readDataBool();
+			scene.paoDoorArray[i] = door;
+		}
+		scene.pao_userEventArray = this.paoReadEvents(asset);
+		for (int i = 0; i < scene.pao_userEventArray.Length; i++) {
+			if (scene.pao_userEventArray[i].type == UserEvent.EXECUTE) {
+				scene._433 = true;
+			}
+		}
+		scene.paoGoalArray = new Goal[asset.pao_readDataInt()];
+		for (int i = 0; i < scene.paoGoalArray.Length; i++) {
+			Goal goal = new Goal();
+			goal.name = asset.paoReadDataString();
+			goal.paoGoalStateArray = new GoalState[asset.pao_readDataInt()];
+			for (int j = 0; j < goal.paoGoalStateArray.Length; j++) {
+				goal.paoGoalStateArray[j] = new GoalState();
+				goal.paoGoalStateArray[j].name = asset.paoReadDataString();
+				goal.paoGoalStateArray[j]._270 = asset.paoReadScript();
+				goal.paoGoalStateArray[j]._39 = asset.paoReadScript();
+			}
+			scene.paoGoalArray[i] = goal;
+		}
+		return scene;
+	}
+	private SceneObj paoReadSceneObj(Asset asset, Scene scene) {
+		SceneObj sceneObj = new SceneObj();
+		sceneObj.paoScene = scene;
+		sceneObj.pao_currentObject = this.paoOpenFile48(asset.paoReadDataString());
+		sceneObj.x = asset.paoReadDataInt16();
+		sceneObj.y = asset.paoReadDataInt16();
+		sceneObj._487 = asset.paoReadDataInt16();
+		sceneObj._488 = asset.pao_readDataBool();
+		sceneObj._351 = sceneObj.pao_currentObject._351;
+		sceneObj._352 = sceneObj.pao_currentObject._352;
+		sceneObj._490 = new int[asset.pao_readDataInt()];
+		sceneObj._491 = new float[sceneObj._490.Length];
+		for (int i = 0; i < sceneObj._490.Length; i++) {
+			sceneObj._490[i] = asset.paoReadDataInt16();
+			sceneObj._491[i] = asset.paoReadDataInt16() / 1000f;
+		}
+		sceneObj._492 = new int[asset.pao_readDataInt()];
+		sceneObj._493 = new float[sceneObj._492.Length];
+		for (int i = 0; i < sceneObj._492.Length; i++) {
+			sceneObj._492[i] = asset.paoReadDataInt16();
+			sceneObj._493[i] = asset.paoReadDataInt16() / 1000f;
+		}
+		sceneObj._53 = new SpotPath[8];
+		for (int i = 0; i < 8; i++) {
+			int spots = asset.pao_readDataInt();
+			if (spots > 0) {
+				sceneObj._53[i] = new SpotPath();
+				sceneObj._53[i]._548 = new Spot[spots];
+				for (int j = 0; j < spots; j++) {
+					Spot spot = new Spot();
+					spot.x = asset.paoReadDataInt16();
+					spot.y = asset.paoReadDataInt16();
+					spot.name = asset.paoReadDataString();
+					spot._552 = asset.paoReadDataInt16();
+					spot.m_pause = asset.paoReadDataInt16() / 1000f;
+					sceneObj._53[i]._548[j] = spot;
+				}
+			}
+		}
+		sceneObj._489 = new Sheet[8];
+		for (int i = 0; i < 8; i++) {
+			if (asset.pao_readDataBool()) {
+				sceneObj._489[i] = this.paoReadSheet(asset);
+			}
+		}
+		return sceneObj;
+	}
+	private Sheet paoReadSheet(Asset asset) {
+		Sheet sheet = new Sheet();
+		List<SceneCell> cells = new List<SceneCell>();
+		int runs = asset.paoReadDataInt16();
+		for (int i = 0; i < runs; i++) {
+			int row = asset.paoReadDataInt16();
+			int column = asset.paoReadDataInt16();
+			int count = asset.paoReadDataInt16();
+			for (int j = 0; j < count; j++) {
+				SceneCell cell = new SceneCell();
+				cell._457 = column + j;
+				cell._58 = row;
+				for (int d = 0; d < 8; d++) {
+					cell._461[d] = true;
+				}
+				cells.Add(cell);
+			}
+		}
+		int detailed = asset.paoReadDataInt16();
+		for (int i = 0; i < detailed; i++) {
+			SceneCell cell = this.paoReadCell(asset);
+			cells.RemoveAll(c => c._457 == cell._457 && c._58 == cell._58);
+			cells.Add(cell);
+		}
+		List<SceneCell> zones = new List<SceneCell>();
+		runs = asset.paoReadDataInt16();
+		for (int i = 0; i < runs; i++) {
+			string name = asset.paoReadDataString();
+			int row = asset.paoReadDataInt16();
+			int column = asset.paoReadDataInt16();
+			int count = asset.paoReadDataInt16();
+			for (int j = 0; j < count; j++) {
+				SceneCell zone = new SceneCell();
+				zone._457 = column + j;
+				zone._58 = row;
+				zone.name = name;
+				zones.Add(zone);
+			}
+		}
+		sheet._553 = cells.ToArray();
+		sheet._554 = zones.ToArray();
+		sheet._555 = new SheetPath(sheet);
+		return sheet;
+	}
+	private SceneCell paoReadCell(Asset asset) {
+		SceneCell cell = new SceneCell();
+		cell._457 = asset.paoReadDataInt16();
+		cell._58 = asset.paoReadDataInt16();
+		int turns = asset.pao_readDataInt();
+		for (int d = 0; d < 8; d++) {
+			cell._461[d] = (turns & (1 << d)) != 0;
+		}
+		cell._458 = asset.pao_readDataBool();
+		cell._459 = asset.paoReadDataInt16();
+		cell._460 = asset.paoReadDataInt16();
+		cell.name = asset.paoReadDataString();
+		cell._462 = asset.paoReadDataString();
+		cell._463 = asset.paoReadDataInt32();
+		cell._464 = asset.paoReadDataString();
+		cell._465 = (sbyte)asset.pao_readDataUInt();
+		cell._466 = asset.paoReadDataString();
+		cell._467 = asset.paoReadDataInt32();
+		cell._468 = asset.paoReadDataString();
+		cell._469 = (sbyte)asset.pao_readDataUInt();
+		cell._470 = asset.paoReadDataString();
+		cell._471 = asset.paoReadDataInt32();
+		cell._472 = asset.paoReadDataString();
+		cell._473 = (sbyte)asset.pao_readDataUInt();
+		cell._474 = asset.paoReadDataString();
+		cell._475 = asset.paoReadDataString();
+		cell._476 = asset.paoReadDataInt32();
+		cell._477 = asset.paoReadDataString();
+		cell._478 = (sbyte)asset.pao_readDataUInt();
+		cell._479 = asset.paoReadDataString();
+		cell._480 = asset.paoReadDataString();
+		cell._481 = asset.paoReadDataInt32();
+		cell._482 = asset.paoReadDataString();
+		cell._483 = (sbyte)asset.pao_readDataUInt();
+		return cell;
+	}
+	private Dialog paoReadDialog(Asset asset) {
+		Dialog dialog = new Dialog();
+		dialog.pao_identifier = asset.paoReadDataString();
+		dialog.m_gotScript = asset.paoReadScript();
+		dialog.m_noGotScript = asset.paoReadScript();
+		List<int> ids = new List<int>();
+		dialog.m_root = this.paoReadSentence(asset, dialog, null, 0, ids);
+		dialog.m_ids = ids.ToArray();
+		return dialog;
+	}
+	private Sentence paoReadSentence(Asset asset, Dialog dialog, Sentence parent, int index, List<int> ids) {
+		Sentence sentence = new Sentence();
+		sentence.m_dialog = dialog;
+		sentence.m_parent = parent;
+		sentence.m_index = index;
+		sentence.m_id = asset.paoReadDataInt16();
+		sentence.m_isPlayer = asset.pao_readDataBool();
+		sentence.m_speaker = asset.paoReadDataString();
+		sentence.m_text = asset.paoReadDataTerm();
+		if (asset.pao_readDataBool()) {
+			sentence.m_voice = new SentenceVoice();
+			for (int i = 0; i < this._182.Length; i++) {
+				int paragraphs = asset.pao_readDataInt();
+				for (int j = 0; j < paragraphs; j++) {
+					sentence.m_voice.m_paths[i].Add(asset.paoReadDataString());
+				}
+			}
+		}
+		sentence.m_flagA = asset.pao_readDataBool();
+		sentence.m_conditionsCount = asset.paoReadDataInt16();
+		sentence.m_excludedIds = new int[asset.pao_readDataInt()];
+		for (int i = 0; i < sentence.m_excludedIds.Length; i++) {
+			sentence.m_excludedIds[i] = asset.paoReadDataInt16();
+		}
+		sentence.m_young = asset.pao_readDataBool();
+		sentence.m_number = asset.pao_readDataUInt();
+		sentence.m_label = asset.paoReadDataString();
+		sentence.m_flagB = asset.pao_readDataBool();
+		sentence.m_note = asset.paoReadDataString();
+		sentence.m_flagC = asset.pao_readDataBool();
+		sentence.m_flagD = asset.pao_readDataBool();
+		sentence.m_accessGranted = asset.pao_readDataBool();
+		sentence.m_flagE = asset.pao_readDataBool();
+		sentence.m_neverHide = asset.pao_readDataBool();
+		sentence.m_showAtStart = asset.pao_readDataBool();
+		sentence.m_doNotSay = asset.pao_readDataBool();
+		sentence.m_onShow = asset.paoReadDataInt32();
+		sentence.m_onSuccess = asset.paoReadDataInt32();
+		sentence.m_tag = asset.paoReadDataString();
+		sentence.paoScript = asset.paoReadScript();
+		int children = asset.pao_readDataInt();
+		// A leaf keeps m_children null: MenuDialog reads m_children[0] whenever it is not null.
+		if (children > 0) {
+			sentence.m_children = new Sentence[children];
+			for (int i = 0; i < children; i++) {
+				sentence.m_children[i] = this.paoReadSentence(asset, dialog, sentence, i, ids);
+			}
+		}
+		ids.Add(sentence.m_id);
+		this._205.Add(sentence);
+		return sentence;
+	}
+	private Cinematic paoReadCinematic(Asset asset) {
+		Cinematic cinematic = new Cinematic();
+		cinematic.pao_identifier = asset.paoReadDataString();
+		cinematic.m_paths = new string[this._182.Length];
+		cinematic.m_soundtracks = new string[this._182.Length];
+		cinematic.m_subtitles = new List<CinematicText>[this._182.Length];
+		for (int i = 0; i < this._182.Length; i++) {
+			cinematic.m_paths[i] = asset.paoReadDataString();
+			cinematic.m_soundtracks[i] = asset.paoReadDataString();
+			cinematic.m_subtitles[i] = new List<CinematicText>();
+			int count = asset.pao_readDataInt();
+			for (int j = 0; j < count; j++) {
+				CinematicText text = new CinematicText();
+				text.m_index = j;
+				text.m_start = asset.paoReadDataInt32() / 1000f;
+				text.m_end = asset.paoReadDataInt32() / 1000f;
+				text.m_text = asset.paoReadDataString();
+				cinematic.m_subtitles[i].Add(text);
+			}
+		}
+		cinematic.m_aspectRatio = asset.paoReadDataInt16() / 1000f;
+		cinematic.m_hasSubtitles = asset.pao_readDataBool();
+		cinematic._6 = asset.pao_readDataBool();
+		return cinematic;
 	}
 
 	// Update: clock, input, menu, then (unless the menu is open) cinematic or dialog, scenario
@@ -219,6 +786,7 @@ public class Game {
 		Term caption = null;
 		SceneLabel label = scene.__241(x, y, true);
 		SceneObj sceneObj = (label == null) ? scene.__239(x, y, this._225 == null) : null;
+		SceneDoor door = scene.__242(x, y);
 		if (label != null) {
 			caption = label.paoCaption;
 		} else if (sceneObj != null) {
@@ -226,8 +794,8 @@ public class Game {
 			caption = (subObj != null) ? subObj.paoCaption : sceneObj.pao_currentObject.paoCaption;
 		} else if ((label = scene.__241(x, y, false)) != null) {
 			caption = label.paoCaption;
-		} else if (scene.__242(x, y) != null) {
-			caption = scene.__242(x, y).paoCaption;
+		} else if (door != null) {
+			caption = door.paoCaption;
 		}
 		if (caption == null || caption.paoText().Length == 0) {
 			return;
@@ -279,6 +847,8 @@ public class Game {
 		if (this._219 != -1) {
 			string[] size = this.paoScreenResolutionArray[this._219].Split('x');
 			Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), this._220);
+		} else if (this._220 != Screen.fullScreen) {
+			Screen.SetResolution(Screen.width, Screen.height, this._220);
 		}
 		this.paoScreenArea.width = (int)Math.Round(this.paoScreenArea.height * Screen.width / (double)Screen.height);
 		G.pao_initScreen(Screen.width, Screen.height, Screen.fullScreen);
@@ -287,7 +857,7 @@ public class Game {
 		// menu cell at the right end; the bar toggle cell sits at the top right.
 		int w = this.paoInventoryCellWidth;
 		int h = this.paoInventoryCellHeight;
-		int portraits = Math.Max(this.playerArray.Length - 1, 0);
+		int portraits = Math.Max(this.paoPlayerArray.Length - 1, 0);
 		this.paoNumPlayers = Math.Max(this.paoScreenArea.width / w - 3 - portraits, 1);
 		this.paoInventoryCells = new Rectangle[this.paoNumPlayers + 4 + portraits];
 		int last = this.paoInventoryCells.Length - 1;
@@ -406,12 +976,12 @@ public class Game {
 	// Portraits of the players other than the active one, from cell paoNumPlayers + 2 on.
 	public Player paoOpenFile68(int x, int y) {
 		int cell = this.paoNumPlayers + 2;
-		for (int i = 0; i < this.playerArray.Length; i++) {
-			if (this.playerArray[i] == this.m_activePlayer) {
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			if (this.paoPlayerArray[i] == this.m_activePlayer) {
 				continue;
 			}
 			if (this.paoInventoryCells[cell].__225(x, y)) {
-				return this.playerArray[i];
+				return this.paoPlayerArray[i];
 			}
 			cell++;
 		}
@@ -447,16 +1017,16 @@ public class Game {
 			this.m_currentScene.paoDestroySprite(next);
 		}
 		this.m_currentScene = next;
-		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i]._395 = null;
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i]._395 = null;
 		}
 		if (next == null) {
 			return;
 		}
 		next.paoOpenFile21();
 		next.paoRead();
-		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i]._395 = next.paoOpenFile48(this.playerArray[i].pao_currentObject);
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i]._395 = next.paoOpenFile48(this.paoPlayerArray[i].pao_currentObject);
 		}
 		this.paoFireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.pao_identifier, string.Empty, false);
 	}
@@ -464,16 +1034,17 @@ public class Game {
 	// goes back to the scene and position where it was left.
 	public void paoOpenFile59(string playerId) {
 		Player next = null;
-		for (int i = 0; i < this.playerArray.Length; i++) {
-			if (G.Compare(this.playerArray[i].pao_identifier, playerId) == 0) {
-				next = this.playerArray[i];
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			if (G.Compare(this.paoPlayerArray[i].pao_identifier, playerId) == 0) {
+				next = this.paoPlayerArray[i];
 			}
 		}
 		if (next == null) {
 			return;
 		}
 		Player previous = this.m_activePlayer;
-		if (previous != null && previous != next) {
+		bool switched = previous != null && previous != next;
+		if (switched) {
 			if (previous._395 != null) {
 				previous.m_lastScene = this.m_currentScene;
 				previous.m_lastX1K = previous._395._542;
@@ -482,20 +1053,20 @@ public class Game {
 			this.paoFireEvent(UserEvent.SWITCH, null, next.pao_identifier, string.Empty, false);
 		}
 		this.m_activePlayer = next;
-		if (next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
+		if (switched && next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
 			this.paoOpenFile58(next.m_lastScene.pao_identifier, true, true);
-		} else if (this.m_currentScene != null) {
-			next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
 		}
-		if (next._395 != null && next.m_lastX1K != -1) {
+		if (this.m_currentScene == null) {
+			return;
+		}
+		next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
+		if (switched && next._395 != null && next.m_lastScene == this.m_currentScene) {
 			next._395._542 = next.m_lastX1K;
 			next._395._543 = next.m_lastY1K;
 			next._395._544 = next.m_lastX1K / 16000;
 			next._395._545 = next.m_lastY1K / 16000;
 		}
-		if (this.m_currentScene != null) {
-			this.m_currentScene.__255();
-		}
+		this.m_currentScene.__255();
 	}
 	public void paoOpenFile61(string sceneId, string objId, bool visible) {
 		SceneObj sceneObj = this.paoOpenFile62(sceneId, objId);
@@ -549,10 +1120,7 @@ public class Game {
 	public void paoOpenFile32() {
 		this.cinematicPlayer.Stop();
 		this._207.paoSubCaption();
-		if (this.m_currentScene != null) {
-			this.m_currentScene.paoDestroySprite(null);
-			this.m_currentScene = null;
-		}
+		this.m_currentScene = null;
 		this.doStopSong();
 		this.paoStopAmbientNoise(0f);
 		this.m_voiceSound.Stop();
@@ -566,8 +1134,8 @@ public class Game {
 		for (int i = 0; i < this.paoObjectArray.Length; i++) {
 			this.paoObjectArray[i].paoSubCaption();
 		}
-		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i].paoSubCaption();
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i].paoSubCaption();
 		}
 		for (int i = 0; i < this.paoDialogArray.Length; i++) {
 			this.paoDialogArray[i].paoSubCaption();

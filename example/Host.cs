@@ -1,0 +1,212 @@
+/*
+ * The example host: does Unity's part and no more. It sets the screen, creates the game objects
+ * ("Main Camera" with CameraBehavior, one with InitBehavior, "Audio"), sends Awake, then runs
+ * frames of 1/30 s (Time, Input, Update, OnPostRender) as its arguments say, and after each step
+ * prints what a player would see, read from the game's own objects.
+ *
+ * Steps: frames N | click X Y | rclick X Y (pixels from the top-left) | key Z | pause | resume |
+ * plugin "TEXT". It stops when the game quits or after the last step.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Host
+{
+    static readonly string[] s_screenNames = { "none", "main", "new game", "load game", "save game", "options", "help", "credits", "splash 1", "splash 2" };
+
+    static CameraBehavior s_camera;
+
+    public static void Main(string[] args)
+    {
+        Screen.width = 1920;
+        Screen.height = 1080;
+        GameObject mainCamera = new GameObject("Main Camera");
+        mainCamera.AddComponent<Camera>();
+        s_camera = mainCamera.AddComponent<CameraBehavior>();
+        InitBehavior init = new GameObject("Init").AddComponent<InitBehavior>();
+        new GameObject("Audio");
+
+        init.SendMessage("Awake");
+        Print("start");
+
+        for (int i = 0; i < args.Length && !Application.isQuitting; i++)
+        {
+            string step = args[i];
+            switch (args[i])
+            {
+                case "frames":
+                    int count = int.Parse(args[++i]);
+                    for (int n = 0; n < count && !Application.isQuitting; n++)
+                    {
+                        Frame();
+                    }
+                    step += " " + count;
+                    break;
+                case "click":
+                case "rclick":
+                    int button = args[i] == "click" ? 0 : 1;
+                    int x = int.Parse(args[++i]);
+                    int y = int.Parse(args[++i]);
+                    step += " " + x + " " + y;
+                    Frame(() => { Input.mousePosition = new Vector3(x, Screen.height - y, 0f); Input.SetMouseButton(button, true); });
+                    Frame(() => Input.SetMouseButton(button, false));
+                    break;
+                case "key":
+                    KeyCode key = Enum.Parse<KeyCode>(args[++i]);
+                    step += " " + key;
+                    Frame(() => Input.SetKey(key, true));
+                    Frame(() => Input.SetKey(key, false));
+                    break;
+                case "pause":
+                case "resume":
+                    s_camera.SendMessage("OnApplicationPause", args[i] == "pause");
+                    break;
+                case "plugin":
+                    string text = args[++i];
+                    step += " \"" + text + "\"";
+                    Console.WriteLine("plugin result: " + AgePlugin.Callback(text));
+                    break;
+                default:
+                    Console.WriteLine("unknown step: " + args[i]);
+                    return;
+            }
+            Print(step);
+        }
+    }
+
+    // One frame as Unity runs it: the clock, the input of this frame, Update, then the camera's render.
+    static void Frame(Action setInput = null)
+    {
+        Time.Advance(1f / 30f);
+        if (setInput != null)
+        {
+            setInput();
+        }
+        s_camera.SendMessage("Update");
+        s_camera.SendMessage("OnPostRender");
+    }
+
+    static void Line(string key, object value)
+    {
+        Console.WriteLine(key + ": " + value);
+    }
+
+    static void Print(string step)
+    {
+        Console.WriteLine("== after " + step + " ==");
+        if (G.m_pao_spriteForMissingObbError != null)
+        {
+            Line("data", "missing");
+        }
+        if (G.m_isGameLoaded && G.pao_loadingFileStatus.IsBusy() && G.pao_loadingFileStatus._24 > 2)
+        {
+            Line("loading", (int)(G.pao_loadingFileStatus.m_progress * 100) + "%");
+        }
+        if (Application.isQuitting)
+        {
+            Line("quit", "yes");
+        }
+        Game game = G.paoGameReference;
+        if (game == null)
+        {
+            return;
+        }
+
+        MenuGame menu = game._206;
+        if (menu != null && menu.m_id != 0)
+        {
+            Line("menu", s_screenNames[menu.m_id]);
+            if (menu.m_id == MenuGame.ID_NEWGAME)
+            {
+                Line("chapters", (menu._341 + 1) + " and " + (menu._341 + 2));
+            }
+            for (int i = 0; i < menu.paoListMenuItems.Count; i++)
+            {
+                if (menu.paoListMenuItems[i] != string.Empty)
+                {
+                    string value = i < menu.optionsValuesText.Count ? " = " + menu.optionsValuesText[i] : string.Empty;
+                    Line("row " + i, menu.paoListMenuItems[i] + value);
+                }
+            }
+        }
+
+        Scene scene = game.paoOpenFile55();
+        if (scene != null)
+        {
+            Line("scene", scene.pao_identifier);
+            Line("scroll", scene._324);
+            Player player = game.getActivePlayer();
+            if (player != null && player._395 != null)
+            {
+                Line("player", player.pao_identifier + " at " + player._395._542 / 1000 + "," + player._395._543 / 1000);
+                if (player._395._44 != null)
+                {
+                    Line("animation", player._395._44.name + " dir " + player._395._41);
+                }
+            }
+            List<SceneObj> speakers = new List<SceneObj>(scene.paoObjArray);
+            speakers.Add(scene._430);
+            foreach (SceneObj obj in speakers)
+            {
+                if (obj != null && obj._517 != -1)
+                {
+                    string who = obj.pao_currentObject != null ? obj.pao_currentObject.pao_identifier : "narrator";
+                    Line("says", who + ": " + string.Join(" / ", obj._519.GetRange(obj._517, Math.Min(obj.numLinesOfSpokenText, obj._519.Count - obj._517))));
+                }
+            }
+        }
+        if (game._225 != null)
+        {
+            Line("held", game._225.pao_identifier);
+        }
+
+        MenuDialog dialog = game._207;
+        if (dialog != null && dialog.dialog != null)
+        {
+            Line("dialog", dialog.dialog.pao_identifier);
+            if (dialog.showingChoices && dialog.choices != null)
+            {
+                for (int i = 0; i < dialog.choices.Count; i++)
+                {
+                    Line("choice " + i, dialog.choices[i].text);
+                }
+            }
+        }
+
+        PrintSound("song", game.songSoundtrack);
+        PrintSound("ambient", game.ambientNoiseSoundtrack);
+        if (game._258 != game.songSoundtrack)
+        {
+            PrintSound("scene music", game._258);
+        }
+        foreach (Sound sound in game._259)
+        {
+            PrintSound("sfx", sound);
+        }
+        PrintSound("voice", game._260);
+
+        CinematicPlayer cinematic = game.cinematicPlayer;
+        if (cinematic != null && cinematic.paoIsValid())
+        {
+            Line("cinematic", cinematic.m_cinematic.pao_identifier + " frame " + cinematic.m_frame + " of " + cinematic.pao_length);
+            List<CinematicText> subtitles = cinematic.m_cinematic.m_subtitles != null ? cinematic.m_cinematic.m_subtitles[game._210] : null;
+            if (game._212 != SUBTITLE.NONE && subtitles != null && cinematic.m_lastSubtitle < subtitles.Count)
+            {
+                CinematicText t = subtitles[cinematic.m_lastSubtitle];
+                if (cinematic.m_time >= t.m_start && cinematic.m_time < t.m_end)
+                {
+                    Line("subtitle", t.m_text);
+                }
+            }
+        }
+    }
+
+    static void PrintSound(string key, Sound sound)
+    {
+        if (sound != null && sound.audioSource != null)
+        {
+            Line(key, sound.name + ", volume " + sound.audioSource.volume.ToString("0.##") + (sound.audioSource.isPlaying ? ", playing" : ", stopped"));
+        }
+    }
+}
