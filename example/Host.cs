@@ -120,6 +120,23 @@ public static class Host
             if (menu.m_id == MenuGame.ID_NEWGAME)
             {
                 Line("chapters", (menu._341 + 1) + " and " + (menu._341 + 2));
+                for (int i = menu._341; i < menu._341 + 2 && i < game._192; i++)
+                {
+                    Line("chapter " + (i + 1), i <= game.m_optionNewgame || game._181 ? "open" : "locked");
+                }
+            }
+            if (menu.m_id == MenuGame.ID_HELP && game.paoHelpSprite.paoSpriteMaterial != null)
+            {
+                Line("picture", "help");
+            }
+            if (menu.m_id == MenuGame.ID_CREDITS)
+            {
+                Line("credits scroll", (int)menu._337);
+                foreach (Term credit in menu._334)
+                {
+                    string text = credit.paoText();
+                    Line("credit", text.StartsWith("@") ? text.Substring(1) + " (highlighted)" : text);
+                }
             }
             for (int i = 0; i < menu.paoListMenuItems.Count; i++)
             {
@@ -155,6 +172,10 @@ public static class Host
                     Line("says", who + ": " + string.Join(" / ", obj._519.GetRange(obj._517, Math.Min(obj.numLinesOfSpokenText, obj._519.Count - obj._517))));
                 }
             }
+        }
+        if (game.getActivePlayer() != null && game.getActivePlayer().paoListPlayerSprites.Count > 0)
+        {
+            Line("items", string.Join(", ", game.getActivePlayer().paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
         }
         if (game._225 != null)
         {

@@ -546,7 +546,8 @@ public static class G
     }
 
     /// <summary>
-    /// True when the slot's save opens and starts with a time stamp followed by more data.
+    /// True when the slot's save opens, starts with a time stamp, and the length stored after it
+    /// is that of the rest of the file (a file cut short fails).
     /// </summary>
     public static bool paoOpenFile06(int slot)
     {
@@ -556,8 +557,9 @@ public static class G
             return false;
         }
         string stamp = asset.paoReadDataString();
+        int length = asset.paoReadDataInt32();
         DateTime time;
-        bool valid = asset.paoGetFileLength() > stamp.Length + 1
+        bool valid = length == asset.paoGetFileLength() - asset.paoGetFilePosition()
             && DateTime.TryParseExact(stamp, TIME_STAMP_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out time);
         asset.Close();
         return valid;

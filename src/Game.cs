@@ -4,11 +4,12 @@
  * (__28) and draw (paoOpenFile74). The constructor reads no data; paoReadGame fills the content,
  * and paoReadOptions and paoOpenFile21(true) apply the options before the first frame.
  * Event parameters: SELECT, SELECTEX (object id, sub-object name or ""), USE (held id, target id),
- * ENTER, ENTERSWITCH, EXIT (scene id, ""), SWITCH (new player id, ""), CINEMATIC (box data, "").
+ * ENTER, ENTERSWITCH, EXIT, LOAD (scene id, ""), SWITCH (new player id, ""), CINEMATIC (box data, "").
  * Option value texts: subtitles NONE..MANUAL are term28..term31, quality HIGH, LOW term32, term33.
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -50,6 +51,7 @@ public class Game {
 	public int menuVoicesVolume = 10;
 	public int menuAmbientNoiseVolume = 10;
 	public int m_optionNewgame;
+	private int m_chapterSaved;
 
 	public MenuGame _206;
 	public MenuDialog _207;
@@ -874,6 +876,11 @@ public class Game {
 		return Path.Combine(Application.persistentDataPath, "options.sav");
 	}
 	public void pao_writeOutOptions() {
+		// m_optionNewgame rose (Box.paoSetDone): the game as it is now is that chapter's start.
+		if (this.m_optionNewgame > this.m_chapterSaved) {
+			this.m_chapterSaved = this.m_optionNewgame;
+			this.paoSaveState(this.paoChapterPath(this.m_optionNewgame));
+		}
 		using (FileStream stream = File.Create(this.paoOptionsPath())) {
 			G.paoWriteByteInt(stream, this._210);
 			G.paoWriteByteInt(stream, this._211);
@@ -909,6 +916,7 @@ public class Game {
 		this._219 = asset.paoReadDataInt32();
 		this._220 = asset.pao_readDataBool();
 		this.m_optionNewgame = asset.paoReadDataInt32();
+		this.m_chapterSaved = this.m_optionNewgame;
 		asset.Close();
 	}
 
@@ -1198,10 +1206,80 @@ public class Game {
 		this.m_ambientFadeVolume = this.m_ambientSound.pao_getVolume();
 	}
 
+	// Save layout (raw, G's writers): s time stamp, i32 length of the rest (G.paoOpenFile06 refuses
+	// a file of another length), s scene id, s active player id, i16 variables, n x (s name,
+	// s value), bool _229, bool _230, then Scenario, every Obj, Scene (with its SceneObjs), Player
+	// and Dialog in their array order. A chapter start is the same layout in chapter<n>.sav.
 	public void pao_save(int slot) {
-		throw new System.NotImplementedException();
+		this.paoSaveState(G.paoSaveFilePath(slot));
 	}
+	private string paoChapterPath(int chapter) {
+		return Path.Combine(Application.persistentDataPath, "chapter" + chapter + ".sav");
+	}
+	private void paoSaveState(string path) {
+		MemoryStream body = new MemoryStream();
+		G.writeOnStream(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.pao_identifier);
+		G.writeOnStream(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.pao_identifier);
+		G.paoWriteTwoBytes(body, this.paoVariableList.Count);
+		for (int i = 0; i < this.paoVariableList.Count; i++) {
+			G.writeOnStream(body, this.paoVariableList[i].name);
+			G.writeOnStream(body, this.paoVariableList[i].value);
+		}
+		G.paoWriteByteBool(body, this._229);
+		G.paoWriteByteBool(body, this._230);
+		this._196.pao_save(body);
+		for (int i = 0; i < this.paoObjectArray.Length; i++) {
+			this.paoObjectArray[i].pao_save(body);
+		}
+		for (int i = 0; i < this.paoSceneArray.Length; i++) {
+			this.paoSceneArray[i].pao_save(body);
+		}
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i].pao_save(body);
+		}
+		for (int i = 0; i < this.paoDialogArray.Length; i++) {
+			this.paoDialogArray[i].pao_save(body);
+		}
+		using (FileStream stream = File.Create(path)) {
+			G.writeOnStream(stream, DateTime.Now.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture));
+			G.paoWriteFourBytes(stream, (int)body.Length);
+			body.WriteTo(stream);
+		}
+	}
+	// Loads save slot n, or chapter n's start: a new game's reset, the saved state over it, then the
+	// saved scene entered again (ENTER) and LOAD fired.
 	public void __32(int n, bool chapter) {
-		throw new System.NotImplementedException();
+		Asset asset = G.paoLoadAsset(chapter ? this.paoChapterPath(n) : G.paoSaveFilePath(n), true);
+		this.paoOpenFile32();
+		asset.paoReadDataString();
+		asset.paoReadDataInt32();
+		string scene = asset.paoReadDataString();
+		string player = asset.paoReadDataString();
+		int variables = asset.paoReadDataInt16();
+		for (int i = 0; i < variables; i++) {
+			Variable variable = new Variable();
+			variable.name = asset.paoReadDataString();
+			variable.value = asset.paoReadDataString();
+			this.paoVariableList.Add(variable);
+		}
+		this._229 = asset.pao_readDataBool();
+		this._230 = asset.pao_readDataBool();
+		this._196.paoLoad(asset);
+		for (int i = 0; i < this.paoObjectArray.Length; i++) {
+			this.paoObjectArray[i].__32(asset);
+		}
+		for (int i = 0; i < this.paoSceneArray.Length; i++) {
+			this.paoSceneArray[i].__32(asset);
+		}
+		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
+			this.paoPlayerArray[i].__32(asset);
+		}
+		for (int i = 0; i < this.paoDialogArray.Length; i++) {
+			this.paoDialogArray[i].Load(asset);
+		}
+		asset.Close();
+		this.paoOpenFile59(player);
+		this.paoOpenFile58(scene, true, false);
+		this.paoFireEvent(UserEvent.LOAD, null, scene, string.Empty, false);
 	}
 }
