@@ -185,13 +185,14 @@ public static class Host
             PrintSound("sfx", sound);
         }
         PrintSound("voice", game._260);
+        PrintSound("cinematic sound", game.cinematicPlayer.m_sound);
 
         CinematicPlayer cinematic = game.cinematicPlayer;
         if (cinematic != null && cinematic.paoIsValid())
         {
-            Line("cinematic", cinematic.m_cinematic.pao_identifier + " frame " + cinematic.m_frame + " of " + cinematic.pao_length);
+            Line("cinematic", cinematic.m_cinematic.pao_identifier + (cinematic.m_waitingForSound ? " waiting for its sound" : " frame " + cinematic.m_frame + " of " + cinematic.pao_length));
             List<CinematicText> subtitles = cinematic.m_cinematic.m_subtitles != null ? cinematic.m_cinematic.m_subtitles[game._210] : null;
-            if (game._212 != SUBTITLE.NONE && subtitles != null && cinematic.m_lastSubtitle < subtitles.Count)
+            if (cinematic.m_isPlaying && game._212 != SUBTITLE.NONE && subtitles != null && cinematic.m_lastSubtitle < subtitles.Count)
             {
                 CinematicText t = subtitles[cinematic.m_lastSubtitle];
                 if (cinematic.m_time >= t.m_start && cinematic.m_time < t.m_end)

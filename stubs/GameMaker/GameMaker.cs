@@ -33,8 +33,8 @@ public static class GameMaker
         Write(data, "Resources/Textures/font.png", DataFiles.Png(512, 512, 0xFFFFFF));
         Write(data, "Resources/Textures/backgroundText.png", DataFiles.Png(32, 32, 0x000000));
         Write(data, "Resources/Textures/loading.png", DataFiles.Png(256, 256, 0x808080));
-        Write(data, "Videos/ending.agev", DataFiles.Video(320, 180, 4, 0x102040, 0x203060, 0x304080, 0x4050A0));
-        Write(data, "Videos/ending.wav", DataFiles.Wav(500, 300));
+        Write(data, "Videos/ending.agev", DataFiles.Video(320, 180, 2, 0x102040, 0x203060, 0x304080, 0x4050A0));
+        Write(data, "Videos/ending.wav", DataFiles.Wav(2000, 300));
         Write(data, "Songs/MENU.wav", DataFiles.Wav(400, 440));
         Write(data, "Songs/room.wav", DataFiles.Wav(400, 330));
         Write(data, "Ambient/rain.wav", DataFiles.Wav(300, 200));
@@ -257,10 +257,12 @@ public static class GameMaker
             S("ending");
             S("ending.agev");
             S("ending");
-            N8(() => { I32(0); I32(1000); S("The owl flies away into the night."); });
+            N8(() => { I32(0); I32(1000); S("The owl flies away into the night."); },
+               () => { I32(1000); I32(2000); S("The lamp goes out."); });
             S("ending.agev");
             S("ending");
-            N8(() => { I32(0); I32(1000); S("Le hibou s'envole dans la nuit."); });
+            N8(() => { I32(0); I32(1000); S("Le hibou s'envole dans la nuit."); },
+               () => { I32(1000); I32(2000); S("La lampe s'éteint."); });
             I16(1778);
             Bo(true);
             Bo(true);

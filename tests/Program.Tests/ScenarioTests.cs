@@ -1,0 +1,232 @@
+/*
+ * The scenario and its cinematic on the sample game (START 1 -> STEP 2 -> PUZZLE 3 -> CINEMATIC 4
+ * -> END 5), driven with frames and clicks as the example host drives it, then the box rules.
+ */
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Game")]
+    public class ScenarioTests : IDisposable
+    {
+        TestHost m_host;
+        Game m_game;
+
+        // Starts the sample game with a private save folder and waits for the main menu.
+        public ScenarioTests()
+        {
+            Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            m_host = new TestHost();
+            m_game = G.paoGameReference;
+            Until(() => m_game._206.m_id == MenuGame.ID_MAIN);
+            Frames(10);
+        }
+
+        public void Dispose()
+        {
+            m_host.Dispose();
+            Directory.Delete(Application.persistentDataPath, true);
+            Application.persistentDataPath = null;
+        }
+
+        void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 1200 && !done(); i++)
+            {
+                m_host.Frame();
+            }
+            Assert.True(done());
+        }
+
+        void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                m_host.Frame();
+            }
+        }
+
+        // A press and a release, pixels from the top-left, then a few frames.
+        void Click(int x, int y)
+        {
+            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+            Input.SetMouseButton(0, true);
+            m_host.Frame();
+            Input.SetMouseButton(0, false);
+            Frames(10);
+        }
+
+        // Start game, then the first chapter: box 0 and the STEP placing the player have run.
+        void NewGame()
+        {
+            Click(960, 420);
+            Click(560, 540);
+            Until(() => m_game.paoOpenFile55() != null);
+        }
+
+        // Clicks the shown dialog row with this text once the dialog takes input again.
+        void Choose(string text)
+        {
+            MenuDialog dialog = m_game._207;
+            Until(() => dialog.showingChoices && m_game._24 - dialog.lastChangeTime > 0.5f);
+            ChoiceRectangle row = dialog.choices.Find(c => c.text == text);
+            Click(row.rectangle.x + 10, row.rectangle.y + 10);
+        }
+
+        Box Find(int id)
+        {
+            return m_game._196.paoFindBox(id);
+        }
+
+        [Fact]
+        public void NewGameRunsTheScenarioToTheCredits()
+        {
+            NewGame();
+            Assert.True(Find(1).m_finished && Find(2).m_finished);
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.NotNull(m_game.getActivePlayer()._395);
+            Assert.True(Find(3).m_started);
+            Assert.False(Find(3).m_done);
+
+            Click(1500, 850);
+            Choose("Have you seen anything?");
+            Choose("Thank you. Goodbye.");
+            Until(() => m_game.cinematicPlayer.paoIsValid());
+            Assert.True(Find(3).m_succeeded);
+            Assert.Equal(1, m_game.m_optionNewgame);
+
+            Until(() => m_game._206.m_id == MenuGame.ID_CREDITS);
+            Assert.True(Find(4).m_finished && Find(5).m_finished);
+            Assert.True(m_game._221);
+            Assert.Null(m_game.paoOpenFile55());
+            Assert.False(m_game.isInventoryItemBarVisible);
+
+            Frames(10);
+            Click(960, 540);
+            Assert.Equal(MenuGame.ID_MAIN, m_game._206.m_id);
+            Assert.Equal(string.Empty, m_game._206.paoListMenuItems[0]);
+        }
+
+        [Fact]
+        public void CinematicFollowsItsSoundShowsSubtitlesAndIsSkippedByAClick()
+        {
+            NewGame();
+            new Instruction { _561 = "success", extraArrNames = new[] { "3" } }.__301();
+            CinematicPlayer player = m_game.cinematicPlayer;
+            Until(() => player.paoIsValid());
+            Assert.Equal("ending", player.m_cinematic.pao_identifier);
+            Assert.True(player.m_waitingForSound);
+            Assert.Equal(0, player.m_frame);
+
+            Until(() => player.m_isPlaying);
+            Frames(40);
+            Assert.True(player.m_sound.isAudioSourcePlaying());
+            Assert.Equal(player.m_sound.audioSource.time, player.m_time, 3);
+            Assert.Equal((int)(player.m_time * player.m_fps), player.m_frame);
+            Assert.Equal(1, player.m_lastSubtitle);
+
+            Click(960, 540);
+            Assert.False(player.paoIsValid());
+            Assert.False(player.m_sound.isAudioSourcePlaying());
+            Assert.True(Find(4).m_finished);
+            Assert.Equal(MenuGame.ID_CREDITS, m_game._206.m_id);
+        }
+
+        [Fact]
+        public void CinematicRulesNoSkipAndNoSubtitles()
+        {
+            NewGame();
+            m_game._212 = SUBTITLE.NONE;
+            m_game.paoOpenFile51("ending")._6 = false;
+            m_game._196.paoSucceed(3);
+            CinematicPlayer player = m_game.cinematicPlayer;
+            Until(() => player.m_isPlaying);
+            Frames(40);
+            Click(960, 540);
+            Assert.True(player.paoIsValid());
+            Assert.Equal(0, player.m_lastSubtitle);
+            Until(() => !player.paoIsValid());
+            Assert.True(Find(4).m_done);
+        }
+
+        [Fact]
+        public void PuzzleSuccessIsRefusedBeforeItsBoxStarts()
+        {
+            Assert.False(m_game._196.paoSucceed(3));
+            Assert.False(m_game._196.paoSucceed(1));
+            Assert.False(Find(3).m_done);
+            Assert.Equal(0, m_game.m_optionNewgame);
+
+            NewGame();
+            Assert.True(m_game._196.paoSucceed(3));
+            Assert.True(m_game._196.paoSucceed(3));
+            Assert.Single(m_game._259);
+        }
+
+        // Saved while the puzzle waits, read back after the game went on: the puzzle waits again.
+        [Fact]
+        public void ScenarioIsSavedAndLoaded()
+        {
+            NewGame();
+            string path = Path.Combine(Application.persistentDataPath, "scenario.sav");
+            using (FileStream stream = File.Create(path))
+            {
+                m_game._196.pao_save(stream);
+            }
+            m_game._196.paoSucceed(3);
+            m_game._196.paoUpdate();
+            Assert.True(Find(4).m_started);
+
+            Asset asset = G.paoLoadAsset(path, true);
+            m_game._196.paoLoad(asset);
+            asset.Close();
+            Assert.True(Find(2).m_finished && Find(3).m_started);
+            Assert.False(Find(3).m_done || Find(4).m_started);
+            Assert.Equal(new[] { Find(3) }, m_game._196.m_stack);
+            Assert.True(m_game._196.paoSucceed(3));
+        }
+
+        // START 1 -> DESTINY 2 (done at start) -> STEP 3 or END 4: the chosen child runs, or the
+        // first when the choice names no box; the last END opens the credits.
+        [Fact]
+        public void DestinyGoesToItsChosenChildAndTheLastEndEndsTheGame()
+        {
+            foreach (int choice in new[] { 99, 4 })
+            {
+                Box start = NewBox(Box.TYPE.START, 1), destiny = NewBox(Box.TYPE.DESTINY, 2), step = NewBox(Box.TYPE.STEP, 3), end = NewBox(Box.TYPE.END, 4);
+                Link(start, destiny);
+                Link(destiny, step, end);
+                destiny.m_doneAtStart = true;
+                destiny.m_idDestinyChoice = choice;
+                m_game._196 = new Scenario();
+                m_game._196.m_boxes = new[] { start, destiny, step, end };
+                m_game._196.paoSubCaption();
+                m_game._196.paoUpdate();
+
+                Assert.Equal(choice == 4, end.m_finished);
+                Assert.Equal(choice != 4, step.m_finished);
+                Assert.Equal(choice == 4, m_game._221);
+                Assert.Equal(choice == 4 ? MenuGame.ID_CREDITS : MenuGame.ID_MAIN, m_game._206.m_id);
+            }
+        }
+
+        static Box NewBox(Box.TYPE type, int id)
+        {
+            return new Box { m_type = type, m_id = id, m_path = id.ToString(), m_scriptStart = new Script(), m_scriptEnd = new Script(), m_parents = new Box[0], m_children = new Box[0], m_defaultChildren = new Box[0] };
+        }
+
+        static void Link(Box parent, params Box[] children)
+        {
+            parent.m_children = parent.m_defaultChildren = children;
+            foreach (Box child in children)
+            {
+                child.m_parents = new[] { parent };
+            }
+        }
+    }
+}
