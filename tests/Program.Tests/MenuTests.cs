@@ -4,7 +4,6 @@
  */
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -43,8 +42,6 @@ namespace Program.Tests
             {
                 m_host.Dispose();
             }
-            // Localization reads its menu terms once per process.
-            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             m_host = new TestHost();
             Frames(70);
             Assert.Equal(MenuGame.ID_MAIN, Menu.m_id);

@@ -4,7 +4,6 @@
  */
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +19,6 @@ namespace Program.Tests
         public ScenarioTests()
         {
             Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             m_host = new TestHost();
             m_game = G.paoGameReference;
             Until(() => m_game._206.m_id == MenuGame.ID_MAIN);

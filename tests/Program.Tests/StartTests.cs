@@ -5,6 +5,7 @@
  */
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,8 @@ namespace Program.Tests
             G.m_isGameLoaded = false;
             G.m_pao_spriteForMissingObbError = null;
             Application.isQuitting = false;
+            // Localization reads its menu terms once per process.
+            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             m_camera.AddComponent<Camera>();
             camera = m_camera.AddComponent<CameraBehavior>();
             m_init.AddComponent<InitBehavior>().SendMessage("Awake");
