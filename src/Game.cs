@@ -706,7 +706,7 @@ public class Game {
 	}
 
 	// Update: clock, input, menu, then (unless the menu is open) cinematic or dialog, scenario
-	// and scene, and always the sounds.
+	// and scene, and the sounds unless paused.
 	public void __28() {
 		this.pao_fadingRate = Math.Min(Time.deltaTime, 0.1f);
 		this._24 += this.pao_fadingRate;
@@ -722,6 +722,9 @@ public class Game {
 					this.paoOpenFile55().__28();
 				}
 			}
+		}
+		if (this.m_pause) {
+			return;
 		}
 		List<Sound> sounds = new List<Sound>(this._259);
 		for (int i = 0; i < sounds.Count; i++) {
@@ -803,8 +806,23 @@ public class Game {
 		Point size = this.paoShowCaption().GetTextSize(caption.paoText());
 		this.paoShowCaption().paoFormatText(caption.paoText(), this.paoPlayersCaptionLocationInSceneX - size.x / 2, this.paoPlayersCaptionLocationInSceneY - this.paoInventoryCellHeight / 2 - size.y, Color.white, 1f);
 	}
+	// Pause: every sound playing is paused, and resumed with the game; __28 leaves them alone meanwhile.
 	public void paoOpenFile75(bool pause) {
 		this.m_pause = pause;
+		List<Sound> sounds = new List<Sound>(this._259);
+		sounds.Add(this.songSoundtrack);
+		sounds.Add(this.ambientNoiseSoundtrack);
+		sounds.Add(this._260);
+		sounds.Add(this.cinematicPlayer.m_sound);
+		for (int i = 0; i < sounds.Count; i++) {
+			if (sounds[i] != null && sounds[i].audioSource != null) {
+				if (pause) {
+					sounds[i].audioSource.Pause();
+				} else {
+					sounds[i].audioSource.UnPause();
+				}
+			}
+		}
 	}
 
 	public Shader paoOpenFile10(SHADER shader) {

@@ -1,0 +1,214 @@
+/*
+ * Sound and the plugin callback, driven as the example host drives them: the MENU song of the
+ * intro, a scene soundtrack, an SFX on its event, the ambient noise started and faded by
+ * AgePlugin.Callback; then the rules they rest on: a volume of 0 refuses to start, a cancelled or
+ * missing file never plays, a pause holds the sounds, and the SFX PCM decode in 8 and 16 bits.
+ */
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Game")]
+    public class SoundTests : IDisposable
+    {
+        string m_saves = Directory.CreateTempSubdirectory().FullName;
+        TestHost m_host;
+        Game m_game;
+
+        public SoundTests()
+        {
+            Application.dataPath = null;
+            Application.persistentDataPath = m_saves;
+            // Localization reads the menu terms once per process, and every test starts a new game.
+            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            m_host = new TestHost();
+            m_game = G.paoGameReference;
+            for (int i = 0; i < 600 && m_game._206.m_id != MenuGame.ID_MAIN; i++)
+            {
+                m_host.Frame();
+            }
+            Frames(10);
+        }
+
+        public void Dispose()
+        {
+            m_host.Dispose();
+            Application.persistentDataPath = null;
+            Directory.Delete(m_saves, true);
+        }
+
+        void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                m_host.Frame();
+            }
+        }
+
+        // Pixels from the top-left, pressed for one frame, then a few frames to let the game act.
+        void Click(int x, int y)
+        {
+            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+            Input.SetMouseButton(0, true);
+            m_host.Frame();
+            Input.SetMouseButton(0, false);
+            Frames(10);
+        }
+
+        static bool Playing(Sound sound, string name)
+        {
+            return sound != null && sound.name == name && sound.audioSource != null && sound.audioSource.isPlaying;
+        }
+
+        [Fact]
+        public void MenuSongSceneSoundtrackAndSfxPlay()
+        {
+            Assert.True(Playing(m_game.songSoundtrack, "MENU"));
+
+            Click(960, 420);
+            Click(560, 540);
+            Assert.True(Playing(m_game.songSoundtrack, "room"));
+            Assert.True(m_game.songSoundtrack.audioSource.loop);
+
+            Click(900, 930);
+            for (int i = 0; i < 200 && m_game._259.Count == 0; i++)
+            {
+                m_host.Frame();
+            }
+            Sound sfx = m_game._259[0];
+            Assert.True(Playing(sfx, "pickup"));
+            Frames(6);
+            Assert.Empty(m_game._259);
+            Assert.Null(sfx.audioSource);
+        }
+
+        [Fact]
+        public void PluginPlaysAmbientNoiseAndFadesItOut()
+        {
+            Assert.True(AgePlugin.Callback("playAmbientNoise rain"));
+            Frames(1);
+            Sound rain = m_game.ambientNoiseSoundtrack;
+            Assert.True(Playing(rain, "rain"));
+            Assert.Equal(1f, rain.audioSource.volume);
+
+            Assert.False(AgePlugin.Callback("dance"));
+            Frames(1);
+            Assert.Same(rain, m_game.ambientNoiseSoundtrack);
+            Assert.Equal(1f, rain.audioSource.volume);
+
+            Assert.True(AgePlugin.Callback("stopAmbientNoise 2"));
+            Frames(30);
+            Assert.InRange(rain.audioSource.volume, 0.4f, 0.6f);
+            Frames(31);
+            Assert.Null(m_game.ambientNoiseSoundtrack);
+            Assert.Null(rain.audioSource);
+        }
+
+        [Fact]
+        public void VolumeZeroRefusesThatKindOfSound()
+        {
+            m_game.doStopSong();
+            m_game.menuSongVolume = 0;
+            m_game.menuSoundsVolume = 0;
+            m_game.menuVoicesVolume = 0;
+            m_game.menuAmbientNoiseVolume = 0;
+            m_game.doPlaySong("MENU", 1f);
+            m_game.paoPlayAmbientNoise("rain", 1f);
+            m_game.paoOpenFile44("owl_hello");
+            Assert.False(m_game.paoSoundArray[0].paoPlay(1f));
+            Assert.False(G.pao_loadingFileStatus.IsBusy());
+            Frames(2);
+            Assert.Null(m_game.songSoundtrack);
+            Assert.Null(m_game.ambientNoiseSoundtrack);
+            Assert.Null(m_game._260);
+            Assert.Empty(m_game._259);
+        }
+
+        [Fact]
+        public void CancelledOrMissingFileNeverPlays()
+        {
+            m_game.doStopSong();
+            m_game.doPlaySong("MENU", 1f);
+            Assert.True(G.pao_loadingFileStatus.IsBusy());
+            m_game.doStopSong();
+            Assert.False(G.pao_loadingFileStatus.IsBusy());
+            m_game.paoPlayAmbientNoise("nothing", 1f);
+            Frames(3);
+            Assert.False(G.pao_loadingFileStatus.IsBusy());
+            Assert.Null(m_game.songSoundtrack);
+            Assert.Null(m_game.ambientNoiseSoundtrack);
+            Assert.Null(m_game._258.audioSource);
+        }
+
+        [Fact]
+        public void PauseHoldsSoundsUntilResumed()
+        {
+            Sound sfx = m_game.paoSoundArray[0];
+            Assert.True(sfx.paoPlay(1f));
+            m_host.camera.SendMessage("OnApplicationPause", true);
+            Assert.False(sfx.audioSource.isPlaying);
+            Assert.False(m_game.songSoundtrack.audioSource.isPlaying);
+            Frames(30);
+            Assert.Contains(sfx, m_game._259);
+            m_host.camera.SendMessage("OnApplicationPause", false);
+            Assert.True(Playing(sfx, "pickup"));
+            Assert.True(Playing(m_game.songSoundtrack, "MENU"));
+            Frames(6);
+            Assert.Empty(m_game._259);
+        }
+
+        [Fact]
+        public void SongThatReplacedTheSceneMusicOutlivesTheScene()
+        {
+            m_game.paoOpenFile58("room", false, false);
+            Frames(2);
+            Assert.True(Playing(m_game.songSoundtrack, "room"));
+            m_game.doPlaySong("MENU", 1f);
+            Frames(2);
+            m_game.paoOpenFile58(string.Empty, true, false);
+            Frames(2);
+            Assert.True(Playing(m_game.songSoundtrack, "MENU"));
+        }
+
+        // The same PCM bytes of the pickup SFX decoded as 8-bit unsigned and as 16-bit signed
+        // little-endian samples, each scaled to -1..1.
+        [Fact]
+        public void SfxPcmDecodesIn8And16Bits()
+        {
+            Sound sfx = m_game.paoSoundArray[0];
+            Asset asset = G.paoLoadAsset(G.pao_SoundFilePath);
+            asset.paoSetFilePosition(sfx.fileOffset);
+            byte[] pcm = asset.paoReadDataByteArray(sfx.m_paoFileLength);
+            asset.Close();
+
+            Assert.True(sfx.paoPlay(1f));
+            Assert.Equal(8000, sfx.audioClip.frequency);
+            Assert.Equal(1, sfx.audioClip.channels);
+            Assert.Equal(pcm.Length, sfx.audioClip.samples);
+            for (int i = 0; i < pcm.Length; i++)
+            {
+                Assert.Equal(pcm[i] / 127.5f - 1f, sfx.audioClip.data[i], 4);
+            }
+
+            Sound wide = new Sound(Sound.TYPE.SFX);
+            wide.fileOffset = sfx.fileOffset;
+            wide.m_paoFileLength = sfx.m_paoFileLength;
+            wide.pao_length = sfx.m_paoFileLength / 2;
+            wide.pao_isStereo = false;
+            wide.pao_SFXSampleRate = 8000;
+            Assert.True(wide.paoPlay(1f));
+            bool negative = false;
+            for (int i = 0; i < wide.pao_length; i++)
+            {
+                short sample = BitConverter.ToInt16(pcm, 2 * i);
+                negative |= sample < 0;
+                Assert.Equal((sample + 32768) / 32767.5f - 1f, wide.audioClip.data[i], 4);
+            }
+            Assert.True(negative);
+        }
+    }
+}
