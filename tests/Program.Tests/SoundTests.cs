@@ -6,7 +6,6 @@
  */
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,8 +22,6 @@ namespace Program.Tests
         {
             Application.dataPath = null;
             Application.persistentDataPath = m_saves;
-            // Localization reads the menu terms once per process, and every test starts a new game.
-            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             m_host = new TestHost();
             m_game = G.paoGameReference;
             for (int i = 0; i < 600 && m_game._206.m_id != MenuGame.ID_MAIN; i++)
