@@ -145,6 +145,23 @@ public static class Host
                     Line("animation", player._395._44.name + " dir " + player._395._41);
                 }
             }
+            if (player != null && player.paoListPlayerSprites.Count > 0)
+            {
+                Line("items", string.Join(", ", player.paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
+            }
+            if (game.isInventoryItemBarVisible)
+            {
+                Line("bar", "open" + (player != null ? ", first item " + player._324 : string.Empty));
+            }
+            List<string> shown = new List<string>();
+            foreach (SceneObj obj in scene.paoObjArray)
+            {
+                if (obj._499 == 1 && (player == null || obj != player._395))
+                {
+                    shown.Add(obj.pao_currentObject.pao_identifier);
+                }
+            }
+            Line("objects", string.Join(", ", shown));
             List<SceneObj> speakers = new List<SceneObj>(scene.paoObjArray);
             speakers.Add(scene._430);
             foreach (SceneObj obj in speakers)

@@ -1030,7 +1030,7 @@ public class Game {
 		}
 		this.paoFireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.pao_identifier, string.Empty, false);
 	}
-	// Makes playerId active. The previous player's scene and position are kept; the new player
+	// Makes playerId active. The previous player stops, its scene and position kept; the new player
 	// goes back to the scene and position where it was left.
 	public void paoOpenFile59(string playerId) {
 		Player next = null;
@@ -1046,6 +1046,7 @@ public class Game {
 		bool switched = previous != null && previous != next;
 		if (switched) {
 			if (previous._395 != null) {
+				previous._395.__289(false);
 				previous.m_lastScene = this.m_currentScene;
 				previous.m_lastX1K = previous._395._542;
 				previous.m_lastY1K = previous._395._543;

@@ -239,15 +239,7 @@ public static class GameMaker
 
         N16(Hero, Owl, Key, Chest, Lamp, Firefly, Cat);
 
-        N8(() =>
-        {
-            S("hero");
-            Bo(true);
-            Bo(true);
-            Bo(false);
-            Sp(64, 64, 0xC08040);
-            Events(On(UserEvent.USE, "key", "*", "setVariable hint nothing"));
-        });
+        N8(Player("hero", 0xC08040, On(UserEvent.USE, "key", "*", "setVariable hint nothing")), Player("owl", 0x806040));
 
         N8(Room, Garden);
         N16(OwlTalk);
@@ -270,7 +262,7 @@ public static class GameMaker
 
         I32(5);
         ScenarioBox(Box.TYPE.START, 1, null, new string[0], new string[0], "1", new int[0], 2);
-        ScenarioBox(Box.TYPE.STEP, 2, null, new[] { "setPlayer hero hero", "goToScene room" }, new string[0], "2", new[] { 1 }, 3);
+        ScenarioBox(Box.TYPE.STEP, 2, null, new[] { "setPlayer owl owl", "setPlayer hero hero", "goToScene room" }, new string[0], "2", new[] { 1 }, 3);
         ScenarioBox(Box.TYPE.PUZZLE, 3, null, new string[0], new[] { "playSound pickup" }, "3", new[] { 2 }, 4);
         ScenarioBox(Box.TYPE.CINEMATIC, 4, "ending", new[] { "stopSong" }, new string[0], "4", new[] { 3 }, 5);
         ScenarioBox(Box.TYPE.END, 5, null, new[] { "stopAmbientNoise 0", "playSong MENU" }, new string[0], "5", new[] { 4 });
@@ -505,6 +497,20 @@ public static class GameMaker
         Events();
     }
 
+    // Player: scrolls the scene smoothly, keeps its items' icons loaded, 64-pixel portrait.
+    static Action Player(string id, int portrait, params string[][] events)
+    {
+        return () =>
+        {
+            S(id);
+            Bo(true);
+            Bo(true);
+            Bo(false);
+            Sp(64, 64, portrait);
+            Events(events);
+        };
+    }
+
     //
     // Scenes
     //
@@ -677,10 +683,12 @@ public static class GameMaker
                () => N8(() => { I16(600); I16(400); S("SPOT"); I16(150); I16(0); },
                         () => { I16(900); I16(300); S("tree"); I16(150); I16(1000); },
                         () => { I16(1200); I16(420); S("SPOT"); I16(150); I16(0); }), null),
-           SceneObj("lamp", 2000, 700, new int[0], new int[0], null, null));
+           SceneObj("lamp", 2000, 700, new int[0], new int[0], null, null),
+           SceneObj("owl", 2800, 300, new int[0], new int[0], null, null));
         N8();
         N8(Door("toRoom", 0, 480, 150, 520, "Room", "Chambre"));
         Events(On(UserEvent.ENTER, "garden", "", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
+            On(UserEvent.ENTERSWITCH, "garden", "", "playAmbientNoise rain 60"),
             On(UserEvent.EXIT, "garden", "", "stopGoal lamp", "stopPath firefly", "stopAmbientNoise 1"),
             On(UserEvent.DELAY, "thunder", "", "playSound door"),
             On(UserEvent.SPOT, "firefly", "tree", "setVariable firefly tree"),
