@@ -1,0 +1,299 @@
+/*
+ * Scene play, driven as the example host drives it: a new game puts the hero in the room, then
+ * clicks walk him, pick up and use the key, take the door, work the inventory bar and switch
+ * players. Then the branches these rest on: event dispatch (wildcards, reversed pair, object
+ * events, CLICK areas, LABEL and POST) and the walk (blocked zone, unreachable approach cell).
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Game")]
+    public class ScenePlayTests : IDisposable
+    {
+        string m_saves = Directory.CreateTempSubdirectory().FullName;
+        TestHost m_host;
+        Game m_game;
+
+        // Start game, first chapter: the scenario puts the hero in the room.
+        public ScenePlayTests()
+        {
+            Application.dataPath = null;
+            Application.persistentDataPath = m_saves;
+            // The menu terms are read once per process (Localization.m_loaded); each test reads the game anew.
+            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            m_host = new TestHost();
+            m_game = G.paoGameReference;
+            Frames(90);
+            Click(960, 420);
+            Frames(10);
+            Click(560, 540);
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+        }
+
+        public void Dispose()
+        {
+            m_host.Dispose();
+            Application.persistentDataPath = null;
+            Directory.Delete(m_saves, true);
+        }
+
+        void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                m_host.Frame();
+            }
+        }
+
+        // Press and release, then wait out the 0.1 s between presses.
+        void Click(int x, int y, int button = 0)
+        {
+            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+            Input.SetMouseButton(button, true);
+            m_host.Frame();
+            Input.SetMouseButton(button, false);
+            Frames(5);
+        }
+
+        void ClickCell(int index)
+        {
+            Rectangle cell = m_game.paoInventoryCells[index];
+            Click(cell.x + cell.width / 2, cell.y + cell.height / 2);
+        }
+
+        SceneObj Hero { get { return m_game.getActivePlayer()._395; } }
+
+        // Frames until the active player stops walking; returns the cells it stood in.
+        List<(int, int)> Walk(HashSet<int> dirs = null)
+        {
+            List<(int, int)> cells = new List<(int, int)>();
+            for (int i = 0; i < 600 && Hero._541 == 1; i++)
+            {
+                m_host.Frame();
+                cells.Add((Hero._542 / 16000, Hero._543 / 16000));
+                dirs?.Add(Hero._41);
+            }
+            Frames(2);
+            return cells;
+        }
+
+        string Var(string name)
+        {
+            Variable variable = m_game.paoOpenFile53(name);
+            return variable == null ? null : variable.value;
+        }
+
+        // Adds an event whose script is the given lines.
+        static UserEvent[] With(UserEvent[] events, int type, string param1, string param2, params string[] lines)
+        {
+            UserEvent e = new UserEvent { type = type, objectName = param1, targetName = param2 };
+            foreach (string line in lines)
+            {
+                string[] words = line.Split(' ');
+                e.paoScript.m_instructions.Add(new Instruction { _561 = words[0], extraArrNames = words[1..] });
+            }
+            return new List<UserEvent>(events) { e }.ToArray();
+        }
+
+        [Fact]
+        public void HeroWalksAroundTheWallAndTheWideSceneScrolls()
+        {
+            float nearScale = Hero.m_pao_spriteSize;
+            Click(1030, 855);
+            Assert.Equal("WALK", Hero._44.name);
+            HashSet<int> dirs = new HashSet<int>();
+            List<(int, int)> cells = Walk(dirs);
+            Assert.Contains(cells, c => c.Item1 >= 58 && c.Item1 <= 61);
+            Assert.DoesNotContain(cells, c => c.Item1 >= 58 && c.Item1 <= 61 && c.Item2 <= 57);
+            Assert.Equal((1032000, 856000), (Hero._542, Hero._543));
+            Assert.Equal("STOP", Hero._44.name);
+            Assert.Superset(new HashSet<int> { AnimDir.RIGHT, AnimDir.BACK }, dirs);
+            Assert.True(Hero.m_pao_spriteSize < nearScale);
+
+            m_game.paoOpenFile58("garden", false, false);
+            Scene garden = m_game.paoOpenFile55();
+            Assert.Equal(0, garden._324);
+            Click(1800, 950);
+            Walk();
+            Frames(60);
+            Assert.True(Hero._542 > 1500000);
+            Assert.True(garden._324 > 0);
+            Assert.True(garden.m_zoom > 1f);
+        }
+
+        [Fact]
+        public void KeyIsTakenUsedOnTheChestAndTheDoorLeadsToTheGarden()
+        {
+            Player hero = m_game.getActivePlayer();
+            Click(900, 930);
+            Walk();
+            Assert.Equal(new[] { "key" }, hero.paoListPlayerSprites.ConvertAll(o => o.pao_identifier));
+            Assert.Equal(0, m_game.paoOpenFile62("", "key")._499);
+
+            Click(1830, 80);
+            Assert.True(m_game.isInventoryItemBarVisible);
+            ClickCell(1);
+            Assert.Equal("key", m_game._225.pao_identifier);
+            Click(1200, 800);
+            Assert.Null(m_game._225);
+            Walk();
+            Assert.Empty(hero.paoListPlayerSprites);
+            Assert.Equal(1, m_game.paoOpenFile48("chest").paoCaption.m_sub);
+            Assert.Null(Var("hint"));
+
+            Scene room = m_game.paoOpenFile55();
+            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.EXIT, "room", "", "setVariable left room");
+            Click(1830, 600);
+            Walk();
+            Assert.Equal("garden", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", Var("left"));
+            Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
+            Assert.Equal((150000, 950000), (Hero._542, Hero._543));
+        }
+
+        [Fact]
+        public void BarTogglesAndPagesAndPortraitsSwitchPlayers()
+        {
+            Player hero = m_game.getActivePlayer();
+            Click(1830, 80);
+            Assert.True(m_game.isInventoryItemBarVisible);
+            Click(1830, 80);
+            Assert.False(m_game.isInventoryItemBarVisible);
+            Click(900, 500, 1);
+            Assert.True(m_game.isInventoryItemBarVisible);
+
+            for (int i = 0; i <= m_game.paoNumPlayers; i++)
+            {
+                hero.__215(new Obj { pao_identifier = "item" + i });
+            }
+            ClickCell(m_game.paoNumPlayers + 1);
+            ClickCell(m_game.paoNumPlayers + 1);
+            Assert.Equal(1, hero._324);
+            ClickCell(0);
+            Assert.Equal(0, hero._324);
+
+            Scene room = m_game.paoOpenFile55();
+            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.SWITCH, "owl", "", "setVariable switched owl");
+            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.ENTERSWITCH, "room", "", "setVariable back room");
+            ClickCell(m_game.paoNumPlayers + 2);
+            Assert.Equal("owl", m_game.getActivePlayer().pao_identifier);
+            Assert.Equal("owl", Var("switched"));
+            Assert.Equal((room, 300000, 950000), (hero.m_lastScene, hero.m_lastX1K, hero.m_lastY1K));
+            ClickCell(m_game.paoNumPlayers + 2);
+            Assert.Same(hero, m_game.getActivePlayer());
+
+            // From the garden, the owl is switched back into the room it was left in; the hero,
+            // switched away while walking, is found where he stopped.
+            m_game.paoOpenFile58("garden", false, false);
+            Click(1830, 80);
+            Click(700, 950);
+            Frames(20);
+            Click(1830, 80);
+            int x = Hero._542;
+            ClickCell(m_game.paoNumPlayers + 2);
+            Assert.Same(room, m_game.paoOpenFile55());
+            Assert.Equal("room", Var("back"));
+            Assert.Equal((1500000, 880000), (Hero._542, Hero._543));
+            ClickCell(m_game.paoNumPlayers + 2);
+            Assert.Equal("garden", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal((x, "STOP"), (Hero._542, Hero._44.name));
+            Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
+
+            m_game._229 = true;
+            ClickCell(m_game.paoInventoryCells.Length - 2);
+            Assert.Equal(MenuGame.ID_MAIN, m_game._206.m_id);
+            Assert.False(m_game.isInventoryItemBarVisible);
+            Assert.Equal(string.Empty, m_game._206.paoListMenuItems[3]);
+        }
+
+        [Fact]
+        public void EventsFallBackToWildcardsAndReversedPairs()
+        {
+            Player hero = m_game.getActivePlayer();
+            Scene room = m_game.paoOpenFile55();
+            Obj owl = m_game.paoOpenFile48("owl");
+            hero.__215(m_game.paoOpenFile48("key"));
+            hero.__215(m_game.paoOpenFile48("lamp"));
+
+            // No scene or owl event for the key: the hero's (key, "*") runs.
+            Click(1830, 80);
+            ClickCell(1);
+            Click(1500, 830);
+            Assert.Equal("nothing", Var("hint"));
+            Assert.Null(m_game._225);
+
+            // An event of the owl itself runs instead, and the hero's fallback does not.
+            m_game.paoVariableList.Clear();
+            owl.pao_userEventArray = With(owl.pao_userEventArray, UserEvent.USE, "key", "owl", "setVariable owl used");
+            Click(1830, 80);
+            ClickCell(1);
+            Click(1500, 830);
+            Assert.Equal("used", Var("owl"));
+            Assert.Null(Var("hint"));
+
+            // Key on lamp in the bar also matches the reversed pair (lamp, key).
+            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.USE, "lamp", "key", "setVariable pair reversed");
+            Click(1830, 80);
+            ClickCell(1);
+            ClickCell(2);
+            Assert.Equal("reversed", Var("pair"));
+            Assert.False(m_game.isInventoryItemBarVisible);
+
+            // A CLICK area fires only for a click inside it.
+            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.CLICK, "room", "0,900,700,1080", "setVariable area yes");
+            Click(1200, 1000);
+            Assert.Null(Var("area"));
+            Click(600, 1000);
+            Assert.Equal("yes", Var("area"));
+
+            // The window label walks the hero under it; POST fires on arrival.
+            Walk();
+            Click(350, 350);
+            Walk();
+            Assert.Equal("rain", Var("weather"));
+        }
+
+        [Fact]
+        public void BlockedZonesAndUnreachableCellsStopTheWalk()
+        {
+            // Every neighbour of the owl's approach cell (88, 57) is made a dead end.
+            foreach (SceneCell cell in Hero._489[0]._553)
+            {
+                if (Math.Abs(cell._457 - 88) <= 1 && Math.Abs(cell._58 - 57) <= 1 && (cell._457, cell._58) != (88, 57))
+                {
+                    Array.Fill(cell._461, false);
+                }
+            }
+            Click(1500, 830);
+            Frames(30);
+            Assert.Equal((300000, 950000), (Hero._542, Hero._543));
+            Assert.Null(m_game._207.dialog);
+
+            // The puddle's CELLIN returns 1: the hero is put back in the cell before it.
+            m_game.paoOpenFile58("garden", false, false);
+            Scene garden = m_game.paoOpenFile55();
+            Click(garden.__249(1490), garden.__250(992));
+            Walk();
+            Assert.True(Hero._542 / 16000 < 90 || Hero._543 / 16000 < 61);
+            Assert.Equal("STOP", Hero._44.name);
+
+            // A CELLIN returning 0 lets him in; leaving fires CELLOUT.
+            garden.pao_userEventArray = Array.FindAll(garden.pao_userEventArray, e => e.type != UserEvent.CELLIN);
+            garden.pao_userEventArray = With(garden.pao_userEventArray, UserEvent.CELLIN, "hero", "puddle", "setVariable wet yes");
+            garden.pao_userEventArray = With(garden.pao_userEventArray, UserEvent.CELLOUT, "hero", "puddle", "setVariable wet no");
+            Click(garden.__249(1490), garden.__250(992));
+            Walk();
+            Assert.Equal("puddle", Hero._546);
+            Assert.Equal("yes", Var("wet"));
+            Click(700, 950);
+            Walk();
+            Assert.Equal("no", Var("wet"));
+        }
+    }
+}
