@@ -145,6 +145,7 @@ public static class Host
                     Line("animation", player._395._44.name + " dir " + player._395._41);
                 }
             }
+            PrintSceneState(scene, player);
             List<SceneObj> speakers = new List<SceneObj>(scene.paoObjArray);
             speakers.Add(scene._430);
             foreach (SceneObj obj in speakers)
@@ -198,6 +199,37 @@ public static class Host
                 {
                     Line("subtitle", t.m_text);
                 }
+            }
+        }
+    }
+
+    // The other shown objects (position, animation, caption), the goals in a state, the labels' captions and the mask layers.
+    static void PrintSceneState(Scene scene, Player player)
+    {
+        foreach (SceneObj obj in scene.paoObjArray)
+        {
+            if (obj._499 == 1 && (player == null || obj != player._395))
+            {
+                string caption = obj.pao_currentObject.paoCaption.paoText();
+                Line("object", obj.pao_currentObject.pao_identifier + " at " + obj._542 / 1000 + "," + obj._543 / 1000 + (obj._44 != null ? " " + obj._44.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
+            }
+        }
+        foreach (Goal goal in scene.paoGoalArray)
+        {
+            if (goal._269 != -1)
+            {
+                Line("goal", goal.name + " = " + goal.paoOpenFile76());
+            }
+        }
+        foreach (SceneLabel label in scene.paoLabelArray)
+        {
+            Line("label", label.name + " = " + label.paoCaption.paoText());
+        }
+        for (int i = 0; i < scene._424.Length; i++)
+        {
+            if (scene._424[i] != null)
+            {
+                Line("mask " + i, scene._424[i].IsVisible() ? "alpha " + scene._424[i].sprites[0].paoSpriteMaterial.color.a.ToString("0.##") : "hidden");
             }
         }
     }

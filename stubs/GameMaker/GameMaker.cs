@@ -269,7 +269,7 @@ public static class GameMaker
         N16(() => Sfx("pickup", 150, 880), () => Sfx("meow", 200, 660), () => Sfx("door", 200, 220));
 
         I32(5);
-        ScenarioBox(Box.TYPE.START, 1, null, new string[0], new string[0], "1", new int[0], 2);
+        ScenarioBox(Box.TYPE.START, 1, null, new string[0], new[] { "setVariable weather clear" }, "1", new int[0], 2);
         ScenarioBox(Box.TYPE.STEP, 2, null, new[] { "setPlayer hero hero", "goToScene room" }, new string[0], "2", new[] { 1 }, 3);
         ScenarioBox(Box.TYPE.PUZZLE, 3, null, new string[0], new[] { "playSound pickup" }, "3", new[] { 2 }, 4);
         ScenarioBox(Box.TYPE.CINEMATIC, 4, "ending", new[] { "stopSong" }, new string[0], "4", new[] { 3 }, 5);
@@ -441,7 +441,8 @@ public static class GameMaker
         Sprites(Sheet(96, 96, 0x806040), Sheet(288, 96, 0x907050, PACKGROUP.FLY));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96) } : None),
-           Anim("TALK", 6, false, PROFILE.CALM, FRONT, dir => dir == FRONT ? Talk(i => Fr(1, 96 * (i % 3), 0, 96, 96)) : None, 1));
+           Anim("TALK", 6, false, PROFILE.CALM, FRONT, dir => dir == FRONT ? Talk(i => Fr(1, 96 * (i % 3), 0, 96, 96)) : None, 1),
+           Anim("HOOT", 4, true, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96), Fr(0, 0, 0, 96, 96) } : None));
         Events();
     }
 
@@ -478,7 +479,8 @@ public static class GameMaker
         Sprites(Sheet(128, 128, 0xFFE080));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128) } : None),
-           Anim("ON", 4, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None));
+           Anim("ON", 4, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None),
+           Anim("SWITCH", 1, true, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None));
         Events();
     }
 
@@ -495,7 +497,7 @@ public static class GameMaker
 
     static void Cat()
     {
-        ObjHead("cat", 32, 60, 250, 150, "255,200,200", "Cat", "Chat", true);
+        ObjHead("cat", 32, 60, 250, 150, "255,200,200", "[hero]'s cat", "Le chat de [hero]", true);
         NoSp();
         NoSp();
         Sprites(Sheet(128, 128, 0x404040, PACKGROUP.SCN, "garden"));
@@ -635,12 +637,12 @@ public static class GameMaker
            SceneObj("owl", 1500, 880, new int[0], new int[0], null, null),
            SceneObj("key", 900, 950, new int[0], new int[0], null, null),
            SceneObj("chest", 1200, 860, new int[0], new int[0], null, null));
-        N8(() => { S("window"); R(200, 200, 300, 300); T("Window", "Fenêtre"); Bo(false); Bo(false); });
+        N8(() => { S("window"); R(200, 200, 300, 300); T("Window: {weather}", "Fenêtre : {weather}"); Bo(false); Bo(false); });
         N8(Door("toGarden", 1750, 480, 170, 520, "Garden", "Jardin"));
         Events(On(UserEvent.ENTER, "room", "", "stopAmbientNoise 0"),
             On(UserEvent.SELECT, "key", "", "playSound pickup", "addItem key", "hideObject key"),
             On(UserEvent.SELECT, "owl", "", "startDialog owlTalk"),
-            On(UserEvent.SELECT, "chest", "lock", "setVariable chest locked"),
+            On(UserEvent.SELECT, "chest", "lock", "setVariable chest locked", "playAnim owl HOOT dialog owlTalk 5"),
             On(UserEvent.USE, "key", "chest", "removeItem key", "setCaption chest 1", "playSound pickup"),
             On(UserEvent.LABEL, "window", "", "walk hero 300 900 window"),
             On(UserEvent.POST, "hero", "window", "setVariable weather rain"),
@@ -680,19 +682,19 @@ public static class GameMaker
            SceneObj("lamp", 2000, 700, new int[0], new int[0], null, null));
         N8();
         N8(Door("toRoom", 0, 480, 150, 520, "Room", "Chambre"));
-        Events(On(UserEvent.ENTER, "garden", "", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
+        Events(On(UserEvent.ENTER, "garden", "", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "hideObject firefly", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
             On(UserEvent.EXIT, "garden", "", "stopGoal lamp", "stopPath firefly", "stopAmbientNoise 1"),
-            On(UserEvent.DELAY, "thunder", "", "playSound door"),
-            On(UserEvent.SPOT, "firefly", "tree", "setVariable firefly tree"),
+            On(UserEvent.DELAY, "thunder", "", "playSound door", "setGoal lamp 1"),
+            On(UserEvent.SPOT, "firefly", "tree", "fadeMask 0 out 2"),
             On(UserEvent.CELLIN, "hero", "puddle", "return 1"),
             On(UserEvent.SELECT, "lamp", "", "nextGoal lamp"),
-            On(UserEvent.SELECT, "cat", "", "playSound meow"),
+            On(UserEvent.SELECT, "cat", "", "playSound meow", "previousGoal lamp"),
             On(UserEvent.DOOR, "toRoom", "", "goToScene room"));
         N8(() =>
         {
             S("lamp");
-            N8(() => { S("off"); Sc("playAnim lamp STOP", "delayGoal lamp 2 0 1"); Sc(); },
-               () => { S("on"); Sc("playAnim lamp ON", "delayGoal lamp 2 1 0"); Sc(); });
+            N8(() => { S("off"); Sc("playAnim lamp SWITCH goal lamp"); Sc(); },
+               () => { S("on"); Sc("playAnim lamp ON", "showObject firefly", "delayGoal lamp 2 1 0"); Sc(); });
         });
     }
 
