@@ -1,0 +1,238 @@
+/*
+ * Scripts and what they start, on the sample game, driven as the example host drives it: a new
+ * game from the main menu puts the hero in the room, then clicks and frames. The job tests follow
+ * the sample content (the chest's lock, the lamp goal, the firefly and the cat in the garden, the
+ * window label); the rule tests then run scripts of their own.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Game")]
+    public class ScriptTests : IDisposable
+    {
+        string m_saves = Directory.CreateTempSubdirectory().FullName;
+        TestHost m_host;
+        Game m_game;
+
+        public ScriptTests()
+        {
+            Application.dataPath = null;
+            Application.persistentDataPath = m_saves;
+            // A new process loads the menu terms once; each test here loads the game again.
+            typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            m_host = new TestHost();
+            m_game = G.paoGameReference;
+            Frames(90);
+            Click(960, 420);
+            Frames(10);
+            Click(560, 540);
+            Frames(30);
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+        }
+
+        public void Dispose()
+        {
+            m_host.Dispose();
+            Application.persistentDataPath = null;
+            Directory.Delete(m_saves, true);
+        }
+
+        void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                m_host.Frame();
+            }
+        }
+
+        void Click(int x, int y)
+        {
+            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+            Input.SetMouseButton(0, true);
+            m_host.Frame();
+            Input.SetMouseButton(0, false);
+            m_host.Frame();
+        }
+
+        // Runs frames until done() holds, at most max; returns the frames run.
+        int FramesUntil(Func<bool> done, int max)
+        {
+            int n = 0;
+            while (!done() && n < max)
+            {
+                m_host.Frame();
+                n++;
+            }
+            Assert.True(done());
+            return n;
+        }
+
+        SceneObj Obj(string id)
+        {
+            return m_game.paoOpenFile55().paoOpenFile48(id);
+        }
+
+        static Script Sc(params string[] lines)
+        {
+            Script script = new Script();
+            foreach (string line in lines)
+            {
+                string[] words = line.Split(' ');
+                Instruction instruction = new Instruction();
+                instruction._561 = words[0];
+                instruction.extraArrNames = words[1..];
+                script.m_instructions.Add(instruction);
+            }
+            return script;
+        }
+
+        // Through the door of the room: the ENTER script of the garden runs on arrival.
+        void WalkToGarden()
+        {
+            Click(1830, 700);
+            FramesUntil(() => m_game.paoOpenFile55().pao_identifier == "garden", 300);
+        }
+
+        [Fact]
+        public void ClickOnTheLockRunsItsScript()
+        {
+            Click(1200, 796);
+            FramesUntil(() => Obj("owl")._44.name == "HOOT", 200);
+            Assert.Equal("locked", m_game.paoOpenFile53("chest").value);
+            Assert.Null(m_game._207.dialog);
+            FramesUntil(() => m_game._207.dialog != null, 30);
+            Assert.Equal("owlTalk", m_game._207.dialog.pao_identifier);
+            Assert.Equal(5, m_game._207.currentSentence.m_id);
+            Assert.Equal("A lamp blinks in the garden.", Obj("owl")._519[0]);
+        }
+
+        [Fact]
+        public void LampGoalMovesOnItsAnimationAndItsDelay()
+        {
+            WalkToGarden();
+            Goal lamp = m_game.paoOpenFile55().__238("lamp");
+            Assert.Equal("off", lamp.paoOpenFile76());
+            Assert.Equal("SWITCH", Obj("lamp")._44.name);
+            Assert.Equal(0, Obj("firefly")._499);
+            // The switch animation ends after 2 s and moves the goal on; the thunder at 3 s sets it
+            // on again, and its delay of 2 s then sets it off.
+            List<string> states = new List<string>();
+            List<int> frames = new List<int>();
+            bool thunder = false;
+            for (int i = 1; i <= 180; i++)
+            {
+                m_host.Frame();
+                if (states.Count == 0 || states[states.Count - 1] != lamp.paoOpenFile76())
+                {
+                    states.Add(lamp.paoOpenFile76());
+                    frames.Add(i);
+                }
+                thunder |= m_game._259.Exists(s => s.name == "door" && s.audioSource.isPlaying);
+            }
+            Assert.Equal(new[] { "off", "on", "off" }, states);
+            Assert.InRange(frames[1], 55, 65);
+            Assert.InRange(frames[2], 145, 155);
+            Assert.True(thunder);
+            Assert.Equal(1, Obj("firefly")._499);
+        }
+
+        [Fact]
+        public void FireflyGoesRoundAndCatFollows()
+        {
+            WalkToGarden();
+            SceneObj firefly = Obj("firefly");
+            Scene garden = m_game.paoOpenFile55();
+            bool atTree = false, atEnd = false, backAtStart = false;
+            float maskAlpha = 1f;
+            for (int i = 0; i < 300; i++)
+            {
+                m_host.Frame();
+                int x = firefly.__268(), y = firefly.__269();
+                atTree |= x == 900 && y == 300;
+                atEnd |= x > 1150;
+                backAtStart |= atEnd && x < 650;
+                if (atTree && garden._424[0].IsVisible())
+                {
+                    maskAlpha = Math.Min(maskAlpha, garden._424[0].sprites[0].paoSpriteMaterial.color.a);
+                }
+            }
+            Assert.True(atTree && atEnd && backAtStart);
+            Assert.True(maskAlpha < 0.5f);
+            Assert.False(garden._424[0].IsVisible());
+
+            SceneObj hero = m_game.getActivePlayer()._395;
+            SceneObj cat = Obj("cat");
+            Click(1000, 950);
+            Frames(150);
+            Assert.Equal(0, hero._541);
+            Assert.Equal(0, cat._541);
+            Assert.True(cat.__268() > 800 && cat.__268() < hero.__268());
+            Assert.InRange(hero.__272() - cat.__272(), 2, 4);
+        }
+
+        [Fact]
+        public void LabelCaptionShowsTheVariableItsScriptSets()
+        {
+            SceneLabel window = m_game.paoOpenFile55().paoLabelArray[0];
+            Assert.Equal("Window: clear", window.paoCaption.paoText());
+            Assert.Equal("Hero's cat", m_game.paoOpenFile48("cat").paoCaption.paoText());
+            Click(350, 350);
+            Frames(40);
+            Assert.Equal("Window: rain", window.paoCaption.paoText());
+        }
+
+        [Fact]
+        public void ScriptResultIsItsReturnAndUnknownCommandsAreReported()
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            int result = Sc("jump hero", "setVariable a 1", "return 2", "setVariable a 3").__301();
+            Console.SetOut(console);
+            Assert.Equal(2, result);
+            Assert.Equal("1", m_game.paoOpenFile53("a").value);
+            Assert.Contains("jump", output.ToString());
+            Assert.Equal(0, Sc("setVariable b 1").__301());
+        }
+
+        [Fact]
+        public void GoalGuardsItsLeaveScriptAndIgnoresADelayFromAnotherState()
+        {
+            Sc("goToScene garden").__301();
+            Scene garden = m_game.paoOpenFile55();
+            Goal lamp = garden.__238("lamp");
+            garden._446.Clear();
+            // Leaving "off" tries to move the goal on again: the guard ignores it.
+            lamp.paoGoalStateArray[0]._39 = Sc("nextGoal lamp");
+            Sc("setGoal lamp 1").__301();
+            Assert.Equal("on", lamp.paoOpenFile76());
+            Assert.Equal("ON", Obj("lamp")._44.name);
+
+            // Set from "off", this delay finds the goal "on" and is dropped; the one "on" set
+            // still moves it off at 2 s.
+            Sc("delayGoal lamp 0.5 0 -1").__301();
+            Frames(45);
+            Assert.Equal("on", lamp.paoOpenFile76());
+            Frames(20);
+            Assert.Equal("off", lamp.paoOpenFile76());
+        }
+
+        [Fact]
+        public void CellInReturningNonZeroStopsTheWalkerOutsideTheZone()
+        {
+            Sc("goToScene garden").__301();
+            SceneObj hero = m_game.getActivePlayer()._395;
+            hero.__288(1488, 1000, null, true);
+            Frames(300);
+            Assert.Equal(0, hero._541);
+            Assert.True(hero.__273() < 61 || hero.__272() < 90 || hero.__272() > 95);
+            Assert.Equal(string.Empty, hero._546);
+        }
+    }
+}
