@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class Host
@@ -153,6 +154,10 @@ public static class Host
                 {
                     string who = obj.pao_currentObject != null ? obj.pao_currentObject.pao_identifier : "narrator";
                     Line("says", who + ": " + string.Join(" / ", obj._519.GetRange(obj._517, Math.Min(obj.numLinesOfSpokenText, obj._519.Count - obj._517))));
+                    if (game._212 != SUBTITLE.NONE)
+                    {
+                        PrintDrawnText(game);
+                    }
                 }
             }
         }
@@ -169,7 +174,9 @@ public static class Host
             {
                 for (int i = 0; i < dialog.choices.Count; i++)
                 {
-                    Line("choice " + i, dialog.choices[i].text);
+                    Rectangle rc = dialog.choices[i].rectangle;
+                    bool hovered = rc.__225(game.paoPlayersCaptionLocationInSceneX, game.paoPlayersCaptionLocationInSceneY);
+                    Line("choice " + i, dialog.choices[i].text + " at " + rc.x + "," + rc.y + (hovered ? ", hovered" : string.Empty));
                 }
             }
         }
@@ -200,6 +207,24 @@ public static class Host
                 }
             }
         }
+    }
+
+    // A speech page is the font's last text of the frame: its colour, where its first letter sits
+    // and the box behind it (a mesh the font keeps private), in screen pixels.
+    static void PrintDrawnText(Game game)
+    {
+        FontType font = game.paoShowCaption();
+        Mesh text = font.meshes[1 - font.numMesh];
+        Mesh box = (Mesh)typeof(FontType).GetField("backgroundOfText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
+        Color c = font.paoSpriteMaterial.color;
+        string colour = Math.Round(c.r * 255) + "," + Math.Round(c.g * 255) + "," + Math.Round(c.b * 255);
+        string boxText = box.vertices.Length == 4 ? ", box " + Pixel(game, box.vertices[0]) + " to " + Pixel(game, box.vertices[2]) : string.Empty;
+        Line("text", "colour " + colour + " at " + Pixel(game, text.vertices[0]) + boxText);
+    }
+
+    static string Pixel(Game game, Vector3 v)
+    {
+        return Math.Round((v.x / game.screenRatio + 1f) / 2f * game.paoScreenArea.width) + "," + Math.Round((1f - v.y) / 2f * game.paoScreenArea.height);
     }
 
     static void PrintSound(string key, Sound sound)

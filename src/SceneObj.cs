@@ -1937,8 +1937,8 @@ public class SceneObj
 			}
 			line++;
 		}
-		boxY = topY - this._522[0].y + this._521[0].y;
-		boxHeight = this._522[0].y;
+		boxY = topY - this._522[this._517].y + this._521[this._517].y;
+		boxHeight = this._522[this._517].y;
 		if (this.pao_currentObject == null)
 		{
 			G.paoGameReference.paoShowCaption().paoFormatText(G.paoGameReference.assetCaptionColorSubtitle, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);

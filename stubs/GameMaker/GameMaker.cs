@@ -38,7 +38,7 @@ public static class GameMaker
         Write(data, "Songs/MENU.wav", DataFiles.Wav(400, 440));
         Write(data, "Songs/room.wav", DataFiles.Wav(400, 330));
         Write(data, "Ambient/rain.wav", DataFiles.Wav(300, 200));
-        Write(data, "Voices/owl_hello.wav", DataFiles.Wav(300, 520));
+        Write(data, "Voices/owl_hello.wav", DataFiles.Wav(12000, 520));
     }
 
     static void Write(string data, string name, byte[] bytes)
@@ -702,7 +702,7 @@ public static class GameMaker
 
     // Sentence: shows lists the ids shown once it is said; quit ends the dialog after it.
     static Action Sentence(int id, bool player, string speaker, string english, string french, string voice = null, int[] shows = null,
-        bool quit = false, bool showAtStart = true, bool said = true, string[] script = null, params Action[] children)
+        bool quit = false, bool showAtStart = true, bool said = true, string[] script = null, bool neverHide = false, params Action[] children)
     {
         return () =>
         {
@@ -733,7 +733,7 @@ public static class GameMaker
             Bo(false);
             Bo(false);
             Bo(false);
-            Bo(false);
+            Bo(neverHide);
             Bo(showAtStart);
             Bo(!said);
             I32(0);
@@ -749,13 +749,17 @@ public static class GameMaker
         S("owlTalk");
         Sc("setVariable talking owl");
         Sc("setVariable talking no");
+        // The owl's greeting has two pages (paragraphs), the second one two lines long.
         Sentence(1, false, "", "", "", said: false, children: new[] {
-            Sentence(2, true, "", "Hello, owl.", "Bonjour, hibou.", children: new[] {
-                Sentence(3, false, "owl", "Hoo! Hello, stranger.", "Hou ! Bonjour, étranger.", voice: "owl_hello") }),
-            Sentence(4, true, "", "Have you seen anything?", "As-tu vu quelque chose ?", shows: new[] { 6 }, children: new[] {
-                Sentence(5, false, "owl", "A lamp blinks in the garden.", "Une lampe clignote dans le jardin.") }),
-            Sentence(6, true, "", "Thank you. Goodbye.", "Merci. Au revoir.", quit: true, showAtStart: false, script: new[] { "success 3" }),
-            Sentence(7, true, "", "Bye.", "Salut.", quit: true) })();
+            Sentence(8, false, "owl", "Hoo! Who is there?\nI am the owl of this old room, and I see all that moves in the dark.",
+                "Hou ! Qui est là ?\nJe suis le hibou de cette vieille chambre, et je vois tout ce qui bouge dans le noir.", voice: "owl_hello", children: new[] {
+                Sentence(2, true, "", "Hello, owl.", "Bonjour, hibou.", children: new[] {
+                    Sentence(3, false, "owl", "Hoo! Hello, stranger.", "Hou ! Bonjour, étranger.", children: new[] {
+                        Sentence(9, false, "VOICE-OVER", "The owl blinks slowly.", "Le hibou cligne lentement des yeux.") }) }),
+                Sentence(4, true, "", "Have you seen anything?", "As-tu vu quelque chose ?", shows: new[] { 6 }, children: new[] {
+                    Sentence(5, false, "owl", "A lamp blinks in the garden.", "Une lampe clignote dans le jardin.") }),
+                Sentence(6, true, "", "Thank you. Goodbye.", "Merci. Au revoir.", quit: true, showAtStart: false, script: new[] { "success 3" }),
+                Sentence(7, true, "", "Bye.", "Salut.", quit: true, neverHide: true) }) })();
     }
 
     // SFX record: the whole WAV sits in sounds.dat; its 44-byte header is skipped.
