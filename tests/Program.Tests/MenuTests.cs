@@ -2,7 +2,6 @@
  * Main menu, options, new game and chapters, save and load, driven as the example host drives the
  * game: frames and clicks on the sample game, with the save folder in a temp directory.
  */
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -10,79 +9,37 @@ using Xunit;
 namespace Program.Tests
 {
     [Collection("Game")]
-    public class MenuTests : IDisposable
+    public class MenuTests : TestHost
     {
-        string m_saves = Directory.CreateTempSubdirectory().FullName;
-        TestHost m_host;
-
         public MenuTests()
         {
-            Application.dataPath = null;
-            Application.persistentDataPath = m_saves;
-            Start();
+            MainMenu();
         }
 
-        public void Dispose()
-        {
-            m_host.Dispose();
-            Screen.width = 1920;
-            Screen.height = 1080;
-            Screen.fullScreen = false;
-            Application.persistentDataPath = null;
-            Directory.Delete(m_saves, true);
-        }
-
-        static Game Game { get { return G.paoGameReference; } }
         static MenuGame Menu { get { return G.paoGameReference._206; } }
 
-        // A restart of the example: the splash passes and the main menu opens.
-        void Start()
+        // The centre of a rectangle of the game's screen area, which the options can resize on the
+        // screen.
+        void ClickCentre(Rectangle rc)
         {
-            if (m_host != null)
-            {
-                m_host.Dispose();
-            }
-            m_host = new TestHost();
-            Frames(70);
-            Assert.Equal(MenuGame.ID_MAIN, Menu.m_id);
-        }
-
-        void Frames(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                m_host.Frame();
-            }
-        }
-
-        // A click at a point of the game's screen area, then a few frames.
-        void Click(int x, int y)
-        {
-            Rectangle view = G.pao_screenView;
-            Rectangle area = Game.paoScreenArea;
-            Input.mousePosition = new Vector3(x * view.width / (float)area.width + 0.5f, (area.height - y) * view.height / (float)area.height - 0.5f, 0f);
-            Input.SetMouseButton(0, true);
-            m_host.Frame();
-            Input.SetMouseButton(0, false);
-            Frames(10);
+            Rectangle area = m_game.paoScreenArea;
+            Click((rc.x + rc.width / 2) * Screen.width / (float)area.width + 0.5f, (rc.y + rc.height / 2) * Screen.height / (float)area.height + 0.5f);
         }
 
         void ClickRow(int row)
         {
-            Rectangle rc = Menu.__200()[row];
-            Click(rc.x + rc.width / 2, rc.y + rc.height / 2);
+            ClickCentre(Menu.__200()[row]);
         }
 
         void ClickPicture(int picture)
         {
-            Rectangle rc = Menu.__202()[picture];
-            Click(rc.x + rc.width / 2, rc.y + rc.height / 2);
+            ClickCentre(Menu.__202()[picture]);
         }
 
         // The bar's toggle cell at the top, then its menu cell.
         void OpenMenuInGame()
         {
-            Rectangle[] cells = Game.paoInventoryCells;
+            Rectangle[] cells = m_game.paoInventoryCells;
             Click(cells[cells.Length - 1].x + 5, cells[cells.Length - 1].y + 5);
             Click(cells[cells.Length - 2].x + 5, cells[cells.Length - 2].y + 5);
             Assert.Equal(MenuGame.ID_MAIN, Menu.m_id);
@@ -90,11 +47,9 @@ namespace Program.Tests
 
         void NewGameFromTheFirstChapter()
         {
-            ClickRow(1);
-            ClickPicture(1);
-            Frames(5);
+            NewGame();
             Assert.False(Menu.paoIsValid());
-            Assert.Equal("room", Game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
         }
 
         [Fact]
@@ -102,7 +57,7 @@ namespace Program.Tests
         {
             ClickRow(5);
             Assert.Equal(MenuGame.ID_HELP, Menu.m_id);
-            Assert.NotNull(Game.paoHelpSprite.paoSpriteMaterial);
+            Assert.NotNull(m_game.paoHelpSprite.paoSpriteMaterial);
             Click(10, 10);
             ClickRow(6);
             Assert.Equal(MenuGame.ID_CREDITS, Menu.m_id);
@@ -146,7 +101,8 @@ namespace Program.Tests
             string[] shown = Menu.optionsValuesText.ToArray();
             string[] labels = Menu.paoListMenuItems.ToArray();
 
-            Start();
+            Restart();
+            MainMenu();
             ClickRow(4);
             Assert.Equal(shown, Menu.optionsValuesText.ToArray());
             Assert.Equal(labels, Menu.paoListMenuItems.ToArray());
@@ -157,32 +113,31 @@ namespace Program.Tests
         {
             ClickRow(1);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
-            Assert.Equal(0, Game.m_optionNewgame);
+            Assert.Equal(0, m_game.m_optionNewgame);
             ClickPicture(2);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
             ClickPicture(1);
-            Frames(5);
             Click(1500, 850);
-            Frames(300);
-            Assert.Equal("owlTalk", Game._207.dialog.pao_identifier);
-            Click(60, 1000);
-            Frames(300);
-            Click(60, 1000);
+            Until(() => m_game._207.dialog != null);
+            Assert.Equal("owlTalk", m_game._207.dialog.pao_identifier);
+            Choose("Have you seen anything?");
+            Choose("Thank you. Goodbye.");
             Frames(100);
-            string chapter = Path.Combine(m_saves, "chapter1.sav");
-            Assert.Equal(1, Game.m_optionNewgame);
+            string chapter = Path.Combine(saves, "chapter1.sav");
+            Assert.Equal(1, m_game.m_optionNewgame);
             Assert.True(File.Exists(chapter));
             // Later option writes keep the chapter's start.
             byte[] start = File.ReadAllBytes(chapter);
-            Game.pao_writeOutOptions();
+            m_game.pao_writeOutOptions();
             Assert.Equal(start, File.ReadAllBytes(chapter));
 
-            Start();
+            Restart();
+            MainMenu();
             ClickRow(1);
             ClickPicture(2);
             Assert.False(Menu.paoIsValid());
-            Assert.Equal("room", Game.paoOpenFile55().pao_identifier);
-            Assert.True(Game.cinematicPlayer.paoIsValid());
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.True(m_game.cinematicPlayer.paoIsValid());
         }
 
         [Fact]
@@ -193,9 +148,9 @@ namespace Program.Tests
             Frames(150);
             Click(500, 960);
             Frames(120);
-            SceneObj hero = Game.getActivePlayer()._395;
+            SceneObj hero = m_game.getActivePlayer()._395;
             int x = hero._542, y = hero._543;
-            Assert.Equal("key", Game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
+            Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
             OpenMenuInGame();
             ClickRow(3);
             ClickRow(1);
@@ -203,14 +158,14 @@ namespace Program.Tests
 
             OpenMenuInGame();
             NewGameFromTheFirstChapter();
-            Assert.Empty(Game.getActivePlayer().paoListPlayerSprites);
+            Assert.Empty(m_game.getActivePlayer().paoListPlayerSprites);
             OpenMenuInGame();
             ClickRow(2);
             ClickRow(1);
             Assert.False(Menu.paoIsValid());
-            hero = Game.getActivePlayer()._395;
-            Assert.Equal("room", Game.paoOpenFile55().pao_identifier);
-            Assert.Equal("key", Game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
+            hero = m_game.getActivePlayer()._395;
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
             Assert.Equal(x / 1000, hero._542 / 1000);
             Assert.Equal(y / 1000, hero._543 / 1000);
         }
@@ -218,35 +173,35 @@ namespace Program.Tests
         [Fact]
         public void OptionValuesWrapAround()
         {
-            Game.menuSoundsVolume = 10;
-            Game.menuAmbientNoiseVolume = 9;
-            Game._212 = SUBTITLE.MANUAL;
-            Game._216 = 9;
-            Game._217 = 5;
-            Game._219 = 2;
+            m_game.menuSoundsVolume = 10;
+            m_game.menuAmbientNoiseVolume = 9;
+            m_game._212 = SUBTITLE.MANUAL;
+            m_game._216 = 9;
+            m_game._217 = 5;
+            m_game._219 = 2;
             ClickRow(4);
             ClickRow(0);
             ClickRow(0);
-            Assert.Equal(Game._182[0], Menu.optionsValuesText[0]);
+            Assert.Equal(m_game._182[0], Menu.optionsValuesText[0]);
             ClickRow(3);
             Assert.Equal(Localization.term27.paoText(), Menu.optionsValuesText[3]);
-            Assert.Equal(10, Game.menuAmbientNoiseVolume);
+            Assert.Equal(10, m_game.menuAmbientNoiseVolume);
             ClickRow(3);
             Assert.Equal("1", Menu.optionsValuesText[3]);
-            Assert.Equal(0, Game.menuAmbientNoiseVolume);
+            Assert.Equal(0, m_game.menuAmbientNoiseVolume);
             ClickRow(2);
-            Assert.Equal(SUBTITLE.NONE, Game._212);
+            Assert.Equal(SUBTITLE.NONE, m_game._212);
             ClickRow(6);
             ClickRow(7);
             ClickRow(9);
-            Assert.Equal(new[] { "1", "1", Game.paoScreenResolutionArray[0] }, new[] { Menu.optionsValuesText[6], Menu.optionsValuesText[7], Menu.optionsValuesText[9] });
+            Assert.Equal(new[] { "1", "1", m_game.paoScreenResolutionArray[0] }, new[] { Menu.optionsValuesText[6], Menu.optionsValuesText[7], Menu.optionsValuesText[9] });
         }
 
         [Fact]
         public void SlotFilesThatAreCutShortAreRefused()
         {
             NewGameFromTheFirstChapter();
-            Game.pao_save(1);
+            m_game.pao_save(1);
             string path = G.paoSaveFilePath(1);
             byte[] whole = File.ReadAllBytes(path);
             Assert.True(G.paoOpenFile06(1));

@@ -2,7 +2,6 @@
  * The scenario and its cinematic on the sample game (START 1 -> STEP 2 -> PUZZLE 3 -> CINEMATIC 4
  * -> END 5), driven with frames and clicks as the example host drives it, then the box rules.
  */
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -10,70 +9,11 @@ using Xunit;
 namespace Program.Tests
 {
     [Collection("Game")]
-    public class ScenarioTests : IDisposable
+    public class ScenarioTests : TestHost
     {
-        TestHost m_host;
-        Game m_game;
-
-        // Starts the sample game with a private save folder and waits for the main menu.
         public ScenarioTests()
         {
-            Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-            m_host = new TestHost();
-            m_game = G.paoGameReference;
-            Until(() => m_game._206.m_id == MenuGame.ID_MAIN);
-            Frames(10);
-        }
-
-        public void Dispose()
-        {
-            m_host.Dispose();
-            Directory.Delete(Application.persistentDataPath, true);
-            Application.persistentDataPath = null;
-        }
-
-        void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 1200 && !done(); i++)
-            {
-                m_host.Frame();
-            }
-            Assert.True(done());
-        }
-
-        void Frames(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                m_host.Frame();
-            }
-        }
-
-        // A press and a release, pixels from the top-left, then a few frames.
-        void Click(int x, int y)
-        {
-            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
-            Input.SetMouseButton(0, true);
-            m_host.Frame();
-            Input.SetMouseButton(0, false);
-            Frames(10);
-        }
-
-        // Start game, then the first chapter: box 0 and the STEP placing the player have run.
-        void NewGame()
-        {
-            Click(960, 420);
-            Click(560, 540);
-            Until(() => m_game.paoOpenFile55() != null);
-        }
-
-        // Clicks the shown dialog row with this text once the dialog takes input again.
-        void Choose(string text)
-        {
-            MenuDialog dialog = m_game._207;
-            Until(() => dialog.showingChoices && m_game._24 - dialog.lastChangeTime > 0.5f);
-            ChoiceRectangle row = dialog.choices.Find(c => c.text == text);
-            Click(row.rectangle.x + 10, row.rectangle.y + 10);
+            MainMenu();
         }
 
         Box Find(int id)

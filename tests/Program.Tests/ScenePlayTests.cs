@@ -6,56 +6,18 @@
  */
 using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
 {
     [Collection("Game")]
-    public class ScenePlayTests : IDisposable
+    public class ScenePlayTests : TestHost
     {
-        string m_saves = Directory.CreateTempSubdirectory().FullName;
-        TestHost m_host;
-        Game m_game;
-
         // Start game, first chapter: the scenario puts the hero in the room.
         public ScenePlayTests()
         {
-            Application.dataPath = null;
-            Application.persistentDataPath = m_saves;
-            m_host = new TestHost();
-            m_game = G.paoGameReference;
-            Frames(90);
-            Click(960, 420);
-            Frames(10);
-            Click(560, 540);
+            NewGame();
             Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
-        }
-
-        public void Dispose()
-        {
-            m_host.Dispose();
-            Application.persistentDataPath = null;
-            Directory.Delete(m_saves, true);
-        }
-
-        void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                m_host.Frame();
-            }
-        }
-
-        // Press and release, then wait out the 0.1 s between presses.
-        void Click(int x, int y, int button = 0)
-        {
-            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
-            Input.SetMouseButton(button, true);
-            m_host.Frame();
-            Input.SetMouseButton(button, false);
-            Frames(5);
         }
 
         void ClickCell(int index)
@@ -72,7 +34,7 @@ namespace Program.Tests
             List<(int, int)> cells = new List<(int, int)>();
             for (int i = 0; i < 600 && Hero._541 == 1; i++)
             {
-                m_host.Frame();
+                Frame();
                 cells.Add((Hero._542 / 16000, Hero._543 / 16000));
                 dirs?.Add(Hero._41);
             }

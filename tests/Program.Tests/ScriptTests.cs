@@ -7,67 +7,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
 {
     [Collection("Game")]
-    public class ScriptTests : IDisposable
+    public class ScriptTests : TestHost
     {
-        string m_saves = Directory.CreateTempSubdirectory().FullName;
-        TestHost m_host;
-        Game m_game;
-
         public ScriptTests()
         {
-            Application.dataPath = null;
-            Application.persistentDataPath = m_saves;
-            m_host = new TestHost();
-            m_game = G.paoGameReference;
-            Frames(90);
-            Click(960, 420);
-            Frames(10);
-            Click(560, 540);
-            Frames(30);
+            NewGame();
             Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
-        }
-
-        public void Dispose()
-        {
-            m_host.Dispose();
-            Application.persistentDataPath = null;
-            Directory.Delete(m_saves, true);
-        }
-
-        void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                m_host.Frame();
-            }
-        }
-
-        void Click(int x, int y)
-        {
-            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
-            Input.SetMouseButton(0, true);
-            m_host.Frame();
-            Input.SetMouseButton(0, false);
-            m_host.Frame();
-        }
-
-        // Runs frames until done() holds, at most max; returns the frames run.
-        int FramesUntil(Func<bool> done, int max)
-        {
-            int n = 0;
-            while (!done() && n < max)
-            {
-                m_host.Frame();
-                n++;
-            }
-            Assert.True(done());
-            return n;
         }
 
         SceneObj Obj(string id)
@@ -93,17 +43,17 @@ namespace Program.Tests
         void WalkToGarden()
         {
             Click(1830, 700);
-            FramesUntil(() => m_game.paoOpenFile55().pao_identifier == "garden", 300);
+            Until(() => m_game.paoOpenFile55().pao_identifier == "garden", 300);
         }
 
         [Fact]
         public void ClickOnTheLockRunsItsScript()
         {
             Click(1200, 796);
-            FramesUntil(() => Obj("owl")._44.name == "HOOT", 200);
+            Until(() => Obj("owl")._44.name == "HOOT", 200);
             Assert.Equal("locked", m_game.paoOpenFile53("chest").value);
             Assert.Null(m_game._207.dialog);
-            FramesUntil(() => m_game._207.dialog != null, 30);
+            Until(() => m_game._207.dialog != null, 30);
             Assert.Equal("owlTalk", m_game._207.dialog.pao_identifier);
             Assert.Equal(5, m_game._207.currentSentence.m_id);
             Assert.Equal("A lamp blinks in the garden.", Obj("owl")._519[0]);
@@ -124,7 +74,7 @@ namespace Program.Tests
             bool thunder = false;
             for (int i = 1; i <= 180; i++)
             {
-                m_host.Frame();
+                Frame();
                 if (states.Count == 0 || states[states.Count - 1] != lamp.paoOpenFile76())
                 {
                     states.Add(lamp.paoOpenFile76());
@@ -149,7 +99,7 @@ namespace Program.Tests
             float maskAlpha = 1f;
             for (int i = 0; i < 300; i++)
             {
-                m_host.Frame();
+                Frame();
                 int x = firefly.__268(), y = firefly.__269();
                 atTree |= x == 900 && y == 300;
                 atEnd |= x > 1150;

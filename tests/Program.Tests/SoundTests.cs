@@ -5,55 +5,16 @@
  * missing file never plays, a pause holds the sounds, and the SFX PCM decode in 8 and 16 bits.
  */
 using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
 {
     [Collection("Game")]
-    public class SoundTests : IDisposable
+    public class SoundTests : TestHost
     {
-        string m_saves = Directory.CreateTempSubdirectory().FullName;
-        TestHost m_host;
-        Game m_game;
-
         public SoundTests()
         {
-            Application.dataPath = null;
-            Application.persistentDataPath = m_saves;
-            m_host = new TestHost();
-            m_game = G.paoGameReference;
-            for (int i = 0; i < 600 && m_game._206.m_id != MenuGame.ID_MAIN; i++)
-            {
-                m_host.Frame();
-            }
-            Frames(10);
-        }
-
-        public void Dispose()
-        {
-            m_host.Dispose();
-            Application.persistentDataPath = null;
-            Directory.Delete(m_saves, true);
-        }
-
-        void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                m_host.Frame();
-            }
-        }
-
-        // Pixels from the top-left, pressed for one frame, then a few frames to let the game act.
-        void Click(int x, int y)
-        {
-            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
-            Input.SetMouseButton(0, true);
-            m_host.Frame();
-            Input.SetMouseButton(0, false);
-            Frames(10);
+            MainMenu();
         }
 
         static bool Playing(Sound sound, string name)
@@ -66,16 +27,12 @@ namespace Program.Tests
         {
             Assert.True(Playing(m_game.songSoundtrack, "MENU"));
 
-            Click(960, 420);
-            Click(560, 540);
+            NewGame();
             Assert.True(Playing(m_game.songSoundtrack, "room"));
             Assert.True(m_game.songSoundtrack.audioSource.loop);
 
             Click(900, 930);
-            for (int i = 0; i < 200 && m_game._259.Count == 0; i++)
-            {
-                m_host.Frame();
-            }
+            Until(() => m_game._259.Count > 0, 200);
             Sound sfx = m_game._259[0];
             Assert.True(Playing(sfx, "pickup"));
             Frames(6);
@@ -146,12 +103,12 @@ namespace Program.Tests
         {
             Sound sfx = m_game.paoSoundArray[0];
             Assert.True(sfx.paoPlay(1f));
-            m_host.camera.SendMessage("OnApplicationPause", true);
+            camera.SendMessage("OnApplicationPause", true);
             Assert.False(sfx.audioSource.isPlaying);
             Assert.False(m_game.songSoundtrack.audioSource.isPlaying);
             Frames(30);
             Assert.Contains(sfx, m_game._259);
-            m_host.camera.SendMessage("OnApplicationPause", false);
+            camera.SendMessage("OnApplicationPause", false);
             Assert.True(Playing(sfx, "pickup"));
             Assert.True(Playing(m_game.songSoundtrack, "MENU"));
             Frames(6);

@@ -16,15 +16,24 @@ namespace Program.Tests
     {
     }
 
-    // Unity's part: the game objects, Awake, and one frame at a time.
+    // Unity's part: the game objects, Awake, one frame at a time, and the example's input on them,
+    // with the save folder in a temp directory. Test classes derive from it to drive the game.
     public class TestHost : IDisposable
     {
-        GameObject m_camera = new GameObject("Main Camera");
-        GameObject m_init = new GameObject("Init");
-        GameObject m_audio = new GameObject("Audio");
+        public string saves = Directory.CreateTempSubdirectory().FullName;
+        GameObject m_camera;
+        GameObject m_init;
+        GameObject m_audio;
         public CameraBehavior camera;
+        public Game m_game;
 
         public TestHost()
+        {
+            Application.persistentDataPath = saves;
+            Awake();
+        }
+
+        void Awake()
         {
             G.paoGameReference = null;
             G.m_isGameLoaded = false;
@@ -32,9 +41,27 @@ namespace Program.Tests
             Application.isQuitting = false;
             // Localization reads its menu terms once per process.
             typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            m_camera = new GameObject("Main Camera");
+            m_init = new GameObject("Init");
+            m_audio = new GameObject("Audio");
             m_camera.AddComponent<Camera>();
             camera = m_camera.AddComponent<CameraBehavior>();
             m_init.AddComponent<InitBehavior>().SendMessage("Awake");
+            m_game = G.paoGameReference;
+        }
+
+        void DestroyObjects()
+        {
+            UnityEngine.Object.DestroyImmediate(m_camera);
+            UnityEngine.Object.DestroyImmediate(m_init);
+            UnityEngine.Object.DestroyImmediate(m_audio);
+        }
+
+        // The example quit and started again; the save folder stays.
+        public void Restart()
+        {
+            DestroyObjects();
+            Awake();
         }
 
         public void Frame()
@@ -44,13 +71,72 @@ namespace Program.Tests
             camera.SendMessage("OnPostRender");
         }
 
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Frame();
+            }
+        }
+
+        // Frames until done() holds, up to most of them; then asserts that it holds.
+        public void Until(Func<bool> done, int most = 1200)
+        {
+            for (int i = 0; i < most && !done(); i++)
+            {
+                Frame();
+            }
+            Assert.True(done());
+        }
+
+        // Pixels from the top-left, the button down for one frame and up the next, then frames for
+        // the game to act (past the 0.1 s between presses).
+        public void Click(float x, float y, int button = 0)
+        {
+            Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+            Input.SetMouseButton(button, true);
+            Frame();
+            Input.SetMouseButton(button, false);
+            Frames(10);
+        }
+
+        // Frames until the main menu opens and takes clicks.
+        public void MainMenu()
+        {
+            Until(() => m_game._206.m_id == MenuGame.ID_MAIN);
+            Frames(10);
+        }
+
+        // Start game on the main menu, then the first chapter's picture: the scenario puts the hero
+        // in the room.
+        public void NewGame()
+        {
+            MainMenu();
+            Click(960, 420);
+            Click(560, 540);
+            Frames(30);
+        }
+
+        // Clicks the shown dialog choice with this text once the dialog takes input again.
+        public void Choose(string text)
+        {
+            MenuDialog dialog = m_game._207;
+            Until(() => dialog.showingChoices && m_game._24 - dialog.lastChangeTime > 0.5f);
+            ChoiceRectangle row = dialog.choices.Find(c => c.text == text);
+            Click(row.rectangle.x + 10, row.rectangle.y + 10);
+        }
+
         public void Dispose()
         {
-            UnityEngine.Object.DestroyImmediate(m_camera);
-            UnityEngine.Object.DestroyImmediate(m_init);
-            UnityEngine.Object.DestroyImmediate(m_audio);
+            DestroyObjects();
             G.m_pao_spriteForMissingObbError = null;
             Application.dataPath = null;
+            Application.persistentDataPath = null;
+            Directory.Delete(saves, true);
+            // The options may have changed the screen.
+            Screen.width = 1920;
+            Screen.height = 1080;
+            Screen.fullScreen = false;
         }
     }
 
@@ -60,27 +146,18 @@ namespace Program.Tests
         [Fact]
         public void StartReachesTheMainMenu()
         {
-            Application.dataPath = null;
-            string saves = Directory.CreateTempSubdirectory().FullName;
-            Application.persistentDataPath = saves;
             using (TestHost host = new TestHost())
             {
                 Assert.True(G.m_isGameLoaded);
                 MenuGame menu = G.paoGameReference._206;
                 float[] splash = G.paoGameReference.paoSplashScreenRelatedFloats;
                 int frames = (int)((splash[0] + splash[1] + 10f) * 30f);
-                for (int i = 0; i < frames && menu.m_id != MenuGame.ID_MAIN; i++)
-                {
-                    host.Frame();
-                }
-                Assert.Equal(MenuGame.ID_MAIN, menu.m_id);
+                host.Until(() => menu.m_id == MenuGame.ID_MAIN, frames);
                 Assert.True(menu.paoListMenuItems.Count >= 7);
                 Assert.Equal(string.Empty, menu.paoListMenuItems[0]);
                 Assert.Equal(Localization.term01.paoText(), menu.paoListMenuItems[1]);
                 Assert.Null(G.m_pao_spriteForMissingObbError);
             }
-            Application.persistentDataPath = null;
-            Directory.Delete(saves, true);
         }
 
         [Fact]
