@@ -281,20 +281,9 @@ public class Game {
 		for (int i = 0; i < this.paoSceneArray.Length; i++) {
 			this.paoSceneArray[i]._445 = new SceneObj[this.paoSceneArray[i].paoObjArray.Length];
 			this.paoSceneArray[i].paoOpenFile21();
-			this.paoSceneArray[i].paoSubCaption();
 		}
-		for (int i = 0; i < this.paoObjectArray.Length; i++) {
-			this.paoObjectArray[i].paoSubCaption();
-		}
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i].paoSubCaption();
-		}
-		for (int i = 0; i < this.paoDialogArray.Length; i++) {
-			this.paoDialogArray[i].paoSubCaption();
-		}
-		this.paoVariableList.Clear();
-		// The dialog resets undid the sentences the scenario's reset showed.
-		this._196.paoSubCaption();
+		// Resets scenes, objects, players, dialogs, then the scenario (which shows sentences).
+		this.paoOpenFile32();
 		// MenuGame draws the splash screens but never loads them.
 		for (int i = 0; i < 2; i++) {
 			if (this.paoSplashScreens[i] != null) {
