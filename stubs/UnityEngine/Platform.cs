@@ -42,7 +42,7 @@ namespace UnityEngine
             {
                 if (s_persistentDataPath == null)
                 {
-                    s_persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "adventure-runtime");
+                    s_persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "adventure-runtime");
                 }
                 Directory.CreateDirectory(s_persistentDataPath);
                 return s_persistentDataPath;
