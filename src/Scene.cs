@@ -244,7 +244,7 @@ public class Scene {
 			this.paoObjArray[n].paoDestroySprite(nextScene);
 		}
 		this._430.paoDestroySprite(nextScene);
-		if (G.paoGameReference._262 != null) {
+		if (this.soundtrack != string.Empty) {
 			G.paoGameReference._258.Stop();
 			G.paoGameReference._262 = null;
 		}

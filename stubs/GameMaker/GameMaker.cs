@@ -267,7 +267,7 @@ public static class GameMaker
         ScenarioBox(Box.TYPE.STEP, 2, null, new[] { "setPlayer owl owl", "setPlayer hero hero", "goToScene room" }, new string[0], "2", new[] { 1 }, 3);
         ScenarioBox(Box.TYPE.PUZZLE, 3, null, new string[0], new[] { "playSound pickup" }, "3", new[] { 2 }, 4);
         ScenarioBox(Box.TYPE.CINEMATIC, 4, "ending", new[] { "stopSong" }, new string[0], "4", new[] { 3 }, 5);
-        ScenarioBox(Box.TYPE.END, 5, null, new[] { "stopAmbientNoise 0", "playSong MENU" }, new string[0], "5", new[] { 4 });
+        ScenarioBox(Box.TYPE.END, 5, null, new[] { "stopAmbientNoise 0" }, new string[0], "5", new[] { 4 });
     }
 
     static void MenuTerms()
@@ -691,7 +691,7 @@ public static class GameMaker
            SceneObj("owl", 2800, 300, new int[0], new int[0], null, null));
         N8();
         N8(Door("toRoom", 0, 480, 150, 520, "Room", "Chambre"));
-        Events(On(UserEvent.ENTER, "garden", "", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "hideObject firefly", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
+        Events(On(UserEvent.ENTER, "garden", "", "playSong room", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "hideObject firefly", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
             On(UserEvent.ENTERSWITCH, "garden", "", "playAmbientNoise rain 60"),
             On(UserEvent.EXIT, "garden", "", "stopGoal lamp", "stopPath firefly", "stopAmbientNoise 1"),
             On(UserEvent.DELAY, "thunder", "", "playSound door", "setGoal lamp 1"),

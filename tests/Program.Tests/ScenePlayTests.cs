@@ -78,6 +78,7 @@ namespace Program.Tests
             m_game.paoOpenFile58("garden", false, false);
             Scene garden = m_game.paoOpenFile55();
             Assert.Equal(0, garden._324);
+            Frames(2);
             Click(1800, 950);
             Walk();
             Frames(60);
@@ -150,6 +151,7 @@ namespace Program.Tests
             // From the garden, the owl is switched back into the room it was left in; the hero,
             // switched away while walking, is found where he stopped.
             m_game.paoOpenFile58("garden", false, false);
+            Frames(2);
             Click(1830, 80);
             Click(700, 950);
             Frames(20);

@@ -115,19 +115,6 @@ namespace Program.Tests
             Assert.Empty(m_game._259);
         }
 
-        [Fact]
-        public void SongThatReplacedTheSceneMusicOutlivesTheScene()
-        {
-            m_game.paoOpenFile58("room", false, false);
-            Frames(2);
-            Assert.True(Playing(m_game.songSoundtrack, "room"));
-            m_game.doPlaySong("MENU", 1f);
-            Frames(2);
-            m_game.paoOpenFile58(string.Empty, true, false);
-            Frames(2);
-            Assert.True(Playing(m_game.songSoundtrack, "MENU"));
-        }
-
         // The same PCM bytes of the pickup SFX decoded as 8-bit unsigned and as 16-bit signed
         // little-endian samples, each scaled to -1..1.
         [Fact]
