@@ -163,10 +163,6 @@ public static class Host
                     Line("animation", player._395._44.name + " dir " + player._395._41);
                 }
             }
-            if (player != null && player.paoListPlayerSprites.Count > 0)
-            {
-                Line("items", string.Join(", ", player.paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
-            }
             if (game.isInventoryItemBarVisible)
             {
                 Line("bar", "open" + (player != null ? ", first item " + player._324 : string.Empty));
