@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: AudioClip and AudioSource. Nothing is heard: a source plays on the clock of
 // Time for its clip's length. Not Unity's code; only the members this project calls.
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -24,13 +22,10 @@ namespace UnityEngine
             return clip;
         }
 
+        // The only caller gives all the samples from offset 0.
         public bool SetData(float[] data, int offsetSamples)
         {
-            if (this.data == null)
-            {
-                this.data = new float[samples * channels];
-            }
-            Array.Copy(data, 0, this.data, offsetSamples * channels, Math.Min(data.Length, this.data.Length - offsetSamples * channels));
+            this.data = data;
             return true;
         }
     }
@@ -84,22 +79,10 @@ namespace UnityEngine
             get { return m_playing && !m_paused && (loop || Time.time - m_startTime < clip.length); }
         }
 
-        // Seconds into the clip.
+        // Seconds into the clip; read only while a clip that does not loop is playing.
         public float time
         {
-            get
-            {
-                if (!m_playing)
-                {
-                    return 0f;
-                }
-                float t = m_paused ? m_pausedAt : Time.time - m_startTime;
-                if (loop && clip.length > 0f)
-                {
-                    return t % clip.length;
-                }
-                return Math.Min(t, clip.length);
-            }
+            get { return Time.time - m_startTime; }
         }
     }
 }

@@ -12,12 +12,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-
-        public Touch(Vector2 position, TouchPhase phase)
-        {
-            this.position = position;
-            this.phase = phase;
-        }
     }
 
     // The host sets the state after Time.Advance and before the frame's Update.

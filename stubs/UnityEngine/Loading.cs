@@ -38,19 +38,17 @@ namespace UnityEngine
     // begun since the last look reads one more chunk when isDone, progress or bytes is next read.
     public class WWW
     {
-        public const int chunkSize = 64 * 1024;
+        const int chunkSize = 64 * 1024;
 
         string m_path;
         byte[] m_data;
         int m_loaded;
         int m_frame;
 
-        public string url;
         public string error;
 
         public WWW(string url)
         {
-            this.url = url;
             m_path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
             m_frame = Time.frameCount;
             if (File.Exists(m_path))
@@ -95,7 +93,7 @@ namespace UnityEngine
         }
 
         // The file's bytes once it is loaded, else null.
-        public byte[] bytes
+        byte[] bytes
         {
             get { return isDone && error == null ? m_data : null; }
         }

@@ -57,42 +57,19 @@ namespace UnityEngine
             components.Add(component);
             return component;
         }
-
-        public T GetComponent<T>() where T : Component
-        {
-            foreach (Component component in components)
-            {
-                T found = component as T;
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
     }
 
     public class Component : Object
     {
         public GameObject gameObject;
 
-        // Calls this object's instance method of that name (any access level, declared here or in a base
-        // class) that takes no argument or one argument, as Unity does for its messages.
+        // Calls this object's instance method of that name (declared on its own class, any access level),
+        // with value when it takes an argument, as Unity does for its messages.
         public void SendMessage(string methodName, object value = null)
         {
-            for (System.Type type = GetType(); type != null; type = type.BaseType)
-            {
-                foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (method.Name == methodName && method.GetParameters().Length <= 1)
-                    {
-                        object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
-                        method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
-                        return;
-                    }
-                }
-            }
-            Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
+            method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 
@@ -100,21 +77,10 @@ namespace UnityEngine
     {
     }
 
-    // Orthographic, size 1 (half the view height in world units), centred at x = y = 0.
+    // Orthographic, size 1 (half the view height in world units), centred at x = y = 0. The stand-in has one.
     public class Camera : Component
     {
-        static Camera s_plain = new Camera();
-
-        // The Camera on the game object named "Main Camera", else one plain camera.
-        public static Camera main
-        {
-            get
-            {
-                GameObject gameObject = GameObject.Find("Main Camera");
-                Camera camera = gameObject != null ? gameObject.GetComponent<Camera>() : null;
-                return camera != null ? camera : s_plain;
-            }
-        }
+        public static readonly Camera main = new Camera();
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

@@ -20,7 +20,7 @@ namespace UnityEngine
         }
 
         // The repo's data folder: the first "data" folder holding "Resources", looking up from the current
-        // directory, then from the program's own directory (else "data" in the current directory). A host may set it.
+        // directory, then from the program's own directory (else "data" in the current directory). Tests may set it.
         public static string dataPath
         {
             get
@@ -35,7 +35,7 @@ namespace UnityEngine
             set { s_dataPath = value; }
         }
 
-        // The save folder, created on first use. Tests may point it elsewhere.
+        // The save folder, created if missing on every read. Tests may point it elsewhere.
         public static string persistentDataPath
         {
             get
@@ -104,11 +104,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

@@ -44,7 +44,6 @@ namespace Program.Tests
             m_camera = new GameObject("Main Camera");
             m_init = new GameObject("Init");
             m_audio = new GameObject("Audio");
-            m_camera.AddComponent<Camera>();
             camera = m_camera.AddComponent<CameraBehavior>();
             m_init.AddComponent<InitBehavior>().SendMessage("Awake");
             m_game = G.paoGameReference;
