@@ -4,7 +4,7 @@
  * frames of 1/30 s (Time, Input, Update, OnPostRender) as its arguments say, and after each step
  * prints what a player would see, read from the game's own objects.
  *
- * Steps: frames N | click X Y | rclick X Y (pixels from the top-left) | key Z | pause | resume |
+ * Steps: frames N | click X Y | rclick X Y (pixels from the top-left) | key X | key Z | pause | resume |
  * plugin "TEXT". It stops when the game quits or after the last step.
  */
 using System;
@@ -22,9 +22,7 @@ public static class Host
     {
         Screen.width = 1920;
         Screen.height = 1080;
-        GameObject mainCamera = new GameObject("Main Camera");
-        mainCamera.AddComponent<Camera>();
-        s_camera = mainCamera.AddComponent<CameraBehavior>();
+        s_camera = new GameObject("Main Camera").AddComponent<CameraBehavior>();
         InitBehavior init = new GameObject("Init").AddComponent<InitBehavior>();
         new GameObject("Audio");
 
@@ -34,7 +32,7 @@ public static class Host
         for (int i = 0; i < args.Length && !Application.isQuitting; i++)
         {
             string step = args[i];
-            switch (args[i])
+            switch (step)
             {
                 case "frames":
                     int count = int.Parse(args[++i]);
@@ -46,22 +44,21 @@ public static class Host
                     break;
                 case "click":
                 case "rclick":
-                    int button = args[i] == "click" ? 0 : 1;
+                    int button = step == "click" ? 0 : 1;
                     int x = int.Parse(args[++i]);
                     int y = int.Parse(args[++i]);
                     step += " " + x + " " + y;
                     Frame(() => { Input.mousePosition = new Vector3(x, Screen.height - y, 0f); Input.SetMouseButton(button, true); });
                     Frame(() => Input.SetMouseButton(button, false));
                     break;
-                case "key":
-                    KeyCode key = Enum.Parse<KeyCode>(args[++i]);
-                    step += " " + key;
+                case "key" when Enum.TryParse(args[i + 1], out KeyCode key):
+                    step += " " + args[++i];
                     Frame(() => Input.SetKey(key, true));
                     Frame(() => Input.SetKey(key, false));
                     break;
                 case "pause":
                 case "resume":
-                    s_camera.SendMessage("OnApplicationPause", args[i] == "pause");
+                    s_camera.SendMessage("OnApplicationPause", step == "pause");
                     break;
                 case "plugin":
                     string text = args[++i];
@@ -69,7 +66,7 @@ public static class Host
                     Console.WriteLine("plugin result: " + AgePlugin.Callback(text));
                     break;
                 default:
-                    Console.WriteLine("unknown step: " + args[i]);
+                    Console.WriteLine("unknown step: " + step);
                     return;
             }
             Print(step);
@@ -149,12 +146,12 @@ public static class Host
             }
         }
 
+        Player player = game.getActivePlayer();
         Scene scene = game.paoOpenFile55();
         if (scene != null)
         {
             Line("scene", scene.pao_identifier);
             Line("scroll", scene._324);
-            Player player = game.getActivePlayer();
             if (player != null && player._395 != null)
             {
                 Line("player", player.pao_identifier + " at " + player._395._542 / 1000 + "," + player._395._543 / 1000);
@@ -183,9 +180,9 @@ public static class Host
                 }
             }
         }
-        if (game.getActivePlayer() != null && game.getActivePlayer().paoListPlayerSprites.Count > 0)
+        if (player != null && player.paoListPlayerSprites.Count > 0)
         {
-            Line("items", string.Join(", ", game.getActivePlayer().paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
+            Line("items", string.Join(", ", player.paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
         }
         if (game._225 != null)
         {
@@ -221,17 +218,13 @@ public static class Host
         PrintSound("cinematic sound", game.cinematicPlayer.m_sound);
 
         CinematicPlayer cinematic = game.cinematicPlayer;
-        if (cinematic != null && cinematic.paoIsValid())
+        if (cinematic.paoIsValid())
         {
             Line("cinematic", cinematic.m_cinematic.pao_identifier + (cinematic.m_waitingForSound ? " waiting for its sound" : " frame " + cinematic.m_frame + " of " + cinematic.pao_length));
-            List<CinematicText> subtitles = cinematic.m_cinematic.m_subtitles != null ? cinematic.m_cinematic.m_subtitles[game._210] : null;
-            if (cinematic.m_isPlaying && game._212 != SUBTITLE.NONE && subtitles != null && cinematic.m_lastSubtitle < subtitles.Count)
+            CinematicText subtitle = cinematic.m_isPlaying && game._212 != SUBTITLE.NONE ? cinematic.m_cinematic.GetSubtitle(cinematic.m_time, cinematic.m_lastSubtitle) : null;
+            if (subtitle != null)
             {
-                CinematicText t = subtitles[cinematic.m_lastSubtitle];
-                if (cinematic.m_time >= t.m_start && cinematic.m_time < t.m_end)
-                {
-                    Line("subtitle", t.m_text);
-                }
+                Line("subtitle", subtitle.m_text);
             }
         }
     }
