@@ -278,10 +278,6 @@ public class Game {
 			}
 		}
 		this.paoOpenFile21(true);
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i]._445 = new SceneObj[this.paoSceneArray[i].paoObjArray.Length];
-			this.paoSceneArray[i].paoOpenFile21();
-		}
 		// Resets scenes, objects, players, dialogs, then the scenario (which shows sentences).
 		this.paoOpenFile32();
 		// MenuGame draws the splash screens but never loads them.
@@ -433,6 +429,7 @@ public class Game {
 		for (int i = 0; i < scene.paoObjArray.Length; i++) {
 			scene.paoObjArray[i] = this.paoReadSceneObj(asset, scene);
 		}
+		scene._445 = new SceneObj[scene.paoObjArray.Length];
 		scene.paoLabelArray = new SceneLabel[asset.pao_readDataInt()];
 		for (int i = 0; i < scene.paoLabelArray.Length; i++) {
 			SceneLabel label = new SceneLabel();
