@@ -262,7 +262,6 @@ public class Game {
 		for (int i = 0; i < this.paoSoundArray.Length; i++) {
 			this.paoSoundArray[i] = asset.paoReadSound(Sound.TYPE.SFX);
 		}
-		this._196 = new Scenario();
 		this._196.paoReadBoxes(asset);
 		asset.Close();
 		// Sprites kept loaded: menu, arrows, cursor, black square, options preview, portraits.
