@@ -720,12 +720,6 @@ public class Game {
 		if (this._260 != null) {
 			this._260.CheckFinished();
 		}
-		if (this.songSoundtrack != null) {
-			this.songSoundtrack.CheckFinished();
-		}
-		if (this.ambientNoiseSoundtrack != null) {
-			this.ambientNoiseSoundtrack.CheckFinished();
-		}
 		if (this.m_ambientFadeSeconds > 0f) {
 			this.m_ambientFadeElapsed += this.pao_fadingRate;
 			if (this.m_ambientFadeElapsed >= this.m_ambientFadeSeconds) {
