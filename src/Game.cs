@@ -732,7 +732,6 @@ public class Game {
 	// Draw into a temporary target; paoOpenFile91 blits it to paoTextureRender and releases it.
 	public void paoOpenFile74() {
 		this.paoTextureRender = G.paoSetNewRenderTarget(G.__93());
-		G.__98();
 		Scene scene = this.paoOpenFile55();
 		if (this.cinematicPlayer.paoIsValid()) {
 			this.cinematicPlayer.paoShow();
