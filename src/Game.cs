@@ -1041,6 +1041,7 @@ public class Game {
 		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
 			if (G.Compare(this.paoPlayerArray[i].pao_identifier, playerId) == 0) {
 				next = this.paoPlayerArray[i];
+				break;
 			}
 		}
 		if (next == null) {
@@ -1085,6 +1086,7 @@ public class Game {
 		for (int i = 0; i < this.paoDialogArray.Length; i++) {
 			if (G.Compare(this.paoDialogArray[i].pao_identifier, dialog) == 0) {
 				found = this.paoDialogArray[i];
+				break;
 			}
 		}
 		if (found == null) {
