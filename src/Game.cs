@@ -1061,11 +1061,12 @@ public class Game {
 		this.m_activePlayer = next;
 		if (switched && next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
 			this.paoOpenFile58(next.m_lastScene.pao_identifier, true, true);
+		} else if (this.m_currentScene != null) {
+			next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
 		}
 		if (this.m_currentScene == null) {
 			return;
 		}
-		next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
 		if (switched && next._395 != null && next.m_lastScene == this.m_currentScene) {
 			next._395._542 = next.m_lastX1K;
 			next._395._543 = next.m_lastY1K;
