@@ -95,9 +95,9 @@ public static class G
         songsPath = Application.dataPath + "/Songs/";
         ambientNoisesPath = Application.dataPath + "/Ambient/";
 
+        paoGraphicDevice = new GraphicsDevice();
         if (!File.Exists(_112))
         {
-            paoGraphicDevice = new GraphicsDevice();
             m_pao_spriteForMissingObbError = new Sprite();
             m_pao_spriteForMissingObbError.paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
             m_pao_spriteForMissingObbError.paoSpriteMaterial = new Material(Shader.Find("AGE/Opaque"));
@@ -106,23 +106,18 @@ public static class G
         }
 
         // Index: int32 count, then per entry a key string, an int32 offset and an int32 length.
-        Dictionary<string, int> index = new Dictionary<string, int>();
-        Asset pack = new Asset();
-        pack.paoDoesAssetExist = true;
-        pack.paoOpenFile(_112);
+        Asset pack = paoLoadAsset(_112, true);
         int count = pack.paoReadDataInt32();
+        _113 = new Dictionary<string, int>();
         _114 = new int[count];
         _115 = new int[count];
         for (int i = 0; i < count; i++)
         {
-            index.Add(pack.paoReadDataString(), i);
+            _113.Add(pack.paoReadDataString(), i);
             _114[i] = pack.paoReadDataInt32();
             _115[i] = pack.paoReadDataInt32();
         }
         pack.Close();
-        _113 = index;
-
-        paoGraphicDevice = new GraphicsDevice();
 
         m_paoMaterialOpaque = new Material(Shader.Find("AGE/Opaque"));
         m_paoMaterialOpaque.color = Color.white;
