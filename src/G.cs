@@ -68,8 +68,6 @@ public static class G
     private static readonly int[] m_positionToDir = { AnimDir.FRONT, AnimDir.FR, AnimDir.RIGHT, AnimDir.BR, AnimDir.BACK, AnimDir.BL, AnimDir.LEFT, AnimDir.FL };
     private static readonly int[] m_dirToPosition = { 6, 2, 0, 4, 7, 1, 5, 3 };
 
-    private const string TIME_STAMP_FORMAT = "dd/MM/yyyy HH:mm";
-
     public static void pao_initScreen(int width, int height, bool fullScreen)
     {
         pao_screenView = new Rectangle(0, 0, width, height);
@@ -541,8 +539,8 @@ public static class G
     }
 
     /// <summary>
-    /// True when the slot's save opens, starts with a time stamp, and the length stored after it
-    /// is that of the rest of the file (a file cut short fails).
+    /// True when the slot's save opens and the length stored after its time stamp is that of the
+    /// rest of the file (a file cut short fails).
     /// </summary>
     public static bool paoOpenFile06(int slot)
     {
@@ -551,22 +549,16 @@ public static class G
         {
             return false;
         }
-        string stamp = asset.paoReadDataString();
+        asset.paoReadDataString();
         int length = asset.paoReadDataInt32();
-        DateTime time;
-        bool valid = length == asset.paoGetFileLength() - asset.paoGetFilePosition()
-            && DateTime.TryParseExact(stamp, TIME_STAMP_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out time);
+        bool valid = length == asset.paoGetFileLength() - asset.paoGetFilePosition();
         asset.Close();
         return valid;
     }
 
     public static void paoDeleteCorruptedOrNotIdealFile(int slot)
     {
-        string path = paoSaveFilePath(slot);
-        if (File.Exists(path))
-        {
-            File.Delete(path);
-        }
+        File.Delete(paoSaveFilePath(slot));
     }
 
     // The slot's stored time stamp, or "-" for an empty slot (the row must stay clickable).
