@@ -33,9 +33,10 @@ public class Instruction
 				if (G.Compare(game.paoPlayerArray[i].pao_identifier, words[0]) == 0)
 				{
 					game.paoPlayerArray[i].pao_currentObject = game.paoOpenFile48(words[1]);
-					game.paoOpenFile59(words[0]);
+					break;
 				}
 			}
+			game.paoOpenFile59(words[0]);
 			break;
 		case "addItem":
 			game.getActivePlayer().__215(game.paoOpenFile48(words[0]));
@@ -151,19 +152,23 @@ public class Instruction
 			break;
 		}
 		case "startPath":
-			scene.paoOpenFile48(words[0])._503 = int.Parse(words[1]);
-			scene.paoOpenFile48(words[0])._504 = true;
+		{
+			SceneObj walker = scene.paoOpenFile48(words[0]);
+			walker._503 = int.Parse(words[1]);
+			walker._504 = true;
 			break;
+		}
 		case "stopPath":
 			scene.paoOpenFile48(words[0])._504 = false;
 			break;
 		case "fadeMask":
 		{
 			int index = int.Parse(words[0]);
-			scene._451[index] = words[1] == "in" ? 1f : -1f;
+			bool fadeIn = words[1] == "in";
+			scene._451[index] = fadeIn ? 1f : -1f;
 			scene._452[index] = 0f;
 			scene._453[index] = Number(words[2]);
-			if (words[1] == "in")
+			if (fadeIn)
 			{
 				scene._424[index].SetVisible(true);
 			}
