@@ -10,10 +10,6 @@ public class Script
 	public Box _10;
 	public List<Instruction> m_instructions = new List<Instruction>();
 
-	public Script()
-	{
-	}
-
 	public void paoReadScript(Asset asset)
 	{
 		int count = asset.paoReadDataInt16();
@@ -22,8 +18,7 @@ public class Script
 			string[] words = asset.paoReadDataString().Split(' ');
 			Instruction instruction = new Instruction();
 			instruction._561 = words[0];
-			instruction.extraArrNames = new string[words.Length - 1];
-			System.Array.Copy(words, 1, instruction.extraArrNames, 0, words.Length - 1);
+			instruction.extraArrNames = words[1..];
 			this.m_instructions.Add(instruction);
 		}
 	}
