@@ -54,7 +54,7 @@ public class LoadingFileStatus
         if (m_items.Count > 0)
         {
             FileItem item = m_items[0];
-            item.m_progress = m_progress = item.m_www.progress;
+            m_progress = item.m_www.progress;
             if (item.m_www.isDone)
             {
                 m_items.RemoveAt(0);
