@@ -176,7 +176,7 @@ public class Game {
 	//            a label (s cursor, s label, i32, s, sb).
 	// Dialog:    s id, SC got, SC no got, Sentence (the root).
 	// Sentence:  i16 id, bool player, s speaker, T text, bool voice (when true, per language b n,
-	//            n x s), bool _36, i16 goto, b n, n x i16 ids shown once said, bool quit after,
+	//            n x s), bool m_flagA, i16 goto, b n, n x i16 ids shown once said, bool quit after,
 	//            sb direction, s object to face, bool keep facing, s talk anim, bool keep anim,
 	//            bool random variant, bool never picked automatically, bool choice required,
 	//            bool never hide, bool show at start, bool not said, i32 box on show, i32 box on

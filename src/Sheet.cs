@@ -1,10 +1,10 @@
 /*
  * One walk grid of a SceneObj (SceneObj._489[_505]): _553 the walkable 16-pixel cells, _554 the
- * zone cells, _555 the route of this sheet's walker (null = the sheet cannot be walked).
+ * zone cells, _555 the route of this sheet's walker.
  */
 public class Sheet
 {
-	public SceneCell[]	_553 = new SceneCell[0];
-	public SceneCell[]	_554 = new SceneCell[0];
+	public SceneCell[]	_553;
+	public SceneCell[]	_554;
 	public SheetPath	_555;
 }

@@ -6,7 +6,7 @@ public class Spot
 {
 	public int		x;
 	public int		y;
-	public string	name = "SPOT";
+	public string	name;
 	public float	_552;
 	public float	m_pause;
 }

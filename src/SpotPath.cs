@@ -4,7 +4,7 @@
  */
 public class SpotPath
 {
-	public Spot[]	_548 = new Spot[0];
+	public Spot[]	_548;
 	public int		_7;
 	public float	_549;
 	public float	_550;
