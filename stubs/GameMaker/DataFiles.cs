@@ -166,23 +166,4 @@ public static class DataFiles
         }
         return pack.ToArray();
     }
-
-    /// <summary>
-    /// The repo's data folder: "data" beside the first Program.sln found walking up from the
-    /// current directory, then from the program's own folder.
-    /// </summary>
-    public static string FindDataFolder()
-    {
-        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-        {
-            for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-            {
-                if (File.Exists(Path.Combine(dir.FullName, "Program.sln")))
-                {
-                    return Path.Combine(dir.FullName, "data");
-                }
-            }
-        }
-        return "data";
-    }
 }

@@ -4,7 +4,7 @@
  * G.paoWriteByteBool, G.paoWriteTwoBytes, G.paoWriteFourBytes) in the layout Game.paoReadGame
  * reads (the layout comment above it): data/game.pack (game.dat, graphics.dat, sounds.dat), the
  * built-in font and pictures under data/Resources, the cinematic video and the WAV files.
- * Usage: dotnet run --project stubs/GameMaker [data folder]   (default: the repo's data folder)
+ * Usage: dotnet run --project stubs/GameMaker -- [data folder]   (default: the repo's data folder)
  */
 using System;
 using System.IO;
@@ -20,17 +20,16 @@ public static class GameMaker
 
     public static void Main(string[] args)
     {
-        string data = args.Length > 0 ? args[0] : DataFiles.FindDataFolder();
+        string data = args.Length > 0 ? args[0] : UnityEngine.Application.dataPath;
         gfx.Write(new byte[16]);
         sfx.Write(new byte[16]);
 
         WriteGame();
 
-        byte[] fontBytes = FontBody(new MemoryStream());
         Write(data, "game.pack", DataFiles.Pack(new[] { "game.dat", "graphics.dat", "sounds.dat" },
             new[] { DataFiles.Encode(d.ToArray()), DataFiles.Encode(gfx.ToArray()), DataFiles.Encode(sfx.ToArray()) }));
-        Write(data, "Resources/Texts/font.bytes", fontBytes);
-        Write(data, "Resources/Textures/font.png", DataFiles.Png(512, 512, 0xFFFFFF));
+        Write(data, "Resources/Texts/font.bytes", Font);
+        Write(data, "Resources/Textures/font.png", FontPng);
         Write(data, "Resources/Textures/backgroundText.png", DataFiles.Png(32, 32, 0x000000));
         Write(data, "Resources/Textures/loading.png", DataFiles.Png(256, 256, 0x808080));
         Write(data, "Videos/ending.agev", DataFiles.Video(320, 180, 2, 0x102040, 0x203060, 0x304080, 0x4050A0));
@@ -137,33 +136,20 @@ public static class GameMaker
         I16(speed);
     }
 
-    static string[] On(int type, string param1, string param2, params string[] script)
+    // One event of an EV list (written with N16).
+    static Action On(int type, string param1, string param2, params string[] script)
     {
-        string[] e = new string[script.Length + 3];
-        e[0] = type.ToString();
-        e[1] = param1;
-        e[2] = param2;
-        script.CopyTo(e, 3);
-        return e;
-    }
-
-    static void Events(params string[][] events)
-    {
-        I16(events.Length);
-        foreach (string[] e in events)
-        {
-            B(int.Parse(e[0]));
-            S(e[1]);
-            S(e[2]);
-            Sc(e[3..]);
-        }
+        return () => { B(type); S(param1); S(param2); Sc(script); };
     }
 
     // Built-in and game font: 16 glyph cells of 32 x 48 per row in a 512 texture.
     const string Characters = "!\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~àâçéèêëîïôùûüÉÀ";
+    static readonly byte[] Font = FontBody();
+    static readonly byte[] FontPng = DataFiles.Png(512, 512, 0xFFFFFF);
 
-    static byte[] FontBody(MemoryStream s)
+    static byte[] FontBody()
     {
+        MemoryStream s = new MemoryStream();
         G.paoWriteTwoBytes(s, 512);
         G.paoWriteByteInt(s, 44);
         G.paoWriteByteInt(s, 16);
@@ -199,10 +185,9 @@ public static class GameMaker
         I16(0);
         MenuTerms();
 
-        byte[] fontPng = DataFiles.Png(512, 512, 0xFFFFFF);
-        I32(Graphic(fontPng));
-        I32(fontPng.Length);
-        d.Write(FontBody(new MemoryStream()));
+        I32(Graphic(FontPng));
+        I32(FontPng.Length);
+        d.Write(Font);
 
         S("255,255,255");   // narrator speech and dialog choices
         S("255,220,120");   // hovered choice
@@ -336,7 +321,6 @@ public static class GameMaker
         Bo(hitBox);
     }
 
-    static void Sprites(params Action[] sprites) { N16(sprites); }
     static Action Sheet(int w, int h, int rgb, PACKGROUP group = PACKGROUP.OBJ, string scene = "")
     {
         return () => { Sp(w, h, rgb); B((int)group); S(scene); };
@@ -419,12 +403,12 @@ public static class GameMaker
         ObjHead("hero", 48, 188, 300, 200, "255,255,200", "Hero", "Héros", true);
         NoSp();
         NoSp();
-        Sprites(Sheet(384, 384, 0xC08040));
+        N16(Sheet(384, 384, 0xC08040));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir <= BACK ? new[] { Fr(0, 96 * dir, 0, 96, 192) } : None),
            Anim("WALK", 8, false, PROFILE.NEUTRAL, RIGHT, dir => dir <= BACK ? new[] { Fr(0, 96 * dir, 0, 96, 192), Fr(0, 96 * dir, 192, 96, 192) } : None),
            Anim("TALK", 8, false, PROFILE.CALM, FRONT, dir => dir <= FRONT ? Talk(i => Fr(0, 96 * dir, 192 * (i % 2), 96, 192)) : None));
-        Events();
+        N16();
     }
 
     static void Owl()
@@ -432,12 +416,12 @@ public static class GameMaker
         ObjHead("owl", 48, 92, 0, 0, "200,200,255", "Owl", "Hibou", true);
         NoSp();
         NoSp();
-        Sprites(Sheet(96, 96, 0x806040), Sheet(288, 96, 0x907050, PACKGROUP.FLY));
+        N16(Sheet(96, 96, 0x806040), Sheet(288, 96, 0x907050, PACKGROUP.FLY));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96) } : None),
            Anim("TALK", 6, false, PROFILE.CALM, FRONT, dir => dir == FRONT ? Talk(i => Fr(1, 96 * (i % 3), 0, 96, 96)) : None, 1),
            Anim("HOOT", 4, true, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96), Fr(0, 0, 0, 96, 96) } : None));
-        Events();
+        N16();
     }
 
     static void Key()
@@ -445,13 +429,13 @@ public static class GameMaker
         ObjHead("key", 32, 60, 0, 0, "255,255,255", "Key", "Clé", false);
         Sp(64, 64, 0xE0C000);
         NoSp();
-        Sprites(Sheet(64, 64, 0xE0C000));
+        N16(Sheet(64, 64, 0xE0C000));
         N8();
         byte[] mask = new byte[64 * 64 / 8];
         Array.Fill(mask, (byte)0xFF);
         int maskOffset = Graphic(mask);
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 64, maskOffset) } : None));
-        Events();
+        N16();
     }
 
     static void Chest()
@@ -459,10 +443,10 @@ public static class GameMaker
         ObjHead("chest", 80, 124, 0, 0, "255,255,255", "Chest|Open chest", "Coffre|Coffre ouvert", true);
         NoSp();
         NoSp();
-        Sprites(Sheet(160, 128, 0x603010));
+        N16(Sheet(160, 128, 0x603010));
         N8(() => { S("lock"); T("Lock", "Serrure"); });
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 160, 128, 0, 60, 40, 40, 40) } : None));
-        Events();
+        N16();
     }
 
     static void Lamp()
@@ -470,12 +454,12 @@ public static class GameMaker
         ObjHead("lamp", 32, 124, 0, 0, "255,255,255", "Lamp", "Lampe", true);
         NoSp();
         NoSp();
-        Sprites(Sheet(128, 128, 0xFFE080));
+        N16(Sheet(128, 128, 0xFFE080));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128) } : None),
            Anim("ON", 4, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None),
            Anim("SWITCH", 1, true, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None));
-        Events();
+        N16();
     }
 
     static void Firefly()
@@ -483,10 +467,10 @@ public static class GameMaker
         ObjHead("firefly", 16, 16, 0, 0, "255,255,255", "", "", true);
         NoSp();
         NoSp();
-        Sprites(Sheet(32, 32, 0xFFFF80));
+        N16(Sheet(32, 32, 0xFFFF80));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 32, 32) } : None));
-        Events();
+        N16();
     }
 
     static void Cat()
@@ -494,15 +478,15 @@ public static class GameMaker
         ObjHead("cat", 32, 60, 250, 150, "255,200,200", "[hero]'s cat", "Le chat de [hero]", true);
         NoSp();
         NoSp();
-        Sprites(Sheet(128, 128, 0x404040, PACKGROUP.SCN, "garden"));
+        N16(Sheet(128, 128, 0x404040, PACKGROUP.SCN, "garden"));
         N8();
         N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, RIGHT, dir => dir <= RIGHT ? new[] { Fr(0, 64 * dir, 0, 64, 64) } : None),
            Anim("WALK", 8, false, PROFILE.NEUTRAL, RIGHT, dir => dir <= RIGHT ? new[] { Fr(0, 64 * dir, 0, 64, 64), Fr(0, 64 * dir, 64, 64, 64) } : None));
-        Events();
+        N16();
     }
 
     // Player: scrolls the scene smoothly, keeps its items' icons loaded, 64-pixel portrait.
-    static Action Player(string id, int portrait, params string[][] events)
+    static Action Player(string id, int portrait, params Action[] events)
     {
         return () =>
         {
@@ -511,7 +495,7 @@ public static class GameMaker
             Bo(true);
             Bo(false);
             Sp(64, 64, portrait);
-            Events(events);
+            N16(events);
         };
     }
 
@@ -619,12 +603,11 @@ public static class GameMaker
         Bo(true);
         S("");
         S("");
-        for (int i = 0; i < 4; i++)
+        // No mask layers (4) and no far layers (2).
+        for (int i = 0; i < 6; i++)
         {
             Layer(0, 0, 0, false, "", 0);
         }
-        Layer(0, 0, 0, false, "", 0);
-        Layer(0, 0, 0, false, "", 0);
         // A wall stands in columns 58 to 61 of rows 52 to 57: the way round is below it.
         int[] runs = new int[3 * 17];
         for (int row = 52, i = 0; row <= 62; row++)
@@ -647,7 +630,7 @@ public static class GameMaker
            SceneObj("chest", 1200, 860, new int[0], new int[0], null, null));
         N8(() => { S("window"); R(200, 200, 300, 300); T("Window: {weather}", "Fenêtre : {weather}"); Bo(false); Bo(false); });
         N8(Door("toGarden", 1750, 480, 170, 520, "Garden", "Jardin"));
-        Events(On(UserEvent.ENTER, "room", "", "stopAmbientNoise 0"),
+        N16(On(UserEvent.ENTER, "room", "", "stopAmbientNoise 0"),
             On(UserEvent.SELECT, "key", "", "playSound pickup", "addItem key", "hideObject key"),
             On(UserEvent.SELECT, "owl", "", "startDialog owlTalk"),
             On(UserEvent.SELECT, "chest", "lock", "setVariable chest locked", "playAnim owl HOOT dialog owlTalk 5"),
@@ -691,7 +674,7 @@ public static class GameMaker
            SceneObj("owl", 2800, 300, new int[0], new int[0], null, null));
         N8();
         N8(Door("toRoom", 0, 480, 150, 520, "Room", "Chambre"));
-        Events(On(UserEvent.ENTER, "garden", "", "playSong room", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "hideObject firefly", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
+        N16(On(UserEvent.ENTER, "garden", "", "playSong room", "playAmbientNoise rain 60", "follow cat hero -2 0", "startPath firefly 0", "hideObject firefly", "startGoal lamp off", "fadeMask 0 in 2", "delay thunder 3"),
             On(UserEvent.ENTERSWITCH, "garden", "", "playAmbientNoise rain 60"),
             On(UserEvent.EXIT, "garden", "", "stopGoal lamp", "stopPath firefly", "stopAmbientNoise 1"),
             On(UserEvent.DELAY, "thunder", "", "playSound door", "setGoal lamp 1"),
