@@ -144,7 +144,9 @@ public class Game {
 	//            highlight, credits normal, option values); SP menu, help, splash 1, splash 2, arrows
 	//            left, left2, right, right2, cursor, black square, options preview _206._339;
 	//            i32 chapters, n x (i32 box id, SP picture, SP locked picture); i16 credits, n x T;
-	//            i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
+	//            i16 COLOR FILTER styles, n x (s style, i16 shaderNames value: 0 plain grayscale,
+	//            n >= 1 row n from the top of the filter); SP filter (paoFilterTexture, one row per
+	//            style); i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
 	//            n x Cinematic; i16 SFX, n x Asset.paoReadSound(SFX); Scenario.paoReadBoxes.
 	// Obj:       s id, i16 hotspot x, y, i16 _349, _350, i16 walk speeds x, y (px/s), bool trail,
@@ -232,6 +234,13 @@ public class Game {
 		for (int i = 0; i < credits; i++) {
 			this._206._334.Add(asset.paoReadDataTerm());
 		}
+		int styles = asset.paoReadDataInt16();
+		for (int i = 0; i < styles; i++) {
+			this.shaderNames.Add(asset.paoReadDataString(), asset.paoReadDataInt16());
+		}
+		Sprite filter = asset.paoCreateSprite();
+		filter.paoRead(graphicsAsset);
+		this.paoFilterTexture = filter.paoTexture2D;
 		this.paoEffectArray = new Effect[asset.paoReadDataInt16()];
 		for (int i = 0; i < this.paoEffectArray.Length; i++) {
 			this.paoEffectArray[i] = new Effect();

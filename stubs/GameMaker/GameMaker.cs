@@ -220,7 +220,13 @@ public static class GameMaker
             () => T("@Thank you", "@Merci"),
             () => T("for playing", "d'avoir joué"));
 
-        N16(() => { S("gray"); I16(1); S("GRAYSCALE"); I16(0); });
+        // COLOR FILTER styles (Game.shaderNames) and the filter, one row per style.
+        N16(() => { S("WARM"); I16(1); });
+        Sp(256, 1, 0xFFC080);
+
+        // Effects: the garden's first mask layer in grays, the room seen through the warm filter.
+        N16(() => { S("gray"); I16(1); S("GRAYSCALE"); I16(0); },
+            () => { S("warm"); I16(1); S("COLOR FILTER"); I16(1); S("Style"); S("WARM"); });
 
         N16(Hero, Owl, Key, Chest, Lamp, Firefly, Cat);
 
@@ -602,7 +608,7 @@ public static class GameMaker
         Bg(1920, 1080, 0x402010);
         Bo(true);
         S("");
-        S("");
+        S("warm");          // scene effect
         // No mask layers (4) and no far layers (2).
         for (int i = 0; i < 6; i++)
         {
