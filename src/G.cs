@@ -68,8 +68,6 @@ public static class G
     private static readonly int[] m_positionToDir = { AnimDir.FRONT, AnimDir.FR, AnimDir.RIGHT, AnimDir.BR, AnimDir.BACK, AnimDir.BL, AnimDir.LEFT, AnimDir.FL };
     private static readonly int[] m_dirToPosition = { 6, 2, 0, 4, 7, 1, 5, 3 };
 
-    private const string TIME_STAMP_FORMAT = "dd/MM/yyyy HH:mm";
-
     public static void pao_initScreen(int width, int height, bool fullScreen)
     {
         pao_screenView = new Rectangle(0, 0, width, height);
@@ -95,9 +93,9 @@ public static class G
         songsPath = Application.dataPath + "/Songs/";
         ambientNoisesPath = Application.dataPath + "/Ambient/";
 
+        paoGraphicDevice = new GraphicsDevice();
         if (!File.Exists(_112))
         {
-            paoGraphicDevice = new GraphicsDevice();
             m_pao_spriteForMissingObbError = new Sprite();
             m_pao_spriteForMissingObbError.paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
             m_pao_spriteForMissingObbError.paoSpriteMaterial = new Material(Shader.Find("AGE/Opaque"));
@@ -106,23 +104,18 @@ public static class G
         }
 
         // Index: int32 count, then per entry a key string, an int32 offset and an int32 length.
-        Dictionary<string, int> index = new Dictionary<string, int>();
-        Asset pack = new Asset();
-        pack.paoDoesAssetExist = true;
-        pack.paoOpenFile(_112);
+        Asset pack = paoLoadAsset(_112, true);
         int count = pack.paoReadDataInt32();
+        _113 = new Dictionary<string, int>();
         _114 = new int[count];
         _115 = new int[count];
         for (int i = 0; i < count; i++)
         {
-            index.Add(pack.paoReadDataString(), i);
+            _113.Add(pack.paoReadDataString(), i);
             _114[i] = pack.paoReadDataInt32();
             _115[i] = pack.paoReadDataInt32();
         }
         pack.Close();
-        _113 = index;
-
-        paoGraphicDevice = new GraphicsDevice();
 
         m_paoMaterialOpaque = new Material(Shader.Find("AGE/Opaque"));
         m_paoMaterialOpaque.color = Color.white;
@@ -546,8 +539,8 @@ public static class G
     }
 
     /// <summary>
-    /// True when the slot's save opens, starts with a time stamp, and the length stored after it
-    /// is that of the rest of the file (a file cut short fails).
+    /// True when the slot's save opens and the length stored after its time stamp is that of the
+    /// rest of the file (a file cut short fails).
     /// </summary>
     public static bool paoOpenFile06(int slot)
     {
@@ -556,22 +549,16 @@ public static class G
         {
             return false;
         }
-        string stamp = asset.paoReadDataString();
+        asset.paoReadDataString();
         int length = asset.paoReadDataInt32();
-        DateTime time;
-        bool valid = length == asset.paoGetFileLength() - asset.paoGetFilePosition()
-            && DateTime.TryParseExact(stamp, TIME_STAMP_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out time);
+        bool valid = length == asset.paoGetFileLength() - asset.paoGetFilePosition();
         asset.Close();
         return valid;
     }
 
     public static void paoDeleteCorruptedOrNotIdealFile(int slot)
     {
-        string path = paoSaveFilePath(slot);
-        if (File.Exists(path))
-        {
-            File.Delete(path);
-        }
+        File.Delete(paoSaveFilePath(slot));
     }
 
     // The slot's stored time stamp, or "-" for an empty slot (the row must stay clickable).

@@ -144,7 +144,9 @@ public class Game {
 	//            highlight, credits normal, option values); SP menu, help, splash 1, splash 2, arrows
 	//            left, left2, right, right2, cursor, black square, options preview _206._339;
 	//            i32 chapters, n x (i32 box id, SP picture, SP locked picture); i16 credits, n x T;
-	//            i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
+	//            i16 COLOR FILTER styles, n x (s style, i16 shaderNames value: 0 plain grayscale,
+	//            n >= 1 row n from the top of the filter); SP filter (paoFilterTexture, one row per
+	//            style); i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
 	//            n x Cinematic; i16 SFX, n x Asset.paoReadSound(SFX); Scenario.paoReadBoxes.
 	// Obj:       s id, i16 hotspot x, y, i16 _349, _350, i16 walk speeds x, y (px/s), bool trail,
@@ -176,7 +178,7 @@ public class Game {
 	//            a label (s cursor, s label, i32, s, sb).
 	// Dialog:    s id, SC got, SC no got, Sentence (the root).
 	// Sentence:  i16 id, bool player, s speaker, T text, bool voice (when true, per language b n,
-	//            n x s), bool _36, i16 goto, b n, n x i16 ids shown once said, bool quit after,
+	//            n x s), bool m_flagA, i16 goto, b n, n x i16 ids shown once said, bool quit after,
 	//            sb direction, s object to face, bool keep facing, s talk anim, bool keep anim,
 	//            bool random variant, bool never picked automatically, bool choice required,
 	//            bool never hide, bool show at start, bool not said, i32 box on show, i32 box on
@@ -232,6 +234,13 @@ public class Game {
 		for (int i = 0; i < credits; i++) {
 			this._206._334.Add(asset.paoReadDataTerm());
 		}
+		int styles = asset.paoReadDataInt16();
+		for (int i = 0; i < styles; i++) {
+			this.shaderNames.Add(asset.paoReadDataString(), asset.paoReadDataInt16());
+		}
+		Sprite filter = asset.paoCreateSprite();
+		filter.paoRead(graphicsAsset);
+		this.paoFilterTexture = filter.paoTexture2D;
 		this.paoEffectArray = new Effect[asset.paoReadDataInt16()];
 		for (int i = 0; i < this.paoEffectArray.Length; i++) {
 			this.paoEffectArray[i] = new Effect();
@@ -262,7 +271,6 @@ public class Game {
 		for (int i = 0; i < this.paoSoundArray.Length; i++) {
 			this.paoSoundArray[i] = asset.paoReadSound(Sound.TYPE.SFX);
 		}
-		this._196 = new Scenario();
 		this._196.paoReadBoxes(asset);
 		asset.Close();
 		// Sprites kept loaded: menu, arrows, cursor, black square, options preview, portraits.
@@ -278,10 +286,6 @@ public class Game {
 			}
 		}
 		this.paoOpenFile21(true);
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i]._445 = new SceneObj[this.paoSceneArray[i].paoObjArray.Length];
-			this.paoSceneArray[i].paoOpenFile21();
-		}
 		// Resets scenes, objects, players, dialogs, then the scenario (which shows sentences).
 		this.paoOpenFile32();
 		// MenuGame draws the splash screens but never loads them.
@@ -433,6 +437,7 @@ public class Game {
 		for (int i = 0; i < scene.paoObjArray.Length; i++) {
 			scene.paoObjArray[i] = this.paoReadSceneObj(asset, scene);
 		}
+		scene._445 = new SceneObj[scene.paoObjArray.Length];
 		scene.paoLabelArray = new SceneLabel[asset.pao_readDataInt()];
 		for (int i = 0; i < scene.paoLabelArray.Length; i++) {
 			SceneLabel label = new SceneLabel();
@@ -724,12 +729,6 @@ public class Game {
 		if (this._260 != null) {
 			this._260.CheckFinished();
 		}
-		if (this.songSoundtrack != null) {
-			this.songSoundtrack.CheckFinished();
-		}
-		if (this.ambientNoiseSoundtrack != null) {
-			this.ambientNoiseSoundtrack.CheckFinished();
-		}
 		if (this.m_ambientFadeSeconds > 0f) {
 			this.m_ambientFadeElapsed += this.pao_fadingRate;
 			if (this.m_ambientFadeElapsed >= this.m_ambientFadeSeconds) {
@@ -742,7 +741,6 @@ public class Game {
 	// Draw into a temporary target; paoOpenFile91 blits it to paoTextureRender and releases it.
 	public void paoOpenFile74() {
 		this.paoTextureRender = G.paoSetNewRenderTarget(G.__93());
-		G.__98();
 		Scene scene = this.paoOpenFile55();
 		if (this.cinematicPlayer.paoIsValid()) {
 			this.cinematicPlayer.paoShow();
@@ -1052,6 +1050,7 @@ public class Game {
 		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
 			if (G.Compare(this.paoPlayerArray[i].pao_identifier, playerId) == 0) {
 				next = this.paoPlayerArray[i];
+				break;
 			}
 		}
 		if (next == null) {
@@ -1071,11 +1070,12 @@ public class Game {
 		this.m_activePlayer = next;
 		if (switched && next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
 			this.paoOpenFile58(next.m_lastScene.pao_identifier, true, true);
+		} else if (this.m_currentScene != null) {
+			next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
 		}
 		if (this.m_currentScene == null) {
 			return;
 		}
-		next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
 		if (switched && next._395 != null && next.m_lastScene == this.m_currentScene) {
 			next._395._542 = next.m_lastX1K;
 			next._395._543 = next.m_lastY1K;
@@ -1096,6 +1096,7 @@ public class Game {
 		for (int i = 0; i < this.paoDialogArray.Length; i++) {
 			if (G.Compare(this.paoDialogArray[i].pao_identifier, dialog) == 0) {
 				found = this.paoDialogArray[i];
+				break;
 			}
 		}
 		if (found == null) {
