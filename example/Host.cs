@@ -199,7 +199,7 @@ public static class Host
                 {
                     Rectangle rc = dialog.choices[i].rectangle;
                     bool hovered = rc.__225(game.paoPlayersCaptionLocationInSceneX, game.paoPlayersCaptionLocationInSceneY);
-                    Line("choice " + i, dialog.choices[i].text + " at " + rc.x + "," + rc.y + (hovered ? ", hovered" : string.Empty));
+                    Line("choice " + i, dialog.choices[i].text + " at " + rc.x + "," + rc.y + (hovered ? ", hovered" : string.Empty) + (i == dialog.scrollingChoice ? ", scrolled " + (int)dialog.scrollOffset : string.Empty));
                 }
             }
         }

@@ -703,7 +703,7 @@ public static class GameMaker
 
     // Sentence: shows lists the ids shown once it is said; quit ends the dialog after it.
     static Action Sentence(int id, bool player, string speaker, string english, string french, string voice = null, int[] shows = null,
-        bool quit = false, bool showAtStart = true, bool said = true, string[] script = null, bool neverHide = false, params Action[] children)
+        bool quit = false, bool showAtStart = true, bool said = true, string[] script = null, bool neverHide = false, bool random = false, params Action[] children)
     {
         return () =>
         {
@@ -731,7 +731,7 @@ public static class GameMaker
             Bo(false);
             S("");
             Bo(false);
-            Bo(false);
+            Bo(random);
             Bo(false);
             Bo(false);
             Bo(neverHide);
@@ -754,12 +754,19 @@ public static class GameMaker
         Sentence(1, false, "", "", "", said: false, children: new[] {
             Sentence(8, false, "owl", "Hoo! Who is there?\nI am the owl of this old room, and I see all that moves in the dark.",
                 "Hou ! Qui est là ?\nJe suis le hibou de cette vieille chambre, et je vois tout ce qui bouge dans le noir.", voice: "owl_hello", children: new[] {
-                Sentence(2, true, "", "Hello, owl.", "Bonjour, hibou.", children: new[] {
-                    Sentence(3, false, "owl", "Hoo! Hello, stranger.", "Hou ! Bonjour, étranger.", children: new[] {
+                Sentence(2, true, "", "Hello, owl.", "Bonjour, hibou.", shows: new[] { 10 }, children: new[] {
+                    // Variants are separated by \u0002; random picks one each time.
+                    Sentence(3, false, "owl", "Hoo! Hello, stranger.\u0002Hoo! Welcome, stranger.\u0002Hoo! Good evening, stranger.",
+                        "Hou ! Bonjour, étranger.\u0002Hou ! Bienvenue, étranger.\u0002Hou ! Bonsoir, étranger.", random: true, children: new[] {
                         Sentence(9, false, "VOICE-OVER", "The owl blinks slowly.", "Le hibou cligne lentement des yeux.") }) }),
                 Sentence(4, true, "", "Have you seen anything?", "As-tu vu quelque chose ?", shows: new[] { 6 }, children: new[] {
                     Sentence(5, false, "owl", "A lamp blinks in the garden.", "Une lampe clignote dans le jardin.") }),
                 Sentence(6, true, "", "Thank you. Goodbye.", "Merci. Au revoir.", quit: true, showAtStart: false, script: new[] { "success 3" }),
+                // Wider than the band: it scrolls while hovered.
+                Sentence(10, true, "", "Tell me, wise old owl, what do you make of the strange lights that blink beyond the garden wall every night?",
+                    "Dis-moi, vieux hibou, que penses-tu des étranges lumières qui clignotent chaque nuit derrière le mur du jardin ?",
+                    showAtStart: false, children: new[] {
+                    Sentence(11, false, "owl", "Hoo! One question at a time.", "Hou ! Une question à la fois.") }),
                 Sentence(7, true, "", "Bye.", "Salut.", quit: true, neverHide: true) }) })();
     }
 

@@ -130,12 +130,13 @@ namespace Program.Tests
             // An exhausted branch is hidden; a never-hidden one stays; leaving closes the band.
             Choose("Hello, owl.");
             SkipToChoices();
-            Assert.Equal(new[] { "Have you seen anything?", "Bye." }, Choices());
+            string[] left = { "Have you seen anything?", Line(10).m_text.paoText(), "Bye." };
+            Assert.Equal(left, Choices());
             Choose("Bye.");
             Until(() => !Menu.paoIsValid());
             Talk();
             SkipToChoices();
-            Assert.Equal(new[] { "Have you seen anything?", "Bye." }, Choices());
+            Assert.Equal(left, Choices());
             Click(960, 300, 1);
             Assert.False(Menu.paoIsValid());
 
@@ -179,6 +180,40 @@ namespace Program.Tests
             Choose("Hello, owl.");
             Until(() => Line(6).m_visible);
             Assert.True(m_game.paoOpenFile66(3));
+        }
+
+        [Fact]
+        public void RandomVariantsAndScrollingChoice()
+        {
+            StartAndTalk();
+
+            // A random line says one of its stored variants, and not always the same one.
+            HashSet<string> said = new HashSet<string>();
+            for (int i = 0; i < 8; i++)
+            {
+                Owl.__290();
+                Owl.__291(Line(3), 0);
+                Assert.Contains(Page(Owl)[0], Line(3).m_text.GetLines());
+                said.Add(Page(Owl)[0]);
+            }
+            Assert.True(said.Count > 1);
+
+            // A hovered choice wider than the band scrolls up to its end; a short one doesn't.
+            Choose("Hello, owl.");
+            SkipToChoices();
+            ChoiceRectangle wide = Menu.choices[1];
+            Input.mousePosition = new Vector3(960, Screen.height - wide.rectangle.y - 10, 0f);
+            Frames(10);
+            float offset = Menu.scrollOffset;
+            Assert.Equal(1, Menu.scrollingChoice);
+            Frames(10);
+            Assert.True(Menu.scrollOffset > offset && offset > 0);
+            Frames(600);
+            Assert.Equal(wide.textSize.x - (m_game.paoScreenArea.width - 20), Menu.scrollOffset);
+            Input.mousePosition = new Vector3(30, Screen.height - Menu.choices[0].rectangle.y - 10, 0f);
+            Frames(10);
+            Assert.Equal(-1, Menu.scrollingChoice);
+            Assert.Equal(0f, Menu.scrollOffset);
         }
     }
 }
