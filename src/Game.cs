@@ -96,6 +96,7 @@ public class Game {
 	public Sound[] paoSoundArray = new Sound[0];
 	public List<Variable> paoVariableList = new List<Variable>();
 	private Scene m_currentScene;
+	private string m_nextSceneId;
 	private Player m_activePlayer;
 	private InputManager m_inputManager;
 
@@ -706,6 +707,11 @@ public class Game {
 	public void __28() {
 		this.pao_fadingRate = Math.Min(Time.deltaTime, 0.1f);
 		this._24 += this.pao_fadingRate;
+		if (this.m_nextSceneId != null) {
+			string sceneId = this.m_nextSceneId;
+			this.m_nextSceneId = null;
+			this.paoOpenFile58(sceneId, true, false);
+		}
 		this.m_inputManager.__28();
 		this._206.Update();
 		if (!this._206.paoIsValid()) {
@@ -1022,8 +1028,13 @@ public class Game {
 		this.paoFireEvent(UserEvent.USE, objB, objA.pao_identifier, objB.pao_identifier, twice);
 	}
 	// Leaves the current scene (EXIT) and enters sceneId (ENTER, or ENTERSWITCH when bySwitch);
-	// "" leaves to no scene.
+	// "" leaves to no scene. Not immediate (a script's goToScene), the change waits for the start of
+	// the next frame, where no scene is being updated.
 	public void paoOpenFile58(string sceneId, bool immediate, bool bySwitch) {
+		if (!immediate) {
+			this.m_nextSceneId = sceneId;
+			return;
+		}
 		Scene next = this.paoOpenFile47(sceneId);
 		if (this.m_currentScene != null) {
 			this.paoFireEvent(UserEvent.EXIT, null, this.m_currentScene.pao_identifier, string.Empty, false);

@@ -636,7 +636,7 @@ public static class GameMaker
            SceneObj("chest", 1200, 860, new int[0], new int[0], null, null));
         N8(() => { S("window"); R(200, 200, 300, 300); T("Window: {weather}", "Fenêtre : {weather}"); Bo(false); Bo(false); });
         N8(Door("toGarden", 1750, 480, 170, 520, "Garden", "Jardin"));
-        N16(On(UserEvent.ENTER, "room", "", "stopAmbientNoise 0"),
+        N16(On(UserEvent.ENTER, "room", "", "stopAmbientNoise 1"),
             On(UserEvent.SELECT, "key", "", "playSound pickup", "addItem key", "hideObject key"),
             On(UserEvent.SELECT, "owl", "", "startDialog owlTalk"),
             On(UserEvent.SELECT, "chest", "lock", "setVariable chest locked", "playAnim owl HOOT dialog owlTalk 5"),

@@ -75,7 +75,7 @@ namespace Program.Tests
             Assert.Superset(new HashSet<int> { AnimDir.RIGHT, AnimDir.BACK }, dirs);
             Assert.True(Hero.m_pao_spriteSize < nearScale);
 
-            m_game.paoOpenFile58("garden", false, false);
+            m_game.paoOpenFile58("garden", true, false);
             Scene garden = m_game.paoOpenFile55();
             Assert.Equal(0, garden._324);
             Frames(2);
@@ -111,10 +111,20 @@ namespace Program.Tests
             room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.EXIT, "room", "", "setVariable left room");
             Click(1830, 600);
             Walk();
+            Frame();
             Assert.Equal("garden", m_game.paoOpenFile55().pao_identifier);
             Assert.Equal("room", Var("left"));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
             Assert.Equal((150000, 950000), (Hero._542, Hero._543));
+
+            // Back through the garden's door while the cat follows: the scene changes after the
+            // garden's update, and the rain of its EXIT script fades out in the room.
+            Click(40, 700);
+            Walk();
+            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.InRange(m_game.ambientNoiseSoundtrack.pao_getVolume(), 0.01f, 0.59f);
+            Frames(30);
+            Assert.Null(m_game.ambientNoiseSoundtrack);
         }
 
         [Fact]
@@ -237,7 +247,7 @@ namespace Program.Tests
             Assert.Null(m_game._207.dialog);
 
             // The puddle's CELLIN returns 1: the hero is put back in the cell before it.
-            m_game.paoOpenFile58("garden", false, false);
+            m_game.paoOpenFile58("garden", true, false);
             Scene garden = m_game.paoOpenFile55();
             Click(garden.__249(1490), garden.__250(992));
             Walk();

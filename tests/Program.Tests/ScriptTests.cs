@@ -152,6 +152,7 @@ namespace Program.Tests
         public void GoalGuardsItsLeaveScriptAndIgnoresADelayFromAnotherState()
         {
             Sc("goToScene garden").__301();
+            Frame();
             Scene garden = m_game.paoOpenFile55();
             Goal lamp = garden.__238("lamp");
             garden._446.Clear();
@@ -174,6 +175,7 @@ namespace Program.Tests
         public void CellInReturningNonZeroStopsTheWalkerOutsideTheZone()
         {
             Sc("goToScene garden").__301();
+            Frame();
             SceneObj hero = m_game.getActivePlayer()._395;
             hero.__288(1488, 1000, null, true);
             Frames(300);
