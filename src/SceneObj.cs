@@ -787,6 +787,10 @@ public class SceneObj
 			this._546 = string.Empty;
 			this.__294(isWalking);
 		}
+		else if (isWalking)
+		{
+			this.__274(this._500);
+		}
 	}
 	
 	public void Stop()

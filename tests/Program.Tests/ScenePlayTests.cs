@@ -246,6 +246,14 @@ namespace Program.Tests
             Assert.Equal((300000, 950000), (Hero._542, Hero._543));
             Assert.Null(m_game._207.dialog);
 
+            // Clicked while he walks, he stops where he is, in his stop animation, facing his way.
+            Click(1000, 950);
+            Assert.Equal("WALK", Hero._44.name);
+            Click(1500, 830);
+            int x = Hero._542;
+            Frames(10);
+            Assert.Equal((x, "STOP", AnimDir.RIGHT), (Hero._542, Hero._44.name, Hero._41));
+
             // The puddle's CELLIN returns 1: the hero is put back in the cell before it.
             m_game.paoOpenFile58("garden", true, false);
             Scene garden = m_game.paoOpenFile55();
