@@ -51,7 +51,7 @@ public static class Host
                     Frame(() => { Input.mousePosition = new Vector3(x, Screen.height - y, 0f); Input.SetMouseButton(button, true); });
                     Frame(() => Input.SetMouseButton(button, false));
                     break;
-                case "key" when Enum.TryParse(args[i + 1], out KeyCode key):
+                case "key" when i + 1 < args.Length && Enum.TryParse(args[i + 1], out KeyCode key):
                     step += " " + args[++i];
                     Frame(() => Input.SetKey(key, true));
                     Frame(() => Input.SetKey(key, false));

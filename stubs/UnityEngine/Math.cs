@@ -62,18 +62,28 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
     }
 
-    // Nothing is drawn, so rotations and matrices keep no values.
     public struct Quaternion
     {
-        public static Quaternion identity { get { return new Quaternion(); } }
+        public float x, y, z, w;
+
+        public static Quaternion identity { get { return new Quaternion { w = 1f }; } }
     }
 
+    // mRC: row R, column C.
     public struct Matrix4x4
     {
-        public static Matrix4x4 identity { get { return new Matrix4x4(); } }
+        public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
 
+        public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
+
+        // Translation * rotation * scale.
         public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
         {
+            float x = q.x, y = q.y, z = q.z, w = q.w;
+            m00 = (1f - 2f * (y * y + z * z)) * s.x; m01 = 2f * (x * y - z * w) * s.y; m02 = 2f * (x * z + y * w) * s.z; m03 = pos.x;
+            m10 = 2f * (x * y + z * w) * s.x; m11 = (1f - 2f * (x * x + z * z)) * s.y; m12 = 2f * (y * z - x * w) * s.z; m13 = pos.y;
+            m20 = 2f * (x * z - y * w) * s.x; m21 = 2f * (y * z + x * w) * s.y; m22 = (1f - 2f * (x * x + y * y)) * s.z; m23 = pos.z;
+            m30 = 0f; m31 = 0f; m32 = 0f; m33 = 1f;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: shaders, textures, render targets, materials, meshes, Graphics and GL.
-// Nothing is drawn: objects keep what the code reads back from them and the draw and clear calls are counted.
+// Nothing is drawn: objects keep what the code reads back from them and the draw calls are counted.
 // Not Unity's code; only the members this project calls.
 namespace UnityEngine
 {
@@ -129,11 +129,8 @@ namespace UnityEngine
 
     public static class GL
     {
-        public static int clearCount;
-
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
         {
-            clearCount++;
         }
     }
 }

@@ -134,6 +134,7 @@ namespace Program.Tests
             Assert.Equal(left, Choices());
             Choose("Bye.");
             Until(() => !Menu.paoIsValid());
+            // Talked to again from the owl's approach cell, where the hero already stands.
             Talk();
             SkipToChoices();
             Assert.Equal(left, Choices());

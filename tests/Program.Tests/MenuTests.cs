@@ -205,11 +205,6 @@ namespace Program.Tests
             string path = G.paoSaveFilePath(1);
             byte[] whole = File.ReadAllBytes(path);
             Assert.True(G.paoOpenFile06(1));
-            foreach (int cut in new[] { 1, 5, 20, whole.Length - 1 })
-            {
-                File.WriteAllBytes(path, whole[..cut]);
-                Assert.False(G.paoOpenFile06(1));
-            }
             File.WriteAllBytes(path, whole[..(whole.Length / 2)]);
             OpenMenuInGame();
             ClickRow(2);

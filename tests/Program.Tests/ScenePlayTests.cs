@@ -51,12 +51,7 @@ namespace Program.Tests
         // Adds an event whose script is the given lines.
         static UserEvent[] With(UserEvent[] events, int type, string param1, string param2, params string[] lines)
         {
-            UserEvent e = new UserEvent { type = type, objectName = param1, targetName = param2 };
-            foreach (string line in lines)
-            {
-                string[] words = line.Split(' ');
-                e.paoScript.m_instructions.Add(new Instruction { _561 = words[0], extraArrNames = words[1..] });
-            }
+            UserEvent e = new UserEvent { type = type, objectName = param1, targetName = param2, paoScript = Sc(lines) };
             return new List<UserEvent>(events) { e }.ToArray();
         }
 

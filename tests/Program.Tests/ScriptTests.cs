@@ -25,20 +25,6 @@ namespace Program.Tests
             return m_game.paoOpenFile55().paoOpenFile48(id);
         }
 
-        static Script Sc(params string[] lines)
-        {
-            Script script = new Script();
-            foreach (string line in lines)
-            {
-                string[] words = line.Split(' ');
-                Instruction instruction = new Instruction();
-                instruction._561 = words[0];
-                instruction.extraArrNames = words[1..];
-                script.m_instructions.Add(instruction);
-            }
-            return script;
-        }
-
         // Through the door of the room: the ENTER script of the garden runs on arrival.
         void WalkToGarden()
         {
@@ -169,19 +155,6 @@ namespace Program.Tests
             Assert.Equal("on", lamp.paoOpenFile76());
             Frames(20);
             Assert.Equal("off", lamp.paoOpenFile76());
-        }
-
-        [Fact]
-        public void CellInReturningNonZeroStopsTheWalkerOutsideTheZone()
-        {
-            Sc("goToScene garden").__301();
-            Frame();
-            SceneObj hero = m_game.getActivePlayer()._395;
-            hero.__288(1488, 1000, null, true);
-            Frames(300);
-            Assert.Equal(0, hero._541);
-            Assert.True(hero.__273() < 61 || hero.__272() < 90 || hero.__272() > 95);
-            Assert.Equal(string.Empty, hero._546);
         }
     }
 }

@@ -116,6 +116,18 @@ namespace Program.Tests
             Frames(30);
         }
 
+        // A script of these lines, each a command and its words.
+        public static Script Sc(params string[] lines)
+        {
+            Script script = new Script();
+            foreach (string line in lines)
+            {
+                string[] words = line.Split(' ');
+                script.m_instructions.Add(new Instruction { _561 = words[0], extraArrNames = words[1..] });
+            }
+            return script;
+        }
+
         // Clicks the shown dialog choice with this text once the dialog takes input again.
         public void Choose(string text)
         {
@@ -152,9 +164,7 @@ namespace Program.Tests
                 float[] splash = G.paoGameReference.paoSplashScreenRelatedFloats;
                 int frames = (int)((splash[0] + splash[1] + 10f) * 30f);
                 host.Until(() => menu.m_id == MenuGame.ID_MAIN, frames);
-                Assert.True(menu.paoListMenuItems.Count >= 7);
-                Assert.Equal(string.Empty, menu.paoListMenuItems[0]);
-                Assert.Equal(Localization.term01.paoText(), menu.paoListMenuItems[1]);
+                Assert.Equal(new[] { "", "Start game", "Load", "", "Options", "Help", "Credits", "Quit" }, menu.paoListMenuItems);
                 Assert.Null(G.m_pao_spriteForMissingObbError);
             }
         }
