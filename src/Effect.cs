@@ -28,16 +28,16 @@ public class Effect
 
     public void paoSetupEffect(Asset asset)
     {
-        // A count of 0 leaves paoSpriteMaterial and paoEffectArray null, so GetItemCount returns
-        // 0.
+        // A count of 0 leaves paoEffectArray null, so GetItemCount returns 0 and the texture is
+        // drawn through paoSpriteMaterial as it is.
         int size = asset.paoReadDataInt16();
+
+        paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.ALPHAPOST));
+        paoSpriteMaterial.color = new Color(1, 1, 1, 1);
         if (size == 0)
         {
             return;
         }
-
-        paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.ALPHAPOST));
-        paoSpriteMaterial.color = new Color(1, 1, 1, 1);
 
         paoEffectArray = new EffectItem[size];
 
@@ -92,7 +92,11 @@ public class Effect
 
     public void paoFormatText(Texture texture, Rectangle rc, bool isSprite)
     {
-        if (GetItemCount() <= 1)
+        if (GetItemCount() == 0)
+        {
+            pao_assignMaterial(texture, rc, false, -1);
+        }
+        else if (GetItemCount() == 1)
         {
             paoEffectArray[0].paoFormatText(texture, rc, isSprite);
         }

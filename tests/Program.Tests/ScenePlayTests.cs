@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 
 namespace Program.Tests
@@ -58,6 +59,14 @@ namespace Program.Tests
         [Fact]
         public void HeroWalksAroundTheWallAndTheWideSceneScrolls()
         {
+            // An effect without items draws the room as it is.
+            string noItems = Path.Combine(saves, "noItems");
+            File.WriteAllBytes(noItems, new byte[2]);
+            Scene room = m_game.paoOpenFile55();
+            room._449 = new Effect();
+            room._449.paoSetupEffect(G.paoLoadAsset(noItems, true));
+            Frame();
+
             float nearScale = Hero.m_pao_spriteSize;
             Click(1030, 855);
             Assert.Equal("WALK", Hero._44.name);
