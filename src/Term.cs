@@ -21,7 +21,7 @@ public class Term {
                 num = num2 + 1;
             } else {
                 text = text.Substring(0, num) + variable.value + text.Substring(num2 + 1);
-                num = variable.value.Length + 1;
+                num += variable.value.Length;
             }
         }
         num = 0;
@@ -36,7 +36,7 @@ public class Term {
             } else {
                 string text2 = obj.paoCaption.paoText();
                 text = text.Substring(0, num) + text2 + text.Substring(num3 + 1);
-                num = text2.Length + 1;
+                num += text2.Length;
             }
         }
         string[] array = text.Split(new char[] {

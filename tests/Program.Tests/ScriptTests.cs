@@ -118,6 +118,12 @@ namespace Program.Tests
             Click(350, 350);
             Frames(40);
             Assert.Equal("Window: rain", window.paoCaption.paoText());
+
+            // Placeholders side by side are each replaced.
+            window.paoCaption.texts[m_game._210] = "{weather}{weather}";
+            Assert.Equal("rainrain", window.paoCaption.paoText());
+            window.paoCaption.texts[m_game._210] = "[hero][hero]";
+            Assert.Equal("HeroHero", window.paoCaption.paoText());
         }
 
         [Fact]
