@@ -111,7 +111,8 @@ public class MenuGame : Menu
 
         m_isIntro = intro;
         m_disableSave = disableSave;
-        _338 = false;
+        // A forced rebuild of the same screen keeps a screen change that waits for apply.
+        _338 = force && _338;
 
         this.m_id = id;
         // Hides the options indicator on every screen change.
@@ -667,8 +668,8 @@ public class MenuGame : Menu
                             case 1:
                             case 2:
                                 // Clicking the right picture picks the index one past _341. A
-                                // chapter can be picked only if its index is at most
-                                // m_optionNewgame, or if _181 is set. A _193 entry of 0 for that
+                                // chapter can be picked only if it has a picture and its index is
+                                // at most m_optionNewgame, or if _181 is set. A _193 entry of 0 for that
                                 // chapter takes the __203 path instead of __32.
                                 int temp_index = _341;
 
@@ -677,7 +678,7 @@ public class MenuGame : Menu
                                     temp_index++;
                                 }
 
-                                if (temp_index <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181)
+                                if (temp_index < G.paoGameReference._192 && (temp_index <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181))
                                 {
                                     if (G.paoGameReference._193[temp_index] == 0)
                                     {

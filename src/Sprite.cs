@@ -19,6 +19,9 @@ public class Sprite {
             if (this.fileName.Length == 0) {
                 return;
             }
+            Asset file = G.paoLoadAsset(this.fileName, true);
+            array = file.paoReadDataByteArray(file.paoGetFileLength());
+            file.Close();
         } else if (G.paoGameReference.paoOpenFile17()) {
             asset.paoSetFilePosition(this.fileOffset);
             array = asset.paoReadDataByteArray(this.m_paoFileLength);

@@ -106,13 +106,24 @@ namespace Program.Tests
             ClickRow(4);
             Assert.Equal(shown, Menu.optionsValuesText.ToArray());
             Assert.Equal(labels, Menu.paoListMenuItems.ToArray());
+
+            // Full screen waits for apply, also when the text language rebuilt the screen.
+            ClickRow(10);
+            ClickRow(1);
+            Assert.NotEqual(m_game._220, Screen.fullScreen);
+            ClickRow(11);
+            Assert.Equal(m_game._220, Screen.fullScreen);
         }
 
         [Fact]
         public void SecondChapterOpensWhenItsBoxIsDone()
         {
+            // A picture named by its file, not by an offset in the graphics file.
+            m_game._194[0].fileName = Path.Combine(Application.dataPath, "Resources", "Textures", "loading.png");
+            m_game._194[0].fileOffset = 0;
             ClickRow(1);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
+            Assert.Equal(256, m_game._194[0].paoTexture2D.width);
             Assert.Equal(0, m_game.m_optionNewgame);
             ClickPicture(2);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
