@@ -1298,7 +1298,7 @@ public class SceneObj
 		bool finished = false;
 		if (nextFrame)
 		{
-			if (anim._377 != PROFILE.NEUTRAL)
+			if (anim._377 != PROFILE.NONE)
 			{
 				this.__297();
 			}
@@ -1481,6 +1481,7 @@ public class SceneObj
 				if (this._512.Count > this.pao_currentObject._355)
 				{
 					this._512.RemoveRange(this.pao_currentObject._355, this._512.Count - this.pao_currentObject._355);
+					this._513.RemoveRange(this.pao_currentObject._355, this._513.Count - this.pao_currentObject._355);
 				}
 				this._514 = (float)G.paoGameReference._24;
 			}
@@ -1688,7 +1689,7 @@ public class SceneObj
 			rectangle2 = rectangle;
 		}
 		int posY = this.__269();
-		this._515 = (this._488 ? posY : posY);
+		this._515 = (this._488 ? this.y : posY);
 		int screenX = this.paoScene.__243(this.__268());
 		int screenY = this.paoScene.__244(posY);
 		this.m_pao_spriteSize = this.__286(this._515);
@@ -1768,11 +1769,11 @@ public class SceneObj
 		for (int i = 0; i < count; i++)
 		{
 			int frame = segmentIndex * segment + G.__90(segment);
-			if (i > 0 && frame == this._509[i - 1])
+			if (segment > 1 && i > 0 && frame == this._509[i - 1])
 			{
 				i--;
 			}
-			else if (this._44._377 == PROFILE.NEUTRAL && i > 0 && this._509[i - 1] % segment == frame % segment)
+			else if (this._44._377 == PROFILE.NEUTRAL && segment > 1 && i > 0 && this._509[i - 1] % segment == frame % segment)
 			{
 				i--;
 			}

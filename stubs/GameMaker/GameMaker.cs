@@ -392,8 +392,7 @@ public static class GameMaker
 
     static Action[] None = new Action[0];
 
-    // Talk frames: six, because SceneObj.__297 picks random frames within thirds of a direction
-    // and loops forever when a third holds a single frame (3 to 5 frames).
+    // Talk frames: six, two in each third of a direction, where SceneObj.__297 picks random frames.
     static Action[] Talk(Func<int, Action> frame)
     {
         Action[] frames = new Action[6];
@@ -411,8 +410,8 @@ public static class GameMaker
         NoSp();
         N16(Sheet(384, 384, 0xC08040));
         N8();
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir <= BACK ? new[] { Fr(0, 96 * dir, 0, 96, 192) } : None),
-           Anim("WALK", 8, false, PROFILE.NEUTRAL, RIGHT, dir => dir <= BACK ? new[] { Fr(0, 96 * dir, 0, 96, 192), Fr(0, 96 * dir, 192, 96, 192) } : None),
+        N8(Anim("STOP", 1, false, PROFILE.NONE, FRONT, dir => dir <= BACK ? new[] { Fr(0, 96 * dir, 0, 96, 192) } : None),
+           Anim("WALK", 8, false, PROFILE.NONE, RIGHT, dir => dir <= BACK ? new[] { Fr(0, 96 * dir, 0, 96, 192), Fr(0, 96 * dir, 192, 96, 192) } : None),
            Anim("TALK", 8, false, PROFILE.CALM, FRONT, dir => dir <= FRONT ? Talk(i => Fr(0, 96 * dir, 192 * (i % 2), 96, 192)) : None));
         N16();
     }
@@ -424,9 +423,9 @@ public static class GameMaker
         NoSp();
         N16(Sheet(96, 96, 0x806040), Sheet(288, 96, 0x907050, PACKGROUP.FLY));
         N8();
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96) } : None),
+        N8(Anim("STOP", 1, false, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96) } : None),
            Anim("TALK", 6, false, PROFILE.CALM, FRONT, dir => dir == FRONT ? Talk(i => Fr(1, 96 * (i % 3), 0, 96, 96)) : None, 1),
-           Anim("HOOT", 4, true, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96), Fr(0, 0, 0, 96, 96) } : None));
+           Anim("HOOT", 4, true, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 96, 96), Fr(0, 0, 0, 96, 96) } : None));
         N16();
     }
 
@@ -440,7 +439,7 @@ public static class GameMaker
         byte[] mask = new byte[64 * 64 / 8];
         Array.Fill(mask, (byte)0xFF);
         int maskOffset = Graphic(mask);
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 64, maskOffset) } : None));
+        N8(Anim("STOP", 1, false, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 64, maskOffset) } : None));
         N16();
     }
 
@@ -451,7 +450,7 @@ public static class GameMaker
         NoSp();
         N16(Sheet(160, 128, 0x603010));
         N8(() => { S("lock"); T("Lock", "Serrure"); });
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 160, 128, 0, 60, 40, 40, 40) } : None));
+        N8(Anim("STOP", 1, false, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 160, 128, 0, 60, 40, 40, 40) } : None));
         N16();
     }
 
@@ -462,9 +461,9 @@ public static class GameMaker
         NoSp();
         N16(Sheet(128, 128, 0xFFE080));
         N8();
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128) } : None),
-           Anim("ON", 4, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None),
-           Anim("SWITCH", 1, true, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None));
+        N8(Anim("STOP", 1, false, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128) } : None),
+           Anim("ON", 4, false, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None),
+           Anim("SWITCH", 1, true, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 64, 128), Fr(0, 64, 0, 64, 128) } : None));
         N16();
     }
 
@@ -475,7 +474,7 @@ public static class GameMaker
         NoSp();
         N16(Sheet(32, 32, 0xFFFF80));
         N8();
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 32, 32) } : None));
+        N8(Anim("STOP", 1, false, PROFILE.NONE, FRONT, dir => dir == FRONT ? new[] { Fr(0, 0, 0, 32, 32) } : None));
         N16();
     }
 
@@ -486,8 +485,8 @@ public static class GameMaker
         NoSp();
         N16(Sheet(128, 128, 0x404040, PACKGROUP.SCN, "garden"));
         N8();
-        N8(Anim("STOP", 1, false, PROFILE.NEUTRAL, RIGHT, dir => dir <= RIGHT ? new[] { Fr(0, 64 * dir, 0, 64, 64) } : None),
-           Anim("WALK", 8, false, PROFILE.NEUTRAL, RIGHT, dir => dir <= RIGHT ? new[] { Fr(0, 64 * dir, 0, 64, 64), Fr(0, 64 * dir, 64, 64, 64) } : None));
+        N8(Anim("STOP", 1, false, PROFILE.NONE, RIGHT, dir => dir <= RIGHT ? new[] { Fr(0, 64 * dir, 0, 64, 64) } : None),
+           Anim("WALK", 8, false, PROFILE.NONE, RIGHT, dir => dir <= RIGHT ? new[] { Fr(0, 64 * dir, 0, 64, 64), Fr(0, 64 * dir, 64, 64, 64) } : None));
         N16();
     }
 

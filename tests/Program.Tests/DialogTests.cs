@@ -125,6 +125,10 @@ namespace Program.Tests
         [Fact]
         public void DialogRules()
         {
+            // The owl talks with the neutral profile and one frame in each third of its talk.
+            Anim talk = m_game.paoOpenFile48("owl").__206("TALK");
+            talk._377 = PROFILE.NEUTRAL;
+            talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..3];
             StartAndTalk();
 
             // An exhausted branch is hidden; a never-hidden one stays; leaving closes the band.

@@ -70,6 +70,8 @@ namespace Program.Tests
             float nearScale = Hero.m_pao_spriteSize;
             Click(1030, 855);
             Assert.Equal("WALK", Hero._44.name);
+            Frames(5);
+            Assert.Equal(1, Hero._25);
             HashSet<int> dirs = new HashSet<int>();
             List<(int, int)> cells = Walk(dirs);
             Assert.Contains(cells, c => c.Item1 >= 58 && c.Item1 <= 61);
@@ -78,6 +80,10 @@ namespace Program.Tests
             Assert.Equal("STOP", Hero._44.name);
             Assert.Superset(new HashSet<int> { AnimDir.RIGHT, AnimDir.BACK }, dirs);
             Assert.True(Hero.m_pao_spriteSize < nearScale);
+            // With a fixed depth he keeps the size of his place in the scene.
+            Hero._488 = true;
+            Frame();
+            Assert.Equal(nearScale, Hero.m_pao_spriteSize);
 
             m_game.paoOpenFile58("garden", true, false);
             Scene garden = m_game.paoOpenFile55();

@@ -80,6 +80,7 @@ namespace Program.Tests
         {
             WalkToGarden();
             SceneObj firefly = Obj("firefly");
+            firefly.pao_currentObject._353 = true;
             Scene garden = m_game.paoOpenFile55();
             bool atTree = false, atEnd = false, backAtStart = false;
             float maskAlpha = 1f;
@@ -96,6 +97,8 @@ namespace Program.Tests
                 }
             }
             Assert.True(atTree && atEnd && backAtStart);
+            // Its trail keeps the last frames and their places alone.
+            Assert.Equal(new[] { 8, 8 }, new[] { firefly._512.Count, firefly._513.Count });
             Assert.True(maskAlpha < 0.5f);
             Assert.False(garden._424[0].IsVisible());
 
