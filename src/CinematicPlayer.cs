@@ -98,12 +98,14 @@ public class CinematicPlayer
         // frame count as int32.
         if (m_asset.pao_readDataInt() != 65 || m_asset.pao_readDataInt() != 71 || m_asset.pao_readDataInt() != 69 || m_asset.pao_readDataInt() != 86)
         {
+            m_asset.Close();
             CompleteBox(box);
             return false;
         }
 
         if (m_asset.pao_readDataInt() != 1)
         {
+            m_asset.Close();
             CompleteBox(box);
             return false;
         }
@@ -163,7 +165,10 @@ public class CinematicPlayer
     {
         m_cinematic = null;
         m_box = null;
+        G.objectDestroyImmediate(paoSpriteMaterial);
         paoSpriteMaterial = null;
+        G.objectDestroyImmediate(paoTexture2D);
+        paoTexture2D = null;
         m_asset.Close();
         m_sound.Stop();
         m_waitingForSound = false;

@@ -168,11 +168,13 @@ public class FontType
         //---------------------------------------------------
         //
         for (int i = 0; i < 2; i++) { 
+            G.objectDestroyImmediate(meshes[i]);
             meshes[i] = null;
         }
         //
         //---------------------------------------------------
         //
+        G.objectDestroyImmediate(backgroundOfText);
         backgroundOfText = null;
         //
         //---------------------------------------------------

@@ -94,7 +94,12 @@ public class Sentence
                 catch
                 {
                     Debug.Log("index = " + index);
-                    Debug.Log("_4[index - 1] = " + m_children[index - 1].paoScript);
+                    if (index > 0)
+                    {
+                        Debug.Log("_4[index - 1] = " + m_children[index - 1].paoScript);
+                    }
+                    // The rest of the stream can't be read in step, so the load stops here.
+                    throw;
                 }
             }
         }
