@@ -52,6 +52,7 @@ public class Effect
 
     public void Release()
     {
+        G.objectDestroyImmediate(paoSpriteMaterial);
         paoSpriteMaterial = null;
 
         if (paoEffectArray != null)

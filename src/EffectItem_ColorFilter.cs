@@ -27,7 +27,9 @@ public class EffectItem_ColorFilter : EffectItem
 
 	public override void cleanMemory ()
 	{ 
+        G.objectDestroyImmediate(paoSpriteMaterial);
         paoSpriteMaterial = null;
+        G.objectDestroyImmediate(material_grayscale);
         material_grayscale = null;
         
         base.cleanMemory();

@@ -22,6 +22,7 @@ public class EffectItem_Grayscale : EffectItem
 
 	public override void cleanMemory ()
 	{ 
+        G.objectDestroyImmediate(paoSpriteMaterial);
         paoSpriteMaterial = null;
         base.cleanMemory();
     }
