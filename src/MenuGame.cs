@@ -219,11 +219,11 @@ public class MenuGame : Menu
 
                     paoListMenuItems.Add(timeStamp);
                 }
-                // Row 4 goes back to the main menu and row 5 resumes. In the intro, load has no
-                // row 5.
+                // Row 4 goes back to the main menu and row 5 resumes. In the intro, or once the
+                // game has ended (_221), load has no row 5.
                 paoListMenuItems.Add(Localization.term11.paoText());
 
-                if (!intro)
+                if (!intro && !G.paoGameReference._221)
                 {
                     paoListMenuItems.Add(Localization.term12.paoText());
                 }

@@ -48,6 +48,11 @@ namespace Program.Tests
             Click(960, 540);
             Assert.Equal(MenuGame.ID_MAIN, m_game._206.m_id);
             Assert.Equal(string.Empty, m_game._206.paoListMenuItems[0]);
+            // Nor does the load screen offer a return to the ended game.
+            Frames(10);
+            Click(960, 480);
+            Assert.Equal(MenuGame.ID_LOADGAME, m_game._206.m_id);
+            Assert.Equal(5, m_game._206.paoListMenuItems.Count);
         }
 
         [Fact]
