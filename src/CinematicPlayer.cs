@@ -189,7 +189,7 @@ public class CinematicPlayer
 
     public void CompleteBox(Box box)
     {
-        box.m_done = true;
+        box.paoSetDone();
         G.paoGameReference.paoOpenFile73(box.m_cinematicData);
     }
 

@@ -24,6 +24,8 @@ namespace Program.Tests
         [Fact]
         public void NewGameRunsTheScenarioToTheCredits()
         {
+            // The second chapter starts at the cinematic box.
+            m_game._193[1] = 4;
             NewGame();
             Assert.True(Find(1).m_finished && Find(2).m_finished);
             Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
@@ -36,10 +38,11 @@ namespace Program.Tests
             Choose("Thank you. Goodbye.");
             Until(() => m_game.cinematicPlayer.paoIsValid());
             Assert.True(Find(3).m_succeeded);
-            Assert.Equal(1, m_game.m_optionNewgame);
+            Assert.Equal(0, m_game.m_optionNewgame);
 
             Until(() => m_game._206.m_id == MenuGame.ID_CREDITS);
             Assert.True(Find(4).m_finished && Find(5).m_finished);
+            Assert.Equal(1, m_game.m_optionNewgame);
             Assert.True(m_game._221);
             Assert.Null(m_game.paoOpenFile55());
             Assert.False(m_game.isInventoryItemBarVisible);
