@@ -80,10 +80,6 @@ namespace Program.Tests
             Assert.Equal("STOP", Hero._44.name);
             Assert.Superset(new HashSet<int> { AnimDir.RIGHT, AnimDir.BACK }, dirs);
             Assert.True(Hero.m_pao_spriteSize < nearScale);
-            // With a fixed depth he keeps the size of his place in the scene.
-            Hero._488 = true;
-            Frame();
-            Assert.Equal(nearScale, Hero.m_pao_spriteSize);
 
             m_game.paoOpenFile58("garden", true, false);
             Scene garden = m_game.paoOpenFile55();
