@@ -1067,7 +1067,7 @@ public class SceneObj
 			{
 				if (this._541 == 1)
 				{
-					this.__274(this._501);
+					this.__274(this._539 ? this._501 : this._500);
 				}
 			}
 			else
@@ -1075,7 +1075,7 @@ public class SceneObj
 				bool keepDirection = false;
 				if (this._541 == 1)
 				{
-					this.__274(this._501);
+					this.__274(this._539 ? this._501 : this._500);
 				}
 				else if (this.__275() == null || this.__275().name != this._500)
 				{
@@ -1360,6 +1360,7 @@ public class SceneObj
 				}
 				if (finished)
 				{
+					this._529 = false;
 					this.__274(this._500);
 					if (!advancedText && this.__293() && (G.paoGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
 					{
@@ -1739,6 +1740,7 @@ public class SceneObj
 		int segment = animDir.__212() / 3;
 		if (segment == 0)
 		{
+			this._510 = -1;
 			return;
 		}
 		int currentSegment = this._25 / segment;

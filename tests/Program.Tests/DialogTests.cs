@@ -86,9 +86,14 @@ namespace Program.Tests
             Assert.Null(m_game._260);
             Assert.Equal(new[] { "Hello, owl.", "Have you seen anything?", "Bye." }, Choices());
 
+            // Sent off while he speaks, without a walk animation: he glides in his stop animation.
+            SceneObj hero = m_game.getActivePlayer()._395;
+            hero._501 = "GLIDE";
             Choose("Have you seen anything?");
-            Assert.Equal(new[] { "Have you seen anything?" }, Page(m_game.getActivePlayer()._395));
+            Assert.Equal(new[] { "Have you seen anything?" }, Page(hero));
+            Sc("walk hero 300 950").__301();
             Until(() => Owl.__293());
+            Assert.Equal("STOP", hero._44.name);
             Assert.Equal(new[] { "A lamp blinks in the garden." }, Page(Owl));
             Until(() => Menu.showingChoices);
             Assert.Equal(new[] { "Hello, owl.", "Thank you. Goodbye.", "Bye." }, Choices());
@@ -129,7 +134,11 @@ namespace Program.Tests
             Anim talk = m_game.paoOpenFile48("owl").__206("TALK");
             talk._377 = PROFILE.NEUTRAL;
             talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..3];
+            // The greeting plays the owl's once-only HOOT: its pages then move on by themselves.
+            Line(8).m_note = "HOOT";
             StartAndTalk();
+            Until(() => Menu.showingChoices);
+            Line(8).m_note = string.Empty;
 
             // An exhausted branch is hidden; a never-hidden one stays; leaving closes the band.
             Choose("Hello, owl.");
@@ -145,7 +154,9 @@ namespace Program.Tests
             Click(960, 300, 1);
             Assert.False(Menu.paoIsValid());
 
-            // A required choice: neither a right click nor the bar cell leaves.
+            // A required choice: neither a right click nor the bar cell leaves. The talk has two
+            // frames now, too few for thirds.
+            talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..2];
             m_game.paoDialogArray[0].paoSubCaption();
             Line(2).m_flagE = true;
             Talk();

@@ -70,8 +70,15 @@ namespace Program.Tests
             float nearScale = Hero.m_pao_spriteSize;
             Click(1030, 855);
             Assert.Equal("WALK", Hero._44.name);
-            Frames(5);
-            Assert.Equal(1, Hero._25);
+            // His walk animation shows its two frames in turn.
+            int last = Hero._25, changes = 0;
+            for (int i = 0; i < 32; i++)
+            {
+                Frame();
+                changes += Hero._25 != last ? 1 : 0;
+                last = Hero._25;
+            }
+            Assert.InRange(changes, 7, 8);
             HashSet<int> dirs = new HashSet<int>();
             List<(int, int)> cells = Walk(dirs);
             Assert.Contains(cells, c => c.Item1 >= 58 && c.Item1 <= 61);
