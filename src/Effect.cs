@@ -34,6 +34,7 @@ public class Effect
 
         paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.ALPHAPOST));
         paoSpriteMaterial.color = new Color(1, 1, 1, 1);
+
         if (size == 0)
         {
             return;

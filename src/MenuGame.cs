@@ -669,8 +669,8 @@ public class MenuGame : Menu
                             case 2:
                                 // Clicking the right picture picks the index one past _341. A
                                 // chapter can be picked only if it has a picture and its index is
-                                // at most m_optionNewgame, or if _181 is set. A _193 entry of 0 for that
-                                // chapter takes the __203 path instead of __32.
+                                // at most m_optionNewgame, or if _181 is set. A _193 entry of 0
+                                // for that chapter takes the __203 path instead of __32.
                                 int temp_index = _341;
 
                                 if (i == 2)

@@ -97,7 +97,7 @@ namespace Program.Tests
                 }
             }
             Assert.True(atTree && atEnd && backAtStart);
-            // Its trail keeps the last frames and their places alone.
+            // Its trail keeps only its last 8 frames and their places.
             Assert.Equal(new[] { 8, 8 }, new[] { firefly._512.Count, firefly._513.Count });
             Assert.True(maskAlpha < 0.5f);
             Assert.False(garden._424[0].IsVisible());
