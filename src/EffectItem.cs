@@ -36,3 +36,9 @@ public class EffectItem
     {
     }
 } 
+
+public enum EFFECT {
+    COLORFILTER,
+    GRAYSCALE,
+    COUNT
+}

@@ -1,5 +1,0 @@
-public enum EFFECT {
-    COLORFILTER,
-    GRAYSCALE,
-    COUNT
-}
