@@ -93,19 +93,19 @@ public static class Host
     static void Print(string step)
     {
         Console.WriteLine("== after " + step + " ==");
-        if (G.m_pao_spriteForMissingObbError != null)
+        if (G.m_spriteForMissingObbError != null)
         {
             Line("data", "missing");
         }
-        if (G.m_isGameLoaded && G.pao_loadingFileStatus.IsBusy() && G.pao_loadingFileStatus._24 > 2)
+        if (G.m_isGameLoaded && G.loadingFileStatus.IsBusy() && G.loadingFileStatus.m_busyTime > 2)
         {
-            Line("loading", (int)(G.pao_loadingFileStatus.m_progress * 100) + "%");
+            Line("loading", (int)(G.loadingFileStatus.m_progress * 100) + "%");
         }
         if (Application.isQuitting)
         {
             Line("quit", "yes");
         }
-        Game game = G.paoGameReference;
+        Game game = G.gameReference;
         if (game == null)
         {
             return;
@@ -123,7 +123,7 @@ public static class Host
                     Line("chapter " + (i + 1), i <= game.m_optionNewgame || game._181 ? "open" : "locked");
                 }
             }
-            if (menu.m_id == MenuGame.ID_HELP && game.paoHelpSprite.paoSpriteMaterial != null)
+            if (menu.m_id == MenuGame.ID_HELP && game.paoHelpSprite.spriteMaterial != null)
             {
                 Line("picture", "help");
             }
@@ -255,7 +255,7 @@ public static class Host
         {
             if (scene._424[i] != null)
             {
-                Line("mask " + i, scene._424[i].IsVisible() ? "alpha " + scene._424[i].sprites[0].paoSpriteMaterial.color.a.ToString("0.##") : "hidden");
+                Line("mask " + i, scene._424[i].IsVisible() ? "alpha " + scene._424[i].sprites[0].spriteMaterial.color.a.ToString("0.##") : "hidden");
             }
         }
     }

@@ -2,7 +2,7 @@
  * Holds one named animation whose direction slots live in _378, indexed by the AnimDir constants;
  * a slot counts as available only if it has frames. __210 and __211 collect the available
  * directions met while stepping from a source position to a target position, downward or upward,
- * wrapping between 0 and 7. Positions come from G.__89, and G.__88 turns each position back into a
+ * wrapping between 0 and 7. Positions come from G.DirToPosition, and G.PositionToDir turns each position back into a
  * slot index.
  */
 using System.Collections.Generic;
@@ -66,12 +66,12 @@ public class Anim
     public List<AnimDir> __210(int idSrc, int idTrg)
     {
         List<AnimDir> list = new List<AnimDir>();
-        int num = G.__89(idSrc);
-        int num2 = G.__89(idTrg);
+        int num = G.DirToPosition(idSrc);
+        int num2 = G.DirToPosition(idTrg);
         int low = (num2 <= num) ? num2 : 0;
         for (int i = num; i >= low; i--)
         {
-            int num3 = G.__88(i);
+            int num3 = G.PositionToDir(i);
             if (this.__208(num3))
             {
                 list.Add(this._378[num3]);
@@ -81,7 +81,7 @@ public class Anim
         {
             for (int i = 7; i >= num2; i--)
             {
-                int num3 = G.__88(i);
+                int num3 = G.PositionToDir(i);
                 if (this.__208(num3))
                 {
                     list.Add(this._378[num3]);
@@ -97,12 +97,12 @@ public class Anim
     public List<AnimDir> __211(int idSrc, int idTrg)
     {
         List<AnimDir> list = new List<AnimDir>();
-        int num = G.__89(idSrc);
-        int num2 = G.__89(idTrg);
+        int num = G.DirToPosition(idSrc);
+        int num2 = G.DirToPosition(idTrg);
         int high = (num2 >= num) ? num2 : 7;
         for (int i = num; i <= high; i++)
         {
-            int num3 = G.__88(i);
+            int num3 = G.PositionToDir(i);
             if (this.__208(num3))
             {
                 list.Add(this._378[num3]);
@@ -112,7 +112,7 @@ public class Anim
         {
             for (int i = 0; i <= num2; i++)
             {
-                int num3 = G.__88(i);
+                int num3 = G.PositionToDir(i);
                 if (this.__208(num3))
                 {
                     list.Add(this._378[num3]);

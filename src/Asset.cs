@@ -1,10 +1,10 @@
 /*
- * Reads little-endian binary fields from either a loose file or a slice of the file G._112. m_pos
- * is kept relative to the slice start. When paoDoesAssetExist is false, every byte is decoded by
- * subtracting an entry of the 128-byte table G._127, chosen by the byte's position. LoadKey fills
+ * Reads little-endian binary fields from either a loose file or a slice of the file G.packPath. m_pos
+ * is kept relative to the slice start. When m_isRaw is false, every byte is decoded by
+ * subtracting an entry of the 128-byte table G.decodingKey, chosen by the byte's position. LoadKey fills
  * that table from the slice's last 256 bytes. Each typed reader re-seeks to m_fileOffset + m_pos
  * before reading, and every read advances m_pos. The structured readers must therefore consume
- * fields in exactly the stored order. Expected use is paoOpenFile, LoadKey when decoding, reads,
+ * fields in exactly the stored order. Expected use is OpenFile, LoadKey when decoding, reads,
  * then Close.
  */
 using System.IO;
@@ -13,14 +13,14 @@ using UnityEngine;
 public class Asset
 {
     /// <summary>
-    /// True returns bytes as stored; false decodes each against G._127, which must already hold the
+    /// True returns bytes as stored; false decodes each against G.decodingKey, which must already hold the
     /// table from LoadKey.
     /// </summary>
-    public bool paoDoesAssetExist;
+    public bool m_isRaw;
 
     private bool m_isValid;
     private int m_pos;
-    private int m_paoFileLength;
+    private int m_fileLength;
     private int m_fileOffset;
     private Stream m_stream;
 
@@ -28,20 +28,20 @@ public class Asset
     {
     }
 
-    public bool paoIsValid()
+    public bool IsValid()
     {
         return m_isValid;
     }
 
     /// <summary>
-    /// A path that is a key in G._113 is read from G._112. The dictionary value indexes G._114 for
-    /// the slice start and G._115 for its length. Any other path is opened as a whole file at
+    /// A path that is a key in G.packIndex is read from G.packPath. The dictionary value indexes G.packOffsets for
+    /// the slice start and G.packLengths for its length. Any other path is opened as a whole file at
     /// offset 0.
     /// </summary>
-    public bool paoOpenFile(string path)
+    public bool OpenFile(string path)
     {
         int offset;
-        if (!G._113.TryGetValue(path, out offset)) 
+        if (!G.packIndex.TryGetValue(path, out offset)) 
         {
             Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
             if (stream == null)
@@ -52,21 +52,21 @@ public class Asset
             m_isValid = true;
             m_fileOffset = 0;
             m_pos = 0;
-            m_paoFileLength = (int)stream.Length;
+            m_fileLength = (int)stream.Length;
             m_stream = stream;
         }
         else 
         {
-            Stream stream = new FileStream(G._112, FileMode.Open, FileAccess.Read);
+            Stream stream = new FileStream(G.packPath, FileMode.Open, FileAccess.Read);
             if (stream == null)
             {
                 return false;
             }
 
             m_isValid = true;
-            m_fileOffset = G._114[offset];
+            m_fileOffset = G.packOffsets[offset];
             m_pos = 0;
-            m_paoFileLength = G._115[offset];
+            m_fileLength = G.packLengths[offset];
             m_stream = stream;
 
             m_stream.Position = m_fileOffset;
@@ -79,7 +79,7 @@ public class Asset
     {
         m_isValid = false;
         m_pos = 0;
-        m_paoFileLength = 0;
+        m_fileLength = 0;
         m_fileOffset = 0;
         if (m_stream != null)
         {
@@ -88,20 +88,20 @@ public class Asset
         }
     }
 
-    public void paoSetFilePosition(int pos)
+    public void SetFilePosition(int pos)
     {
         m_pos = pos;
         m_stream.Position = m_fileOffset + m_pos;
     }
 
-    public int paoGetFilePosition()
+    public int GetFilePosition()
     {
         return m_pos;
     }
 
-    public int paoGetFileLength()
+    public int GetFileLength()
     {
-        return m_paoFileLength;
+        return m_fileLength;
     }
 
     public void LoadKey()
@@ -109,18 +109,18 @@ public class Asset
         // The slice's last 256 bytes are summed in pairs into 128 entries, wrapping at 256: bytes
         // 200 and 100 give 44. The position is then reset to the slice start, so call this before
         // other reads.
-        m_stream.Position = m_fileOffset + m_paoFileLength - 256;
+        m_stream.Position = m_fileOffset + m_fileLength - 256;
         for (int i = 0; i < 128; i++)
         {
-            G._127[i] = (byte)(m_stream.ReadByte() + m_stream.ReadByte());
+            G.decodingKey[i] = (byte)(m_stream.ReadByte() + m_stream.ReadByte());
         }
         m_pos = 0;
         m_stream.Position = m_fileOffset;
     }
 
     /// <summary>
-    /// The position is taken before incrementing, so byte 0 uses G._127[0] and byte 130 uses
-    /// G._127[2]; stored 5 with entry 10 gives 251. Read does not seek, so callers position the
+    /// The position is taken before incrementing, so byte 0 uses G.decodingKey[0] and byte 130 uses
+    /// G.decodingKey[2]; stored 5 with entry 10 gives 251. Read does not seek, so callers position the
     /// stream first. In raw mode, end of stream yields -1.
     /// </summary>
     private int Read()
@@ -128,17 +128,17 @@ public class Asset
         int pos = m_pos;
         m_pos++;
 
-        if (paoDoesAssetExist)
+        if (m_isRaw)
         {
             return m_stream.ReadByte();
         }
         else
         {
-            return (byte)(m_stream.ReadByte() - G._127[pos % 128]);
+            return (byte)(m_stream.ReadByte() - G.decodingKey[pos % 128]);
         }
     }
 
-    public void paoReadDataByteArray(byte[] buffer, int size)
+    public void ReadDataByteArray(byte[] buffer, int size)
     {
         // Decoding runs per byte with each byte's own table entry, so the result matches calling
         // Read size times.
@@ -151,15 +151,15 @@ public class Asset
 
         for (int i = 0; i < size; i++)
         {
-            if (!paoDoesAssetExist)
+            if (!m_isRaw)
             {
-                buffer[i] = (byte)(buffer[i] - G._127[m_pos % 128]);
+                buffer[i] = (byte)(buffer[i] - G.decodingKey[m_pos % 128]);
             }
             m_pos++;
         }
     }
 
-    public bool pao_readDataBool()
+    public bool ReadDataBool()
     {
         if (m_stream.Position != (m_fileOffset + m_pos))
         {
@@ -168,7 +168,7 @@ public class Asset
         return Read() != 0;
     }
 
-    public int pao_readDataUInt()
+    public int ReadDataSByte()
     {
         if (m_stream.Position != (m_fileOffset + m_pos))
         {
@@ -180,7 +180,7 @@ public class Asset
         return (r < 128) ? r : -(256 - r);
     }
 
-    public int pao_readDataInt()
+    public int ReadDataByte()
     {
         if (m_stream.Position != (m_fileOffset + m_pos))
         {
@@ -190,7 +190,7 @@ public class Asset
         return Read();
     }
 
-    public int paoReadDataInt16()
+    public int ReadDataInt16()
     {
         if (m_stream.Position != (m_fileOffset + m_pos))
         {
@@ -203,7 +203,7 @@ public class Asset
         return (short)i;
     }
 
-    public int paoReadDataInt32()
+    public int ReadDataInt32()
     {
         if (m_stream.Position != (m_fileOffset + m_pos))
         {
@@ -217,7 +217,7 @@ public class Asset
         return (int)i;
     }
 
-    public string paoReadDataString()
+    public string ReadDataString()
     {
         try
         {
@@ -246,26 +246,26 @@ public class Asset
         return s;
     }
 
-    public byte[] paoReadDataByteArray(int size)
+    public byte[] ReadDataByteArray(int size)
     {
         byte[] buffer = new byte[size];
-        paoReadDataByteArray(buffer, size);
+        ReadDataByteArray(buffer, size);
         return buffer;
     }
 
-    public MemoryStream paoReadMemoryStream(int size)
+    public MemoryStream ReadMemoryStream(int size)
     {
         MemoryStream memory = new MemoryStream();
         memory.SetLength(size);
 
-        // Copies in 1024-byte chunks through the shared buffer G._126, which must hold at least
+        // Copies in 1024-byte chunks through the shared buffer G.readBuffer, which must hold at least
         // 1024 bytes and is overwritten. Size 2500 reads 1024, 1024 and 452. The stream is rewound
         // so the caller reads from its start.
         for (int i = 0; i < size; i += 1024)
         {
             int length = i + 1024 <= size ? 1024 : size - i;
-            paoReadDataByteArray(G._126, length);
-            memory.Write(G._126, 0, length);
+            ReadDataByteArray(G.readBuffer, length);
+            memory.Write(G.readBuffer, 0, length);
         }
 
         memory.Seek(0, SeekOrigin.Begin);
@@ -273,95 +273,95 @@ public class Asset
         return memory;
     }
 
-	public Term paoReadDataTerm()
+	public Term ReadDataTerm()
 	{
 		Term term = new Term();
-		// Reads one string per entry of G.paoGameReference._182, into the matching slot of _583.
-		for (int i=0; i<G.paoGameReference._182.Length; i++)
+		// Reads one string per entry of G.gameReference._182, into the matching slot of _583.
+		for (int i=0; i<G.gameReference._182.Length; i++)
 		{
-            term.texts[i] = paoReadDataString();
+            term.texts[i] = ReadDataString();
 		}
 		return term;
 	}
 
-    public Color paoReadColor(int defRed = 255, int defGreen = 255, int defBlue = 255)
+    public Color ReadColor(int defRed = 255, int defGreen = 255, int defBlue = 255)
     {
-        return G.__92(paoReadDataString(), defRed, defGreen, defBlue);
+        return G.ParseColor(ReadDataString(), defRed, defGreen, defBlue);
     }
     
-    public Script paoReadScript()
+    public Script ReadScript()
     {
         Script script = new Script();
         script.paoReadScript(this);
         return script;
     }
 
-    public Sprite paoCreateSprite()
+    public Sprite ReadSprite()
     {
         // Layout is an int32 size; size 0 returns null with nothing more read, otherwise two more
         // int32 values follow. Size -1 then takes two int16 values and a string. Any other size
         // stores size, offset and the third value, then two int16 values.
-        int fileSize = paoReadDataInt32();
+        int fileSize = ReadDataInt32();
         if (fileSize == 0)
         {
             return null;
         }
 
-        int offsetInParentFile = paoReadDataInt32();
-        int terminalStringLength = paoReadDataInt32();
+        int alternativeLength = ReadDataInt32();
+        int fileOffset = ReadDataInt32();
 
         Sprite sprite = new Sprite();
         if (fileSize == -1)
         {
-            sprite._579 = paoReadDataInt16();
-            sprite._580 = paoReadDataInt16();
-            sprite.fileName = paoReadDataString();
+            sprite.textureWidth = ReadDataInt16();
+            sprite.textureHeight = ReadDataInt16();
+            sprite.fileName = ReadDataString();
         }
         else
         {
-            sprite.fileOffset = terminalStringLength;
-            sprite.m_paoFileLength = fileSize;
-            sprite.alternativeLength = offsetInParentFile;
-            sprite._579 = paoReadDataInt16();
-            sprite._580 = paoReadDataInt16();
+            sprite.fileOffset = fileOffset;
+            sprite.fileLength = fileSize;
+            sprite.alternativeLength = alternativeLength;
+            sprite.textureWidth = ReadDataInt16();
+            sprite.textureHeight = ReadDataInt16();
         }
         return sprite;
     }
 
-    public BackgroundSprite paoReadBackgroundSprite()
+    public BackgroundSprite ReadBackgroundSprite()
     {
         int i,j;
 
         // Layout is a count byte (0 returns null with nothing more read), two bytes, two int16
         // sizes, then count sprite records.
-        j = pao_readDataInt();
+        j = ReadDataByte();
         if (j == 0) {
             return null;
         }
 
         BackgroundSprite backgroundSprite = new BackgroundSprite();
-        backgroundSprite.tileRows = pao_readDataInt(); // offset colum
-        backgroundSprite.tileColumns = pao_readDataInt(); // offset row
-        backgroundSprite.width = paoReadDataInt16(); // full image width
-        backgroundSprite.height = paoReadDataInt16(); // full image height
+        backgroundSprite.tileRows = ReadDataByte(); // offset colum
+        backgroundSprite.tileColumns = ReadDataByte(); // offset row
+        backgroundSprite.width = ReadDataInt16(); // full image width
+        backgroundSprite.height = ReadDataInt16(); // full image height
         backgroundSprite.sprites = new Sprite[j];
 
         for (i=0; i<j; i++) {
-            backgroundSprite.sprites[i] = paoCreateSprite();
+            backgroundSprite.sprites[i] = ReadSprite();
         }
 
         return backgroundSprite;
     }
 
-    public Mask paoReadMask()
+    public Mask ReadMask()
     {
-        int fileSize = paoReadDataInt32();
+        int fileSize = ReadDataInt32();
         if (fileSize == 0)
         {
             return null;
         }
 
-        int offsetInParentFile = paoReadDataInt32();
+        int offsetInParentFile = ReadDataInt32();
 
         Mask mask = new Mask
         {
@@ -372,7 +372,7 @@ public class Asset
         return mask;
     }
 
-    public Sound paoReadSound(Sound.TYPE type)
+    public Sound ReadSound(Sound.TYPE type)
     {
         Sound sound = new Sound(type);
 
@@ -380,43 +380,43 @@ public class Asset
         {
             case Sound.TYPE.SFX:
             {
-                sound.fileOffset = paoReadDataInt32();
-                sound.m_paoFileLength = paoReadDataInt32();
-                sound.name = paoReadDataString();
+                sound.fileOffset = ReadDataInt32();
+                sound.fileLength = ReadDataInt32();
+                sound.name = ReadDataString();
 
                 // The skip count moves the start forward and shortens the length: offset 1000,
                 // length 5044 and skip 44 become 1044 and 5000.
-                int bytesToAddToOffset = paoReadDataInt32();
-                int remaining = sound.m_paoFileLength - bytesToAddToOffset;
+                int bytesToAddToOffset = ReadDataInt32();
+                int remaining = sound.fileLength - bytesToAddToOffset;
                 sound.fileOffset += bytesToAddToOffset;
-                sound.m_paoFileLength = remaining;
+                sound.fileLength = remaining;
 
-                sound.pao_isStereo = paoReadDataInt32() == 2;
-                sound.pao_SFXSampleRate = paoReadDataInt32();
-                sound.is16Bit = paoReadDataInt32() == 16;
+                sound.isStereo = ReadDataInt32() == 2;
+                sound.sfxSampleRate = ReadDataInt32();
+                sound.is16Bit = ReadDataInt32() == 16;
 
-                // _575 multiplies a factor of 2 for stereo and 2 for 16-bit; _576 holds only the
+                // bytesPerFrame multiplies a factor of 2 for stereo and 2 for 16-bit; bytesPerSample holds only the
                 // 16-bit factor. Stereo 16-bit gives 4 and 2, so 5000 remaining bytes make
-                // pao_length 1250.
-                sound.optionA = 1;
-                sound.optionB = 1;
-                if (sound.pao_isStereo)
+                // sampleCount 1250.
+                sound.bytesPerFrame = 1;
+                sound.bytesPerSample = 1;
+                if (sound.isStereo)
                 {
-                    sound.optionA *= 2;
+                    sound.bytesPerFrame *= 2;
                 }
                 if (sound.is16Bit)
                 {
-                    sound.optionA *= 2;
-                    sound.optionB *= 2;
+                    sound.bytesPerFrame *= 2;
+                    sound.bytesPerSample *= 2;
                 }
 
-                sound.pao_length = remaining / sound.optionA;
+                sound.sampleCount = remaining / sound.bytesPerFrame;
             }
             break;
 
             default:
             {
-                sound.name = paoReadDataString();
+                sound.name = ReadDataString();
             }
             break;
         }

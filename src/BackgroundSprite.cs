@@ -4,14 +4,14 @@ public class BackgroundSprite {
     public int width;
     public int height;
     public Sprite[] sprites;
-    public void paoRead(Asset asset) {
+    public void Read(Asset asset) {
         for (int i = 0; i < this.sprites.Length; i++) {
-            this.sprites[i].paoRead(asset);
+            this.sprites[i].Read(asset);
         }
     }
-    public void paoDestroySprite() {
+    public void Unload() {
         for (int i = 0; i < this.sprites.Length; i++) {
-            this.sprites[i].paoDestroySprite();
+            this.sprites[i].Unload();
         }
     }
     public int GetSpriteCount() {

@@ -1,7 +1,7 @@
 /*
- * Unity camera hooks that drive the game. Update calls G.paoGameReference.__28 only once
- * G.m_isGameLoaded is set and G.pao_loadingFileStatus is not busy. After each render, OnPostRender
- * either paints a loading screen or calls paoOpenFile74. If G.m_pao_spriteForMissingObbError is
+ * Unity camera hooks that drive the game. Update calls G.gameReference.Update only once
+ * G.m_isGameLoaded is set and G.loadingFileStatus is not busy. After each render, OnPostRender
+ * either paints a loading screen or calls paoOpenFile74. If G.m_spriteForMissingObbError is
  * set, it then covers everything with that sprite. Pausing is forwarded to paoOpenFile75.
  */
 using UnityEngine;
@@ -20,10 +20,10 @@ public class CameraBehavior : MonoBehaviour
     {
         if (G.m_isGameLoaded)
         {
-            G.pao_loadingFileStatus.__28();
-            if (!G.pao_loadingFileStatus.IsBusy())
+            G.loadingFileStatus.Update();
+            if (!G.loadingFileStatus.IsBusy())
             {
-                G.paoGameReference.__28();
+                G.gameReference.__28();
             }
         }
     }
@@ -36,49 +36,49 @@ public class CameraBehavior : MonoBehaviour
     {
         if (G.m_isGameLoaded)
         {
-            // Busy with _24 at 2 or less still takes the else branch, so paoOpenFile74 runs
+            // Busy with m_busyTime at 2 or less still takes the else branch, so paoOpenFile74 runs
             // instead of the loading screen.
-            if (G.pao_loadingFileStatus.IsBusy() && G.pao_loadingFileStatus._24 > 2)
+            if (G.loadingFileStatus.IsBusy() && G.loadingFileStatus.m_busyTime > 2)
             {
                 // Truncates, e.g. m_progress 0.456 gives "45%".
-                string loadingProgress = ((int)(G.pao_loadingFileStatus.m_progress * 100)).ToString() + "%";
-                Rectangle rc = new Rectangle(G.paoGameReference.paoScreenArea.width / 2 - 128, G.paoGameReference.paoScreenArea.height / 2 - 128, 256, 256);
+                string loadingProgress = ((int)(G.loadingFileStatus.m_progress * 100)).ToString() + "%";
+                Rectangle rc = new Rectangle(G.gameReference.paoScreenArea.width / 2 - 128, G.gameReference.paoScreenArea.height / 2 - 128, 256, 256);
 
                 GL.Clear(true, true, Color.black);
 
-                G.paoGraphicDevice.DrawSprite(G.paoLoadingLabel.paoSpriteMaterial, rc, 1);
+                G.graphicDevice.DrawSprite(G.loadingSprite.spriteMaterial, rc, 1);
 
-                G.m_paoFontType.paoFormatText(loadingProgress,
-                    G.paoGameReference.paoScreenArea.width / 2 - G.m_paoFontType.GetTextSize(loadingProgress).x / 2,
+                G.m_fontType.paoFormatText(loadingProgress,
+                    G.gameReference.paoScreenArea.width / 2 - G.m_fontType.GetTextSize(loadingProgress).x / 2,
                     rc.Bottom(),
                     Color.white,
                     1);
             }
             else
             {
-                G.paoGameReference.paoOpenFile74();
+                G.gameReference.paoOpenFile74();
             }
         }
 
-        if ((G.paoGraphicDevice != null) && (G.m_pao_spriteForMissingObbError != null))
+        if ((G.graphicDevice != null) && (G.m_spriteForMissingObbError != null))
         {
-            Rectangle rc = G.pao_screenView;
+            Rectangle rc = G.screenView;
             int size = rc.height;
             // A square as tall as the view and centred: on 1920×1080 it is (420, 0, 1080, 1080).
             rc = new Rectangle(rc.width / 2 - size / 2, rc.height / 2 - size / 2, size, size);
 
             GL.Clear(true, true, Color.black);
 
-            G.paoGraphicDevice.paoOpenFile86(rc);
-            G.paoGraphicDevice.pao_assignMaterial(G.m_pao_spriteForMissingObbError.paoSpriteMaterial, 1);
+            G.graphicDevice.paoOpenFile86(rc);
+            G.graphicDevice.pao_assignMaterial(G.m_spriteForMissingObbError.spriteMaterial, 1);
         }
     }
 
     void OnApplicationPause(bool pause)
     {
-        if (G.paoGameReference != null)
+        if (G.gameReference != null)
         {
-            G.paoGameReference.paoOpenFile75(pause);
+            G.gameReference.paoOpenFile75(pause);
         }
     }
 }

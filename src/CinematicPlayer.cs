@@ -1,6 +1,6 @@
 /*
  * Plays a frame-by-frame video file read through an Asset, with its soundtrack and subtitles.
- * paoPlay checks the header, decodes the first image into paoTexture2D and starts the soundtrack.
+ * Play checks the header, decodes the first image into paoTexture2D and starts the soundtrack.
  * If the soundtrack starts, m_waitingForSound holds playback until Update sees m_sound._570 set.
  * Update then turns audio time or an accumulated clock into a frame number and decodes images in
  * sequence from the stream. paoShow draws the current image. Whether playback ends or fails,
@@ -39,7 +39,7 @@ public class CinematicPlayer
     /// </summary>
     public void SetRawAsset()
     {
-        m_asset.paoDoesAssetExist = true;
+        m_asset.m_isRaw = true;
     }
 
     public bool paoIsValid()
@@ -53,16 +53,16 @@ public class CinematicPlayer
     /// </summary>
     public void UpdateRectangle()
     {
-        int width = (int)(G.paoGameReference.paoScreenArea.height * m_cinematic.m_aspectRatio), height = G.paoGameReference.paoScreenArea.height;
-        if (width <= G.paoGameReference.paoScreenArea.width)
+        int width = (int)(G.gameReference.paoScreenArea.height * m_cinematic.m_aspectRatio), height = G.gameReference.paoScreenArea.height;
+        if (width <= G.gameReference.paoScreenArea.width)
         {
-            rectangle = new Rectangle((G.paoGameReference.paoScreenArea.width - width) / 2, 0, width, G.paoGameReference.paoScreenArea.height);
+            rectangle = new Rectangle((G.gameReference.paoScreenArea.width - width) / 2, 0, width, G.gameReference.paoScreenArea.height);
         }
         else
         {
-            height = (int)(G.paoGameReference.paoScreenArea.width / m_cinematic.m_aspectRatio);
-            width = G.paoGameReference.paoScreenArea.width;
-            rectangle = new Rectangle(0, (G.paoGameReference.paoScreenArea.height - height) / 2, G.paoGameReference.paoScreenArea.width, height);
+            height = (int)(G.gameReference.paoScreenArea.width / m_cinematic.m_aspectRatio);
+            width = G.gameReference.paoScreenArea.width;
+            rectangle = new Rectangle(0, (G.gameReference.paoScreenArea.height - height) / 2, G.gameReference.paoScreenArea.width, height);
         }
     }
 
@@ -71,7 +71,7 @@ public class CinematicPlayer
         Stop();
         m_sound.Stop();
 
-        Cinematic cinematic = G.paoGameReference.paoOpenFile51(box.m_cinematicName);
+        Cinematic cinematic = G.gameReference.paoOpenFile51(box.m_cinematicName);
         if (cinematic == null)
         {
             // Every early exit still calls CompleteBox, so the box is finished as if the video had
@@ -80,14 +80,14 @@ public class CinematicPlayer
             return false;
         }
 
-        string str = cinematic.m_paths[G.paoGameReference._211];
+        string str = cinematic.m_paths[G.gameReference._211];
         if (str == string.Empty)
         {
             CompleteBox(box);
             return false;
         }
 
-        if (!m_asset.paoOpenFile(G.paoVideos + str))
+        if (!m_asset.OpenFile(G.videosPath + str))
         {
             CompleteBox(box);
             return false;
@@ -96,53 +96,53 @@ public class CinematicPlayer
         // The first four bytes must equal these fixed values and the fifth must be 1, or the video
         // is skipped. The header then holds width and height as int32, fps as one byte and the
         // frame count as int32.
-        if (m_asset.pao_readDataInt() != 65 || m_asset.pao_readDataInt() != 71 || m_asset.pao_readDataInt() != 69 || m_asset.pao_readDataInt() != 86)
+        if (m_asset.ReadDataByte() != 65 || m_asset.ReadDataByte() != 71 || m_asset.ReadDataByte() != 69 || m_asset.ReadDataByte() != 86)
         {
             m_asset.Close();
             CompleteBox(box);
             return false;
         }
 
-        if (m_asset.pao_readDataInt() != 1)
+        if (m_asset.ReadDataByte() != 1)
         {
             m_asset.Close();
             CompleteBox(box);
             return false;
         }
 
-        width = m_asset.paoReadDataInt32();
-        height = m_asset.paoReadDataInt32();
+        width = m_asset.ReadDataInt32();
+        height = m_asset.ReadDataInt32();
 
-        m_fps = m_asset.pao_readDataInt();
+        m_fps = m_asset.ReadDataByte();
 
-        pao_length = m_asset.paoReadDataInt32();
+        pao_length = m_asset.ReadDataInt32();
 
         // E.g. 300 frames at 25 fps last 12 seconds.
         m_duration = (float)pao_length / (float)m_fps;
 
-        int size = m_asset.paoReadDataInt32();
+        int size = m_asset.ReadDataInt32();
         // The header ends with a size-prefixed encoded image; LoadImage replaces the 4×4
         // placeholder with the image at its real size.
-        byte[] buffer = m_asset.paoReadDataByteArray(size);
+        byte[] buffer = m_asset.ReadDataByteArray(size);
 
         paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
         paoTexture2D.LoadImage(buffer);
         paoTexture2D.filterMode = FilterMode.Bilinear;
         paoTexture2D.wrapMode = TextureWrapMode.Clamp;
 
-        str = cinematic.m_soundtracks[G.paoGameReference._211];
+        str = cinematic.m_soundtracks[G.gameReference._211];
         m_sound.name = str;
         // An empty name or a failed start leaves m_waitingForSound false, so playback begins at
         // once on the internal clock.
-        if (m_sound.name != string.Empty && m_sound.paoPlay(1))
+        if (m_sound.name != string.Empty && m_sound.Play(1))
         {
             m_waitingForSound = true;
         }
 
-        m_cinematic = G.paoGameReference.paoOpenFile51(box.m_cinematicName);
+        m_cinematic = G.gameReference.paoOpenFile51(box.m_cinematicName);
         m_box = box;
 
-        paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.OPAQUE));
+        paoSpriteMaterial = new Material(G.gameReference.paoOpenFile10(SHADER.OPAQUE));
         paoSpriteMaterial.color = new Color(1, 1, 1, 1);
         paoSpriteMaterial.mainTexture = paoTexture2D;
 
@@ -159,7 +159,7 @@ public class CinematicPlayer
     }
 
     /// <summary>
-    /// paoPlay calls this first, so the previous video's stream is closed before a new one opens.
+    /// Play calls this first, so the previous video's stream is closed before a new one opens.
     /// </summary>
     public void Stop()
     {
@@ -190,7 +190,7 @@ public class CinematicPlayer
     public void CompleteBox(Box box)
     {
         box.paoSetDone();
-        G.paoGameReference.paoOpenFile73(box.m_cinematicData);
+        G.gameReference.paoOpenFile73(box.m_cinematicData);
     }
 
     public void Update()
@@ -218,7 +218,7 @@ public class CinematicPlayer
         // pao_fadingRate each Update.
         if (m_sound.audioSource == null || !m_sound.isAudioSourcePlaying())
         {
-            m_time += G.paoGameReference.pao_fadingRate;
+            m_time += G.gameReference.pao_fadingRate;
         }
         else
         {
@@ -242,7 +242,7 @@ public class CinematicPlayer
             // by seeking. Moving from 75 to 78 skips 76 and 77 and decodes only 78.
             for (int i = m_frame + 1; i <= newPos; i++) // starting from the current frame, display frames until we catch up
             {
-                int frameSize = m_asset.paoReadDataInt32();
+                int frameSize = m_asset.ReadDataInt32();
                 if (frameSize == 0)
                 {
                     // A size of 0 keeps the previous image.
@@ -251,11 +251,11 @@ public class CinematicPlayer
 
                 if (i < newPos)
                 {
-                    m_asset.paoSetFilePosition(m_asset.paoGetFilePosition() + frameSize);
+                    m_asset.SetFilePosition(m_asset.GetFilePosition() + frameSize);
                 }
                 else
                 {
-                    byte[] b = m_asset.paoReadDataByteArray(frameSize);
+                    byte[] b = m_asset.ReadDataByteArray(frameSize);
                     paoTexture2D.LoadImage(b);
                 }
             }
@@ -266,16 +266,16 @@ public class CinematicPlayer
     public void paoShow()
     {
         // The screen is cleared even while waiting for sound, so it stays black until frames play.
-        G.paoGraphicDevice.DrawSprite(G.m_paoMaterialClearOpaque, G.paoGameReference.paoScreenArea, 1);
+        G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, G.gameReference.paoScreenArea, 1);
 
         if (!m_isPlaying)
         {
             return;
         }
 
-        G.paoGraphicDevice.DrawSprite(paoSpriteMaterial, rectangle, 1);
+        G.graphicDevice.DrawSprite(paoSpriteMaterial, rectangle, 1);
 
-        if (G.paoGameReference._212 != SUBTITLE.NONE)
+        if (G.gameReference._212 != SUBTITLE.NONE)
         {
             // The scan resumes from the last shown subtitle, passing its m_index as the list
             // position.
@@ -283,7 +283,7 @@ public class CinematicPlayer
             if (t != null)
             {
                 m_lastSubtitle = t.m_index;
-                G.paoGameReference.paoShowCaption().paoCreateSubtitle(t.m_text, Color.white, G.paoGameReference.paoScreenArea.width * 2 / 3, 24, true);
+                G.gameReference.paoShowCaption().paoCreateSubtitle(t.m_text, Color.white, G.gameReference.paoScreenArea.width * 2 / 3, 24, true);
             }
         }
     }

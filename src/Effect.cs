@@ -30,9 +30,9 @@ public class Effect
     {
         // A count of 0 leaves paoEffectArray null, so GetItemCount returns 0 and the texture is
         // drawn through paoSpriteMaterial as it is.
-        int size = asset.paoReadDataInt16();
+        int size = asset.ReadDataInt16();
 
-        paoSpriteMaterial = new Material(G.paoGameReference.paoOpenFile10(SHADER.ALPHAPOST));
+        paoSpriteMaterial = new Material(G.gameReference.paoOpenFile10(SHADER.ALPHAPOST));
         paoSpriteMaterial.color = new Color(1, 1, 1, 1);
 
         if (size == 0)
@@ -46,7 +46,7 @@ public class Effect
         // paoSetupEffect reads.
         for (int i = 0; i < size; i++)
         {
-            paoEffectArray[i] = CreateItem(asset.paoReadDataString());
+            paoEffectArray[i] = CreateItem(asset.ReadDataString());
             paoEffectArray[i].paoSetupEffect(asset);
         }
     }
@@ -108,12 +108,12 @@ public class Effect
             // target 1, and item 2 draws target 1 into target 0. Target 0 is then drawn to the
             // restored target. Target 1 is created only when the second pass needs it.
             RenderTexture[] renderTextures = new RenderTexture[2];
-            renderTextures[0] = G.__93();
+            renderTextures[0] = G.CreateRenderTarget();
             renderTextures[1] = null;
 
             int index = 0;
             
-            RenderTexture previousRenderTarget = G.paoSetNewRenderTarget(renderTextures[index]);
+            RenderTexture previousRenderTarget = G.SetNewRenderTarget(renderTextures[index]);
 
             for (int i = 0; i < paoEffectArray.Length; i++)
             {
@@ -122,18 +122,18 @@ public class Effect
                     index = 1 - index;
                     if (renderTextures[index] == null)
                     {
-                        renderTextures[index] = G.__93();
+                        renderTextures[index] = G.CreateRenderTarget();
                     }
 
-                    G.paoSetNewRenderTarget(renderTextures[index]);
+                    G.SetNewRenderTarget(renderTextures[index]);
                     
                     if (isSprite)
                     {
-                        G.__99(rc);
+                        G.ClearRect(rc);
                     }
                     else
                     {
-                        G.__98();
+                        G.ClearTransparent();
                     }
                 }
 
@@ -143,11 +143,11 @@ public class Effect
 
             // The caller's target is restored before the final draw, so the result lands where the
             // caller was drawing.
-            G.paoSetNewRenderTarget(previousRenderTarget);
+            G.SetNewRenderTarget(previousRenderTarget);
             pao_assignMaterial(texture, rc, true, -1);
 
-            G.__96(renderTextures[0]);
-            G.__96(renderTextures[1]);
+            G.ReleaseRenderTarget(renderTextures[0]);
+            G.ReleaseRenderTarget(renderTextures[1]);
         }
     }
 
@@ -158,19 +158,19 @@ public class Effect
         // paoOpenFile94 as the pass.
         if (updateUVs)
         {
-            G.paoGraphicDevice.paoOpenFile89(rc, G.paoGameReference.paoScreenArea.width, G.paoGameReference.paoScreenArea.height, false, false);
+            G.graphicDevice.paoOpenFile89(rc, G.gameReference.paoScreenArea.width, G.gameReference.paoScreenArea.height, false, false);
             if (pass == -1)
-                G.paoGraphicDevice.pao_assignMaterial(material, 1);
+                G.graphicDevice.pao_assignMaterial(material, 1);
             else
-                G.paoGraphicDevice.paoOpenFile94(material, pass, 1);
-            G.paoGraphicDevice.paoOpenFile90();
+                G.graphicDevice.paoOpenFile94(material, pass, 1);
+            G.graphicDevice.paoOpenFile90();
         }
         else
         {
             if (pass == -1)
-                G.paoGraphicDevice.pao_assignMaterial(material, 1);
+                G.graphicDevice.pao_assignMaterial(material, 1);
             else
-                G.paoGraphicDevice.paoOpenFile94(material, pass, 1);
+                G.graphicDevice.paoOpenFile94(material, pass, 1);
         }
     }
 

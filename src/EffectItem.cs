@@ -14,11 +14,11 @@ public class EffectItem
 	
     public virtual void paoSetupEffect (Asset asset)
     {
-        int numParameters = asset.paoReadDataInt16();
+        int numParameters = asset.ReadDataInt16();
         parameters = new Dictionary<string, string>();
 
         for (int i = 0; i < numParameters; i++) {
-            parameters.Add(asset.paoReadDataString(), asset.paoReadDataString());
+            parameters.Add(asset.ReadDataString(), asset.ReadDataString());
         }
     }
 

@@ -56,14 +56,14 @@ public class FontType
         //
         //---------------------------------------------------
         //
-        m_textureSize = G.paoReadDataInt16(textAsset.bytes, ref offset);
+        m_textureSize = G.ReadDataInt16(textAsset.bytes, ref offset);
         //
         //---------------------------------------------------
         //
-        m_lineDistance = G.paoReadDataSequentially(textAsset.bytes, ref offset);
-        spaceWidth = G.paoReadDataSequentially(textAsset.bytes, ref offset);
-        m_paoNumCharacterRect = G.paoReadDataSequentially(textAsset.bytes, ref offset);
-        m_availableCharacters = G.paoReadDataString(textAsset.bytes, ref offset);
+        m_lineDistance = G.ReadDataByte(textAsset.bytes, ref offset);
+        spaceWidth = G.ReadDataByte(textAsset.bytes, ref offset);
+        m_paoNumCharacterRect = G.ReadDataByte(textAsset.bytes, ref offset);
+        m_availableCharacters = G.ReadDataString(textAsset.bytes, ref offset);
         //
         //---------------------------------------------------
         //
@@ -72,10 +72,10 @@ public class FontType
         for (int i = 0; i < m_paoNumCharacterRect; i++) {
             m_paoCharacterRectArray[i] = new Rectangle();
 
-            m_paoCharacterRectArray[i].x = G.paoReadDataInt16(textAsset.bytes, ref offset);
-            m_paoCharacterRectArray[i].y = G.paoReadDataInt16(textAsset.bytes, ref offset);
-            m_paoCharacterRectArray[i].width = G.paoReadDataInt16(textAsset.bytes, ref offset);
-            m_paoCharacterRectArray[i].height = G.paoReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].x = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].y = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].width = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_paoCharacterRectArray[i].height = G.ReadDataInt16(textAsset.bytes, ref offset);
         }
         //
         //---------------------------------------------------
@@ -98,12 +98,12 @@ public class FontType
 	
 	public void paoSetupGameTextArray (Asset asset, Asset assetGraphics)
     {
-        int imageFilePosition = asset.paoReadDataInt32();
-        int imageFileSize = asset.paoReadDataInt32();
+        int imageFilePosition = asset.ReadDataInt32();
+        int imageFileSize = asset.ReadDataInt32();
 
 
-        assetGraphics.paoSetFilePosition(imageFilePosition);
-        byte[] imageData = assetGraphics.paoReadDataByteArray(imageFileSize);
+        assetGraphics.SetFilePosition(imageFilePosition);
+        byte[] imageData = assetGraphics.ReadDataByteArray(imageFileSize);
 
 
         paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
@@ -123,11 +123,11 @@ public class FontType
         //
         //---------------------------------------------------
         //
-        m_textureSize = asset.paoReadDataInt16();
-        m_lineDistance = asset.pao_readDataInt();
-        spaceWidth = asset.pao_readDataInt();
-        m_paoNumCharacterRect = asset.pao_readDataInt();
-        m_availableCharacters = asset.paoReadDataString();
+        m_textureSize = asset.ReadDataInt16();
+        m_lineDistance = asset.ReadDataByte();
+        spaceWidth = asset.ReadDataByte();
+        m_paoNumCharacterRect = asset.ReadDataByte();
+        m_availableCharacters = asset.ReadDataString();
         //
         //---------------------------------------------------
         //
@@ -136,10 +136,10 @@ public class FontType
         for (int i = 0; i < m_paoNumCharacterRect; i++) {
             m_paoCharacterRectArray[i] = new Rectangle();
 
-            m_paoCharacterRectArray[i].x = asset.paoReadDataInt16();
-            m_paoCharacterRectArray[i].y = asset.paoReadDataInt16();
-            m_paoCharacterRectArray[i].width = asset.paoReadDataInt16();
-            m_paoCharacterRectArray[i].height = asset.paoReadDataInt16();
+            m_paoCharacterRectArray[i].x = asset.ReadDataInt16();
+            m_paoCharacterRectArray[i].y = asset.ReadDataInt16();
+            m_paoCharacterRectArray[i].width = asset.ReadDataInt16();
+            m_paoCharacterRectArray[i].height = asset.ReadDataInt16();
         }
         //
         //---------------------------------------------------
@@ -276,13 +276,13 @@ public class FontType
 
 	public void paoFormatText (Color color, ref string[] lines, ref Point[] positions, int xLabel, int xLabelLength, int yLabel, int yLabelLength, float opacity = 1.0f)
     {
-        if(G.paoGameReference == null) { 
+        if(G.gameReference == null) { 
             return;
         }
 
-		float screenRatio = G.paoGameReference.screenRatio;
-		float refWidth = G.paoGameReference.paoScreenArea.width;
-		float refHeight = G.paoGameReference.paoScreenArea.height;
+		float screenRatio = G.gameReference.screenRatio;
+		float refWidth = G.gameReference.paoScreenArea.width;
+		float refHeight = G.gameReference.paoScreenArea.height;
         //
         //---------------------------------------------------
         //
@@ -383,7 +383,7 @@ public class FontType
             //
             //---------------------------------------------------
             //
-            G.paoGraphicDevice.pao_drawMesh(backgroundOfText, materialTextBackground);
+            G.graphicDevice.pao_drawMesh(backgroundOfText, materialTextBackground);
         }
 
         //
@@ -485,7 +485,7 @@ public class FontType
         paoSpriteMaterial.color = new Color(color.r, color.g, color.b, opacity);
 
         if (meshes[numMesh] != null) {
-            G.paoGraphicDevice.pao_drawMesh(meshes[numMesh], paoSpriteMaterial);
+            G.graphicDevice.pao_drawMesh(meshes[numMesh], paoSpriteMaterial);
         }
         //
         //---------------------------------------------------
@@ -505,19 +505,19 @@ public class FontType
         //
         //---------------------------------------------------
         //
-        G.paoSplitTextIntoLines(sentences, sentenceWidth, paoRectArray, positions, text, this, maxRowWidth);
+        G.SplitTextIntoLines(sentences, sentenceWidth, paoRectArray, positions, text, this, maxRowWidth);
         //
         //---------------------------------------------------
         //
         if (isBottom) {
-            int yy = G.paoGameReference.paoScreenArea.height - vertMargin;
+            int yy = G.gameReference.paoScreenArea.height - vertMargin;
 
             for (int i = 0; i < sentences.Count; i++) {
                 yy -= paoRectArray[i].height;
             }
 
             for (int i = 0; i < sentences.Count; i++) {
-                int xx = (G.paoGameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
+                int xx = (G.gameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
 
                 paoFormatText(sentences[i], xx, yy, color, 1.0f);
 
@@ -528,7 +528,7 @@ public class FontType
             int yy = vertMargin;
 
             for(int i = 0; i < sentences.Count; i++)  { 
-                int xx = (G.paoGameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
+                int xx = (G.gameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
                 
                 paoFormatText(sentences[i], xx, yy, color, 1.0f);
                 

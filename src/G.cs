@@ -1,8 +1,8 @@
 /*
  * Static globals and helpers shared by every part of the game: the running Game and graphics
- * device, the screen layout, the pack index (_112 to _115) and the data paths, the little-endian
+ * device, the screen layout, the pack index (packPath to packLengths) and the data paths, the little-endian
  * save writers and the byte-array readers of the built-in font, angle and direction maths, text
- * wrapping, render-target helpers and save-slot helpers. __69 starts the game: it indexes the pack,
+ * wrapping, render-target helpers and save-slot helpers. StartGame starts the game: it indexes the pack,
  * builds the device, materials, built-in font and loading picture, creates the Game, lets it read
  * its data and open the intro menu, and sets m_isGameLoaded last.
  */
@@ -14,66 +14,66 @@ using UnityEngine;
 
 public static class G
 {
-    public static Game paoGameReference;
-    public static GraphicsDevice paoGraphicDevice;
-    public static LoadingFileStatus pao_loadingFileStatus;
+    public static Game gameReference;
+    public static GraphicsDevice graphicDevice;
+    public static LoadingFileStatus loadingFileStatus;
     public static bool m_isGameLoaded;
 
     /// <summary>
-    /// _74 touch available, _75 mouse present; when they are equal InputManager switches _76
+    /// m_hasTouch touch available, m_hasMouse mouse present; when they are equal InputManager switches m_isTouchMode
     /// (touch mode) per input. The desktop has a mouse and no touch.
     /// </summary>
-    public static bool _74 = false;
-    public static bool _75 = true;
-    public static bool _76 = false;
+    public static bool m_hasTouch = false;
+    public static bool m_hasMouse = true;
+    public static bool m_isTouchMode = false;
 
     // Frame rates for high and for other quality levels.
-    public const int _77 = 60;
-    public const int _78 = 30;
+    public const int FRAME_RATE_HIGH = 60;
+    public const int FRAME_RATE_LOW = 30;
 
     // The pack file, its index (path -> entry) and each entry's offset and length in the pack.
-    public static string _112;
-    public static Dictionary<string, int> _113 = new Dictionary<string, int>();
-    public static int[] _114 = new int[0];
-    public static int[] _115 = new int[0];
+    public static string packPath;
+    public static Dictionary<string, int> packIndex = new Dictionary<string, int>();
+    public static int[] packOffsets = new int[0];
+    public static int[] packLengths = new int[0];
 
-    // Scratch buffer of Asset.paoReadMemoryStream and the decoding key filled by Asset.LoadKey.
-    public static byte[] _126 = new byte[1024];
-    public static byte[] _127 = new byte[128];
+    // Scratch buffer of Asset.ReadMemoryStream and the decoding key filled by Asset.LoadKey.
+    public static byte[] readBuffer = new byte[1024];
+    public static byte[] decodingKey = new byte[128];
 
-    public static string paoGraphicPath = "graphics.dat";
-    public static string pao_SoundFilePath = "sounds.dat";
-    public static string paoVideos;
-    public static string paoAlternativeVideos;
-    public static string paoVoices;
+    public static string graphicPath = "graphics.dat";
+    public static string soundFilePath = "sounds.dat";
+    public static string videosPath;
+    public static string cinematicSoundsPath;
+    public static string voicesPath;
     public static string songsPath;
     public static string ambientNoisesPath;
     public static string audioExtension = ".wav";
 
     /// <summary>
-    /// pao_screenView is the whole screen in pixels, paoViewRatio its aspect (the camera's half
-    /// width in world units) and paoScreenRect the game area fitted and centred in it.
+    /// screenView is the whole screen in pixels, viewRatio its aspect (the camera's half
+    /// width in world units) and viewportRect the game area fitted and centred in it.
     /// </summary>
-    public static Rectangle pao_screenView;
-    public static Rectangle paoScreenRect;
-    public static float paoViewRatio;
+    public static Rectangle screenView;
+    public static Rectangle viewportRect;
+    public static float viewRatio;
 
-    public static Material m_paoMaterialOpaque;
-    public static Material m_paoMaterialClearOpaque;
-    public static FontType m_paoFontType;
-    public static Sprite paoLoadingLabel;
-    public static Sprite m_pao_spriteForMissingObbError;
+    public static Material m_materialOpaque;
+    public static Material m_materialOpaqueBlack;
+    public static FontType m_fontType;
+    public static Sprite loadingSprite;
+    public static Sprite m_spriteForMissingObbError;
 
     // Circular position (FRONT, FR, RIGHT, BR, BACK, BL, LEFT, FL) to AnimDir id, and back.
     private static readonly int[] m_positionToDir = { AnimDir.FRONT, AnimDir.FR, AnimDir.RIGHT, AnimDir.BR, AnimDir.BACK, AnimDir.BL, AnimDir.LEFT, AnimDir.FL };
     private static readonly int[] m_dirToPosition = { 6, 2, 0, 4, 7, 1, 5, 3 };
 
-    public static void pao_initScreen(int width, int height, bool fullScreen)
+    public static void InitScreen(int width, int height, bool fullScreen)
     {
-        pao_screenView = new Rectangle(0, 0, width, height);
-        paoViewRatio = width / (float)height;
+        screenView = new Rectangle(0, 0, width, height);
+        viewRatio = width / (float)height;
 
-        Rectangle area = (paoGameReference != null) ? paoGameReference.paoScreenArea : new Rectangle(0, 0, 1920, 1080);
+        Rectangle area = (gameReference != null) ? gameReference.paoScreenArea : new Rectangle(0, 0, 1920, 1080);
         int w = width;
         int h = width * area.height / area.width;
         if (h > height)
@@ -81,74 +81,74 @@ public static class G
             h = height;
             w = height * area.width / area.height;
         }
-        paoScreenRect = new Rectangle((width - w) / 2, (height - h) / 2, w, h);
+        viewportRect = new Rectangle((width - w) / 2, (height - h) / 2, w, h);
     }
 
-    public static void __69()
+    public static void StartGame()
     {
-        _112 = Application.dataPath + "/game.pack";
-        paoVideos = Application.dataPath + "/Videos/";
-        paoAlternativeVideos = Application.dataPath + "/Videos/";
-        paoVoices = Application.dataPath + "/Voices/";
+        packPath = Application.dataPath + "/game.pack";
+        videosPath = Application.dataPath + "/Videos/";
+        cinematicSoundsPath = Application.dataPath + "/Videos/";
+        voicesPath = Application.dataPath + "/Voices/";
         songsPath = Application.dataPath + "/Songs/";
         ambientNoisesPath = Application.dataPath + "/Ambient/";
 
-        paoGraphicDevice = new GraphicsDevice();
-        if (!File.Exists(_112))
+        graphicDevice = new GraphicsDevice();
+        if (!File.Exists(packPath))
         {
-            m_pao_spriteForMissingObbError = new Sprite();
-            m_pao_spriteForMissingObbError.paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
-            m_pao_spriteForMissingObbError.paoSpriteMaterial = new Material(Shader.Find("AGE/Opaque"));
-            m_pao_spriteForMissingObbError.paoSpriteMaterial.mainTexture = m_pao_spriteForMissingObbError.paoTexture2D;
+            m_spriteForMissingObbError = new Sprite();
+            m_spriteForMissingObbError.texture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
+            m_spriteForMissingObbError.spriteMaterial = new Material(Shader.Find("AGE/Opaque"));
+            m_spriteForMissingObbError.spriteMaterial.mainTexture = m_spriteForMissingObbError.texture2D;
             return;
         }
 
         // Index: int32 count, then per entry a key string, an int32 offset and an int32 length.
-        Asset pack = paoLoadAsset(_112, true);
-        int count = pack.paoReadDataInt32();
-        _113 = new Dictionary<string, int>();
-        _114 = new int[count];
-        _115 = new int[count];
+        Asset pack = LoadAsset(packPath, true);
+        int count = pack.ReadDataInt32();
+        packIndex = new Dictionary<string, int>();
+        packOffsets = new int[count];
+        packLengths = new int[count];
         for (int i = 0; i < count; i++)
         {
-            _113.Add(pack.paoReadDataString(), i);
-            _114[i] = pack.paoReadDataInt32();
-            _115[i] = pack.paoReadDataInt32();
+            packIndex.Add(pack.ReadDataString(), i);
+            packOffsets[i] = pack.ReadDataInt32();
+            packLengths[i] = pack.ReadDataInt32();
         }
         pack.Close();
 
-        m_paoMaterialOpaque = new Material(Shader.Find("AGE/Opaque"));
-        m_paoMaterialOpaque.color = Color.white;
-        m_paoMaterialClearOpaque = new Material(Shader.Find("AGE/Opaque"));
-        m_paoMaterialClearOpaque.color = Color.black;
+        m_materialOpaque = new Material(Shader.Find("AGE/Opaque"));
+        m_materialOpaque.color = Color.white;
+        m_materialOpaqueBlack = new Material(Shader.Find("AGE/Opaque"));
+        m_materialOpaqueBlack.color = Color.black;
 
-        m_paoFontType = new FontType();
-        m_paoFontType.paoSetupText();
+        m_fontType = new FontType();
+        m_fontType.paoSetupText();
 
-        paoLoadingLabel = new Sprite();
-        paoLoadingLabel.paoTexture2D = (Texture2D)Resources.Load("Textures/loading", typeof(Texture2D));
-        paoLoadingLabel.paoSpriteMaterial = new Material(Shader.Find("AGE/AlphaPre"));
-        paoLoadingLabel.paoSpriteMaterial.mainTexture = paoLoadingLabel.paoTexture2D;
+        loadingSprite = new Sprite();
+        loadingSprite.texture2D = (Texture2D)Resources.Load("Textures/loading", typeof(Texture2D));
+        loadingSprite.spriteMaterial = new Material(Shader.Find("AGE/AlphaPre"));
+        loadingSprite.spriteMaterial.mainTexture = loadingSprite.texture2D;
 
-        pao_loadingFileStatus = new LoadingFileStatus();
+        loadingFileStatus = new LoadingFileStatus();
 
-        paoGameReference = new Game();
-        paoGameReference.paoReadGame();
+        gameReference = new Game();
+        gameReference.paoReadGame();
 
         m_isGameLoaded = true;
     }
 
-    public static bool __66()
+    public static bool CanChangeScreenMode()
     {
         return true;
     }
 
-    public static bool __68()
+    public static bool IsWebPlayer()
     {
         return false;
     }
 
-    public static void paoWriteOutError(string msg)
+    public static void WriteOutError(string msg)
     {
         Debug.LogError(msg);
     }
@@ -157,12 +157,12 @@ public static class G
     // Maths
     //
 
-    public static float __80(float t, float a, float b)
+    public static float Lerp(float t, float a, float b)
     {
         return a + (b - a) * t;
     }
 
-    public static int __80(float t, int a, int b)
+    public static int Lerp(float t, int a, int b)
     {
         return (int)(a + (b - a) * t);
     }
@@ -170,7 +170,7 @@ public static class G
     /// <summary>
     /// Eased interpolation from 'from' (t = 0) to 'to' (t = 1): sine ease in, out, or both.
     /// </summary>
-    public static float __81(float t, float from, float to, bool easeIn, bool easeOut)
+    public static float Ease(float t, float from, float to, bool easeIn, bool easeOut)
     {
         double f = t;
         if (easeIn && easeOut)
@@ -193,7 +193,7 @@ public static class G
         return Math.Clamp(v, 0f, 1f);
     }
 
-    public static float __82(int x1, int y1, int x2, int y2)
+    public static float Distance(int x1, int y1, int x2, int y2)
     {
         double dx = x2 - x1;
         double dy = y2 - y1;
@@ -201,7 +201,7 @@ public static class G
     }
 
     // Squared distance: only compared against other distances.
-    public static int __83(int x1, int y1, int x2, int y2)
+    public static int DistanceSquared(int x1, int y1, int x2, int y2)
     {
         return (x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1);
     }
@@ -210,7 +210,7 @@ public static class G
     /// Angle from point 1 to point 2 as atan2(dx, dy) in [0, 2pi): 0 is down the screen (FRONT),
     /// pi/2 is to the right. Equal points give -1.
     /// </summary>
-    public static float __84(int x1, int y1, int x2, int y2)
+    public static float Angle(int x1, int y1, int x2, int y2)
     {
         if (x1 == x2 && y1 == y2)
         {
@@ -229,7 +229,7 @@ public static class G
     /// (FRONT or BACK by cos(angle) when there is none). The small margin keeps straight up and
     /// down, whose float sine is not exactly 0, out of LEFT and RIGHT.
     /// </summary>
-    public static int __86(float angle, int dir)
+    public static int AngleToFallbackDir(float angle, int dir)
     {
         double s = Math.Sin(angle);
         if (s > 1e-4)
@@ -248,31 +248,31 @@ public static class G
     }
 
     // Nearest of the 8 directions (45 degree sectors), -1 for a negative angle or NaN.
-    public static int __87(float angle)
+    public static int AngleToDir(float angle)
     {
         if (!(angle >= 0f))
         {
             return -1;
         }
-        return __88(((int)Math.Floor(angle / (Math.PI / 4) + 0.5)) & 7);
+        return PositionToDir(((int)Math.Floor(angle / (Math.PI / 4) + 0.5)) & 7);
     }
 
-    public static int __88(int position)
+    public static int PositionToDir(int position)
     {
         return m_positionToDir[position];
     }
 
-    public static int __89(int dir)
+    public static int DirToPosition(int dir)
     {
         return m_dirToPosition[dir];
     }
 
-    public static int __90(int n)
+    public static int RandomInt(int n)
     {
         return UnityEngine.Random.Range(0, n);
     }
 
-    public static int __90(int min, int max)
+    public static int RandomInt(int min, int max)
     {
         return UnityEngine.Random.Range(min, max + 1);
     }
@@ -292,7 +292,7 @@ public static class G
     /// stacks the heights of the paragraph's earlier lines) and the block's size. A '\n' between
     /// paragraphs gives an empty entry with zero sizes.
     /// </summary>
-    public static void paoSplitTextIntoLines(List<string> lines, List<int> wordCounts, List<Rectangle> lineRects, List<Point> blockSizes, string text, FontType font, int maxWidth)
+    public static void SplitTextIntoLines(List<string> lines, List<int> wordCounts, List<Rectangle> lineRects, List<Point> blockSizes, string text, FontType font, int maxWidth)
     {
         lines.Clear();
         wordCounts.Clear();
@@ -354,7 +354,7 @@ public static class G
     /// <summary>
     /// Reads "r,g,b" (0 to 255) or "#RRGGBB"; anything else gives the default colour.
     /// </summary>
-    public static Color __92(string s, int defR, int defG, int defB)
+    public static Color ParseColor(string s, int defR, int defG, int defB)
     {
         int r = defR;
         int g = defG;
@@ -382,7 +382,7 @@ public static class G
     //
 
     // One byte per char, then a 0 terminator; null is written as empty.
-    public static void writeOnStream(Stream s, string v)
+    public static void WriteString(Stream s, string v)
     {
         if (v != null)
         {
@@ -395,23 +395,23 @@ public static class G
     }
 
     // One byte: -1 is stored as 255; the reader decides the sign.
-    public static void paoWriteByteInt(Stream s, int v)
+    public static void WriteByteInt(Stream s, int v)
     {
         s.WriteByte((byte)v);
     }
 
-    public static void paoWriteByteBool(Stream s, bool v)
+    public static void WriteByteBool(Stream s, bool v)
     {
         s.WriteByte(v ? (byte)1 : (byte)0);
     }
 
-    public static void paoWriteTwoBytes(Stream s, int v)
+    public static void WriteTwoBytes(Stream s, int v)
     {
         s.WriteByte((byte)v);
         s.WriteByte((byte)(v >> 8));
     }
 
-    public static void paoWriteFourBytes(Stream s, int v)
+    public static void WriteFourBytes(Stream s, int v)
     {
         s.WriteByte((byte)v);
         s.WriteByte((byte)(v >> 8));
@@ -423,19 +423,19 @@ public static class G
     // Byte-array readers (raw bytes, no key)
     //
 
-    public static int paoReadDataInt16(byte[] b, ref int off)
+    public static int ReadDataInt16(byte[] b, ref int off)
     {
         int v = (short)(b[off] | (b[off + 1] << 8));
         off += 2;
         return v;
     }
 
-    public static int paoReadDataSequentially(byte[] b, ref int off)
+    public static int ReadDataByte(byte[] b, ref int off)
     {
         return b[off++];
     }
 
-    public static string paoReadDataString(byte[] b, ref int off)
+    public static string ReadDataString(byte[] b, ref int off)
     {
         string s = string.Empty;
         while (off < b.Length && b[off] != 0)
@@ -451,26 +451,26 @@ public static class G
     //
 
     /// <summary>
-    /// A temporary target the size of paoScreenRect, cleared to transparent black.
+    /// A temporary target the size of viewportRect, cleared to transparent black.
     /// </summary>
-    public static RenderTexture __93()
+    public static RenderTexture CreateRenderTarget()
     {
-        RenderTexture rt = RenderTexture.GetTemporary(paoScreenRect.width, paoScreenRect.height, 24);
-        RenderTexture old = paoSetNewRenderTarget(rt);
-        __98();
-        paoSetNewRenderTarget(old);
+        RenderTexture rt = RenderTexture.GetTemporary(viewportRect.width, viewportRect.height, 24);
+        RenderTexture old = SetNewRenderTarget(rt);
+        ClearTransparent();
+        SetNewRenderTarget(old);
         return rt;
     }
 
     // Makes rt the current target (null is the screen) and returns the previous one.
-    public static RenderTexture paoSetNewRenderTarget(RenderTexture rt)
+    public static RenderTexture SetNewRenderTarget(RenderTexture rt)
     {
         RenderTexture old = RenderTexture.active;
         RenderTexture.active = rt;
         return old;
     }
 
-    public static void __96(RenderTexture rt)
+    public static void ReleaseRenderTarget(RenderTexture rt)
     {
         if (rt != null)
         {
@@ -478,12 +478,12 @@ public static class G
         }
     }
 
-    public static void __97()
+    public static void ClearBlack()
     {
         GL.Clear(true, true, Color.black);
     }
 
-    public static void __98()
+    public static void ClearTransparent()
     {
         GL.Clear(true, true, new Color(0f, 0f, 0f, 0f));
     }
@@ -492,9 +492,9 @@ public static class G
     /// Clears rc of the current target. The effect passes that call this draw and later sample
     /// only rc, so clearing the whole target gives the same picture.
     /// </summary>
-    public static void __99(Rectangle rc)
+    public static void ClearRect(Rectangle rc)
     {
-        __98();
+        ClearTransparent();
     }
 
     public static void objectDestroyImmediate(UnityEngine.Object o)
@@ -510,16 +510,16 @@ public static class G
     //
 
     /// <summary>
-    /// Opens path (a pack entry when _113 holds it, else a file) and, unless raw is true, loads
+    /// Opens path (a pack entry when packIndex holds it, else a file) and, unless raw is true, loads
     /// the key so reads are decoded. Null when it can't be opened.
     /// </summary>
-    public static Asset paoLoadAsset(string path, bool raw = false)
+    public static Asset LoadAsset(string path, bool raw = false)
     {
         Asset asset = new Asset();
-        asset.paoDoesAssetExist = raw;
+        asset.m_isRaw = raw;
         try
         {
-            asset.paoOpenFile(path);
+            asset.OpenFile(path);
             if (!raw)
             {
                 asset.LoadKey();
@@ -533,7 +533,7 @@ public static class G
         return asset;
     }
 
-    public static string paoSaveFilePath(int slot)
+    public static string SaveFilePath(int slot)
     {
         return Path.Combine(Application.persistentDataPath, "save" + slot + ".sav");
     }
@@ -542,34 +542,34 @@ public static class G
     /// True when the slot's save opens and the length stored after its time stamp is that of the
     /// rest of the file (a file cut short fails).
     /// </summary>
-    public static bool paoOpenFile06(int slot)
+    public static bool IsSaveValid(int slot)
     {
-        Asset asset = paoLoadAsset(paoSaveFilePath(slot), true);
+        Asset asset = LoadAsset(SaveFilePath(slot), true);
         if (asset == null)
         {
             return false;
         }
-        asset.paoReadDataString();
-        int length = asset.paoReadDataInt32();
-        bool valid = length == asset.paoGetFileLength() - asset.paoGetFilePosition();
+        asset.ReadDataString();
+        int length = asset.ReadDataInt32();
+        bool valid = length == asset.GetFileLength() - asset.GetFilePosition();
         asset.Close();
         return valid;
     }
 
-    public static void paoDeleteCorruptedOrNotIdealFile(int slot)
+    public static void DeleteSaveFile(int slot)
     {
-        File.Delete(paoSaveFilePath(slot));
+        File.Delete(SaveFilePath(slot));
     }
 
     // The slot's stored time stamp, or "-" for an empty slot (the row must stay clickable).
     public static string readTimeStampForSavingAndLoadingGame(int slot)
     {
-        Asset asset = paoLoadAsset(paoSaveFilePath(slot), true);
+        Asset asset = LoadAsset(SaveFilePath(slot), true);
         if (asset == null)
         {
             return "-";
         }
-        string stamp = asset.paoReadDataString();
+        string stamp = asset.ReadDataString();
         asset.Close();
         return stamp;
     }

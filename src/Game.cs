@@ -1,7 +1,7 @@
 /*
- * The running game behind G.paoGameReference: clock, screen layout, options, menus, content and
+ * The running game behind G.gameReference: clock, screen layout, options, menus, content and
  * their lookups, sound slots, events fired on scene and player changes, and the per-frame update
- * (__28) and draw (paoOpenFile74). The constructor reads no data; paoReadGame fills the content,
+ * (Update) and draw (paoOpenFile74). The constructor reads no data; paoReadGame fills the content,
  * and paoReadOptions and paoOpenFile21(true) apply the options before the first frame.
  * Event parameters: SELECT, SELECTEX (object id, sub-object name or ""), USE (held id, target id),
  * ENTER, ENTERSWITCH, EXIT, LOAD (scene id, ""), SWITCH (new player id, ""), CINEMATIC (box data, "").
@@ -120,10 +120,10 @@ public class Game {
 		this._196 = new Scenario();
 		this.m_inputManager = new InputManager();
 		this._258 = new Sound(Sound.TYPE.MUSIC);
-		this._258.pao_isLoop = true;
+		this._258.isLoop = true;
 		this.m_voiceSound = new Sound(Sound.TYPE.VOICE);
 		this.m_ambientSound = new Sound(Sound.TYPE.AMBIENT_NOISE);
-		this.m_ambientSound.pao_isLoop = true;
+		this.m_ambientSound.isLoop = true;
 		string[] shaders = { "AlphaPre", "AlphaPost", "ColorFilter", "Fade", "Grayscale", "Opaque", "Text" };
 		for (int i = 0; i < shaders.Length; i++) {
 			this.paoShaderArray[i] = Shader.Find("AGE/" + shaders[i]);
@@ -134,9 +134,9 @@ public class Game {
 	}
 
 	// Layout of game.dat, read by paoReadGame in this order (stubs/GameMaker writes it). b byte
-	// (pao_readDataInt), sb signed byte (pao_readDataUInt), bool, i16, i32, s string, T term (one s
-	// per language), C colour s (Asset.paoReadColor), SP sprite record (Asset.paoCreateSprite), BG
-	// background record (Asset.paoReadBackgroundSprite), SC script (Script.paoReadScript), R rect
+	// (ReadDataByte), sb signed byte (ReadDataSByte), bool, i16, i32, s string, T term (one s
+	// per language), C colour s (Asset.ReadColor), SP sprite record (Asset.ReadSprite), BG
+	// background record (Asset.ReadBackgroundSprite), SC script (Script.ReadScript), R rect
 	// (4 x i16: x, y, width, height), EV events: i16 n, n x (b type, s param1, s param2, SC). Times
 	// are i16 milliseconds and ratios i16 per mille unless said otherwise.
 	// Game:      b languages, n x (s name, b Localization.ALPHABET); bool _181, bool _187, s _188,
@@ -149,7 +149,7 @@ public class Game {
 	//            n >= 1 row n from the top of the filter); SP filter (paoFilterTexture, one row per
 	//            style); i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
-	//            n x Cinematic; i16 SFX, n x Asset.paoReadSound(SFX); Scenario.paoReadBoxes.
+	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.paoReadBoxes.
 	// Obj:       s id, i16 hotspot x, y, i16 _349, _350, i16 walk speeds x, y (px/s), bool trail,
 	//            i16 trail period ms, b trail length, bool turn on the spot, i16 turn step ms,
 	//            C speaking, bool never drawn, T caption, bool _361, bool hit box, SP icon, SP icon 2,
@@ -158,7 +158,7 @@ public class Game {
 	// Anim:      s name, b fps, i16 trigger frame, i16 loops, i16 inner loop start, i16 inner loop
 	//            end, i16 inner repeats, b PROFILE, 8 x (b frames, n x Frame) in AnimDir order,
 	//            b default direction, b sprites to load, n x i16 index into the Obj's sprites.
-	// Frame:     i16 _7, i16 _381, R, bool no mask, mask (i32 size, i32 offset: Asset.paoReadMask),
+	// Frame:     i16 _7, i16 _381, R, bool no mask, mask (i32 size, i32 offset: Asset.ReadMask),
 	//            i16 sprite index (-1 none), R source, bool rotated, bool flipped, b n, n x R.
 	// Player:    s id, bool scene scrolling, bool smooth, bool dump, SP portrait, EV.
 	// Scene:     s id, s soundtrack, i16 width, i16 height, BG background, bool visible,
@@ -188,89 +188,89 @@ public class Game {
 	//            i32 end ms, s text)), i16 aspect ratio per mille, bool subtitles, bool skippable.
 	public void paoReadGame() {
 		this.paoReadOptions();
-		Asset asset = G.paoLoadAsset("game.dat");
-		Asset graphicsAsset = G.paoLoadAsset(G.paoGraphicPath);
-		this._182 = new string[asset.pao_readDataInt()];
+		Asset asset = G.LoadAsset("game.dat");
+		Asset graphicsAsset = G.LoadAsset(G.graphicPath);
+		this._182 = new string[asset.ReadDataByte()];
 		Localization.alphabets = new Localization.ALPHABET[this._182.Length];
 		for (int i = 0; i < this._182.Length; i++) {
-			this._182[i] = asset.paoReadDataString();
-			Localization.alphabets[i] = (Localization.ALPHABET)asset.pao_readDataInt();
+			this._182[i] = asset.ReadDataString();
+			Localization.alphabets[i] = (Localization.ALPHABET)asset.ReadDataByte();
 		}
-		this._181 = asset.pao_readDataBool();
-		this._187 = asset.pao_readDataBool();
-		this._188 = asset.paoReadDataString();
-		this._189 = asset.pao_readDataBool();
-		this._191 = asset.pao_readDataBool();
-		this.paoSplashScreenRelatedFloats[0] = asset.paoReadDataInt16() / 1000f;
-		this.paoSplashScreenRelatedFloats[1] = asset.paoReadDataInt16() / 1000f;
+		this._181 = asset.ReadDataBool();
+		this._187 = asset.ReadDataBool();
+		this._188 = asset.ReadDataString();
+		this._189 = asset.ReadDataBool();
+		this._191 = asset.ReadDataBool();
+		this.paoSplashScreenRelatedFloats[0] = asset.ReadDataInt16() / 1000f;
+		this.paoSplashScreenRelatedFloats[1] = asset.ReadDataInt16() / 1000f;
 		Localization.paoReadMenuInfo(asset);
 		this.latinFont = new FontType();
 		this.latinFont.paoSetupGameTextArray(asset, graphicsAsset);
-		this.assetCaptionColorSubtitle = asset.paoReadColor();
-		this.talkSentecesDisabledColor = asset.paoReadColor();
-		this.creditsHighlightColor = asset.paoReadColor();
-		this.creditsNormalColor = asset.paoReadColor();
-		this.optionsValuesColor = asset.paoReadColor();
-		this.menuSprite = asset.paoCreateSprite();
-		this.paoHelpSprite = asset.paoCreateSprite();
-		this.paoSplashScreens[0] = asset.paoCreateSprite();
-		this.paoSplashScreens[1] = asset.paoCreateSprite();
-		this.itemLeftSprite = asset.paoCreateSprite();
-		this.itemLeft2Sprite = asset.paoCreateSprite();
-		this.itemRightSprite = asset.paoCreateSprite();
-		this.itemRight2Sprite = asset.paoCreateSprite();
-		this.paoCursorSprite = asset.paoCreateSprite();
-		this.paoBlack32x32SquareSprite = asset.paoCreateSprite();
-		this._206._339 = asset.paoCreateSprite();
-		this._192 = asset.paoReadDataInt32();
+		this.assetCaptionColorSubtitle = asset.ReadColor();
+		this.talkSentecesDisabledColor = asset.ReadColor();
+		this.creditsHighlightColor = asset.ReadColor();
+		this.creditsNormalColor = asset.ReadColor();
+		this.optionsValuesColor = asset.ReadColor();
+		this.menuSprite = asset.ReadSprite();
+		this.paoHelpSprite = asset.ReadSprite();
+		this.paoSplashScreens[0] = asset.ReadSprite();
+		this.paoSplashScreens[1] = asset.ReadSprite();
+		this.itemLeftSprite = asset.ReadSprite();
+		this.itemLeft2Sprite = asset.ReadSprite();
+		this.itemRightSprite = asset.ReadSprite();
+		this.itemRight2Sprite = asset.ReadSprite();
+		this.paoCursorSprite = asset.ReadSprite();
+		this.paoBlack32x32SquareSprite = asset.ReadSprite();
+		this._206._339 = asset.ReadSprite();
+		this._192 = asset.ReadDataInt32();
 		this._193 = new int[this._192];
 		this._194 = new Sprite[this._192];
 		this._195 = new Sprite[this._192];
 		for (int i = 0; i < this._192; i++) {
-			this._193[i] = asset.paoReadDataInt32();
-			this._194[i] = asset.paoCreateSprite();
-			this._195[i] = asset.paoCreateSprite();
+			this._193[i] = asset.ReadDataInt32();
+			this._194[i] = asset.ReadSprite();
+			this._195[i] = asset.ReadSprite();
 		}
-		int credits = asset.paoReadDataInt16();
+		int credits = asset.ReadDataInt16();
 		for (int i = 0; i < credits; i++) {
-			this._206._334.Add(asset.paoReadDataTerm());
+			this._206._334.Add(asset.ReadDataTerm());
 		}
-		int styles = asset.paoReadDataInt16();
+		int styles = asset.ReadDataInt16();
 		for (int i = 0; i < styles; i++) {
-			this.shaderNames.Add(asset.paoReadDataString(), asset.paoReadDataInt16());
+			this.shaderNames.Add(asset.ReadDataString(), asset.ReadDataInt16());
 		}
-		Sprite filter = asset.paoCreateSprite();
-		filter.paoRead(graphicsAsset);
-		this.paoFilterTexture = filter.paoTexture2D;
-		this.paoEffectArray = new Effect[asset.paoReadDataInt16()];
+		Sprite filter = asset.ReadSprite();
+		filter.Read(graphicsAsset);
+		this.paoFilterTexture = filter.texture2D;
+		this.paoEffectArray = new Effect[asset.ReadDataInt16()];
 		for (int i = 0; i < this.paoEffectArray.Length; i++) {
 			this.paoEffectArray[i] = new Effect();
-			this.paoEffectArray[i].pao_identifier = asset.paoReadDataString();
+			this.paoEffectArray[i].pao_identifier = asset.ReadDataString();
 			this.paoEffectArray[i].paoSetupEffect(asset);
 		}
-		this.paoObjectArray = new Obj[asset.paoReadDataInt16()];
+		this.paoObjectArray = new Obj[asset.ReadDataInt16()];
 		for (int i = 0; i < this.paoObjectArray.Length; i++) {
 			this.paoObjectArray[i] = this.paoReadObj(asset);
 		}
-		this.paoPlayerArray = new Player[asset.pao_readDataInt()];
+		this.paoPlayerArray = new Player[asset.ReadDataByte()];
 		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
 			this.paoPlayerArray[i] = this.paoReadPlayer(asset);
 		}
-		this.paoSceneArray = new Scene[asset.pao_readDataInt()];
+		this.paoSceneArray = new Scene[asset.ReadDataByte()];
 		for (int i = 0; i < this.paoSceneArray.Length; i++) {
 			this.paoSceneArray[i] = this.paoReadScene(asset);
 		}
-		this.paoDialogArray = new Dialog[asset.paoReadDataInt16()];
+		this.paoDialogArray = new Dialog[asset.ReadDataInt16()];
 		for (int i = 0; i < this.paoDialogArray.Length; i++) {
 			this.paoDialogArray[i] = this.paoReadDialog(asset);
 		}
-		this.paoCinematicArray = new Cinematic[asset.pao_readDataInt()];
+		this.paoCinematicArray = new Cinematic[asset.ReadDataByte()];
 		for (int i = 0; i < this.paoCinematicArray.Length; i++) {
 			this.paoCinematicArray[i] = this.paoReadCinematic(asset);
 		}
-		this.paoSoundArray = new Sound[asset.paoReadDataInt16()];
+		this.paoSoundArray = new Sound[asset.ReadDataInt16()];
 		for (int i = 0; i < this.paoSoundArray.Length; i++) {
-			this.paoSoundArray[i] = asset.paoReadSound(Sound.TYPE.SFX);
+			this.paoSoundArray[i] = asset.ReadSound(Sound.TYPE.SFX);
 		}
 		this._196.paoReadBoxes(asset);
 		asset.Close();
@@ -278,12 +278,12 @@ public class Game {
 		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeft2Sprite, this.itemRightSprite, this.itemRight2Sprite, this.paoCursorSprite, this.paoBlack32x32SquareSprite, this._206._339 };
 		for (int i = 0; i < kept.Length; i++) {
 			if (kept[i] != null) {
-				kept[i].paoRead(graphicsAsset);
+				kept[i].Read(graphicsAsset);
 			}
 		}
 		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
 			if (this.paoPlayerArray[i]._363 != null) {
-				this.paoPlayerArray[i]._363.paoRead(graphicsAsset);
+				this.paoPlayerArray[i]._363.Read(graphicsAsset);
 			}
 		}
 		this.paoOpenFile21(true);
@@ -292,61 +292,61 @@ public class Game {
 		// MenuGame draws the splash screens but never loads them.
 		for (int i = 0; i < 2; i++) {
 			if (this.paoSplashScreens[i] != null) {
-				this.paoSplashScreens[i].paoRead(graphicsAsset);
+				this.paoSplashScreens[i].Read(graphicsAsset);
 			}
 		}
 		graphicsAsset.Close();
 		this._206.paoOpenFile((this.paoSplashScreens[0] != null) ? MenuGame.ID_SPLASH1 : MenuGame.ID_MAIN, true);
 	}
 	private Rectangle paoReadRect(Asset asset) {
-		return new Rectangle(asset.paoReadDataInt16(), asset.paoReadDataInt16(), asset.paoReadDataInt16(), asset.paoReadDataInt16());
+		return new Rectangle(asset.ReadDataInt16(), asset.ReadDataInt16(), asset.ReadDataInt16(), asset.ReadDataInt16());
 	}
 	private UserEvent[] paoReadEvents(Asset asset) {
-		UserEvent[] events = new UserEvent[asset.paoReadDataInt16()];
+		UserEvent[] events = new UserEvent[asset.ReadDataInt16()];
 		for (int i = 0; i < events.Length; i++) {
 			events[i] = new UserEvent();
-			events[i].type = asset.pao_readDataInt();
-			events[i].objectName = asset.paoReadDataString();
-			events[i].targetName = asset.paoReadDataString();
-			events[i].paoScript = asset.paoReadScript();
+			events[i].type = asset.ReadDataByte();
+			events[i].objectName = asset.ReadDataString();
+			events[i].targetName = asset.ReadDataString();
+			events[i].paoScript = asset.ReadScript();
 		}
 		return events;
 	}
 	private Obj paoReadObj(Asset asset) {
 		Obj obj = new Obj();
-		obj.pao_identifier = asset.paoReadDataString();
-		obj._347 = asset.paoReadDataInt16();
-		obj._348 = asset.paoReadDataInt16();
-		obj._349 = asset.paoReadDataInt16();
-		obj._350 = asset.paoReadDataInt16();
-		obj._351 = asset.paoReadDataInt16();
-		obj._352 = asset.paoReadDataInt16();
-		obj._353 = asset.pao_readDataBool();
-		obj._354 = asset.paoReadDataInt16() / 1000f;
-		obj._355 = asset.pao_readDataInt();
-		obj._356 = asset.pao_readDataBool();
-		obj._357 = asset.paoReadDataInt16() / 1000f;
-		obj.pao_speakingColor = asset.paoReadColor();
-		obj._358 = asset.pao_readDataBool();
-		obj.paoCaption = asset.paoReadDataTerm();
-		obj._361 = asset.pao_readDataBool();
-		obj._362 = asset.pao_readDataBool();
-		obj._363 = asset.paoCreateSprite();
-		obj._364 = asset.paoCreateSprite();
-		obj._365 = new Sprite[asset.paoReadDataInt16()];
+		obj.pao_identifier = asset.ReadDataString();
+		obj._347 = asset.ReadDataInt16();
+		obj._348 = asset.ReadDataInt16();
+		obj._349 = asset.ReadDataInt16();
+		obj._350 = asset.ReadDataInt16();
+		obj._351 = asset.ReadDataInt16();
+		obj._352 = asset.ReadDataInt16();
+		obj._353 = asset.ReadDataBool();
+		obj._354 = asset.ReadDataInt16() / 1000f;
+		obj._355 = asset.ReadDataByte();
+		obj._356 = asset.ReadDataBool();
+		obj._357 = asset.ReadDataInt16() / 1000f;
+		obj.pao_speakingColor = asset.ReadColor();
+		obj._358 = asset.ReadDataBool();
+		obj.paoCaption = asset.ReadDataTerm();
+		obj._361 = asset.ReadDataBool();
+		obj._362 = asset.ReadDataBool();
+		obj._363 = asset.ReadSprite();
+		obj._364 = asset.ReadSprite();
+		obj._365 = new Sprite[asset.ReadDataInt16()];
 		for (int i = 0; i < obj._365.Length; i++) {
-			obj._365[i] = asset.paoCreateSprite();
-			obj._365[i].packGroup = (PACKGROUP)asset.pao_readDataInt();
-			obj._365[i].label = asset.paoReadDataString();
+			obj._365[i] = asset.ReadSprite();
+			obj._365[i].packGroup = (PACKGROUP)asset.ReadDataByte();
+			obj._365[i].label = asset.ReadDataString();
 		}
-		obj._367 = new SubObj[asset.pao_readDataInt()];
+		obj._367 = new SubObj[asset.ReadDataByte()];
 		for (int i = 0; i < obj._367.Length; i++) {
 			obj._367[i] = new SubObj();
 			obj._367[i].pao_currentObject = obj;
-			obj._367[i].name = asset.paoReadDataString();
-			obj._367[i].paoCaption = asset.paoReadDataTerm();
+			obj._367[i].name = asset.ReadDataString();
+			obj._367[i].paoCaption = asset.ReadDataTerm();
 		}
-		obj._366 = new Anim[asset.pao_readDataInt()];
+		obj._366 = new Anim[asset.ReadDataByte()];
 		for (int i = 0; i < obj._366.Length; i++) {
 			obj._366[i] = this.paoReadAnim(asset, obj);
 		}
@@ -355,45 +355,45 @@ public class Game {
 	}
 	private Anim paoReadAnim(Asset asset, Obj obj) {
 		Anim anim = new Anim();
-		anim.name = asset.paoReadDataString();
-		anim._18 = asset.pao_readDataInt();
-		anim._372 = asset.paoReadDataInt16();
-		anim._373 = asset.paoReadDataInt16();
-		anim._374 = asset.paoReadDataInt16();
-		anim._375 = asset.paoReadDataInt16();
-		anim._376 = asset.paoReadDataInt16();
-		anim._377 = (PROFILE)asset.pao_readDataInt();
+		anim.name = asset.ReadDataString();
+		anim._18 = asset.ReadDataByte();
+		anim._372 = asset.ReadDataInt16();
+		anim._373 = asset.ReadDataInt16();
+		anim._374 = asset.ReadDataInt16();
+		anim._375 = asset.ReadDataInt16();
+		anim._376 = asset.ReadDataInt16();
+		anim._377 = (PROFILE)asset.ReadDataByte();
 		anim._378 = new AnimDir[AnimDir.COUNT];
 		for (int d = 0; d < AnimDir.COUNT; d++) {
 			anim._378[d] = new AnimDir();
 			anim._378[d].m_id = d;
-			anim._378[d]._380 = new Frame[asset.pao_readDataInt()];
+			anim._378[d]._380 = new Frame[asset.ReadDataByte()];
 			for (int f = 0; f < anim._378[d]._380.Length; f++) {
 				anim._378[d]._380[f] = this.paoReadFrame(asset, obj);
 			}
 			anim.pao_length += anim._378[d]._380.Length;
 		}
-		anim._379 = anim._378[asset.pao_readDataInt()];
+		anim._379 = anim._378[asset.ReadDataByte()];
 		anim._365 = new List<Sprite>();
-		int count = asset.pao_readDataInt();
+		int count = asset.ReadDataByte();
 		for (int i = 0; i < count; i++) {
-			anim._365.Add(obj._365[asset.paoReadDataInt16()]);
+			anim._365.Add(obj._365[asset.ReadDataInt16()]);
 		}
 		return anim;
 	}
 	private Frame paoReadFrame(Asset asset, Obj obj) {
 		Frame frame = new Frame();
-		frame._7 = asset.paoReadDataInt16();
-		frame._381 = asset.paoReadDataInt16();
+		frame._7 = asset.ReadDataInt16();
+		frame._381 = asset.ReadDataInt16();
 		frame._382 = this.paoReadRect(asset);
-		frame._383 = asset.pao_readDataBool();
-		frame._384 = asset.paoReadMask();
-		int sprite = asset.paoReadDataInt16();
+		frame._383 = asset.ReadDataBool();
+		frame._384 = asset.ReadMask();
+		int sprite = asset.ReadDataInt16();
 		frame.m_sprite = (sprite == -1) ? null : obj._365[sprite];
 		frame.m_source = this.paoReadRect(asset);
-		frame._385 = asset.pao_readDataBool();
-		frame._386 = asset.pao_readDataBool();
-		frame._387 = new Rectangle[asset.pao_readDataInt()];
+		frame._385 = asset.ReadDataBool();
+		frame._386 = asset.ReadDataBool();
+		frame._387 = new Rectangle[asset.ReadDataByte()];
 		for (int i = 0; i < frame._387.Length; i++) {
 			frame._387[i] = this.paoReadRect(asset);
 		}
@@ -401,69 +401,69 @@ public class Game {
 	}
 	private Player paoReadPlayer(Asset asset) {
 		Player player = new Player();
-		player.pao_identifier = asset.paoReadDataString();
-		player.pao_sceneScrolling = asset.pao_readDataBool();
-		player.pao_smooth = asset.pao_readDataBool();
-		player.m_dump = asset.pao_readDataBool();
-		player._363 = asset.paoCreateSprite();
+		player.pao_identifier = asset.ReadDataString();
+		player.pao_sceneScrolling = asset.ReadDataBool();
+		player.pao_smooth = asset.ReadDataBool();
+		player.m_dump = asset.ReadDataBool();
+		player._363 = asset.ReadSprite();
 		player.pao_userEventArray = this.paoReadEvents(asset);
 		return player;
 	}
 	private Scene paoReadScene(Asset asset) {
 		Scene scene = new Scene();
-		scene.pao_identifier = asset.paoReadDataString();
-		scene.soundtrack = asset.paoReadDataString();
-		scene.width = asset.paoReadDataInt16();
-		scene.height = asset.paoReadDataInt16();
-		scene._420 = asset.paoReadBackgroundSprite();
-		scene._421 = asset.pao_readDataBool();
-		scene._428 = this.paoOpenFile52(asset.paoReadDataString());
-		scene._426 = this.paoOpenFile52(asset.paoReadDataString());
+		scene.pao_identifier = asset.ReadDataString();
+		scene.soundtrack = asset.ReadDataString();
+		scene.width = asset.ReadDataInt16();
+		scene.height = asset.ReadDataInt16();
+		scene._420 = asset.ReadBackgroundSprite();
+		scene._421 = asset.ReadDataBool();
+		scene._428 = this.paoOpenFile52(asset.ReadDataString());
+		scene._426 = this.paoOpenFile52(asset.ReadDataString());
 		for (int i = 0; i < 4; i++) {
-			scene._424[i] = asset.paoReadBackgroundSprite();
-			scene._423[i] = asset.pao_readDataBool();
-			scene._427[i] = this.paoOpenFile52(asset.paoReadDataString());
-			scene.m_maskSpeeds[i] = asset.paoReadDataInt16() / 1000f;
+			scene._424[i] = asset.ReadBackgroundSprite();
+			scene._423[i] = asset.ReadDataBool();
+			scene._427[i] = this.paoOpenFile52(asset.ReadDataString());
+			scene.m_maskSpeeds[i] = asset.ReadDataInt16() / 1000f;
 		}
 		for (int i = 0; i < 2; i++) {
-			scene._425[i] = asset.paoReadBackgroundSprite();
-			scene._422[i] = asset.pao_readDataBool();
-			scene._429[i] = this.paoOpenFile52(asset.paoReadDataString());
-			scene.m_farSpeeds[i] = asset.paoReadDataInt16() / 1000f;
+			scene._425[i] = asset.ReadBackgroundSprite();
+			scene._422[i] = asset.ReadDataBool();
+			scene._429[i] = this.paoOpenFile52(asset.ReadDataString());
+			scene.m_farSpeeds[i] = asset.ReadDataInt16() / 1000f;
 		}
 		// The narrator speaks for no object.
 		scene._430 = new SceneObj();
 		scene._430.paoScene = scene;
-		scene.paoObjArray = new SceneObj[asset.pao_readDataInt()];
+		scene.paoObjArray = new SceneObj[asset.ReadDataByte()];
 		for (int i = 0; i < scene.paoObjArray.Length; i++) {
 			scene.paoObjArray[i] = this.paoReadSceneObj(asset, scene);
 		}
 		scene._445 = new SceneObj[scene.paoObjArray.Length];
-		scene.paoLabelArray = new SceneLabel[asset.pao_readDataInt()];
+		scene.paoLabelArray = new SceneLabel[asset.ReadDataByte()];
 		for (int i = 0; i < scene.paoLabelArray.Length; i++) {
 			SceneLabel label = new SceneLabel();
 			label.paoScene = scene;
-			label.name = asset.paoReadDataString();
-			label.x = asset.paoReadDataInt16();
-			label.y = asset.paoReadDataInt16();
-			label.width = asset.paoReadDataInt16();
-			label.height = asset.paoReadDataInt16();
-			label.paoCaption = asset.paoReadDataTerm();
-			label.showTitle = asset.pao_readDataBool();
-			label.forward = asset.pao_readDataBool();
+			label.name = asset.ReadDataString();
+			label.x = asset.ReadDataInt16();
+			label.y = asset.ReadDataInt16();
+			label.width = asset.ReadDataInt16();
+			label.height = asset.ReadDataInt16();
+			label.paoCaption = asset.ReadDataTerm();
+			label.showTitle = asset.ReadDataBool();
+			label.forward = asset.ReadDataBool();
 			scene.paoLabelArray[i] = label;
 		}
-		scene.paoDoorArray = new SceneDoor[asset.pao_readDataInt()];
+		scene.paoDoorArray = new SceneDoor[asset.ReadDataByte()];
 		for (int i = 0; i < scene.paoDoorArray.Length; i++) {
 			SceneDoor door = new SceneDoor();
 			door.paoScene = scene;
-			door.name = asset.paoReadDataString();
-			door.x = asset.paoReadDataInt16();
-			door.y = asset.paoReadDataInt16();
-			door.width = asset.paoReadDataInt16();
-			door.height = asset.paoReadDataInt16();
-			door.paoCaption = asset.paoReadDataTerm();
-			door.complyHastyOnes = asset.pao_readDataBool();
+			door.name = asset.ReadDataString();
+			door.x = asset.ReadDataInt16();
+			door.y = asset.ReadDataInt16();
+			door.width = asset.ReadDataInt16();
+			door.height = asset.ReadDataInt16();
+			door.paoCaption = asset.ReadDataTerm();
+			door.complyHastyOnes = asset.ReadDataBool();
 			scene.paoDoorArray[i] = door;
 		}
 		scene.pao_userEventArray = this.paoReadEvents(asset);
@@ -472,16 +472,16 @@ public class Game {
 				scene._433 = true;
 			}
 		}
-		scene.paoGoalArray = new Goal[asset.pao_readDataInt()];
+		scene.paoGoalArray = new Goal[asset.ReadDataByte()];
 		for (int i = 0; i < scene.paoGoalArray.Length; i++) {
 			Goal goal = new Goal();
-			goal.name = asset.paoReadDataString();
-			goal.paoGoalStateArray = new GoalState[asset.pao_readDataInt()];
+			goal.name = asset.ReadDataString();
+			goal.paoGoalStateArray = new GoalState[asset.ReadDataByte()];
 			for (int j = 0; j < goal.paoGoalStateArray.Length; j++) {
 				goal.paoGoalStateArray[j] = new GoalState();
-				goal.paoGoalStateArray[j].name = asset.paoReadDataString();
-				goal.paoGoalStateArray[j]._270 = asset.paoReadScript();
-				goal.paoGoalStateArray[j]._39 = asset.paoReadScript();
+				goal.paoGoalStateArray[j].name = asset.ReadDataString();
+				goal.paoGoalStateArray[j]._270 = asset.ReadScript();
+				goal.paoGoalStateArray[j]._39 = asset.ReadScript();
 			}
 			scene.paoGoalArray[i] = goal;
 		}
@@ -490,45 +490,45 @@ public class Game {
 	private SceneObj paoReadSceneObj(Asset asset, Scene scene) {
 		SceneObj sceneObj = new SceneObj();
 		sceneObj.paoScene = scene;
-		sceneObj.pao_currentObject = this.paoOpenFile48(asset.paoReadDataString());
-		sceneObj.x = asset.paoReadDataInt16();
-		sceneObj.y = asset.paoReadDataInt16();
-		sceneObj._487 = asset.paoReadDataInt16();
-		sceneObj._488 = asset.pao_readDataBool();
+		sceneObj.pao_currentObject = this.paoOpenFile48(asset.ReadDataString());
+		sceneObj.x = asset.ReadDataInt16();
+		sceneObj.y = asset.ReadDataInt16();
+		sceneObj._487 = asset.ReadDataInt16();
+		sceneObj._488 = asset.ReadDataBool();
 		sceneObj._351 = sceneObj.pao_currentObject._351;
 		sceneObj._352 = sceneObj.pao_currentObject._352;
-		sceneObj._490 = new int[asset.pao_readDataInt()];
+		sceneObj._490 = new int[asset.ReadDataByte()];
 		sceneObj._491 = new float[sceneObj._490.Length];
 		for (int i = 0; i < sceneObj._490.Length; i++) {
-			sceneObj._490[i] = asset.paoReadDataInt16();
-			sceneObj._491[i] = asset.paoReadDataInt16() / 1000f;
+			sceneObj._490[i] = asset.ReadDataInt16();
+			sceneObj._491[i] = asset.ReadDataInt16() / 1000f;
 		}
-		sceneObj._492 = new int[asset.pao_readDataInt()];
+		sceneObj._492 = new int[asset.ReadDataByte()];
 		sceneObj._493 = new float[sceneObj._492.Length];
 		for (int i = 0; i < sceneObj._492.Length; i++) {
-			sceneObj._492[i] = asset.paoReadDataInt16();
-			sceneObj._493[i] = asset.paoReadDataInt16() / 1000f;
+			sceneObj._492[i] = asset.ReadDataInt16();
+			sceneObj._493[i] = asset.ReadDataInt16() / 1000f;
 		}
 		sceneObj._53 = new SpotPath[8];
 		for (int i = 0; i < 8; i++) {
-			int spots = asset.pao_readDataInt();
+			int spots = asset.ReadDataByte();
 			if (spots > 0) {
 				sceneObj._53[i] = new SpotPath();
 				sceneObj._53[i]._548 = new Spot[spots];
 				for (int j = 0; j < spots; j++) {
 					Spot spot = new Spot();
-					spot.x = asset.paoReadDataInt16();
-					spot.y = asset.paoReadDataInt16();
-					spot.name = asset.paoReadDataString();
-					spot._552 = asset.paoReadDataInt16();
-					spot.m_pause = asset.paoReadDataInt16() / 1000f;
+					spot.x = asset.ReadDataInt16();
+					spot.y = asset.ReadDataInt16();
+					spot.name = asset.ReadDataString();
+					spot._552 = asset.ReadDataInt16();
+					spot.m_pause = asset.ReadDataInt16() / 1000f;
 					sceneObj._53[i]._548[j] = spot;
 				}
 			}
 		}
 		sceneObj._489 = new Sheet[8];
 		for (int i = 0; i < 8; i++) {
-			if (asset.pao_readDataBool()) {
+			if (asset.ReadDataBool()) {
 				sceneObj._489[i] = this.paoReadSheet(asset);
 			}
 		}
@@ -537,11 +537,11 @@ public class Game {
 	private Sheet paoReadSheet(Asset asset) {
 		Sheet sheet = new Sheet();
 		List<SceneCell> cells = new List<SceneCell>();
-		int runs = asset.paoReadDataInt16();
+		int runs = asset.ReadDataInt16();
 		for (int i = 0; i < runs; i++) {
-			int row = asset.paoReadDataInt16();
-			int column = asset.paoReadDataInt16();
-			int count = asset.paoReadDataInt16();
+			int row = asset.ReadDataInt16();
+			int column = asset.ReadDataInt16();
+			int count = asset.ReadDataInt16();
 			for (int j = 0; j < count; j++) {
 				SceneCell cell = new SceneCell();
 				cell._457 = column + j;
@@ -552,19 +552,19 @@ public class Game {
 				cells.Add(cell);
 			}
 		}
-		int detailed = asset.paoReadDataInt16();
+		int detailed = asset.ReadDataInt16();
 		for (int i = 0; i < detailed; i++) {
 			SceneCell cell = this.paoReadCell(asset);
 			cells.RemoveAll(c => c._457 == cell._457 && c._58 == cell._58);
 			cells.Add(cell);
 		}
 		List<SceneCell> zones = new List<SceneCell>();
-		runs = asset.paoReadDataInt16();
+		runs = asset.ReadDataInt16();
 		for (int i = 0; i < runs; i++) {
-			string name = asset.paoReadDataString();
-			int row = asset.paoReadDataInt16();
-			int column = asset.paoReadDataInt16();
-			int count = asset.paoReadDataInt16();
+			string name = asset.ReadDataString();
+			int row = asset.ReadDataInt16();
+			int column = asset.ReadDataInt16();
+			int count = asset.ReadDataInt16();
 			for (int j = 0; j < count; j++) {
 				SceneCell zone = new SceneCell();
 				zone._457 = column + j;
@@ -580,45 +580,45 @@ public class Game {
 	}
 	private SceneCell paoReadCell(Asset asset) {
 		SceneCell cell = new SceneCell();
-		cell._457 = asset.paoReadDataInt16();
-		cell._58 = asset.paoReadDataInt16();
-		int turns = asset.pao_readDataInt();
+		cell._457 = asset.ReadDataInt16();
+		cell._58 = asset.ReadDataInt16();
+		int turns = asset.ReadDataByte();
 		for (int d = 0; d < 8; d++) {
 			cell._461[d] = (turns & (1 << d)) != 0;
 		}
-		cell._458 = asset.pao_readDataBool();
-		cell._459 = asset.paoReadDataInt16();
-		cell._460 = asset.paoReadDataInt16();
-		cell.name = asset.paoReadDataString();
-		cell._462 = asset.paoReadDataString();
-		cell._463 = asset.paoReadDataInt32();
-		cell._464 = asset.paoReadDataString();
-		cell._465 = (sbyte)asset.pao_readDataUInt();
-		cell._466 = asset.paoReadDataString();
-		cell._467 = asset.paoReadDataInt32();
-		cell._468 = asset.paoReadDataString();
-		cell._469 = (sbyte)asset.pao_readDataUInt();
-		cell._470 = asset.paoReadDataString();
-		cell._471 = asset.paoReadDataInt32();
-		cell._472 = asset.paoReadDataString();
-		cell._473 = (sbyte)asset.pao_readDataUInt();
-		cell._474 = asset.paoReadDataString();
-		cell._475 = asset.paoReadDataString();
-		cell._476 = asset.paoReadDataInt32();
-		cell._477 = asset.paoReadDataString();
-		cell._478 = (sbyte)asset.pao_readDataUInt();
-		cell._479 = asset.paoReadDataString();
-		cell._480 = asset.paoReadDataString();
-		cell._481 = asset.paoReadDataInt32();
-		cell._482 = asset.paoReadDataString();
-		cell._483 = (sbyte)asset.pao_readDataUInt();
+		cell._458 = asset.ReadDataBool();
+		cell._459 = asset.ReadDataInt16();
+		cell._460 = asset.ReadDataInt16();
+		cell.name = asset.ReadDataString();
+		cell._462 = asset.ReadDataString();
+		cell._463 = asset.ReadDataInt32();
+		cell._464 = asset.ReadDataString();
+		cell._465 = (sbyte)asset.ReadDataSByte();
+		cell._466 = asset.ReadDataString();
+		cell._467 = asset.ReadDataInt32();
+		cell._468 = asset.ReadDataString();
+		cell._469 = (sbyte)asset.ReadDataSByte();
+		cell._470 = asset.ReadDataString();
+		cell._471 = asset.ReadDataInt32();
+		cell._472 = asset.ReadDataString();
+		cell._473 = (sbyte)asset.ReadDataSByte();
+		cell._474 = asset.ReadDataString();
+		cell._475 = asset.ReadDataString();
+		cell._476 = asset.ReadDataInt32();
+		cell._477 = asset.ReadDataString();
+		cell._478 = (sbyte)asset.ReadDataSByte();
+		cell._479 = asset.ReadDataString();
+		cell._480 = asset.ReadDataString();
+		cell._481 = asset.ReadDataInt32();
+		cell._482 = asset.ReadDataString();
+		cell._483 = (sbyte)asset.ReadDataSByte();
 		return cell;
 	}
 	private Dialog paoReadDialog(Asset asset) {
 		Dialog dialog = new Dialog();
-		dialog.pao_identifier = asset.paoReadDataString();
-		dialog.m_gotScript = asset.paoReadScript();
-		dialog.m_noGotScript = asset.paoReadScript();
+		dialog.pao_identifier = asset.ReadDataString();
+		dialog.m_gotScript = asset.ReadScript();
+		dialog.m_noGotScript = asset.ReadScript();
 		List<int> ids = new List<int>();
 		dialog.m_root = this.paoReadSentence(asset, dialog, null, 0, ids);
 		dialog.m_ids = ids.ToArray();
@@ -629,42 +629,42 @@ public class Game {
 		sentence.m_dialog = dialog;
 		sentence.m_parent = parent;
 		sentence.m_index = index;
-		sentence.m_id = asset.paoReadDataInt16();
-		sentence.m_isPlayer = asset.pao_readDataBool();
-		sentence.m_speaker = asset.paoReadDataString();
-		sentence.m_text = asset.paoReadDataTerm();
-		if (asset.pao_readDataBool()) {
+		sentence.m_id = asset.ReadDataInt16();
+		sentence.m_isPlayer = asset.ReadDataBool();
+		sentence.m_speaker = asset.ReadDataString();
+		sentence.m_text = asset.ReadDataTerm();
+		if (asset.ReadDataBool()) {
 			sentence.m_voice = new SentenceVoice();
 			for (int i = 0; i < this._182.Length; i++) {
-				int paragraphs = asset.pao_readDataInt();
+				int paragraphs = asset.ReadDataByte();
 				for (int j = 0; j < paragraphs; j++) {
-					sentence.m_voice.m_paths[i].Add(asset.paoReadDataString());
+					sentence.m_voice.m_paths[i].Add(asset.ReadDataString());
 				}
 			}
 		}
-		sentence.m_flagA = asset.pao_readDataBool();
-		sentence.m_conditionsCount = asset.paoReadDataInt16();
-		sentence.m_excludedIds = new int[asset.pao_readDataInt()];
+		sentence.m_flagA = asset.ReadDataBool();
+		sentence.m_conditionsCount = asset.ReadDataInt16();
+		sentence.m_excludedIds = new int[asset.ReadDataByte()];
 		for (int i = 0; i < sentence.m_excludedIds.Length; i++) {
-			sentence.m_excludedIds[i] = asset.paoReadDataInt16();
+			sentence.m_excludedIds[i] = asset.ReadDataInt16();
 		}
-		sentence.m_young = asset.pao_readDataBool();
-		sentence.m_number = asset.pao_readDataUInt();
-		sentence.m_label = asset.paoReadDataString();
-		sentence.m_flagB = asset.pao_readDataBool();
-		sentence.m_note = asset.paoReadDataString();
-		sentence.m_flagC = asset.pao_readDataBool();
-		sentence.m_flagD = asset.pao_readDataBool();
-		sentence.m_accessGranted = asset.pao_readDataBool();
-		sentence.m_flagE = asset.pao_readDataBool();
-		sentence.m_neverHide = asset.pao_readDataBool();
-		sentence.m_showAtStart = asset.pao_readDataBool();
-		sentence.m_doNotSay = asset.pao_readDataBool();
-		sentence.m_onShow = asset.paoReadDataInt32();
-		sentence.m_onSuccess = asset.paoReadDataInt32();
-		sentence.m_tag = asset.paoReadDataString();
-		sentence.paoScript = asset.paoReadScript();
-		int children = asset.pao_readDataInt();
+		sentence.m_young = asset.ReadDataBool();
+		sentence.m_number = asset.ReadDataSByte();
+		sentence.m_label = asset.ReadDataString();
+		sentence.m_flagB = asset.ReadDataBool();
+		sentence.m_note = asset.ReadDataString();
+		sentence.m_flagC = asset.ReadDataBool();
+		sentence.m_flagD = asset.ReadDataBool();
+		sentence.m_accessGranted = asset.ReadDataBool();
+		sentence.m_flagE = asset.ReadDataBool();
+		sentence.m_neverHide = asset.ReadDataBool();
+		sentence.m_showAtStart = asset.ReadDataBool();
+		sentence.m_doNotSay = asset.ReadDataBool();
+		sentence.m_onShow = asset.ReadDataInt32();
+		sentence.m_onSuccess = asset.ReadDataInt32();
+		sentence.m_tag = asset.ReadDataString();
+		sentence.paoScript = asset.ReadScript();
+		int children = asset.ReadDataByte();
 		// A leaf keeps m_children null: MenuDialog reads m_children[0] whenever it is not null.
 		if (children > 0) {
 			sentence.m_children = new Sentence[children];
@@ -678,27 +678,27 @@ public class Game {
 	}
 	private Cinematic paoReadCinematic(Asset asset) {
 		Cinematic cinematic = new Cinematic();
-		cinematic.pao_identifier = asset.paoReadDataString();
+		cinematic.pao_identifier = asset.ReadDataString();
 		cinematic.m_paths = new string[this._182.Length];
 		cinematic.m_soundtracks = new string[this._182.Length];
 		cinematic.m_subtitles = new List<CinematicText>[this._182.Length];
 		for (int i = 0; i < this._182.Length; i++) {
-			cinematic.m_paths[i] = asset.paoReadDataString();
-			cinematic.m_soundtracks[i] = asset.paoReadDataString();
+			cinematic.m_paths[i] = asset.ReadDataString();
+			cinematic.m_soundtracks[i] = asset.ReadDataString();
 			cinematic.m_subtitles[i] = new List<CinematicText>();
-			int count = asset.pao_readDataInt();
+			int count = asset.ReadDataByte();
 			for (int j = 0; j < count; j++) {
 				CinematicText text = new CinematicText();
 				text.m_index = j;
-				text.m_start = asset.paoReadDataInt32() / 1000f;
-				text.m_end = asset.paoReadDataInt32() / 1000f;
-				text.m_text = asset.paoReadDataString();
+				text.m_start = asset.ReadDataInt32() / 1000f;
+				text.m_end = asset.ReadDataInt32() / 1000f;
+				text.m_text = asset.ReadDataString();
 				cinematic.m_subtitles[i].Add(text);
 			}
 		}
-		cinematic.m_aspectRatio = asset.paoReadDataInt16() / 1000f;
-		cinematic.m_hasSubtitles = asset.pao_readDataBool();
-		cinematic._6 = asset.pao_readDataBool();
+		cinematic.m_aspectRatio = asset.ReadDataInt16() / 1000f;
+		cinematic.m_hasSubtitles = asset.ReadDataBool();
+		cinematic._6 = asset.ReadDataBool();
 		return cinematic;
 	}
 
@@ -740,13 +740,13 @@ public class Game {
 			if (this.m_ambientFadeElapsed >= this.m_ambientFadeSeconds) {
 				this.paoStopAmbientNoise(0f);
 			} else {
-				this.m_ambientSound.pao_setVolume(this.m_ambientFadeVolume * (1f - this.m_ambientFadeElapsed / this.m_ambientFadeSeconds));
+				this.m_ambientSound.SetVolume(this.m_ambientFadeVolume * (1f - this.m_ambientFadeElapsed / this.m_ambientFadeSeconds));
 			}
 		}
 	}
 	// Draw into a temporary target; paoOpenFile91 blits it to paoTextureRender and releases it.
 	public void paoOpenFile74() {
-		this.paoTextureRender = G.paoSetNewRenderTarget(G.__93());
+		this.paoTextureRender = G.SetNewRenderTarget(G.CreateRenderTarget());
 		Scene scene = this.paoOpenFile55();
 		if (this.cinematicPlayer.paoIsValid()) {
 			this.cinematicPlayer.paoShow();
@@ -757,22 +757,22 @@ public class Game {
 			Player player = this.getActivePlayer();
 			if (this.isInventoryItemBarVisible && player != null) {
 				int n = this.paoNumPlayers;
-				G.paoGraphicDevice.DrawSprite(this.paoBlack32x32SquareSprite.paoSpriteMaterial, new Rectangle(0, this.paoScreenArea.height - this.paoInventoryCellHeight, this.paoScreenArea.width, this.paoInventoryCellHeight), 0.5f);
-				G.paoGraphicDevice.DrawSprite(((player._324 > 0) ? this.itemLeftSprite : this.itemLeft2Sprite).paoSpriteMaterial, this.paoInventoryCells[0], 1f);
-				G.paoGraphicDevice.DrawSprite(((player._324 + n < player.paoListPlayerSprites.Count) ? this.itemRightSprite : this.itemRight2Sprite).paoSpriteMaterial, this.paoInventoryCells[n + 1], 1f);
+				G.graphicDevice.DrawSprite(this.paoBlack32x32SquareSprite.spriteMaterial, new Rectangle(0, this.paoScreenArea.height - this.paoInventoryCellHeight, this.paoScreenArea.width, this.paoInventoryCellHeight), 0.5f);
+				G.graphicDevice.DrawSprite(((player._324 > 0) ? this.itemLeftSprite : this.itemLeft2Sprite).spriteMaterial, this.paoInventoryCells[0], 1f);
+				G.graphicDevice.DrawSprite(((player._324 + n < player.paoListPlayerSprites.Count) ? this.itemRightSprite : this.itemRight2Sprite).spriteMaterial, this.paoInventoryCells[n + 1], 1f);
 				player.paoShow();
 			}
 			if (!this._230 && this._206._339 != null) {
-				G.paoGraphicDevice.DrawSprite(this._206._339.paoSpriteMaterial, this.paoInventoryCells[this.paoInventoryCells.Length - 1], 1f);
+				G.graphicDevice.DrawSprite(this._206._339.spriteMaterial, this.paoInventoryCells[this.paoInventoryCells.Length - 1], 1f);
 			}
 		}
 		this._207.paoShow();
 		this._206.paoShow();
-		if (!G._76) {
+		if (!G.m_isTouchMode) {
 			Sprite cursor = (this._225 != null) ? this._225._363 : this.paoCursorSprite;
-			G.paoGraphicDevice.DrawSprite(cursor.paoSpriteMaterial, cursor.rectangle, 1f);
+			G.graphicDevice.DrawSprite(cursor.spriteMaterial, cursor.rectangle, 1f);
 		}
-		G.paoGraphicDevice.paoOpenFile91();
+		G.graphicDevice.paoOpenFile91();
 	}
 	// Caption of the label, object or door under the pointer, drawn above the pointer.
 	private void paoShowHoverCaption(Scene scene) {
@@ -801,7 +801,7 @@ public class Game {
 		Point size = this.paoShowCaption().GetTextSize(caption.paoText());
 		this.paoShowCaption().paoFormatText(caption.paoText(), this.paoPlayersCaptionLocationInSceneX - size.x / 2, this.paoPlayersCaptionLocationInSceneY - this.paoInventoryCellHeight / 2 - size.y, Color.white, 1f);
 	}
-	// Pause: every sound playing is paused, and resumed with the game; __28 leaves them alone meanwhile.
+	// Pause: every sound playing is paused, and resumed with the game; Update leaves them alone meanwhile.
 	public void paoOpenFile75(bool pause) {
 		this.m_pause = pause;
 		List<Sound> sounds = new List<Sound>(this._259);
@@ -852,7 +852,7 @@ public class Game {
 	// scenes. At start (init) it also applies quality, text size and cell size.
 	public void paoOpenFile21(bool init) {
 		if (init) {
-			Application.targetFrameRate = (this._218 == QUALITY.HIGH) ? G._77 : G._78;
+			Application.targetFrameRate = (this._218 == QUALITY.HIGH) ? G.FRAME_RATE_HIGH : G.FRAME_RATE_LOW;
 			QualitySettings.vSyncCount = (this._218 == QUALITY.HIGH) ? 1 : 0;
 			this.paoOpenFile19();
 			this.paoOpenFile20();
@@ -864,8 +864,8 @@ public class Game {
 			Screen.SetResolution(Screen.width, Screen.height, this._220);
 		}
 		this.paoScreenArea.width = (int)Math.Round(this.paoScreenArea.height * Screen.width / (double)Screen.height);
-		G.pao_initScreen(Screen.width, Screen.height, Screen.fullScreen);
-		this.screenRatio = G.paoViewRatio;
+		G.InitScreen(Screen.width, Screen.height, Screen.fullScreen);
+		this.screenRatio = G.viewRatio;
 		// Bottom strip: [0] left arrow, [1..N] items, [N+1] right arrow, other players' portraits,
 		// menu cell at the right end; the bar toggle cell sits at the top right.
 		int w = this.paoInventoryCellWidth;
@@ -893,40 +893,40 @@ public class Game {
 			this.paoSaveState(this.paoChapterPath(this.m_optionNewgame));
 		}
 		using (FileStream stream = File.Create(this.paoOptionsPath())) {
-			G.paoWriteByteInt(stream, this._210);
-			G.paoWriteByteInt(stream, this._211);
-			G.paoWriteByteInt(stream, (int)this._212);
-			G.paoWriteByteInt(stream, this.menuSoundsVolume);
-			G.paoWriteByteInt(stream, this.menuSongVolume);
-			G.paoWriteByteInt(stream, this.menuVoicesVolume);
-			G.paoWriteByteInt(stream, this.menuAmbientNoiseVolume);
-			G.paoWriteByteInt(stream, this._216);
-			G.paoWriteByteInt(stream, this._217);
-			G.paoWriteByteInt(stream, (int)this._218);
-			G.paoWriteFourBytes(stream, this._219);
-			G.paoWriteByteBool(stream, this._220);
-			G.paoWriteFourBytes(stream, this.m_optionNewgame);
+			G.WriteByteInt(stream, this._210);
+			G.WriteByteInt(stream, this._211);
+			G.WriteByteInt(stream, (int)this._212);
+			G.WriteByteInt(stream, this.menuSoundsVolume);
+			G.WriteByteInt(stream, this.menuSongVolume);
+			G.WriteByteInt(stream, this.menuVoicesVolume);
+			G.WriteByteInt(stream, this.menuAmbientNoiseVolume);
+			G.WriteByteInt(stream, this._216);
+			G.WriteByteInt(stream, this._217);
+			G.WriteByteInt(stream, (int)this._218);
+			G.WriteFourBytes(stream, this._219);
+			G.WriteByteBool(stream, this._220);
+			G.WriteFourBytes(stream, this.m_optionNewgame);
 		}
 	}
 	// A missing options file keeps the defaults.
 	public void paoReadOptions() {
-		Asset asset = G.paoLoadAsset(this.paoOptionsPath(), true);
+		Asset asset = G.LoadAsset(this.paoOptionsPath(), true);
 		if (asset == null) {
 			return;
 		}
-		this._210 = asset.pao_readDataInt();
-		this._211 = asset.pao_readDataInt();
-		this._212 = (SUBTITLE)asset.pao_readDataInt();
-		this.menuSoundsVolume = asset.pao_readDataInt();
-		this.menuSongVolume = asset.pao_readDataInt();
-		this.menuVoicesVolume = asset.pao_readDataInt();
-		this.menuAmbientNoiseVolume = asset.pao_readDataInt();
-		this._216 = asset.pao_readDataInt();
-		this._217 = asset.pao_readDataInt();
-		this._218 = (QUALITY)asset.pao_readDataInt();
-		this._219 = asset.paoReadDataInt32();
-		this._220 = asset.pao_readDataBool();
-		this.m_optionNewgame = asset.paoReadDataInt32();
+		this._210 = asset.ReadDataByte();
+		this._211 = asset.ReadDataByte();
+		this._212 = (SUBTITLE)asset.ReadDataByte();
+		this.menuSoundsVolume = asset.ReadDataByte();
+		this.menuSongVolume = asset.ReadDataByte();
+		this.menuVoicesVolume = asset.ReadDataByte();
+		this.menuAmbientNoiseVolume = asset.ReadDataByte();
+		this._216 = asset.ReadDataByte();
+		this._217 = asset.ReadDataByte();
+		this._218 = (QUALITY)asset.ReadDataByte();
+		this._219 = asset.ReadDataInt32();
+		this._220 = asset.ReadDataBool();
+		this.m_optionNewgame = asset.ReadDataInt32();
 		this.m_chapterSaved = this.m_optionNewgame;
 		asset.Close();
 	}
@@ -1131,7 +1131,7 @@ public class Game {
 		this.m_voiceSound.Stop();
 		if (voice != string.Empty) {
 			this.m_voiceSound.name = voice;
-			this.m_voiceSound.paoPlay(1f);
+			this.m_voiceSound.Play(1f);
 		}
 	}
 	// End of a cinematic box: CINEMATIC event, then the scene music again if a song replaced it.
@@ -1140,7 +1140,7 @@ public class Game {
 		Scene scene = this.paoOpenFile55();
 		if (scene != null && scene.soundtrack != string.Empty && this._262 == null) {
 			this._258.name = scene.soundtrack;
-			this._258.paoPlay(1f);
+			this._258.Play(1f);
 			this._262 = this._258;
 		}
 	}
@@ -1199,7 +1199,7 @@ public class Game {
 	// Songs and scene soundtracks share the looping music channel _258.
 	public void doPlaySong(string name, float volume) {
 		this._258.name = name;
-		this._258.paoPlay(volume);
+		this._258.Play(volume);
 		this._262 = null;
 	}
 	public void doStopSong() {
@@ -1212,9 +1212,9 @@ public class Game {
 	public void paoPlayAmbientNoise(string name, float volume) {
 		this.m_ambientFadeSeconds = 0f;
 		this.m_ambientSound.name = name;
-		this.m_ambientSound.paoPlay(volume);
+		this.m_ambientSound.Play(volume);
 	}
-	// Fades the ambient noise out over seconds (advanced in __28); 0 stops it now.
+	// Fades the ambient noise out over seconds (advanced in Update); 0 stops it now.
 	public void paoStopAmbientNoise(float seconds) {
 		if (seconds <= 0f) {
 			this.m_ambientFadeSeconds = 0f;
@@ -1223,30 +1223,30 @@ public class Game {
 		}
 		this.m_ambientFadeSeconds = seconds;
 		this.m_ambientFadeElapsed = 0f;
-		this.m_ambientFadeVolume = this.m_ambientSound.pao_getVolume();
+		this.m_ambientFadeVolume = this.m_ambientSound.GetVolume();
 	}
 
-	// Save layout (raw, G's writers): s time stamp, i32 length of the rest (G.paoOpenFile06 refuses
+	// Save layout (raw, G's writers): s time stamp, i32 length of the rest (G.IsSaveValid refuses
 	// a file of another length), s scene id, s active player id, i16 variables, n x (s name,
 	// s value), bool _229, bool _230, then Scenario, every Obj, Scene (with its SceneObjs), Player
 	// and Dialog in their array order. A chapter start is the same layout in chapter<n>.sav.
 	public void pao_save(int slot) {
-		this.paoSaveState(G.paoSaveFilePath(slot));
+		this.paoSaveState(G.SaveFilePath(slot));
 	}
 	private string paoChapterPath(int chapter) {
 		return Path.Combine(Application.persistentDataPath, "chapter" + chapter + ".sav");
 	}
 	private void paoSaveState(string path) {
 		MemoryStream body = new MemoryStream();
-		G.writeOnStream(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.pao_identifier);
-		G.writeOnStream(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.pao_identifier);
-		G.paoWriteTwoBytes(body, this.paoVariableList.Count);
+		G.WriteString(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.pao_identifier);
+		G.WriteString(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.pao_identifier);
+		G.WriteTwoBytes(body, this.paoVariableList.Count);
 		for (int i = 0; i < this.paoVariableList.Count; i++) {
-			G.writeOnStream(body, this.paoVariableList[i].name);
-			G.writeOnStream(body, this.paoVariableList[i].value);
+			G.WriteString(body, this.paoVariableList[i].name);
+			G.WriteString(body, this.paoVariableList[i].value);
 		}
-		G.paoWriteByteBool(body, this._229);
-		G.paoWriteByteBool(body, this._230);
+		G.WriteByteBool(body, this._229);
+		G.WriteByteBool(body, this._230);
 		this._196.pao_save(body);
 		for (int i = 0; i < this.paoObjectArray.Length; i++) {
 			this.paoObjectArray[i].pao_save(body);
@@ -1261,29 +1261,29 @@ public class Game {
 			this.paoDialogArray[i].pao_save(body);
 		}
 		using (FileStream stream = File.Create(path)) {
-			G.writeOnStream(stream, DateTime.Now.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture));
-			G.paoWriteFourBytes(stream, (int)body.Length);
+			G.WriteString(stream, DateTime.Now.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture));
+			G.WriteFourBytes(stream, (int)body.Length);
 			body.WriteTo(stream);
 		}
 	}
 	// Loads save slot n, or chapter n's start: a new game's reset, the saved state over it, then the
 	// saved scene entered again (ENTER) and LOAD fired.
 	public void __32(int n, bool chapter) {
-		Asset asset = G.paoLoadAsset(chapter ? this.paoChapterPath(n) : G.paoSaveFilePath(n), true);
+		Asset asset = G.LoadAsset(chapter ? this.paoChapterPath(n) : G.SaveFilePath(n), true);
 		this.paoOpenFile32();
-		asset.paoReadDataString();
-		asset.paoReadDataInt32();
-		string scene = asset.paoReadDataString();
-		string player = asset.paoReadDataString();
-		int variables = asset.paoReadDataInt16();
+		asset.ReadDataString();
+		asset.ReadDataInt32();
+		string scene = asset.ReadDataString();
+		string player = asset.ReadDataString();
+		int variables = asset.ReadDataInt16();
 		for (int i = 0; i < variables; i++) {
 			Variable variable = new Variable();
-			variable.name = asset.paoReadDataString();
-			variable.value = asset.paoReadDataString();
+			variable.name = asset.ReadDataString();
+			variable.value = asset.ReadDataString();
 			this.paoVariableList.Add(variable);
 		}
-		this._229 = asset.pao_readDataBool();
-		this._230 = asset.pao_readDataBool();
+		this._229 = asset.ReadDataBool();
+		this._230 = asset.ReadDataBool();
 		this._196.paoLoad(asset);
 		for (int i = 0; i < this.paoObjectArray.Length; i++) {
 			this.paoObjectArray[i].__32(asset);

@@ -16,8 +16,8 @@ public class GraphicsDevice
 
 	public void paoOpenFile86(Rectangle rc)
 	{
-		float w = (rc.width / (float)G.pao_screenView.width) * G.paoViewRatio * 2;
-		float h = (rc.height / (float)G.pao_screenView.height) * 2;
+		float w = (rc.width / (float)G.screenView.width) * G.viewRatio * 2;
+		float h = (rc.height / (float)G.screenView.height) * 2;
 
 		Vector3 position = new Vector3(rc.x, rc.y, 0);
 		position = Camera.main.ScreenToWorldPoint(position);
@@ -33,22 +33,22 @@ public class GraphicsDevice
 		float h;
 		Vector3 position;
 
-		if (G.paoGameReference == null)
+		if (G.gameReference == null)
 		{
 			screenWidth = 1920;
 			screenHeight = 1080;
 		}
 		else
 		{
-			screenWidth = G.paoGameReference.paoScreenArea.width;
-			screenHeight = G.paoGameReference.paoScreenArea.height;
+			screenWidth = G.gameReference.paoScreenArea.width;
+			screenHeight = G.gameReference.paoScreenArea.height;
 		}
 
-		w = (rc.width / screenWidth) * G.paoViewRatio * 2;
+		w = (rc.width / screenWidth) * G.viewRatio * 2;
 		h = (rc.height / screenHeight) * 2;
 
 		position = new Vector3();
-		position.x = ((float)rc.x / screenWidth * 2f - 1f) * G.paoViewRatio;
+		position.x = ((float)rc.x / screenWidth * 2f - 1f) * G.viewRatio;
 		position.y = (float)-rc.y / screenHeight * 2f + 1f;
 		position.z = 0;
 
@@ -57,12 +57,12 @@ public class GraphicsDevice
 
 	public void paoOpenFile88(Rectangle rc)
 	{
-		float w = ((float)rc.width / 10f / G.paoGameReference.paoScreenArea.width) * G.paoViewRatio * 2;
-		float h = ((float)rc.height / 10f / G.paoGameReference.paoScreenArea.height) * 2;
+		float w = ((float)rc.width / 10f / G.gameReference.paoScreenArea.width) * G.viewRatio * 2;
+		float h = ((float)rc.height / 10f / G.gameReference.paoScreenArea.height) * 2;
 
 		Vector3 position = new Vector3();
-		position.x = ((float)rc.x / 10f / G.paoGameReference.paoScreenArea.width * 2f - 1f) * G.paoViewRatio;
-		position.y = (float)-rc.y / 10f / G.paoGameReference.paoScreenArea.height * 2f + 1f;
+		position.x = ((float)rc.x / 10f / G.gameReference.paoScreenArea.width * 2f - 1f) * G.viewRatio;
+		position.y = (float)-rc.y / 10f / G.gameReference.paoScreenArea.height * 2f + 1f;
 		position.z = 0;
 
 		pao4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
@@ -163,35 +163,35 @@ public class GraphicsDevice
 
 	public void paoOpenFile91()
 	{
-		paoOpenFile86(G.paoScreenRect);
+		paoOpenFile86(G.viewportRect);
 
-		RenderTexture old = G.paoSetNewRenderTarget(G.paoGameReference.paoTextureRender);
-		G.__97();
+		RenderTexture old = G.SetNewRenderTarget(G.gameReference.paoTextureRender);
+		G.ClearBlack();
 
-		G.m_paoMaterialOpaque.mainTexture = old;
-		pao_assignMaterial(G.m_paoMaterialOpaque);
-		G.m_paoMaterialOpaque.mainTexture = null;
-		G.__96(old);
+		G.m_materialOpaque.mainTexture = old;
+		pao_assignMaterial(G.m_materialOpaque);
+		G.m_materialOpaque.mainTexture = null;
+		G.ReleaseRenderTarget(old);
 
-		if (G.paoScreenRect.x > 0)
+		if (G.viewportRect.x > 0)
 		{
-			int extra = G.pao_screenView.width - G.paoScreenRect.width;
+			int extra = G.screenView.width - G.viewportRect.width;
 			int left = extra / 2;
 			int right = extra / 2 + extra % 2;
 
-			paoOpenFile86(new Rectangle(0, 0, left, G.pao_screenView.height));
-			pao_assignMaterial(G.m_paoMaterialClearOpaque);
-			paoOpenFile86(new Rectangle(G.pao_screenView.width - right, 0, right, G.pao_screenView.height));
-			pao_assignMaterial(G.m_paoMaterialClearOpaque);
+			paoOpenFile86(new Rectangle(0, 0, left, G.screenView.height));
+			pao_assignMaterial(G.m_materialOpaqueBlack);
+			paoOpenFile86(new Rectangle(G.screenView.width - right, 0, right, G.screenView.height));
+			pao_assignMaterial(G.m_materialOpaqueBlack);
 		}
 	}
 
 	public void paoOpenFile92(Texture texture, Effect fx)
 	{
-		paoSetup4x4Transform(G.paoGameReference.paoScreenArea);
+		paoSetup4x4Transform(G.gameReference.paoScreenArea);
 
 		// bind texture
-		fx.paoFormatText(texture, G.paoGameReference.paoScreenArea, false);
+		fx.paoFormatText(texture, G.gameReference.paoScreenArea, false);
 	}
 
 	public void DrawSprite(Material material, Rectangle rc, float opacity = 1f)
@@ -214,10 +214,10 @@ public class GraphicsDevice
 	{
 		paoOpenFile88(rc);
 
-		paoOpenFile89(frame.m_source, frame.m_sprite._579, frame.m_sprite._580, frame._385, frame._386);
+		paoOpenFile89(frame.m_source, frame.m_sprite.textureWidth, frame.m_sprite.textureHeight, frame._385, frame._386);
 
 		// bind texture
-		pao_assignMaterial(frame.m_sprite.paoSpriteMaterial, opacity);
+		pao_assignMaterial(frame.m_sprite.spriteMaterial, opacity);
 
 		paoOpenFile90();
 	}
@@ -227,9 +227,9 @@ public class GraphicsDevice
 		if (sprite.tileRows == 0)
 		{
 			if (fx == null)
-				DrawSprite(sprite.sprites[0].paoSpriteMaterial, rc);
+				DrawSprite(sprite.sprites[0].spriteMaterial, rc);
 			else
-				DrawSprite(sprite.sprites[0].paoTexture2D, fx, rc);
+				DrawSprite(sprite.sprites[0].texture2D, fx, rc);
 		}
 		else
 		{
@@ -250,9 +250,9 @@ public class GraphicsDevice
 					paoSetup4x4Transform(newRc);
 
 					if (fx == null)
-						pao_assignMaterial(sprite.sprites[index].paoSpriteMaterial);
+						pao_assignMaterial(sprite.sprites[index].spriteMaterial);
 					else
-						fx.paoFormatText(sprite.sprites[index].paoTexture2D, newRc, true);
+						fx.paoFormatText(sprite.sprites[index].texture2D, newRc, true);
 				}
 			}
 		}
@@ -264,7 +264,7 @@ public class GraphicsDevice
 		{
 			if (opacity != 1)
 			{
-				if (G.paoGameReference.isShaderAlphaPost)
+				if (G.gameReference.isShaderAlphaPost)
 					material.color = new Color(1, 1, 1, opacity);
 				else
 					material.color = new Color(opacity, opacity, opacity, opacity);
@@ -290,7 +290,7 @@ public class GraphicsDevice
 		{
 			if (opacity != 1)
 			{
-				if (G.paoGameReference.isShaderAlphaPost)
+				if (G.gameReference.isShaderAlphaPost)
 					material.color = new Color(1, 1, 1, opacity);
 				else
 					material.color = new Color(opacity, opacity, opacity, opacity);

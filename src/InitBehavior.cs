@@ -1,5 +1,5 @@
 /*
- * On Awake, passes screen size and fullscreen flag to G.pao_initScreen, then calls G.__69.
+ * On Awake, passes screen size and fullscreen flag to G.InitScreen, then calls G.StartGame.
  */
 using UnityEngine;
 
@@ -7,7 +7,7 @@ public class InitBehavior : MonoBehaviour
 {
     void Awake()
     {
-        G.pao_initScreen(Screen.width, Screen.height, Screen.fullScreen);
-        G.__69();
+        G.InitScreen(Screen.width, Screen.height, Screen.fullScreen);
+        G.StartGame();
     }
 }

@@ -39,25 +39,25 @@ public class InputManager
 
 		bool isShortcutActivated = false;
 
-		if (G._74 == G._75)
+		if (G.m_hasTouch == G.m_hasMouse)
 		{
-			if (G._76)
+			if (G.m_isTouchMode)
 			{
 				if (Input.GetMouseButton(0) || Input.GetMouseButton(1) || Input.GetMouseButton(2))
-					G._76 = false;
+					G.m_isTouchMode = false;
 			}
 			else if (Input.touchCount > 0)
-				G._76 = true;
+				G.m_isTouchMode = true;
 		}
 
 		// mouse left button
-		if (!G._76)
+		if (!G.m_isTouchMode)
 		{
 			bool isDown = Input.GetMouseButton(0);
 
 			if (_278)
 			{
-				if (!isDown && (G.paoGameReference._24 - _279) > 0.1f)
+				if (!isDown && (G.gameReference._24 - _279) > 0.1f)
 				{
 					_278 = false;
 					_279 = 0;
@@ -66,15 +66,15 @@ public class InputManager
 			else if (isDown)
 			{
 				_278 = true;
-				_279 = G.paoGameReference._24;
+				_279 = G.gameReference._24;
 				isLeftButtonPressed = true;
 			}
 
-			if (G.paoGameReference._181)
+			if (G.gameReference._181)
 			{
-				if (G.paoGameReference._207.paoIsValid())
+				if (G.gameReference._207.paoIsValid())
 				{
-					if (G.paoGameReference._207.speaker != null)
+					if (G.gameReference._207.speaker != null)
 					{
 						if (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X))
 						{
@@ -88,15 +88,15 @@ public class InputManager
 		{
 			if (Input.touchCount >= 4)
 			{
-				G.paoGameReference.paoOpenFile36(true);
+				G.gameReference.paoOpenFile36(true);
 				return;
 			}
 
-			if (G.paoGameReference._181)
+			if (G.gameReference._181)
 			{
-				if (G.paoGameReference._207.paoIsValid())
+				if (G.gameReference._207.paoIsValid())
 				{
-					if (G.paoGameReference._207.speaker != null)
+					if (G.gameReference._207.speaker != null)
 					{
 						if (Input.touchCount == 3)
 						{
@@ -111,7 +111,7 @@ public class InputManager
 				if (m_isSecondDownTime == 0)
 				{
 					isTouchSecond = true;
-					m_isSecondDownTime = G.paoGameReference._24;
+					m_isSecondDownTime = G.gameReference._24;
 				}
 			}
 			else
@@ -139,7 +139,7 @@ public class InputManager
 					if (!_278)
 					{
 						_278 = true;
-						_279 = G.paoGameReference._24;
+						_279 = G.gameReference._24;
 					}
 					break;
 				default:
@@ -156,13 +156,13 @@ public class InputManager
 		}
 
 		// mouse right button
-		if (!G._76)
+		if (!G.m_isTouchMode)
 		{
 			bool isDown = Input.GetMouseButton(1);
 
 			if (m_isRightDown)	// released
 			{
-				if (!isDown && (G.paoGameReference._24 - m_isRightDownTime) > 0.1f)
+				if (!isDown && (G.gameReference._24 - m_isRightDownTime) > 0.1f)
 				{
 					m_isRightDown = false;
 					m_isRightDownTime = 0;
@@ -171,19 +171,19 @@ public class InputManager
 			else if (isDown)	// pressed
 			{
 				m_isRightDown = true;
-				m_isRightDownTime = G.paoGameReference._24;
+				m_isRightDownTime = G.gameReference._24;
 				isRightButtonPressed = true;
 			}
 		}
 
 		// mouse middle button
-		if (!G._76)
+		if (!G.m_isTouchMode)
 		{
 			bool isDown = Input.GetMouseButton(2);
 
 			if (m_isMiddleDown)	// released
 			{
-				if (!isDown && (G.paoGameReference._24 - m_isMiddleDownTime) > 0.1f)
+				if (!isDown && (G.gameReference._24 - m_isMiddleDownTime) > 0.1f)
 				{
 					m_isMiddleDown = false;
 					m_isMiddleDownTime = 0;
@@ -192,17 +192,17 @@ public class InputManager
 			else if (isDown)
 			{
 				m_isMiddleDown = true;
-				m_isMiddleDownTime = G.paoGameReference._24;
+				m_isMiddleDownTime = G.gameReference._24;
 				isMiddleButtonPressed = true;
 			}
 		}
 
-		Scene currentScene = G.paoGameReference.paoOpenFile55();
+		Scene currentScene = G.gameReference.paoOpenFile55();
 
-		if (!G._76)
+		if (!G.m_isTouchMode)
 		{
-			_276 = (int)((float)Input.mousePosition.x / (float)G.pao_screenView.width * G.paoGameReference.paoScreenArea.width);
-			_277 = G.paoGameReference.paoScreenArea.height - (int)((float)Input.mousePosition.y / (float)G.pao_screenView.height * G.paoGameReference.paoScreenArea.height);
+			_276 = (int)((float)Input.mousePosition.x / (float)G.screenView.width * G.gameReference.paoScreenArea.width);
+			_277 = G.gameReference.paoScreenArea.height - (int)((float)Input.mousePosition.y / (float)G.screenView.height * G.gameReference.paoScreenArea.height);
 
 			if (currentScene == null)
 			{
@@ -217,8 +217,8 @@ public class InputManager
 		}
 		else if (Input.touchCount > 0)
 		{
-			_276 = (int)((float)Input.touches[0].position.x / (float)G.pao_screenView.width * G.paoGameReference.paoScreenArea.width);
-			_277 = G.paoGameReference.paoScreenArea.height - (int)((float)Input.touches[0].position.y / (float)G.pao_screenView.height * G.paoGameReference.paoScreenArea.height);
+			_276 = (int)((float)Input.touches[0].position.x / (float)G.screenView.width * G.gameReference.paoScreenArea.width);
+			_277 = G.gameReference.paoScreenArea.height - (int)((float)Input.touches[0].position.y / (float)G.screenView.height * G.gameReference.paoScreenArea.height);
 
 			if (currentScene == null)
 			{
@@ -241,17 +241,17 @@ public class InputManager
 		}
 
 		// update mouse cursor
-		G.paoGameReference.paoPlayersCaptionLocationInSceneX = _276;
-		G.paoGameReference.paoPlayersCaptionLocationInSceneY = _277;
-		G.paoGameReference.paoCaptionLocationInSceneX = x;
-		G.paoGameReference.paoCaptionLocationInSceneY = y;
-		G.paoGameReference.paoCursorSprite.Set(_276 - G.paoGameReference.paoInventoryCellWidth / 2, _277 - G.paoGameReference.paoInventoryCellHeight / 2, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
-		if (G.paoGameReference._225 != null)
+		G.gameReference.paoPlayersCaptionLocationInSceneX = _276;
+		G.gameReference.paoPlayersCaptionLocationInSceneY = _277;
+		G.gameReference.paoCaptionLocationInSceneX = x;
+		G.gameReference.paoCaptionLocationInSceneY = y;
+		G.gameReference.paoCursorSprite.Set(_276 - G.gameReference.paoInventoryCellWidth / 2, _277 - G.gameReference.paoInventoryCellHeight / 2, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
+		if (G.gameReference._225 != null)
 		{
-			G.paoGameReference._225._363.Set(_276 - G.paoGameReference.paoInventoryCellWidth / 2, _277 - G.paoGameReference.paoInventoryCellHeight / 2, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
+			G.gameReference._225._363.Set(_276 - G.gameReference.paoInventoryCellWidth / 2, _277 - G.gameReference.paoInventoryCellHeight / 2, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
 
-			if (G.paoGameReference._225._364 != null)
-				G.paoGameReference._225._364.Set(_276 - G.paoGameReference.paoInventoryCellWidth / 2, _277 - G.paoGameReference.paoInventoryCellHeight / 2, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
+			if (G.gameReference._225._364 != null)
+				G.gameReference._225._364.Set(_276 - G.gameReference.paoInventoryCellWidth / 2, _277 - G.gameReference.paoInventoryCellHeight / 2, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
 		}
 
 		if (isLeftButtonPressed || isTouchDown || isTouchMove || isTouchSecond || isMiddleButtonPressed)
@@ -265,8 +265,8 @@ public class InputManager
 
 		if (isShortcutActivated)
 		{
-			G.paoGameReference._207.speaker.__292();
-			G.paoGameReference._207.scrollingChoice = -1;
+			G.gameReference._207.speaker.__292();
+			G.gameReference._207.scrollingChoice = -1;
 		}
 	}
 
@@ -274,40 +274,40 @@ public class InputManager
 	{
 		bool toIgnore = isTouchDown || isTouchMove || isTouchSecond;
 
-		if (G.paoGameReference.m_pause)
+		if (G.gameReference.m_pause)
 			return;
-		if (G.paoGameReference.cinematicPlayer.paoIsValid())
+		if (G.gameReference.cinematicPlayer.paoIsValid())
 		{
-			if (!toIgnore && !G.paoGameReference.paoOpenFile38() && G.paoGameReference.cinematicPlayer.m_cinematic._6)
-				G.paoGameReference.cinematicPlayer.Finish();
+			if (!toIgnore && !G.gameReference.paoOpenFile38() && G.gameReference.cinematicPlayer.m_cinematic._6)
+				G.gameReference.cinematicPlayer.Finish();
 			
 			return;
 		}
 
-		if (G.paoGameReference._206.paoIsValid())
+		if (G.gameReference._206.paoIsValid())
 		{
 			if (!toIgnore)
-				G.paoGameReference._206.pao_processUserInput(_276, _277);
+				G.gameReference._206.pao_processUserInput(_276, _277);
 			
 			return;
 		}
 		
-		if (G.paoGameReference._207.paoIsValid())
+		if (G.gameReference._207.paoIsValid())
 		{
 			if (!toIgnore)
-				G.paoGameReference._207.pao_processUserInput(_276, _277);
+				G.gameReference._207.pao_processUserInput(_276, _277);
 			
 			return;
 		}
 
-		if (!G.paoGameReference.paoOpenFile37())
+		if (!G.gameReference.paoOpenFile37())
 			return;
 
-		Scene currentScene = G.paoGameReference.paoOpenFile55();
+		Scene currentScene = G.gameReference.paoOpenFile55();
 		if (currentScene == null)
 			return;
 		
-		Player currentActivePlayer = G.paoGameReference.getActivePlayer();
+		Player currentActivePlayer = G.gameReference.getActivePlayer();
 		
 		if (currentActivePlayer == null || currentActivePlayer._395 == null)
 			return;
@@ -315,43 +315,43 @@ public class InputManager
 		// toggle inventory item bar with a second touch
 		if (isTouchSecond)
 		{
-			if (G.paoGameReference._225 != null) {
-				G.paoGameReference.isInventoryItemBarVisible = !G.paoGameReference.isInventoryItemBarVisible;
+			if (G.gameReference._225 != null) {
+				G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
 			}
 			
 			return;
 		}
 
 		// try to get inventory item bar
-		if (!G.paoGameReference._230 && _277 < G.paoGameReference.paoInventoryCellHeight
-		    && G.paoGameReference.paoInventoryCells[G.paoGameReference.paoInventoryCells.Length-1].__225(_276, _277))
+		if (!G.gameReference._230 && _277 < G.gameReference.paoInventoryCellHeight
+		    && G.gameReference.paoInventoryCells[G.gameReference.paoInventoryCells.Length-1].__225(_276, _277))
 		{
 			if (!toIgnore)
-				G.paoGameReference.isInventoryItemBarVisible = !G.paoGameReference.isInventoryItemBarVisible;
-			else if (isTouchMove && G.paoGameReference._225 != null)
+				G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
+			else if (isTouchMove && G.gameReference._225 != null)
 			{
-				G.paoGameReference.isInventoryItemBarVisible = false;
+				G.gameReference.isInventoryItemBarVisible = false;
 			}
 				
 			return;
 		}
 
-		if (G._76 && isTouchMove && G.paoGameReference._225 != null
-		    && _277 > (G.paoGameReference.paoScreenArea.height - G.paoGameReference.paoInventoryCellHeight)
-		    && (G.paoGameReference.isInventoryItemBarVisible) && G.paoGameReference._24 - _280 > 0.5f)
+		if (G.m_isTouchMode && isTouchMove && G.gameReference._225 != null
+		    && _277 > (G.gameReference.paoScreenArea.height - G.gameReference.paoInventoryCellHeight)
+		    && (G.gameReference.isInventoryItemBarVisible) && G.gameReference._24 - _280 > 0.5f)
 		{
-			if (G.paoGameReference.paoInventoryCells[0].__225(_276, _277))
+			if (G.gameReference.paoInventoryCells[0].__225(_276, _277))
 			{
 				currentActivePlayer._324--;
 				currentActivePlayer.__218();
-				_280 = G.paoGameReference._24;
+				_280 = G.gameReference._24;
 				return;
 			}
-			else if (G.paoGameReference.paoInventoryCells[G.paoGameReference.paoNumPlayers+1].__225(_276, _277))
+			else if (G.gameReference.paoInventoryCells[G.gameReference.paoNumPlayers+1].__225(_276, _277))
 			{
 				currentActivePlayer._324++;
 				currentActivePlayer.__218();
-				_280 = G.paoGameReference._24;
+				_280 = G.gameReference._24;
 				return;
 			}
 		}
@@ -359,24 +359,24 @@ public class InputManager
 		if (isTouchMove)
 			return;
 
-		if (_277 > (G.paoGameReference.paoScreenArea.height - G.paoGameReference.paoInventoryCellHeight) && G.paoGameReference.isInventoryItemBarVisible)
+		if (_277 > (G.gameReference.paoScreenArea.height - G.gameReference.paoInventoryCellHeight) && G.gameReference.isInventoryItemBarVisible)
 		{					
 			Obj inventoryObj = currentActivePlayer.__219(_276, _277);
 			
 			if (inventoryObj != null)
 			{
-				if (G.paoGameReference._225 == null)
+				if (G.gameReference._225 == null)
 				{
-					G.paoGameReference._225 = inventoryObj;
+					G.gameReference._225 = inventoryObj;
 
-					G.paoGameReference._225._363.Set(0, 0, 0, 0);
-					if (G.paoGameReference._225._364 != null)
-						G.paoGameReference._225._364.Set(0, 0, 0, 0);
+					G.gameReference._225._363.Set(0, 0, 0, 0);
+					if (G.gameReference._225._364 != null)
+						G.gameReference._225._364.Set(0, 0, 0, 0);
 				}
-				else if (!toIgnore && inventoryObj != G.paoGameReference._225)
+				else if (!toIgnore && inventoryObj != G.gameReference._225)
 				{
-					G.paoGameReference.isInventoryItemBarVisible = false;
-					CallUseEvent(currentActivePlayer, G.paoGameReference._225, inventoryObj, null, null, true, null);
+					G.gameReference.isInventoryItemBarVisible = false;
+					CallUseEvent(currentActivePlayer, G.gameReference._225, inventoryObj, null, null, true, null);
 				}
 				
 				return;
@@ -384,47 +384,47 @@ public class InputManager
 			else if (isTouchDown)
 				return;
 			
-			Player player = G.paoGameReference.paoOpenFile68(_276, _277);
+			Player player = G.gameReference.paoOpenFile68(_276, _277);
 			
 			if (player != null)
 			{
-				if (G.paoGameReference._225 == null)
-					G.paoGameReference.paoOpenFile59(player.pao_identifier);
+				if (G.gameReference._225 == null)
+					G.gameReference.paoOpenFile59(player.pao_identifier);
 				else if (player.pao_currentObject != null)
-					CallUseEvent(currentActivePlayer, G.paoGameReference._225, player.pao_currentObject, null, null, false, null);
+					CallUseEvent(currentActivePlayer, G.gameReference._225, player.pao_currentObject, null, null, false, null);
 				
 				return;
 			}
-			else if (G.paoGameReference.paoInventoryCells[G.paoGameReference.paoInventoryCells.Length-2].__225(_276, _277))
+			else if (G.gameReference.paoInventoryCells[G.gameReference.paoInventoryCells.Length-2].__225(_276, _277))
 			{
-				G.paoGameReference._225 = null;
-				G.paoGameReference.isInventoryItemBarVisible = false;
-				G.paoGameReference._206.paoOpenFile(1, false, G.paoGameReference._229, false);	// closes inventory
+				G.gameReference._225 = null;
+				G.gameReference.isInventoryItemBarVisible = false;
+				G.gameReference._206.paoOpenFile(1, false, G.gameReference._229, false);	// closes inventory
 			}
-			else if (G.paoGameReference.paoInventoryCells[0].__225(_276, _277))
+			else if (G.gameReference.paoInventoryCells[0].__225(_276, _277))
 			{
-				if (G._76)
-					G.paoGameReference._225 = null;
+				if (G.m_isTouchMode)
+					G.gameReference._225 = null;
 				currentActivePlayer._324--;
 				currentActivePlayer.__218();
 				return;
 			}
-			else if (G.paoGameReference.paoInventoryCells[G.paoGameReference.paoNumPlayers + 1].__225(_276, _277))
+			else if (G.gameReference.paoInventoryCells[G.gameReference.paoNumPlayers + 1].__225(_276, _277))
 			{
-				if (G._76)
-					G.paoGameReference._225 = null;
+				if (G.m_isTouchMode)
+					G.gameReference._225 = null;
 				currentActivePlayer._324++;
 				currentActivePlayer.__218();
 				return;
 			}
-			else if (G._76)
+			else if (G.m_isTouchMode)
 			{
 				// touch to drop item
-				for (int i = 0; i < G.paoGameReference.paoNumPlayers; ++i)
+				for (int i = 0; i < G.gameReference.paoNumPlayers; ++i)
 				{
-					if (G.paoGameReference.paoInventoryCells[i + 1].__225(_276, _277))
+					if (G.gameReference.paoInventoryCells[i + 1].__225(_276, _277))
 					{
-						G.paoGameReference._225 = null;
+						G.gameReference._225 = null;
 						break;
 					}
 				}
@@ -437,7 +437,7 @@ public class InputManager
 			return;
 
 		// close inventory item bar
-		G.paoGameReference.isInventoryItemBarVisible = false;
+		G.gameReference.isInventoryItemBarVisible = false;
 		
 		// check if label
 		SceneLabel labelTrg = currentScene.__241(x, y, true);
@@ -448,29 +448,29 @@ public class InputManager
 
 		if (labelTrg == null)
 		{
-			objTrg = currentScene.__239(x, y, G.paoGameReference._225 == null);
+			objTrg = currentScene.__239(x, y, G.gameReference._225 == null);
 			if (objTrg != null)
 			{
 				subObjTrg = currentScene.__240(objTrg, x, y);
 
 				if (objTrg == currentActivePlayer._395)
 				{
-					if (G.paoGameReference._225 != null)
+					if (G.gameReference._225 != null)
 					{
-						CallUseEvent(currentActivePlayer, G.paoGameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.gameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
 						m_approachingDoor = null;
 						return;
 					}
 				}
 				else
 				{
-					if (G.paoGameReference._225 == null)
+					if (G.gameReference._225 == null)
 					{
 						SceneCell cell = currentActivePlayer._395.__284(objTrg.pao_currentObject);
 						if (cell == null)
 						{
 							currentActivePlayer._395.__289(false);
-							G.paoGameReference.paoOpenFile69(objTrg.pao_currentObject, subObjTrg);
+							G.gameReference.paoOpenFile69(objTrg.pao_currentObject, subObjTrg);
 						}
 						else
 						{
@@ -479,7 +479,7 @@ public class InputManager
 							m._342 = currentActivePlayer;
 							m._395 = objTrg;
 							m.m_subObj = subObjTrg;
-							if (cell._463 == 0 || G.paoGameReference.paoOpenFile66(cell._463) == true)
+							if (cell._463 == 0 || G.gameReference.paoOpenFile66(cell._463) == true)
 							{
 								m._44 = currentActivePlayer.pao_currentObject.__206(cell._464);
 								m._343 = cell._465;
@@ -491,7 +491,7 @@ public class InputManager
 					}
 					else
 					{
-						CallUseEvent(currentActivePlayer, G.paoGameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.gameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
 					}
 					
 					m_approachingDoor = null;
@@ -505,7 +505,7 @@ public class InputManager
 		
 		if (labelTrg != null)
 		{
-			if (G.paoGameReference._225 == null)
+			if (G.gameReference._225 == null)
 			{
 				SceneCell cell = currentActivePlayer._395.__284(labelTrg);
 				
@@ -520,7 +520,7 @@ public class InputManager
 					m._342 = currentActivePlayer;
 					m._55 = 5;
 					m.m_label = labelTrg;
-					if (cell._467 == 0 || G.paoGameReference.paoOpenFile66(cell._467) == true)
+					if (cell._467 == 0 || G.gameReference.paoOpenFile66(cell._467) == true)
 					{
 						m._44 = currentActivePlayer.pao_currentObject.__206(cell._468);
 						m._343 = cell._469;
@@ -532,15 +532,15 @@ public class InputManager
 			}
 			else
 			{
-				CallUseEvent(currentActivePlayer, G.paoGameReference._225, null, null, null, false, labelTrg);
+				CallUseEvent(currentActivePlayer, G.gameReference._225, null, null, null, false, labelTrg);
 			}
 			
 			m_approachingDoor = null;
 			return;
 		}
-		else if (G.paoGameReference._225 != null)
+		else if (G.gameReference._225 != null)
 		{
-			G.paoGameReference._225 = null;
+			G.gameReference._225 = null;
 			
 			m_approachingDoor = null;
 			return;
@@ -564,7 +564,7 @@ public class InputManager
 				m._55 = 6;
 				m.m_door = door;
 				Debug.Log("message = " + door.paoCaption.GetLines()[0]);
-				if (0 == cell._471 || G.paoGameReference.paoOpenFile66(cell._471) == true)
+				if (0 == cell._471 || G.gameReference.paoOpenFile66(cell._471) == true)
 				{
 					m._44 = currentActivePlayer.pao_currentObject.__206(cell._472);
 					m._343 = cell._473;
@@ -591,19 +591,19 @@ public class InputManager
 
 	void OnAltAction()
 	{
-		if (G.paoGameReference._207.paoIsValid() && G.paoGameReference._207.showingChoices)
+		if (G.gameReference._207.paoIsValid() && G.gameReference._207.showingChoices)
 		{
-			if (!G.paoGameReference._207.choiceRequired)
-				G.paoGameReference._207.Quit();
+			if (!G.gameReference._207.choiceRequired)
+				G.gameReference._207.Quit();
 			
 			return;
 		}
 
-		if (!G.paoGameReference.paoOpenFile37())
+		if (!G.gameReference.paoOpenFile37())
 			return;
 		
-		if (!G.paoGameReference._230)
-			G.paoGameReference.isInventoryItemBarVisible = !G.paoGameReference.isInventoryItemBarVisible;
+		if (!G.gameReference._230)
+			G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
 	}
 
 	void CallUseEvent(Player player, Obj objCursor, Obj objTrg, SceneObj sceneObjTrg, SubObj subObjTrg, bool twice, SceneLabel labelTrg)
@@ -617,13 +617,13 @@ public class InputManager
 		if (cell == null)
 		{
 			player._395.__289(false);
-			G.paoGameReference._225 = null;
+			G.gameReference._225 = null;
 			
 			if (objTrg != null)
-				G.paoGameReference.paoOpenFile71(objCursor, objTrg, subObjTrg, twice);
+				G.gameReference.paoOpenFile71(objCursor, objTrg, subObjTrg, twice);
 			else
 			{
-				Scene currentScene = G.paoGameReference.paoOpenFile55();
+				Scene currentScene = G.gameReference.paoOpenFile55();
 				if (currentScene != null)
 					currentScene.__260(objCursor, labelTrg);
 			}
@@ -640,11 +640,11 @@ public class InputManager
 			m.m_label = labelTrg;
 			m.m_twice = twice;
 			
-			G.paoGameReference._225 = null;
+			G.gameReference._225 = null;
 			
 			if (objTrg == null)
 			{
-				if (cell._481 == 0 || G.paoGameReference.paoOpenFile66(cell._481) == true)
+				if (cell._481 == 0 || G.gameReference.paoOpenFile66(cell._481) == true)
 				{
 					m._44 = player.pao_currentObject.__206(cell._482);
 					m._343 = cell._483;
@@ -652,7 +652,7 @@ public class InputManager
 			}
 			else
 			{
-				if (cell._476 == 0 || G.paoGameReference.paoOpenFile66(cell._476) == true)
+				if (cell._476 == 0 || G.gameReference.paoOpenFile66(cell._476) == true)
 				{
 					m._44 = player.pao_currentObject.__206(cell._477);
 					m._343 = cell._478;

@@ -13,7 +13,7 @@ public class Instruction
 
 	public int __301()
 	{
-		Game game = G.paoGameReference;
+		Game game = G.gameReference;
 		Scene scene = game.paoOpenFile55();
 		string[] words = this.extraArrNames;
 		switch (this._561)
@@ -102,7 +102,7 @@ public class Instruction
 			{
 				if (G.Compare(game.paoSoundArray[i].name, words[0]) == 0)
 				{
-					game.paoSoundArray[i].paoPlay(1f);
+					game.paoSoundArray[i].Play(1f);
 					break;
 				}
 			}
@@ -177,7 +177,7 @@ public class Instruction
 		case "return":
 			return int.Parse(words[0]);
 		default:
-			G.paoWriteOutError("Unknown script command: " + this._561);
+			G.WriteOutError("Unknown script command: " + this._561);
 			break;
 		}
 		return 0;

@@ -1,15 +1,15 @@
 /*
- * The queue of audio files being loaded (G.pao_loadingFileStatus). OpenAudioFile queues a FileItem
- * with its WWW, Cancel marks a sound's items as cancelled, and __28, called once per frame, drops
+ * The queue of audio files being loaded (G.loadingFileStatus). OpenAudioFile queues a FileItem
+ * with its WWW, Cancel marks a sound's items as cancelled, and Update, called once per frame, drops
  * cancelled items and follows the first one: when its WWW is done the sound starts playing, or
- * is told of the error. _24 is the seconds spent busy and m_progress the first item's progress.
+ * is told of the error. m_busyTime is the seconds spent busy and m_progress the first item's progress.
  */
 using System.Collections.Generic;
 using UnityEngine;
 
 public class LoadingFileStatus
 {
-    public float _24;
+    public float m_busyTime;
     public float m_progress;
     private List<FileItem> m_items = new List<FileItem>();
 
@@ -45,7 +45,7 @@ public class LoadingFileStatus
         return false;
     }
 
-    public void __28()
+    public void Update()
     {
         while (m_items.Count > 0 && m_items[0].m_cancelled)
         {
@@ -70,11 +70,11 @@ public class LoadingFileStatus
         }
         if (IsBusy())
         {
-            _24 += Time.deltaTime;
+            m_busyTime += Time.deltaTime;
         }
         else
         {
-            _24 = 0f;
+            m_busyTime = 0f;
             m_progress = 0f;
         }
     }

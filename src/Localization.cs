@@ -98,48 +98,48 @@ public static class Localization
 			return;
 		}
 		Localization.m_loaded = true;
-		Localization.term01 = asset.paoReadDataTerm();
-		Localization.term02 = asset.paoReadDataTerm();
-		Localization.term03 = asset.paoReadDataTerm();
-		Localization.term04 = asset.paoReadDataTerm();
-		Localization.term05 = asset.paoReadDataTerm();
-		Localization.term06 = asset.paoReadDataTerm();
-		Localization.term07 = asset.paoReadDataTerm();
-		Localization.term08 = asset.paoReadDataTerm();
-		Localization.term09 = asset.paoReadDataTerm();
+		Localization.term01 = asset.ReadDataTerm();
+		Localization.term02 = asset.ReadDataTerm();
+		Localization.term03 = asset.ReadDataTerm();
+		Localization.term04 = asset.ReadDataTerm();
+		Localization.term05 = asset.ReadDataTerm();
+		Localization.term06 = asset.ReadDataTerm();
+		Localization.term07 = asset.ReadDataTerm();
+		Localization.term08 = asset.ReadDataTerm();
+		Localization.term09 = asset.ReadDataTerm();
 		UnityEngine.Debug.Log("term09 = " + Localization.term09.paoText());
-		Localization.term10 = asset.paoReadDataTerm();
-		Localization.term11 = asset.paoReadDataTerm();
-		Localization.term12 = asset.paoReadDataTerm();
-		Localization.term13 = asset.paoReadDataTerm();
-		Localization.term14 = asset.paoReadDataTerm();
-		Localization.term15 = asset.paoReadDataTerm();
-		Localization.term16 = asset.paoReadDataTerm();
-		Localization.term17 = asset.paoReadDataTerm();
-		Localization.term18 = asset.paoReadDataTerm();
-		Localization.term19 = asset.paoReadDataTerm();
-		Localization.term20 = asset.paoReadDataTerm();
-		Localization.term21 = asset.paoReadDataTerm();
-		Localization.term22 = asset.paoReadDataTerm();
-		Localization.term23 = asset.paoReadDataTerm();
-		Localization.term24 = asset.paoReadDataTerm();
-		Localization.term25 = asset.paoReadDataTerm();
-		Localization.term26 = asset.paoReadDataTerm();
-		Localization.term27 = asset.paoReadDataTerm();
-		Localization.term28 = asset.paoReadDataTerm();
-		Localization.term29 = asset.paoReadDataTerm();
-		Localization.term30 = asset.paoReadDataTerm();
-		Localization.term31 = asset.paoReadDataTerm();
-		Localization.term32 = asset.paoReadDataTerm();
-		Localization.term33 = asset.paoReadDataTerm();
-		Localization.term34 = asset.paoReadDataTerm();
-		Localization.term35 = asset.paoReadDataTerm();
-		Localization.term36 = asset.paoReadDataTerm();
-		Localization.slowSecondsPerWord = new float[G.paoGameReference._182.Length];
-		Localization.fastSecondsPerWord = new float[G.paoGameReference._182.Length];
-		for (int i = 0; i < G.paoGameReference._182.Length; i++)
+		Localization.term10 = asset.ReadDataTerm();
+		Localization.term11 = asset.ReadDataTerm();
+		Localization.term12 = asset.ReadDataTerm();
+		Localization.term13 = asset.ReadDataTerm();
+		Localization.term14 = asset.ReadDataTerm();
+		Localization.term15 = asset.ReadDataTerm();
+		Localization.term16 = asset.ReadDataTerm();
+		Localization.term17 = asset.ReadDataTerm();
+		Localization.term18 = asset.ReadDataTerm();
+		Localization.term19 = asset.ReadDataTerm();
+		Localization.term20 = asset.ReadDataTerm();
+		Localization.term21 = asset.ReadDataTerm();
+		Localization.term22 = asset.ReadDataTerm();
+		Localization.term23 = asset.ReadDataTerm();
+		Localization.term24 = asset.ReadDataTerm();
+		Localization.term25 = asset.ReadDataTerm();
+		Localization.term26 = asset.ReadDataTerm();
+		Localization.term27 = asset.ReadDataTerm();
+		Localization.term28 = asset.ReadDataTerm();
+		Localization.term29 = asset.ReadDataTerm();
+		Localization.term30 = asset.ReadDataTerm();
+		Localization.term31 = asset.ReadDataTerm();
+		Localization.term32 = asset.ReadDataTerm();
+		Localization.term33 = asset.ReadDataTerm();
+		Localization.term34 = asset.ReadDataTerm();
+		Localization.term35 = asset.ReadDataTerm();
+		Localization.term36 = asset.ReadDataTerm();
+		Localization.slowSecondsPerWord = new float[G.gameReference._182.Length];
+		Localization.fastSecondsPerWord = new float[G.gameReference._182.Length];
+		for (int i = 0; i < G.gameReference._182.Length; i++)
 		{
-			string languageName = G.paoGameReference._182[i].ToLower();
+			string languageName = G.gameReference._182[i].ToLower();
 			if (languageName != null)
 			{
 				if (!(languageName == "english"))
@@ -184,7 +184,7 @@ public static class Localization
 	public static float GetSubtitleDuration(int wordCount)
 	{
 		float seconds = 0f;
-		SUBTITLE subtitleSpeed = G.paoGameReference._212;
+		SUBTITLE subtitleSpeed = G.gameReference._212;
 		if (subtitleSpeed != SUBTITLE.SLOW)
 		{
 			if (subtitleSpeed != SUBTITLE.FAST)
@@ -203,12 +203,12 @@ public static class Localization
 			}
 			else
 			{
-				seconds = (float)wordCount * Localization.fastSecondsPerWord[G.paoGameReference._210];
+				seconds = (float)wordCount * Localization.fastSecondsPerWord[G.gameReference._210];
 			}
 		}
 		else
 		{
-			seconds = (float)wordCount * Localization.slowSecondsPerWord[G.paoGameReference._210];
+			seconds = (float)wordCount * Localization.slowSecondsPerWord[G.gameReference._210];
 		}
 		if (subtitleSpeed != SUBTITLE.NONE && seconds < 2f)
 		{

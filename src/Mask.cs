@@ -1,6 +1,6 @@
 /// <summary>
-/// Holds a frame's mask bytes. paoRead reads m_paoFileLength bytes from offset _388, or leaves none
-/// when _388 is 0, and paoDestroySprite drops them.
+/// Holds a frame's mask bytes. Read reads m_paoFileLength bytes from offset _388, or leaves none
+/// when _388 is 0, and Unload drops them.
 /// </summary>
 public class Mask
 {
@@ -18,8 +18,8 @@ public class Mask
             return;
         }
 
-        asset.paoSetFilePosition(this._388);
-        this._390 = asset.paoReadDataByteArray(this.m_paoFileLength);
+        asset.SetFilePosition(this._388);
+        this._390 = asset.ReadDataByteArray(this.m_paoFileLength);
     }
 
     public void paoDestroySprite()

@@ -5,7 +5,7 @@
 /// loads that screen's sprites, and fills paoListMenuItems (plus optionsValuesText on the options
 /// screen), so each row's index is the action number in pao_processUserInput. __200, _playerArray
 /// and __202 work out screen rectangles from the current lists; clicks and drawing both use them.
-/// __28 advances the credits scroll, the options indicator fade, the splash timers and the one-time
+/// Update advances the credits scroll, the options indicator fade, the splash timers and the one-time
 /// intro song on each update. paoShow draws the background and then the rows, pictures or credits
 /// for the current screen.
 /// </summary>
@@ -31,7 +31,7 @@ public class MenuGame : Menu
     /// </summary>
     public bool _330;
     /// <summary>
-    /// Value of G.paoGameReference._24 taken when the current screen opened; clicks, highlighting
+    /// Value of G.gameReference.elapsedTime taken when the current screen opened; clicks, highlighting
     /// and splash timing compare against it.
     /// </summary>
     public float _331;
@@ -107,7 +107,7 @@ public class MenuGame : Menu
 
         Close();
         // Starts the 0.25 input delay and the splash timers from this moment.
-        _331 = G.paoGameReference._24;
+        _331 = G.gameReference._24;
 
         m_isIntro = intro;
         m_disableSave = disableSave;
@@ -123,23 +123,23 @@ public class MenuGame : Menu
             case ID_MAIN:
                 // Main rows in order: 0 resume, 1 start, 2 load, 3 save, 4 options, 5 help, 6
                 // credits, 7 quit. Resume is left blank in the intro or while _221 is set.
-                paoListMenuItems.Add(m_isIntro || G.paoGameReference._221 ? string.Empty : Localization.term06.paoText());
+                paoListMenuItems.Add(m_isIntro || G.gameReference._221 ? string.Empty : Localization.term06.paoText());
                 paoListMenuItems.Add(Localization.term01.paoText());
 
-                // When G.__68() is true, load and save are both blank and the quit row is not
+                // When G.IsWebPlayer() is true, load and save are both blank and the quit row is not
                 // added, so the main list has seven rows instead of eight.
-                if (G.__68())
+                if (G.IsWebPlayer())
                 {
                     paoListMenuItems.Add(string.Empty);
                     paoListMenuItems.Add(string.Empty);
                 }
-                else if (G.paoGameReference._191)
+                else if (G.gameReference._191)
                 {
                     paoListMenuItems.Add(Localization.term02.paoText());
 
                     // Save is offered only when it is not disabled, not in the intro and _221 is
                     // not set. Load still shows as long as _191 is true.
-                    if (!disableSave && !m_isIntro && !G.paoGameReference._221)
+                    if (!disableSave && !m_isIntro && !G.gameReference._221)
                     {
                         paoListMenuItems.Add(Localization.term03.paoText());
                     }
@@ -158,7 +158,7 @@ public class MenuGame : Menu
 
                 // Help is left blank when there is no help sprite, because opening ID_HELP reads
                 // and draws that sprite.
-                if (G.paoGameReference.paoHelpSprite == null)
+                if (G.gameReference.paoHelpSprite == null)
                 {
                     paoListMenuItems.Add(string.Empty);
                 }
@@ -169,7 +169,7 @@ public class MenuGame : Menu
 
                 paoListMenuItems.Add(Localization.term09.paoText());
 
-                if (!G.__68())
+                if (!G.IsWebPlayer())
                 {
                     paoListMenuItems.Add(Localization.term10.paoText());
                 }
@@ -178,19 +178,19 @@ public class MenuGame : Menu
                 // Loads the chapter pictures from the graphics asset. _195 is read with the index
                 // range of _194, so it must be at least as long. A null asset leaves the pictures
                 // unread.
-                Asset asset = G.paoLoadAsset(G.paoGraphicPath);
+                Asset asset = G.LoadAsset(G.graphicPath);
                 if (asset != null)
                 {
-                    for (int i = 0; i < G.paoGameReference._194.Length; i++)
+                    for (int i = 0; i < G.gameReference._194.Length; i++)
                     {
-                        if (G.paoGameReference._194[i] != null)
+                        if (G.gameReference._194[i] != null)
                         {
-                            G.paoGameReference._194[i].paoRead(asset);
+                            G.gameReference._194[i].Read(asset);
                         }
 
-                        if (G.paoGameReference._195[i] != null)
+                        if (G.gameReference._195[i] != null)
                         {
-                            G.paoGameReference._195[i].paoRead(asset);
+                            G.gameReference._195[i].Read(asset);
                         }
                     }
                     asset.Close();
@@ -202,14 +202,14 @@ public class MenuGame : Menu
                 paoListInventoryArrows = __202();
                 break;
             case ID_LOADGAME:
-                // Slots are numbered 1 to 4. A slot that fails paoOpenFile06 is deleted before its
+                // Slots are numbered 1 to 4. A slot that fails IsSaveValid is deleted before its
                 // time stamp is read, so the row shows whatever the time stamp reader returns for
                 // a missing file.
                 for (int i = 0; i < 4; i++)
                 {
-                    if (!G.paoOpenFile06(i + 1))
+                    if (!G.IsSaveValid(i + 1))
                     {
-                        G.paoDeleteCorruptedOrNotIdealFile(i + 1);
+                        G.DeleteSaveFile(i + 1);
                     }
 
                     string timeStamp = G.readTimeStampForSavingAndLoadingGame(i + 1);
@@ -223,7 +223,7 @@ public class MenuGame : Menu
                 // game has ended (_221), load has no row 5.
                 paoListMenuItems.Add(Localization.term11.paoText());
 
-                if (!intro && !G.paoGameReference._221)
+                if (!intro && !G.gameReference._221)
                 {
                     paoListMenuItems.Add(Localization.term12.paoText());
                 }
@@ -231,9 +231,9 @@ public class MenuGame : Menu
             case ID_SAVEGAME:
                 for (int i = 0; i < 4; i++)
                 {
-                    if (!G.paoOpenFile06(i + 1))
+                    if (!G.IsSaveValid(i + 1))
                     {
-                        G.paoDeleteCorruptedOrNotIdealFile(i + 1);
+                        G.DeleteSaveFile(i + 1);
                     }
 
                     string timeStamp = G.readTimeStampForSavingAndLoadingGame(i + 1);
@@ -248,10 +248,10 @@ public class MenuGame : Menu
                 {
                     // Rows 0 and 1 are resolution rows. When _187 is set, row 1 is blank and only
                     // row 0 is shown, under a different label.
-                    if (G.paoGameReference._187)
+                    if (G.gameReference._187)
                     {
                         paoListMenuItems.Add(Localization.term13.paoText());
-                        optionsValuesText.Add(G.paoGameReference.paoOpenFile14());
+                        optionsValuesText.Add(G.gameReference.paoOpenFile14());
 
                         paoListMenuItems.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
@@ -259,42 +259,42 @@ public class MenuGame : Menu
                     else
                     {
                         paoListMenuItems.Add(Localization.term14.paoText());
-                        optionsValuesText.Add(G.paoGameReference.paoOpenFile14());
+                        optionsValuesText.Add(G.gameReference.paoOpenFile14());
 
                         paoListMenuItems.Add(Localization.term15.paoText());
-                        optionsValuesText.Add(G.paoGameReference.paoOpenFile12());
+                        optionsValuesText.Add(G.gameReference.paoOpenFile12());
                     }
 
                     paoListMenuItems.Add(Localization.term16.paoText());
-                    optionsValuesText.Add(G.paoGameReference.paoOpenFile15());
+                    optionsValuesText.Add(G.gameReference.paoOpenFile15());
 
                     // Volume rows 3 to 5 depend on the _188 mode text. "Global" shows sound and
                     // music with a blank voices row, "Separate" shows all three, and any other
                     // value blanks all three so later rows keep their indices.
-                    if (G.paoGameReference._188 == "Global")
+                    if (G.gameReference._188 == "Global")
                     {
                         paoListMenuItems.Add(Localization.term18.paoText());
                         // A volume of 0 shows the _309 text, which is also the text for the
                         // full-screen row when _220 is false; any other volume is shown as its
                         // number.
-                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString());
 
                         paoListMenuItems.Add(Localization.term19.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSongVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString());
 
                         paoListMenuItems.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
-                    else if (G.paoGameReference._188 == "Separate")
+                    else if (G.gameReference._188 == "Separate")
                     {
                         paoListMenuItems.Add(Localization.term18.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSoundsVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString());
 
                         paoListMenuItems.Add(Localization.term19.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSongVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString());
 
                         paoListMenuItems.Add(Localization.term20.paoText());
-                        optionsValuesText.Add(G.paoGameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuVoicesVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuVoicesVolume.ToString());
                     }
                     else
                     {
@@ -311,24 +311,24 @@ public class MenuGame : Menu
                     paoListMenuItems.Add(Localization.term21.paoText());
                     // Detail and view distance are stored from 0 and shown from 1, so a stored 0
                     // reads "1".
-                    optionsValuesText.Add((G.paoGameReference._216 + 1).ToString());
+                    optionsValuesText.Add((G.gameReference._216 + 1).ToString());
 
                     paoListMenuItems.Add(Localization.term22.paoText());
-                    optionsValuesText.Add((G.paoGameReference._217 + 1).ToString());
+                    optionsValuesText.Add((G.gameReference._217 + 1).ToString());
 
                     paoListMenuItems.Add(Localization.term23.paoText());
-                    optionsValuesText.Add(G.paoGameReference.paoOpenFile16());
+                    optionsValuesText.Add(G.gameReference.paoOpenFile16());
 
-                    // The screen mode and full-screen rows appear only when G.__66() is true and
-                    // G.__68() is false; otherwise blank rows keep the apply row at index 11.
-                    if (G.__66() && !G.__68())
+                    // The screen mode and full-screen rows appear only when G.CanChangeScreenMode() is true and
+                    // G.IsWebPlayer() is false; otherwise blank rows keep the apply row at index 11.
+                    if (G.CanChangeScreenMode() && !G.IsWebPlayer())
                     {
                         paoListMenuItems.Add(Localization.term24.paoText());
                         // A _219 of -1 is shown as entry 0 of the resolution list.
-                        optionsValuesText.Add(G.paoGameReference.paoScreenResolutionArray[G.paoGameReference._219 == -1 ? 0 : G.paoGameReference._219]);
+                        optionsValuesText.Add(G.gameReference.paoScreenResolutionArray[G.gameReference._219 == -1 ? 0 : G.gameReference._219]);
 
                         paoListMenuItems.Add(Localization.term25.paoText());
-                        optionsValuesText.Add(G.paoGameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText());
+                        optionsValuesText.Add(G.gameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText());
                     }
                     else
                     {
@@ -355,10 +355,10 @@ public class MenuGame : Menu
             case ID_HELP:
                 // Reads the help image into paoHelpSprite; main only offers this row when that
                 // sprite exists.
-                Asset help_asset = G.paoLoadAsset(G.paoGraphicPath);
+                Asset help_asset = G.LoadAsset(G.graphicPath);
                 if (help_asset != null)
                 {
-                    G.paoGameReference.paoHelpSprite.paoRead(help_asset);
+                    G.gameReference.paoHelpSprite.Read(help_asset);
                     help_asset.Close();
                 }
                 break;
@@ -377,27 +377,27 @@ public class MenuGame : Menu
             case ID_NEWGAME:
                 paoListInventoryArrows = null;
 
-                for (int i = 0; i < G.paoGameReference._194.Length; i++)
+                for (int i = 0; i < G.gameReference._194.Length; i++)
                 {
-                    if (G.paoGameReference._194[i] != null)
+                    if (G.gameReference._194[i] != null)
                     {
-                        G.paoGameReference._194[i].paoDestroySprite();
+                        G.gameReference._194[i].Unload();
                     }
 
-                    if (G.paoGameReference._195[i] != null)
+                    if (G.gameReference._195[i] != null)
                     {
-                        G.paoGameReference._195[i].paoDestroySprite();
+                        G.gameReference._195[i].Unload();
                     }
                 }
                 break;
             case ID_SPLASH1:
-                G.paoGameReference.paoSplashScreens[0].paoDestroySprite();
+                G.gameReference.paoSplashScreens[0].Unload();
                 break;
             case ID_SPLASH2:
-                G.paoGameReference.paoSplashScreens[1].paoDestroySprite();
+                G.gameReference.paoSplashScreens[1].Unload();
                 break;
             case ID_HELP:
-                G.paoGameReference.paoHelpSprite.paoDestroySprite();
+                G.gameReference.paoHelpSprite.Unload();
                 break;
         }
 
@@ -441,8 +441,8 @@ public class MenuGame : Menu
     /// </summary>
     public System.Collections.Generic.List<Rectangle> __200()
     {
-        int width = G.paoGameReference.paoScreenArea.width,
-            height = G.paoGameReference.paoScreenArea.height;
+        int width = G.gameReference.paoScreenArea.width,
+            height = G.gameReference.paoScreenArea.height;
 
         System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
 
@@ -451,7 +451,7 @@ public class MenuGame : Menu
 
         for (int i = 0; i < paoListMenuItems.Count; i++)
         {
-            Point textSize = G.paoGameReference.paoShowCaption().GetTextSize(paoListMenuItems[i]);
+            Point textSize = G.gameReference.paoShowCaption().GetTextSize(paoListMenuItems[i]);
             rect.width = textSize.x;
             rect.height = textSize.y;
             rect.y = offsetY;
@@ -496,7 +496,7 @@ public class MenuGame : Menu
     /// </summary>
     public System.Collections.Generic.List<Rectangle> _playerArray(System.Collections.Generic.List<Rectangle> mainRects)
     {
-        int width = G.paoGameReference.paoScreenArea.width;
+        int width = G.gameReference.paoScreenArea.width;
 
         System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
 
@@ -504,7 +504,7 @@ public class MenuGame : Menu
 
         for (int i = 0; i < optionsValuesText.Count; i++)
         {
-            Point textSize = G.paoGameReference.paoShowCaption().GetTextSize(optionsValuesText[i]);
+            Point textSize = G.gameReference.paoShowCaption().GetTextSize(optionsValuesText[i]);
             rect.width = textSize.x;
             rect.height = textSize.y;
             rect.x = width / 2 + 8;
@@ -524,8 +524,8 @@ public class MenuGame : Menu
     /// </summary>
     public System.Collections.Generic.List<Rectangle> __202()
     {
-        int width = G.paoGameReference.paoScreenArea.width,
-            height = G.paoGameReference.paoScreenArea.height;
+        int width = G.gameReference.paoScreenArea.width,
+            height = G.gameReference.paoScreenArea.height;
 
         int pictureGap = (int)(height * 0.01f),
             arrowGap = (int)(height * 0.04f),
@@ -575,25 +575,25 @@ public class MenuGame : Menu
     {
         if (m_isIntro)
         {
-            G.paoGameReference.doStopSong();
+            G.gameReference.doStopSong();
             Close();
         }
         else
         {
-            G.paoGameReference.paoOpenFile32();
+            G.gameReference.paoOpenFile32();
             Close();
         }
     }
 
     /// <summary>
-    /// Handles a click at x, y. It ignores clicks until 0.25 of _24 has passed since the screen
+    /// Handles a click at x, y. It ignores clicks until 0.25 of elapsedTime has passed since the screen
     /// opened, so the click that opened a screen cannot also pick one of its rows. The first
     /// rectangle containing the point decides the action. A click that hits no rectangle closes the
     /// picker, credits or help, or skips a splash that has no timer.
     /// </summary>
     public void pao_processUserInput(int x, int y)
     {
-        if (!paoIsValid() || G.paoGameReference._24 - _331 < 0.25f)
+        if (!paoIsValid() || G.gameReference._24 - _331 < 0.25f)
         {
             return;
         }
@@ -626,7 +626,7 @@ public class MenuGame : Menu
                             case 1:// start game
                                 // With no chapter pictures (_192 is 0), start skips the picker and
                                 // begins at once.
-                                if (G.paoGameReference._192 == 0)
+                                if (G.gameReference._192 == 0)
                                 {
                                     __203();
                                 }
@@ -678,9 +678,9 @@ public class MenuGame : Menu
                                     temp_index++;
                                 }
 
-                                if (temp_index < G.paoGameReference._192 && (temp_index <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181))
+                                if (temp_index < G.gameReference._192 && (temp_index <= G.gameReference.m_optionNewgame || G.gameReference._181))
                                 {
-                                    if (G.paoGameReference._193[temp_index] == 0)
+                                    if (G.gameReference._193[temp_index] == 0)
                                     {
                                         __203();
                                     }
@@ -688,10 +688,10 @@ public class MenuGame : Menu
                                     {
                                         if (m_isIntro)
                                         {
-                                            G.paoGameReference.doStopSong();
+                                            G.gameReference.doStopSong();
                                         }
 
-                                        G.paoGameReference.__32(temp_index, true);
+                                        G.gameReference.__32(temp_index, true);
 
                                         Close();
                                     }
@@ -702,7 +702,7 @@ public class MenuGame : Menu
                                 // The right arrow moves only while a picture exists past the
                                 // current right one. With 5 pictures, _341 stops at 3, so the
                                 // right picture index stops at 4.
-                                if (_341 + 2 < G.paoGameReference._192)
+                                if (_341 + 2 < G.gameReference._192)
                                 {
                                     _341++;
                                 }
@@ -716,15 +716,15 @@ public class MenuGame : Menu
                             case 1:// slot 2
                             case 2:// slot 3
                             case 3:// slot 4
-                                // A load slot acts only if paoOpenFile06 accepts it; otherwise the
+                                // A load slot acts only if IsSaveValid accepts it; otherwise the
                                 // click does nothing and the menu stays open.
-                                if (G.paoOpenFile06(i + 1))
+                                if (G.IsSaveValid(i + 1))
                                 {
                                     if (m_isIntro)
                                     {
-                                        G.paoGameReference.doStopSong();
+                                        G.gameReference.doStopSong();
                                     }
-                                    G.paoGameReference.__32(i + 1, false);
+                                    G.gameReference.__32(i + 1, false);
                                     Close();
                                 }
                                 break;
@@ -745,7 +745,7 @@ public class MenuGame : Menu
                             case 3:// slot 4
                                 // Saves to slot i + 1 and closes. No check is made on whether the
                                 // slot already holds a save.
-                                G.paoGameReference.pao_save(i + 1);
+                                G.gameReference.pao_save(i + 1);
                                 Close();
                                 break;
                             case 4:// back
@@ -764,21 +764,21 @@ public class MenuGame : Menu
                                 // _187 is set, the windowed index _210 follows, and the screen is
                                 // rebuilt with force so row 0's text comes from paoOpenFile14
                                 // again.
-                                G.paoGameReference._211++;
-                                if (G.paoGameReference._211 >= G.paoGameReference._182.Length)
+                                G.gameReference._211++;
+                                if (G.gameReference._211 >= G.gameReference._182.Length)
                                 {
-                                    G.paoGameReference._211 = 0;
+                                    G.gameReference._211 = 0;
                                 }
 
-                                if (G.paoGameReference._187)
+                                if (G.gameReference._187)
                                 {
-                                    G.paoGameReference._210 = G.paoGameReference._211;
+                                    G.gameReference._210 = G.gameReference._211;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference._182[G.paoGameReference._211];
-                                G.paoGameReference.pao_writeOutOptions();
+                                optionsValuesText[i] = G.gameReference._182[G.gameReference._211];
+                                G.gameReference.pao_writeOutOptions();
 
-                                if (G.paoGameReference._187)
+                                if (G.gameReference._187)
                                 {
                                     paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 }
@@ -787,156 +787,156 @@ public class MenuGame : Menu
                                 // Moves through the same _182 list for _210, saves, and then
                                 // rebuilds the options screen with force, since an unforced call
                                 // for the open screen would return at once.
-                                G.paoGameReference._210++;
-                                if (G.paoGameReference._210 >= G.paoGameReference._182.Length)
+                                G.gameReference._210++;
+                                if (G.gameReference._210 >= G.gameReference._182.Length)
                                 {
-                                    G.paoGameReference._210 = 0;
+                                    G.gameReference._210 = 0;
                                 }
-                                optionsValuesText[i] = G.paoGameReference._182[G.paoGameReference._210];
+                                optionsValuesText[i] = G.gameReference._182[G.gameReference._210];
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
 
                                 paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 break;
                             case 2:// subtitles
-                                G.paoGameReference._212++;
+                                G.gameReference._212++;
                                 // Cycles the subtitle setting from NONE up to SUBTITLE._214 and
                                 // then back to NONE.
-                                if (G.paoGameReference._212 > SUBTITLE.MANUAL)
+                                if (G.gameReference._212 > SUBTITLE.MANUAL)
                                 {
-                                    G.paoGameReference._212 = SUBTITLE.NONE;
+                                    G.gameReference._212 = SUBTITLE.NONE;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.paoOpenFile15();
+                                optionsValuesText[i] = G.gameReference.paoOpenFile15();
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
                                 break;
                             case 3:// sounds
                                 // Steps from 0 to 10 and wraps to 0 after 10. The ambient volume
                                 // is stepped and wrapped the same way, so the two keep the same
                                 // gap between them. The new ambient level is applied to a
                                 // soundtrack only if one exists.
-                                G.paoGameReference.menuSoundsVolume++;
-                                if (G.paoGameReference.menuSoundsVolume >= 11)
+                                G.gameReference.menuSoundsVolume++;
+                                if (G.gameReference.menuSoundsVolume >= 11)
                                 {
-                                    G.paoGameReference.menuSoundsVolume = 0;
+                                    G.gameReference.menuSoundsVolume = 0;
                                 }
 
-                                G.paoGameReference.menuAmbientNoiseVolume++;
-                                if (G.paoGameReference.menuAmbientNoiseVolume >= 11)
+                                G.gameReference.menuAmbientNoiseVolume++;
+                                if (G.gameReference.menuAmbientNoiseVolume >= 11)
                                 {
-                                    G.paoGameReference.menuAmbientNoiseVolume = 0;
+                                    G.gameReference.menuAmbientNoiseVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSoundsVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString();
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
 
-                                if (G.paoGameReference.ambientNoiseSoundtrack != null)
+                                if (G.gameReference.ambientNoiseSoundtrack != null)
                                 {
-                                    G.paoGameReference.ambientNoiseSoundtrack.pao_setVolume(G.paoGameReference.menuAmbientNoiseVolume);
+                                    G.gameReference.ambientNoiseSoundtrack.SetVolume(G.gameReference.menuAmbientNoiseVolume);
                                 }
                                 break;
                             case 4:// music
                                 // Music volume steps 0 to 10 and wraps; an existing song
                                 // soundtrack is given the new level at once.
-                                G.paoGameReference.menuSongVolume++;
-                                if (G.paoGameReference.menuSongVolume >= 11)
+                                G.gameReference.menuSongVolume++;
+                                if (G.gameReference.menuSongVolume >= 11)
                                 {
-                                    G.paoGameReference.menuSongVolume = 0;
+                                    G.gameReference.menuSongVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuSongVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString();
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
 
-                                if (G.paoGameReference.songSoundtrack != null)
+                                if (G.gameReference.songSoundtrack != null)
                                 {
-                                    G.paoGameReference.songSoundtrack.pao_setVolume(G.paoGameReference.menuSongVolume);
+                                    G.gameReference.songSoundtrack.SetVolume(G.gameReference.menuSongVolume);
                                 }
                                 break;
                             case 5:// voices
-                                G.paoGameReference.menuVoicesVolume++;
-                                if (G.paoGameReference.menuVoicesVolume >= 11)
+                                G.gameReference.menuVoicesVolume++;
+                                if (G.gameReference.menuVoicesVolume >= 11)
                                 {
-                                    G.paoGameReference.menuVoicesVolume = 0;
+                                    G.gameReference.menuVoicesVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.paoGameReference.menuVoicesVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuVoicesVolume.ToString();
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
                                 break;
                             case 6: // detail
                                 // Detail steps 0 to 9 and is shown as 1 to 10. The change is
                                 // applied through paoOpenFile19 and paoOpenFile21 before the
                                 // options are written.
-                                G.paoGameReference._216++;
-                                if (G.paoGameReference._216 > 9)
+                                G.gameReference._216++;
+                                if (G.gameReference._216 > 9)
                                 {
-                                    G.paoGameReference._216 = 0;
+                                    G.gameReference._216 = 0;
                                 }
 
-                                optionsValuesText[i] = (G.paoGameReference._216 + 1).ToString();
+                                optionsValuesText[i] = (G.gameReference._216 + 1).ToString();
 
-                                G.paoGameReference.paoOpenFile19();
-                                G.paoGameReference.paoOpenFile21(false);
+                                G.gameReference.paoOpenFile19();
+                                G.gameReference.paoOpenFile21(false);
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
                                 break;
                             case 7: // view distance
                                 // View distance steps 0 to 5 and is shown as 1 to 6. Setting _340
-                                // to 0 starts the _339 indicator fade that __28 and paoShow drive.
-                                G.paoGameReference._217++;
-                                if (G.paoGameReference._217 > 5)
+                                // to 0 starts the _339 indicator fade that Update and paoShow drive.
+                                G.gameReference._217++;
+                                if (G.gameReference._217 > 5)
                                 {
-                                    G.paoGameReference._217 = 0;
+                                    G.gameReference._217 = 0;
                                 }
 
-                                optionsValuesText[i] = (G.paoGameReference._217 + 1).ToString();
+                                optionsValuesText[i] = (G.gameReference._217 + 1).ToString();
 
-                                G.paoGameReference.paoOpenFile20();
-                                G.paoGameReference.paoOpenFile21(false);
+                                G.gameReference.paoOpenFile20();
+                                G.gameReference.paoOpenFile21(false);
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
 
                                 _340 = 0f;
                                 break;
                             case 8: // graphic quality
-                                G.paoGameReference._218++;
+                                G.gameReference._218++;
                                 // Quality cycles from HIGH to LOW and back to HIGH. Only HIGH uses
-                                // frame rate G._77 with vsync on every refresh; every other level
-                                // uses G._78 with vsync off.
-                                if (G.paoGameReference._218 > QUALITY.LOW)
+                                // frame rate G.FRAME_RATE_HIGH with vsync on every refresh; every other level
+                                // uses G.FRAME_RATE_LOW with vsync off.
+                                if (G.gameReference._218 > QUALITY.LOW)
                                 {
-                                    G.paoGameReference._218 = QUALITY.HIGH;
+                                    G.gameReference._218 = QUALITY.HIGH;
                                 }
 
-                                UnityEngine.Application.targetFrameRate = G.paoGameReference._218 == QUALITY.HIGH ? G._77 : G._78;
-                                UnityEngine.QualitySettings.vSyncCount = G.paoGameReference._218 == QUALITY.HIGH ? 1 : 0;
+                                UnityEngine.Application.targetFrameRate = G.gameReference._218 == QUALITY.HIGH ? G.FRAME_RATE_HIGH : G.FRAME_RATE_LOW;
+                                UnityEngine.QualitySettings.vSyncCount = G.gameReference._218 == QUALITY.HIGH ? 1 : 0;
 
-                                optionsValuesText[i] = G.paoGameReference.paoOpenFile16();
+                                optionsValuesText[i] = G.gameReference.paoOpenFile16();
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
                                 break;
                             case 9: // screen mode
                                 // A stored -1 is treated as 0 before stepping, so the first click
                                 // moves to entry 1. The index wraps to 0 at the end of
                                 // paoScreenResolutionArray.
-                                if (G.paoGameReference._219 == -1)
+                                if (G.gameReference._219 == -1)
                                 {
-                                    G.paoGameReference._219 = 0;
+                                    G.gameReference._219 = 0;
                                 }
 
-                                G.paoGameReference._219++;
+                                G.gameReference._219++;
 
-                                if (G.paoGameReference._219 >= G.paoGameReference.paoScreenResolutionArray.Count)
+                                if (G.gameReference._219 >= G.gameReference.paoScreenResolutionArray.Count)
                                 {
-                                    G.paoGameReference._219 = 0;
+                                    G.gameReference._219 = 0;
                                 }
 
-                                optionsValuesText[i] = G.paoGameReference.paoScreenResolutionArray[G.paoGameReference._219];
+                                optionsValuesText[i] = G.gameReference.paoScreenResolutionArray[G.gameReference._219];
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
 
                                 // Screen mode and full screen are saved at once but applied only
                                 // by the apply row.
@@ -944,11 +944,11 @@ public class MenuGame : Menu
 
                                 break;
                             case 10: // full screen
-                                G.paoGameReference._220 = !G.paoGameReference._220;
+                                G.gameReference._220 = !G.gameReference._220;
 
-                                optionsValuesText[i] = G.paoGameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText();
+                                optionsValuesText[i] = G.gameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText();
 
-                                G.paoGameReference.pao_writeOutOptions();
+                                G.gameReference.pao_writeOutOptions();
 
                                 _338 = true;
                                 break;
@@ -957,7 +957,7 @@ public class MenuGame : Menu
                                 // changed, then goes back to main, which clears _338.
                                 if (_338)
                                 {
-                                    G.paoGameReference.paoOpenFile21(false);
+                                    G.gameReference.paoOpenFile21(false);
                                 }
 
                                 paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
@@ -982,9 +982,9 @@ public class MenuGame : Menu
             case ID_SPLASH1:
                 // A splash with a duration of 0 waits for a click. Splash one goes to splash two
                 // if that sprite exists, otherwise to main.
-                if (G.paoGameReference.paoSplashScreenRelatedFloats[0] == 0f)
+                if (G.gameReference.paoSplashScreenRelatedFloats[0] == 0f)
                 {
-                    if (G.paoGameReference.paoSplashScreens[1] == null)
+                    if (G.gameReference.paoSplashScreens[1] == null)
                     {
                         paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
                     }
@@ -995,7 +995,7 @@ public class MenuGame : Menu
                 }
                 break;
             case ID_SPLASH2:
-                if (G.paoGameReference.paoSplashScreenRelatedFloats[1] == 0f)
+                if (G.gameReference.paoSplashScreenRelatedFloats[1] == 0f)
                 {
                     paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
                 }
@@ -1017,9 +1017,9 @@ public class MenuGame : Menu
             {
                 _330 = true;
 
-                if (G.paoGameReference._189 && !G.paoGameReference.pao_isMusicOn())
+                if (G.gameReference._189 && !G.gameReference.pao_isMusicOn())
                 {
-                    G.paoGameReference.doPlaySong("MENU", 1f);
+                    G.gameReference.doPlaySong("MENU", 1f);
                 }
             }
 
@@ -1027,7 +1027,7 @@ public class MenuGame : Menu
             {
                 // The fade counter grows by pao_fadingRate each update, and once it passes 5 it is
                 // set back to -1, which hides the indicator.
-                _340 += G.paoGameReference.pao_fadingRate;
+                _340 += G.gameReference.pao_fadingRate;
 
                 if (_340 > 5f)
                 {
@@ -1039,17 +1039,17 @@ public class MenuGame : Menu
             {
                 // Scroll speed grows with screen height: for a 600-pixel screen, _337 grows by 30
                 // times pao_fadingRate per update.
-                float rate = G.paoGameReference.paoScreenArea.height / 20f;
-                _337 += G.paoGameReference.pao_fadingRate * rate;
+                float rate = G.gameReference.paoScreenArea.height / 20f;
+                _337 += G.gameReference.pao_fadingRate * rate;
             }
 
             if (m_id == ID_SPLASH1)
             {
-                // A nonzero splash duration ends the splash once _24 has moved that far past _331;
+                // A nonzero splash duration ends the splash once elapsedTime has moved that far past _331;
                 // a duration of 0 leaves it to a click.
-                if (G.paoGameReference.paoSplashScreenRelatedFloats[0] != 0f && G.paoGameReference._24 - _331 >= G.paoGameReference.paoSplashScreenRelatedFloats[0])
+                if (G.gameReference.paoSplashScreenRelatedFloats[0] != 0f && G.gameReference._24 - _331 >= G.gameReference.paoSplashScreenRelatedFloats[0])
                 {
-                    if (G.paoGameReference.paoSplashScreens[1] == null)
+                    if (G.gameReference.paoSplashScreens[1] == null)
                     {
                         paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
                     }
@@ -1059,7 +1059,7 @@ public class MenuGame : Menu
                     }
                 }
             }
-            else if (m_id == ID_SPLASH2 && G.paoGameReference.paoSplashScreenRelatedFloats[1] != 0f && G.paoGameReference._24 - _331 >= G.paoGameReference.paoSplashScreenRelatedFloats[1])
+            else if (m_id == ID_SPLASH2 && G.gameReference.paoSplashScreenRelatedFloats[1] != 0f && G.gameReference._24 - _331 >= G.gameReference.paoSplashScreenRelatedFloats[1])
             {
                 paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
             }
@@ -1078,68 +1078,68 @@ public class MenuGame : Menu
         {
             // Hover highlighting uses the same 0.25 delay as clicks, so rows do not light up
             // before they can be picked.
-            bool showHighlight = (G.paoGameReference._24 - _331) > 0.25f;
+            bool showHighlight = (G.gameReference._24 - _331) > 0.25f;
 
             Rectangle rectangle0 = new Rectangle();
-            rectangle0.width = G.paoGameReference.paoScreenArea.width;
-            rectangle0.height = G.paoGameReference.paoScreenArea.height;
+            rectangle0.width = G.gameReference.paoScreenArea.width;
+            rectangle0.height = G.gameReference.paoScreenArea.height;
             // With a width equal to the screen width this is always 0; the background covers the
             // whole screen area.
-            rectangle0.x = G.paoGameReference.paoScreenArea.width / 2 - rectangle0.width / 2;
+            rectangle0.x = G.gameReference.paoScreenArea.width / 2 - rectangle0.width / 2;
             rectangle0.y = 0;
 
-            G.__98();
+            G.ClearTransparent();
             switch (m_id)
             {
                 case ID_NEWGAME:
                     break;
                 case ID_SPLASH1:
-                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoSplashScreens[0].paoSpriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.paoSplashScreens[0].spriteMaterial, rectangle0, 1f);
                     break;
                 case ID_SPLASH2:
-                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoSplashScreens[1].paoSpriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.paoSplashScreens[1].spriteMaterial, rectangle0, 1f);
                     break;
                 case ID_HELP:
-                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.paoHelpSprite.paoSpriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.paoHelpSprite.spriteMaterial, rectangle0, 1f);
                     break;
                 default:
-                    G.paoGraphicDevice.DrawSprite(G.paoGameReference.menuSprite.paoSpriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.menuSprite.spriteMaterial, rectangle0, 1f);
                     break;
             }
 
             if (m_id == ID_NEWGAME)
             {
-                int pictureCount = G.paoGameReference._192;
+                int pictureCount = G.gameReference._192;
 
                 // The grey arrow variants (itemLeft2Sprite and itemRight2Sprite) are drawn when
                 // the picker cannot move further in that direction, using the same tests as the
                 // click handler.
-                Sprite arrow = _341 > 0 ? G.paoGameReference.itemLeftSprite : G.paoGameReference.itemLeft2Sprite;
-                G.paoGraphicDevice.DrawSprite(arrow.paoSpriteMaterial, paoListInventoryArrows[0], 1f);
+                Sprite arrow = _341 > 0 ? G.gameReference.itemLeftSprite : G.gameReference.itemLeft2Sprite;
+                G.graphicDevice.DrawSprite(arrow.spriteMaterial, paoListInventoryArrows[0], 1f);
 
-                arrow = _341 + 2 < G.paoGameReference._192 ? G.paoGameReference.itemRightSprite : G.paoGameReference.itemRight2Sprite;
-                G.paoGraphicDevice.DrawSprite(arrow.paoSpriteMaterial, paoListInventoryArrows[3], 1f);
+                arrow = _341 + 2 < G.gameReference._192 ? G.gameReference.itemRightSprite : G.gameReference.itemRight2Sprite;
+                G.graphicDevice.DrawSprite(arrow.spriteMaterial, paoListInventoryArrows[3], 1f);
 
                 UnityEngine.Debug.Log("iLeftPic = " + _341);
-                UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.paoGameReference.m_optionNewgame);
+                UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.gameReference.m_optionNewgame);
 
                 if (_341 < pictureCount)
                 {
                     // A picture that cannot be picked is drawn from _195 at full alpha when that
                     // entry exists (usingBlackAndWhite). Without it, the normal _194 picture is
                     // drawn at 0.3 alpha.
-                    bool available = _341 <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181;
+                    bool available = _341 <= G.gameReference.m_optionNewgame || G.gameReference._181;
 
                     bool usingBlackAndWhite = false;
 
                     Sprite sprite = null;
-                    if (available || G.paoGameReference._195[_341] == null)
+                    if (available || G.gameReference._195[_341] == null)
                     {
-                        sprite = G.paoGameReference._194[_341];
+                        sprite = G.gameReference._194[_341];
                     }
                     else
                     {
-                        sprite = G.paoGameReference._195[_341];
+                        sprite = G.gameReference._195[_341];
                         usingBlackAndWhite = true;
                     }
 
@@ -1148,7 +1148,7 @@ public class MenuGame : Menu
                     {
                         float alpha = available || usingBlackAndWhite ? 1f : 0.3f;
 
-                        G.paoGraphicDevice.DrawSprite(sprite.paoSpriteMaterial, paoListInventoryArrows[1], alpha);
+                        G.graphicDevice.DrawSprite(sprite.spriteMaterial, paoListInventoryArrows[1], alpha);
                     }
                 }
 
@@ -1157,18 +1157,18 @@ public class MenuGame : Menu
                 int rightIndex = _341 + 1;
                 if (rightIndex < pictureCount)
                 {
-                    bool available = rightIndex <= G.paoGameReference.m_optionNewgame || G.paoGameReference._181;
+                    bool available = rightIndex <= G.gameReference.m_optionNewgame || G.gameReference._181;
 
                     bool usingBlackAndWhite = false;
 
                     Sprite sprite = null;
-                    if (available || G.paoGameReference._195[rightIndex] == null)
+                    if (available || G.gameReference._195[rightIndex] == null)
                     {
-                        sprite = G.paoGameReference._194[rightIndex];
+                        sprite = G.gameReference._194[rightIndex];
                     }
                     else
                     {
-                        sprite = G.paoGameReference._195[rightIndex];
+                        sprite = G.gameReference._195[rightIndex];
                         usingBlackAndWhite = true;
                     }
 
@@ -1177,30 +1177,30 @@ public class MenuGame : Menu
                     {
                         float alpha = available || usingBlackAndWhite ? 1f : 0.3f;
 
-                        G.paoGraphicDevice.DrawSprite(sprite.paoSpriteMaterial, paoListInventoryArrows[2], alpha);
+                        G.graphicDevice.DrawSprite(sprite.spriteMaterial, paoListInventoryArrows[2], alpha);
                     }
                 }
             }
 
             if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
             {
-                Rectangle rectangle1 = new Rectangle(G.paoGameReference.paoScreenArea.width - 10 - G.paoGameReference.paoInventoryCellWidth, 10, G.paoGameReference.paoInventoryCellWidth, G.paoGameReference.paoInventoryCellHeight);
+                Rectangle rectangle1 = new Rectangle(G.gameReference.paoScreenArea.width - 10 - G.gameReference.paoInventoryCellWidth, 10, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
 
                 // The indicator is fully opaque while the counter is below 3 and then fades
                 // linearly to 0 at 5. For example, a counter of 4 gives alpha 1 - 1/2 = 0.5.
                 float alpha = _340 < 3f ? 1f : 1f - (_340 - 3f) / (5f - 3f);
 
-                G.paoGraphicDevice.DrawSprite(_339.paoSpriteMaterial, rectangle1, alpha);
+                G.graphicDevice.DrawSprite(_339.spriteMaterial, rectangle1, alpha);
             }
 
             if (m_id == ID_CREDITS)
             {
-                FontType fontType = G.paoGameReference.latinFont;
+                FontType fontType = G.gameReference.latinFont;
                 Point point;
                 point.x = point.y = 0;
                 // Lines are laid out from the bottom of the screen minus the scroll distance, so a
                 // larger _337 moves every line up.
-                int top = G.paoGameReference.paoScreenArea.height - (int)_337;
+                int top = G.gameReference.paoScreenArea.height - (int)_337;
 
                 for (int i = 0; i < _334.Count; i++)
                 {
@@ -1213,7 +1213,7 @@ public class MenuGame : Menu
                         text = " ";
                     }
 
-                    UnityEngine.Color color = text[0] == '@' ? G.paoGameReference.creditsHighlightColor : G.paoGameReference.creditsNormalColor;
+                    UnityEngine.Color color = text[0] == '@' ? G.gameReference.creditsHighlightColor : G.gameReference.creditsNormalColor;
 
                     if (text[0] == '@')
                     {
@@ -1230,7 +1230,7 @@ public class MenuGame : Menu
                     }
                     else
                     {
-                        int left = G.paoGameReference.paoScreenArea.width / 2 - point.x / 2;
+                        int left = G.gameReference.paoScreenArea.width / 2 - point.x / 2;
                         fontType.paoFormatText(text, left, top, color, 1f);
                         top += point.y;
                     }
@@ -1246,16 +1246,16 @@ public class MenuGame : Menu
             }
             else
             {
-                FontType fontType = G.paoGameReference.paoShowCaption();
+                FontType fontType = G.gameReference.paoShowCaption();
                 // Text rows are laid out again each frame with __200. The picker, splash and help
                 // screens have empty lists, so nothing is drawn here for them. The highlight
                 // colour marks the row under the player's pointer position.
                 System.Collections.Generic.List<Rectangle> rects = __200();
                 for (int i = 0; i < rects.Count; i++)
                 {
-                    UnityEngine.Color color = showHighlight && rects[i].__225(G.paoGameReference.paoPlayersCaptionLocationInSceneX, G.paoGameReference.paoPlayersCaptionLocationInSceneY) ?
-                        G.paoGameReference.creditsHighlightColor :
-                        G.paoGameReference.creditsNormalColor;
+                    UnityEngine.Color color = showHighlight && rects[i].__225(G.gameReference.paoPlayersCaptionLocationInSceneX, G.gameReference.paoPlayersCaptionLocationInSceneY) ?
+                        G.gameReference.creditsHighlightColor :
+                        G.gameReference.creditsNormalColor;
 
                     fontType.paoFormatText(paoListMenuItems[i], rects[i].x, rects[i].y, color, 1f);
                 }
@@ -1265,7 +1265,7 @@ public class MenuGame : Menu
                 rects = _playerArray(rects);
                 for (int i = 0; i < rects.Count; i++)
                 {
-                    fontType.paoFormatText(optionsValuesText[i], rects[i].x, rects[i].y, G.paoGameReference.optionsValuesColor, 1f);
+                    fontType.paoFormatText(optionsValuesText[i], rects[i].x, rects[i].y, G.gameReference.optionsValuesColor, 1f);
                 }
             }
         }

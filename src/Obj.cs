@@ -1,8 +1,8 @@
 /*
  * Describes a scene object and manages how its graphics are loaded and released as scenes change.
- * paoRead loads the sprites in _365 that belong to no pack group or to the given scene, plus the
+ * Read loads the sprites in _365 that belong to no pack group or to the given scene, plus the
  * frame masks of its animations, and then sets _369. While _369 stays set, later calls load only
- * the sprites packed for the new scene. paoDestroySprite either releases just the leaving scene's
+ * the sprites packed for the new scene. Unload either releases just the leaving scene's
  * packed sprites or releases everything and clears _369. pao_save and __32 store and restore two
  * fields, and __207 runs the object's user event scripts.
  */
@@ -58,18 +58,18 @@ public class Obj
     public UserEvent[] pao_userEventArray;
 
     /// <summary>
-    /// Set once paoRead has done a full load; paoDestroySprite clears it only on its full-release
+    /// Set once Read has done a full load; Unload clears it only on its full-release
     /// path.
     /// </summary>
     public bool _369;
 
     /// <summary>
-    /// While set, paoRead loads nothing and paoDestroySprite always takes its full-release path.
+    /// While set, Read loads nothing and Unload always takes its full-release path.
     /// </summary>
     public bool _370;
 
     /// <summary>
-    /// Passing a null next scene makes paoDestroySprite release every sprite and mask before the
+    /// Passing a null next scene makes Unload release every sprite and mask before the
     /// caption sub and _370 are cleared.
     /// </summary>
     public void paoSubCaption()
@@ -84,14 +84,14 @@ public class Obj
     /// </summary>
     public void pao_save(Stream stream)
     {
-        G.paoWriteByteInt(stream, paoCaption.m_sub);
-        G.paoWriteByteBool(stream, _370);
+        G.WriteByteInt(stream, paoCaption.m_sub);
+        G.WriteByteBool(stream, _370);
     }
 
     public void __32(Asset asset)
     {
-        paoCaption.m_sub = asset.pao_readDataInt();
-        _370 = asset.pao_readDataBool();
+        paoCaption.m_sub = asset.ReadDataByte();
+        _370 = asset.ReadDataBool();
     }
 
     public void paoRead(Asset asset, Scene scene)
@@ -109,7 +109,7 @@ public class Obj
             {
                 if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)
                 {
-                    _365[i].paoRead(asset);
+                    _365[i].Read(asset);
                 }
             }
         }
@@ -119,11 +119,11 @@ public class Obj
             {
                 if (_365[i] != null && (_365[i].packGroup == PACKGROUP.OBJ || (_365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)))
                 {
-                    _365[i].paoRead(asset);
+                    _365[i].Read(asset);
                 }
             }
             // Masks are loaded only on the first full load and skipped for frames with _383 set;
-            // paoDestroySprite uses the same filter when releasing them.
+            // Unload uses the same filter when releasing them.
             for (int i = 0; i < _366.Length; i++)
             {
                 for (int j = 0; j < _366[i]._378.Length; j++)
@@ -152,10 +152,10 @@ public class Obj
             {
                 if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)
                 {
-                    _365[i].paoDestroySprite();
+                    _365[i].Unload();
                 }
             }
-            // _369 stays set, so the next paoRead takes its partial path and loads only the new
+            // _369 stays set, so the next Read takes its partial path and loads only the new
             // scene's packed sprites.
             return;
         }
@@ -164,7 +164,7 @@ public class Obj
         {
             if (_365[i] != null)
             {
-                _365[i].paoDestroySprite();
+                _365[i].Unload();
             }
         }
         for (int i = 0; i < _366.Length; i++)
@@ -225,13 +225,13 @@ public class Obj
     /// </summary>
     public Player getActivePlayer()
     {
-        for (int i = 0; i < G.paoGameReference.paoPlayerArray.Length; i++)
+        for (int i = 0; i < G.gameReference.paoPlayerArray.Length; i++)
         {
-            for (int j = 0; j < G.paoGameReference.paoPlayerArray[i].paoListPlayerSprites.Count; j++)
+            for (int j = 0; j < G.gameReference.paoPlayerArray[i].paoListPlayerSprites.Count; j++)
             {
-                if (G.paoGameReference.paoPlayerArray[i].paoListPlayerSprites[j] == this)
+                if (G.gameReference.paoPlayerArray[i].paoListPlayerSprites[j] == this)
                 {
-                    return G.paoGameReference.paoPlayerArray[i];
+                    return G.gameReference.paoPlayerArray[i];
                 }
             }
         }

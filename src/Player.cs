@@ -66,11 +66,11 @@ public class Player
         {
             if (paoListPlayerSprites[i]._363 != null)
             {
-                paoListPlayerSprites[i]._363.paoDestroySprite();
+                paoListPlayerSprites[i]._363.Unload();
             }
             if (paoListPlayerSprites[i]._364 != null)
             {
-                paoListPlayerSprites[i]._364.paoDestroySprite();
+                paoListPlayerSprites[i]._364.Unload();
             }
         }
         paoListPlayerSprites.Clear();
@@ -89,17 +89,17 @@ public class Player
     /// </summary>
     public void pao_save(Stream stream)
     {
-        G.paoWriteByteBool(stream, m_pao_sceneScrolling);
-        G.paoWriteByteBool(stream, m_pao_smooth);
-        G.writeOnStream(stream, pao_currentObject == null ? string.Empty : pao_currentObject.pao_identifier);
-        G.paoWriteFourBytes(stream, paoListPlayerSprites.Count);
+        G.WriteByteBool(stream, m_pao_sceneScrolling);
+        G.WriteByteBool(stream, m_pao_smooth);
+        G.WriteString(stream, pao_currentObject == null ? string.Empty : pao_currentObject.pao_identifier);
+        G.WriteFourBytes(stream, paoListPlayerSprites.Count);
         for (int i = 0; i < paoListPlayerSprites.Count; i++)
         {
-            G.writeOnStream(stream, paoListPlayerSprites[i].pao_identifier);
+            G.WriteString(stream, paoListPlayerSprites[i].pao_identifier);
         }
-        G.writeOnStream(stream, m_lastScene == null ? string.Empty : m_lastScene.pao_identifier);
-        G.paoWriteFourBytes(stream, m_lastX1K);
-        G.paoWriteFourBytes(stream, m_lastY1K);
+        G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene.pao_identifier);
+        G.WriteFourBytes(stream, m_lastX1K);
+        G.WriteFourBytes(stream, m_lastY1K);
     }
 
     /// <summary>
@@ -108,17 +108,17 @@ public class Player
     /// </summary>
     public void __32(Asset asset)
     {
-        m_pao_sceneScrolling = asset.pao_readDataBool();
-        m_pao_smooth = asset.pao_readDataBool();
-        pao_currentObject = G.paoGameReference.paoOpenFile48(asset.paoReadDataString());
-        int num = asset.paoReadDataInt32();
+        m_pao_sceneScrolling = asset.ReadDataBool();
+        m_pao_smooth = asset.ReadDataBool();
+        pao_currentObject = G.gameReference.paoOpenFile48(asset.ReadDataString());
+        int num = asset.ReadDataInt32();
         for (int i = 0; i < num; i++)
         {
-            __215(G.paoGameReference.paoOpenFile48(asset.paoReadDataString()));
+            __215(G.gameReference.paoOpenFile48(asset.ReadDataString()));
         }
-        m_lastScene = G.paoGameReference.paoOpenFile47(asset.paoReadDataString());
-        m_lastX1K = asset.paoReadDataInt32();
-        m_lastY1K = asset.paoReadDataInt32();
+        m_lastScene = G.gameReference.paoOpenFile47(asset.ReadDataString());
+        m_lastX1K = asset.ReadDataInt32();
+        m_lastY1K = asset.ReadDataInt32();
     }
 
     public void paoRead()
@@ -137,7 +137,7 @@ public class Player
 
     /// <summary>
     /// Ignores null and items already held. The graphic asset is opened on every call and closed
-    /// after both sprites are read; if G.paoLoadAsset returns null, the item is still added but its
+    /// after both sprites are read; if G.LoadAsset returns null, the item is still added but its
     /// sprites stay unloaded.
     /// </summary>
     public void __215(Obj obj)
@@ -147,16 +147,16 @@ public class Player
             paoListPlayerSprites.Add(obj);
             if (!m_dump)
             {
-                Asset asset = G.paoLoadAsset(G.paoGraphicPath);
+                Asset asset = G.LoadAsset(G.graphicPath);
                 if (asset != null)
                 {
                     if (obj._363 != null)
                     {
-                        obj._363.paoRead(asset);
+                        obj._363.Read(asset);
                     }
                     if (obj._364 != null)
                     {
-                        obj._364.paoRead(asset);
+                        obj._364.Read(asset);
                     }
                     asset.Close();
                 }
@@ -179,11 +179,11 @@ public class Player
             {
                 if (obj._363 != null)
                 {
-                    obj._363.paoDestroySprite();
+                    obj._363.Unload();
                 }
                 if (obj._364 != null)
                 {
-                    obj._364.paoDestroySprite();
+                    obj._364.Unload();
                 }
             }
         }
@@ -207,14 +207,14 @@ public class Player
         }
         else
         {
-            int num = G.paoGameReference.paoNumPlayers - paoListPlayerSprites.Count;
+            int num = G.gameReference.paoNumPlayers - paoListPlayerSprites.Count;
             if (num >= 0)
             {
                 _324 = 0;
             }
             else if (_324 > -num)
             {
-                _324 = paoListPlayerSprites.Count - G.paoGameReference.paoNumPlayers;
+                _324 = paoListPlayerSprites.Count - G.gameReference.paoNumPlayers;
             }
         }
     }
@@ -227,22 +227,22 @@ public class Player
     /// </summary>
     public Obj __219(int xView, int yView)
     {
-        if (!G.paoGameReference.isInventoryItemBarVisible)
+        if (!G.gameReference.isInventoryItemBarVisible)
         {
             return null;
         }
-        if (!G.paoGameReference.paoScreenArea.__225(xView, yView))
+        if (!G.gameReference.paoScreenArea.__225(xView, yView))
         {
             return null;
         }
         int num = _324;
-        for (int i = 0; i < G.paoGameReference.paoNumPlayers; i++)
+        for (int i = 0; i < G.gameReference.paoNumPlayers; i++)
         {
             if (num >= paoListPlayerSprites.Count)
             {
                 break;
             }
-            Rectangle rectangle = G.paoGameReference.paoInventoryCells[i + 1];
+            Rectangle rectangle = G.gameReference.paoInventoryCells[i + 1];
             if (rectangle.__225(xView, yView))
             {
                 return paoListPlayerSprites[num];
@@ -310,39 +310,39 @@ public class Player
     /// </summary>
     public void paoShow()
     {
-        if (!G.paoGameReference.isInventoryItemBarVisible)
+        if (!G.gameReference.isInventoryItemBarVisible)
         {
             return;
         }
         int num = _324;
-        for (int i = 0; i < G.paoGameReference.paoNumPlayers; i++)
+        for (int i = 0; i < G.gameReference.paoNumPlayers; i++)
         {
             if (num >= paoListPlayerSprites.Count)
             {
                 break;
             }
             Obj o = paoListPlayerSprites[num];
-            if (o != null && o._363 != null && o._363.paoSpriteMaterial != null)
+            if (o != null && o._363 != null && o._363.spriteMaterial != null)
             {
-                G.paoGraphicDevice.DrawSprite(o._363.paoSpriteMaterial, G.paoGameReference.paoInventoryCells[i + 1], 1f);
+                G.graphicDevice.DrawSprite(o._363.spriteMaterial, G.gameReference.paoInventoryCells[i + 1], 1f);
             }
             num++;
         }
 
         // Cell paoNumPlayers + 1 lies between the two groups and is not drawn here.
-        int num2 = G.paoGameReference.paoNumPlayers + 2;
-        for (int i = 0; i < G.paoGameReference.paoPlayerArray.Length; i++)
+        int num2 = G.gameReference.paoNumPlayers + 2;
+        for (int i = 0; i < G.gameReference.paoPlayerArray.Length; i++)
         {
-            Player player = G.paoGameReference.paoPlayerArray[i];
+            Player player = G.gameReference.paoPlayerArray[i];
             // Skipping this player uses no cell, but a null player or one without a material still
             // uses one, so the players after it do not shift.
             if (player == this)
             {
                 continue;
             }
-            if (player != null && player._363 != null && player._363.paoSpriteMaterial != null)
+            if (player != null && player._363 != null && player._363.spriteMaterial != null)
             {
-                G.paoGraphicDevice.DrawSprite(player._363.paoSpriteMaterial, G.paoGameReference.paoInventoryCells[num2], 1f);
+                G.graphicDevice.DrawSprite(player._363.spriteMaterial, G.gameReference.paoInventoryCells[num2], 1f);
             }
             num2++;
         }

@@ -21,48 +21,48 @@ public class Scenario {
 	//------------------------------------------------------------------
 
 	public void paoReadBoxes(Asset asset) {
-		m_boxes = new Box[ asset.paoReadDataInt32() ];
+		m_boxes = new Box[ asset.ReadDataInt32() ];
 
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			m_boxes[i] = new Box();
 			
-			m_boxes[i].m_type = (Box.TYPE)asset.paoReadDataInt16();
-			m_boxes[i].m_id = asset.paoReadDataInt32();
+			m_boxes[i].m_type = (Box.TYPE)asset.ReadDataInt16();
+			m_boxes[i].m_id = asset.ReadDataInt32();
 
 			if(m_boxes[i].m_type == Box.TYPE.CINEMATIC) {
-				m_boxes[i].m_cinematicName = asset.paoReadDataString();
-				m_boxes[i].m_cinematicData = asset.paoReadDataString();
+				m_boxes[i].m_cinematicName = asset.ReadDataString();
+				m_boxes[i].m_cinematicData = asset.ReadDataString();
 
 			} else {
 				m_boxes[i].m_cinematicName = string.Empty;
 				m_boxes[i].m_cinematicData = string.Empty;
 			}
 
-			m_boxes[i].m_scriptStart = asset.paoReadScript();
+			m_boxes[i].m_scriptStart = asset.ReadScript();
 			m_boxes[i].m_scriptStart._10 = m_boxes[i];
 
-			m_boxes[i].m_scriptEnd = asset.paoReadScript();
+			m_boxes[i].m_scriptEnd = asset.ReadScript();
 			m_boxes[i].m_scriptEnd._10 = m_boxes[i];
 
-			m_boxes[i].m_path = asset.paoReadDataString();
+			m_boxes[i].m_path = asset.ReadDataString();
 
-			m_boxes[i].m_parentIds = new int[asset.pao_readDataInt()];
+			m_boxes[i].m_parentIds = new int[asset.ReadDataByte()];
 			m_boxes[i].m_parents = new Box[m_boxes[i].m_parentIds.Length];
 			for(int j = 0; j < m_boxes[i].m_parentIds.Length; ++j) {
-				m_boxes[i].m_parentIds[j] = asset.paoReadDataInt32();
+				m_boxes[i].m_parentIds[j] = asset.ReadDataInt32();
 			}
 
-			m_boxes[i].m_childIds = new int[asset.pao_readDataInt()];
+			m_boxes[i].m_childIds = new int[asset.ReadDataByte()];
 			m_boxes[i].m_children = new Box[m_boxes[i].m_childIds.Length];
 			m_boxes[i].m_defaultChildren = m_boxes[i].m_children;
 			for(int j = 0; j < m_boxes[i].m_childIds.Length; ++j) {
-				m_boxes[i].m_childIds[j] = asset.paoReadDataInt32();
+				m_boxes[i].m_childIds[j] = asset.ReadDataInt32();
 			}
 			
-			m_boxes[i].m_doneAtStart = asset.pao_readDataInt() != 0;
+			m_boxes[i].m_doneAtStart = asset.ReadDataByte() != 0;
 			
-			if(G.paoGameReference._181) {
-				m_boxes[i].m_idDestinyChoice = asset.paoReadDataInt32();
+			if(G.gameReference._181) {
+				m_boxes[i].m_idDestinyChoice = asset.ReadDataInt32();
 			}
 		}
 
@@ -101,8 +101,8 @@ public class Scenario {
 		
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			if(m_boxes[i].m_done) {
-				for(int j = 0; j < G.paoGameReference._205.Count; ++j) {
-					Sentence dialog = G.paoGameReference._205[j];
+				for(int j = 0; j < G.gameReference._205.Count; ++j) {
+					Sentence dialog = G.gameReference._205[j];
 		
 					if(dialog.m_onSuccess == m_boxes[i].m_id && dialog.m_dialog.CanShow(dialog.m_id)) {
 						dialog.m_visible = true;
@@ -117,22 +117,22 @@ public class Scenario {
 	public void pao_save(Stream stream) {
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			if(m_boxes[i].m_children == m_boxes[i].m_defaultChildren) {
-				G.paoWriteByteBool(stream, false);
+				G.WriteByteBool(stream, false);
 			
 			} else {
-				G.paoWriteByteBool(stream, true);
-				G.paoWriteFourBytes(stream, m_boxes[i].m_children[0].m_id);
+				G.WriteByteBool(stream, true);
+				G.WriteFourBytes(stream, m_boxes[i].m_children[0].m_id);
 			}
 			
-			G.paoWriteByteBool(stream, m_boxes[i].m_done);
-			G.paoWriteByteBool(stream, m_boxes[i].m_started);
-			G.paoWriteByteBool(stream, m_boxes[i].m_finished);
-			G.paoWriteByteBool(stream, m_boxes[i].m_succeeded);
+			G.WriteByteBool(stream, m_boxes[i].m_done);
+			G.WriteByteBool(stream, m_boxes[i].m_started);
+			G.WriteByteBool(stream, m_boxes[i].m_finished);
+			G.WriteByteBool(stream, m_boxes[i].m_succeeded);
 		}
 		
-		G.paoWriteFourBytes(stream, m_stack.Count);
+		G.WriteFourBytes(stream, m_stack.Count);
 		for(int i = 0; i < m_stack.Count; ++i) {
-			G.paoWriteFourBytes(stream, m_stack[i].m_id);
+			G.WriteFourBytes(stream, m_stack[i].m_id);
 		}
 	}
 	
@@ -140,21 +140,21 @@ public class Scenario {
 
 	public void paoLoad(Asset asset) {
 		for(int i = 0; i < m_boxes.Length; ++i) {
-			if(asset.pao_readDataBool()) {
+			if(asset.ReadDataBool()) {
 				m_boxes[i].m_children = new Box[1];
-				m_boxes[i].m_children[0] = paoFindBox(asset.paoReadDataInt32());
+				m_boxes[i].m_children[0] = paoFindBox(asset.ReadDataInt32());
 			}
 
-			m_boxes[i].m_done = asset.pao_readDataBool();
-			m_boxes[i].m_started = asset.pao_readDataBool();
-			m_boxes[i].m_finished = asset.pao_readDataBool();
-			m_boxes[i].m_succeeded = asset.pao_readDataBool();
+			m_boxes[i].m_done = asset.ReadDataBool();
+			m_boxes[i].m_started = asset.ReadDataBool();
+			m_boxes[i].m_finished = asset.ReadDataBool();
+			m_boxes[i].m_succeeded = asset.ReadDataBool();
 		}
 		
 		m_stack.Clear();
-		int number = asset.paoReadDataInt32();
+		int number = asset.ReadDataInt32();
 		for(int i = 0; i < number; ++i) {
-			m_stack.Add(paoFindBox(asset.paoReadDataInt32()));
+			m_stack.Add(paoFindBox(asset.ReadDataInt32()));
 		}
 	}
 
@@ -218,7 +218,7 @@ public class Scenario {
 
 			case Box.TYPE.CINEMATIC:
 				if(!box.m_done) {
-					G.paoGameReference.cinematicPlayer.paoPlay(box);
+					G.gameReference.cinematicPlayer.paoPlay(box);
 				}
 				break;
 			}
@@ -236,7 +236,7 @@ public class Scenario {
 
             if (box.m_type == Box.TYPE.DESTINY && box.m_children.Length > 1)
             {
-                Box childBox = G.paoGameReference._196.paoFindBox(box.m_idDestinyChoice);
+                Box childBox = G.gameReference._196.paoFindBox(box.m_idDestinyChoice);
                 if(childBox == null){
                     childBox = box.m_children[0];
                 }
@@ -262,11 +262,11 @@ public class Scenario {
 			if(box.m_type == Box.TYPE.END && box.m_children.Length == 0){
 				Debug.Log("In the End");
 				
-				G.paoGameReference.isInventoryItemBarVisible = false;
-				G.paoGameReference.paoOpenFile58(string.Empty, true, false);
-				G.paoGameReference._221 = true;
+				G.gameReference.isInventoryItemBarVisible = false;
+				G.gameReference.paoOpenFile58(string.Empty, true, false);
+				G.gameReference._221 = true;
 				
-				G.paoGameReference._206.paoOpenFile(7, false, true, false);
+				G.gameReference._206.paoOpenFile(7, false, true, false);
 			}
 		}
 	}
@@ -302,12 +302,12 @@ public class Scenario {
 			}
 		
 			string str = "success failed (box not started) #" + puzzleBox.m_id + "/" + notDoneBoxes;
-			G.paoWriteOutError(str);
-			G.paoGameReference.paoOpenFile35(str);
+			G.WriteOutError(str);
+			G.gameReference.paoOpenFile35(str);
 			return false;
 		}
 		
-		G.paoGameReference.paoOpenFile35("success ok #" + puzzleBox.m_id);
+		G.gameReference.paoOpenFile35("success ok #" + puzzleBox.m_id);
 		
 		if(puzzleBox.m_done) {
 			return true;
@@ -315,8 +315,8 @@ public class Scenario {
 		
 		puzzleBox.paoSetDone();
 
-		for(int i = 0; i < G.paoGameReference._205.Count; ++i) {
-			Sentence dialog = G.paoGameReference._205[i];
+		for(int i = 0; i < G.gameReference._205.Count; ++i) {
+			Sentence dialog = G.gameReference._205[i];
 
 			if(dialog.m_onSuccess == id && dialog.m_dialog.CanShow(dialog.m_id)) {
 				dialog.m_visible = true;
@@ -428,17 +428,17 @@ public class Box {
 		m_done = true;
 		
 		//if this box is in memory for the current newgame alternative
-		int newgame_alternative = G.paoGameReference.m_optionNewgame;
-		for(int i = newgame_alternative + 1; i < G.paoGameReference._192; ++i) {
-			if(G.paoGameReference._193[i] == m_id) {
+		int newgame_alternative = G.gameReference.m_optionNewgame;
+		for(int i = newgame_alternative + 1; i < G.gameReference._192; ++i) {
+			if(G.gameReference._193[i] == m_id) {
 				newgame_alternative = i;
 			}
 		}
 		
 		//update the current newgame alternative
-		if(newgame_alternative != G.paoGameReference.m_optionNewgame) {
-			G.paoGameReference.m_optionNewgame = newgame_alternative;
-			G.paoGameReference.pao_writeOutOptions();
+		if(newgame_alternative != G.gameReference.m_optionNewgame) {
+			G.gameReference.m_optionNewgame = newgame_alternative;
+			G.gameReference.pao_writeOutOptions();
 		}
 	}
 }

@@ -54,13 +54,13 @@ public class Scene {
 	public float[] _454 = new float[4];
 
 	public void paoOpenFile21() {
-		this.rectangle.x = ((this.width < G.paoGameReference.paoScreenArea.width) ? ((G.paoGameReference.paoScreenArea.width - this.width) / 2) : 0);
+		this.rectangle.x = ((this.width < G.gameReference.paoScreenArea.width) ? ((G.gameReference.paoScreenArea.width - this.width) / 2) : 0);
 		this.rectangle.y = 0;
 		this.rectangle.width = this.width;
 		this.rectangle.height = this.height;
 		this.m_rcAll = this.rectangle;
-		if (this.rectangle.width > G.paoGameReference.paoScreenArea.width) {
-			this.rectangle.width = G.paoGameReference.paoScreenArea.width;
+		if (this.rectangle.width > G.gameReference.paoScreenArea.width) {
+			this.rectangle.width = G.gameReference.paoScreenArea.width;
 			this.m_hasScrolling = true;
 		} else {
 			this.m_hasScrolling = false;
@@ -99,67 +99,67 @@ public class Scene {
 		this._430.paoSubCaption();
 	}
 	public void pao_save(Stream stream) {
-		G.writeOnStream(stream, (this._447 == null) ? string.Empty : this._447.pao_identifier);
+		G.WriteString(stream, (this._447 == null) ? string.Empty : this._447.pao_identifier);
 		for (int i = 0; i < 4; i++) {
-			G.paoWriteByteBool(stream, (this._424[i] != null) && this._424[i].IsVisible());
-			G.writeOnStream(stream, (this._448[i] == null) ? string.Empty : this._448[i].pao_identifier);
+			G.WriteByteBool(stream, (this._424[i] != null) && this._424[i].IsVisible());
+			G.WriteString(stream, (this._448[i] == null) ? string.Empty : this._448[i].pao_identifier);
 		}
-		G.paoWriteByteBool(stream, this._420.IsVisible());
-		G.writeOnStream(stream, (this._449 == null) ? string.Empty : this._449.pao_identifier);
+		G.WriteByteBool(stream, this._420.IsVisible());
+		G.WriteString(stream, (this._449 == null) ? string.Empty : this._449.pao_identifier);
 		for (int j = 0; j < 2; j++) {
-			G.paoWriteByteBool(stream, (this._425[j] != null) && this._425[j].IsVisible());
-			G.writeOnStream(stream, (this._450[j] == null) ? string.Empty : this._450[j].pao_identifier);
+			G.WriteByteBool(stream, (this._425[j] != null) && this._425[j].IsVisible());
+			G.WriteString(stream, (this._450[j] == null) ? string.Empty : this._450[j].pao_identifier);
 		}
 		for (int k = 0; k < this.paoLabelArray.Length; k++) {
-			G.paoWriteByteInt(stream, this.paoLabelArray[k].paoCaption.m_sub);
+			G.WriteByteInt(stream, this.paoLabelArray[k].paoCaption.m_sub);
 		}
 		for (int l = 0; l < this.paoDoorArray.Length; l++) {
-			G.paoWriteByteInt(stream, this.paoDoorArray[l].paoCaption.m_sub);
+			G.WriteByteInt(stream, this.paoDoorArray[l].paoCaption.m_sub);
 		}
 		for (int m = 0; m < this.paoObjArray.Length; m++) {
 			this.paoObjArray[m].pao_save(stream);
 		}
 	}
 	public void __32(Asset asset) {
-		this._447 = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
+		this._447 = G.gameReference.paoOpenFile52(asset.ReadDataString());
 		for (int i = 0; i < 4; i++) {
 			if (this._424[i] != null) {
-				this._424[i].SetVisible(asset.pao_readDataBool());
+				this._424[i].SetVisible(asset.ReadDataBool());
 			} else {
-				asset.pao_readDataBool();
+				asset.ReadDataBool();
 			}
-			this._448[i] = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
+			this._448[i] = G.gameReference.paoOpenFile52(asset.ReadDataString());
 		}
-		this._420.SetVisible(asset.pao_readDataBool());
-		this._449 = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
+		this._420.SetVisible(asset.ReadDataBool());
+		this._449 = G.gameReference.paoOpenFile52(asset.ReadDataString());
 		for (int j = 0; j < 2; j++) {
 			if (this._425[j] != null) {
-				this._425[j].SetVisible(asset.pao_readDataBool());
+				this._425[j].SetVisible(asset.ReadDataBool());
 			} else {
-				asset.pao_readDataBool();
+				asset.ReadDataBool();
 			}
-			this._450[j] = G.paoGameReference.paoOpenFile52(asset.paoReadDataString());
+			this._450[j] = G.gameReference.paoOpenFile52(asset.ReadDataString());
 		}
 		for (int k = 0; k < this.paoLabelArray.Length; k++) {
-			this.paoLabelArray[k].paoCaption.m_sub = asset.pao_readDataInt();
+			this.paoLabelArray[k].paoCaption.m_sub = asset.ReadDataByte();
 		}
 		for (int l = 0; l < this.paoDoorArray.Length; l++) {
-			this.paoDoorArray[l].paoCaption.m_sub = asset.pao_readDataInt();
+			this.paoDoorArray[l].paoCaption.m_sub = asset.ReadDataByte();
 		}
 		for (int m = 0; m < this.paoObjArray.Length; m++) {
 			this.paoObjArray[m].__32(asset);
 		}
 	}
 	public void paoRead() {
-		Asset asset = G.paoLoadAsset(G.paoGraphicPath, false);
+		Asset asset = G.LoadAsset(G.graphicPath, false);
 		if (asset == null) {
 			return;
 		}
 		if (this.soundtrack != string.Empty) {
 			Debug.Log("Scene257 = " + this.soundtrack);
-			G.paoGameReference._258.name = this.soundtrack;
-			G.paoGameReference._258.paoPlay(1f);
-			G.paoGameReference._262 = G.paoGameReference._258;
+			G.gameReference._258.name = this.soundtrack;
+			G.gameReference._258.Play(1f);
+			G.gameReference._262 = G.gameReference._258;
 		}
 		if (this._447 != null) {
 			this._447.paoRead();
@@ -177,15 +177,15 @@ public class Scene {
 				this._450[j].paoRead();
 			}
 		}
-		this._420.paoRead(asset);
+		this._420.Read(asset);
 		for (int k = 0; k < 4; k++) {
 			if (this._424[k] != null) {
-				this._424[k].paoRead(asset);
+				this._424[k].Read(asset);
 			}
 		}
 		for (int l = 0; l < 2; l++) {
 			if (this._425[l] != null) {
-				this._425[l].paoRead(asset);
+				this._425[l].Read(asset);
 			}
 		}
 		for (int m = 0; m < this.paoObjArray.Length; m++) {
@@ -194,7 +194,7 @@ public class Scene {
 		this._430.paoRead(asset);
 		for (int n = 0; n < this.paoObjArray.Length; n++) {
 			if (this.paoObjArray[n]._499 == -1) {
-				G.paoGameReference.paoOpenFile61(this.pao_identifier, this.paoObjArray[n].pao_currentObject.pao_identifier, true);
+				G.gameReference.paoOpenFile61(this.pao_identifier, this.paoObjArray[n].pao_currentObject.pao_identifier, true);
 			}
 		}
 		for (int i2 = 0; i2 < this.paoGoalArray.Length; i2++) {
@@ -229,15 +229,15 @@ public class Scene {
 			}
 		}
 		this._446.Clear();
-		this._420.paoDestroySprite();
+		this._420.Unload();
 		for (int l = 0; l < 4; l++) {
 			if (this._424[l] != null) {
-				this._424[l].paoDestroySprite();
+				this._424[l].Unload();
 			}
 		}
 		for (int m = 0; m < 2; m++) {
 			if (this._425[m] != null) {
-				this._425[m].paoDestroySprite();
+				this._425[m].Unload();
 			}
 		}
 		for (int n = 0; n < this.paoObjArray.Length; n++) {
@@ -245,8 +245,8 @@ public class Scene {
 		}
 		this._430.paoDestroySprite(nextScene);
 		if (this.soundtrack != string.Empty) {
-			G.paoGameReference._258.Stop();
-			G.paoGameReference._262 = null;
+			G.gameReference._258.Stop();
+			G.gameReference._262 = null;
 		}
 	}
 	public SceneObj paoOpenFile48(string uid) {
@@ -305,13 +305,13 @@ public class Scene {
 		return null;
 	}
 	public SceneObj __239(int xView, int yView, bool excludePlayer) {
-		if (!G.paoGameReference.paoScreenArea.__225(xView, yView)) {
+		if (!G.gameReference.paoScreenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.paoGameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.paoGameReference.paoInventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.paoInventoryCellHeight) {
 			return null;
 		}
-		Player activePlayer = G.paoGameReference.getActivePlayer();
+		Player activePlayer = G.gameReference.getActivePlayer();
 		for (int i = this._445.Length - 1; i >= 0; i--) {
 			SceneObj sceneObj = this._445[i];
 			if (sceneObj._499 == 1) {
@@ -380,10 +380,10 @@ public class Scene {
 		return null;
 	}
 	public SceneLabel __241(int xView, int yView, bool forward) {
-		if (!G.paoGameReference.paoScreenArea.__225(xView, yView)) {
+		if (!G.gameReference.paoScreenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.paoGameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.paoGameReference.paoInventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.paoInventoryCellHeight) {
 			return null;
 		}
 		for (int i = 0; i < this.paoLabelArray.Length; i++) {
@@ -394,10 +394,10 @@ public class Scene {
 		return null;
 	}
 	public SceneDoor __242(int xView, int yView) {
-		if (!G.paoGameReference.paoScreenArea.__225(xView, yView)) {
+		if (!G.gameReference.paoScreenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.paoGameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.paoGameReference.paoInventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.paoInventoryCellHeight) {
 			return null;
 		}
 		for (int i = 0; i < this.paoDoorArray.Length; i++) {
@@ -490,7 +490,7 @@ public class Scene {
 		this._444 = this.__256(x, leftSide);
 	}
 	public void __255() {
-		Player activePlayer = G.paoGameReference.getActivePlayer();
+		Player activePlayer = G.gameReference.getActivePlayer();
 		if (activePlayer != null && activePlayer._395 != null && activePlayer.m_pao_sceneScrolling) {
 			int num = this.__257(activePlayer._395.__268());
 			if (num == this._324) {
@@ -518,12 +518,12 @@ public class Scene {
 		this._324 = num;
 		int num4 = num2;
 		if (!leftSide) {
-			num4 -= G.paoGameReference.paoScreenArea.width;
+			num4 -= G.gameReference.paoScreenArea.width;
 		}
 		if (num4 < 0) {
 			num4 = 0;
-		} else if (num4 > num3 - G.paoGameReference.paoScreenArea.width) {
-			num4 = num3 - G.paoGameReference.paoScreenArea.width;
+		} else if (num4 > num3 - G.gameReference.paoScreenArea.width) {
+			num4 = num3 - G.gameReference.paoScreenArea.width;
 		}
 		return num4;
 	}
@@ -533,11 +533,11 @@ public class Scene {
 		int num2 = this.__243(x);
 		int num3 = this.__243(this.width);
 		this._324 = num;
-		int num4 = num2 - G.paoGameReference.paoScreenArea.width / 2;
+		int num4 = num2 - G.gameReference.paoScreenArea.width / 2;
 		if (num4 < 0) {
 			num4 = 0;
-		} else if (num4 > num3 - G.paoGameReference.paoScreenArea.width) {
-			num4 = num3 - G.paoGameReference.paoScreenArea.width;
+		} else if (num4 > num3 - G.gameReference.paoScreenArea.width) {
+			num4 = num3 - G.gameReference.paoScreenArea.width;
 		}
 		return num4;
 	}
@@ -565,7 +565,7 @@ public class Scene {
 	}
 	public void __260(Obj obj, SceneLabel label) {
 		if (!this.__207(6, obj.pao_identifier, label.name, false, false, null)) {
-			Player activePlayer = G.paoGameReference.getActivePlayer();
+			Player activePlayer = G.gameReference.getActivePlayer();
 			if (activePlayer != null) {
 				activePlayer.__207(6, obj.pao_identifier, "*", false, false);
 			}
@@ -657,14 +657,14 @@ public class Scene {
 		}
 	}
 	public void __264() {
-		Player activePlayer = G.paoGameReference.getActivePlayer();
+		Player activePlayer = G.gameReference.getActivePlayer();
 		if (activePlayer == null || activePlayer._395 == null) {
 			return;
 		}
 		float num = activePlayer._395.__287(activePlayer._395.__269());
 		if (this._437 != 0f && activePlayer.m_pao_smooth) {
 			float num2 = 0.05f;
-			float num3 = num2 * G.paoGameReference.pao_fadingRate;
+			float num3 = num2 * G.gameReference.pao_fadingRate;
 			this._437 = num;
 			if (Mathf.Abs(this._437 - this.m_zoom) < 0.0001f) {
 				this.m_zoom = this._437;
@@ -689,7 +689,7 @@ public class Scene {
 			this._439 = 0;
 			return;
 		}
-		Rectangle paoScreenArea = G.paoGameReference.paoScreenArea;
+		Rectangle paoScreenArea = G.gameReference.paoScreenArea;
 		float num4 = (float)paoScreenArea.width * this.m_zoom;
 		float num5 = (float)paoScreenArea.height * this.m_zoom;
 		this._440.width = (int)Mathf.Round(num4);
@@ -703,7 +703,7 @@ public class Scene {
 		if (!this.m_hasScrolling) {
 			return;
 		}
-		Player activePlayer = G.paoGameReference.getActivePlayer();
+		Player activePlayer = G.gameReference.getActivePlayer();
 		if (activePlayer == null || activePlayer._395 == null || !activePlayer.m_pao_sceneScrolling) {
 			return;
 		}
@@ -720,12 +720,12 @@ public class Scene {
 					num7 *= 0.7f;
 					int num8 = this.__257(activePlayer._395.__268());
 					if (this._324 < num8) {
-						this._324 += (int)(num7 * G.paoGameReference.pao_fadingRate);
+						this._324 += (int)(num7 * G.gameReference.pao_fadingRate);
 						if (this._324 > num8) {
 							this._324 = num8;
 						}
 					} else {
-						this._324 -= (int)(num7 * G.paoGameReference.pao_fadingRate);
+						this._324 -= (int)(num7 * G.gameReference.pao_fadingRate);
 						if (this._324 < num8) {
 							this._324 = num8;
 						}
@@ -734,18 +734,18 @@ public class Scene {
 					this._324 = this.__257(activePlayer._395.__268());
 				}
 			} else if (num == 1) {
-				this._442 += G.paoGameReference.pao_fadingRate * 1f;
+				this._442 += G.gameReference.pao_fadingRate * 1f;
 				if (this._442 > 1f) {
 					this._442 = 1f;
 				}
-				this._324 = G.__80(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
+				this._324 = G.Lerp(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
 			} else if (num == 2) {
 				this.__255();
-				this._442 += G.paoGameReference.pao_fadingRate * 1f;
+				this._442 += G.gameReference.pao_fadingRate * 1f;
 				if (this._442 > 1f) {
 					this._442 = 1f;
 				}
-				this._324 = G.__80(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
+				this._324 = G.Lerp(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
 				if (this._442 == 1f) {
 					this._441 = 0;
 				}
@@ -760,7 +760,7 @@ public class Scene {
 		this.__264();
 		List<Delay> list = null;
 		for (int i = 0; i < this._446.Count; i++) {
-			this._446[i].pao_fadingRate += G.paoGameReference.pao_fadingRate;
+			this._446[i].pao_fadingRate += G.gameReference.pao_fadingRate;
 			if (this._446[i].pao_fadingRate >= this._446[i]._20) {
 				if (list == null) {
 					list = new List<Delay>();
@@ -821,14 +821,14 @@ public class Scene {
 					rc2.x = x - (int)((float)this._324 * this.m_farSpeeds[i]);
 				}
 				while (rc2.x < this.m_rcAll.__222()) {
-					G.paoGraphicDevice.DrawSprite(this._425[i], rc2, this._450[i]);
+					G.graphicDevice.DrawSprite(this._425[i], rc2, this._450[i]);
 					rc2.x += rc2.width;
 				}
 			}
 		}
 		rc.x = x - this._324;
 		if (this._420.IsVisible()) {
-			G.paoGraphicDevice.DrawSprite(this._420, rc, this._449);
+			G.graphicDevice.DrawSprite(this._420, rc, this._449);
 		}
 		for (int j = 0; j < this._445.Length; j++) {
 			this._445[j].paoShow();
@@ -837,7 +837,7 @@ public class Scene {
 			if (this._424[k] != null && this._424[k].IsVisible()) {
 				float num2 = this._454[k];
 				if (this._451[k] != 0f) {
-					this._452[k] += G.paoGameReference.pao_fadingRate;
+					this._452[k] += G.gameReference.pao_fadingRate;
 					if (this._452[k] >= this._453[k]) {
 						this._452[k] = this._453[k];
 					}
@@ -854,13 +854,13 @@ public class Scene {
 							this._424[k].SetVisible(false);
 						}
 					}
-					num2 = G.__81(G.Clamp(num3), 0f, 1f, true, true);
+					num2 = G.Ease(G.Clamp(num3), 0f, 1f, true, true);
 				}
 				for (int l = 0; l < this._424[k].GetSpriteCount(); l++) {
-					if (G.paoGameReference.isShaderAlphaPost) {
-						this._424[k].sprites[l].paoSpriteMaterial.color = new Color(1f, 1f, 1f, num2);
+					if (G.gameReference.isShaderAlphaPost) {
+						this._424[k].sprites[l].spriteMaterial.color = new Color(1f, 1f, 1f, num2);
 					} else {
-						this._424[k].sprites[l].paoSpriteMaterial.color = new Color(num2, num2, num2, num2);
+						this._424[k].sprites[l].spriteMaterial.color = new Color(num2, num2, num2, num2);
 					}
 				}
 				Rectangle rc3 = rc;
@@ -872,33 +872,33 @@ public class Scene {
 					rc3.x = x - (int)((float)this._324 * this.m_maskSpeeds[k]);
 				}
 				while (rc3.x < this.m_rcAll.__222()) {
-					G.paoGraphicDevice.DrawSprite(this._424[k], rc3, this._448[k]);
+					G.graphicDevice.DrawSprite(this._424[k], rc3, this._448[k]);
 					rc3.x += rc3.width;
 				}
 			}
 		}
 		if (this.m_zoom != 1f) {
-			RenderTexture renderTexture = G.__93();
-			RenderTexture renderTexture2 = G.paoSetNewRenderTarget(renderTexture);
-			G.m_paoMaterialOpaque.mainTexture = renderTexture2;
-			G.paoGraphicDevice.DrawSprite(G.m_paoMaterialOpaque, this._440, 1f);
-			G.m_paoMaterialOpaque.mainTexture = null;
-			G.__96(renderTexture2);
+			RenderTexture renderTexture = G.CreateRenderTarget();
+			RenderTexture renderTexture2 = G.SetNewRenderTarget(renderTexture);
+			G.m_materialOpaque.mainTexture = renderTexture2;
+			G.graphicDevice.DrawSprite(G.m_materialOpaque, this._440, 1f);
+			G.m_materialOpaque.mainTexture = null;
+			G.ReleaseRenderTarget(renderTexture2);
 		}
 		if (this._447 != null) {
-			RenderTexture renderTexture3 = G.__93();
-			RenderTexture renderTexture4 = G.paoSetNewRenderTarget(renderTexture3);
-			G.__98();
-			G.paoGraphicDevice.paoOpenFile92(renderTexture4, this._447);
-			G.__96(renderTexture4);
+			RenderTexture renderTexture3 = G.CreateRenderTarget();
+			RenderTexture renderTexture4 = G.SetNewRenderTarget(renderTexture3);
+			G.ClearTransparent();
+			G.graphicDevice.paoOpenFile92(renderTexture4, this._447);
+			G.ReleaseRenderTarget(renderTexture4);
 		}
 		if (this.rectangle.x > 0) {
 			int value = (int)((float)this.rectangle.width * this.m_zoom);
-			int num4 = G.paoGameReference.paoScreenArea.width - value;
+			int num4 = G.gameReference.paoScreenArea.width - value;
 			int num5 = num4 / 2;
 			int num6 = num4 / 2 + num4 % 2;
-			G.paoGraphicDevice.DrawSprite(G.m_paoMaterialClearOpaque, new Rectangle(0, 0, num5, G.paoGameReference.paoScreenArea.height), 1f);
-			G.paoGraphicDevice.DrawSprite(G.m_paoMaterialClearOpaque, new Rectangle(G.paoGameReference.paoScreenArea.width - num6, 0, num6, G.paoGameReference.paoScreenArea.height), 1f);
+			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(0, 0, num5, G.gameReference.paoScreenArea.height), 1f);
+			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(G.gameReference.paoScreenArea.width - num6, 0, num6, G.gameReference.paoScreenArea.height), 1f);
 		}
 	}
 	public void __266() {

@@ -125,79 +125,79 @@ public class SceneObj
 	
 	public void pao_save(io.Stream stream)
 	{
-		G.writeOnStream(stream, this._500);
-		G.writeOnStream(stream, this._501);
-		G.writeOnStream(stream, this._502);
-		G.writeOnStream(stream, this._498);
-		G.paoWriteByteInt(stream, this._499);
-		G.paoWriteByteInt(stream, this._503);
-		G.paoWriteByteBool(stream, this._504);
-		G.paoWriteByteInt(stream, this._505);
+		G.WriteString(stream, this._500);
+		G.WriteString(stream, this._501);
+		G.WriteString(stream, this._502);
+		G.WriteString(stream, this._498);
+		G.WriteByteInt(stream, this._499);
+		G.WriteByteInt(stream, this._503);
+		G.WriteByteBool(stream, this._504);
+		G.WriteByteInt(stream, this._505);
 		if (this._44 == null)
 		{
-			G.writeOnStream(stream, this._500);
+			G.WriteString(stream, this._500);
 		}
 		else if (this._44.name == this._501 || this._44.name == this._502)
 		{
-			G.writeOnStream(stream, this._500);
+			G.WriteString(stream, this._500);
 		}
 		else
 		{
-			G.writeOnStream(stream, this._44.name);
+			G.WriteString(stream, this._44.name);
 		}
 		if (this.m_animGoal == null)
 		{
-			G.writeOnStream(stream, string.Empty);
+			G.WriteString(stream, string.Empty);
 		}
 		else
 		{
-			G.writeOnStream(stream, this.m_animGoal.name);
+			G.WriteString(stream, this.m_animGoal.name);
 		}
-		G.writeOnStream(stream, this.m_animDialog);
-		G.paoWriteTwoBytes(stream, this.m_animSentence);
-		G.paoWriteByteInt(stream, this._41);
-		G.writeOnStream(stream, (this._530 != null && this._530.pao_currentObject != null) ? this._530.pao_currentObject.pao_identifier : string.Empty);
-		G.paoWriteTwoBytes(stream, this._531);
-		G.paoWriteTwoBytes(stream, this._532);
-		if (G.paoGameReference.paoOpenFile55() == this.paoScene)
+		G.WriteString(stream, this.m_animDialog);
+		G.WriteTwoBytes(stream, this.m_animSentence);
+		G.WriteByteInt(stream, this._41);
+		G.WriteString(stream, (this._530 != null && this._530.pao_currentObject != null) ? this._530.pao_currentObject.pao_identifier : string.Empty);
+		G.WriteTwoBytes(stream, this._531);
+		G.WriteTwoBytes(stream, this._532);
+		if (G.gameReference.paoOpenFile55() == this.paoScene)
 		{
-			G.paoWriteByteBool(stream, true);
-			G.paoWriteTwoBytes(stream, this.__268());
-			G.paoWriteTwoBytes(stream, this.__269());
-			G.paoWriteTwoBytes(stream, this._544);
-			G.paoWriteTwoBytes(stream, this._545);
+			G.WriteByteBool(stream, true);
+			G.WriteTwoBytes(stream, this.__268());
+			G.WriteTwoBytes(stream, this.__269());
+			G.WriteTwoBytes(stream, this._544);
+			G.WriteTwoBytes(stream, this._545);
 		}
 		else
 		{
-			G.paoWriteByteBool(stream, false);
+			G.WriteByteBool(stream, false);
 		}
 	}
 	
 	public void __32(Asset asset)
 	{
-		this._500 = asset.paoReadDataString();
-		this._501 = asset.paoReadDataString();
-		this._502 = asset.paoReadDataString();
-		this._498 = asset.paoReadDataString();
-		this._499 = asset.pao_readDataUInt();
-		this._503 = asset.pao_readDataUInt();
-		this._504 = asset.pao_readDataBool();
-		this._505 = asset.pao_readDataUInt();
-		this.__274(asset.paoReadDataString());
-		this.m_animGoal = this.paoScene.__238(asset.paoReadDataString());
-		this.m_animDialog = asset.paoReadDataString();
-		this.m_animSentence = (int)asset.paoReadDataInt16();
-		this.__276(asset.pao_readDataUInt());
-		this._530 = G.paoGameReference.paoOpenFile62(this.paoScene.pao_identifier, asset.paoReadDataString());
-		this._531 = (int)asset.paoReadDataInt16();
-		this._532 = (int)asset.paoReadDataInt16();
-		this.m_dataLoaded = asset.pao_readDataBool();
+		this._500 = asset.ReadDataString();
+		this._501 = asset.ReadDataString();
+		this._502 = asset.ReadDataString();
+		this._498 = asset.ReadDataString();
+		this._499 = asset.ReadDataSByte();
+		this._503 = asset.ReadDataSByte();
+		this._504 = asset.ReadDataBool();
+		this._505 = asset.ReadDataSByte();
+		this.__274(asset.ReadDataString());
+		this.m_animGoal = this.paoScene.__238(asset.ReadDataString());
+		this.m_animDialog = asset.ReadDataString();
+		this.m_animSentence = (int)asset.ReadDataInt16();
+		this.__276(asset.ReadDataSByte());
+		this._530 = G.gameReference.paoOpenFile62(this.paoScene.pao_identifier, asset.ReadDataString());
+		this._531 = (int)asset.ReadDataInt16();
+		this._532 = (int)asset.ReadDataInt16();
+		this.m_dataLoaded = asset.ReadDataBool();
 		if (this.m_dataLoaded)
 		{
-			this._494 = (int)asset.paoReadDataInt16();
-			this._495 = (int)asset.paoReadDataInt16();
-			this._496 = (int)asset.paoReadDataInt16();
-			this._497 = (int)asset.paoReadDataInt16();
+			this._494 = (int)asset.ReadDataInt16();
+			this._495 = (int)asset.ReadDataInt16();
+			this._496 = (int)asset.ReadDataInt16();
+			this._497 = (int)asset.ReadDataInt16();
 		}
 	}
 	
@@ -318,10 +318,10 @@ public class SceneObj
 		{
 			for (int i = 0; i < this._44._365.Count; i++)
 			{
-				this._44._365[i].paoDestroySprite();
+				this._44._365[i].Unload();
 			}
 		}
-		G.paoGameReference._231 = false;
+		G.gameReference._231 = false;
 		this.m_animGoal = null;
 		this.m_animDialog = string.Empty;
 		this.m_animSentence = 0;
@@ -339,15 +339,15 @@ public class SceneObj
 		}
 		else
 		{
-			bool needsReload = this._44._365 != null && this._44._365.Count > 0 && this._44._365[0].paoSpriteMaterial == null;
+			bool needsReload = this._44._365 != null && this._44._365.Count > 0 && this._44._365[0].spriteMaterial == null;
 			if (this._44._365 != null && (!sameAnim || needsReload))
 			{
-				Asset asset = G.paoLoadAsset(G.paoGraphicPath);
+				Asset asset = G.LoadAsset(G.graphicPath);
 				if (asset != null)
 				{
 					for (int j = 0; j < this._44._365.Count; j++)
 					{
-						this._44._365[j].paoRead(asset);
+						this._44._365[j].Read(asset);
 					}
 				}
 			}
@@ -495,7 +495,7 @@ public class SceneObj
 		{
 			int cx = this._489[this._505]._553[i].__268();
 			int cy = this._489[this._505]._553[i].__269();
-			int distance = G.__83(x, y, cx, cy);
+			int distance = G.DistanceSquared(x, y, cx, cy);
 			if (distance < bestDistance)
 			{
 				bestDistance = distance;
@@ -621,7 +621,7 @@ public class SceneObj
 						{
 							t = (float)(y - lower) / (float)(upper - lower);
 						}
-						scale = G.__80(t, this._491[i], this._491[i + 1]);
+						scale = G.Lerp(t, this._491[i], this._491[i + 1]);
 						break;
 					}
 				}
@@ -674,7 +674,7 @@ public class SceneObj
 						{
 							t = (float)(y - lower) / (float)(upper - lower);
 						}
-						factor = G.__80(t, this._493[i], this._493[i + 1]);
+						factor = G.Lerp(t, this._493[i], this._493[i + 1]);
 						break;
 					}
 				}
@@ -729,7 +729,7 @@ public class SceneObj
 			}
 			this._535 = msg;
 			sheet._555.__228(this._542, this._543, 0);
-			this._547 = G.__84(this._542, this._543, sheet._555._404, sheet._555._405);
+			this._547 = G.Angle(this._542, this._543, sheet._555._404, sheet._555._405);
 			if (this._547 == -1f)
 			{
 				this._547 = 0f;
@@ -746,10 +746,10 @@ public class SceneObj
 				if (animDir != null && stopAnim != null && stopAnim.pao_length > 0)
 				{
 					int id = animDir.m_id;
-					int targetDir = G.__87(this._547);
+					int targetDir = G.AngleToDir(this._547);
 					if (targetDir == -1 || !stopAnim.__208(targetDir))
 					{
-						targetDir = G.__86(this._547, id);
+						targetDir = G.AngleToFallbackDir(this._547, id);
 					}
 					List<AnimDir> reverseAnimDirs = stopAnim.__210(id, targetDir);
 					List<AnimDir> animDirs = stopAnim.__211(id, targetDir);
@@ -803,7 +803,7 @@ public class SceneObj
 		this.__274(this._500);
 		if (this._535 != null && this._535._269 == 1)
 		{
-			Scene scene = G.paoGameReference.paoOpenFile55();
+			Scene scene = G.gameReference.paoOpenFile55();
 			if (scene == null)
 			{
 				this._535 = null;
@@ -844,7 +844,7 @@ public class SceneObj
 												}
 												if (msg._31 != string.Empty)
 												{
-													G.paoGameReference.paoOpenFile63(msg._31, msg._321);
+													G.gameReference.paoOpenFile63(msg._31, msg._321);
 												}
 											}
 											else
@@ -965,7 +965,7 @@ public class SceneObj
 						{
 							this.__276(msg._343);
 						}
-						G.paoGameReference.paoOpenFile71(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
+						G.gameReference.paoOpenFile71(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
 					}
 					else
 					{
@@ -992,7 +992,7 @@ public class SceneObj
 					{
 						this.__276(msg._343);
 					}
-					G.paoGameReference.paoOpenFile70(msg._395.pao_currentObject, msg.m_subObj);
+					G.gameReference.paoOpenFile70(msg._395.pao_currentObject, msg.m_subObj);
 				}
 				else
 				{
@@ -1019,7 +1019,7 @@ public class SceneObj
 				{
 					this.__276(msg._343);
 				}
-				G.paoGameReference.paoOpenFile69(msg._395.pao_currentObject, msg.m_subObj);
+				G.gameReference.paoOpenFile69(msg._395.pao_currentObject, msg.m_subObj);
 			}
 			else
 			{
@@ -1091,7 +1091,7 @@ public class SceneObj
 				}
 			}
 		}
-		G.paoGameReference.paoOpenFile43();
+		G.gameReference.paoOpenFile43();
 	}
 	
 	public int __291(Sentence sentence, int indexParagraph)
@@ -1100,10 +1100,10 @@ public class SceneObj
 		{
 			return 0;
 		}
-		int maxWidth = G.paoGameReference.paoScreenArea.width / 2;
+		int maxWidth = G.gameReference.paoScreenArea.width / 2;
 		if (this.pao_currentObject == null)
 		{
-			maxWidth = (int)((float)G.paoGameReference.paoScreenArea.width / 1.5f);
+			maxWidth = (int)((float)G.gameReference.paoScreenArea.width / 1.5f);
 		}
 		else
 		{
@@ -1161,19 +1161,19 @@ public class SceneObj
 		}
 		if (!sentence.m_isPlayer && sentence.m_flagD)
 		{
-			indexParagraph = G.__90(paragraphs.Length);
+			indexParagraph = G.RandomInt(paragraphs.Length);
 		}
 		this._517 = 0;
 		this.numLinesOfSpokenText = 0;
-		G.paoSplitTextIntoLines(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.paoGameReference.paoShowCaption(), maxWidth);
+		G.SplitTextIntoLines(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.gameReference.paoShowCaption(), maxWidth);
 		this.__292();
 		if (sentence.m_voice == null)
 		{
-			G.paoGameReference.paoOpenFile44(string.Empty);
+			G.gameReference.paoOpenFile44(string.Empty);
 		}
 		else
 		{
-			G.paoGameReference.paoOpenFile44(sentence.m_voice.GetPath(indexParagraph));
+			G.gameReference.paoOpenFile44(sentence.m_voice.GetPath(indexParagraph));
 		}
 		return indexParagraph;
 	}
@@ -1184,7 +1184,7 @@ public class SceneObj
 		{
 			return;
 		}
-		G.paoGameReference._207.lastChangeTime = G.paoGameReference._24;
+		G.gameReference._207.lastChangeTime = G.gameReference._24;
 		this._517 += this.numLinesOfSpokenText;
 		if (this._517 >= this._519.Count)
 		{
@@ -1227,8 +1227,8 @@ public class SceneObj
 		bool advancedText = false;
 		if (this.__293())
 		{
-			this._525 += G.paoGameReference.pao_fadingRate;
-			if (this._525 >= this._526 && this._526 != -1f && (G.paoGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
+			this._525 += G.gameReference.pao_fadingRate;
+			if (this._525 >= this._526 && this._526 != -1f && (G.gameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
 			{
 				this.__292();
 				advancedText = true;
@@ -1239,7 +1239,7 @@ public class SceneObj
 		{
 			if (this._536 != -1)
 			{
-				this._538 += G.paoGameReference.pao_fadingRate;
+				this._538 += G.gameReference.pao_fadingRate;
 				if (this._538 >= this.pao_currentObject._357)
 				{
 					this._538 = 0f;
@@ -1288,7 +1288,7 @@ public class SceneObj
 			return;
 		}
 		bool nextFrame = false;
-		this._506 += G.paoGameReference.pao_fadingRate;
+		this._506 += G.gameReference.pao_fadingRate;
 		if (this._506 >= 1f / anim._18)
 		{
 			this._506 = 0f;
@@ -1362,28 +1362,28 @@ public class SceneObj
 				{
 					this._529 = false;
 					this.__274(this._500);
-					if (!advancedText && this.__293() && (G.paoGameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
+					if (!advancedText && this.__293() && (G.gameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
 					{
 						this.__292();
 					}
 					if (animGoal != null)
 					{
-						G.paoGameReference._231 = false;
+						G.gameReference._231 = false;
 						this.m_animGoal = null;
 						animGoal.paoOpenFile81();
 					}
 					if (animDialog != string.Empty)
 					{
-						G.paoGameReference._231 = false;
+						G.gameReference._231 = false;
 						this.m_animDialog = string.Empty;
 						this.m_animSentence = 0;
-						G.paoGameReference.paoOpenFile63(animDialog, animSentence);
+						G.gameReference.paoOpenFile63(animDialog, animSentence);
 					}
 				}
 			}
 		}
 		this.__24();
-		if (this._535 != null && this._535._269 == 2 && G.paoGameReference.paoOpenFile55() != null)
+		if (this._535 != null && this._535._269 == 2 && G.gameReference.paoOpenFile55() != null)
 		{
 			bool triggerReached = false;
 			switch (this._535._344)
@@ -1416,7 +1416,7 @@ public class SceneObj
 			}
 			if (triggerReached)
 			{
-				Scene scene = G.paoGameReference.paoOpenFile55();
+				Scene scene = G.gameReference.paoOpenFile55();
 				int what = this._535._55;
 				SceneObj sceneObj = this._535._395;
 				SubObj subObj = this._535.m_subObj;
@@ -1442,18 +1442,18 @@ public class SceneObj
 						}
 						if (dialogName != string.Empty)
 						{
-							G.paoGameReference.paoOpenFile63(dialogName, dialogSentenceId);
+							G.gameReference.paoOpenFile63(dialogName, dialogSentenceId);
 						}
 					}
 					break;
 				case 1:
-					G.paoGameReference.paoOpenFile69(sceneObj.pao_currentObject, subObj);
+					G.gameReference.paoOpenFile69(sceneObj.pao_currentObject, subObj);
 					break;
 				case 2:
-					G.paoGameReference.paoOpenFile70(sceneObj.pao_currentObject, subObj);
+					G.gameReference.paoOpenFile70(sceneObj.pao_currentObject, subObj);
 					break;
 				case 3:
-					G.paoGameReference.paoOpenFile71(objA, objB, subObj, twice);
+					G.gameReference.paoOpenFile71(objA, objB, subObj, twice);
 					break;
 				case 4:
 					scene.__260(objA, label);
@@ -1470,7 +1470,7 @@ public class SceneObj
 				}
 			}
 		}
-		if (this.pao_currentObject._353 && (float)G.paoGameReference._24 - this._514 > (float)this.pao_currentObject._354)
+		if (this.pao_currentObject._353 && (float)G.gameReference._24 - this._514 > (float)this.pao_currentObject._354)
 		{
 			Frame frame = this.__279();
 			if (frame != null)
@@ -1484,7 +1484,7 @@ public class SceneObj
 					this._512.RemoveRange(this.pao_currentObject._355, this._512.Count - this.pao_currentObject._355);
 					this._513.RemoveRange(this.pao_currentObject._355, this._513.Count - this.pao_currentObject._355);
 				}
-				this._514 = (float)G.paoGameReference._24;
+				this._514 = (float)G.gameReference._24;
 			}
 		}
 	}
@@ -1507,7 +1507,7 @@ public class SceneObj
 		float sinWeight = sinAbs / sum;
 		float cosWeight = cosAbs / sum;
 		float speed = ((float)this._351 * sinWeight + (float)this._352 * cosWeight) * this.m_pao_spriteSize;
-		int step = (int)(speed * G.paoGameReference.pao_fadingRate * 1000f);
+		int step = (int)(speed * G.gameReference.pao_fadingRate * 1000f);
 		if (step > 16000)
 		{
 			step = 16000;
@@ -1520,14 +1520,14 @@ public class SceneObj
 		bool arrived = sheet._555.__228(this._542, this._543, step);
 		this._542 += (int)(Mathf.Sin(this._547) * (float)step);
 		this._543 += (int)(Mathf.Cos(this._547) * (float)step);
-		float moveAngle = G.__84(startX, startY, this._542, this._543);
+		float moveAngle = G.Angle(startX, startY, this._542, this._543);
 		if (arrived)
 		{
 			this._542 = paoDestinationX;
 			this._543 = paoDestinationY;
 			this._544 = this._542 / 16000;
 			this._545 = this._543 / 16000;
-			this._547 = G.__84(this._542, this._543, sheet._555._404, sheet._555._405);
+			this._547 = G.Angle(this._542, this._543, sheet._555._404, sheet._555._405);
 			if (this._547 == -1f)
 			{
 				this._547 = 0f;
@@ -1543,10 +1543,10 @@ public class SceneObj
 		}
 		else if (moveAngle != -1f)
 		{
-			int newDir = G.__87(moveAngle);
+			int newDir = G.AngleToDir(moveAngle);
 			if (newDir != this._41 && this._44 != null && !this._44.__208(newDir))
 			{
-				newDir = G.__86(moveAngle, this._41);
+				newDir = G.AngleToFallbackDir(moveAngle, this._41);
 			}
 			if (newDir != this._41 && this._44.__208(newDir))
 			{
@@ -1583,14 +1583,14 @@ public class SceneObj
 		Spot spot = spotPath._548[spotPath._7];
 		if (spotPath._550 > 0f)
 		{
-			spotPath._549 += G.paoGameReference.pao_fadingRate;
+			spotPath._549 += G.gameReference.pao_fadingRate;
 			if (spotPath._549 < spotPath._550)
 			{
 				return;
 			}
 			spotPath._550 = 0f;
 		}
-		float remaining = spot._552 * G.paoGameReference.pao_fadingRate;
+		float remaining = spot._552 * G.gameReference.pao_fadingRate;
 		float posX = (float)this._542 / 1000f;
 		float posY = (float)this._543 / 1000f;
 		int nextIndex = spotPath._7;
@@ -1605,8 +1605,8 @@ public class SceneObj
 				break;
 			}
 			Spot target = spotPath._548[nextIndex];
-			float angle = G.__84((int)posX, (int)posY, target.x, target.y);
-			float distance = G.__82((int)posX, (int)posY, target.x, target.y);
+			float angle = G.Angle((int)posX, (int)posY, target.x, target.y);
+			float distance = G.Distance((int)posX, (int)posY, target.x, target.y);
 			if (remaining < distance)
 			{
 				posX += Mathf.Sin(angle) * remaining;
@@ -1648,7 +1648,7 @@ public class SceneObj
 		{
 			return true;
 		}
-		Scene scene = G.paoGameReference.paoOpenFile55();
+		Scene scene = G.gameReference.paoOpenFile55();
 		if (scene == null)
 		{
 			return true;
@@ -1724,17 +1724,17 @@ public class SceneObj
 		case PROFILE.MODEST:
 		case PROFILE.CALM:
 		case PROFILE.ARROGANT:
-			count = G.__90(4, 6);
+			count = G.RandomInt(4, 6);
 			break;
 		case PROFILE.NEUTRAL:
 		case PROFILE.PROUD:
 		case PROFILE.SHY:
-			count = G.__90(2, 5);
+			count = G.RandomInt(2, 5);
 			break;
 		case PROFILE.HYSTERIC:
 		case PROFILE.NERVOUS:
 		case PROFILE.ANGRY:
-			count = G.__90(1, 3);
+			count = G.RandomInt(1, 3);
 			break;
 		}
 		int segment = animDir.__212() / 3;
@@ -1752,17 +1752,17 @@ public class SceneObj
 			case PROFILE.NEUTRAL:
 			case PROFILE.HYSTERIC:
 			case PROFILE.CALM:
-				segmentIndex = ((G.__90(2) == 0) ? 1 : 2);
+				segmentIndex = ((G.RandomInt(2) == 0) ? 1 : 2);
 				break;
 			case PROFILE.NERVOUS:
 			case PROFILE.MODEST:
 			case PROFILE.SHY:
-				segmentIndex = ((G.__90(6) == 0) ? 2 : 1);
+				segmentIndex = ((G.RandomInt(6) == 0) ? 2 : 1);
 				break;
 			case PROFILE.ANGRY:
 			case PROFILE.ARROGANT:
 			case PROFILE.PROUD:
-				segmentIndex = ((G.__90(6) == 0) ? 1 : 2);
+				segmentIndex = ((G.RandomInt(6) == 0) ? 1 : 2);
 				break;
 			}
 		}
@@ -1770,7 +1770,7 @@ public class SceneObj
 		this._509[count] = -1;
 		for (int i = 0; i < count; i++)
 		{
-			int frame = segmentIndex * segment + G.__90(segment);
+			int frame = segmentIndex * segment + G.RandomInt(segment);
 			if (segment > 1 && i > 0 && frame == this._509[i - 1])
 			{
 				i--;
@@ -1803,20 +1803,20 @@ public class SceneObj
 				{
 					Rectangle rectangle = this._513[i];
 					rectangle.x -= this.paoScene._324 * 10;
-					G.paoGraphicDevice.DrawSprite(frame, rectangle, alpha);
+					G.graphicDevice.DrawSprite(frame, rectangle, alpha);
 				}
 			}
 		}
 		Frame currentFrame = this.__279();
 		if (currentFrame != null && currentFrame.m_sprite != null)
 		{
-			G.paoGraphicDevice.DrawSprite(currentFrame, this._511, 1f);
+			G.graphicDevice.DrawSprite(currentFrame, this._511, 1f);
 		}
 	}
 	
 	public void pao_showText()
 	{
-		if (this._517 == -1 || G.paoGameReference._212 == SUBTITLE.NONE)
+		if (this._517 == -1 || G.gameReference._212 == SUBTITLE.NONE)
 		{
 			return;
 		}
@@ -1835,23 +1835,23 @@ public class SceneObj
 		}
 		string[] lines = new string[visibleLines];
 		Point[] positions = new Point[visibleLines];
-		int margin = G.paoGameReference.paoShowCaption().spaceWidth;
-		int halfLineHeight = G.paoGameReference.paoShowCaption().m_lineDistance / 2;
+		int margin = G.gameReference.paoShowCaption().spaceWidth;
+		int halfLineHeight = G.gameReference.paoShowCaption().m_lineDistance / 2;
 		int centreX = 0;
 		int baseY = 0;
 		if (this.pao_currentObject == null)
 		{
-			centreX = G.paoGameReference.paoScreenArea.width / 2;
-			baseY = G.paoGameReference.paoScreenArea.height;
+			centreX = G.gameReference.paoScreenArea.width / 2;
+			baseY = G.gameReference.paoScreenArea.height;
 		}
 		else
 		{
 			centreX = this.paoScene.__249(this._523.x);
 			baseY = this.paoScene.__250(this._523.y);
 		}
-		if (baseY > G.paoGameReference.paoScreenArea.height - halfLineHeight)
+		if (baseY > G.gameReference.paoScreenArea.height - halfLineHeight)
 		{
-			baseY = G.paoGameReference.paoScreenArea.height - halfLineHeight;
+			baseY = G.gameReference.paoScreenArea.height - halfLineHeight;
 		}
 		int minX = this.paoScene.width;
 		int maxX = 0;
@@ -1881,7 +1881,7 @@ public class SceneObj
 			{
 				this.paoScene.__254(minX, true);
 			}
-			else if (rightX > G.paoGameReference.paoScreenArea.width)
+			else if (rightX > G.gameReference.paoScreenArea.width)
 			{
 				this.paoScene.__254(maxX, false);
 			}
@@ -1907,9 +1907,9 @@ public class SceneObj
 						shiftRight = lineX;
 					}
 				}
-				else if (lineX + this._521[index3].width > G.paoGameReference.paoScreenArea.width - margin)
+				else if (lineX + this._521[index3].width > G.gameReference.paoScreenArea.width - margin)
 				{
-					lineX = lineX + this._521[index3].width - (G.paoGameReference.paoScreenArea.width - margin);
+					lineX = lineX + this._521[index3].width - (G.gameReference.paoScreenArea.width - margin);
 					if (lineX > shiftLeft)
 					{
 						shiftLeft = lineX;
@@ -1921,7 +1921,7 @@ public class SceneObj
 		int boxWidth = 0;
 		int boxY = 0;
 		int boxHeight = 0;
-		boxX = G.paoGameReference.paoScreenArea.width;
+		boxX = G.gameReference.paoScreenArea.width;
 		boxWidth = 0;
 		int line = 0;
 		int slot = 0;
@@ -1948,11 +1948,11 @@ public class SceneObj
 		boxHeight = this._522[this._517].y;
 		if (this.pao_currentObject == null)
 		{
-			G.paoGameReference.paoShowCaption().paoFormatText(G.paoGameReference.assetCaptionColorSubtitle, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.paoShowCaption().paoFormatText(G.gameReference.assetCaptionColorSubtitle, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 		else
 		{
-			G.paoGameReference.paoShowCaption().paoFormatText(this.pao_currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.paoShowCaption().paoFormatText(this.pao_currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 /*
- * A list of Instructions read by paoReadScript (int16 count, then one string per instruction,
+ * A list of Instructions read by ReadScript (int16 count, then one string per instruction,
  * "command word word ..." split on single spaces). __301 runs them in order and returns the
  * script's result: the value of the first return instruction, or 0. _10 is the owning Box, or null.
  */
@@ -12,10 +12,10 @@ public class Script
 
 	public void paoReadScript(Asset asset)
 	{
-		int count = asset.paoReadDataInt16();
+		int count = asset.ReadDataInt16();
 		for (int i = 0; i < count; i++)
 		{
-			string[] words = asset.paoReadDataString().Split(' ');
+			string[] words = asset.ReadDataString().Split(' ');
 			Instruction instruction = new Instruction();
 			instruction._561 = words[0];
 			instruction.extraArrNames = words[1..];

@@ -64,13 +64,13 @@ public class Sentence
     /// </summary>
     public void pao_save(Stream stream)
     {
-        G.paoWriteByteBool(stream, m_visible);
-        G.paoWriteByteBool(stream, m_removed);
+        G.WriteByteBool(stream, m_visible);
+        G.WriteByteBool(stream, m_removed);
         if (m_children != null)
         {
             for (int i = 0; i < m_children.Length; i++)
             {
-                G.paoWriteByteInt(stream, m_children[i].m_index);
+                G.WriteByteInt(stream, m_children[i].m_index);
                 m_children[i].pao_save(stream);
             }
         }
@@ -78,15 +78,15 @@ public class Sentence
 
     public void Load(Asset asset)
     {
-        m_visible = asset.pao_readDataBool();
-        m_removed = asset.pao_readDataBool();
+        m_visible = asset.ReadDataBool();
+        m_removed = asset.ReadDataBool();
         if (m_children != null)
         {
             for (int i = 0; i < m_children.Length; i++)
             {
                 // Children are matched by their stored m_index, read back as one unsigned byte, so
                 // the saved order need not follow m_children's order.
-                int index = GetChildIndex(asset.pao_readDataInt());
+                int index = GetChildIndex(asset.ReadDataByte());
                 try
                 {
                     m_children[index].Load(asset);
@@ -200,7 +200,7 @@ public class Sentence
         // of the Scene from paoOpenFile55. Any other speaker is looked up by name.
         if (m_isPlayer || m_parent == null)
         {
-            Player p = G.paoGameReference.getActivePlayer();
+            Player p = G.gameReference.getActivePlayer();
             if (p == null)
             {
                 return null;
@@ -211,7 +211,7 @@ public class Sentence
         
         if (m_speaker == "VOICE-OVER")
         {
-            Scene scene = G.paoGameReference.paoOpenFile55();
+            Scene scene = G.gameReference.paoOpenFile55();
             if (scene == null)
             {
                 return null;
@@ -220,7 +220,7 @@ public class Sentence
             return scene._430;
         }
 
-        return G.paoGameReference.paoOpenFile62(string.Empty, m_speaker);
+        return G.gameReference.paoOpenFile62(string.Empty, m_speaker);
     }
 
     /// <summary>
@@ -391,7 +391,7 @@ public class Sentence
             return false;
         }
 
-        Box box = G.paoGameReference._196.paoFindBox(m_onSuccess);
+        Box box = G.gameReference._196.paoFindBox(m_onSuccess);
         if (box == null || box.m_type != Box.TYPE.PUZZLE)
         {
             return false;

@@ -1,5 +1,5 @@
 /*
- * Holds one path list per entry of G.paoGameReference._182 and picks the list by _211.
+ * Holds one path list per entry of G.gameReference._182 and picks the list by _211.
  */
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ public class SentenceVoice
 
     public SentenceVoice()
     {
-        m_paths = new List<string>[G.paoGameReference._182.Length];
+        m_paths = new List<string>[G.gameReference._182.Length];
         for (int i=0; i<m_paths.Length; i++) 
         {
             m_paths[i] = new List<string>();
@@ -20,16 +20,16 @@ public class SentenceVoice
     public string GetPath(int index)
     {
         // An out-of-range _211 or index gives an empty string instead of throwing.
-        if (G.paoGameReference._211 >= m_paths.Length)
+        if (G.gameReference._211 >= m_paths.Length)
         {
             return string.Empty;
         }
 
-        if (index < 0 || index >= m_paths[G.paoGameReference._211].Count)
+        if (index < 0 || index >= m_paths[G.gameReference._211].Count)
         {
             return string.Empty;
         }
 
-        return m_paths[G.paoGameReference._211][index];
+        return m_paths[G.gameReference._211][index];
     }
 }

@@ -2,28 +2,28 @@ public class Sound {
     public Sound.TYPE type;
     public string name = string.Empty;
     public string filePath = string.Empty;
-    public bool pao_isLoop;
-    public float pao_volume = 1f;
+    public bool isLoop;
+    public float volume = 1f;
     public UnityEngine.AudioSource audioSource;
     public UnityEngine.AudioClip audioClip;
     public int fileOffset;
-    public int m_paoFileLength;
-    public int pao_length;
-    public int pao_SFXSampleRate = 44100;
-    public bool pao_isStereo = true;
+    public int fileLength;
+    public int sampleCount;
+    public int sfxSampleRate = 44100;
+    public bool isStereo = true;
     public bool is16Bit = true;
-    public int optionA = 4;
-    public int optionB = 2;
+    public int bytesPerFrame = 4;
+    public int bytesPerSample = 2;
     public Sound(Sound.TYPE type) {
         this.type = type;
     }
     public bool CheckFinished() {
-        if (!this.paoIsValid()) {
+        if (!this.IsValid()) {
             return true;
         }
         bool a = !this.isAudioSourcePlaying();
         if (a) {
-            if (this.pao_isLoop) {
+            if (this.isLoop) {
                 return false;
             } else {
                 this.Stop();
@@ -33,82 +33,82 @@ public class Sound {
             return false;
         }
     }
-    public bool paoIsValid() {
+    public bool IsValid() {
         return this.audioSource != null;
     }
-    public bool paoPlay(float volume) {
+    public bool Play(float volume) {
         this.Stop();
         switch (this.type) {
         case Sound.TYPE.SFX:
-            if (G.paoGameReference.menuSoundsVolume == 0f) {
+            if (G.gameReference.menuSoundsVolume == 0f) {
                 return false;
             }
-            Asset asset = G.paoLoadAsset(G.pao_SoundFilePath);
+            Asset asset = G.LoadAsset(G.soundFilePath);
             if (asset == null) {
                 return false;
             }
-            asset.paoSetFilePosition(this.fileOffset);
-            byte[] dataByteArray = asset.paoReadDataByteArray(this.m_paoFileLength);
+            asset.SetFilePosition(this.fileOffset);
+            byte[] dataByteArray = asset.ReadDataByteArray(this.fileLength);
             asset.Close();
-            int num = (!this.pao_isStereo) ? 1 : 2;
-            this.audioClip = UnityEngine.AudioClip.Create(string.Empty, this.pao_length, num, this.pao_SFXSampleRate, false);
-            float[] array = new float[this.pao_length * num];
+            int num = (!this.isStereo) ? 1 : 2;
+            this.audioClip = UnityEngine.AudioClip.Create(string.Empty, this.sampleCount, num, this.sfxSampleRate, false);
+            float[] array = new float[this.sampleCount * num];
             if (this.is16Bit) {
                 int i = 0;
                 int num2 = 0;
-                while (i < this.m_paoFileLength - 1) {
+                while (i < this.fileLength - 1) {
                     int num3 = (int)(dataByteArray[i] | (short)(dataByteArray[i + 1] << 8));
                     array[num2] = (float)(num3 + 32768) / 65535f * 2f - 1f;
                     i += 2;
                     num2++;
                 }
             } else {
-                for (int j = 0; j < this.m_paoFileLength; j++) {
+                for (int j = 0; j < this.fileLength; j++) {
                     array[j] = (float)dataByteArray[j] / 255f * 2f - 1f;
                 }
             }
             this.audioClip.SetData(array, 0);
-            this.pao_volume = volume;
+            this.volume = volume;
             this.StartPlayback(null, string.Empty);
             break;
         case Sound.TYPE.VOICE:
-            if (G.paoGameReference.menuVoicesVolume == 0f) {
+            if (G.gameReference.menuVoicesVolume == 0f) {
                 return false;
             }
-            this.pao_volume = volume;
+            this.volume = volume;
             {
-                string text5 = G.paoVoices + this.name + G.audioExtension;
-                G.pao_loadingFileStatus.OpenAudioFile(this, text5);
+                string text5 = G.voicesPath + this.name + G.audioExtension;
+                G.loadingFileStatus.OpenAudioFile(this, text5);
             }
             break;
         case Sound.TYPE.MUSIC:
-            if (G.paoGameReference.menuSongVolume == 0f) {
+            if (G.gameReference.menuSongVolume == 0f) {
                 return false;
             }
-            this.pao_volume = volume;
+            this.volume = volume;
             {
                 string text = G.songsPath + this.name + G.audioExtension;
-                G.pao_loadingFileStatus.OpenAudioFile(this, text);
+                G.loadingFileStatus.OpenAudioFile(this, text);
             }
             break;
         case Sound.TYPE.CINEMATIC:
-            if (G.paoGameReference.menuVoicesVolume == 0f) {
+            if (G.gameReference.menuVoicesVolume == 0f) {
                 return false;
             }
-            this.pao_volume = volume;
+            this.volume = volume;
             {
-                string text3 = G.paoAlternativeVideos + this.name + G.audioExtension;
-                G.pao_loadingFileStatus.OpenAudioFile(this, text3);
+                string text3 = G.cinematicSoundsPath + this.name + G.audioExtension;
+                G.loadingFileStatus.OpenAudioFile(this, text3);
             }
             break;
         case Sound.TYPE.AMBIENT_NOISE:
-            if (G.paoGameReference.menuAmbientNoiseVolume == 0f) {
+            if (G.gameReference.menuAmbientNoiseVolume == 0f) {
                 return false;
             }
-            this.pao_volume = volume;
+            this.volume = volume;
             {
                 string text2 = G.ambientNoisesPath + this.name + G.audioExtension;
-                G.pao_loadingFileStatus.OpenAudioFile(this, text2);
+                G.loadingFileStatus.OpenAudioFile(this, text2);
             }
             break;
         }
@@ -124,24 +124,24 @@ public class Sound {
             this.filePath = path;
         }
         this.audioSource = UnityEngine.GameObject.Find("Audio").AddComponent<UnityEngine.AudioSource>();
-        this.audioSource.loop = this.pao_isLoop;
+        this.audioSource.loop = this.isLoop;
         this.audioSource.spatialBlend = 0f;
         this.audioSource.clip = this.audioClip;
-        this.pao_setVolume(this.pao_volume);
+        this.SetVolume(this.volume);
         this.audioSource.Play();
         switch (this.type) {
         case Sound.TYPE.SFX:
-            G.paoGameReference._259.Add(this);
+            G.gameReference._259.Add(this);
             break;
         case Sound.TYPE.VOICE:
-            G.paoGameReference._260 = this;
+            G.gameReference._260 = this;
             break;
         case Sound.TYPE.MUSIC:
-            G.paoGameReference.songSoundtrack = this;
-            UnityEngine.Debug.Log((object)("songSoundtrack = " + G.paoGameReference.songSoundtrack.pao_getVolume()));
+            G.gameReference.songSoundtrack = this;
+            UnityEngine.Debug.Log((object)("songSoundtrack = " + G.gameReference.songSoundtrack.GetVolume()));
             break;
         case Sound.TYPE.AMBIENT_NOISE:
-            G.paoGameReference.ambientNoiseSoundtrack = this;
+            G.gameReference.ambientNoiseSoundtrack = this;
             break;
         }
         return true;
@@ -152,19 +152,19 @@ public class Sound {
     public void OnPlayerEvent() {
     }
     public void Stop() {
-        G.pao_loadingFileStatus.Cancel(this);
+        G.loadingFileStatus.Cancel(this);
         switch (this.type) {
         case Sound.TYPE.SFX:
-            G.paoGameReference._259.Remove(this);
+            G.gameReference._259.Remove(this);
             break;
         case Sound.TYPE.VOICE:
-            G.paoGameReference._260 = null;
+            G.gameReference._260 = null;
             break;
         case Sound.TYPE.MUSIC:
-            G.paoGameReference.songSoundtrack = null;
+            G.gameReference.songSoundtrack = null;
             break;
         case Sound.TYPE.AMBIENT_NOISE:
-            G.paoGameReference.ambientNoiseSoundtrack = null;
+            G.gameReference.ambientNoiseSoundtrack = null;
             break;
         }
         if (this.audioSource != null) {
@@ -172,44 +172,44 @@ public class Sound {
             G.objectDestroyImmediate(this.audioSource);
             this.audioSource = null;
         }
-        this.pao_volume = 1f;
+        this.volume = 1f;
     }
     public bool isAudioSourcePlaying() {
-        if (!this.paoIsValid()) {
+        if (!this.IsValid()) {
             return false;
         } else {
             return this.audioSource.isPlaying;
         }
     }
-    public void pao_setVolume(int volume) {
+    public void SetVolume(int volume) {
         if (this.audioSource != null) {
             this.audioSource.volume = (float)volume / 10f;
         }
     }
-    public void pao_setVolume(float volume) {
+    public void SetVolume(float volume) {
         if (this.audioSource != null) {
-            this.pao_volume = volume;
+            this.volume = volume;
             switch (this.type) {
             case Sound.TYPE.SFX:
-                this.audioSource.volume = G.paoGameReference.menuSoundsVolume / 10f * volume;
+                this.audioSource.volume = G.gameReference.menuSoundsVolume / 10f * volume;
                 break;
             case Sound.TYPE.VOICE:
-                this.audioSource.volume = G.paoGameReference.menuVoicesVolume / 10f * volume;
+                this.audioSource.volume = G.gameReference.menuVoicesVolume / 10f * volume;
                 break;
             case Sound.TYPE.MUSIC:
-                this.audioSource.volume = G.paoGameReference.menuSongVolume / 10f * volume;
+                this.audioSource.volume = G.gameReference.menuSongVolume / 10f * volume;
                 break;
             case Sound.TYPE.CINEMATIC:
-                this.audioSource.volume = G.paoGameReference.menuVoicesVolume / 10f * volume;
+                this.audioSource.volume = G.gameReference.menuVoicesVolume / 10f * volume;
                 break;
             case Sound.TYPE.AMBIENT_NOISE:
-                this.audioSource.volume = G.paoGameReference.menuAmbientNoiseVolume / 10f * volume;
+                this.audioSource.volume = G.gameReference.menuAmbientNoiseVolume / 10f * volume;
                 break;
             }
         }
     }
-    public float pao_getVolume() {
-        return this.pao_volume;
+    public float GetVolume() {
+        return this.volume;
     }
     public enum TYPE {
         SFX,

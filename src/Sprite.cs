@@ -1,51 +1,51 @@
 public class Sprite {
     public string fileName = string.Empty;
     public int fileOffset;
-    public int m_paoFileLength;
+    public int fileLength;
     public int alternativeLength;
-    public int _579;
-    public int _580;
+    public int textureWidth;
+    public int textureHeight;
     public string label = string.Empty;
     public int frame;
     public int layer;
     public PACKGROUP packGroup;
     public Rectangle rectangle;
-    public UnityEngine.Texture2D paoTexture2D;
-    public UnityEngine.Material paoSpriteMaterial;
+    public UnityEngine.Texture2D texture2D;
+    public UnityEngine.Material spriteMaterial;
     public bool visible = true;
-    public void paoRead(Asset asset) {
+    public void Read(Asset asset) {
         byte[] array = null;
         if (this.fileOffset == 0) {
             if (this.fileName.Length == 0) {
                 return;
             }
-            Asset file = G.paoLoadAsset(this.fileName, true);
-            array = file.paoReadDataByteArray(file.paoGetFileLength());
+            Asset file = G.LoadAsset(this.fileName, true);
+            array = file.ReadDataByteArray(file.GetFileLength());
             file.Close();
-        } else if (G.paoGameReference.paoOpenFile17()) {
-            asset.paoSetFilePosition(this.fileOffset);
-            array = asset.paoReadDataByteArray(this.m_paoFileLength);
+        } else if (G.gameReference.paoOpenFile17()) {
+            asset.SetFilePosition(this.fileOffset);
+            array = asset.ReadDataByteArray(this.fileLength);
         } else {
-            asset.paoSetFilePosition(this.fileOffset + this.m_paoFileLength);
-            array = asset.paoReadDataByteArray(this.alternativeLength);
+            asset.SetFilePosition(this.fileOffset + this.fileLength);
+            array = asset.ReadDataByteArray(this.alternativeLength);
         }
-        G.objectDestroyImmediate(this.paoSpriteMaterial);
-        this.paoSpriteMaterial = null;
-        G.objectDestroyImmediate(this.paoTexture2D);
-        this.paoTexture2D = null;
-        this.paoTexture2D = new UnityEngine.Texture2D(4, 4, UnityEngine.TextureFormat.RGB24, false);
-        this.paoTexture2D.LoadImage(array);
-        this.paoTexture2D.filterMode = UnityEngine.FilterMode.Bilinear;
-        this.paoTexture2D.wrapMode = UnityEngine.TextureWrapMode.Clamp;
-        this.paoSpriteMaterial = new UnityEngine.Material(G.paoGameReference.paoOpenFile10((!G.paoGameReference.isShaderAlphaPost) ? SHADER.ALPHAPRE : SHADER.ALPHAPOST));
-        this.paoSpriteMaterial.mainTexture = this.paoTexture2D;
-        this.paoSpriteMaterial.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
+        G.objectDestroyImmediate(this.spriteMaterial);
+        this.spriteMaterial = null;
+        G.objectDestroyImmediate(this.texture2D);
+        this.texture2D = null;
+        this.texture2D = new UnityEngine.Texture2D(4, 4, UnityEngine.TextureFormat.RGB24, false);
+        this.texture2D.LoadImage(array);
+        this.texture2D.filterMode = UnityEngine.FilterMode.Bilinear;
+        this.texture2D.wrapMode = UnityEngine.TextureWrapMode.Clamp;
+        this.spriteMaterial = new UnityEngine.Material(G.gameReference.paoOpenFile10((!G.gameReference.isShaderAlphaPost) ? SHADER.ALPHAPRE : SHADER.ALPHAPOST));
+        this.spriteMaterial.mainTexture = this.texture2D;
+        this.spriteMaterial.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
     }
-    public void paoDestroySprite() {
-        G.objectDestroyImmediate(this.paoSpriteMaterial);
-        this.paoSpriteMaterial = null;
-        G.objectDestroyImmediate(this.paoTexture2D);
-        this.paoTexture2D = null;
+    public void Unload() {
+        G.objectDestroyImmediate(this.spriteMaterial);
+        this.spriteMaterial = null;
+        G.objectDestroyImmediate(this.texture2D);
+        this.texture2D = null;
     }
     public void Set(int x, int y) {
         this.rectangle.x = x;

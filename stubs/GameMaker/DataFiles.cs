@@ -2,8 +2,8 @@
  * GameMaker, the small replacement for the game's editor, which can't be had: the file formats
  * around the sample game's data. Blank placeholder PNGs (one colour, the right size), short tone
  * WAVs, the AGEV video CinematicPlayer reads, the key encoding Asset.LoadKey undoes and the pack
- * index G.__69 reads. Fields are written with the game's own writers (G.paoWrite*,
- * G.writeOnStream); PNG's big-endian chunks are written here.
+ * index G.StartGame reads. Fields are written with the game's own writers (G.paoWrite*,
+ * G.WriteString); PNG's big-endian chunks are written here.
  */
 using System;
 using System.IO;
@@ -72,20 +72,20 @@ public static class DataFiles
         int samples = 8000 * ms / 1000;
         MemoryStream wav = new MemoryStream();
         wav.Write(Encoding.ASCII.GetBytes("RIFF"));
-        G.paoWriteFourBytes(wav, 36 + samples);
+        G.WriteFourBytes(wav, 36 + samples);
         wav.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-        G.paoWriteFourBytes(wav, 16);
-        G.paoWriteTwoBytes(wav, 1);
-        G.paoWriteTwoBytes(wav, 1);
-        G.paoWriteFourBytes(wav, 8000);
-        G.paoWriteFourBytes(wav, 8000);
-        G.paoWriteTwoBytes(wav, 1);
-        G.paoWriteTwoBytes(wav, 8);
+        G.WriteFourBytes(wav, 16);
+        G.WriteTwoBytes(wav, 1);
+        G.WriteTwoBytes(wav, 1);
+        G.WriteFourBytes(wav, 8000);
+        G.WriteFourBytes(wav, 8000);
+        G.WriteTwoBytes(wav, 1);
+        G.WriteTwoBytes(wav, 8);
         wav.Write(Encoding.ASCII.GetBytes("data"));
-        G.paoWriteFourBytes(wav, samples);
+        G.WriteFourBytes(wav, samples);
         for (int i = 0; i < samples; i++)
         {
-            G.paoWriteByteInt(wav, 128 + (int)(60 * Math.Sin(2 * Math.PI * hz * i / 8000)));
+            G.WriteByteInt(wav, 128 + (int)(60 * Math.Sin(2 * Math.PI * hz * i / 8000)));
         }
         return wav.ToArray();
     }
@@ -99,17 +99,17 @@ public static class DataFiles
         MemoryStream video = new MemoryStream();
         foreach (char c in "AGEV")
         {
-            G.paoWriteByteInt(video, c);
+            G.WriteByteInt(video, c);
         }
-        G.paoWriteByteInt(video, 1);
-        G.paoWriteFourBytes(video, w);
-        G.paoWriteFourBytes(video, h);
-        G.paoWriteByteInt(video, fps);
-        G.paoWriteFourBytes(video, colours.Length);
+        G.WriteByteInt(video, 1);
+        G.WriteFourBytes(video, w);
+        G.WriteFourBytes(video, h);
+        G.WriteByteInt(video, fps);
+        G.WriteFourBytes(video, colours.Length);
         foreach (int colour in colours)
         {
             byte[] png = Png(w, h, colour);
-            G.paoWriteFourBytes(video, png.Length);
+            G.WriteFourBytes(video, png.Length);
             video.Write(png);
         }
         return video.ToArray();
@@ -152,12 +152,12 @@ public static class DataFiles
             offset += key.Length + 1 + 8;
         }
         MemoryStream pack = new MemoryStream();
-        G.paoWriteFourBytes(pack, keys.Length);
+        G.WriteFourBytes(pack, keys.Length);
         for (int i = 0; i < keys.Length; i++)
         {
-            G.writeOnStream(pack, keys[i]);
-            G.paoWriteFourBytes(pack, offset);
-            G.paoWriteFourBytes(pack, entries[i].Length);
+            G.WriteString(pack, keys[i]);
+            G.WriteFourBytes(pack, offset);
+            G.WriteFourBytes(pack, entries[i].Length);
             offset += entries[i].Length;
         }
         foreach (byte[] entry in entries)

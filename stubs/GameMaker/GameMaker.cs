@@ -1,7 +1,7 @@
 /*
  * GameMaker: the small replacement for the game's editor, which can't be had. It writes the
- * sample game's data with the game's own writers (G.writeOnStream, G.paoWriteByteInt,
- * G.paoWriteByteBool, G.paoWriteTwoBytes, G.paoWriteFourBytes) in the layout Game.paoReadGame
+ * sample game's data with the game's own writers (G.WriteString, G.WriteByteInt,
+ * G.WriteByteBool, G.WriteTwoBytes, G.WriteFourBytes) in the layout Game.paoReadGame
  * reads (the layout comment above it): data/game.pack (game.dat, graphics.dat, sounds.dat), the
  * built-in font and pictures under data/Resources, the cinematic video and the WAV files.
  * Usage: dotnet run --project stubs/GameMaker -- [data folder]   (default: the repo's data folder)
@@ -52,11 +52,11 @@ public static class GameMaker
     // Field writers (into game.dat)
     //
 
-    static void S(string v) { G.writeOnStream(d, v); }
-    static void B(int v) { G.paoWriteByteInt(d, v); }
-    static void Bo(bool v) { G.paoWriteByteBool(d, v); }
-    static void I16(int v) { G.paoWriteTwoBytes(d, v); }
-    static void I32(int v) { G.paoWriteFourBytes(d, v); }
+    static void S(string v) { G.WriteString(d, v); }
+    static void B(int v) { G.WriteByteInt(d, v); }
+    static void Bo(bool v) { G.WriteByteBool(d, v); }
+    static void I16(int v) { G.WriteTwoBytes(d, v); }
+    static void I32(int v) { G.WriteFourBytes(d, v); }
     static void T(string english, string french) { S(english); S(french); }
     static void R(int x, int y, int w, int h) { I16(x); I16(y); I16(w); I16(h); }
 
@@ -150,17 +150,17 @@ public static class GameMaker
     static byte[] FontBody()
     {
         MemoryStream s = new MemoryStream();
-        G.paoWriteTwoBytes(s, 512);
-        G.paoWriteByteInt(s, 44);
-        G.paoWriteByteInt(s, 16);
-        G.paoWriteByteInt(s, Characters.Length);
-        G.writeOnStream(s, Characters);
+        G.WriteTwoBytes(s, 512);
+        G.WriteByteInt(s, 44);
+        G.WriteByteInt(s, 16);
+        G.WriteByteInt(s, Characters.Length);
+        G.WriteString(s, Characters);
         for (int i = 0; i < Characters.Length; i++)
         {
-            G.paoWriteTwoBytes(s, i % 16 * 32);
-            G.paoWriteTwoBytes(s, i / 16 * 48);
-            G.paoWriteTwoBytes(s, 24);
-            G.paoWriteTwoBytes(s, 40);
+            G.WriteTwoBytes(s, i % 16 * 32);
+            G.WriteTwoBytes(s, i / 16 * 48);
+            G.WriteTwoBytes(s, 24);
+            G.WriteTwoBytes(s, 40);
         }
         return s.ToArray();
     }

@@ -13,13 +13,13 @@ namespace Program.Tests
     [Collection("Game")]
     public class DialogTests : TestHost
     {
-        static MenuDialog Menu { get { return G.paoGameReference._207; } }
-        static SceneObj Owl { get { return G.paoGameReference.paoOpenFile62(string.Empty, "owl"); } }
+        static MenuDialog Menu { get { return G.gameReference._207; } }
+        static SceneObj Owl { get { return G.gameReference.paoOpenFile62(string.Empty, "owl"); } }
 
         // A sentence of owlTalk by id.
         static Sentence Line(int id)
         {
-            return G.paoGameReference.paoDialogArray[0].FindSentence(id);
+            return G.gameReference.paoDialogArray[0].FindSentence(id);
         }
 
         // Main menu, chapter 1, then a click on the owl: the hero walks up and the dialog opens.

@@ -10,11 +10,11 @@ namespace Program.Tests
         [Fact]
         public void AnglesMapToScreenDirections()
         {
-            Assert.Equal(-1f, G.__84(5, 5, 5, 5));
-            Assert.Equal(-1, G.__87(G.__84(5, 5, 5, 5)));
-            Assert.Equal(AnimDir.LEFT, G.__87(G.__84(0, 0, -10, 0)));
-            Assert.Equal(AnimDir.FRONT, G.__87(G.__84(0, 0, 0, 10)));
-            Assert.Equal(AnimDir.BR, G.__87(G.__84(0, 0, 10, -10)));
+            Assert.Equal(-1f, G.Angle(5, 5, 5, 5));
+            Assert.Equal(-1, G.AngleToDir(G.Angle(5, 5, 5, 5)));
+            Assert.Equal(AnimDir.LEFT, G.AngleToDir(G.Angle(0, 0, -10, 0)));
+            Assert.Equal(AnimDir.FRONT, G.AngleToDir(G.Angle(0, 0, 0, 10)));
+            Assert.Equal(AnimDir.BR, G.AngleToDir(G.Angle(0, 0, 10, -10)));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Program.Tests
             MainMenu();
         }
 
-        static MenuGame Menu { get { return G.paoGameReference._206; } }
+        static MenuGame Menu { get { return G.gameReference._206; } }
 
         // The centre of a rectangle of the game's screen area, which the options can resize on the
         // screen.
@@ -57,7 +57,7 @@ namespace Program.Tests
         {
             ClickRow(5);
             Assert.Equal(MenuGame.ID_HELP, Menu.m_id);
-            Assert.NotNull(m_game.paoHelpSprite.paoSpriteMaterial);
+            Assert.NotNull(m_game.paoHelpSprite.spriteMaterial);
             Click(10, 10);
             ClickRow(6);
             Assert.Equal(MenuGame.ID_CREDITS, Menu.m_id);
@@ -123,7 +123,7 @@ namespace Program.Tests
             m_game._194[0].fileOffset = 0;
             ClickRow(1);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
-            Assert.Equal(256, m_game._194[0].paoTexture2D.width);
+            Assert.Equal(256, m_game._194[0].texture2D.width);
             Assert.Equal(0, m_game.m_optionNewgame);
             ClickPicture(2);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
@@ -165,7 +165,7 @@ namespace Program.Tests
             OpenMenuInGame();
             ClickRow(3);
             ClickRow(1);
-            Assert.True(G.paoOpenFile06(2));
+            Assert.True(G.IsSaveValid(2));
 
             OpenMenuInGame();
             NewGameFromTheFirstChapter();
@@ -213,9 +213,9 @@ namespace Program.Tests
         {
             NewGameFromTheFirstChapter();
             m_game.pao_save(1);
-            string path = G.paoSaveFilePath(1);
+            string path = G.SaveFilePath(1);
             byte[] whole = File.ReadAllBytes(path);
-            Assert.True(G.paoOpenFile06(1));
+            Assert.True(G.IsSaveValid(1));
             File.WriteAllBytes(path, whole[..(whole.Length / 2)]);
             OpenMenuInGame();
             ClickRow(2);

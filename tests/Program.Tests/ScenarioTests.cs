@@ -128,7 +128,7 @@ namespace Program.Tests
             m_game._196.paoUpdate();
             Assert.True(Find(4).m_started);
 
-            Asset asset = G.paoLoadAsset(path, true);
+            Asset asset = G.LoadAsset(path, true);
             m_game._196.paoLoad(asset);
             asset.Close();
             Assert.True(Find(2).m_finished && Find(3).m_started);

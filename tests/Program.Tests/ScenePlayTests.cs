@@ -64,7 +64,7 @@ namespace Program.Tests
             File.WriteAllBytes(noItems, new byte[2]);
             Scene room = m_game.paoOpenFile55();
             room._449 = new Effect();
-            room._449.paoSetupEffect(G.paoLoadAsset(noItems, true));
+            room._449.paoSetupEffect(G.LoadAsset(noItems, true));
             Frame();
 
             float nearScale = Hero.m_pao_spriteSize;
@@ -135,7 +135,7 @@ namespace Program.Tests
             Click(40, 700);
             Walk();
             Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
-            Assert.InRange(m_game.ambientNoiseSoundtrack.pao_getVolume(), 0.01f, 0.59f);
+            Assert.InRange(m_game.ambientNoiseSoundtrack.GetVolume(), 0.01f, 0.59f);
             Frames(30);
             Assert.Null(m_game.ambientNoiseSoundtrack);
         }

@@ -93,7 +93,7 @@ namespace Program.Tests
                 backAtStart |= atEnd && x < 650;
                 if (atTree && garden._424[0].IsVisible())
                 {
-                    maskAlpha = Math.Min(maskAlpha, garden._424[0].sprites[0].paoSpriteMaterial.color.a);
+                    maskAlpha = Math.Min(maskAlpha, garden._424[0].sprites[0].spriteMaterial.color.a);
                 }
             }
             Assert.True(atTree && atEnd && backAtStart);

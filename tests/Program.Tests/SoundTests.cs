@@ -73,8 +73,8 @@ namespace Program.Tests
             m_game.doPlaySong("MENU", 1f);
             m_game.paoPlayAmbientNoise("rain", 1f);
             m_game.paoOpenFile44("owl_hello");
-            Assert.False(m_game.paoSoundArray[0].paoPlay(1f));
-            Assert.False(G.pao_loadingFileStatus.IsBusy());
+            Assert.False(m_game.paoSoundArray[0].Play(1f));
+            Assert.False(G.loadingFileStatus.IsBusy());
             Frames(2);
             Assert.Null(m_game.songSoundtrack);
             Assert.Null(m_game.ambientNoiseSoundtrack);
@@ -87,12 +87,12 @@ namespace Program.Tests
         {
             m_game.doStopSong();
             m_game.doPlaySong("MENU", 1f);
-            Assert.True(G.pao_loadingFileStatus.IsBusy());
+            Assert.True(G.loadingFileStatus.IsBusy());
             m_game.doStopSong();
-            Assert.False(G.pao_loadingFileStatus.IsBusy());
+            Assert.False(G.loadingFileStatus.IsBusy());
             m_game.paoPlayAmbientNoise("nothing", 1f);
             Frames(3);
-            Assert.False(G.pao_loadingFileStatus.IsBusy());
+            Assert.False(G.loadingFileStatus.IsBusy());
             Assert.Null(m_game.songSoundtrack);
             Assert.Null(m_game.ambientNoiseSoundtrack);
             Assert.Null(m_game._258.audioSource);
@@ -102,7 +102,7 @@ namespace Program.Tests
         public void PauseHoldsSoundsUntilResumed()
         {
             Sound sfx = m_game.paoSoundArray[0];
-            Assert.True(sfx.paoPlay(1f));
+            Assert.True(sfx.Play(1f));
             camera.SendMessage("OnApplicationPause", true);
             Assert.False(sfx.audioSource.isPlaying);
             Assert.False(m_game.songSoundtrack.audioSource.isPlaying);
@@ -121,12 +121,12 @@ namespace Program.Tests
         public void SfxPcmDecodesIn8And16Bits()
         {
             Sound sfx = m_game.paoSoundArray[0];
-            Asset asset = G.paoLoadAsset(G.pao_SoundFilePath);
-            asset.paoSetFilePosition(sfx.fileOffset);
-            byte[] pcm = asset.paoReadDataByteArray(sfx.m_paoFileLength);
+            Asset asset = G.LoadAsset(G.soundFilePath);
+            asset.SetFilePosition(sfx.fileOffset);
+            byte[] pcm = asset.ReadDataByteArray(sfx.fileLength);
             asset.Close();
 
-            Assert.True(sfx.paoPlay(1f));
+            Assert.True(sfx.Play(1f));
             Assert.Equal(8000, sfx.audioClip.frequency);
             Assert.Equal(1, sfx.audioClip.channels);
             Assert.Equal(pcm.Length, sfx.audioClip.samples);
@@ -137,13 +137,13 @@ namespace Program.Tests
 
             Sound wide = new Sound(Sound.TYPE.SFX);
             wide.fileOffset = sfx.fileOffset;
-            wide.m_paoFileLength = sfx.m_paoFileLength;
-            wide.pao_length = sfx.m_paoFileLength / 2;
-            wide.pao_isStereo = false;
-            wide.pao_SFXSampleRate = 8000;
-            Assert.True(wide.paoPlay(1f));
+            wide.fileLength = sfx.fileLength;
+            wide.sampleCount = sfx.fileLength / 2;
+            wide.isStereo = false;
+            wide.sfxSampleRate = 8000;
+            Assert.True(wide.Play(1f));
             bool negative = false;
-            for (int i = 0; i < wide.pao_length; i++)
+            for (int i = 0; i < wide.sampleCount; i++)
             {
                 short sample = BitConverter.ToInt16(pcm, 2 * i);
                 negative |= sample < 0;

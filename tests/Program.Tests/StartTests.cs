@@ -35,9 +35,9 @@ namespace Program.Tests
 
         void Awake()
         {
-            G.paoGameReference = null;
+            G.gameReference = null;
             G.m_isGameLoaded = false;
-            G.m_pao_spriteForMissingObbError = null;
+            G.m_spriteForMissingObbError = null;
             Application.isQuitting = false;
             // Localization reads its menu terms once per process.
             typeof(Localization).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
@@ -46,7 +46,7 @@ namespace Program.Tests
             m_audio = new GameObject("Audio");
             camera = m_camera.AddComponent<CameraBehavior>();
             m_init.AddComponent<InitBehavior>().SendMessage("Awake");
-            m_game = G.paoGameReference;
+            m_game = G.gameReference;
         }
 
         void DestroyObjects()
@@ -140,7 +140,7 @@ namespace Program.Tests
         public void Dispose()
         {
             DestroyObjects();
-            G.m_pao_spriteForMissingObbError = null;
+            G.m_spriteForMissingObbError = null;
             Application.dataPath = null;
             Application.persistentDataPath = null;
             Directory.Delete(saves, true);
@@ -160,12 +160,12 @@ namespace Program.Tests
             using (TestHost host = new TestHost())
             {
                 Assert.True(G.m_isGameLoaded);
-                MenuGame menu = G.paoGameReference._206;
-                float[] splash = G.paoGameReference.paoSplashScreenRelatedFloats;
+                MenuGame menu = G.gameReference._206;
+                float[] splash = G.gameReference.paoSplashScreenRelatedFloats;
                 int frames = (int)((splash[0] + splash[1] + 10f) * 30f);
                 host.Until(() => menu.m_id == MenuGame.ID_MAIN, frames);
                 Assert.Equal(new[] { "", "Start game", "Load", "", "Options", "Help", "Credits", "Quit" }, menu.paoListMenuItems);
-                Assert.Null(G.m_pao_spriteForMissingObbError);
+                Assert.Null(G.m_spriteForMissingObbError);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Program.Tests
             {
                 host.Frame();
                 Assert.False(G.m_isGameLoaded);
-                Assert.NotNull(G.m_pao_spriteForMissingObbError);
+                Assert.NotNull(G.m_spriteForMissingObbError);
             }
             Directory.Delete(folder, true);
         }
