@@ -111,19 +111,19 @@ public static class Host
             return;
         }
 
-        MenuGame menu = game._206;
+        MenuGame menu = game.menuGame;
         if (menu != null && menu.m_id != 0)
         {
             Line("menu", s_screenNames[menu.m_id]);
             if (menu.m_id == MenuGame.ID_NEWGAME)
             {
                 Line("chapters", (menu._341 + 1) + " and " + (menu._341 + 2));
-                for (int i = menu._341; i < menu._341 + 2 && i < game._192; i++)
+                for (int i = menu._341; i < menu._341 + 2 && i < game.chapterCount; i++)
                 {
-                    Line("chapter " + (i + 1), i <= game.m_optionNewgame || game._181 ? "open" : "locked");
+                    Line("chapter " + (i + 1), i <= game.m_lastUnlockedChapter || game.isDeveloperMode ? "open" : "locked");
                 }
             }
-            if (menu.m_id == MenuGame.ID_HELP && game.paoHelpSprite.spriteMaterial != null)
+            if (menu.m_id == MenuGame.ID_HELP && game.helpSprite.spriteMaterial != null)
             {
                 Line("picture", "help");
             }
@@ -147,7 +147,7 @@ public static class Host
         }
 
         Player player = game.getActivePlayer();
-        Scene scene = game.paoOpenFile55();
+        Scene scene = game.GetCurrentScene();
         if (scene != null)
         {
             Line("scene", scene.pao_identifier);
@@ -173,7 +173,7 @@ public static class Host
                 {
                     string who = obj.pao_currentObject != null ? obj.pao_currentObject.pao_identifier : "narrator";
                     Line("says", who + ": " + string.Join(" / ", obj._519.GetRange(obj._517, Math.Min(obj.numLinesOfSpokenText, obj._519.Count - obj._517))));
-                    if (game._212 != SUBTITLE.NONE)
+                    if (game.subtitleMode != SUBTITLE.NONE)
                     {
                         PrintDrawnText(game);
                     }
@@ -184,12 +184,12 @@ public static class Host
         {
             Line("items", string.Join(", ", player.paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
         }
-        if (game._225 != null)
+        if (game.heldObject != null)
         {
-            Line("held", game._225.pao_identifier);
+            Line("held", game.heldObject.pao_identifier);
         }
 
-        MenuDialog dialog = game._207;
+        MenuDialog dialog = game.menuDialog;
         if (dialog != null && dialog.dialog != null)
         {
             Line("dialog", dialog.dialog.pao_identifier);
@@ -198,7 +198,7 @@ public static class Host
                 for (int i = 0; i < dialog.choices.Count; i++)
                 {
                     Rectangle rc = dialog.choices[i].rectangle;
-                    bool hovered = rc.__225(game.paoPlayersCaptionLocationInSceneX, game.paoPlayersCaptionLocationInSceneY);
+                    bool hovered = rc.__225(game.pointerX, game.pointerY);
                     Line("choice " + i, dialog.choices[i].text + " at " + rc.x + "," + rc.y + (hovered ? ", hovered" : string.Empty) + (i == dialog.scrollingChoice ? ", scrolled " + (int)dialog.scrollOffset : string.Empty));
                 }
             }
@@ -206,22 +206,22 @@ public static class Host
 
         PrintSound("song", game.songSoundtrack);
         PrintSound("ambient", game.ambientNoiseSoundtrack);
-        if (game._258 != game.songSoundtrack)
+        if (game.musicSound != game.songSoundtrack)
         {
-            PrintSound("scene music", game._258);
+            PrintSound("scene music", game.musicSound);
         }
-        foreach (Sound sound in game._259)
+        foreach (Sound sound in game.playingSfx)
         {
             PrintSound("sfx", sound);
         }
-        PrintSound("voice", game._260);
+        PrintSound("voice", game.voiceSoundtrack);
         PrintSound("cinematic sound", game.cinematicPlayer.m_sound);
 
         CinematicPlayer cinematic = game.cinematicPlayer;
         if (cinematic.paoIsValid())
         {
             Line("cinematic", cinematic.m_cinematic.pao_identifier + (cinematic.m_waitingForSound ? " waiting for its sound" : " frame " + cinematic.m_frame + " of " + cinematic.pao_length));
-            CinematicText subtitle = cinematic.m_isPlaying && game._212 != SUBTITLE.NONE ? cinematic.m_cinematic.GetSubtitle(cinematic.m_time, cinematic.m_lastSubtitle) : null;
+            CinematicText subtitle = cinematic.m_isPlaying && game.subtitleMode != SUBTITLE.NONE ? cinematic.m_cinematic.GetSubtitle(cinematic.m_time, cinematic.m_lastSubtitle) : null;
             if (subtitle != null)
             {
                 Line("subtitle", subtitle.m_text);
@@ -264,7 +264,7 @@ public static class Host
     // and the box behind it (a mesh the font keeps private), in screen pixels.
     static void PrintDrawnText(Game game)
     {
-        FontType font = game.paoShowCaption();
+        FontType font = game.GetFont();
         Mesh text = font.meshes[1 - font.numMesh];
         Mesh box = (Mesh)typeof(FontType).GetField("backgroundOfText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
         Color c = font.paoSpriteMaterial.color;
@@ -275,7 +275,7 @@ public static class Host
 
     static string Pixel(Game game, Vector3 v)
     {
-        return Math.Round((v.x / game.screenRatio + 1f) / 2f * game.paoScreenArea.width) + "," + Math.Round((1f - v.y) / 2f * game.paoScreenArea.height);
+        return Math.Round((v.x / game.screenRatio + 1f) / 2f * game.screenArea.width) + "," + Math.Round((1f - v.y) / 2f * game.screenArea.height);
     }
 
     static void PrintSound(string key, Sound sound)

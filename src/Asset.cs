@@ -276,8 +276,8 @@ public class Asset
 	public Term ReadDataTerm()
 	{
 		Term term = new Term();
-		// Reads one string per entry of G.gameReference._182, into the matching slot of _583.
-		for (int i=0; i<G.gameReference._182.Length; i++)
+		// Reads one string per entry of G.gameReference.languages, into the matching slot of _583.
+		for (int i=0; i<G.gameReference.languages.Length; i++)
 		{
             term.texts[i] = ReadDataString();
 		}

@@ -1,8 +1,8 @@
 /*
  * Unity camera hooks that drive the game. Update calls G.gameReference.Update only once
  * G.m_isGameLoaded is set and G.loadingFileStatus is not busy. After each render, OnPostRender
- * either paints a loading screen or calls paoOpenFile74. If G.m_spriteForMissingObbError is
- * set, it then covers everything with that sprite. Pausing is forwarded to paoOpenFile75.
+ * either paints a loading screen or calls Draw. If G.m_spriteForMissingObbError is
+ * set, it then covers everything with that sprite. Pausing is forwarded to SetPause.
  */
 using UnityEngine;
 
@@ -23,7 +23,7 @@ public class CameraBehavior : MonoBehaviour
             G.loadingFileStatus.Update();
             if (!G.loadingFileStatus.IsBusy())
             {
-                G.gameReference.__28();
+                G.gameReference.Update();
             }
         }
     }
@@ -36,27 +36,27 @@ public class CameraBehavior : MonoBehaviour
     {
         if (G.m_isGameLoaded)
         {
-            // Busy with m_busyTime at 2 or less still takes the else branch, so paoOpenFile74 runs
+            // Busy with m_busyTime at 2 or less still takes the else branch, so Draw runs
             // instead of the loading screen.
             if (G.loadingFileStatus.IsBusy() && G.loadingFileStatus.m_busyTime > 2)
             {
                 // Truncates, e.g. m_progress 0.456 gives "45%".
                 string loadingProgress = ((int)(G.loadingFileStatus.m_progress * 100)).ToString() + "%";
-                Rectangle rc = new Rectangle(G.gameReference.paoScreenArea.width / 2 - 128, G.gameReference.paoScreenArea.height / 2 - 128, 256, 256);
+                Rectangle rc = new Rectangle(G.gameReference.screenArea.width / 2 - 128, G.gameReference.screenArea.height / 2 - 128, 256, 256);
 
                 GL.Clear(true, true, Color.black);
 
                 G.graphicDevice.DrawSprite(G.loadingSprite.spriteMaterial, rc, 1);
 
                 G.m_fontType.paoFormatText(loadingProgress,
-                    G.gameReference.paoScreenArea.width / 2 - G.m_fontType.GetTextSize(loadingProgress).x / 2,
+                    G.gameReference.screenArea.width / 2 - G.m_fontType.GetTextSize(loadingProgress).x / 2,
                     rc.Bottom(),
                     Color.white,
                     1);
             }
             else
             {
-                G.gameReference.paoOpenFile74();
+                G.gameReference.Draw();
             }
         }
 
@@ -78,7 +78,7 @@ public class CameraBehavior : MonoBehaviour
     {
         if (G.gameReference != null)
         {
-            G.gameReference.paoOpenFile75(pause);
+            G.gameReference.SetPause(pause);
         }
     }
 }

@@ -20,9 +20,9 @@ public class Cinematic
         // Assumes subtitles are sorted by start and scans from lastSub, stopping at the first one
         // that starts after time. A gap between subtitles returns null, e.g. time 2.5 with [0,2)
         // and [3,5).
-        for (int i = lastSub; i < m_subtitles[G.gameReference._210].Count; i++)
+        for (int i = lastSub; i < m_subtitles[G.gameReference.textLanguage].Count; i++)
         {
-            CinematicText s = m_subtitles[G.gameReference._210][i];
+            CinematicText s = m_subtitles[G.gameReference.textLanguage][i];
 
             if (time < s.m_start) break;
             if (time >= s.m_start && time < s.m_end) return s;

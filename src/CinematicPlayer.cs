@@ -53,16 +53,16 @@ public class CinematicPlayer
     /// </summary>
     public void UpdateRectangle()
     {
-        int width = (int)(G.gameReference.paoScreenArea.height * m_cinematic.m_aspectRatio), height = G.gameReference.paoScreenArea.height;
-        if (width <= G.gameReference.paoScreenArea.width)
+        int width = (int)(G.gameReference.screenArea.height * m_cinematic.m_aspectRatio), height = G.gameReference.screenArea.height;
+        if (width <= G.gameReference.screenArea.width)
         {
-            rectangle = new Rectangle((G.gameReference.paoScreenArea.width - width) / 2, 0, width, G.gameReference.paoScreenArea.height);
+            rectangle = new Rectangle((G.gameReference.screenArea.width - width) / 2, 0, width, G.gameReference.screenArea.height);
         }
         else
         {
-            height = (int)(G.gameReference.paoScreenArea.width / m_cinematic.m_aspectRatio);
-            width = G.gameReference.paoScreenArea.width;
-            rectangle = new Rectangle(0, (G.gameReference.paoScreenArea.height - height) / 2, G.gameReference.paoScreenArea.width, height);
+            height = (int)(G.gameReference.screenArea.width / m_cinematic.m_aspectRatio);
+            width = G.gameReference.screenArea.width;
+            rectangle = new Rectangle(0, (G.gameReference.screenArea.height - height) / 2, G.gameReference.screenArea.width, height);
         }
     }
 
@@ -71,7 +71,7 @@ public class CinematicPlayer
         Stop();
         m_sound.Stop();
 
-        Cinematic cinematic = G.gameReference.paoOpenFile51(box.m_cinematicName);
+        Cinematic cinematic = G.gameReference.FindCinematic(box.m_cinematicName);
         if (cinematic == null)
         {
             // Every early exit still calls CompleteBox, so the box is finished as if the video had
@@ -80,7 +80,7 @@ public class CinematicPlayer
             return false;
         }
 
-        string str = cinematic.m_paths[G.gameReference._211];
+        string str = cinematic.m_paths[G.gameReference.voiceLanguage];
         if (str == string.Empty)
         {
             CompleteBox(box);
@@ -130,7 +130,7 @@ public class CinematicPlayer
         paoTexture2D.filterMode = FilterMode.Bilinear;
         paoTexture2D.wrapMode = TextureWrapMode.Clamp;
 
-        str = cinematic.m_soundtracks[G.gameReference._211];
+        str = cinematic.m_soundtracks[G.gameReference.voiceLanguage];
         m_sound.name = str;
         // An empty name or a failed start leaves m_waitingForSound false, so playback begins at
         // once on the internal clock.
@@ -139,10 +139,10 @@ public class CinematicPlayer
             m_waitingForSound = true;
         }
 
-        m_cinematic = G.gameReference.paoOpenFile51(box.m_cinematicName);
+        m_cinematic = G.gameReference.FindCinematic(box.m_cinematicName);
         m_box = box;
 
-        paoSpriteMaterial = new Material(G.gameReference.paoOpenFile10(SHADER.OPAQUE));
+        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.OPAQUE));
         paoSpriteMaterial.color = new Color(1, 1, 1, 1);
         paoSpriteMaterial.mainTexture = paoTexture2D;
 
@@ -190,7 +190,7 @@ public class CinematicPlayer
     public void CompleteBox(Box box)
     {
         box.paoSetDone();
-        G.gameReference.paoOpenFile73(box.m_cinematicData);
+        G.gameReference.OnCinematicEnd(box.m_cinematicData);
     }
 
     public void Update()
@@ -215,10 +215,10 @@ public class CinematicPlayer
         }
 
         // While the audio source plays, its playback time is the clock; otherwise m_time grows by
-        // pao_fadingRate each Update.
+        // deltaTime each Update.
         if (m_sound.audioSource == null || !m_sound.isAudioSourcePlaying())
         {
-            m_time += G.gameReference.pao_fadingRate;
+            m_time += G.gameReference.deltaTime;
         }
         else
         {
@@ -266,7 +266,7 @@ public class CinematicPlayer
     public void paoShow()
     {
         // The screen is cleared even while waiting for sound, so it stays black until frames play.
-        G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, G.gameReference.paoScreenArea, 1);
+        G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, G.gameReference.screenArea, 1);
 
         if (!m_isPlaying)
         {
@@ -275,7 +275,7 @@ public class CinematicPlayer
 
         G.graphicDevice.DrawSprite(paoSpriteMaterial, rectangle, 1);
 
-        if (G.gameReference._212 != SUBTITLE.NONE)
+        if (G.gameReference.subtitleMode != SUBTITLE.NONE)
         {
             // The scan resumes from the last shown subtitle, passing its m_index as the list
             // position.
@@ -283,7 +283,7 @@ public class CinematicPlayer
             if (t != null)
             {
                 m_lastSubtitle = t.m_index;
-                G.gameReference.paoShowCaption().paoCreateSubtitle(t.m_text, Color.white, G.gameReference.paoScreenArea.width * 2 / 3, 24, true);
+                G.gameReference.GetFont().paoCreateSubtitle(t.m_text, Color.white, G.gameReference.screenArea.width * 2 / 3, 24, true);
             }
         }
     }

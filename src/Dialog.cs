@@ -2,7 +2,7 @@
  * Wraps the root Sentence of one dialogue tree and forwards reset, save, load and lookups to it.
  * ShowSentence first asks the whole tree through CanShow whether any sentence excludes the id. It
  * then makes the found sentence visible, unless a puzzle is pending or the sentence was removed.
- * Finally it passes the sentence's m_onShow to G.gameReference._196.__27.
+ * Finally it passes the sentence's m_onShow to G.gameReference.scenario.__27.
  */
 using System.IO;
 
@@ -52,7 +52,7 @@ public class Dialog
             if (s != null && !s.IsPuzzlePending() && !s.m_removed) // given Sentence exists and needs to be shown
             {
                 s.m_visible = true; // show the Sentence
-                G.gameReference._196.paoSucceed(s.m_onShow);
+                G.gameReference.scenario.paoSucceed(s.m_onShow);
             }
         }
     }

@@ -32,7 +32,7 @@ public class Effect
         // drawn through paoSpriteMaterial as it is.
         int size = asset.ReadDataInt16();
 
-        paoSpriteMaterial = new Material(G.gameReference.paoOpenFile10(SHADER.ALPHAPOST));
+        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.ALPHAPOST));
         paoSpriteMaterial.color = new Color(1, 1, 1, 1);
 
         if (size == 0)
@@ -158,7 +158,7 @@ public class Effect
         // paoOpenFile94 as the pass.
         if (updateUVs)
         {
-            G.graphicDevice.paoOpenFile89(rc, G.gameReference.paoScreenArea.width, G.gameReference.paoScreenArea.height, false, false);
+            G.graphicDevice.paoOpenFile89(rc, G.gameReference.screenArea.width, G.gameReference.screenArea.height, false, false);
             if (pass == -1)
                 G.graphicDevice.pao_assignMaterial(material, 1);
             else

@@ -18,10 +18,10 @@ public class EffectItem_ColorFilter : EffectItem
     public override void paoSetupEffect (Asset asset)
     {
         base.paoSetupEffect(asset); 
-        paoSpriteMaterial = new Material(G.gameReference.paoOpenFile10(SHADER.COLORFILTER)); 
-        material_grayscale = new Material(G.gameReference.paoOpenFile10(SHADER.GRAYSCALE)); 
+        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.COLORFILTER)); 
+        material_grayscale = new Material(G.gameReference.GetShader(SHADER.GRAYSCALE)); 
 
-        shaderType = G.gameReference.shaderNames[parameters["Style"]];
+        shaderType = G.gameReference.colorFilterStyles[parameters["Style"]];
         mapRow = 1f - ((shaderType - 1) / 255f);
     }
 
@@ -47,7 +47,7 @@ public class EffectItem_ColorFilter : EffectItem
         else { 
             paoSpriteMaterial.mainTexture = texture; 
             
-            paoSpriteMaterial.SetTexture("_FilterTex", G.gameReference.paoFilterTexture);
+            paoSpriteMaterial.SetTexture("_FilterTex", G.gameReference.filterTexture);
             
             paoSpriteMaterial.SetFloat("_row", mapRow);
             

@@ -17,7 +17,7 @@ public class EffectItem_Grayscale : EffectItem
     public override void paoSetupEffect (Asset asset)
     {
         base.paoSetupEffect(asset); 
-        paoSpriteMaterial = new Material(G.gameReference.paoOpenFile10(SHADER.GRAYSCALE)); 
+        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.GRAYSCALE)); 
     }
 
 	public override void cleanMemory ()

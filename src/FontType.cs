@@ -281,8 +281,8 @@ public class FontType
         }
 
 		float screenRatio = G.gameReference.screenRatio;
-		float refWidth = G.gameReference.paoScreenArea.width;
-		float refHeight = G.gameReference.paoScreenArea.height;
+		float refWidth = G.gameReference.screenArea.width;
+		float refHeight = G.gameReference.screenArea.height;
         //
         //---------------------------------------------------
         //
@@ -510,14 +510,14 @@ public class FontType
         //---------------------------------------------------
         //
         if (isBottom) {
-            int yy = G.gameReference.paoScreenArea.height - vertMargin;
+            int yy = G.gameReference.screenArea.height - vertMargin;
 
             for (int i = 0; i < sentences.Count; i++) {
                 yy -= paoRectArray[i].height;
             }
 
             for (int i = 0; i < sentences.Count; i++) {
-                int xx = (G.gameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
+                int xx = (G.gameReference.screenArea.width / 2) - (paoRectArray[i].width / 2);
 
                 paoFormatText(sentences[i], xx, yy, color, 1.0f);
 
@@ -528,7 +528,7 @@ public class FontType
             int yy = vertMargin;
 
             for(int i = 0; i < sentences.Count; i++)  { 
-                int xx = (G.gameReference.paoScreenArea.width / 2) - (paoRectArray[i].width / 2);
+                int xx = (G.gameReference.screenArea.width / 2) - (paoRectArray[i].width / 2);
                 
                 paoFormatText(sentences[i], xx, yy, color, 1.0f);
                 

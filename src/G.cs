@@ -73,7 +73,7 @@ public static class G
         screenView = new Rectangle(0, 0, width, height);
         viewRatio = width / (float)height;
 
-        Rectangle area = (gameReference != null) ? gameReference.paoScreenArea : new Rectangle(0, 0, 1920, 1080);
+        Rectangle area = (gameReference != null) ? gameReference.screenArea : new Rectangle(0, 0, 1920, 1080);
         int w = width;
         int h = width * area.height / area.width;
         if (h > height)
@@ -133,7 +133,7 @@ public static class G
         loadingFileStatus = new LoadingFileStatus();
 
         gameReference = new Game();
-        gameReference.paoReadGame();
+        gameReference.ReadGame();
 
         m_isGameLoaded = true;
     }

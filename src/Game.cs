@@ -1,8 +1,8 @@
 /*
  * The running game behind G.gameReference: clock, screen layout, options, menus, content and
  * their lookups, sound slots, events fired on scene and player changes, and the per-frame update
- * (Update) and draw (paoOpenFile74). The constructor reads no data; paoReadGame fills the content,
- * and paoReadOptions and paoOpenFile21(true) apply the options before the first frame.
+ * (Update) and draw (Draw). The constructor reads no data; ReadGame fills the content,
+ * and ReadOptions and UpdateLayout(true) apply the options before the first frame.
  * Event parameters: SELECT, SELECTEX (object id, sub-object name or ""), USE (held id, target id),
  * ENTER, ENTERSWITCH, EXIT, LOAD (scene id, ""), SWITCH (new player id, ""), CINEMATIC (box data, "").
  * Option value texts: subtitles NONE..MANUAL are term28..term31, quality HIGH, LOW term32, term33.
@@ -14,98 +14,98 @@ using System.IO;
 using UnityEngine;
 
 public class Game {
-	public float _24;
-	public float pao_fadingRate;
-	public Rectangle paoScreenArea = new Rectangle(0, 0, 1920, 1080);
+	public float elapsedTime;
+	public float deltaTime;
+	public Rectangle screenArea = new Rectangle(0, 0, 1920, 1080);
 	public float screenRatio = 1f;
-	public int paoPlayersCaptionLocationInSceneX = -65535;
-	public int paoPlayersCaptionLocationInSceneY = -65535;
-	public int paoCaptionLocationInSceneX;
-	public int paoCaptionLocationInSceneY;
-	public Sprite paoCursorSprite;
+	public int pointerX = -65535;
+	public int pointerY = -65535;
+	public int pointerSceneX;
+	public int pointerSceneY;
+	public Sprite cursorSprite;
 	public bool isInventoryItemBarVisible;
-	public Obj _225;
-	public bool _229;
-	public bool _230;
-	public bool _231;
-	public int paoInventoryCellWidth;
-	public int paoInventoryCellHeight;
-	public int paoNumPlayers;
-	public Rectangle[] paoInventoryCells = new Rectangle[0];
-	public RenderTexture paoTextureRender;
+	public Obj heldObject;
+	public bool isSaveDisabled;
+	public bool isInventoryDisabled;
+	public bool isInputBlocked;
+	public int inventoryCellWidth;
+	public int inventoryCellHeight;
+	public int itemCellCount;
+	public Rectangle[] inventoryCells = new Rectangle[0];
+	public RenderTexture previousRenderTarget;
 	public bool m_pause;
 
-	public string[] _182 = new string[0];
-	public bool _187;
-	public int _210;
-	public int _211;
-	public SUBTITLE _212 = SUBTITLE.SLOW;
-	public int _216 = 5;
-	public int _217 = 2;
-	public QUALITY _218 = QUALITY.HIGH;
-	public int _219 = -1;
-	public bool _220;
-	public List<string> paoScreenResolutionArray = new List<string>();
+	public string[] languages = new string[0];
+	public bool isSingleLanguage;
+	public int textLanguage;
+	public int voiceLanguage;
+	public SUBTITLE subtitleMode = SUBTITLE.SLOW;
+	public int textSize = 5;
+	public int interfaceSize = 2;
+	public QUALITY quality = QUALITY.HIGH;
+	public int resolutionIndex = -1;
+	public bool isFullScreen;
+	public List<string> screenResolutions = new List<string>();
 	public int menuSoundsVolume = 10;
 	public int menuSongVolume = 10;
 	public int menuVoicesVolume = 10;
 	public int menuAmbientNoiseVolume = 10;
-	public int m_optionNewgame;
+	public int m_lastUnlockedChapter;
 	private int m_chapterSaved;
 
-	public MenuGame _206;
-	public MenuDialog _207;
+	public MenuGame menuGame;
+	public MenuDialog menuDialog;
 	public CinematicPlayer cinematicPlayer;
-	public bool _181;
-	public bool _189;
-	public bool _191;
-	public bool _221;
-	public string _188 = string.Empty;
-	public int _192;
-	public int[] _193 = new int[0];
-	public Sprite[] _194 = new Sprite[0];
-	public Sprite[] _195 = new Sprite[0];
+	public bool isDeveloperMode;
+	public bool playMenuSong;
+	public bool hasSaveAndLoad;
+	public bool isGameOver;
+	public string volumeMode = string.Empty;
+	public int chapterCount;
+	public int[] chapterBoxIds = new int[0];
+	public Sprite[] chapterSprites = new Sprite[0];
+	public Sprite[] chapterLockedSprites = new Sprite[0];
 	public FontType latinFont;
-	public Color assetCaptionColorSubtitle;
-	public Color talkSentecesDisabledColor;
+	public Color subtitleColor;
+	public Color hoveredChoiceColor;
 	public Color creditsHighlightColor;
 	public Color creditsNormalColor;
 	public Color optionsValuesColor;
 	public Sprite menuSprite;
-	public Sprite paoHelpSprite;
-	public Sprite[] paoSplashScreens = new Sprite[2];
-	public float[] paoSplashScreenRelatedFloats = new float[2];
+	public Sprite helpSprite;
+	public Sprite[] splashScreens = new Sprite[2];
+	public float[] splashDurations = new float[2];
 	public Sprite itemLeftSprite;
-	public Sprite itemLeft2Sprite;
+	public Sprite itemLeftDisabledSprite;
 	public Sprite itemRightSprite;
-	public Sprite itemRight2Sprite;
-	public Sprite paoBlack32x32SquareSprite;
-	private Shader[] paoShaderArray = new Shader[(int)SHADER.COUNT];
+	public Sprite itemRightDisabledSprite;
+	public Sprite blackSquareSprite;
+	private Shader[] m_shaders = new Shader[(int)SHADER.COUNT];
 	public bool isShaderAlphaPost;
-	public Dictionary<string, int> shaderNames = new Dictionary<string, int>();
-	public Texture paoFilterTexture;
+	public Dictionary<string, int> colorFilterStyles = new Dictionary<string, int>();
+	public Texture filterTexture;
 
-	public Scenario _196;
-	public List<Sentence> _205 = new List<Sentence>();
-	public Scene[] paoSceneArray = new Scene[0];
-	public Obj[] paoObjectArray = new Obj[0];
-	public Player[] paoPlayerArray = new Player[0];
-	public Dialog[] paoDialogArray = new Dialog[0];
-	public Cinematic[] paoCinematicArray = new Cinematic[0];
-	public Effect[] paoEffectArray = new Effect[0];
-	public Sound[] paoSoundArray = new Sound[0];
-	public List<Variable> paoVariableList = new List<Variable>();
+	public Scenario scenario;
+	public List<Sentence> allSentences = new List<Sentence>();
+	public Scene[] sceneArray = new Scene[0];
+	public Obj[] objectArray = new Obj[0];
+	public Player[] playerArray = new Player[0];
+	public Dialog[] dialogArray = new Dialog[0];
+	public Cinematic[] cinematicArray = new Cinematic[0];
+	public Effect[] effectArray = new Effect[0];
+	public Sound[] soundArray = new Sound[0];
+	public List<Variable> variableList = new List<Variable>();
 	private Scene m_currentScene;
 	private string m_nextSceneId;
 	private Player m_activePlayer;
 	private InputManager m_inputManager;
 
-	public Sound _258;
-	public Sound _262;
+	public Sound musicSound;
+	public Sound sceneSoundtrack;
 	public Sound songSoundtrack;
 	public Sound ambientNoiseSoundtrack;
-	public List<Sound> _259 = new List<Sound>();
-	public Sound _260;
+	public List<Sound> playingSfx = new List<Sound>();
+	public Sound voiceSoundtrack;
 	private Sound m_voiceSound;
 	private Sound m_ambientSound;
 	private float m_ambientFadeSeconds;
@@ -113,40 +113,40 @@ public class Game {
 	private float m_ambientFadeVolume;
 
 	public Game() {
-		this._206 = new MenuGame();
-		this._207 = new MenuDialog();
+		this.menuGame = new MenuGame();
+		this.menuDialog = new MenuDialog();
 		this.cinematicPlayer = new CinematicPlayer();
 		this.cinematicPlayer.SetRawAsset();
-		this._196 = new Scenario();
+		this.scenario = new Scenario();
 		this.m_inputManager = new InputManager();
-		this._258 = new Sound(Sound.TYPE.MUSIC);
-		this._258.isLoop = true;
+		this.musicSound = new Sound(Sound.TYPE.MUSIC);
+		this.musicSound.isLoop = true;
 		this.m_voiceSound = new Sound(Sound.TYPE.VOICE);
 		this.m_ambientSound = new Sound(Sound.TYPE.AMBIENT_NOISE);
 		this.m_ambientSound.isLoop = true;
 		string[] shaders = { "AlphaPre", "AlphaPost", "ColorFilter", "Fade", "Grayscale", "Opaque", "Text" };
 		for (int i = 0; i < shaders.Length; i++) {
-			this.paoShaderArray[i] = Shader.Find("AGE/" + shaders[i]);
+			this.m_shaders[i] = Shader.Find("AGE/" + shaders[i]);
 		}
-		this.paoScreenResolutionArray.Add("1280x720");
-		this.paoScreenResolutionArray.Add("1600x900");
-		this.paoScreenResolutionArray.Add("1920x1080");
+		this.screenResolutions.Add("1280x720");
+		this.screenResolutions.Add("1600x900");
+		this.screenResolutions.Add("1920x1080");
 	}
 
-	// Layout of game.dat, read by paoReadGame in this order (stubs/GameMaker writes it). b byte
+	// Layout of game.dat, read by ReadGame in this order (stubs/GameMaker writes it). b byte
 	// (ReadDataByte), sb signed byte (ReadDataSByte), bool, i16, i32, s string, T term (one s
 	// per language), C colour s (Asset.ReadColor), SP sprite record (Asset.ReadSprite), BG
 	// background record (Asset.ReadBackgroundSprite), SC script (Script.ReadScript), R rect
 	// (4 x i16: x, y, width, height), EV events: i16 n, n x (b type, s param1, s param2, SC). Times
 	// are i16 milliseconds and ratios i16 per mille unless said otherwise.
-	// Game:      b languages, n x (s name, b Localization.ALPHABET); bool _181, bool _187, s _188,
-	//            bool _189, bool _191, 2 x i16 splash ms; 36 T (Localization.paoReadMenuInfo);
+	// Game:      b languages, n x (s name, b Localization.ALPHABET); bool isDeveloperMode, bool isSingleLanguage, s volumeMode,
+	//            bool playMenuSong, bool hasSaveAndLoad, 2 x i16 splash ms; 36 T (Localization.paoReadMenuInfo);
 	//            font (FontType.paoSetupGameTextArray); 5 C (subtitle, hovered choice, credits
 	//            highlight, credits normal, option values); SP menu, help, splash 1, splash 2, arrows
-	//            left, left2, right, right2, cursor, black square, options preview _206._339;
+	//            left, left2, right, right2, cursor, black square, options preview menuGame._339;
 	//            i32 chapters, n x (i32 box id, SP picture, SP locked picture); i16 credits, n x T;
-	//            i16 COLOR FILTER styles, n x (s style, i16 shaderNames value: 0 plain grayscale,
-	//            n >= 1 row n from the top of the filter); SP filter (paoFilterTexture, one row per
+	//            i16 COLOR FILTER styles, n x (s style, i16 colorFilterStyles value: 0 plain grayscale,
+	//            n >= 1 row n from the top of the filter); SP filter (filterTexture, one row per
 	//            style); i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
 	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.paoReadBoxes.
@@ -186,122 +186,122 @@ public class Game {
 	//            success, s tag, SC, b children, n x Sentence.
 	// Cinematic: s id, per language (s video, s soundtrack, b subtitles, n x (i32 start ms,
 	//            i32 end ms, s text)), i16 aspect ratio per mille, bool subtitles, bool skippable.
-	public void paoReadGame() {
-		this.paoReadOptions();
+	public void ReadGame() {
+		this.ReadOptions();
 		Asset asset = G.LoadAsset("game.dat");
 		Asset graphicsAsset = G.LoadAsset(G.graphicPath);
-		this._182 = new string[asset.ReadDataByte()];
-		Localization.alphabets = new Localization.ALPHABET[this._182.Length];
-		for (int i = 0; i < this._182.Length; i++) {
-			this._182[i] = asset.ReadDataString();
+		this.languages = new string[asset.ReadDataByte()];
+		Localization.alphabets = new Localization.ALPHABET[this.languages.Length];
+		for (int i = 0; i < this.languages.Length; i++) {
+			this.languages[i] = asset.ReadDataString();
 			Localization.alphabets[i] = (Localization.ALPHABET)asset.ReadDataByte();
 		}
-		this._181 = asset.ReadDataBool();
-		this._187 = asset.ReadDataBool();
-		this._188 = asset.ReadDataString();
-		this._189 = asset.ReadDataBool();
-		this._191 = asset.ReadDataBool();
-		this.paoSplashScreenRelatedFloats[0] = asset.ReadDataInt16() / 1000f;
-		this.paoSplashScreenRelatedFloats[1] = asset.ReadDataInt16() / 1000f;
+		this.isDeveloperMode = asset.ReadDataBool();
+		this.isSingleLanguage = asset.ReadDataBool();
+		this.volumeMode = asset.ReadDataString();
+		this.playMenuSong = asset.ReadDataBool();
+		this.hasSaveAndLoad = asset.ReadDataBool();
+		this.splashDurations[0] = asset.ReadDataInt16() / 1000f;
+		this.splashDurations[1] = asset.ReadDataInt16() / 1000f;
 		Localization.paoReadMenuInfo(asset);
 		this.latinFont = new FontType();
 		this.latinFont.paoSetupGameTextArray(asset, graphicsAsset);
-		this.assetCaptionColorSubtitle = asset.ReadColor();
-		this.talkSentecesDisabledColor = asset.ReadColor();
+		this.subtitleColor = asset.ReadColor();
+		this.hoveredChoiceColor = asset.ReadColor();
 		this.creditsHighlightColor = asset.ReadColor();
 		this.creditsNormalColor = asset.ReadColor();
 		this.optionsValuesColor = asset.ReadColor();
 		this.menuSprite = asset.ReadSprite();
-		this.paoHelpSprite = asset.ReadSprite();
-		this.paoSplashScreens[0] = asset.ReadSprite();
-		this.paoSplashScreens[1] = asset.ReadSprite();
+		this.helpSprite = asset.ReadSprite();
+		this.splashScreens[0] = asset.ReadSprite();
+		this.splashScreens[1] = asset.ReadSprite();
 		this.itemLeftSprite = asset.ReadSprite();
-		this.itemLeft2Sprite = asset.ReadSprite();
+		this.itemLeftDisabledSprite = asset.ReadSprite();
 		this.itemRightSprite = asset.ReadSprite();
-		this.itemRight2Sprite = asset.ReadSprite();
-		this.paoCursorSprite = asset.ReadSprite();
-		this.paoBlack32x32SquareSprite = asset.ReadSprite();
-		this._206._339 = asset.ReadSprite();
-		this._192 = asset.ReadDataInt32();
-		this._193 = new int[this._192];
-		this._194 = new Sprite[this._192];
-		this._195 = new Sprite[this._192];
-		for (int i = 0; i < this._192; i++) {
-			this._193[i] = asset.ReadDataInt32();
-			this._194[i] = asset.ReadSprite();
-			this._195[i] = asset.ReadSprite();
+		this.itemRightDisabledSprite = asset.ReadSprite();
+		this.cursorSprite = asset.ReadSprite();
+		this.blackSquareSprite = asset.ReadSprite();
+		this.menuGame._339 = asset.ReadSprite();
+		this.chapterCount = asset.ReadDataInt32();
+		this.chapterBoxIds = new int[this.chapterCount];
+		this.chapterSprites = new Sprite[this.chapterCount];
+		this.chapterLockedSprites = new Sprite[this.chapterCount];
+		for (int i = 0; i < this.chapterCount; i++) {
+			this.chapterBoxIds[i] = asset.ReadDataInt32();
+			this.chapterSprites[i] = asset.ReadSprite();
+			this.chapterLockedSprites[i] = asset.ReadSprite();
 		}
 		int credits = asset.ReadDataInt16();
 		for (int i = 0; i < credits; i++) {
-			this._206._334.Add(asset.ReadDataTerm());
+			this.menuGame._334.Add(asset.ReadDataTerm());
 		}
 		int styles = asset.ReadDataInt16();
 		for (int i = 0; i < styles; i++) {
-			this.shaderNames.Add(asset.ReadDataString(), asset.ReadDataInt16());
+			this.colorFilterStyles.Add(asset.ReadDataString(), asset.ReadDataInt16());
 		}
 		Sprite filter = asset.ReadSprite();
 		filter.Read(graphicsAsset);
-		this.paoFilterTexture = filter.texture2D;
-		this.paoEffectArray = new Effect[asset.ReadDataInt16()];
-		for (int i = 0; i < this.paoEffectArray.Length; i++) {
-			this.paoEffectArray[i] = new Effect();
-			this.paoEffectArray[i].pao_identifier = asset.ReadDataString();
-			this.paoEffectArray[i].paoSetupEffect(asset);
+		this.filterTexture = filter.texture2D;
+		this.effectArray = new Effect[asset.ReadDataInt16()];
+		for (int i = 0; i < this.effectArray.Length; i++) {
+			this.effectArray[i] = new Effect();
+			this.effectArray[i].pao_identifier = asset.ReadDataString();
+			this.effectArray[i].paoSetupEffect(asset);
 		}
-		this.paoObjectArray = new Obj[asset.ReadDataInt16()];
-		for (int i = 0; i < this.paoObjectArray.Length; i++) {
-			this.paoObjectArray[i] = this.paoReadObj(asset);
+		this.objectArray = new Obj[asset.ReadDataInt16()];
+		for (int i = 0; i < this.objectArray.Length; i++) {
+			this.objectArray[i] = this.ReadObj(asset);
 		}
-		this.paoPlayerArray = new Player[asset.ReadDataByte()];
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i] = this.paoReadPlayer(asset);
+		this.playerArray = new Player[asset.ReadDataByte()];
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			this.playerArray[i] = this.ReadPlayer(asset);
 		}
-		this.paoSceneArray = new Scene[asset.ReadDataByte()];
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i] = this.paoReadScene(asset);
+		this.sceneArray = new Scene[asset.ReadDataByte()];
+		for (int i = 0; i < this.sceneArray.Length; i++) {
+			this.sceneArray[i] = this.ReadScene(asset);
 		}
-		this.paoDialogArray = new Dialog[asset.ReadDataInt16()];
-		for (int i = 0; i < this.paoDialogArray.Length; i++) {
-			this.paoDialogArray[i] = this.paoReadDialog(asset);
+		this.dialogArray = new Dialog[asset.ReadDataInt16()];
+		for (int i = 0; i < this.dialogArray.Length; i++) {
+			this.dialogArray[i] = this.ReadDialog(asset);
 		}
-		this.paoCinematicArray = new Cinematic[asset.ReadDataByte()];
-		for (int i = 0; i < this.paoCinematicArray.Length; i++) {
-			this.paoCinematicArray[i] = this.paoReadCinematic(asset);
+		this.cinematicArray = new Cinematic[asset.ReadDataByte()];
+		for (int i = 0; i < this.cinematicArray.Length; i++) {
+			this.cinematicArray[i] = this.ReadCinematic(asset);
 		}
-		this.paoSoundArray = new Sound[asset.ReadDataInt16()];
-		for (int i = 0; i < this.paoSoundArray.Length; i++) {
-			this.paoSoundArray[i] = asset.ReadSound(Sound.TYPE.SFX);
+		this.soundArray = new Sound[asset.ReadDataInt16()];
+		for (int i = 0; i < this.soundArray.Length; i++) {
+			this.soundArray[i] = asset.ReadSound(Sound.TYPE.SFX);
 		}
-		this._196.paoReadBoxes(asset);
+		this.scenario.paoReadBoxes(asset);
 		asset.Close();
 		// Sprites kept loaded: menu, arrows, cursor, black square, options preview, portraits.
-		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeft2Sprite, this.itemRightSprite, this.itemRight2Sprite, this.paoCursorSprite, this.paoBlack32x32SquareSprite, this._206._339 };
+		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeftDisabledSprite, this.itemRightSprite, this.itemRightDisabledSprite, this.cursorSprite, this.blackSquareSprite, this.menuGame._339 };
 		for (int i = 0; i < kept.Length; i++) {
 			if (kept[i] != null) {
 				kept[i].Read(graphicsAsset);
 			}
 		}
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			if (this.paoPlayerArray[i]._363 != null) {
-				this.paoPlayerArray[i]._363.Read(graphicsAsset);
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			if (this.playerArray[i]._363 != null) {
+				this.playerArray[i]._363.Read(graphicsAsset);
 			}
 		}
-		this.paoOpenFile21(true);
+		this.UpdateLayout(true);
 		// Resets scenes, objects, players, dialogs, then the scenario (which shows sentences).
-		this.paoOpenFile32();
+		this.Reset();
 		// MenuGame draws the splash screens but never loads them.
 		for (int i = 0; i < 2; i++) {
-			if (this.paoSplashScreens[i] != null) {
-				this.paoSplashScreens[i].Read(graphicsAsset);
+			if (this.splashScreens[i] != null) {
+				this.splashScreens[i].Read(graphicsAsset);
 			}
 		}
 		graphicsAsset.Close();
-		this._206.paoOpenFile((this.paoSplashScreens[0] != null) ? MenuGame.ID_SPLASH1 : MenuGame.ID_MAIN, true);
+		this.menuGame.paoOpenFile((this.splashScreens[0] != null) ? MenuGame.ID_SPLASH1 : MenuGame.ID_MAIN, true);
 	}
-	private Rectangle paoReadRect(Asset asset) {
+	private Rectangle ReadRect(Asset asset) {
 		return new Rectangle(asset.ReadDataInt16(), asset.ReadDataInt16(), asset.ReadDataInt16(), asset.ReadDataInt16());
 	}
-	private UserEvent[] paoReadEvents(Asset asset) {
+	private UserEvent[] ReadEvents(Asset asset) {
 		UserEvent[] events = new UserEvent[asset.ReadDataInt16()];
 		for (int i = 0; i < events.Length; i++) {
 			events[i] = new UserEvent();
@@ -312,7 +312,7 @@ public class Game {
 		}
 		return events;
 	}
-	private Obj paoReadObj(Asset asset) {
+	private Obj ReadObj(Asset asset) {
 		Obj obj = new Obj();
 		obj.pao_identifier = asset.ReadDataString();
 		obj._347 = asset.ReadDataInt16();
@@ -348,12 +348,12 @@ public class Game {
 		}
 		obj._366 = new Anim[asset.ReadDataByte()];
 		for (int i = 0; i < obj._366.Length; i++) {
-			obj._366[i] = this.paoReadAnim(asset, obj);
+			obj._366[i] = this.ReadAnim(asset, obj);
 		}
-		obj.pao_userEventArray = this.paoReadEvents(asset);
+		obj.pao_userEventArray = this.ReadEvents(asset);
 		return obj;
 	}
-	private Anim paoReadAnim(Asset asset, Obj obj) {
+	private Anim ReadAnim(Asset asset, Obj obj) {
 		Anim anim = new Anim();
 		anim.name = asset.ReadDataString();
 		anim._18 = asset.ReadDataByte();
@@ -369,7 +369,7 @@ public class Game {
 			anim._378[d].m_id = d;
 			anim._378[d]._380 = new Frame[asset.ReadDataByte()];
 			for (int f = 0; f < anim._378[d]._380.Length; f++) {
-				anim._378[d]._380[f] = this.paoReadFrame(asset, obj);
+				anim._378[d]._380[f] = this.ReadFrame(asset, obj);
 			}
 			anim.pao_length += anim._378[d]._380.Length;
 		}
@@ -381,35 +381,35 @@ public class Game {
 		}
 		return anim;
 	}
-	private Frame paoReadFrame(Asset asset, Obj obj) {
+	private Frame ReadFrame(Asset asset, Obj obj) {
 		Frame frame = new Frame();
 		frame._7 = asset.ReadDataInt16();
 		frame._381 = asset.ReadDataInt16();
-		frame._382 = this.paoReadRect(asset);
+		frame._382 = this.ReadRect(asset);
 		frame._383 = asset.ReadDataBool();
 		frame._384 = asset.ReadMask();
 		int sprite = asset.ReadDataInt16();
 		frame.m_sprite = (sprite == -1) ? null : obj._365[sprite];
-		frame.m_source = this.paoReadRect(asset);
+		frame.m_source = this.ReadRect(asset);
 		frame._385 = asset.ReadDataBool();
 		frame._386 = asset.ReadDataBool();
 		frame._387 = new Rectangle[asset.ReadDataByte()];
 		for (int i = 0; i < frame._387.Length; i++) {
-			frame._387[i] = this.paoReadRect(asset);
+			frame._387[i] = this.ReadRect(asset);
 		}
 		return frame;
 	}
-	private Player paoReadPlayer(Asset asset) {
+	private Player ReadPlayer(Asset asset) {
 		Player player = new Player();
 		player.pao_identifier = asset.ReadDataString();
 		player.pao_sceneScrolling = asset.ReadDataBool();
 		player.pao_smooth = asset.ReadDataBool();
 		player.m_dump = asset.ReadDataBool();
 		player._363 = asset.ReadSprite();
-		player.pao_userEventArray = this.paoReadEvents(asset);
+		player.pao_userEventArray = this.ReadEvents(asset);
 		return player;
 	}
-	private Scene paoReadScene(Asset asset) {
+	private Scene ReadScene(Asset asset) {
 		Scene scene = new Scene();
 		scene.pao_identifier = asset.ReadDataString();
 		scene.soundtrack = asset.ReadDataString();
@@ -417,18 +417,18 @@ public class Game {
 		scene.height = asset.ReadDataInt16();
 		scene._420 = asset.ReadBackgroundSprite();
 		scene._421 = asset.ReadDataBool();
-		scene._428 = this.paoOpenFile52(asset.ReadDataString());
-		scene._426 = this.paoOpenFile52(asset.ReadDataString());
+		scene._428 = this.FindEffect(asset.ReadDataString());
+		scene._426 = this.FindEffect(asset.ReadDataString());
 		for (int i = 0; i < 4; i++) {
 			scene._424[i] = asset.ReadBackgroundSprite();
 			scene._423[i] = asset.ReadDataBool();
-			scene._427[i] = this.paoOpenFile52(asset.ReadDataString());
+			scene._427[i] = this.FindEffect(asset.ReadDataString());
 			scene.m_maskSpeeds[i] = asset.ReadDataInt16() / 1000f;
 		}
 		for (int i = 0; i < 2; i++) {
 			scene._425[i] = asset.ReadBackgroundSprite();
 			scene._422[i] = asset.ReadDataBool();
-			scene._429[i] = this.paoOpenFile52(asset.ReadDataString());
+			scene._429[i] = this.FindEffect(asset.ReadDataString());
 			scene.m_farSpeeds[i] = asset.ReadDataInt16() / 1000f;
 		}
 		// The narrator speaks for no object.
@@ -436,7 +436,7 @@ public class Game {
 		scene._430.paoScene = scene;
 		scene.paoObjArray = new SceneObj[asset.ReadDataByte()];
 		for (int i = 0; i < scene.paoObjArray.Length; i++) {
-			scene.paoObjArray[i] = this.paoReadSceneObj(asset, scene);
+			scene.paoObjArray[i] = this.ReadSceneObj(asset, scene);
 		}
 		scene._445 = new SceneObj[scene.paoObjArray.Length];
 		scene.paoLabelArray = new SceneLabel[asset.ReadDataByte()];
@@ -466,7 +466,7 @@ public class Game {
 			door.complyHastyOnes = asset.ReadDataBool();
 			scene.paoDoorArray[i] = door;
 		}
-		scene.pao_userEventArray = this.paoReadEvents(asset);
+		scene.pao_userEventArray = this.ReadEvents(asset);
 		for (int i = 0; i < scene.pao_userEventArray.Length; i++) {
 			if (scene.pao_userEventArray[i].type == UserEvent.EXECUTE) {
 				scene._433 = true;
@@ -487,10 +487,10 @@ public class Game {
 		}
 		return scene;
 	}
-	private SceneObj paoReadSceneObj(Asset asset, Scene scene) {
+	private SceneObj ReadSceneObj(Asset asset, Scene scene) {
 		SceneObj sceneObj = new SceneObj();
 		sceneObj.paoScene = scene;
-		sceneObj.pao_currentObject = this.paoOpenFile48(asset.ReadDataString());
+		sceneObj.pao_currentObject = this.FindObject(asset.ReadDataString());
 		sceneObj.x = asset.ReadDataInt16();
 		sceneObj.y = asset.ReadDataInt16();
 		sceneObj._487 = asset.ReadDataInt16();
@@ -529,12 +529,12 @@ public class Game {
 		sceneObj._489 = new Sheet[8];
 		for (int i = 0; i < 8; i++) {
 			if (asset.ReadDataBool()) {
-				sceneObj._489[i] = this.paoReadSheet(asset);
+				sceneObj._489[i] = this.ReadSheet(asset);
 			}
 		}
 		return sceneObj;
 	}
-	private Sheet paoReadSheet(Asset asset) {
+	private Sheet ReadSheet(Asset asset) {
 		Sheet sheet = new Sheet();
 		List<SceneCell> cells = new List<SceneCell>();
 		int runs = asset.ReadDataInt16();
@@ -554,7 +554,7 @@ public class Game {
 		}
 		int detailed = asset.ReadDataInt16();
 		for (int i = 0; i < detailed; i++) {
-			SceneCell cell = this.paoReadCell(asset);
+			SceneCell cell = this.ReadCell(asset);
 			cells.RemoveAll(c => c._457 == cell._457 && c._58 == cell._58);
 			cells.Add(cell);
 		}
@@ -578,7 +578,7 @@ public class Game {
 		sheet._555 = new SheetPath(sheet);
 		return sheet;
 	}
-	private SceneCell paoReadCell(Asset asset) {
+	private SceneCell ReadCell(Asset asset) {
 		SceneCell cell = new SceneCell();
 		cell._457 = asset.ReadDataInt16();
 		cell._58 = asset.ReadDataInt16();
@@ -614,17 +614,17 @@ public class Game {
 		cell._483 = (sbyte)asset.ReadDataSByte();
 		return cell;
 	}
-	private Dialog paoReadDialog(Asset asset) {
+	private Dialog ReadDialog(Asset asset) {
 		Dialog dialog = new Dialog();
 		dialog.pao_identifier = asset.ReadDataString();
 		dialog.m_gotScript = asset.ReadScript();
 		dialog.m_noGotScript = asset.ReadScript();
 		List<int> ids = new List<int>();
-		dialog.m_root = this.paoReadSentence(asset, dialog, null, 0, ids);
+		dialog.m_root = this.ReadSentence(asset, dialog, null, 0, ids);
 		dialog.m_ids = ids.ToArray();
 		return dialog;
 	}
-	private Sentence paoReadSentence(Asset asset, Dialog dialog, Sentence parent, int index, List<int> ids) {
+	private Sentence ReadSentence(Asset asset, Dialog dialog, Sentence parent, int index, List<int> ids) {
 		Sentence sentence = new Sentence();
 		sentence.m_dialog = dialog;
 		sentence.m_parent = parent;
@@ -635,7 +635,7 @@ public class Game {
 		sentence.m_text = asset.ReadDataTerm();
 		if (asset.ReadDataBool()) {
 			sentence.m_voice = new SentenceVoice();
-			for (int i = 0; i < this._182.Length; i++) {
+			for (int i = 0; i < this.languages.Length; i++) {
 				int paragraphs = asset.ReadDataByte();
 				for (int j = 0; j < paragraphs; j++) {
 					sentence.m_voice.m_paths[i].Add(asset.ReadDataString());
@@ -669,20 +669,20 @@ public class Game {
 		if (children > 0) {
 			sentence.m_children = new Sentence[children];
 			for (int i = 0; i < children; i++) {
-				sentence.m_children[i] = this.paoReadSentence(asset, dialog, sentence, i, ids);
+				sentence.m_children[i] = this.ReadSentence(asset, dialog, sentence, i, ids);
 			}
 		}
 		ids.Add(sentence.m_id);
-		this._205.Add(sentence);
+		this.allSentences.Add(sentence);
 		return sentence;
 	}
-	private Cinematic paoReadCinematic(Asset asset) {
+	private Cinematic ReadCinematic(Asset asset) {
 		Cinematic cinematic = new Cinematic();
 		cinematic.pao_identifier = asset.ReadDataString();
-		cinematic.m_paths = new string[this._182.Length];
-		cinematic.m_soundtracks = new string[this._182.Length];
-		cinematic.m_subtitles = new List<CinematicText>[this._182.Length];
-		for (int i = 0; i < this._182.Length; i++) {
+		cinematic.m_paths = new string[this.languages.Length];
+		cinematic.m_soundtracks = new string[this.languages.Length];
+		cinematic.m_subtitles = new List<CinematicText>[this.languages.Length];
+		for (int i = 0; i < this.languages.Length; i++) {
 			cinematic.m_paths[i] = asset.ReadDataString();
 			cinematic.m_soundtracks[i] = asset.ReadDataString();
 			cinematic.m_subtitles[i] = new List<CinematicText>();
@@ -704,86 +704,86 @@ public class Game {
 
 	// Update: clock, input, menu, then (unless the menu is open) cinematic or dialog, scenario
 	// and scene, and the sounds unless paused.
-	public void __28() {
-		this.pao_fadingRate = Math.Min(Time.deltaTime, 0.1f);
-		this._24 += this.pao_fadingRate;
+	public void Update() {
+		this.deltaTime = Math.Min(Time.deltaTime, 0.1f);
+		this.elapsedTime += this.deltaTime;
 		if (this.m_nextSceneId != null) {
 			string sceneId = this.m_nextSceneId;
 			this.m_nextSceneId = null;
-			this.paoOpenFile58(sceneId, true, false);
+			this.GoToScene(sceneId, true, false);
 		}
 		this.m_inputManager.__28();
-		this._206.Update();
-		if (!this._206.paoIsValid()) {
+		this.menuGame.Update();
+		if (!this.menuGame.paoIsValid()) {
 			if (this.cinematicPlayer.paoIsValid()) {
 				this.cinematicPlayer.Update();
 			} else {
-				this._207.Update();
-				this._196.paoUpdate();
-				if (this.paoOpenFile55() != null) {
-					this.paoOpenFile55().__28();
+				this.menuDialog.Update();
+				this.scenario.paoUpdate();
+				if (this.GetCurrentScene() != null) {
+					this.GetCurrentScene().__28();
 				}
 			}
 		}
 		if (this.m_pause) {
 			return;
 		}
-		List<Sound> sounds = new List<Sound>(this._259);
+		List<Sound> sounds = new List<Sound>(this.playingSfx);
 		for (int i = 0; i < sounds.Count; i++) {
 			sounds[i].CheckFinished();
 		}
-		if (this._260 != null) {
-			this._260.CheckFinished();
+		if (this.voiceSoundtrack != null) {
+			this.voiceSoundtrack.CheckFinished();
 		}
 		if (this.m_ambientFadeSeconds > 0f) {
-			this.m_ambientFadeElapsed += this.pao_fadingRate;
+			this.m_ambientFadeElapsed += this.deltaTime;
 			if (this.m_ambientFadeElapsed >= this.m_ambientFadeSeconds) {
-				this.paoStopAmbientNoise(0f);
+				this.StopAmbientNoise(0f);
 			} else {
 				this.m_ambientSound.SetVolume(this.m_ambientFadeVolume * (1f - this.m_ambientFadeElapsed / this.m_ambientFadeSeconds));
 			}
 		}
 	}
-	// Draw into a temporary target; paoOpenFile91 blits it to paoTextureRender and releases it.
-	public void paoOpenFile74() {
-		this.paoTextureRender = G.SetNewRenderTarget(G.CreateRenderTarget());
-		Scene scene = this.paoOpenFile55();
+	// Draw into a temporary target; paoOpenFile91 blits it to previousRenderTarget and releases it.
+	public void Draw() {
+		this.previousRenderTarget = G.SetNewRenderTarget(G.CreateRenderTarget());
+		Scene scene = this.GetCurrentScene();
 		if (this.cinematicPlayer.paoIsValid()) {
 			this.cinematicPlayer.paoShow();
 		} else if (scene != null) {
 			scene.paoShow();
 			scene.__266();
-			this.paoShowHoverCaption(scene);
+			this.ShowHoverCaption(scene);
 			Player player = this.getActivePlayer();
 			if (this.isInventoryItemBarVisible && player != null) {
-				int n = this.paoNumPlayers;
-				G.graphicDevice.DrawSprite(this.paoBlack32x32SquareSprite.spriteMaterial, new Rectangle(0, this.paoScreenArea.height - this.paoInventoryCellHeight, this.paoScreenArea.width, this.paoInventoryCellHeight), 0.5f);
-				G.graphicDevice.DrawSprite(((player._324 > 0) ? this.itemLeftSprite : this.itemLeft2Sprite).spriteMaterial, this.paoInventoryCells[0], 1f);
-				G.graphicDevice.DrawSprite(((player._324 + n < player.paoListPlayerSprites.Count) ? this.itemRightSprite : this.itemRight2Sprite).spriteMaterial, this.paoInventoryCells[n + 1], 1f);
+				int n = this.itemCellCount;
+				G.graphicDevice.DrawSprite(this.blackSquareSprite.spriteMaterial, new Rectangle(0, this.screenArea.height - this.inventoryCellHeight, this.screenArea.width, this.inventoryCellHeight), 0.5f);
+				G.graphicDevice.DrawSprite(((player._324 > 0) ? this.itemLeftSprite : this.itemLeftDisabledSprite).spriteMaterial, this.inventoryCells[0], 1f);
+				G.graphicDevice.DrawSprite(((player._324 + n < player.paoListPlayerSprites.Count) ? this.itemRightSprite : this.itemRightDisabledSprite).spriteMaterial, this.inventoryCells[n + 1], 1f);
 				player.paoShow();
 			}
-			if (!this._230 && this._206._339 != null) {
-				G.graphicDevice.DrawSprite(this._206._339.spriteMaterial, this.paoInventoryCells[this.paoInventoryCells.Length - 1], 1f);
+			if (!this.isInventoryDisabled && this.menuGame._339 != null) {
+				G.graphicDevice.DrawSprite(this.menuGame._339.spriteMaterial, this.inventoryCells[this.inventoryCells.Length - 1], 1f);
 			}
 		}
-		this._207.paoShow();
-		this._206.paoShow();
+		this.menuDialog.paoShow();
+		this.menuGame.paoShow();
 		if (!G.m_isTouchMode) {
-			Sprite cursor = (this._225 != null) ? this._225._363 : this.paoCursorSprite;
+			Sprite cursor = (this.heldObject != null) ? this.heldObject._363 : this.cursorSprite;
 			G.graphicDevice.DrawSprite(cursor.spriteMaterial, cursor.rectangle, 1f);
 		}
 		G.graphicDevice.paoOpenFile91();
 	}
 	// Caption of the label, object or door under the pointer, drawn above the pointer.
-	private void paoShowHoverCaption(Scene scene) {
-		if (this._207.paoIsValid() || !this.paoOpenFile37()) {
+	private void ShowHoverCaption(Scene scene) {
+		if (this.menuDialog.paoIsValid() || !this.IsInputEnabled()) {
 			return;
 		}
-		int x = this.paoCaptionLocationInSceneX;
-		int y = this.paoCaptionLocationInSceneY;
+		int x = this.pointerSceneX;
+		int y = this.pointerSceneY;
 		Term caption = null;
 		SceneLabel label = scene.__241(x, y, true);
-		SceneObj sceneObj = (label == null) ? scene.__239(x, y, this._225 == null) : null;
+		SceneObj sceneObj = (label == null) ? scene.__239(x, y, this.heldObject == null) : null;
 		SceneDoor door = scene.__242(x, y);
 		if (label != null) {
 			caption = label.paoCaption;
@@ -798,16 +798,16 @@ public class Game {
 		if (caption == null || caption.paoText().Length == 0) {
 			return;
 		}
-		Point size = this.paoShowCaption().GetTextSize(caption.paoText());
-		this.paoShowCaption().paoFormatText(caption.paoText(), this.paoPlayersCaptionLocationInSceneX - size.x / 2, this.paoPlayersCaptionLocationInSceneY - this.paoInventoryCellHeight / 2 - size.y, Color.white, 1f);
+		Point size = this.GetFont().GetTextSize(caption.paoText());
+		this.GetFont().paoFormatText(caption.paoText(), this.pointerX - size.x / 2, this.pointerY - this.inventoryCellHeight / 2 - size.y, Color.white, 1f);
 	}
 	// Pause: every sound playing is paused, and resumed with the game; Update leaves them alone meanwhile.
-	public void paoOpenFile75(bool pause) {
+	public void SetPause(bool pause) {
 		this.m_pause = pause;
-		List<Sound> sounds = new List<Sound>(this._259);
+		List<Sound> sounds = new List<Sound>(this.playingSfx);
 		sounds.Add(this.songSoundtrack);
 		sounds.Add(this.ambientNoiseSoundtrack);
-		sounds.Add(this._260);
+		sounds.Add(this.voiceSoundtrack);
 		sounds.Add(this.cinematicPlayer.m_sound);
 		for (int i = 0; i < sounds.Count; i++) {
 			if (sounds[i] != null && sounds[i].audioSource != null) {
@@ -820,187 +820,187 @@ public class Game {
 		}
 	}
 
-	public Shader paoOpenFile10(SHADER shader) {
-		return this.paoShaderArray[(int)shader];
+	public Shader GetShader(SHADER shader) {
+		return this.m_shaders[(int)shader];
 	}
-	public string paoOpenFile12() {
-		return this._182[this._210];
+	public string GetTextLanguageName() {
+		return this.languages[this.textLanguage];
 	}
-	public string paoOpenFile14() {
-		return this._182[this._211];
+	public string GetVoiceLanguageName() {
+		return this.languages[this.voiceLanguage];
 	}
-	public string paoOpenFile15() {
+	public string GetSubtitleModeText() {
 		Term[] names = { Localization.term28, Localization.term29, Localization.term30, Localization.term31 };
-		return names[(int)this._212].paoText();
+		return names[(int)this.subtitleMode].paoText();
 	}
-	public string paoOpenFile16() {
-		return ((this._218 == QUALITY.HIGH) ? Localization.term32 : Localization.term33).paoText();
+	public string GetQualityText() {
+		return ((this.quality == QUALITY.HIGH) ? Localization.term32 : Localization.term33).paoText();
 	}
-	public bool paoOpenFile17() {
-		return this._218 == QUALITY.HIGH;
+	public bool IsHighQuality() {
+		return this.quality == QUALITY.HIGH;
 	}
-	// Text size: _216 0..9 gives 0.5..1.4.
-	public void paoOpenFile19() {
-		this.latinFont.m_fontSize = 0.5f + 0.1f * this._216;
+	// Text size: textSize 0..9 gives 0.5..1.4.
+	public void ApplyTextSize() {
+		this.latinFont.m_fontSize = 0.5f + 0.1f * this.textSize;
 	}
-	// Cell size: _217 0..5 gives 6/60..11/60 of the screen height.
-	public void paoOpenFile20() {
-		this.paoInventoryCellWidth = this.paoScreenArea.height * (6 + this._217) / 60;
-		this.paoInventoryCellHeight = this.paoInventoryCellWidth;
+	// Cell size: interfaceSize 0..5 gives 6/60..11/60 of the screen height.
+	public void ApplyInterfaceSize() {
+		this.inventoryCellWidth = this.screenArea.height * (6 + this.interfaceSize) / 60;
+		this.inventoryCellHeight = this.inventoryCellWidth;
 	}
 	// Lays out the screen area (the height stays, the width follows the display), the cells and the
 	// scenes. At start (init) it also applies quality, text size and cell size.
-	public void paoOpenFile21(bool init) {
+	public void UpdateLayout(bool init) {
 		if (init) {
-			Application.targetFrameRate = (this._218 == QUALITY.HIGH) ? G.FRAME_RATE_HIGH : G.FRAME_RATE_LOW;
-			QualitySettings.vSyncCount = (this._218 == QUALITY.HIGH) ? 1 : 0;
-			this.paoOpenFile19();
-			this.paoOpenFile20();
+			Application.targetFrameRate = (this.quality == QUALITY.HIGH) ? G.FRAME_RATE_HIGH : G.FRAME_RATE_LOW;
+			QualitySettings.vSyncCount = (this.quality == QUALITY.HIGH) ? 1 : 0;
+			this.ApplyTextSize();
+			this.ApplyInterfaceSize();
 		}
-		if (this._219 != -1) {
-			string[] size = this.paoScreenResolutionArray[this._219].Split('x');
-			Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), this._220);
-		} else if (this._220 != Screen.fullScreen) {
-			Screen.SetResolution(Screen.width, Screen.height, this._220);
+		if (this.resolutionIndex != -1) {
+			string[] size = this.screenResolutions[this.resolutionIndex].Split('x');
+			Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), this.isFullScreen);
+		} else if (this.isFullScreen != Screen.fullScreen) {
+			Screen.SetResolution(Screen.width, Screen.height, this.isFullScreen);
 		}
-		this.paoScreenArea.width = (int)Math.Round(this.paoScreenArea.height * Screen.width / (double)Screen.height);
+		this.screenArea.width = (int)Math.Round(this.screenArea.height * Screen.width / (double)Screen.height);
 		G.InitScreen(Screen.width, Screen.height, Screen.fullScreen);
 		this.screenRatio = G.viewRatio;
 		// Bottom strip: [0] left arrow, [1..N] items, [N+1] right arrow, other players' portraits,
 		// menu cell at the right end; the bar toggle cell sits at the top right.
-		int w = this.paoInventoryCellWidth;
-		int h = this.paoInventoryCellHeight;
-		int portraits = Math.Max(this.paoPlayerArray.Length - 1, 0);
-		this.paoNumPlayers = Math.Max(this.paoScreenArea.width / w - 3 - portraits, 1);
-		this.paoInventoryCells = new Rectangle[this.paoNumPlayers + 4 + portraits];
-		int last = this.paoInventoryCells.Length - 1;
+		int w = this.inventoryCellWidth;
+		int h = this.inventoryCellHeight;
+		int portraits = Math.Max(this.playerArray.Length - 1, 0);
+		this.itemCellCount = Math.Max(this.screenArea.width / w - 3 - portraits, 1);
+		this.inventoryCells = new Rectangle[this.itemCellCount + 4 + portraits];
+		int last = this.inventoryCells.Length - 1;
 		for (int i = 0; i < last - 1; i++) {
-			this.paoInventoryCells[i] = new Rectangle(i * w, this.paoScreenArea.height - h, w, h);
+			this.inventoryCells[i] = new Rectangle(i * w, this.screenArea.height - h, w, h);
 		}
-		this.paoInventoryCells[last - 1] = new Rectangle(this.paoScreenArea.width - w, this.paoScreenArea.height - h, w, h);
-		this.paoInventoryCells[last] = new Rectangle(this.paoScreenArea.width - 10 - w, 10, w, h);
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i].paoOpenFile21();
+		this.inventoryCells[last - 1] = new Rectangle(this.screenArea.width - w, this.screenArea.height - h, w, h);
+		this.inventoryCells[last] = new Rectangle(this.screenArea.width - 10 - w, 10, w, h);
+		for (int i = 0; i < this.sceneArray.Length; i++) {
+			this.sceneArray[i].paoOpenFile21();
 		}
 	}
-	private string paoOptionsPath() {
+	private string OptionsPath() {
 		return Path.Combine(Application.persistentDataPath, "options.sav");
 	}
-	public void pao_writeOutOptions() {
-		// m_optionNewgame rose (Box.paoSetDone): the game as it is now is that chapter's start.
-		if (this.m_optionNewgame > this.m_chapterSaved) {
-			this.m_chapterSaved = this.m_optionNewgame;
-			this.paoSaveState(this.paoChapterPath(this.m_optionNewgame));
+	public void writeOutOptions() {
+		// m_lastUnlockedChapter rose (Box.paoSetDone): the game as it is now is that chapter's start.
+		if (this.m_lastUnlockedChapter > this.m_chapterSaved) {
+			this.m_chapterSaved = this.m_lastUnlockedChapter;
+			this.SaveState(this.ChapterPath(this.m_lastUnlockedChapter));
 		}
-		using (FileStream stream = File.Create(this.paoOptionsPath())) {
-			G.WriteByteInt(stream, this._210);
-			G.WriteByteInt(stream, this._211);
-			G.WriteByteInt(stream, (int)this._212);
+		using (FileStream stream = File.Create(this.OptionsPath())) {
+			G.WriteByteInt(stream, this.textLanguage);
+			G.WriteByteInt(stream, this.voiceLanguage);
+			G.WriteByteInt(stream, (int)this.subtitleMode);
 			G.WriteByteInt(stream, this.menuSoundsVolume);
 			G.WriteByteInt(stream, this.menuSongVolume);
 			G.WriteByteInt(stream, this.menuVoicesVolume);
 			G.WriteByteInt(stream, this.menuAmbientNoiseVolume);
-			G.WriteByteInt(stream, this._216);
-			G.WriteByteInt(stream, this._217);
-			G.WriteByteInt(stream, (int)this._218);
-			G.WriteFourBytes(stream, this._219);
-			G.WriteByteBool(stream, this._220);
-			G.WriteFourBytes(stream, this.m_optionNewgame);
+			G.WriteByteInt(stream, this.textSize);
+			G.WriteByteInt(stream, this.interfaceSize);
+			G.WriteByteInt(stream, (int)this.quality);
+			G.WriteFourBytes(stream, this.resolutionIndex);
+			G.WriteByteBool(stream, this.isFullScreen);
+			G.WriteFourBytes(stream, this.m_lastUnlockedChapter);
 		}
 	}
 	// A missing options file keeps the defaults.
-	public void paoReadOptions() {
-		Asset asset = G.LoadAsset(this.paoOptionsPath(), true);
+	public void ReadOptions() {
+		Asset asset = G.LoadAsset(this.OptionsPath(), true);
 		if (asset == null) {
 			return;
 		}
-		this._210 = asset.ReadDataByte();
-		this._211 = asset.ReadDataByte();
-		this._212 = (SUBTITLE)asset.ReadDataByte();
+		this.textLanguage = asset.ReadDataByte();
+		this.voiceLanguage = asset.ReadDataByte();
+		this.subtitleMode = (SUBTITLE)asset.ReadDataByte();
 		this.menuSoundsVolume = asset.ReadDataByte();
 		this.menuSongVolume = asset.ReadDataByte();
 		this.menuVoicesVolume = asset.ReadDataByte();
 		this.menuAmbientNoiseVolume = asset.ReadDataByte();
-		this._216 = asset.ReadDataByte();
-		this._217 = asset.ReadDataByte();
-		this._218 = (QUALITY)asset.ReadDataByte();
-		this._219 = asset.ReadDataInt32();
-		this._220 = asset.ReadDataBool();
-		this.m_optionNewgame = asset.ReadDataInt32();
-		this.m_chapterSaved = this.m_optionNewgame;
+		this.textSize = asset.ReadDataByte();
+		this.interfaceSize = asset.ReadDataByte();
+		this.quality = (QUALITY)asset.ReadDataByte();
+		this.resolutionIndex = asset.ReadDataInt32();
+		this.isFullScreen = asset.ReadDataBool();
+		this.m_lastUnlockedChapter = asset.ReadDataInt32();
+		this.m_chapterSaved = this.m_lastUnlockedChapter;
 		asset.Close();
 	}
 
-	public FontType paoShowCaption() {
+	public FontType GetFont() {
 		return this.latinFont;
 	}
 	public Player getActivePlayer() {
 		return this.m_activePlayer;
 	}
-	public Scene paoOpenFile47(string id) {
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			if (G.Compare(this.paoSceneArray[i].pao_identifier, id) == 0) {
-				return this.paoSceneArray[i];
+	public Scene FindScene(string id) {
+		for (int i = 0; i < this.sceneArray.Length; i++) {
+			if (G.Compare(this.sceneArray[i].pao_identifier, id) == 0) {
+				return this.sceneArray[i];
 			}
 		}
 		return null;
 	}
-	public Obj paoOpenFile48(string id) {
-		for (int i = 0; i < this.paoObjectArray.Length; i++) {
-			if (G.Compare(this.paoObjectArray[i].pao_identifier, id) == 0) {
-				return this.paoObjectArray[i];
+	public Obj FindObject(string id) {
+		for (int i = 0; i < this.objectArray.Length; i++) {
+			if (G.Compare(this.objectArray[i].pao_identifier, id) == 0) {
+				return this.objectArray[i];
 			}
 		}
 		return null;
 	}
-	public Cinematic paoOpenFile51(string id) {
-		for (int i = 0; i < this.paoCinematicArray.Length; i++) {
-			if (G.Compare(this.paoCinematicArray[i].pao_identifier, id) == 0) {
-				return this.paoCinematicArray[i];
+	public Cinematic FindCinematic(string id) {
+		for (int i = 0; i < this.cinematicArray.Length; i++) {
+			if (G.Compare(this.cinematicArray[i].pao_identifier, id) == 0) {
+				return this.cinematicArray[i];
 			}
 		}
 		return null;
 	}
-	public Effect paoOpenFile52(string id) {
+	public Effect FindEffect(string id) {
 		if (id == string.Empty) {
 			return null;
 		}
-		for (int i = 0; i < this.paoEffectArray.Length; i++) {
-			if (G.Compare(this.paoEffectArray[i].pao_identifier, id) == 0) {
-				return this.paoEffectArray[i];
+		for (int i = 0; i < this.effectArray.Length; i++) {
+			if (G.Compare(this.effectArray[i].pao_identifier, id) == 0) {
+				return this.effectArray[i];
 			}
 		}
 		return null;
 	}
-	public Variable paoOpenFile53(string name) {
-		for (int i = 0; i < this.paoVariableList.Count; i++) {
-			if (G.Compare(this.paoVariableList[i].name, name) == 0) {
-				return this.paoVariableList[i];
+	public Variable FindVariable(string name) {
+		for (int i = 0; i < this.variableList.Count; i++) {
+			if (G.Compare(this.variableList[i].name, name) == 0) {
+				return this.variableList[i];
 			}
 		}
 		return null;
 	}
-	public Scene paoOpenFile55() {
+	public Scene GetCurrentScene() {
 		return this.m_currentScene;
 	}
 	// "" is the current scene.
-	public SceneObj paoOpenFile62(string sceneId, string objId) {
-		Scene scene = (sceneId == string.Empty) ? this.m_currentScene : this.paoOpenFile47(sceneId);
+	public SceneObj FindSceneObject(string sceneId, string objId) {
+		Scene scene = (sceneId == string.Empty) ? this.m_currentScene : this.FindScene(sceneId);
 		return (scene == null) ? null : scene.paoOpenFile48(objId);
 	}
-	public bool paoOpenFile66(int id) {
-		Box box = this._196.paoFindBox(id);
+	public bool IsBoxDone(int id) {
+		Box box = this.scenario.paoFindBox(id);
 		return box != null && box.m_done;
 	}
-	// Portraits of the players other than the active one, from cell paoNumPlayers + 2 on.
-	public Player paoOpenFile68(int x, int y) {
-		int cell = this.paoNumPlayers + 2;
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			if (this.paoPlayerArray[i] == this.m_activePlayer) {
+	// Portraits of the players other than the active one, from cell itemCellCount + 2 on.
+	public Player FindPlayerAt(int x, int y) {
+		int cell = this.itemCellCount + 2;
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			if (this.playerArray[i] == this.m_activePlayer) {
 				continue;
 			}
-			if (this.paoInventoryCells[cell].__225(x, y)) {
-				return this.paoPlayerArray[i];
+			if (this.inventoryCells[cell].__225(x, y)) {
+				return this.playerArray[i];
 			}
 			cell++;
 		}
@@ -1008,8 +1008,8 @@ public class Game {
 	}
 
 	// The current scene's events first, then the object's, then the active player's (param1, "*").
-	private void paoFireEvent(int type, Obj obj, string param1, string param2, bool twice) {
-		Scene scene = this.paoOpenFile55();
+	private void FireEvent(int type, Obj obj, string param1, string param2, bool twice) {
+		Scene scene = this.GetCurrentScene();
 		bool found = scene != null && scene.__207(type, param1, param2, false, twice, null);
 		if (obj != null && obj.__207(type, param1, param2, found, twice)) {
 			found = true;
@@ -1018,49 +1018,49 @@ public class Game {
 			this.m_activePlayer.__207(type, param1, "*", false, false);
 		}
 	}
-	public void paoOpenFile69(Obj obj, SubObj subObj) {
-		this.paoFireEvent(UserEvent.SELECT, obj, obj.pao_identifier, (subObj == null) ? string.Empty : subObj.name, false);
+	public void FireSelectEvent(Obj obj, SubObj subObj) {
+		this.FireEvent(UserEvent.SELECT, obj, obj.pao_identifier, (subObj == null) ? string.Empty : subObj.name, false);
 	}
-	public void paoOpenFile70(Obj obj, SubObj subObj) {
-		this.paoFireEvent(UserEvent.SELECTEX, obj, obj.pao_identifier, (subObj == null) ? string.Empty : subObj.name, false);
+	public void FireSelectExEvent(Obj obj, SubObj subObj) {
+		this.FireEvent(UserEvent.SELECTEX, obj, obj.pao_identifier, (subObj == null) ? string.Empty : subObj.name, false);
 	}
-	public void paoOpenFile71(Obj objA, Obj objB, SubObj subObj, bool twice) {
-		this.paoFireEvent(UserEvent.USE, objB, objA.pao_identifier, objB.pao_identifier, twice);
+	public void FireUseEvent(Obj objA, Obj objB, SubObj subObj, bool twice) {
+		this.FireEvent(UserEvent.USE, objB, objA.pao_identifier, objB.pao_identifier, twice);
 	}
 	// Leaves the current scene (EXIT) and enters sceneId (ENTER, or ENTERSWITCH when bySwitch);
 	// "" leaves to no scene. Not immediate (a script's goToScene), the change waits for the start of
 	// the next frame, where no scene is being updated.
-	public void paoOpenFile58(string sceneId, bool immediate, bool bySwitch) {
+	public void GoToScene(string sceneId, bool immediate, bool bySwitch) {
 		if (!immediate) {
 			this.m_nextSceneId = sceneId;
 			return;
 		}
-		Scene next = this.paoOpenFile47(sceneId);
+		Scene next = this.FindScene(sceneId);
 		if (this.m_currentScene != null) {
-			this.paoFireEvent(UserEvent.EXIT, null, this.m_currentScene.pao_identifier, string.Empty, false);
+			this.FireEvent(UserEvent.EXIT, null, this.m_currentScene.pao_identifier, string.Empty, false);
 			this.m_currentScene.paoDestroySprite(next);
 		}
 		this.m_currentScene = next;
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i]._395 = null;
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			this.playerArray[i]._395 = null;
 		}
 		if (next == null) {
 			return;
 		}
 		next.paoOpenFile21();
 		next.paoRead();
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i]._395 = next.paoOpenFile48(this.paoPlayerArray[i].pao_currentObject);
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			this.playerArray[i]._395 = next.paoOpenFile48(this.playerArray[i].pao_currentObject);
 		}
-		this.paoFireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.pao_identifier, string.Empty, false);
+		this.FireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.pao_identifier, string.Empty, false);
 	}
 	// Makes playerId active. The previous player stops, its scene and position kept; the new player
 	// goes back to the scene and position where it was left.
-	public void paoOpenFile59(string playerId) {
+	public void SetActivePlayer(string playerId) {
 		Player next = null;
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			if (G.Compare(this.paoPlayerArray[i].pao_identifier, playerId) == 0) {
-				next = this.paoPlayerArray[i];
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			if (G.Compare(this.playerArray[i].pao_identifier, playerId) == 0) {
+				next = this.playerArray[i];
 				break;
 			}
 		}
@@ -1076,11 +1076,11 @@ public class Game {
 				previous.m_lastX1K = previous._395._542;
 				previous.m_lastY1K = previous._395._543;
 			}
-			this.paoFireEvent(UserEvent.SWITCH, null, next.pao_identifier, string.Empty, false);
+			this.FireEvent(UserEvent.SWITCH, null, next.pao_identifier, string.Empty, false);
 		}
 		this.m_activePlayer = next;
 		if (switched && next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
-			this.paoOpenFile58(next.m_lastScene.pao_identifier, true, true);
+			this.GoToScene(next.m_lastScene.pao_identifier, true, true);
 		} else if (this.m_currentScene != null) {
 			next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
 		}
@@ -1095,18 +1095,18 @@ public class Game {
 		}
 		this.m_currentScene.__255();
 	}
-	public void paoOpenFile61(string sceneId, string objId, bool visible) {
-		SceneObj sceneObj = this.paoOpenFile62(sceneId, objId);
+	public void SetObjectVisible(string sceneId, string objId, bool visible) {
+		SceneObj sceneObj = this.FindSceneObject(sceneId, objId);
 		if (sceneObj != null) {
 			sceneObj._499 = visible ? 1 : 0;
 		}
 	}
 	// Starts dialog at sentenceId (0 = its root) after running its start script.
-	public void paoOpenFile63(string dialog, int sentenceId) {
+	public void StartDialog(string dialog, int sentenceId) {
 		Dialog found = null;
-		for (int i = 0; i < this.paoDialogArray.Length; i++) {
-			if (G.Compare(this.paoDialogArray[i].pao_identifier, dialog) == 0) {
-				found = this.paoDialogArray[i];
+		for (int i = 0; i < this.dialogArray.Length; i++) {
+			if (G.Compare(this.dialogArray[i].pao_identifier, dialog) == 0) {
+				found = this.dialogArray[i];
 				break;
 			}
 		}
@@ -1117,17 +1117,17 @@ public class Game {
 		if (sentence == null) {
 			return;
 		}
-		this._207.Quit();
-		this._207.dialog = found;
-		this._207.currentSentence = sentence;
-		this._207.dialogGeneration++;
+		this.menuDialog.Quit();
+		this.menuDialog.dialog = found;
+		this.menuDialog.currentSentence = sentence;
+		this.menuDialog.dialogGeneration++;
 		found.m_gotScript.__301();
-		this._207.Next(sentence, false, true);
+		this.menuDialog.Next(sentence, false, true);
 	}
-	public void paoOpenFile43() {
+	public void StopVoice() {
 		this.m_voiceSound.Stop();
 	}
-	public void paoOpenFile44(string voice) {
+	public void PlayVoice(string voice) {
 		this.m_voiceSound.Stop();
 		if (voice != string.Empty) {
 			this.m_voiceSound.name = voice;
@@ -1135,87 +1135,87 @@ public class Game {
 		}
 	}
 	// End of a cinematic box: CINEMATIC event, then the scene music again if a song replaced it.
-	public void paoOpenFile73(string data) {
-		this.paoFireEvent(UserEvent.CINEMATIC, null, data, string.Empty, false);
-		Scene scene = this.paoOpenFile55();
-		if (scene != null && scene.soundtrack != string.Empty && this._262 == null) {
-			this._258.name = scene.soundtrack;
-			this._258.Play(1f);
-			this._262 = this._258;
+	public void OnCinematicEnd(string data) {
+		this.FireEvent(UserEvent.CINEMATIC, null, data, string.Empty, false);
+		Scene scene = this.GetCurrentScene();
+		if (scene != null && scene.soundtrack != string.Empty && this.sceneSoundtrack == null) {
+			this.musicSound.name = scene.soundtrack;
+			this.musicSound.Play(1f);
+			this.sceneSoundtrack = this.musicSound;
 		}
 	}
 	// New game from the game: everything back to its start state; the scenario restarts at box 0.
-	public void paoOpenFile32() {
+	public void Reset() {
 		this.cinematicPlayer.Stop();
-		this._207.paoSubCaption();
+		this.menuDialog.paoSubCaption();
 		this.m_currentScene = null;
 		this.doStopSong();
-		this.paoStopAmbientNoise(0f);
+		this.StopAmbientNoise(0f);
 		this.m_voiceSound.Stop();
-		List<Sound> sounds = new List<Sound>(this._259);
+		List<Sound> sounds = new List<Sound>(this.playingSfx);
 		for (int i = 0; i < sounds.Count; i++) {
 			sounds[i].Stop();
 		}
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i].paoSubCaption();
+		for (int i = 0; i < this.sceneArray.Length; i++) {
+			this.sceneArray[i].paoSubCaption();
 		}
-		for (int i = 0; i < this.paoObjectArray.Length; i++) {
-			this.paoObjectArray[i].paoSubCaption();
+		for (int i = 0; i < this.objectArray.Length; i++) {
+			this.objectArray[i].paoSubCaption();
 		}
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i].paoSubCaption();
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			this.playerArray[i].paoSubCaption();
 		}
-		for (int i = 0; i < this.paoDialogArray.Length; i++) {
-			this.paoDialogArray[i].paoSubCaption();
+		for (int i = 0; i < this.dialogArray.Length; i++) {
+			this.dialogArray[i].paoSubCaption();
 		}
-		this.paoVariableList.Clear();
+		this.variableList.Clear();
 		this.m_activePlayer = null;
-		this._225 = null;
+		this.heldObject = null;
 		this.isInventoryItemBarVisible = false;
-		this._221 = false;
-		this._229 = false;
-		this._230 = false;
-		this._231 = false;
-		this._196.paoSubCaption();
+		this.isGameOver = false;
+		this.isSaveDisabled = false;
+		this.isInventoryDisabled = false;
+		this.isInputBlocked = false;
+		this.scenario.paoSubCaption();
 	}
-	public void paoOpenFile35(string text) {
+	public void Log(string text) {
 		Debug.Log(text);
 	}
 	// Opens the main menu from the game.
-	public void paoOpenFile36(bool open) {
-		if (open && !this._206.paoIsValid()) {
-			this._225 = null;
+	public void OpenMenu(bool open) {
+		if (open && !this.menuGame.paoIsValid()) {
+			this.heldObject = null;
 			this.isInventoryItemBarVisible = false;
-			this._206.paoOpenFile(MenuGame.ID_MAIN, false, this._229, false);
+			this.menuGame.paoOpenFile(MenuGame.ID_MAIN, false, this.isSaveDisabled, false);
 		}
 	}
-	public bool paoOpenFile37() {
-		return !this._231;
+	public bool IsInputEnabled() {
+		return !this.isInputBlocked;
 	}
-	public bool paoOpenFile38() {
+	public bool IsSkipBlocked() {
 		return false;
 	}
 
-	// Songs and scene soundtracks share the looping music channel _258.
+	// Songs and scene soundtracks share the looping music channel musicSound.
 	public void doPlaySong(string name, float volume) {
-		this._258.name = name;
-		this._258.Play(volume);
-		this._262 = null;
+		this.musicSound.name = name;
+		this.musicSound.Play(volume);
+		this.sceneSoundtrack = null;
 	}
 	public void doStopSong() {
-		this._258.Stop();
-		this._262 = null;
+		this.musicSound.Stop();
+		this.sceneSoundtrack = null;
 	}
-	public bool pao_isMusicOn() {
+	public bool isMusicOn() {
 		return this.songSoundtrack != null;
 	}
-	public void paoPlayAmbientNoise(string name, float volume) {
+	public void PlayAmbientNoise(string name, float volume) {
 		this.m_ambientFadeSeconds = 0f;
 		this.m_ambientSound.name = name;
 		this.m_ambientSound.Play(volume);
 	}
 	// Fades the ambient noise out over seconds (advanced in Update); 0 stops it now.
-	public void paoStopAmbientNoise(float seconds) {
+	public void StopAmbientNoise(float seconds) {
 		if (seconds <= 0f) {
 			this.m_ambientFadeSeconds = 0f;
 			this.m_ambientSound.Stop();
@@ -1228,37 +1228,37 @@ public class Game {
 
 	// Save layout (raw, G's writers): s time stamp, i32 length of the rest (G.IsSaveValid refuses
 	// a file of another length), s scene id, s active player id, i16 variables, n x (s name,
-	// s value), bool _229, bool _230, then Scenario, every Obj, Scene (with its SceneObjs), Player
+	// s value), bool isSaveDisabled, bool isInventoryDisabled, then Scenario, every Obj, Scene (with its SceneObjs), Player
 	// and Dialog in their array order. A chapter start is the same layout in chapter<n>.sav.
-	public void pao_save(int slot) {
-		this.paoSaveState(G.SaveFilePath(slot));
+	public void Save(int slot) {
+		this.SaveState(G.SaveFilePath(slot));
 	}
-	private string paoChapterPath(int chapter) {
+	private string ChapterPath(int chapter) {
 		return Path.Combine(Application.persistentDataPath, "chapter" + chapter + ".sav");
 	}
-	private void paoSaveState(string path) {
+	private void SaveState(string path) {
 		MemoryStream body = new MemoryStream();
 		G.WriteString(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.pao_identifier);
 		G.WriteString(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.pao_identifier);
-		G.WriteTwoBytes(body, this.paoVariableList.Count);
-		for (int i = 0; i < this.paoVariableList.Count; i++) {
-			G.WriteString(body, this.paoVariableList[i].name);
-			G.WriteString(body, this.paoVariableList[i].value);
+		G.WriteTwoBytes(body, this.variableList.Count);
+		for (int i = 0; i < this.variableList.Count; i++) {
+			G.WriteString(body, this.variableList[i].name);
+			G.WriteString(body, this.variableList[i].value);
 		}
-		G.WriteByteBool(body, this._229);
-		G.WriteByteBool(body, this._230);
-		this._196.pao_save(body);
-		for (int i = 0; i < this.paoObjectArray.Length; i++) {
-			this.paoObjectArray[i].pao_save(body);
+		G.WriteByteBool(body, this.isSaveDisabled);
+		G.WriteByteBool(body, this.isInventoryDisabled);
+		this.scenario.pao_save(body);
+		for (int i = 0; i < this.objectArray.Length; i++) {
+			this.objectArray[i].pao_save(body);
 		}
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i].pao_save(body);
+		for (int i = 0; i < this.sceneArray.Length; i++) {
+			this.sceneArray[i].pao_save(body);
 		}
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i].pao_save(body);
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			this.playerArray[i].pao_save(body);
 		}
-		for (int i = 0; i < this.paoDialogArray.Length; i++) {
-			this.paoDialogArray[i].pao_save(body);
+		for (int i = 0; i < this.dialogArray.Length; i++) {
+			this.dialogArray[i].pao_save(body);
 		}
 		using (FileStream stream = File.Create(path)) {
 			G.WriteString(stream, DateTime.Now.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture));
@@ -1268,9 +1268,9 @@ public class Game {
 	}
 	// Loads save slot n, or chapter n's start: a new game's reset, the saved state over it, then the
 	// saved scene entered again (ENTER) and LOAD fired.
-	public void __32(int n, bool chapter) {
-		Asset asset = G.LoadAsset(chapter ? this.paoChapterPath(n) : G.SaveFilePath(n), true);
-		this.paoOpenFile32();
+	public void Load(int n, bool chapter) {
+		Asset asset = G.LoadAsset(chapter ? this.ChapterPath(n) : G.SaveFilePath(n), true);
+		this.Reset();
 		asset.ReadDataString();
 		asset.ReadDataInt32();
 		string scene = asset.ReadDataString();
@@ -1280,26 +1280,26 @@ public class Game {
 			Variable variable = new Variable();
 			variable.name = asset.ReadDataString();
 			variable.value = asset.ReadDataString();
-			this.paoVariableList.Add(variable);
+			this.variableList.Add(variable);
 		}
-		this._229 = asset.ReadDataBool();
-		this._230 = asset.ReadDataBool();
-		this._196.paoLoad(asset);
-		for (int i = 0; i < this.paoObjectArray.Length; i++) {
-			this.paoObjectArray[i].__32(asset);
+		this.isSaveDisabled = asset.ReadDataBool();
+		this.isInventoryDisabled = asset.ReadDataBool();
+		this.scenario.paoLoad(asset);
+		for (int i = 0; i < this.objectArray.Length; i++) {
+			this.objectArray[i].__32(asset);
 		}
-		for (int i = 0; i < this.paoSceneArray.Length; i++) {
-			this.paoSceneArray[i].__32(asset);
+		for (int i = 0; i < this.sceneArray.Length; i++) {
+			this.sceneArray[i].__32(asset);
 		}
-		for (int i = 0; i < this.paoPlayerArray.Length; i++) {
-			this.paoPlayerArray[i].__32(asset);
+		for (int i = 0; i < this.playerArray.Length; i++) {
+			this.playerArray[i].__32(asset);
 		}
-		for (int i = 0; i < this.paoDialogArray.Length; i++) {
-			this.paoDialogArray[i].Load(asset);
+		for (int i = 0; i < this.dialogArray.Length; i++) {
+			this.dialogArray[i].Load(asset);
 		}
 		asset.Close();
-		this.paoOpenFile59(player);
-		this.paoOpenFile58(scene, true, false);
-		this.paoFireEvent(UserEvent.LOAD, null, scene, string.Empty, false);
+		this.SetActivePlayer(player);
+		this.GoToScene(scene, true, false);
+		this.FireEvent(UserEvent.LOAD, null, scene, string.Empty, false);
 	}
 }

@@ -118,7 +118,7 @@ public class Goal
 
 	public void paoOpenFile83()
 	{
-		Scene currentScene = G.gameReference.paoOpenFile55();
+		Scene currentScene = G.gameReference.GetCurrentScene();
 		if (currentScene != null)
 			currentScene.paoOpenFile83(this);
 	}

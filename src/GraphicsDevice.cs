@@ -40,8 +40,8 @@ public class GraphicsDevice
 		}
 		else
 		{
-			screenWidth = G.gameReference.paoScreenArea.width;
-			screenHeight = G.gameReference.paoScreenArea.height;
+			screenWidth = G.gameReference.screenArea.width;
+			screenHeight = G.gameReference.screenArea.height;
 		}
 
 		w = (rc.width / screenWidth) * G.viewRatio * 2;
@@ -57,12 +57,12 @@ public class GraphicsDevice
 
 	public void paoOpenFile88(Rectangle rc)
 	{
-		float w = ((float)rc.width / 10f / G.gameReference.paoScreenArea.width) * G.viewRatio * 2;
-		float h = ((float)rc.height / 10f / G.gameReference.paoScreenArea.height) * 2;
+		float w = ((float)rc.width / 10f / G.gameReference.screenArea.width) * G.viewRatio * 2;
+		float h = ((float)rc.height / 10f / G.gameReference.screenArea.height) * 2;
 
 		Vector3 position = new Vector3();
-		position.x = ((float)rc.x / 10f / G.gameReference.paoScreenArea.width * 2f - 1f) * G.viewRatio;
-		position.y = (float)-rc.y / 10f / G.gameReference.paoScreenArea.height * 2f + 1f;
+		position.x = ((float)rc.x / 10f / G.gameReference.screenArea.width * 2f - 1f) * G.viewRatio;
+		position.y = (float)-rc.y / 10f / G.gameReference.screenArea.height * 2f + 1f;
 		position.z = 0;
 
 		pao4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
@@ -165,7 +165,7 @@ public class GraphicsDevice
 	{
 		paoOpenFile86(G.viewportRect);
 
-		RenderTexture old = G.SetNewRenderTarget(G.gameReference.paoTextureRender);
+		RenderTexture old = G.SetNewRenderTarget(G.gameReference.previousRenderTarget);
 		G.ClearBlack();
 
 		G.m_materialOpaque.mainTexture = old;
@@ -188,10 +188,10 @@ public class GraphicsDevice
 
 	public void paoOpenFile92(Texture texture, Effect fx)
 	{
-		paoSetup4x4Transform(G.gameReference.paoScreenArea);
+		paoSetup4x4Transform(G.gameReference.screenArea);
 
 		// bind texture
-		fx.paoFormatText(texture, G.gameReference.paoScreenArea, false);
+		fx.paoFormatText(texture, G.gameReference.screenArea, false);
 	}
 
 	public void DrawSprite(Material material, Rectangle rc, float opacity = 1f)

@@ -57,7 +57,7 @@ public class InputManager
 
 			if (_278)
 			{
-				if (!isDown && (G.gameReference._24 - _279) > 0.1f)
+				if (!isDown && (G.gameReference.elapsedTime - _279) > 0.1f)
 				{
 					_278 = false;
 					_279 = 0;
@@ -66,15 +66,15 @@ public class InputManager
 			else if (isDown)
 			{
 				_278 = true;
-				_279 = G.gameReference._24;
+				_279 = G.gameReference.elapsedTime;
 				isLeftButtonPressed = true;
 			}
 
-			if (G.gameReference._181)
+			if (G.gameReference.isDeveloperMode)
 			{
-				if (G.gameReference._207.paoIsValid())
+				if (G.gameReference.menuDialog.paoIsValid())
 				{
-					if (G.gameReference._207.speaker != null)
+					if (G.gameReference.menuDialog.speaker != null)
 					{
 						if (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X))
 						{
@@ -88,15 +88,15 @@ public class InputManager
 		{
 			if (Input.touchCount >= 4)
 			{
-				G.gameReference.paoOpenFile36(true);
+				G.gameReference.OpenMenu(true);
 				return;
 			}
 
-			if (G.gameReference._181)
+			if (G.gameReference.isDeveloperMode)
 			{
-				if (G.gameReference._207.paoIsValid())
+				if (G.gameReference.menuDialog.paoIsValid())
 				{
-					if (G.gameReference._207.speaker != null)
+					if (G.gameReference.menuDialog.speaker != null)
 					{
 						if (Input.touchCount == 3)
 						{
@@ -111,7 +111,7 @@ public class InputManager
 				if (m_isSecondDownTime == 0)
 				{
 					isTouchSecond = true;
-					m_isSecondDownTime = G.gameReference._24;
+					m_isSecondDownTime = G.gameReference.elapsedTime;
 				}
 			}
 			else
@@ -139,7 +139,7 @@ public class InputManager
 					if (!_278)
 					{
 						_278 = true;
-						_279 = G.gameReference._24;
+						_279 = G.gameReference.elapsedTime;
 					}
 					break;
 				default:
@@ -162,7 +162,7 @@ public class InputManager
 
 			if (m_isRightDown)	// released
 			{
-				if (!isDown && (G.gameReference._24 - m_isRightDownTime) > 0.1f)
+				if (!isDown && (G.gameReference.elapsedTime - m_isRightDownTime) > 0.1f)
 				{
 					m_isRightDown = false;
 					m_isRightDownTime = 0;
@@ -171,7 +171,7 @@ public class InputManager
 			else if (isDown)	// pressed
 			{
 				m_isRightDown = true;
-				m_isRightDownTime = G.gameReference._24;
+				m_isRightDownTime = G.gameReference.elapsedTime;
 				isRightButtonPressed = true;
 			}
 		}
@@ -183,7 +183,7 @@ public class InputManager
 
 			if (m_isMiddleDown)	// released
 			{
-				if (!isDown && (G.gameReference._24 - m_isMiddleDownTime) > 0.1f)
+				if (!isDown && (G.gameReference.elapsedTime - m_isMiddleDownTime) > 0.1f)
 				{
 					m_isMiddleDown = false;
 					m_isMiddleDownTime = 0;
@@ -192,17 +192,17 @@ public class InputManager
 			else if (isDown)
 			{
 				m_isMiddleDown = true;
-				m_isMiddleDownTime = G.gameReference._24;
+				m_isMiddleDownTime = G.gameReference.elapsedTime;
 				isMiddleButtonPressed = true;
 			}
 		}
 
-		Scene currentScene = G.gameReference.paoOpenFile55();
+		Scene currentScene = G.gameReference.GetCurrentScene();
 
 		if (!G.m_isTouchMode)
 		{
-			_276 = (int)((float)Input.mousePosition.x / (float)G.screenView.width * G.gameReference.paoScreenArea.width);
-			_277 = G.gameReference.paoScreenArea.height - (int)((float)Input.mousePosition.y / (float)G.screenView.height * G.gameReference.paoScreenArea.height);
+			_276 = (int)((float)Input.mousePosition.x / (float)G.screenView.width * G.gameReference.screenArea.width);
+			_277 = G.gameReference.screenArea.height - (int)((float)Input.mousePosition.y / (float)G.screenView.height * G.gameReference.screenArea.height);
 
 			if (currentScene == null)
 			{
@@ -217,8 +217,8 @@ public class InputManager
 		}
 		else if (Input.touchCount > 0)
 		{
-			_276 = (int)((float)Input.touches[0].position.x / (float)G.screenView.width * G.gameReference.paoScreenArea.width);
-			_277 = G.gameReference.paoScreenArea.height - (int)((float)Input.touches[0].position.y / (float)G.screenView.height * G.gameReference.paoScreenArea.height);
+			_276 = (int)((float)Input.touches[0].position.x / (float)G.screenView.width * G.gameReference.screenArea.width);
+			_277 = G.gameReference.screenArea.height - (int)((float)Input.touches[0].position.y / (float)G.screenView.height * G.gameReference.screenArea.height);
 
 			if (currentScene == null)
 			{
@@ -241,17 +241,17 @@ public class InputManager
 		}
 
 		// update mouse cursor
-		G.gameReference.paoPlayersCaptionLocationInSceneX = _276;
-		G.gameReference.paoPlayersCaptionLocationInSceneY = _277;
-		G.gameReference.paoCaptionLocationInSceneX = x;
-		G.gameReference.paoCaptionLocationInSceneY = y;
-		G.gameReference.paoCursorSprite.Set(_276 - G.gameReference.paoInventoryCellWidth / 2, _277 - G.gameReference.paoInventoryCellHeight / 2, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
-		if (G.gameReference._225 != null)
+		G.gameReference.pointerX = _276;
+		G.gameReference.pointerY = _277;
+		G.gameReference.pointerSceneX = x;
+		G.gameReference.pointerSceneY = y;
+		G.gameReference.cursorSprite.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+		if (G.gameReference.heldObject != null)
 		{
-			G.gameReference._225._363.Set(_276 - G.gameReference.paoInventoryCellWidth / 2, _277 - G.gameReference.paoInventoryCellHeight / 2, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
+			G.gameReference.heldObject._363.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 
-			if (G.gameReference._225._364 != null)
-				G.gameReference._225._364.Set(_276 - G.gameReference.paoInventoryCellWidth / 2, _277 - G.gameReference.paoInventoryCellHeight / 2, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
+			if (G.gameReference.heldObject._364 != null)
+				G.gameReference.heldObject._364.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 		}
 
 		if (isLeftButtonPressed || isTouchDown || isTouchMove || isTouchSecond || isMiddleButtonPressed)
@@ -265,8 +265,8 @@ public class InputManager
 
 		if (isShortcutActivated)
 		{
-			G.gameReference._207.speaker.__292();
-			G.gameReference._207.scrollingChoice = -1;
+			G.gameReference.menuDialog.speaker.__292();
+			G.gameReference.menuDialog.scrollingChoice = -1;
 		}
 	}
 
@@ -278,32 +278,32 @@ public class InputManager
 			return;
 		if (G.gameReference.cinematicPlayer.paoIsValid())
 		{
-			if (!toIgnore && !G.gameReference.paoOpenFile38() && G.gameReference.cinematicPlayer.m_cinematic._6)
+			if (!toIgnore && !G.gameReference.IsSkipBlocked() && G.gameReference.cinematicPlayer.m_cinematic._6)
 				G.gameReference.cinematicPlayer.Finish();
 			
 			return;
 		}
 
-		if (G.gameReference._206.paoIsValid())
+		if (G.gameReference.menuGame.paoIsValid())
 		{
 			if (!toIgnore)
-				G.gameReference._206.pao_processUserInput(_276, _277);
+				G.gameReference.menuGame.pao_processUserInput(_276, _277);
 			
 			return;
 		}
 		
-		if (G.gameReference._207.paoIsValid())
+		if (G.gameReference.menuDialog.paoIsValid())
 		{
 			if (!toIgnore)
-				G.gameReference._207.pao_processUserInput(_276, _277);
+				G.gameReference.menuDialog.pao_processUserInput(_276, _277);
 			
 			return;
 		}
 
-		if (!G.gameReference.paoOpenFile37())
+		if (!G.gameReference.IsInputEnabled())
 			return;
 
-		Scene currentScene = G.gameReference.paoOpenFile55();
+		Scene currentScene = G.gameReference.GetCurrentScene();
 		if (currentScene == null)
 			return;
 		
@@ -315,7 +315,7 @@ public class InputManager
 		// toggle inventory item bar with a second touch
 		if (isTouchSecond)
 		{
-			if (G.gameReference._225 != null) {
+			if (G.gameReference.heldObject != null) {
 				G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
 			}
 			
@@ -323,12 +323,12 @@ public class InputManager
 		}
 
 		// try to get inventory item bar
-		if (!G.gameReference._230 && _277 < G.gameReference.paoInventoryCellHeight
-		    && G.gameReference.paoInventoryCells[G.gameReference.paoInventoryCells.Length-1].__225(_276, _277))
+		if (!G.gameReference.isInventoryDisabled && _277 < G.gameReference.inventoryCellHeight
+		    && G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length-1].__225(_276, _277))
 		{
 			if (!toIgnore)
 				G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
-			else if (isTouchMove && G.gameReference._225 != null)
+			else if (isTouchMove && G.gameReference.heldObject != null)
 			{
 				G.gameReference.isInventoryItemBarVisible = false;
 			}
@@ -336,22 +336,22 @@ public class InputManager
 			return;
 		}
 
-		if (G.m_isTouchMode && isTouchMove && G.gameReference._225 != null
-		    && _277 > (G.gameReference.paoScreenArea.height - G.gameReference.paoInventoryCellHeight)
-		    && (G.gameReference.isInventoryItemBarVisible) && G.gameReference._24 - _280 > 0.5f)
+		if (G.m_isTouchMode && isTouchMove && G.gameReference.heldObject != null
+		    && _277 > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight)
+		    && (G.gameReference.isInventoryItemBarVisible) && G.gameReference.elapsedTime - _280 > 0.5f)
 		{
-			if (G.gameReference.paoInventoryCells[0].__225(_276, _277))
+			if (G.gameReference.inventoryCells[0].__225(_276, _277))
 			{
 				currentActivePlayer._324--;
 				currentActivePlayer.__218();
-				_280 = G.gameReference._24;
+				_280 = G.gameReference.elapsedTime;
 				return;
 			}
-			else if (G.gameReference.paoInventoryCells[G.gameReference.paoNumPlayers+1].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount+1].__225(_276, _277))
 			{
 				currentActivePlayer._324++;
 				currentActivePlayer.__218();
-				_280 = G.gameReference._24;
+				_280 = G.gameReference.elapsedTime;
 				return;
 			}
 		}
@@ -359,24 +359,24 @@ public class InputManager
 		if (isTouchMove)
 			return;
 
-		if (_277 > (G.gameReference.paoScreenArea.height - G.gameReference.paoInventoryCellHeight) && G.gameReference.isInventoryItemBarVisible)
+		if (_277 > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight) && G.gameReference.isInventoryItemBarVisible)
 		{					
 			Obj inventoryObj = currentActivePlayer.__219(_276, _277);
 			
 			if (inventoryObj != null)
 			{
-				if (G.gameReference._225 == null)
+				if (G.gameReference.heldObject == null)
 				{
-					G.gameReference._225 = inventoryObj;
+					G.gameReference.heldObject = inventoryObj;
 
-					G.gameReference._225._363.Set(0, 0, 0, 0);
-					if (G.gameReference._225._364 != null)
-						G.gameReference._225._364.Set(0, 0, 0, 0);
+					G.gameReference.heldObject._363.Set(0, 0, 0, 0);
+					if (G.gameReference.heldObject._364 != null)
+						G.gameReference.heldObject._364.Set(0, 0, 0, 0);
 				}
-				else if (!toIgnore && inventoryObj != G.gameReference._225)
+				else if (!toIgnore && inventoryObj != G.gameReference.heldObject)
 				{
 					G.gameReference.isInventoryItemBarVisible = false;
-					CallUseEvent(currentActivePlayer, G.gameReference._225, inventoryObj, null, null, true, null);
+					CallUseEvent(currentActivePlayer, G.gameReference.heldObject, inventoryObj, null, null, true, null);
 				}
 				
 				return;
@@ -384,35 +384,35 @@ public class InputManager
 			else if (isTouchDown)
 				return;
 			
-			Player player = G.gameReference.paoOpenFile68(_276, _277);
+			Player player = G.gameReference.FindPlayerAt(_276, _277);
 			
 			if (player != null)
 			{
-				if (G.gameReference._225 == null)
-					G.gameReference.paoOpenFile59(player.pao_identifier);
+				if (G.gameReference.heldObject == null)
+					G.gameReference.SetActivePlayer(player.pao_identifier);
 				else if (player.pao_currentObject != null)
-					CallUseEvent(currentActivePlayer, G.gameReference._225, player.pao_currentObject, null, null, false, null);
+					CallUseEvent(currentActivePlayer, G.gameReference.heldObject, player.pao_currentObject, null, null, false, null);
 				
 				return;
 			}
-			else if (G.gameReference.paoInventoryCells[G.gameReference.paoInventoryCells.Length-2].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length-2].__225(_276, _277))
 			{
-				G.gameReference._225 = null;
+				G.gameReference.heldObject = null;
 				G.gameReference.isInventoryItemBarVisible = false;
-				G.gameReference._206.paoOpenFile(1, false, G.gameReference._229, false);	// closes inventory
+				G.gameReference.menuGame.paoOpenFile(1, false, G.gameReference.isSaveDisabled, false);	// closes inventory
 			}
-			else if (G.gameReference.paoInventoryCells[0].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[0].__225(_276, _277))
 			{
 				if (G.m_isTouchMode)
-					G.gameReference._225 = null;
+					G.gameReference.heldObject = null;
 				currentActivePlayer._324--;
 				currentActivePlayer.__218();
 				return;
 			}
-			else if (G.gameReference.paoInventoryCells[G.gameReference.paoNumPlayers + 1].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount + 1].__225(_276, _277))
 			{
 				if (G.m_isTouchMode)
-					G.gameReference._225 = null;
+					G.gameReference.heldObject = null;
 				currentActivePlayer._324++;
 				currentActivePlayer.__218();
 				return;
@@ -420,11 +420,11 @@ public class InputManager
 			else if (G.m_isTouchMode)
 			{
 				// touch to drop item
-				for (int i = 0; i < G.gameReference.paoNumPlayers; ++i)
+				for (int i = 0; i < G.gameReference.itemCellCount; ++i)
 				{
-					if (G.gameReference.paoInventoryCells[i + 1].__225(_276, _277))
+					if (G.gameReference.inventoryCells[i + 1].__225(_276, _277))
 					{
-						G.gameReference._225 = null;
+						G.gameReference.heldObject = null;
 						break;
 					}
 				}
@@ -448,29 +448,29 @@ public class InputManager
 
 		if (labelTrg == null)
 		{
-			objTrg = currentScene.__239(x, y, G.gameReference._225 == null);
+			objTrg = currentScene.__239(x, y, G.gameReference.heldObject == null);
 			if (objTrg != null)
 			{
 				subObjTrg = currentScene.__240(objTrg, x, y);
 
 				if (objTrg == currentActivePlayer._395)
 				{
-					if (G.gameReference._225 != null)
+					if (G.gameReference.heldObject != null)
 					{
-						CallUseEvent(currentActivePlayer, G.gameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.gameReference.heldObject, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
 						m_approachingDoor = null;
 						return;
 					}
 				}
 				else
 				{
-					if (G.gameReference._225 == null)
+					if (G.gameReference.heldObject == null)
 					{
 						SceneCell cell = currentActivePlayer._395.__284(objTrg.pao_currentObject);
 						if (cell == null)
 						{
 							currentActivePlayer._395.__289(false);
-							G.gameReference.paoOpenFile69(objTrg.pao_currentObject, subObjTrg);
+							G.gameReference.FireSelectEvent(objTrg.pao_currentObject, subObjTrg);
 						}
 						else
 						{
@@ -479,7 +479,7 @@ public class InputManager
 							m._342 = currentActivePlayer;
 							m._395 = objTrg;
 							m.m_subObj = subObjTrg;
-							if (cell._463 == 0 || G.gameReference.paoOpenFile66(cell._463) == true)
+							if (cell._463 == 0 || G.gameReference.IsBoxDone(cell._463) == true)
 							{
 								m._44 = currentActivePlayer.pao_currentObject.__206(cell._464);
 								m._343 = cell._465;
@@ -491,7 +491,7 @@ public class InputManager
 					}
 					else
 					{
-						CallUseEvent(currentActivePlayer, G.gameReference._225, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.gameReference.heldObject, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
 					}
 					
 					m_approachingDoor = null;
@@ -505,7 +505,7 @@ public class InputManager
 		
 		if (labelTrg != null)
 		{
-			if (G.gameReference._225 == null)
+			if (G.gameReference.heldObject == null)
 			{
 				SceneCell cell = currentActivePlayer._395.__284(labelTrg);
 				
@@ -520,7 +520,7 @@ public class InputManager
 					m._342 = currentActivePlayer;
 					m._55 = 5;
 					m.m_label = labelTrg;
-					if (cell._467 == 0 || G.gameReference.paoOpenFile66(cell._467) == true)
+					if (cell._467 == 0 || G.gameReference.IsBoxDone(cell._467) == true)
 					{
 						m._44 = currentActivePlayer.pao_currentObject.__206(cell._468);
 						m._343 = cell._469;
@@ -532,15 +532,15 @@ public class InputManager
 			}
 			else
 			{
-				CallUseEvent(currentActivePlayer, G.gameReference._225, null, null, null, false, labelTrg);
+				CallUseEvent(currentActivePlayer, G.gameReference.heldObject, null, null, null, false, labelTrg);
 			}
 			
 			m_approachingDoor = null;
 			return;
 		}
-		else if (G.gameReference._225 != null)
+		else if (G.gameReference.heldObject != null)
 		{
-			G.gameReference._225 = null;
+			G.gameReference.heldObject = null;
 			
 			m_approachingDoor = null;
 			return;
@@ -564,7 +564,7 @@ public class InputManager
 				m._55 = 6;
 				m.m_door = door;
 				Debug.Log("message = " + door.paoCaption.GetLines()[0]);
-				if (0 == cell._471 || G.gameReference.paoOpenFile66(cell._471) == true)
+				if (0 == cell._471 || G.gameReference.IsBoxDone(cell._471) == true)
 				{
 					m._44 = currentActivePlayer.pao_currentObject.__206(cell._472);
 					m._343 = cell._473;
@@ -591,18 +591,18 @@ public class InputManager
 
 	void OnAltAction()
 	{
-		if (G.gameReference._207.paoIsValid() && G.gameReference._207.showingChoices)
+		if (G.gameReference.menuDialog.paoIsValid() && G.gameReference.menuDialog.showingChoices)
 		{
-			if (!G.gameReference._207.choiceRequired)
-				G.gameReference._207.Quit();
+			if (!G.gameReference.menuDialog.choiceRequired)
+				G.gameReference.menuDialog.Quit();
 			
 			return;
 		}
 
-		if (!G.gameReference.paoOpenFile37())
+		if (!G.gameReference.IsInputEnabled())
 			return;
 		
-		if (!G.gameReference._230)
+		if (!G.gameReference.isInventoryDisabled)
 			G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
 	}
 
@@ -617,13 +617,13 @@ public class InputManager
 		if (cell == null)
 		{
 			player._395.__289(false);
-			G.gameReference._225 = null;
+			G.gameReference.heldObject = null;
 			
 			if (objTrg != null)
-				G.gameReference.paoOpenFile71(objCursor, objTrg, subObjTrg, twice);
+				G.gameReference.FireUseEvent(objCursor, objTrg, subObjTrg, twice);
 			else
 			{
-				Scene currentScene = G.gameReference.paoOpenFile55();
+				Scene currentScene = G.gameReference.GetCurrentScene();
 				if (currentScene != null)
 					currentScene.__260(objCursor, labelTrg);
 			}
@@ -640,11 +640,11 @@ public class InputManager
 			m.m_label = labelTrg;
 			m.m_twice = twice;
 			
-			G.gameReference._225 = null;
+			G.gameReference.heldObject = null;
 			
 			if (objTrg == null)
 			{
-				if (cell._481 == 0 || G.gameReference.paoOpenFile66(cell._481) == true)
+				if (cell._481 == 0 || G.gameReference.IsBoxDone(cell._481) == true)
 				{
 					m._44 = player.pao_currentObject.__206(cell._482);
 					m._343 = cell._483;
@@ -652,7 +652,7 @@ public class InputManager
 			}
 			else
 			{
-				if (cell._476 == 0 || G.gameReference.paoOpenFile66(cell._476) == true)
+				if (cell._476 == 0 || G.gameReference.IsBoxDone(cell._476) == true)
 				{
 					m._44 = player.pao_currentObject.__206(cell._477);
 					m._343 = cell._478;

@@ -14,47 +14,47 @@ public class Instruction
 	public int __301()
 	{
 		Game game = G.gameReference;
-		Scene scene = game.paoOpenFile55();
+		Scene scene = game.GetCurrentScene();
 		string[] words = this.extraArrNames;
 		switch (this._561)
 		{
 		case "playAmbientNoise":
-			game.paoPlayAmbientNoise(words[0], Number(words[1]) / 100f);
+			game.PlayAmbientNoise(words[0], Number(words[1]) / 100f);
 			break;
 		case "stopAmbientNoise":
-			game.paoStopAmbientNoise(Number(words[0]));
+			game.StopAmbientNoise(Number(words[0]));
 			break;
 		case "goToScene":
-			game.paoOpenFile58(words[0], false, false);
+			game.GoToScene(words[0], false, false);
 			break;
 		case "setPlayer":
-			for (int i = 0; i < game.paoPlayerArray.Length; i++)
+			for (int i = 0; i < game.playerArray.Length; i++)
 			{
-				if (G.Compare(game.paoPlayerArray[i].pao_identifier, words[0]) == 0)
+				if (G.Compare(game.playerArray[i].pao_identifier, words[0]) == 0)
 				{
-					game.paoPlayerArray[i].pao_currentObject = game.paoOpenFile48(words[1]);
+					game.playerArray[i].pao_currentObject = game.FindObject(words[1]);
 					break;
 				}
 			}
-			game.paoOpenFile59(words[0]);
+			game.SetActivePlayer(words[0]);
 			break;
 		case "addItem":
-			game.getActivePlayer().__215(game.paoOpenFile48(words[0]));
+			game.getActivePlayer().__215(game.FindObject(words[0]));
 			break;
 		case "removeItem":
-			game.getActivePlayer().__216(game.paoOpenFile48(words[0]));
+			game.getActivePlayer().__216(game.FindObject(words[0]));
 			break;
 		case "showObject":
-			game.paoOpenFile61(string.Empty, words[0], true);
+			game.SetObjectVisible(string.Empty, words[0], true);
 			break;
 		case "hideObject":
-			game.paoOpenFile61(string.Empty, words[0], false);
+			game.SetObjectVisible(string.Empty, words[0], false);
 			break;
 		case "startDialog":
-			game.paoOpenFile63(words[0], words.Length > 1 ? int.Parse(words[1]) : 0);
+			game.StartDialog(words[0], words.Length > 1 ? int.Parse(words[1]) : 0);
 			break;
 		case "success":
-			game._196.paoSucceed(int.Parse(words[0]));
+			game.scenario.paoSucceed(int.Parse(words[0]));
 			break;
 		case "startGoal":
 			scene.__238(words[0]).paoOpenFile78(words.Length > 1 ? words[1] : string.Empty);
@@ -84,25 +84,25 @@ public class Instruction
 		}
 		case "setVariable":
 		{
-			Variable variable = game.paoOpenFile53(words[0]);
+			Variable variable = game.FindVariable(words[0]);
 			if (variable == null)
 			{
 				variable = new Variable();
 				variable.name = words[0];
-				game.paoVariableList.Add(variable);
+				game.variableList.Add(variable);
 			}
 			variable.value = words[1];
 			break;
 		}
 		case "setCaption":
-			game.paoOpenFile48(words[0]).paoCaption.m_sub = int.Parse(words[1]);
+			game.FindObject(words[0]).paoCaption.m_sub = int.Parse(words[1]);
 			break;
 		case "playSound":
-			for (int i = 0; i < game.paoSoundArray.Length; i++)
+			for (int i = 0; i < game.soundArray.Length; i++)
 			{
-				if (G.Compare(game.paoSoundArray[i].name, words[0]) == 0)
+				if (G.Compare(game.soundArray[i].name, words[0]) == 0)
 				{
-					game.paoSoundArray[i].Play(1f);
+					game.soundArray[i].Play(1f);
 					break;
 				}
 			}

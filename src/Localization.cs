@@ -135,11 +135,11 @@ public static class Localization
 		Localization.term34 = asset.ReadDataTerm();
 		Localization.term35 = asset.ReadDataTerm();
 		Localization.term36 = asset.ReadDataTerm();
-		Localization.slowSecondsPerWord = new float[G.gameReference._182.Length];
-		Localization.fastSecondsPerWord = new float[G.gameReference._182.Length];
-		for (int i = 0; i < G.gameReference._182.Length; i++)
+		Localization.slowSecondsPerWord = new float[G.gameReference.languages.Length];
+		Localization.fastSecondsPerWord = new float[G.gameReference.languages.Length];
+		for (int i = 0; i < G.gameReference.languages.Length; i++)
 		{
-			string languageName = G.gameReference._182[i].ToLower();
+			string languageName = G.gameReference.languages[i].ToLower();
 			if (languageName != null)
 			{
 				if (!(languageName == "english"))
@@ -184,7 +184,7 @@ public static class Localization
 	public static float GetSubtitleDuration(int wordCount)
 	{
 		float seconds = 0f;
-		SUBTITLE subtitleSpeed = G.gameReference._212;
+		SUBTITLE subtitleSpeed = G.gameReference.subtitleMode;
 		if (subtitleSpeed != SUBTITLE.SLOW)
 		{
 			if (subtitleSpeed != SUBTITLE.FAST)
@@ -203,12 +203,12 @@ public static class Localization
 			}
 			else
 			{
-				seconds = (float)wordCount * Localization.fastSecondsPerWord[G.gameReference._210];
+				seconds = (float)wordCount * Localization.fastSecondsPerWord[G.gameReference.textLanguage];
 			}
 		}
 		else
 		{
-			seconds = (float)wordCount * Localization.slowSecondsPerWord[G.gameReference._210];
+			seconds = (float)wordCount * Localization.slowSecondsPerWord[G.gameReference.textLanguage];
 		}
 		if (subtitleSpeed != SUBTITLE.NONE && seconds < 2f)
 		{

@@ -55,7 +55,7 @@ public class MenuDialog : Menu
 		this.scrollOffset = 0f;
 		this.lastChangeTime = 0f;
 		this.variantIndex = 0;
-		Scene scene = G.gameReference.paoOpenFile55();
+		Scene scene = G.gameReference.GetCurrentScene();
 		if (scene != null)
 		{
 			scene.__255();
@@ -73,7 +73,7 @@ public class MenuDialog : Menu
 		{
 			return;
 		}
-		this.lastChangeTime = G.gameReference._24;
+		this.lastChangeTime = G.gameReference.elapsedTime;
 		if (!init)
 		{
 			this.currentSentence.m_removed = true;
@@ -251,7 +251,7 @@ public class MenuDialog : Menu
 		{
 			return;
 		}
-		int y = G.gameReference.paoScreenArea.Bottom() - 20;
+		int y = G.gameReference.screenArea.Bottom() - 20;
 		for (int i = this.currentSentence.m_children.Length - 1; i >= 0; i--)
 		{
 			if (this.currentSentence.m_children[i].m_visible)
@@ -270,7 +270,7 @@ public class MenuDialog : Menu
 						choice.sentenceIndex = i;
 						choice.variantIndex = j;
 						choice.text = variants[j];
-						choice.textSize = G.gameReference.paoShowCaption().GetTextSize(choice.text);
+						choice.textSize = G.gameReference.GetFont().GetTextSize(choice.text);
 						choice.rectangle.width = choice.textSize.x;
 						choice.rectangle.height = choice.textSize.y;
 						choice.rectangle.x = 20;
@@ -294,7 +294,7 @@ public class MenuDialog : Menu
 		{
 			return;
 		}
-		if (G.gameReference._24 - this.lastChangeTime <= inputDelay)
+		if (G.gameReference.elapsedTime - this.lastChangeTime <= inputDelay)
 		{
 			return;
 		}
@@ -323,9 +323,9 @@ public class MenuDialog : Menu
 					this.Quit();
 					return;
 				}
-				if (y < G.gameReference.paoInventoryCellHeight)
+				if (y < G.gameReference.inventoryCellHeight)
 				{
-					if (G.gameReference.paoInventoryCells[G.gameReference.paoInventoryCells.Length - 1].__225(x, y))
+					if (G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length - 1].__225(x, y))
 					{
 						this.Quit();
 						return;
@@ -349,7 +349,7 @@ public class MenuDialog : Menu
 				int hoveredChoice = -1;
 				for (int i = 0; i < this.choices.Count; i++)
 				{
-					if (this.choices[i].rectangle.__225(G.gameReference.paoPlayersCaptionLocationInSceneX, G.gameReference.paoPlayersCaptionLocationInSceneY))
+					if (this.choices[i].rectangle.__225(G.gameReference.pointerX, G.gameReference.pointerY))
 					{
 						hoveredChoice = i;
 						break;
@@ -363,13 +363,13 @@ public class MenuDialog : Menu
 				if (hoveredChoice != this.scrollingChoice)
 				{
 					this.scrollOffset = 0f;
-					this.scrollingChoice = ((textWidth > G.gameReference.paoScreenArea.width - 20) ? hoveredChoice : -1);
+					this.scrollingChoice = ((textWidth > G.gameReference.screenArea.width - 20) ? hoveredChoice : -1);
 				}
 				if (this.scrollingChoice != -1)
 				{
-					float scrollSpeed = (float)G.gameReference.paoShowCaption().m_lineDistance * G.gameReference.paoShowCaption().m_fontSize / (float)G.gameReference.paoScreenArea.height * 2000f;
-					this.scrollOffset += G.gameReference.pao_fadingRate * scrollSpeed;
-					float maxOffset = (float)(textWidth - (G.gameReference.paoScreenArea.width - 20));
+					float scrollSpeed = (float)G.gameReference.GetFont().m_lineDistance * G.gameReference.GetFont().m_fontSize / (float)G.gameReference.screenArea.height * 2000f;
+					this.scrollOffset += G.gameReference.deltaTime * scrollSpeed;
+					float maxOffset = (float)(textWidth - (G.gameReference.screenArea.width - 20));
 					if (this.scrollOffset > maxOffset)
 					{
 						this.scrollOffset = maxOffset;
@@ -390,16 +390,16 @@ public class MenuDialog : Menu
 		if (this.paoIsValid() && this.showingChoices)
 		{
 			int top = (this.choices.Count != 0) ? (this.choices[0].rectangle.y - 8) : 0;
-			G.graphicDevice.DrawSprite(G.gameReference.paoBlack32x32SquareSprite.spriteMaterial, new Rectangle(0, top, G.gameReference.paoScreenArea.width, G.gameReference.paoScreenArea.height - top), 1f);
+			G.graphicDevice.DrawSprite(G.gameReference.blackSquareSprite.spriteMaterial, new Rectangle(0, top, G.gameReference.screenArea.width, G.gameReference.screenArea.height - top), 1f);
 			for (int i = 0; i < this.choices.Count; i++)
 			{
 				if (this.currentSentence.m_children[this.choices[i].sentenceIndex].m_visible)
 				{
 					if (this.currentSentence.m_children[this.choices[i].sentenceIndex].m_isPlayer)
 					{
-						Color color = (!this.choices[i].rectangle.__225(G.gameReference.paoPlayersCaptionLocationInSceneX, G.gameReference.paoPlayersCaptionLocationInSceneY)) ? G.gameReference.assetCaptionColorSubtitle : G.gameReference.talkSentecesDisabledColor;
+						Color color = (!this.choices[i].rectangle.__225(G.gameReference.pointerX, G.gameReference.pointerY)) ? G.gameReference.subtitleColor : G.gameReference.hoveredChoiceColor;
 						int offset = (i != this.scrollingChoice) ? 0 : ((int)this.scrollOffset);
-						G.gameReference.paoShowCaption().paoFormatText(this.choices[i].text, this.choices[i].rectangle.x - offset, this.choices[i].rectangle.y, color, 1f);
+						G.gameReference.GetFont().paoFormatText(this.choices[i].text, this.choices[i].rectangle.x - offset, this.choices[i].rectangle.y, color, 1f);
 					}
 				}
 			}

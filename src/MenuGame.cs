@@ -73,7 +73,7 @@ public class MenuGame : Menu
     public float _337;
 
     /// <summary>
-    /// Set when the screen mode or full-screen row changes, so the apply row calls paoOpenFile21
+    /// Set when the screen mode or full-screen row changes, so the apply row calls UpdateLayout
     /// only when there is something to apply; reopening a screen clears it.
     /// </summary>
     public bool _338;
@@ -107,7 +107,7 @@ public class MenuGame : Menu
 
         Close();
         // Starts the 0.25 input delay and the splash timers from this moment.
-        _331 = G.gameReference._24;
+        _331 = G.gameReference.elapsedTime;
 
         m_isIntro = intro;
         m_disableSave = disableSave;
@@ -122,8 +122,8 @@ public class MenuGame : Menu
         {
             case ID_MAIN:
                 // Main rows in order: 0 resume, 1 start, 2 load, 3 save, 4 options, 5 help, 6
-                // credits, 7 quit. Resume is left blank in the intro or while _221 is set.
-                paoListMenuItems.Add(m_isIntro || G.gameReference._221 ? string.Empty : Localization.term06.paoText());
+                // credits, 7 quit. Resume is left blank in the intro or while isGameOver is set.
+                paoListMenuItems.Add(m_isIntro || G.gameReference.isGameOver ? string.Empty : Localization.term06.paoText());
                 paoListMenuItems.Add(Localization.term01.paoText());
 
                 // When G.IsWebPlayer() is true, load and save are both blank and the quit row is not
@@ -133,13 +133,13 @@ public class MenuGame : Menu
                     paoListMenuItems.Add(string.Empty);
                     paoListMenuItems.Add(string.Empty);
                 }
-                else if (G.gameReference._191)
+                else if (G.gameReference.hasSaveAndLoad)
                 {
                     paoListMenuItems.Add(Localization.term02.paoText());
 
-                    // Save is offered only when it is not disabled, not in the intro and _221 is
-                    // not set. Load still shows as long as _191 is true.
-                    if (!disableSave && !m_isIntro && !G.gameReference._221)
+                    // Save is offered only when it is not disabled, not in the intro and isGameOver is
+                    // not set. Load still shows as long as hasSaveAndLoad is true.
+                    if (!disableSave && !m_isIntro && !G.gameReference.isGameOver)
                     {
                         paoListMenuItems.Add(Localization.term03.paoText());
                     }
@@ -158,7 +158,7 @@ public class MenuGame : Menu
 
                 // Help is left blank when there is no help sprite, because opening ID_HELP reads
                 // and draws that sprite.
-                if (G.gameReference.paoHelpSprite == null)
+                if (G.gameReference.helpSprite == null)
                 {
                     paoListMenuItems.Add(string.Empty);
                 }
@@ -175,22 +175,22 @@ public class MenuGame : Menu
                 }
                 break;
             case ID_NEWGAME:
-                // Loads the chapter pictures from the graphics asset. _195 is read with the index
-                // range of _194, so it must be at least as long. A null asset leaves the pictures
+                // Loads the chapter pictures from the graphics asset. chapterLockedSprites is read with the index
+                // range of chapterSprites, so it must be at least as long. A null asset leaves the pictures
                 // unread.
                 Asset asset = G.LoadAsset(G.graphicPath);
                 if (asset != null)
                 {
-                    for (int i = 0; i < G.gameReference._194.Length; i++)
+                    for (int i = 0; i < G.gameReference.chapterSprites.Length; i++)
                     {
-                        if (G.gameReference._194[i] != null)
+                        if (G.gameReference.chapterSprites[i] != null)
                         {
-                            G.gameReference._194[i].Read(asset);
+                            G.gameReference.chapterSprites[i].Read(asset);
                         }
 
-                        if (G.gameReference._195[i] != null)
+                        if (G.gameReference.chapterLockedSprites[i] != null)
                         {
-                            G.gameReference._195[i].Read(asset);
+                            G.gameReference.chapterLockedSprites[i].Read(asset);
                         }
                     }
                     asset.Close();
@@ -220,10 +220,10 @@ public class MenuGame : Menu
                     paoListMenuItems.Add(timeStamp);
                 }
                 // Row 4 goes back to the main menu and row 5 resumes. In the intro, or once the
-                // game has ended (_221), load has no row 5.
+                // game has ended (isGameOver), load has no row 5.
                 paoListMenuItems.Add(Localization.term11.paoText());
 
-                if (!intro && !G.gameReference._221)
+                if (!intro && !G.gameReference.isGameOver)
                 {
                     paoListMenuItems.Add(Localization.term12.paoText());
                 }
@@ -246,12 +246,12 @@ public class MenuGame : Menu
                 break;
             case ID_OPTIONS:
                 {
-                    // Rows 0 and 1 are resolution rows. When _187 is set, row 1 is blank and only
+                    // Rows 0 and 1 are resolution rows. When isSingleLanguage is set, row 1 is blank and only
                     // row 0 is shown, under a different label.
-                    if (G.gameReference._187)
+                    if (G.gameReference.isSingleLanguage)
                     {
                         paoListMenuItems.Add(Localization.term13.paoText());
-                        optionsValuesText.Add(G.gameReference.paoOpenFile14());
+                        optionsValuesText.Add(G.gameReference.GetVoiceLanguageName());
 
                         paoListMenuItems.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
@@ -259,23 +259,23 @@ public class MenuGame : Menu
                     else
                     {
                         paoListMenuItems.Add(Localization.term14.paoText());
-                        optionsValuesText.Add(G.gameReference.paoOpenFile14());
+                        optionsValuesText.Add(G.gameReference.GetVoiceLanguageName());
 
                         paoListMenuItems.Add(Localization.term15.paoText());
-                        optionsValuesText.Add(G.gameReference.paoOpenFile12());
+                        optionsValuesText.Add(G.gameReference.GetTextLanguageName());
                     }
 
                     paoListMenuItems.Add(Localization.term16.paoText());
-                    optionsValuesText.Add(G.gameReference.paoOpenFile15());
+                    optionsValuesText.Add(G.gameReference.GetSubtitleModeText());
 
-                    // Volume rows 3 to 5 depend on the _188 mode text. "Global" shows sound and
+                    // Volume rows 3 to 5 depend on the volumeMode mode text. "Global" shows sound and
                     // music with a blank voices row, "Separate" shows all three, and any other
                     // value blanks all three so later rows keep their indices.
-                    if (G.gameReference._188 == "Global")
+                    if (G.gameReference.volumeMode == "Global")
                     {
                         paoListMenuItems.Add(Localization.term18.paoText());
                         // A volume of 0 shows the _309 text, which is also the text for the
-                        // full-screen row when _220 is false; any other volume is shown as its
+                        // full-screen row when isFullScreen is false; any other volume is shown as its
                         // number.
                         optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString());
 
@@ -285,7 +285,7 @@ public class MenuGame : Menu
                         paoListMenuItems.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
-                    else if (G.gameReference._188 == "Separate")
+                    else if (G.gameReference.volumeMode == "Separate")
                     {
                         paoListMenuItems.Add(Localization.term18.paoText());
                         optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString());
@@ -311,24 +311,24 @@ public class MenuGame : Menu
                     paoListMenuItems.Add(Localization.term21.paoText());
                     // Detail and view distance are stored from 0 and shown from 1, so a stored 0
                     // reads "1".
-                    optionsValuesText.Add((G.gameReference._216 + 1).ToString());
+                    optionsValuesText.Add((G.gameReference.textSize + 1).ToString());
 
                     paoListMenuItems.Add(Localization.term22.paoText());
-                    optionsValuesText.Add((G.gameReference._217 + 1).ToString());
+                    optionsValuesText.Add((G.gameReference.interfaceSize + 1).ToString());
 
                     paoListMenuItems.Add(Localization.term23.paoText());
-                    optionsValuesText.Add(G.gameReference.paoOpenFile16());
+                    optionsValuesText.Add(G.gameReference.GetQualityText());
 
                     // The screen mode and full-screen rows appear only when G.CanChangeScreenMode() is true and
                     // G.IsWebPlayer() is false; otherwise blank rows keep the apply row at index 11.
                     if (G.CanChangeScreenMode() && !G.IsWebPlayer())
                     {
                         paoListMenuItems.Add(Localization.term24.paoText());
-                        // A _219 of -1 is shown as entry 0 of the resolution list.
-                        optionsValuesText.Add(G.gameReference.paoScreenResolutionArray[G.gameReference._219 == -1 ? 0 : G.gameReference._219]);
+                        // A resolutionIndex of -1 is shown as entry 0 of the resolution list.
+                        optionsValuesText.Add(G.gameReference.screenResolutions[G.gameReference.resolutionIndex == -1 ? 0 : G.gameReference.resolutionIndex]);
 
                         paoListMenuItems.Add(Localization.term25.paoText());
-                        optionsValuesText.Add(G.gameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText());
+                        optionsValuesText.Add(G.gameReference.isFullScreen ? Localization.term26.paoText() : Localization.term27.paoText());
                     }
                     else
                     {
@@ -353,12 +353,12 @@ public class MenuGame : Menu
             case ID_SPLASH2:
                 break;
             case ID_HELP:
-                // Reads the help image into paoHelpSprite; main only offers this row when that
+                // Reads the help image into helpSprite; main only offers this row when that
                 // sprite exists.
                 Asset help_asset = G.LoadAsset(G.graphicPath);
                 if (help_asset != null)
                 {
-                    G.gameReference.paoHelpSprite.Read(help_asset);
+                    G.gameReference.helpSprite.Read(help_asset);
                     help_asset.Close();
                 }
                 break;
@@ -377,27 +377,27 @@ public class MenuGame : Menu
             case ID_NEWGAME:
                 paoListInventoryArrows = null;
 
-                for (int i = 0; i < G.gameReference._194.Length; i++)
+                for (int i = 0; i < G.gameReference.chapterSprites.Length; i++)
                 {
-                    if (G.gameReference._194[i] != null)
+                    if (G.gameReference.chapterSprites[i] != null)
                     {
-                        G.gameReference._194[i].Unload();
+                        G.gameReference.chapterSprites[i].Unload();
                     }
 
-                    if (G.gameReference._195[i] != null)
+                    if (G.gameReference.chapterLockedSprites[i] != null)
                     {
-                        G.gameReference._195[i].Unload();
+                        G.gameReference.chapterLockedSprites[i].Unload();
                     }
                 }
                 break;
             case ID_SPLASH1:
-                G.gameReference.paoSplashScreens[0].Unload();
+                G.gameReference.splashScreens[0].Unload();
                 break;
             case ID_SPLASH2:
-                G.gameReference.paoSplashScreens[1].Unload();
+                G.gameReference.splashScreens[1].Unload();
                 break;
             case ID_HELP:
-                G.gameReference.paoHelpSprite.Unload();
+                G.gameReference.helpSprite.Unload();
                 break;
         }
 
@@ -441,8 +441,8 @@ public class MenuGame : Menu
     /// </summary>
     public System.Collections.Generic.List<Rectangle> __200()
     {
-        int width = G.gameReference.paoScreenArea.width,
-            height = G.gameReference.paoScreenArea.height;
+        int width = G.gameReference.screenArea.width,
+            height = G.gameReference.screenArea.height;
 
         System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
 
@@ -451,7 +451,7 @@ public class MenuGame : Menu
 
         for (int i = 0; i < paoListMenuItems.Count; i++)
         {
-            Point textSize = G.gameReference.paoShowCaption().GetTextSize(paoListMenuItems[i]);
+            Point textSize = G.gameReference.GetFont().GetTextSize(paoListMenuItems[i]);
             rect.width = textSize.x;
             rect.height = textSize.y;
             rect.y = offsetY;
@@ -496,7 +496,7 @@ public class MenuGame : Menu
     /// </summary>
     public System.Collections.Generic.List<Rectangle> _playerArray(System.Collections.Generic.List<Rectangle> mainRects)
     {
-        int width = G.gameReference.paoScreenArea.width;
+        int width = G.gameReference.screenArea.width;
 
         System.Collections.Generic.List<Rectangle> rects = new System.Collections.Generic.List<Rectangle>();
 
@@ -504,7 +504,7 @@ public class MenuGame : Menu
 
         for (int i = 0; i < optionsValuesText.Count; i++)
         {
-            Point textSize = G.gameReference.paoShowCaption().GetTextSize(optionsValuesText[i]);
+            Point textSize = G.gameReference.GetFont().GetTextSize(optionsValuesText[i]);
             rect.width = textSize.x;
             rect.height = textSize.y;
             rect.x = width / 2 + 8;
@@ -524,8 +524,8 @@ public class MenuGame : Menu
     /// </summary>
     public System.Collections.Generic.List<Rectangle> __202()
     {
-        int width = G.gameReference.paoScreenArea.width,
-            height = G.gameReference.paoScreenArea.height;
+        int width = G.gameReference.screenArea.width,
+            height = G.gameReference.screenArea.height;
 
         int pictureGap = (int)(height * 0.01f),
             arrowGap = (int)(height * 0.04f),
@@ -569,7 +569,7 @@ public class MenuGame : Menu
 
     /// <summary>
     /// Used when a new game starts without a chosen chapter. In the intro it only stops the song;
-    /// otherwise it calls paoOpenFile32. In both cases the menu then closes.
+    /// otherwise it calls Reset. In both cases the menu then closes.
     /// </summary>
     public void __203()
     {
@@ -580,7 +580,7 @@ public class MenuGame : Menu
         }
         else
         {
-            G.gameReference.paoOpenFile32();
+            G.gameReference.Reset();
             Close();
         }
     }
@@ -593,7 +593,7 @@ public class MenuGame : Menu
     /// </summary>
     public void pao_processUserInput(int x, int y)
     {
-        if (!paoIsValid() || G.gameReference._24 - _331 < 0.25f)
+        if (!paoIsValid() || G.gameReference.elapsedTime - _331 < 0.25f)
         {
             return;
         }
@@ -624,9 +624,9 @@ public class MenuGame : Menu
                                 Close();
                                 break;
                             case 1:// start game
-                                // With no chapter pictures (_192 is 0), start skips the picker and
+                                // With no chapter pictures (chapterCount is 0), start skips the picker and
                                 // begins at once.
-                                if (G.gameReference._192 == 0)
+                                if (G.gameReference.chapterCount == 0)
                                 {
                                     __203();
                                 }
@@ -669,8 +669,8 @@ public class MenuGame : Menu
                             case 2:
                                 // Clicking the right picture picks the index one past _341. A
                                 // chapter can be picked only if it has a picture and its index is
-                                // at most m_optionNewgame, or if _181 is set. A _193 entry of 0
-                                // for that chapter takes the __203 path instead of __32.
+                                // at most m_lastUnlockedChapter, or if isDeveloperMode is set. A chapterBoxIds entry of 0
+                                // for that chapter takes the __203 path instead of Load.
                                 int temp_index = _341;
 
                                 if (i == 2)
@@ -678,9 +678,9 @@ public class MenuGame : Menu
                                     temp_index++;
                                 }
 
-                                if (temp_index < G.gameReference._192 && (temp_index <= G.gameReference.m_optionNewgame || G.gameReference._181))
+                                if (temp_index < G.gameReference.chapterCount && (temp_index <= G.gameReference.m_lastUnlockedChapter || G.gameReference.isDeveloperMode))
                                 {
-                                    if (G.gameReference._193[temp_index] == 0)
+                                    if (G.gameReference.chapterBoxIds[temp_index] == 0)
                                     {
                                         __203();
                                     }
@@ -691,7 +691,7 @@ public class MenuGame : Menu
                                             G.gameReference.doStopSong();
                                         }
 
-                                        G.gameReference.__32(temp_index, true);
+                                        G.gameReference.Load(temp_index, true);
 
                                         Close();
                                     }
@@ -702,7 +702,7 @@ public class MenuGame : Menu
                                 // The right arrow moves only while a picture exists past the
                                 // current right one. With 5 pictures, _341 stops at 3, so the
                                 // right picture index stops at 4.
-                                if (_341 + 2 < G.gameReference._192)
+                                if (_341 + 2 < G.gameReference.chapterCount)
                                 {
                                     _341++;
                                 }
@@ -724,7 +724,7 @@ public class MenuGame : Menu
                                     {
                                         G.gameReference.doStopSong();
                                     }
-                                    G.gameReference.__32(i + 1, false);
+                                    G.gameReference.Load(i + 1, false);
                                     Close();
                                 }
                                 break;
@@ -745,7 +745,7 @@ public class MenuGame : Menu
                             case 3:// slot 4
                                 // Saves to slot i + 1 and closes. No check is made on whether the
                                 // slot already holds a save.
-                                G.gameReference.pao_save(i + 1);
+                                G.gameReference.Save(i + 1);
                                 Close();
                                 break;
                             case 4:// back
@@ -760,56 +760,56 @@ public class MenuGame : Menu
                         switch (i)
                         {
                             case 0:// resolution
-                                // Moves through _182 and wraps to 0 after the last entry. When
-                                // _187 is set, the windowed index _210 follows, and the screen is
-                                // rebuilt with force so row 0's text comes from paoOpenFile14
+                                // Moves through languages and wraps to 0 after the last entry. When
+                                // isSingleLanguage is set, the windowed index textLanguage follows, and the screen is
+                                // rebuilt with force so row 0's text comes from GetVoiceLanguageName
                                 // again.
-                                G.gameReference._211++;
-                                if (G.gameReference._211 >= G.gameReference._182.Length)
+                                G.gameReference.voiceLanguage++;
+                                if (G.gameReference.voiceLanguage >= G.gameReference.languages.Length)
                                 {
-                                    G.gameReference._211 = 0;
+                                    G.gameReference.voiceLanguage = 0;
                                 }
 
-                                if (G.gameReference._187)
+                                if (G.gameReference.isSingleLanguage)
                                 {
-                                    G.gameReference._210 = G.gameReference._211;
+                                    G.gameReference.textLanguage = G.gameReference.voiceLanguage;
                                 }
 
-                                optionsValuesText[i] = G.gameReference._182[G.gameReference._211];
-                                G.gameReference.pao_writeOutOptions();
+                                optionsValuesText[i] = G.gameReference.languages[G.gameReference.voiceLanguage];
+                                G.gameReference.writeOutOptions();
 
-                                if (G.gameReference._187)
+                                if (G.gameReference.isSingleLanguage)
                                 {
                                     paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 }
                                 break;
                             case 1:// resolution for windowed mode
-                                // Moves through the same _182 list for _210, saves, and then
+                                // Moves through the same languages list for textLanguage, saves, and then
                                 // rebuilds the options screen with force, since an unforced call
                                 // for the open screen would return at once.
-                                G.gameReference._210++;
-                                if (G.gameReference._210 >= G.gameReference._182.Length)
+                                G.gameReference.textLanguage++;
+                                if (G.gameReference.textLanguage >= G.gameReference.languages.Length)
                                 {
-                                    G.gameReference._210 = 0;
+                                    G.gameReference.textLanguage = 0;
                                 }
-                                optionsValuesText[i] = G.gameReference._182[G.gameReference._210];
+                                optionsValuesText[i] = G.gameReference.languages[G.gameReference.textLanguage];
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
 
                                 paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 break;
                             case 2:// subtitles
-                                G.gameReference._212++;
+                                G.gameReference.subtitleMode++;
                                 // Cycles the subtitle setting from NONE up to SUBTITLE._214 and
                                 // then back to NONE.
-                                if (G.gameReference._212 > SUBTITLE.MANUAL)
+                                if (G.gameReference.subtitleMode > SUBTITLE.MANUAL)
                                 {
-                                    G.gameReference._212 = SUBTITLE.NONE;
+                                    G.gameReference.subtitleMode = SUBTITLE.NONE;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.paoOpenFile15();
+                                optionsValuesText[i] = G.gameReference.GetSubtitleModeText();
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
                                 break;
                             case 3:// sounds
                                 // Steps from 0 to 10 and wraps to 0 after 10. The ambient volume
@@ -830,7 +830,7 @@ public class MenuGame : Menu
 
                                 optionsValuesText[i] = G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString();
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
 
                                 if (G.gameReference.ambientNoiseSoundtrack != null)
                                 {
@@ -848,7 +848,7 @@ public class MenuGame : Menu
 
                                 optionsValuesText[i] = G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString();
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
 
                                 if (G.gameReference.songSoundtrack != null)
                                 {
@@ -864,79 +864,79 @@ public class MenuGame : Menu
 
                                 optionsValuesText[i] = G.gameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuVoicesVolume.ToString();
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
                                 break;
                             case 6: // detail
                                 // Detail steps 0 to 9 and is shown as 1 to 10. The change is
-                                // applied through paoOpenFile19 and paoOpenFile21 before the
+                                // applied through ApplyTextSize and UpdateLayout before the
                                 // options are written.
-                                G.gameReference._216++;
-                                if (G.gameReference._216 > 9)
+                                G.gameReference.textSize++;
+                                if (G.gameReference.textSize > 9)
                                 {
-                                    G.gameReference._216 = 0;
+                                    G.gameReference.textSize = 0;
                                 }
 
-                                optionsValuesText[i] = (G.gameReference._216 + 1).ToString();
+                                optionsValuesText[i] = (G.gameReference.textSize + 1).ToString();
 
-                                G.gameReference.paoOpenFile19();
-                                G.gameReference.paoOpenFile21(false);
+                                G.gameReference.ApplyTextSize();
+                                G.gameReference.UpdateLayout(false);
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
                                 break;
                             case 7: // view distance
                                 // View distance steps 0 to 5 and is shown as 1 to 6. Setting _340
                                 // to 0 starts the _339 indicator fade that Update and paoShow drive.
-                                G.gameReference._217++;
-                                if (G.gameReference._217 > 5)
+                                G.gameReference.interfaceSize++;
+                                if (G.gameReference.interfaceSize > 5)
                                 {
-                                    G.gameReference._217 = 0;
+                                    G.gameReference.interfaceSize = 0;
                                 }
 
-                                optionsValuesText[i] = (G.gameReference._217 + 1).ToString();
+                                optionsValuesText[i] = (G.gameReference.interfaceSize + 1).ToString();
 
-                                G.gameReference.paoOpenFile20();
-                                G.gameReference.paoOpenFile21(false);
+                                G.gameReference.ApplyInterfaceSize();
+                                G.gameReference.UpdateLayout(false);
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
 
                                 _340 = 0f;
                                 break;
                             case 8: // graphic quality
-                                G.gameReference._218++;
+                                G.gameReference.quality++;
                                 // Quality cycles from HIGH to LOW and back to HIGH. Only HIGH uses
                                 // frame rate G.FRAME_RATE_HIGH with vsync on every refresh; every other level
                                 // uses G.FRAME_RATE_LOW with vsync off.
-                                if (G.gameReference._218 > QUALITY.LOW)
+                                if (G.gameReference.quality > QUALITY.LOW)
                                 {
-                                    G.gameReference._218 = QUALITY.HIGH;
+                                    G.gameReference.quality = QUALITY.HIGH;
                                 }
 
-                                UnityEngine.Application.targetFrameRate = G.gameReference._218 == QUALITY.HIGH ? G.FRAME_RATE_HIGH : G.FRAME_RATE_LOW;
-                                UnityEngine.QualitySettings.vSyncCount = G.gameReference._218 == QUALITY.HIGH ? 1 : 0;
+                                UnityEngine.Application.targetFrameRate = G.gameReference.quality == QUALITY.HIGH ? G.FRAME_RATE_HIGH : G.FRAME_RATE_LOW;
+                                UnityEngine.QualitySettings.vSyncCount = G.gameReference.quality == QUALITY.HIGH ? 1 : 0;
 
-                                optionsValuesText[i] = G.gameReference.paoOpenFile16();
+                                optionsValuesText[i] = G.gameReference.GetQualityText();
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
                                 break;
                             case 9: // screen mode
                                 // A stored -1 is treated as 0 before stepping, so the first click
                                 // moves to entry 1. The index wraps to 0 at the end of
-                                // paoScreenResolutionArray.
-                                if (G.gameReference._219 == -1)
+                                // screenResolutions.
+                                if (G.gameReference.resolutionIndex == -1)
                                 {
-                                    G.gameReference._219 = 0;
+                                    G.gameReference.resolutionIndex = 0;
                                 }
 
-                                G.gameReference._219++;
+                                G.gameReference.resolutionIndex++;
 
-                                if (G.gameReference._219 >= G.gameReference.paoScreenResolutionArray.Count)
+                                if (G.gameReference.resolutionIndex >= G.gameReference.screenResolutions.Count)
                                 {
-                                    G.gameReference._219 = 0;
+                                    G.gameReference.resolutionIndex = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.paoScreenResolutionArray[G.gameReference._219];
+                                optionsValuesText[i] = G.gameReference.screenResolutions[G.gameReference.resolutionIndex];
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
 
                                 // Screen mode and full screen are saved at once but applied only
                                 // by the apply row.
@@ -944,20 +944,20 @@ public class MenuGame : Menu
 
                                 break;
                             case 10: // full screen
-                                G.gameReference._220 = !G.gameReference._220;
+                                G.gameReference.isFullScreen = !G.gameReference.isFullScreen;
 
-                                optionsValuesText[i] = G.gameReference._220 ? Localization.term26.paoText() : Localization.term27.paoText();
+                                optionsValuesText[i] = G.gameReference.isFullScreen ? Localization.term26.paoText() : Localization.term27.paoText();
 
-                                G.gameReference.pao_writeOutOptions();
+                                G.gameReference.writeOutOptions();
 
                                 _338 = true;
                                 break;
                             case 11:// apply
-                                // Apply calls paoOpenFile21 only if the screen mode or full screen
+                                // Apply calls UpdateLayout only if the screen mode or full screen
                                 // changed, then goes back to main, which clears _338.
                                 if (_338)
                                 {
-                                    G.gameReference.paoOpenFile21(false);
+                                    G.gameReference.UpdateLayout(false);
                                 }
 
                                 paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
@@ -982,9 +982,9 @@ public class MenuGame : Menu
             case ID_SPLASH1:
                 // A splash with a duration of 0 waits for a click. Splash one goes to splash two
                 // if that sprite exists, otherwise to main.
-                if (G.gameReference.paoSplashScreenRelatedFloats[0] == 0f)
+                if (G.gameReference.splashDurations[0] == 0f)
                 {
-                    if (G.gameReference.paoSplashScreens[1] == null)
+                    if (G.gameReference.splashScreens[1] == null)
                     {
                         paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
                     }
@@ -995,7 +995,7 @@ public class MenuGame : Menu
                 }
                 break;
             case ID_SPLASH2:
-                if (G.gameReference.paoSplashScreenRelatedFloats[1] == 0f)
+                if (G.gameReference.splashDurations[1] == 0f)
                 {
                     paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
                 }
@@ -1012,12 +1012,12 @@ public class MenuGame : Menu
         if (paoIsValid())
         {
             // The song waits until the intro reaches a non-splash screen. It is requested only
-            // when _189 is set and no music is already playing.
+            // when playMenuSong is set and no music is already playing.
             if (m_isIntro && !_330 && m_id != ID_SPLASH1 && m_id != ID_SPLASH2)
             {
                 _330 = true;
 
-                if (G.gameReference._189 && !G.gameReference.pao_isMusicOn())
+                if (G.gameReference.playMenuSong && !G.gameReference.isMusicOn())
                 {
                     G.gameReference.doPlaySong("MENU", 1f);
                 }
@@ -1025,9 +1025,9 @@ public class MenuGame : Menu
 
             if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
             {
-                // The fade counter grows by pao_fadingRate each update, and once it passes 5 it is
+                // The fade counter grows by deltaTime each update, and once it passes 5 it is
                 // set back to -1, which hides the indicator.
-                _340 += G.gameReference.pao_fadingRate;
+                _340 += G.gameReference.deltaTime;
 
                 if (_340 > 5f)
                 {
@@ -1038,18 +1038,18 @@ public class MenuGame : Menu
             if (m_id == ID_CREDITS)
             {
                 // Scroll speed grows with screen height: for a 600-pixel screen, _337 grows by 30
-                // times pao_fadingRate per update.
-                float rate = G.gameReference.paoScreenArea.height / 20f;
-                _337 += G.gameReference.pao_fadingRate * rate;
+                // times deltaTime per update.
+                float rate = G.gameReference.screenArea.height / 20f;
+                _337 += G.gameReference.deltaTime * rate;
             }
 
             if (m_id == ID_SPLASH1)
             {
                 // A nonzero splash duration ends the splash once elapsedTime has moved that far past _331;
                 // a duration of 0 leaves it to a click.
-                if (G.gameReference.paoSplashScreenRelatedFloats[0] != 0f && G.gameReference._24 - _331 >= G.gameReference.paoSplashScreenRelatedFloats[0])
+                if (G.gameReference.splashDurations[0] != 0f && G.gameReference.elapsedTime - _331 >= G.gameReference.splashDurations[0])
                 {
-                    if (G.gameReference.paoSplashScreens[1] == null)
+                    if (G.gameReference.splashScreens[1] == null)
                     {
                         paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
                     }
@@ -1059,7 +1059,7 @@ public class MenuGame : Menu
                     }
                 }
             }
-            else if (m_id == ID_SPLASH2 && G.gameReference.paoSplashScreenRelatedFloats[1] != 0f && G.gameReference._24 - _331 >= G.gameReference.paoSplashScreenRelatedFloats[1])
+            else if (m_id == ID_SPLASH2 && G.gameReference.splashDurations[1] != 0f && G.gameReference.elapsedTime - _331 >= G.gameReference.splashDurations[1])
             {
                 paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
             }
@@ -1078,14 +1078,14 @@ public class MenuGame : Menu
         {
             // Hover highlighting uses the same 0.25 delay as clicks, so rows do not light up
             // before they can be picked.
-            bool showHighlight = (G.gameReference._24 - _331) > 0.25f;
+            bool showHighlight = (G.gameReference.elapsedTime - _331) > 0.25f;
 
             Rectangle rectangle0 = new Rectangle();
-            rectangle0.width = G.gameReference.paoScreenArea.width;
-            rectangle0.height = G.gameReference.paoScreenArea.height;
+            rectangle0.width = G.gameReference.screenArea.width;
+            rectangle0.height = G.gameReference.screenArea.height;
             // With a width equal to the screen width this is always 0; the background covers the
             // whole screen area.
-            rectangle0.x = G.gameReference.paoScreenArea.width / 2 - rectangle0.width / 2;
+            rectangle0.x = G.gameReference.screenArea.width / 2 - rectangle0.width / 2;
             rectangle0.y = 0;
 
             G.ClearTransparent();
@@ -1094,13 +1094,13 @@ public class MenuGame : Menu
                 case ID_NEWGAME:
                     break;
                 case ID_SPLASH1:
-                    G.graphicDevice.DrawSprite(G.gameReference.paoSplashScreens[0].spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.splashScreens[0].spriteMaterial, rectangle0, 1f);
                     break;
                 case ID_SPLASH2:
-                    G.graphicDevice.DrawSprite(G.gameReference.paoSplashScreens[1].spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.splashScreens[1].spriteMaterial, rectangle0, 1f);
                     break;
                 case ID_HELP:
-                    G.graphicDevice.DrawSprite(G.gameReference.paoHelpSprite.spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.helpSprite.spriteMaterial, rectangle0, 1f);
                     break;
                 default:
                     G.graphicDevice.DrawSprite(G.gameReference.menuSprite.spriteMaterial, rectangle0, 1f);
@@ -1109,37 +1109,37 @@ public class MenuGame : Menu
 
             if (m_id == ID_NEWGAME)
             {
-                int pictureCount = G.gameReference._192;
+                int pictureCount = G.gameReference.chapterCount;
 
-                // The grey arrow variants (itemLeft2Sprite and itemRight2Sprite) are drawn when
+                // The grey arrow variants (itemLeftDisabledSprite and itemRightDisabledSprite) are drawn when
                 // the picker cannot move further in that direction, using the same tests as the
                 // click handler.
-                Sprite arrow = _341 > 0 ? G.gameReference.itemLeftSprite : G.gameReference.itemLeft2Sprite;
+                Sprite arrow = _341 > 0 ? G.gameReference.itemLeftSprite : G.gameReference.itemLeftDisabledSprite;
                 G.graphicDevice.DrawSprite(arrow.spriteMaterial, paoListInventoryArrows[0], 1f);
 
-                arrow = _341 + 2 < G.gameReference._192 ? G.gameReference.itemRightSprite : G.gameReference.itemRight2Sprite;
+                arrow = _341 + 2 < G.gameReference.chapterCount ? G.gameReference.itemRightSprite : G.gameReference.itemRightDisabledSprite;
                 G.graphicDevice.DrawSprite(arrow.spriteMaterial, paoListInventoryArrows[3], 1f);
 
                 UnityEngine.Debug.Log("iLeftPic = " + _341);
-                UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.gameReference.m_optionNewgame);
+                UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.gameReference.m_lastUnlockedChapter);
 
                 if (_341 < pictureCount)
                 {
-                    // A picture that cannot be picked is drawn from _195 at full alpha when that
-                    // entry exists (usingBlackAndWhite). Without it, the normal _194 picture is
+                    // A picture that cannot be picked is drawn from chapterLockedSprites at full alpha when that
+                    // entry exists (usingBlackAndWhite). Without it, the normal chapterSprites picture is
                     // drawn at 0.3 alpha.
-                    bool available = _341 <= G.gameReference.m_optionNewgame || G.gameReference._181;
+                    bool available = _341 <= G.gameReference.m_lastUnlockedChapter || G.gameReference.isDeveloperMode;
 
                     bool usingBlackAndWhite = false;
 
                     Sprite sprite = null;
-                    if (available || G.gameReference._195[_341] == null)
+                    if (available || G.gameReference.chapterLockedSprites[_341] == null)
                     {
-                        sprite = G.gameReference._194[_341];
+                        sprite = G.gameReference.chapterSprites[_341];
                     }
                     else
                     {
-                        sprite = G.gameReference._195[_341];
+                        sprite = G.gameReference.chapterLockedSprites[_341];
                         usingBlackAndWhite = true;
                     }
 
@@ -1157,18 +1157,18 @@ public class MenuGame : Menu
                 int rightIndex = _341 + 1;
                 if (rightIndex < pictureCount)
                 {
-                    bool available = rightIndex <= G.gameReference.m_optionNewgame || G.gameReference._181;
+                    bool available = rightIndex <= G.gameReference.m_lastUnlockedChapter || G.gameReference.isDeveloperMode;
 
                     bool usingBlackAndWhite = false;
 
                     Sprite sprite = null;
-                    if (available || G.gameReference._195[rightIndex] == null)
+                    if (available || G.gameReference.chapterLockedSprites[rightIndex] == null)
                     {
-                        sprite = G.gameReference._194[rightIndex];
+                        sprite = G.gameReference.chapterSprites[rightIndex];
                     }
                     else
                     {
-                        sprite = G.gameReference._195[rightIndex];
+                        sprite = G.gameReference.chapterLockedSprites[rightIndex];
                         usingBlackAndWhite = true;
                     }
 
@@ -1184,7 +1184,7 @@ public class MenuGame : Menu
 
             if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
             {
-                Rectangle rectangle1 = new Rectangle(G.gameReference.paoScreenArea.width - 10 - G.gameReference.paoInventoryCellWidth, 10, G.gameReference.paoInventoryCellWidth, G.gameReference.paoInventoryCellHeight);
+                Rectangle rectangle1 = new Rectangle(G.gameReference.screenArea.width - 10 - G.gameReference.inventoryCellWidth, 10, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 
                 // The indicator is fully opaque while the counter is below 3 and then fades
                 // linearly to 0 at 5. For example, a counter of 4 gives alpha 1 - 1/2 = 0.5.
@@ -1200,7 +1200,7 @@ public class MenuGame : Menu
                 point.x = point.y = 0;
                 // Lines are laid out from the bottom of the screen minus the scroll distance, so a
                 // larger _337 moves every line up.
-                int top = G.gameReference.paoScreenArea.height - (int)_337;
+                int top = G.gameReference.screenArea.height - (int)_337;
 
                 for (int i = 0; i < _334.Count; i++)
                 {
@@ -1230,7 +1230,7 @@ public class MenuGame : Menu
                     }
                     else
                     {
-                        int left = G.gameReference.paoScreenArea.width / 2 - point.x / 2;
+                        int left = G.gameReference.screenArea.width / 2 - point.x / 2;
                         fontType.paoFormatText(text, left, top, color, 1f);
                         top += point.y;
                     }
@@ -1246,14 +1246,14 @@ public class MenuGame : Menu
             }
             else
             {
-                FontType fontType = G.gameReference.paoShowCaption();
+                FontType fontType = G.gameReference.GetFont();
                 // Text rows are laid out again each frame with __200. The picker, splash and help
                 // screens have empty lists, so nothing is drawn here for them. The highlight
                 // colour marks the row under the player's pointer position.
                 System.Collections.Generic.List<Rectangle> rects = __200();
                 for (int i = 0; i < rects.Count; i++)
                 {
-                    UnityEngine.Color color = showHighlight && rects[i].__225(G.gameReference.paoPlayersCaptionLocationInSceneX, G.gameReference.paoPlayersCaptionLocationInSceneY) ?
+                    UnityEngine.Color color = showHighlight && rects[i].__225(G.gameReference.pointerX, G.gameReference.pointerY) ?
                         G.gameReference.creditsHighlightColor :
                         G.gameReference.creditsNormalColor;
 

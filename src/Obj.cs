@@ -3,7 +3,7 @@
  * Read loads the sprites in _365 that belong to no pack group or to the given scene, plus the
  * frame masks of its animations, and then sets _369. While _369 stays set, later calls load only
  * the sprites packed for the new scene. Unload either releases just the leaving scene's
- * packed sprites or releases everything and clears _369. pao_save and __32 store and restore two
+ * packed sprites or releases everything and clears _369. Save and Load store and restore two
  * fields, and __207 runs the object's user event scripts.
  */
 using System.IO;
@@ -80,7 +80,7 @@ public class Obj
     }
 
     /// <summary>
-    /// Writes the caption sub and then _370; __32 must read them back in exactly this order.
+    /// Writes the caption sub and then _370; Load must read them back in exactly this order.
     /// </summary>
     public void pao_save(Stream stream)
     {
@@ -144,7 +144,7 @@ public class Obj
     public void paoDestroySprite(Scene scene, Scene nextScene)
     {
         // The partial path compares scene.pao_identifier, so scene must be non-null whenever
-        // nextScene.paoOpenFile48 returns non-null for this object; NONE sprites and masks then
+        // nextScene.FindSceneObj returns non-null for this object; NONE sprites and masks then
         // stay loaded.
         if (!_370 && nextScene != null && nextScene.paoOpenFile48(this) != null)
         {
@@ -225,13 +225,13 @@ public class Obj
     /// </summary>
     public Player getActivePlayer()
     {
-        for (int i = 0; i < G.gameReference.paoPlayerArray.Length; i++)
+        for (int i = 0; i < G.gameReference.playerArray.Length; i++)
         {
-            for (int j = 0; j < G.gameReference.paoPlayerArray[i].paoListPlayerSprites.Count; j++)
+            for (int j = 0; j < G.gameReference.playerArray[i].paoListPlayerSprites.Count; j++)
             {
-                if (G.gameReference.paoPlayerArray[i].paoListPlayerSprites[j] == this)
+                if (G.gameReference.playerArray[i].paoListPlayerSprites[j] == this)
                 {
-                    return G.gameReference.paoPlayerArray[i];
+                    return G.gameReference.playerArray[i];
                 }
             }
         }

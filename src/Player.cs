@@ -3,7 +3,7 @@
  * paoListPlayerSprites without duplicates; __215 and __216 add and remove them and, unless m_dump
  * is set, load or release each item's two sprites. _324 is the index of the first item shown and
  * is kept in range by __218. Both __219 hit-testing and paoShow drawing map visible cell i to item
- * _324 + i in paoInventoryCells[i + 1]. pao_save and __32 write and read the same fields in the
+ * _324 + i in inventoryCells[i + 1]. Save and Load write and read the same fields in the
  * same order.
  */
 using System;
@@ -85,7 +85,7 @@ public class Player
     /// <summary>
     /// Writes two bools, the current object's identifier (empty when null), a four-byte item count,
     /// each item's identifier, the last scene's identifier (empty when null) and the two
-    /// coordinates; __32 reads exactly this sequence.
+    /// coordinates; Load reads exactly this sequence.
     /// </summary>
     public void pao_save(Stream stream)
     {
@@ -103,20 +103,20 @@ public class Player
     }
 
     /// <summary>
-    /// Items are appended through __215, so duplicates and identifiers that paoOpenFile48 resolves
+    /// Items are appended through __215, so duplicates and identifiers that FindObject resolves
     /// to null are skipped. Each restored item gets its sprites loaded unless m_dump is set.
     /// </summary>
     public void __32(Asset asset)
     {
         m_pao_sceneScrolling = asset.ReadDataBool();
         m_pao_smooth = asset.ReadDataBool();
-        pao_currentObject = G.gameReference.paoOpenFile48(asset.ReadDataString());
+        pao_currentObject = G.gameReference.FindObject(asset.ReadDataString());
         int num = asset.ReadDataInt32();
         for (int i = 0; i < num; i++)
         {
-            __215(G.gameReference.paoOpenFile48(asset.ReadDataString()));
+            __215(G.gameReference.FindObject(asset.ReadDataString()));
         }
-        m_lastScene = G.gameReference.paoOpenFile47(asset.ReadDataString());
+        m_lastScene = G.gameReference.FindScene(asset.ReadDataString());
         m_lastX1K = asset.ReadDataInt32();
         m_lastY1K = asset.ReadDataInt32();
     }
@@ -195,7 +195,7 @@ public class Player
     }
 
     /// <summary>
-    /// paoNumPlayers serves as the number of item cells. When the items fit, the offset is 0;
+    /// itemCellCount serves as the number of item cells. When the items fit, the offset is 0;
     /// otherwise it is capped at items minus cells. Example: 4 cells and 6 items give num -2, so an
     /// offset of 3 drops to 2 and items 2 to 5 are shown. A negative offset becomes 0.
     /// </summary>
@@ -207,22 +207,22 @@ public class Player
         }
         else
         {
-            int num = G.gameReference.paoNumPlayers - paoListPlayerSprites.Count;
+            int num = G.gameReference.itemCellCount - paoListPlayerSprites.Count;
             if (num >= 0)
             {
                 _324 = 0;
             }
             else if (_324 > -num)
             {
-                _324 = paoListPlayerSprites.Count - G.gameReference.paoNumPlayers;
+                _324 = paoListPlayerSprites.Count - G.gameReference.itemCellCount;
             }
         }
     }
 
     /// <summary>
-    /// Returns null when the bar is hidden or the point lies outside paoScreenArea. Cell i is
-    /// paoInventoryCells[i + 1] and holds item _324 + i, and the loop stops when items run out, so
-    /// empty cells return null. Example: with _324 = 2, a click in paoInventoryCells[2] returns
+    /// Returns null when the bar is hidden or the point lies outside screenArea. Cell i is
+    /// inventoryCells[i + 1] and holds item _324 + i, and the loop stops when items run out, so
+    /// empty cells return null. Example: with _324 = 2, a click in inventoryCells[2] returns
     /// item 3.
     /// </summary>
     public Obj __219(int xView, int yView)
@@ -231,18 +231,18 @@ public class Player
         {
             return null;
         }
-        if (!G.gameReference.paoScreenArea.__225(xView, yView))
+        if (!G.gameReference.screenArea.__225(xView, yView))
         {
             return null;
         }
         int num = _324;
-        for (int i = 0; i < G.gameReference.paoNumPlayers; i++)
+        for (int i = 0; i < G.gameReference.itemCellCount; i++)
         {
             if (num >= paoListPlayerSprites.Count)
             {
                 break;
             }
-            Rectangle rectangle = G.gameReference.paoInventoryCells[i + 1];
+            Rectangle rectangle = G.gameReference.inventoryCells[i + 1];
             if (rectangle.__225(xView, yView))
             {
                 return paoListPlayerSprites[num];
@@ -305,8 +305,8 @@ public class Player
     }
 
     /// <summary>
-    /// Items go into cells 1 to paoNumPlayers, and other players' _363 sprites go into cells from
-    /// paoNumPlayers + 2 on.
+    /// Items go into cells 1 to itemCellCount, and other players' _363 sprites go into cells from
+    /// itemCellCount + 2 on.
     /// </summary>
     public void paoShow()
     {
@@ -315,7 +315,7 @@ public class Player
             return;
         }
         int num = _324;
-        for (int i = 0; i < G.gameReference.paoNumPlayers; i++)
+        for (int i = 0; i < G.gameReference.itemCellCount; i++)
         {
             if (num >= paoListPlayerSprites.Count)
             {
@@ -324,16 +324,16 @@ public class Player
             Obj o = paoListPlayerSprites[num];
             if (o != null && o._363 != null && o._363.spriteMaterial != null)
             {
-                G.graphicDevice.DrawSprite(o._363.spriteMaterial, G.gameReference.paoInventoryCells[i + 1], 1f);
+                G.graphicDevice.DrawSprite(o._363.spriteMaterial, G.gameReference.inventoryCells[i + 1], 1f);
             }
             num++;
         }
 
-        // Cell paoNumPlayers + 1 lies between the two groups and is not drawn here.
-        int num2 = G.gameReference.paoNumPlayers + 2;
-        for (int i = 0; i < G.gameReference.paoPlayerArray.Length; i++)
+        // Cell itemCellCount + 1 lies between the two groups and is not drawn here.
+        int num2 = G.gameReference.itemCellCount + 2;
+        for (int i = 0; i < G.gameReference.playerArray.Length; i++)
         {
-            Player player = G.gameReference.paoPlayerArray[i];
+            Player player = G.gameReference.playerArray[i];
             // Skipping this player uses no cell, but a null player or one without a material still
             // uses one, so the players after it do not shift.
             if (player == this)
@@ -342,7 +342,7 @@ public class Player
             }
             if (player != null && player._363 != null && player._363.spriteMaterial != null)
             {
-                G.graphicDevice.DrawSprite(player._363.spriteMaterial, G.gameReference.paoInventoryCells[num2], 1f);
+                G.graphicDevice.DrawSprite(player._363.spriteMaterial, G.gameReference.inventoryCells[num2], 1f);
             }
             num2++;
         }

@@ -61,7 +61,7 @@ public class Scenario {
 			
 			m_boxes[i].m_doneAtStart = asset.ReadDataByte() != 0;
 			
-			if(G.gameReference._181) {
+			if(G.gameReference.isDeveloperMode) {
 				m_boxes[i].m_idDestinyChoice = asset.ReadDataInt32();
 			}
 		}
@@ -101,8 +101,8 @@ public class Scenario {
 		
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			if(m_boxes[i].m_done) {
-				for(int j = 0; j < G.gameReference._205.Count; ++j) {
-					Sentence dialog = G.gameReference._205[j];
+				for(int j = 0; j < G.gameReference.allSentences.Count; ++j) {
+					Sentence dialog = G.gameReference.allSentences[j];
 		
 					if(dialog.m_onSuccess == m_boxes[i].m_id && dialog.m_dialog.CanShow(dialog.m_id)) {
 						dialog.m_visible = true;
@@ -236,7 +236,7 @@ public class Scenario {
 
             if (box.m_type == Box.TYPE.DESTINY && box.m_children.Length > 1)
             {
-                Box childBox = G.gameReference._196.paoFindBox(box.m_idDestinyChoice);
+                Box childBox = G.gameReference.scenario.paoFindBox(box.m_idDestinyChoice);
                 if(childBox == null){
                     childBox = box.m_children[0];
                 }
@@ -263,10 +263,10 @@ public class Scenario {
 				Debug.Log("In the End");
 				
 				G.gameReference.isInventoryItemBarVisible = false;
-				G.gameReference.paoOpenFile58(string.Empty, true, false);
-				G.gameReference._221 = true;
+				G.gameReference.GoToScene(string.Empty, true, false);
+				G.gameReference.isGameOver = true;
 				
-				G.gameReference._206.paoOpenFile(7, false, true, false);
+				G.gameReference.menuGame.paoOpenFile(7, false, true, false);
 			}
 		}
 	}
@@ -303,11 +303,11 @@ public class Scenario {
 		
 			string str = "success failed (box not started) #" + puzzleBox.m_id + "/" + notDoneBoxes;
 			G.WriteOutError(str);
-			G.gameReference.paoOpenFile35(str);
+			G.gameReference.Log(str);
 			return false;
 		}
 		
-		G.gameReference.paoOpenFile35("success ok #" + puzzleBox.m_id);
+		G.gameReference.Log("success ok #" + puzzleBox.m_id);
 		
 		if(puzzleBox.m_done) {
 			return true;
@@ -315,8 +315,8 @@ public class Scenario {
 		
 		puzzleBox.paoSetDone();
 
-		for(int i = 0; i < G.gameReference._205.Count; ++i) {
-			Sentence dialog = G.gameReference._205[i];
+		for(int i = 0; i < G.gameReference.allSentences.Count; ++i) {
+			Sentence dialog = G.gameReference.allSentences[i];
 
 			if(dialog.m_onSuccess == id && dialog.m_dialog.CanShow(dialog.m_id)) {
 				dialog.m_visible = true;
@@ -428,17 +428,17 @@ public class Box {
 		m_done = true;
 		
 		//if this box is in memory for the current newgame alternative
-		int newgame_alternative = G.gameReference.m_optionNewgame;
-		for(int i = newgame_alternative + 1; i < G.gameReference._192; ++i) {
-			if(G.gameReference._193[i] == m_id) {
+		int newgame_alternative = G.gameReference.m_lastUnlockedChapter;
+		for(int i = newgame_alternative + 1; i < G.gameReference.chapterCount; ++i) {
+			if(G.gameReference.chapterBoxIds[i] == m_id) {
 				newgame_alternative = i;
 			}
 		}
 		
 		//update the current newgame alternative
-		if(newgame_alternative != G.gameReference.m_optionNewgame) {
-			G.gameReference.m_optionNewgame = newgame_alternative;
-			G.gameReference.pao_writeOutOptions();
+		if(newgame_alternative != G.gameReference.m_lastUnlockedChapter) {
+			G.gameReference.m_lastUnlockedChapter = newgame_alternative;
+			G.gameReference.writeOutOptions();
 		}
 	}
 }

@@ -54,13 +54,13 @@ public class Scene {
 	public float[] _454 = new float[4];
 
 	public void paoOpenFile21() {
-		this.rectangle.x = ((this.width < G.gameReference.paoScreenArea.width) ? ((G.gameReference.paoScreenArea.width - this.width) / 2) : 0);
+		this.rectangle.x = ((this.width < G.gameReference.screenArea.width) ? ((G.gameReference.screenArea.width - this.width) / 2) : 0);
 		this.rectangle.y = 0;
 		this.rectangle.width = this.width;
 		this.rectangle.height = this.height;
 		this.m_rcAll = this.rectangle;
-		if (this.rectangle.width > G.gameReference.paoScreenArea.width) {
-			this.rectangle.width = G.gameReference.paoScreenArea.width;
+		if (this.rectangle.width > G.gameReference.screenArea.width) {
+			this.rectangle.width = G.gameReference.screenArea.width;
 			this.m_hasScrolling = true;
 		} else {
 			this.m_hasScrolling = false;
@@ -121,24 +121,24 @@ public class Scene {
 		}
 	}
 	public void __32(Asset asset) {
-		this._447 = G.gameReference.paoOpenFile52(asset.ReadDataString());
+		this._447 = G.gameReference.FindEffect(asset.ReadDataString());
 		for (int i = 0; i < 4; i++) {
 			if (this._424[i] != null) {
 				this._424[i].SetVisible(asset.ReadDataBool());
 			} else {
 				asset.ReadDataBool();
 			}
-			this._448[i] = G.gameReference.paoOpenFile52(asset.ReadDataString());
+			this._448[i] = G.gameReference.FindEffect(asset.ReadDataString());
 		}
 		this._420.SetVisible(asset.ReadDataBool());
-		this._449 = G.gameReference.paoOpenFile52(asset.ReadDataString());
+		this._449 = G.gameReference.FindEffect(asset.ReadDataString());
 		for (int j = 0; j < 2; j++) {
 			if (this._425[j] != null) {
 				this._425[j].SetVisible(asset.ReadDataBool());
 			} else {
 				asset.ReadDataBool();
 			}
-			this._450[j] = G.gameReference.paoOpenFile52(asset.ReadDataString());
+			this._450[j] = G.gameReference.FindEffect(asset.ReadDataString());
 		}
 		for (int k = 0; k < this.paoLabelArray.Length; k++) {
 			this.paoLabelArray[k].paoCaption.m_sub = asset.ReadDataByte();
@@ -157,9 +157,9 @@ public class Scene {
 		}
 		if (this.soundtrack != string.Empty) {
 			Debug.Log("Scene257 = " + this.soundtrack);
-			G.gameReference._258.name = this.soundtrack;
-			G.gameReference._258.Play(1f);
-			G.gameReference._262 = G.gameReference._258;
+			G.gameReference.musicSound.name = this.soundtrack;
+			G.gameReference.musicSound.Play(1f);
+			G.gameReference.sceneSoundtrack = G.gameReference.musicSound;
 		}
 		if (this._447 != null) {
 			this._447.paoRead();
@@ -194,7 +194,7 @@ public class Scene {
 		this._430.paoRead(asset);
 		for (int n = 0; n < this.paoObjArray.Length; n++) {
 			if (this.paoObjArray[n]._499 == -1) {
-				G.gameReference.paoOpenFile61(this.pao_identifier, this.paoObjArray[n].pao_currentObject.pao_identifier, true);
+				G.gameReference.SetObjectVisible(this.pao_identifier, this.paoObjArray[n].pao_currentObject.pao_identifier, true);
 			}
 		}
 		for (int i2 = 0; i2 < this.paoGoalArray.Length; i2++) {
@@ -245,8 +245,8 @@ public class Scene {
 		}
 		this._430.paoDestroySprite(nextScene);
 		if (this.soundtrack != string.Empty) {
-			G.gameReference._258.Stop();
-			G.gameReference._262 = null;
+			G.gameReference.musicSound.Stop();
+			G.gameReference.sceneSoundtrack = null;
 		}
 	}
 	public SceneObj paoOpenFile48(string uid) {
@@ -305,10 +305,10 @@ public class Scene {
 		return null;
 	}
 	public SceneObj __239(int xView, int yView, bool excludePlayer) {
-		if (!G.gameReference.paoScreenArea.__225(xView, yView)) {
+		if (!G.gameReference.screenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.paoInventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
 		Player activePlayer = G.gameReference.getActivePlayer();
@@ -380,10 +380,10 @@ public class Scene {
 		return null;
 	}
 	public SceneLabel __241(int xView, int yView, bool forward) {
-		if (!G.gameReference.paoScreenArea.__225(xView, yView)) {
+		if (!G.gameReference.screenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.paoInventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
 		for (int i = 0; i < this.paoLabelArray.Length; i++) {
@@ -394,10 +394,10 @@ public class Scene {
 		return null;
 	}
 	public SceneDoor __242(int xView, int yView) {
-		if (!G.gameReference.paoScreenArea.__225(xView, yView)) {
+		if (!G.gameReference.screenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.paoInventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
 		for (int i = 0; i < this.paoDoorArray.Length; i++) {
@@ -518,12 +518,12 @@ public class Scene {
 		this._324 = num;
 		int num4 = num2;
 		if (!leftSide) {
-			num4 -= G.gameReference.paoScreenArea.width;
+			num4 -= G.gameReference.screenArea.width;
 		}
 		if (num4 < 0) {
 			num4 = 0;
-		} else if (num4 > num3 - G.gameReference.paoScreenArea.width) {
-			num4 = num3 - G.gameReference.paoScreenArea.width;
+		} else if (num4 > num3 - G.gameReference.screenArea.width) {
+			num4 = num3 - G.gameReference.screenArea.width;
 		}
 		return num4;
 	}
@@ -533,11 +533,11 @@ public class Scene {
 		int num2 = this.__243(x);
 		int num3 = this.__243(this.width);
 		this._324 = num;
-		int num4 = num2 - G.gameReference.paoScreenArea.width / 2;
+		int num4 = num2 - G.gameReference.screenArea.width / 2;
 		if (num4 < 0) {
 			num4 = 0;
-		} else if (num4 > num3 - G.gameReference.paoScreenArea.width) {
-			num4 = num3 - G.gameReference.paoScreenArea.width;
+		} else if (num4 > num3 - G.gameReference.screenArea.width) {
+			num4 = num3 - G.gameReference.screenArea.width;
 		}
 		return num4;
 	}
@@ -664,7 +664,7 @@ public class Scene {
 		float num = activePlayer._395.__287(activePlayer._395.__269());
 		if (this._437 != 0f && activePlayer.m_pao_smooth) {
 			float num2 = 0.05f;
-			float num3 = num2 * G.gameReference.pao_fadingRate;
+			float num3 = num2 * G.gameReference.deltaTime;
 			this._437 = num;
 			if (Mathf.Abs(this._437 - this.m_zoom) < 0.0001f) {
 				this.m_zoom = this._437;
@@ -689,7 +689,7 @@ public class Scene {
 			this._439 = 0;
 			return;
 		}
-		Rectangle paoScreenArea = G.gameReference.paoScreenArea;
+		Rectangle paoScreenArea = G.gameReference.screenArea;
 		float num4 = (float)paoScreenArea.width * this.m_zoom;
 		float num5 = (float)paoScreenArea.height * this.m_zoom;
 		this._440.width = (int)Mathf.Round(num4);
@@ -720,12 +720,12 @@ public class Scene {
 					num7 *= 0.7f;
 					int num8 = this.__257(activePlayer._395.__268());
 					if (this._324 < num8) {
-						this._324 += (int)(num7 * G.gameReference.pao_fadingRate);
+						this._324 += (int)(num7 * G.gameReference.deltaTime);
 						if (this._324 > num8) {
 							this._324 = num8;
 						}
 					} else {
-						this._324 -= (int)(num7 * G.gameReference.pao_fadingRate);
+						this._324 -= (int)(num7 * G.gameReference.deltaTime);
 						if (this._324 < num8) {
 							this._324 = num8;
 						}
@@ -734,14 +734,14 @@ public class Scene {
 					this._324 = this.__257(activePlayer._395.__268());
 				}
 			} else if (num == 1) {
-				this._442 += G.gameReference.pao_fadingRate * 1f;
+				this._442 += G.gameReference.deltaTime * 1f;
 				if (this._442 > 1f) {
 					this._442 = 1f;
 				}
 				this._324 = G.Lerp(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
 			} else if (num == 2) {
 				this.__255();
-				this._442 += G.gameReference.pao_fadingRate * 1f;
+				this._442 += G.gameReference.deltaTime * 1f;
 				if (this._442 > 1f) {
 					this._442 = 1f;
 				}
@@ -760,7 +760,7 @@ public class Scene {
 		this.__264();
 		List<Delay> list = null;
 		for (int i = 0; i < this._446.Count; i++) {
-			this._446[i].pao_fadingRate += G.gameReference.pao_fadingRate;
+			this._446[i].pao_fadingRate += G.gameReference.deltaTime;
 			if (this._446[i].pao_fadingRate >= this._446[i]._20) {
 				if (list == null) {
 					list = new List<Delay>();
@@ -837,7 +837,7 @@ public class Scene {
 			if (this._424[k] != null && this._424[k].IsVisible()) {
 				float num2 = this._454[k];
 				if (this._451[k] != 0f) {
-					this._452[k] += G.gameReference.pao_fadingRate;
+					this._452[k] += G.gameReference.deltaTime;
 					if (this._452[k] >= this._453[k]) {
 						this._452[k] = this._453[k];
 					}
@@ -894,11 +894,11 @@ public class Scene {
 		}
 		if (this.rectangle.x > 0) {
 			int value = (int)((float)this.rectangle.width * this.m_zoom);
-			int num4 = G.gameReference.paoScreenArea.width - value;
+			int num4 = G.gameReference.screenArea.width - value;
 			int num5 = num4 / 2;
 			int num6 = num4 / 2 + num4 % 2;
-			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(0, 0, num5, G.gameReference.paoScreenArea.height), 1f);
-			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(G.gameReference.paoScreenArea.width - num6, 0, num6, G.gameReference.paoScreenArea.height), 1f);
+			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(0, 0, num5, G.gameReference.screenArea.height), 1f);
+			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(G.gameReference.screenArea.width - num6, 0, num6, G.gameReference.screenArea.height), 1f);
 		}
 	}
 	public void __266() {

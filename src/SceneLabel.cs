@@ -37,7 +37,7 @@ public class SceneLabel
         {
             return;
         }
-        G.gameReference.paoShowCaption().paoFormatText(paoCaption.paoText(), rectangle.x, rectangle.y, Color.white, 1f);
+        G.gameReference.GetFont().paoFormatText(paoCaption.paoText(), rectangle.x, rectangle.y, Color.white, 1f);
     }
 
     public int paoCentreX()

@@ -159,7 +159,7 @@ public class SceneObj
 		G.WriteString(stream, (this._530 != null && this._530.pao_currentObject != null) ? this._530.pao_currentObject.pao_identifier : string.Empty);
 		G.WriteTwoBytes(stream, this._531);
 		G.WriteTwoBytes(stream, this._532);
-		if (G.gameReference.paoOpenFile55() == this.paoScene)
+		if (G.gameReference.GetCurrentScene() == this.paoScene)
 		{
 			G.WriteByteBool(stream, true);
 			G.WriteTwoBytes(stream, this.__268());
@@ -188,7 +188,7 @@ public class SceneObj
 		this.m_animDialog = asset.ReadDataString();
 		this.m_animSentence = (int)asset.ReadDataInt16();
 		this.__276(asset.ReadDataSByte());
-		this._530 = G.gameReference.paoOpenFile62(this.paoScene.pao_identifier, asset.ReadDataString());
+		this._530 = G.gameReference.FindSceneObject(this.paoScene.pao_identifier, asset.ReadDataString());
 		this._531 = (int)asset.ReadDataInt16();
 		this._532 = (int)asset.ReadDataInt16();
 		this.m_dataLoaded = asset.ReadDataBool();
@@ -321,7 +321,7 @@ public class SceneObj
 				this._44._365[i].Unload();
 			}
 		}
-		G.gameReference._231 = false;
+		G.gameReference.isInputBlocked = false;
 		this.m_animGoal = null;
 		this.m_animDialog = string.Empty;
 		this.m_animSentence = 0;
@@ -803,7 +803,7 @@ public class SceneObj
 		this.__274(this._500);
 		if (this._535 != null && this._535._269 == 1)
 		{
-			Scene scene = G.gameReference.paoOpenFile55();
+			Scene scene = G.gameReference.GetCurrentScene();
 			if (scene == null)
 			{
 				this._535 = null;
@@ -844,7 +844,7 @@ public class SceneObj
 												}
 												if (msg._31 != string.Empty)
 												{
-													G.gameReference.paoOpenFile63(msg._31, msg._321);
+													G.gameReference.StartDialog(msg._31, msg._321);
 												}
 											}
 											else
@@ -965,7 +965,7 @@ public class SceneObj
 						{
 							this.__276(msg._343);
 						}
-						G.gameReference.paoOpenFile71(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
+						G.gameReference.FireUseEvent(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
 					}
 					else
 					{
@@ -992,7 +992,7 @@ public class SceneObj
 					{
 						this.__276(msg._343);
 					}
-					G.gameReference.paoOpenFile70(msg._395.pao_currentObject, msg.m_subObj);
+					G.gameReference.FireSelectExEvent(msg._395.pao_currentObject, msg.m_subObj);
 				}
 				else
 				{
@@ -1019,7 +1019,7 @@ public class SceneObj
 				{
 					this.__276(msg._343);
 				}
-				G.gameReference.paoOpenFile69(msg._395.pao_currentObject, msg.m_subObj);
+				G.gameReference.FireSelectEvent(msg._395.pao_currentObject, msg.m_subObj);
 			}
 			else
 			{
@@ -1091,7 +1091,7 @@ public class SceneObj
 				}
 			}
 		}
-		G.gameReference.paoOpenFile43();
+		G.gameReference.StopVoice();
 	}
 	
 	public int __291(Sentence sentence, int indexParagraph)
@@ -1100,10 +1100,10 @@ public class SceneObj
 		{
 			return 0;
 		}
-		int maxWidth = G.gameReference.paoScreenArea.width / 2;
+		int maxWidth = G.gameReference.screenArea.width / 2;
 		if (this.pao_currentObject == null)
 		{
-			maxWidth = (int)((float)G.gameReference.paoScreenArea.width / 1.5f);
+			maxWidth = (int)((float)G.gameReference.screenArea.width / 1.5f);
 		}
 		else
 		{
@@ -1165,15 +1165,15 @@ public class SceneObj
 		}
 		this._517 = 0;
 		this.numLinesOfSpokenText = 0;
-		G.SplitTextIntoLines(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.gameReference.paoShowCaption(), maxWidth);
+		G.SplitTextIntoLines(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.gameReference.GetFont(), maxWidth);
 		this.__292();
 		if (sentence.m_voice == null)
 		{
-			G.gameReference.paoOpenFile44(string.Empty);
+			G.gameReference.PlayVoice(string.Empty);
 		}
 		else
 		{
-			G.gameReference.paoOpenFile44(sentence.m_voice.GetPath(indexParagraph));
+			G.gameReference.PlayVoice(sentence.m_voice.GetPath(indexParagraph));
 		}
 		return indexParagraph;
 	}
@@ -1184,7 +1184,7 @@ public class SceneObj
 		{
 			return;
 		}
-		G.gameReference._207.lastChangeTime = G.gameReference._24;
+		G.gameReference.menuDialog.lastChangeTime = G.gameReference.elapsedTime;
 		this._517 += this.numLinesOfSpokenText;
 		if (this._517 >= this._519.Count)
 		{
@@ -1227,8 +1227,8 @@ public class SceneObj
 		bool advancedText = false;
 		if (this.__293())
 		{
-			this._525 += G.gameReference.pao_fadingRate;
-			if (this._525 >= this._526 && this._526 != -1f && (G.gameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
+			this._525 += G.gameReference.deltaTime;
+			if (this._525 >= this._526 && this._526 != -1f && (G.gameReference.voiceSoundtrack == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
 			{
 				this.__292();
 				advancedText = true;
@@ -1239,7 +1239,7 @@ public class SceneObj
 		{
 			if (this._536 != -1)
 			{
-				this._538 += G.gameReference.pao_fadingRate;
+				this._538 += G.gameReference.deltaTime;
 				if (this._538 >= this.pao_currentObject._357)
 				{
 					this._538 = 0f;
@@ -1288,7 +1288,7 @@ public class SceneObj
 			return;
 		}
 		bool nextFrame = false;
-		this._506 += G.gameReference.pao_fadingRate;
+		this._506 += G.gameReference.deltaTime;
 		if (this._506 >= 1f / anim._18)
 		{
 			this._506 = 0f;
@@ -1362,28 +1362,28 @@ public class SceneObj
 				{
 					this._529 = false;
 					this.__274(this._500);
-					if (!advancedText && this.__293() && (G.gameReference._260 == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
+					if (!advancedText && this.__293() && (G.gameReference.voiceSoundtrack == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
 					{
 						this.__292();
 					}
 					if (animGoal != null)
 					{
-						G.gameReference._231 = false;
+						G.gameReference.isInputBlocked = false;
 						this.m_animGoal = null;
 						animGoal.paoOpenFile81();
 					}
 					if (animDialog != string.Empty)
 					{
-						G.gameReference._231 = false;
+						G.gameReference.isInputBlocked = false;
 						this.m_animDialog = string.Empty;
 						this.m_animSentence = 0;
-						G.gameReference.paoOpenFile63(animDialog, animSentence);
+						G.gameReference.StartDialog(animDialog, animSentence);
 					}
 				}
 			}
 		}
 		this.__24();
-		if (this._535 != null && this._535._269 == 2 && G.gameReference.paoOpenFile55() != null)
+		if (this._535 != null && this._535._269 == 2 && G.gameReference.GetCurrentScene() != null)
 		{
 			bool triggerReached = false;
 			switch (this._535._344)
@@ -1416,7 +1416,7 @@ public class SceneObj
 			}
 			if (triggerReached)
 			{
-				Scene scene = G.gameReference.paoOpenFile55();
+				Scene scene = G.gameReference.GetCurrentScene();
 				int what = this._535._55;
 				SceneObj sceneObj = this._535._395;
 				SubObj subObj = this._535.m_subObj;
@@ -1442,18 +1442,18 @@ public class SceneObj
 						}
 						if (dialogName != string.Empty)
 						{
-							G.gameReference.paoOpenFile63(dialogName, dialogSentenceId);
+							G.gameReference.StartDialog(dialogName, dialogSentenceId);
 						}
 					}
 					break;
 				case 1:
-					G.gameReference.paoOpenFile69(sceneObj.pao_currentObject, subObj);
+					G.gameReference.FireSelectEvent(sceneObj.pao_currentObject, subObj);
 					break;
 				case 2:
-					G.gameReference.paoOpenFile70(sceneObj.pao_currentObject, subObj);
+					G.gameReference.FireSelectExEvent(sceneObj.pao_currentObject, subObj);
 					break;
 				case 3:
-					G.gameReference.paoOpenFile71(objA, objB, subObj, twice);
+					G.gameReference.FireUseEvent(objA, objB, subObj, twice);
 					break;
 				case 4:
 					scene.__260(objA, label);
@@ -1470,7 +1470,7 @@ public class SceneObj
 				}
 			}
 		}
-		if (this.pao_currentObject._353 && (float)G.gameReference._24 - this._514 > (float)this.pao_currentObject._354)
+		if (this.pao_currentObject._353 && (float)G.gameReference.elapsedTime - this._514 > (float)this.pao_currentObject._354)
 		{
 			Frame frame = this.__279();
 			if (frame != null)
@@ -1484,7 +1484,7 @@ public class SceneObj
 					this._512.RemoveRange(this.pao_currentObject._355, this._512.Count - this.pao_currentObject._355);
 					this._513.RemoveRange(this.pao_currentObject._355, this._513.Count - this.pao_currentObject._355);
 				}
-				this._514 = (float)G.gameReference._24;
+				this._514 = (float)G.gameReference.elapsedTime;
 			}
 		}
 	}
@@ -1507,7 +1507,7 @@ public class SceneObj
 		float sinWeight = sinAbs / sum;
 		float cosWeight = cosAbs / sum;
 		float speed = ((float)this._351 * sinWeight + (float)this._352 * cosWeight) * this.m_pao_spriteSize;
-		int step = (int)(speed * G.gameReference.pao_fadingRate * 1000f);
+		int step = (int)(speed * G.gameReference.deltaTime * 1000f);
 		if (step > 16000)
 		{
 			step = 16000;
@@ -1583,14 +1583,14 @@ public class SceneObj
 		Spot spot = spotPath._548[spotPath._7];
 		if (spotPath._550 > 0f)
 		{
-			spotPath._549 += G.gameReference.pao_fadingRate;
+			spotPath._549 += G.gameReference.deltaTime;
 			if (spotPath._549 < spotPath._550)
 			{
 				return;
 			}
 			spotPath._550 = 0f;
 		}
-		float remaining = spot._552 * G.gameReference.pao_fadingRate;
+		float remaining = spot._552 * G.gameReference.deltaTime;
 		float posX = (float)this._542 / 1000f;
 		float posY = (float)this._543 / 1000f;
 		int nextIndex = spotPath._7;
@@ -1648,7 +1648,7 @@ public class SceneObj
 		{
 			return true;
 		}
-		Scene scene = G.gameReference.paoOpenFile55();
+		Scene scene = G.gameReference.GetCurrentScene();
 		if (scene == null)
 		{
 			return true;
@@ -1816,7 +1816,7 @@ public class SceneObj
 	
 	public void pao_showText()
 	{
-		if (this._517 == -1 || G.gameReference._212 == SUBTITLE.NONE)
+		if (this._517 == -1 || G.gameReference.subtitleMode == SUBTITLE.NONE)
 		{
 			return;
 		}
@@ -1835,23 +1835,23 @@ public class SceneObj
 		}
 		string[] lines = new string[visibleLines];
 		Point[] positions = new Point[visibleLines];
-		int margin = G.gameReference.paoShowCaption().spaceWidth;
-		int halfLineHeight = G.gameReference.paoShowCaption().m_lineDistance / 2;
+		int margin = G.gameReference.GetFont().spaceWidth;
+		int halfLineHeight = G.gameReference.GetFont().m_lineDistance / 2;
 		int centreX = 0;
 		int baseY = 0;
 		if (this.pao_currentObject == null)
 		{
-			centreX = G.gameReference.paoScreenArea.width / 2;
-			baseY = G.gameReference.paoScreenArea.height;
+			centreX = G.gameReference.screenArea.width / 2;
+			baseY = G.gameReference.screenArea.height;
 		}
 		else
 		{
 			centreX = this.paoScene.__249(this._523.x);
 			baseY = this.paoScene.__250(this._523.y);
 		}
-		if (baseY > G.gameReference.paoScreenArea.height - halfLineHeight)
+		if (baseY > G.gameReference.screenArea.height - halfLineHeight)
 		{
-			baseY = G.gameReference.paoScreenArea.height - halfLineHeight;
+			baseY = G.gameReference.screenArea.height - halfLineHeight;
 		}
 		int minX = this.paoScene.width;
 		int maxX = 0;
@@ -1881,7 +1881,7 @@ public class SceneObj
 			{
 				this.paoScene.__254(minX, true);
 			}
-			else if (rightX > G.gameReference.paoScreenArea.width)
+			else if (rightX > G.gameReference.screenArea.width)
 			{
 				this.paoScene.__254(maxX, false);
 			}
@@ -1907,9 +1907,9 @@ public class SceneObj
 						shiftRight = lineX;
 					}
 				}
-				else if (lineX + this._521[index3].width > G.gameReference.paoScreenArea.width - margin)
+				else if (lineX + this._521[index3].width > G.gameReference.screenArea.width - margin)
 				{
-					lineX = lineX + this._521[index3].width - (G.gameReference.paoScreenArea.width - margin);
+					lineX = lineX + this._521[index3].width - (G.gameReference.screenArea.width - margin);
 					if (lineX > shiftLeft)
 					{
 						shiftLeft = lineX;
@@ -1921,7 +1921,7 @@ public class SceneObj
 		int boxWidth = 0;
 		int boxY = 0;
 		int boxHeight = 0;
-		boxX = G.gameReference.paoScreenArea.width;
+		boxX = G.gameReference.screenArea.width;
 		boxWidth = 0;
 		int line = 0;
 		int slot = 0;
@@ -1948,11 +1948,11 @@ public class SceneObj
 		boxHeight = this._522[this._517].y;
 		if (this.pao_currentObject == null)
 		{
-			G.gameReference.paoShowCaption().paoFormatText(G.gameReference.assetCaptionColorSubtitle, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.GetFont().paoFormatText(G.gameReference.subtitleColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 		else
 		{
-			G.gameReference.paoShowCaption().paoFormatText(this.pao_currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.GetFont().paoFormatText(this.pao_currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 	}
 }

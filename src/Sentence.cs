@@ -1,6 +1,6 @@
 /*
  * A node of a dialogue tree whose visible and removed flags change during play and are saved and
- * restored. pao_save writes depth-first: this node's two flags, then for each child its m_index
+ * restored. Save writes depth-first: this node's two flags, then for each child its m_index
  * followed by that child's own data. Load reads the same layout. Searches and exclusion checks
  * recurse down m_children, while HideIfExhausted and FindNextAvailable climb through m_parent. A
  * node counts as an offered entry when it is a visible player sentence, or a visible non-player
@@ -197,7 +197,7 @@ public class Sentence
     public SceneObj GetSpeaker()
     {
         // Player sentences and the root speak as the active player's _395. "VOICE-OVER" uses _430
-        // of the Scene from paoOpenFile55. Any other speaker is looked up by name.
+        // of the Scene from GetCurrentScene. Any other speaker is looked up by name.
         if (m_isPlayer || m_parent == null)
         {
             Player p = G.gameReference.getActivePlayer();
@@ -211,7 +211,7 @@ public class Sentence
         
         if (m_speaker == "VOICE-OVER")
         {
-            Scene scene = G.gameReference.paoOpenFile55();
+            Scene scene = G.gameReference.GetCurrentScene();
             if (scene == null)
             {
                 return null;
@@ -220,7 +220,7 @@ public class Sentence
             return scene._430;
         }
 
-        return G.gameReference.paoOpenFile62(string.Empty, m_speaker);
+        return G.gameReference.FindSceneObject(string.Empty, m_speaker);
     }
 
     /// <summary>
@@ -381,7 +381,7 @@ public class Sentence
     }
 
     /// <summary>
-    /// Pending only when m_onSuccess names, via _196.__230, a PUZZLE box whose _419 is still false.
+    /// Pending only when m_onSuccess names, via scenario.__230, a PUZZLE box whose _419 is still false.
     /// CinematicPlayer.CompleteBox is one place that sets _419.
     /// </summary>
     public bool IsPuzzlePending()
@@ -391,7 +391,7 @@ public class Sentence
             return false;
         }
 
-        Box box = G.gameReference._196.paoFindBox(m_onSuccess);
+        Box box = G.gameReference.scenario.paoFindBox(m_onSuccess);
         if (box == null || box.m_type != Box.TYPE.PUZZLE)
         {
             return false;

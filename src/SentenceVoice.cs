@@ -1,5 +1,5 @@
 /*
- * Holds one path list per entry of G.gameReference._182 and picks the list by _211.
+ * Holds one path list per entry of G.gameReference.languages and picks the list by voiceLanguage.
  */
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ public class SentenceVoice
 
     public SentenceVoice()
     {
-        m_paths = new List<string>[G.gameReference._182.Length];
+        m_paths = new List<string>[G.gameReference.languages.Length];
         for (int i=0; i<m_paths.Length; i++) 
         {
             m_paths[i] = new List<string>();
@@ -19,17 +19,17 @@ public class SentenceVoice
 
     public string GetPath(int index)
     {
-        // An out-of-range _211 or index gives an empty string instead of throwing.
-        if (G.gameReference._211 >= m_paths.Length)
+        // An out-of-range voiceLanguage or index gives an empty string instead of throwing.
+        if (G.gameReference.voiceLanguage >= m_paths.Length)
         {
             return string.Empty;
         }
 
-        if (index < 0 || index >= m_paths[G.gameReference._211].Count)
+        if (index < 0 || index >= m_paths[G.gameReference.voiceLanguage].Count)
         {
             return string.Empty;
         }
 
-        return m_paths[G.gameReference._211][index];
+        return m_paths[G.gameReference.voiceLanguage][index];
     }
 }

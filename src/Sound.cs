@@ -131,10 +131,10 @@ public class Sound {
         this.audioSource.Play();
         switch (this.type) {
         case Sound.TYPE.SFX:
-            G.gameReference._259.Add(this);
+            G.gameReference.playingSfx.Add(this);
             break;
         case Sound.TYPE.VOICE:
-            G.gameReference._260 = this;
+            G.gameReference.voiceSoundtrack = this;
             break;
         case Sound.TYPE.MUSIC:
             G.gameReference.songSoundtrack = this;
@@ -155,10 +155,10 @@ public class Sound {
         G.loadingFileStatus.Cancel(this);
         switch (this.type) {
         case Sound.TYPE.SFX:
-            G.gameReference._259.Remove(this);
+            G.gameReference.playingSfx.Remove(this);
             break;
         case Sound.TYPE.VOICE:
-            G.gameReference._260 = null;
+            G.gameReference.voiceSoundtrack = null;
             break;
         case Sound.TYPE.MUSIC:
             G.gameReference.songSoundtrack = null;

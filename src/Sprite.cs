@@ -22,7 +22,7 @@ public class Sprite {
             Asset file = G.LoadAsset(this.fileName, true);
             array = file.ReadDataByteArray(file.GetFileLength());
             file.Close();
-        } else if (G.gameReference.paoOpenFile17()) {
+        } else if (G.gameReference.IsHighQuality()) {
             asset.SetFilePosition(this.fileOffset);
             array = asset.ReadDataByteArray(this.fileLength);
         } else {
@@ -37,7 +37,7 @@ public class Sprite {
         this.texture2D.LoadImage(array);
         this.texture2D.filterMode = UnityEngine.FilterMode.Bilinear;
         this.texture2D.wrapMode = UnityEngine.TextureWrapMode.Clamp;
-        this.spriteMaterial = new UnityEngine.Material(G.gameReference.paoOpenFile10((!G.gameReference.isShaderAlphaPost) ? SHADER.ALPHAPRE : SHADER.ALPHAPOST));
+        this.spriteMaterial = new UnityEngine.Material(G.gameReference.GetShader((!G.gameReference.isShaderAlphaPost) ? SHADER.ALPHAPRE : SHADER.ALPHAPOST));
         this.spriteMaterial.mainTexture = this.texture2D;
         this.spriteMaterial.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
     }

@@ -3,10 +3,10 @@ public class Term {
     public int m_sub;
 
     public Term() {
-        this.texts = new string[G.gameReference._182.Length];
+        this.texts = new string[G.gameReference.languages.Length];
     }
     public string paoText() {
-        string text = this.texts[G.gameReference._210];
+        string text = this.texts[G.gameReference.textLanguage];
         if (text == null || text == string.Empty) {
             return string.Empty;
         }
@@ -16,7 +16,7 @@ public class Term {
             if (num2 == -1) {
                 break;
             }
-            Variable variable = G.gameReference.paoOpenFile53(text.Substring(num + 1, num2 - num - 1));
+            Variable variable = G.gameReference.FindVariable(text.Substring(num + 1, num2 - num - 1));
             if (variable == null) {
                 num = num2 + 1;
             } else {
@@ -30,7 +30,7 @@ public class Term {
             if (num3 == -1) {
                 break;
             }
-            Obj obj = G.gameReference.paoOpenFile48(text.Substring(num + 1, num3 - num - 1));
+            Obj obj = G.gameReference.FindObject(text.Substring(num + 1, num3 - num - 1));
             if (obj == null) {
                 num = num3 + 1;
             } else {

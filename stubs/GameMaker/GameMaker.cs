@@ -1,7 +1,7 @@
 /*
  * GameMaker: the small replacement for the game's editor, which can't be had. It writes the
  * sample game's data with the game's own writers (G.WriteString, G.WriteByteInt,
- * G.WriteByteBool, G.WriteTwoBytes, G.WriteFourBytes) in the layout Game.paoReadGame
+ * G.WriteByteBool, G.WriteTwoBytes, G.WriteFourBytes) in the layout Game.ReadGame
  * reads (the layout comment above it): data/game.pack (game.dat, graphics.dat, sounds.dat), the
  * built-in font and pictures under data/Resources, the cinematic video and the WAV files.
  * Usage: dotnet run --project stubs/GameMaker -- [data folder]   (default: the repo's data folder)
@@ -176,11 +176,11 @@ public static class GameMaker
         B((int)Localization.ALPHABET.LATIN);
         S("french");
         B((int)Localization.ALPHABET.LATIN);
-        Bo(false);          // _181 developer mode (no destiny ids in the scenario)
-        Bo(false);          // _187 one language for texts and voices
-        S("Separate");      // _188 volume rows
-        Bo(true);           // _189 MENU song in the intro
-        Bo(true);           // _191 save and load
+        Bo(false);          // isDeveloperMode developer mode (no destiny ids in the scenario)
+        Bo(false);          // isSingleLanguage one language for texts and voices
+        S("Separate");      // volumeMode volume rows
+        Bo(true);           // playMenuSong MENU song in the intro
+        Bo(true);           // hasSaveAndLoad save and load
         I16(2000);          // splash 1 lasts 2 s
         I16(0);
         MenuTerms();
@@ -220,7 +220,7 @@ public static class GameMaker
             () => T("@Thank you", "@Merci"),
             () => T("for playing", "d'avoir joué"));
 
-        // COLOR FILTER styles (Game.shaderNames) and the filter, one row per style.
+        // COLOR FILTER styles (Game.colorFilterStyles) and the filter, one row per style.
         N16(() => { S("WARM"); I16(1); });
         Sp(256, 1, 0xFFC080);
 

@@ -13,13 +13,13 @@ namespace Program.Tests
     [Collection("Game")]
     public class DialogTests : TestHost
     {
-        static MenuDialog Menu { get { return G.gameReference._207; } }
-        static SceneObj Owl { get { return G.gameReference.paoOpenFile62(string.Empty, "owl"); } }
+        static MenuDialog Menu { get { return G.gameReference.menuDialog; } }
+        static SceneObj Owl { get { return G.gameReference.FindSceneObject(string.Empty, "owl"); } }
 
         // A sentence of owlTalk by id.
         static Sentence Line(int id)
         {
-            return G.gameReference.paoDialogArray[0].FindSentence(id);
+            return G.gameReference.dialogArray[0].FindSentence(id);
         }
 
         // Main menu, chapter 1, then a click on the owl: the hero walks up and the dialog opens.
@@ -67,13 +67,13 @@ namespace Program.Tests
         {
             StartAndTalk();
             Assert.Equal(new[] { "Hoo! Who is there?" }, Page(Owl));
-            Until(() => m_game._260 != null);
-            Assert.Equal("owl_hello", m_game._260.name);
+            Until(() => m_game.voiceSoundtrack != null);
+            Assert.Equal("owl_hello", m_game.voiceSoundtrack.name);
 
             // The second page has two lines; its box covers both.
             Until(() => Owl._517 > 0);
             Assert.Equal(2, Page(Owl).Count);
-            FontType font = m_game.paoShowCaption();
+            FontType font = m_game.GetFont();
             Mesh box = (Mesh)typeof(FontType).GetField("backgroundOfText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
             Mesh text = font.meshes[1 - font.numMesh];
             Assert.Equal(text.vertices[0].y, box.vertices[0].y, 3);
@@ -81,9 +81,9 @@ namespace Program.Tests
             // The last page outlasts its time while the voice plays, and ends with it.
             Until(() => Owl._525 > Owl._526 + 0.5f);
             Assert.True(Owl.__293());
-            Assert.NotNull(m_game._260);
+            Assert.NotNull(m_game.voiceSoundtrack);
             Until(() => Menu.showingChoices);
-            Assert.Null(m_game._260);
+            Assert.Null(m_game.voiceSoundtrack);
             Assert.Equal(new[] { "Hello, owl.", "Have you seen anything?", "Bye." }, Choices());
 
             // Sent off while he speaks, without a walk animation: he glides in his stop animation.
@@ -98,10 +98,10 @@ namespace Program.Tests
             Until(() => Menu.showingChoices);
             Assert.Equal(new[] { "Hello, owl.", "Thank you. Goodbye.", "Bye." }, Choices());
 
-            Assert.False(m_game.paoOpenFile66(3));
+            Assert.False(m_game.IsBoxDone(3));
             Choose("Thank you. Goodbye.");
             Until(() => !Menu.paoIsValid());
-            Assert.True(m_game.paoOpenFile66(3));
+            Assert.True(m_game.IsBoxDone(3));
             Assert.False(Menu.showingChoices);
         }
 
@@ -112,7 +112,7 @@ namespace Program.Tests
             int before = Graphics.drawMeshNowCount;
             Frame();
             int drawnWithText = Graphics.drawMeshNowCount - before;
-            m_game._212 = SUBTITLE.NONE;
+            m_game.subtitleMode = SUBTITLE.NONE;
             before = Graphics.drawMeshNowCount;
             Frame();
             Assert.Equal(drawnWithText - 2, Graphics.drawMeshNowCount - before);
@@ -131,7 +131,7 @@ namespace Program.Tests
         public void DialogRules()
         {
             // The owl talks with the neutral profile and one frame in each third of its talk.
-            Anim talk = m_game.paoOpenFile48("owl").__206("TALK");
+            Anim talk = m_game.FindObject("owl").__206("TALK");
             talk._377 = PROFILE.NEUTRAL;
             talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..3];
             // The greeting plays the owl's once-only HOOT: its pages then move on by themselves.
@@ -157,11 +157,11 @@ namespace Program.Tests
             // A required choice: neither a right click nor the bar cell leaves. The talk has two
             // frames now, too few for thirds.
             talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..2];
-            m_game.paoDialogArray[0].paoSubCaption();
+            m_game.dialogArray[0].paoSubCaption();
             Line(2).m_flagE = true;
             Talk();
             SkipToChoices();
-            Rectangle bar = m_game.paoInventoryCells[m_game.paoInventoryCells.Length - 1];
+            Rectangle bar = m_game.inventoryCells[m_game.inventoryCells.Length - 1];
             Click(960, 300, 1);
             Click(bar.x + 5, bar.y + 5);
             Assert.True(Menu.showingChoices);
@@ -172,7 +172,7 @@ namespace Program.Tests
             Assert.False(Menu.paoIsValid());
 
             // Goto root: after the owl's answer the greeting starts again.
-            m_game.paoDialogArray[0].paoSubCaption();
+            m_game.dialogArray[0].paoSubCaption();
             Line(5).m_conditionsCount = -1;
             Talk();
             Choose("Have you seen anything?");
@@ -185,17 +185,17 @@ namespace Program.Tests
             Click(960, 300, 1);
 
             // A sentence two others list shows once both are said, and solves its box on show.
-            m_game.paoDialogArray[0].paoSubCaption();
+            m_game.dialogArray[0].paoSubCaption();
             Line(2).m_excludedIds = new[] { 6 };
             Line(6).m_onShow = 3;
             Talk();
             Choose("Have you seen anything?");
             SkipToChoices();
             Assert.Equal(new[] { "Hello, owl.", "Bye." }, Choices());
-            Assert.False(m_game.paoOpenFile66(3));
+            Assert.False(m_game.IsBoxDone(3));
             Choose("Hello, owl.");
             Until(() => Line(6).m_visible);
-            Assert.True(m_game.paoOpenFile66(3));
+            Assert.True(m_game.IsBoxDone(3));
         }
 
         [Fact]
@@ -225,7 +225,7 @@ namespace Program.Tests
             Frames(10);
             Assert.True(Menu.scrollOffset > offset && offset > 0);
             Frames(600);
-            Assert.Equal(wide.textSize.x - (m_game.paoScreenArea.width - 20), Menu.scrollOffset);
+            Assert.Equal(wide.textSize.x - (m_game.screenArea.width - 20), Menu.scrollOffset);
             Input.mousePosition = new Vector3(30, Screen.height - Menu.choices[0].rectangle.y - 10, 0f);
             Frames(10);
             Assert.Equal(-1, Menu.scrollingChoice);

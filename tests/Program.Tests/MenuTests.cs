@@ -16,13 +16,13 @@ namespace Program.Tests
             MainMenu();
         }
 
-        static MenuGame Menu { get { return G.gameReference._206; } }
+        static MenuGame Menu { get { return G.gameReference.menuGame; } }
 
         // The centre of a rectangle of the game's screen area, which the options can resize on the
         // screen.
         void ClickCentre(Rectangle rc)
         {
-            Rectangle area = m_game.paoScreenArea;
+            Rectangle area = m_game.screenArea;
             Click((rc.x + rc.width / 2) * Screen.width / (float)area.width + 0.5f, (rc.y + rc.height / 2) * Screen.height / (float)area.height + 0.5f);
         }
 
@@ -39,7 +39,7 @@ namespace Program.Tests
         // The bar's toggle cell at the top, then its menu cell.
         void OpenMenuInGame()
         {
-            Rectangle[] cells = m_game.paoInventoryCells;
+            Rectangle[] cells = m_game.inventoryCells;
             Click(cells[cells.Length - 1].x + 5, cells[cells.Length - 1].y + 5);
             Click(cells[cells.Length - 2].x + 5, cells[cells.Length - 2].y + 5);
             Assert.Equal(MenuGame.ID_MAIN, Menu.m_id);
@@ -49,7 +49,7 @@ namespace Program.Tests
         {
             NewGame();
             Assert.False(Menu.paoIsValid());
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
         }
 
         [Fact]
@@ -57,7 +57,7 @@ namespace Program.Tests
         {
             ClickRow(5);
             Assert.Equal(MenuGame.ID_HELP, Menu.m_id);
-            Assert.NotNull(m_game.paoHelpSprite.spriteMaterial);
+            Assert.NotNull(m_game.helpSprite.spriteMaterial);
             Click(10, 10);
             ClickRow(6);
             Assert.Equal(MenuGame.ID_CREDITS, Menu.m_id);
@@ -110,36 +110,36 @@ namespace Program.Tests
             // Full screen waits for apply, also when the text language rebuilt the screen.
             ClickRow(10);
             ClickRow(1);
-            Assert.NotEqual(m_game._220, Screen.fullScreen);
+            Assert.NotEqual(m_game.isFullScreen, Screen.fullScreen);
             ClickRow(11);
-            Assert.Equal(m_game._220, Screen.fullScreen);
+            Assert.Equal(m_game.isFullScreen, Screen.fullScreen);
         }
 
         [Fact]
         public void SecondChapterOpensWhenItsBoxIsDone()
         {
             // A picture named by its file, not by an offset in the graphics file.
-            m_game._194[0].fileName = Path.Combine(Application.dataPath, "Resources", "Textures", "loading.png");
-            m_game._194[0].fileOffset = 0;
+            m_game.chapterSprites[0].fileName = Path.Combine(Application.dataPath, "Resources", "Textures", "loading.png");
+            m_game.chapterSprites[0].fileOffset = 0;
             ClickRow(1);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
-            Assert.Equal(256, m_game._194[0].texture2D.width);
-            Assert.Equal(0, m_game.m_optionNewgame);
+            Assert.Equal(256, m_game.chapterSprites[0].texture2D.width);
+            Assert.Equal(0, m_game.m_lastUnlockedChapter);
             ClickPicture(2);
             Assert.Equal(MenuGame.ID_NEWGAME, Menu.m_id);
             ClickPicture(1);
             Click(1500, 850);
-            Until(() => m_game._207.dialog != null);
-            Assert.Equal("owlTalk", m_game._207.dialog.pao_identifier);
+            Until(() => m_game.menuDialog.dialog != null);
+            Assert.Equal("owlTalk", m_game.menuDialog.dialog.pao_identifier);
             Choose("Have you seen anything?");
             Choose("Thank you. Goodbye.");
             Frames(100);
             string chapter = Path.Combine(saves, "chapter1.sav");
-            Assert.Equal(1, m_game.m_optionNewgame);
+            Assert.Equal(1, m_game.m_lastUnlockedChapter);
             Assert.True(File.Exists(chapter));
             // Later option writes keep the chapter's start.
             byte[] start = File.ReadAllBytes(chapter);
-            m_game.pao_writeOutOptions();
+            m_game.writeOutOptions();
             Assert.Equal(start, File.ReadAllBytes(chapter));
 
             Restart();
@@ -147,7 +147,7 @@ namespace Program.Tests
             ClickRow(1);
             ClickPicture(2);
             Assert.False(Menu.paoIsValid());
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
             Assert.True(m_game.cinematicPlayer.paoIsValid());
         }
 
@@ -175,7 +175,7 @@ namespace Program.Tests
             ClickRow(1);
             Assert.False(Menu.paoIsValid());
             hero = m_game.getActivePlayer()._395;
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
             Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
             Assert.Equal(x / 1000, hero._542 / 1000);
             Assert.Equal(y / 1000, hero._543 / 1000);
@@ -186,14 +186,14 @@ namespace Program.Tests
         {
             m_game.menuSoundsVolume = 10;
             m_game.menuAmbientNoiseVolume = 9;
-            m_game._212 = SUBTITLE.MANUAL;
-            m_game._216 = 9;
-            m_game._217 = 5;
-            m_game._219 = 2;
+            m_game.subtitleMode = SUBTITLE.MANUAL;
+            m_game.textSize = 9;
+            m_game.interfaceSize = 5;
+            m_game.resolutionIndex = 2;
             ClickRow(4);
             ClickRow(0);
             ClickRow(0);
-            Assert.Equal(m_game._182[0], Menu.optionsValuesText[0]);
+            Assert.Equal(m_game.languages[0], Menu.optionsValuesText[0]);
             ClickRow(3);
             Assert.Equal(Localization.term27.paoText(), Menu.optionsValuesText[3]);
             Assert.Equal(10, m_game.menuAmbientNoiseVolume);
@@ -201,18 +201,18 @@ namespace Program.Tests
             Assert.Equal("1", Menu.optionsValuesText[3]);
             Assert.Equal(0, m_game.menuAmbientNoiseVolume);
             ClickRow(2);
-            Assert.Equal(SUBTITLE.NONE, m_game._212);
+            Assert.Equal(SUBTITLE.NONE, m_game.subtitleMode);
             ClickRow(6);
             ClickRow(7);
             ClickRow(9);
-            Assert.Equal(new[] { "1", "1", m_game.paoScreenResolutionArray[0] }, new[] { Menu.optionsValuesText[6], Menu.optionsValuesText[7], Menu.optionsValuesText[9] });
+            Assert.Equal(new[] { "1", "1", m_game.screenResolutions[0] }, new[] { Menu.optionsValuesText[6], Menu.optionsValuesText[7], Menu.optionsValuesText[9] });
         }
 
         [Fact]
         public void SlotFilesThatAreCutShortAreRefused()
         {
             NewGameFromTheFirstChapter();
-            m_game.pao_save(1);
+            m_game.Save(1);
             string path = G.SaveFilePath(1);
             byte[] whole = File.ReadAllBytes(path);
             Assert.True(G.IsSaveValid(1));

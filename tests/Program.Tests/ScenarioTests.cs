@@ -18,17 +18,17 @@ namespace Program.Tests
 
         Box Find(int id)
         {
-            return m_game._196.paoFindBox(id);
+            return m_game.scenario.paoFindBox(id);
         }
 
         [Fact]
         public void NewGameRunsTheScenarioToTheCredits()
         {
             // The second chapter starts at the cinematic box.
-            m_game._193[1] = 4;
+            m_game.chapterBoxIds[1] = 4;
             NewGame();
             Assert.True(Find(1).m_finished && Find(2).m_finished);
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
             Assert.NotNull(m_game.getActivePlayer()._395);
             Assert.True(Find(3).m_started);
             Assert.False(Find(3).m_done);
@@ -38,24 +38,24 @@ namespace Program.Tests
             Choose("Thank you. Goodbye.");
             Until(() => m_game.cinematicPlayer.paoIsValid());
             Assert.True(Find(3).m_succeeded);
-            Assert.Equal(0, m_game.m_optionNewgame);
+            Assert.Equal(0, m_game.m_lastUnlockedChapter);
 
-            Until(() => m_game._206.m_id == MenuGame.ID_CREDITS);
+            Until(() => m_game.menuGame.m_id == MenuGame.ID_CREDITS);
             Assert.True(Find(4).m_finished && Find(5).m_finished);
-            Assert.Equal(1, m_game.m_optionNewgame);
-            Assert.True(m_game._221);
-            Assert.Null(m_game.paoOpenFile55());
+            Assert.Equal(1, m_game.m_lastUnlockedChapter);
+            Assert.True(m_game.isGameOver);
+            Assert.Null(m_game.GetCurrentScene());
             Assert.False(m_game.isInventoryItemBarVisible);
 
             Frames(10);
             Click(960, 540);
-            Assert.Equal(MenuGame.ID_MAIN, m_game._206.m_id);
-            Assert.Equal(string.Empty, m_game._206.paoListMenuItems[0]);
+            Assert.Equal(MenuGame.ID_MAIN, m_game.menuGame.m_id);
+            Assert.Equal(string.Empty, m_game.menuGame.paoListMenuItems[0]);
             // Nor does the load screen offer a return to the ended game.
             Frames(10);
             Click(960, 480);
-            Assert.Equal(MenuGame.ID_LOADGAME, m_game._206.m_id);
-            Assert.Equal(5, m_game._206.paoListMenuItems.Count);
+            Assert.Equal(MenuGame.ID_LOADGAME, m_game.menuGame.m_id);
+            Assert.Equal(5, m_game.menuGame.paoListMenuItems.Count);
         }
 
         [Fact]
@@ -80,16 +80,16 @@ namespace Program.Tests
             Assert.False(player.paoIsValid());
             Assert.False(player.m_sound.isAudioSourcePlaying());
             Assert.True(Find(4).m_finished);
-            Assert.Equal(MenuGame.ID_CREDITS, m_game._206.m_id);
+            Assert.Equal(MenuGame.ID_CREDITS, m_game.menuGame.m_id);
         }
 
         [Fact]
         public void CinematicRulesNoSkipAndNoSubtitles()
         {
             NewGame();
-            m_game._212 = SUBTITLE.NONE;
-            m_game.paoOpenFile51("ending")._6 = false;
-            m_game._196.paoSucceed(3);
+            m_game.subtitleMode = SUBTITLE.NONE;
+            m_game.FindCinematic("ending")._6 = false;
+            m_game.scenario.paoSucceed(3);
             CinematicPlayer player = m_game.cinematicPlayer;
             Until(() => player.m_isPlaying);
             Frames(40);
@@ -103,15 +103,15 @@ namespace Program.Tests
         [Fact]
         public void PuzzleSuccessIsRefusedBeforeItsBoxStarts()
         {
-            Assert.False(m_game._196.paoSucceed(3));
-            Assert.False(m_game._196.paoSucceed(1));
+            Assert.False(m_game.scenario.paoSucceed(3));
+            Assert.False(m_game.scenario.paoSucceed(1));
             Assert.False(Find(3).m_done);
-            Assert.Equal(0, m_game.m_optionNewgame);
+            Assert.Equal(0, m_game.m_lastUnlockedChapter);
 
             NewGame();
-            Assert.True(m_game._196.paoSucceed(3));
-            Assert.True(m_game._196.paoSucceed(3));
-            Assert.Single(m_game._259);
+            Assert.True(m_game.scenario.paoSucceed(3));
+            Assert.True(m_game.scenario.paoSucceed(3));
+            Assert.Single(m_game.playingSfx);
         }
 
         // Saved while the puzzle waits, read back after the game went on: the puzzle waits again.
@@ -122,19 +122,19 @@ namespace Program.Tests
             string path = Path.Combine(Application.persistentDataPath, "scenario.sav");
             using (FileStream stream = File.Create(path))
             {
-                m_game._196.pao_save(stream);
+                m_game.scenario.pao_save(stream);
             }
-            m_game._196.paoSucceed(3);
-            m_game._196.paoUpdate();
+            m_game.scenario.paoSucceed(3);
+            m_game.scenario.paoUpdate();
             Assert.True(Find(4).m_started);
 
             Asset asset = G.LoadAsset(path, true);
-            m_game._196.paoLoad(asset);
+            m_game.scenario.paoLoad(asset);
             asset.Close();
             Assert.True(Find(2).m_finished && Find(3).m_started);
             Assert.False(Find(3).m_done || Find(4).m_started);
-            Assert.Equal(new[] { Find(3) }, m_game._196.m_stack);
-            Assert.True(m_game._196.paoSucceed(3));
+            Assert.Equal(new[] { Find(3) }, m_game.scenario.m_stack);
+            Assert.True(m_game.scenario.paoSucceed(3));
         }
 
         // START 1 -> DESTINY 2 (done at start) -> STEP 3 or END 4: the chosen child runs, or the
@@ -149,15 +149,15 @@ namespace Program.Tests
                 Link(destiny, step, end);
                 destiny.m_doneAtStart = true;
                 destiny.m_idDestinyChoice = choice;
-                m_game._196 = new Scenario();
-                m_game._196.m_boxes = new[] { start, destiny, step, end };
-                m_game._196.paoSubCaption();
-                m_game._196.paoUpdate();
+                m_game.scenario = new Scenario();
+                m_game.scenario.m_boxes = new[] { start, destiny, step, end };
+                m_game.scenario.paoSubCaption();
+                m_game.scenario.paoUpdate();
 
                 Assert.Equal(choice == 4, end.m_finished);
                 Assert.Equal(choice != 4, step.m_finished);
-                Assert.Equal(choice == 4, m_game._221);
-                Assert.Equal(choice == 4 ? MenuGame.ID_CREDITS : MenuGame.ID_MAIN, m_game._206.m_id);
+                Assert.Equal(choice == 4, m_game.isGameOver);
+                Assert.Equal(choice == 4 ? MenuGame.ID_CREDITS : MenuGame.ID_MAIN, m_game.menuGame.m_id);
             }
         }
 

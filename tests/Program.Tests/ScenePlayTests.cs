@@ -18,12 +18,12 @@ namespace Program.Tests
         public ScenePlayTests()
         {
             NewGame();
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
         }
 
         void ClickCell(int index)
         {
-            Rectangle cell = m_game.paoInventoryCells[index];
+            Rectangle cell = m_game.inventoryCells[index];
             Click(cell.x + cell.width / 2, cell.y + cell.height / 2);
         }
 
@@ -45,7 +45,7 @@ namespace Program.Tests
 
         string Var(string name)
         {
-            Variable variable = m_game.paoOpenFile53(name);
+            Variable variable = m_game.FindVariable(name);
             return variable == null ? null : variable.value;
         }
 
@@ -62,7 +62,7 @@ namespace Program.Tests
             // An effect without items draws the room as it is.
             string noItems = Path.Combine(saves, "noItems");
             File.WriteAllBytes(noItems, new byte[2]);
-            Scene room = m_game.paoOpenFile55();
+            Scene room = m_game.GetCurrentScene();
             room._449 = new Effect();
             room._449.paoSetupEffect(G.LoadAsset(noItems, true));
             Frame();
@@ -88,8 +88,8 @@ namespace Program.Tests
             Assert.Superset(new HashSet<int> { AnimDir.RIGHT, AnimDir.BACK }, dirs);
             Assert.True(Hero.m_pao_spriteSize < nearScale);
 
-            m_game.paoOpenFile58("garden", true, false);
-            Scene garden = m_game.paoOpenFile55();
+            m_game.GoToScene("garden", true, false);
+            Scene garden = m_game.GetCurrentScene();
             Assert.Equal(0, garden._324);
             Frames(2);
             Click(1800, 950);
@@ -107,25 +107,25 @@ namespace Program.Tests
             Click(900, 930);
             Walk();
             Assert.Equal(new[] { "key" }, hero.paoListPlayerSprites.ConvertAll(o => o.pao_identifier));
-            Assert.Equal(0, m_game.paoOpenFile62("", "key")._499);
+            Assert.Equal(0, m_game.FindSceneObject("", "key")._499);
 
             Click(1830, 80);
             Assert.True(m_game.isInventoryItemBarVisible);
             ClickCell(1);
-            Assert.Equal("key", m_game._225.pao_identifier);
+            Assert.Equal("key", m_game.heldObject.pao_identifier);
             Click(1200, 800);
-            Assert.Null(m_game._225);
+            Assert.Null(m_game.heldObject);
             Walk();
             Assert.Empty(hero.paoListPlayerSprites);
-            Assert.Equal(1, m_game.paoOpenFile48("chest").paoCaption.m_sub);
+            Assert.Equal(1, m_game.FindObject("chest").paoCaption.m_sub);
             Assert.Null(Var("hint"));
 
-            Scene room = m_game.paoOpenFile55();
+            Scene room = m_game.GetCurrentScene();
             room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.EXIT, "room", "", "setVariable left room");
             Click(1830, 600);
             Walk();
             Frame();
-            Assert.Equal("garden", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("garden", m_game.GetCurrentScene().pao_identifier);
             Assert.Equal("room", Var("left"));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
             Assert.Equal((150000, 950000), (Hero._542, Hero._543));
@@ -134,7 +134,7 @@ namespace Program.Tests
             // garden's update, and the rain of its EXIT script fades out in the room.
             Click(40, 700);
             Walk();
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
             Assert.InRange(m_game.ambientNoiseSoundtrack.GetVolume(), 0.01f, 0.59f);
             Frames(30);
             Assert.Null(m_game.ambientNoiseSoundtrack);
@@ -151,69 +151,69 @@ namespace Program.Tests
             Click(900, 500, 1);
             Assert.True(m_game.isInventoryItemBarVisible);
 
-            for (int i = 0; i <= m_game.paoNumPlayers; i++)
+            for (int i = 0; i <= m_game.itemCellCount; i++)
             {
                 hero.__215(new Obj { pao_identifier = "item" + i });
             }
-            ClickCell(m_game.paoNumPlayers + 1);
-            ClickCell(m_game.paoNumPlayers + 1);
+            ClickCell(m_game.itemCellCount + 1);
+            ClickCell(m_game.itemCellCount + 1);
             Assert.Equal(1, hero._324);
             ClickCell(0);
             Assert.Equal(0, hero._324);
 
-            Scene room = m_game.paoOpenFile55();
+            Scene room = m_game.GetCurrentScene();
             room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.SWITCH, "owl", "", "setVariable switched owl");
             room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.ENTERSWITCH, "room", "", "setVariable back room");
-            ClickCell(m_game.paoNumPlayers + 2);
+            ClickCell(m_game.itemCellCount + 2);
             Assert.Equal("owl", m_game.getActivePlayer().pao_identifier);
             Assert.Equal("owl", Var("switched"));
             Assert.Equal((room, 300000, 950000), (hero.m_lastScene, hero.m_lastX1K, hero.m_lastY1K));
-            ClickCell(m_game.paoNumPlayers + 2);
+            ClickCell(m_game.itemCellCount + 2);
             Assert.Same(hero, m_game.getActivePlayer());
 
             // From the garden, the owl is switched back into the room it was left in; the hero,
             // switched away while walking, is found where he stopped.
-            m_game.paoOpenFile58("garden", false, false);
+            m_game.GoToScene("garden", false, false);
             Frames(2);
             Click(1830, 80);
             Click(700, 950);
             Frames(20);
             Click(1830, 80);
             int x = Hero._542;
-            ClickCell(m_game.paoNumPlayers + 2);
-            Assert.Same(room, m_game.paoOpenFile55());
+            ClickCell(m_game.itemCellCount + 2);
+            Assert.Same(room, m_game.GetCurrentScene());
             Assert.Equal("room", Var("back"));
             Assert.Equal((1500000, 880000), (Hero._542, Hero._543));
-            ClickCell(m_game.paoNumPlayers + 2);
-            Assert.Equal("garden", m_game.paoOpenFile55().pao_identifier);
+            ClickCell(m_game.itemCellCount + 2);
+            Assert.Equal("garden", m_game.GetCurrentScene().pao_identifier);
             Assert.Equal((x, "STOP"), (Hero._542, Hero._44.name));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
 
-            m_game._229 = true;
-            ClickCell(m_game.paoInventoryCells.Length - 2);
-            Assert.Equal(MenuGame.ID_MAIN, m_game._206.m_id);
+            m_game.isSaveDisabled = true;
+            ClickCell(m_game.inventoryCells.Length - 2);
+            Assert.Equal(MenuGame.ID_MAIN, m_game.menuGame.m_id);
             Assert.False(m_game.isInventoryItemBarVisible);
-            Assert.Equal(string.Empty, m_game._206.paoListMenuItems[3]);
+            Assert.Equal(string.Empty, m_game.menuGame.paoListMenuItems[3]);
         }
 
         [Fact]
         public void EventsFallBackToWildcardsAndReversedPairs()
         {
             Player hero = m_game.getActivePlayer();
-            Scene room = m_game.paoOpenFile55();
-            Obj owl = m_game.paoOpenFile48("owl");
-            hero.__215(m_game.paoOpenFile48("key"));
-            hero.__215(m_game.paoOpenFile48("lamp"));
+            Scene room = m_game.GetCurrentScene();
+            Obj owl = m_game.FindObject("owl");
+            hero.__215(m_game.FindObject("key"));
+            hero.__215(m_game.FindObject("lamp"));
 
             // No scene or owl event for the key: the hero's (key, "*") runs.
             Click(1830, 80);
             ClickCell(1);
             Click(1500, 830);
             Assert.Equal("nothing", Var("hint"));
-            Assert.Null(m_game._225);
+            Assert.Null(m_game.heldObject);
 
             // An event of the owl itself runs instead, and the hero's fallback does not.
-            m_game.paoVariableList.Clear();
+            m_game.variableList.Clear();
             owl.pao_userEventArray = With(owl.pao_userEventArray, UserEvent.USE, "key", "owl", "setVariable owl used");
             Click(1830, 80);
             ClickCell(1);
@@ -257,7 +257,7 @@ namespace Program.Tests
             Click(1500, 830);
             Frames(30);
             Assert.Equal((300000, 950000), (Hero._542, Hero._543));
-            Assert.Null(m_game._207.dialog);
+            Assert.Null(m_game.menuDialog.dialog);
 
             // Clicked while he walks, he stops where he is, in his stop animation, facing his way.
             Click(1000, 950);
@@ -268,8 +268,8 @@ namespace Program.Tests
             Assert.Equal((x, "STOP", AnimDir.RIGHT), (Hero._542, Hero._44.name, Hero._41));
 
             // The puddle's CELLIN returns 1: the hero is put back in the cell before it.
-            m_game.paoOpenFile58("garden", true, false);
-            Scene garden = m_game.paoOpenFile55();
+            m_game.GoToScene("garden", true, false);
+            Scene garden = m_game.GetCurrentScene();
             Click(garden.__249(1490), garden.__250(992));
             Walk();
             Assert.True(Hero._542 / 16000 < 90 || Hero._543 / 16000 < 61);

@@ -17,19 +17,19 @@ namespace Program.Tests
         public ScriptTests()
         {
             NewGame();
-            Assert.Equal("room", m_game.paoOpenFile55().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
         }
 
         SceneObj Obj(string id)
         {
-            return m_game.paoOpenFile55().paoOpenFile48(id);
+            return m_game.GetCurrentScene().paoOpenFile48(id);
         }
 
         // Through the door of the room: the ENTER script of the garden runs on arrival.
         void WalkToGarden()
         {
             Click(1830, 700);
-            Until(() => m_game.paoOpenFile55().pao_identifier == "garden", 300);
+            Until(() => m_game.GetCurrentScene().pao_identifier == "garden", 300);
         }
 
         [Fact]
@@ -37,11 +37,11 @@ namespace Program.Tests
         {
             Click(1200, 796);
             Until(() => Obj("owl")._44.name == "HOOT", 200);
-            Assert.Equal("locked", m_game.paoOpenFile53("chest").value);
-            Assert.Null(m_game._207.dialog);
-            Until(() => m_game._207.dialog != null, 30);
-            Assert.Equal("owlTalk", m_game._207.dialog.pao_identifier);
-            Assert.Equal(5, m_game._207.currentSentence.m_id);
+            Assert.Equal("locked", m_game.FindVariable("chest").value);
+            Assert.Null(m_game.menuDialog.dialog);
+            Until(() => m_game.menuDialog.dialog != null, 30);
+            Assert.Equal("owlTalk", m_game.menuDialog.dialog.pao_identifier);
+            Assert.Equal(5, m_game.menuDialog.currentSentence.m_id);
             Assert.Equal("A lamp blinks in the garden.", Obj("owl")._519[0]);
         }
 
@@ -49,7 +49,7 @@ namespace Program.Tests
         public void LampGoalMovesOnItsAnimationAndItsDelay()
         {
             WalkToGarden();
-            Goal lamp = m_game.paoOpenFile55().__238("lamp");
+            Goal lamp = m_game.GetCurrentScene().__238("lamp");
             Assert.Equal("off", lamp.paoOpenFile76());
             Assert.Equal("SWITCH", Obj("lamp")._44.name);
             Assert.Equal(0, Obj("firefly")._499);
@@ -66,7 +66,7 @@ namespace Program.Tests
                     states.Add(lamp.paoOpenFile76());
                     frames.Add(i);
                 }
-                thunder |= m_game._259.Exists(s => s.name == "door" && s.audioSource.isPlaying);
+                thunder |= m_game.playingSfx.Exists(s => s.name == "door" && s.audioSource.isPlaying);
             }
             Assert.Equal(new[] { "off", "on", "off" }, states);
             Assert.InRange(frames[1], 55, 65);
@@ -81,7 +81,7 @@ namespace Program.Tests
             WalkToGarden();
             SceneObj firefly = Obj("firefly");
             firefly.pao_currentObject._353 = true;
-            Scene garden = m_game.paoOpenFile55();
+            Scene garden = m_game.GetCurrentScene();
             bool atTree = false, atEnd = false, backAtStart = false;
             float maskAlpha = 1f;
             for (int i = 0; i < 300; i++)
@@ -115,17 +115,17 @@ namespace Program.Tests
         [Fact]
         public void LabelCaptionShowsTheVariableItsScriptSets()
         {
-            SceneLabel window = m_game.paoOpenFile55().paoLabelArray[0];
+            SceneLabel window = m_game.GetCurrentScene().paoLabelArray[0];
             Assert.Equal("Window: clear", window.paoCaption.paoText());
-            Assert.Equal("Hero's cat", m_game.paoOpenFile48("cat").paoCaption.paoText());
+            Assert.Equal("Hero's cat", m_game.FindObject("cat").paoCaption.paoText());
             Click(350, 350);
             Frames(40);
             Assert.Equal("Window: rain", window.paoCaption.paoText());
 
             // Placeholders side by side are each replaced.
-            window.paoCaption.texts[m_game._210] = "{weather}{weather}";
+            window.paoCaption.texts[m_game.textLanguage] = "{weather}{weather}";
             Assert.Equal("rainrain", window.paoCaption.paoText());
-            window.paoCaption.texts[m_game._210] = "[hero][hero]";
+            window.paoCaption.texts[m_game.textLanguage] = "[hero][hero]";
             Assert.Equal("HeroHero", window.paoCaption.paoText());
         }
 
@@ -138,7 +138,7 @@ namespace Program.Tests
             int result = Sc("jump hero", "setVariable a 1", "return 2", "setVariable a 3").__301();
             Console.SetOut(console);
             Assert.Equal(2, result);
-            Assert.Equal("1", m_game.paoOpenFile53("a").value);
+            Assert.Equal("1", m_game.FindVariable("a").value);
             Assert.Contains("jump", output.ToString());
             Assert.Equal(0, Sc("setVariable b 1").__301());
         }
@@ -148,7 +148,7 @@ namespace Program.Tests
         {
             Sc("goToScene garden").__301();
             Frame();
-            Scene garden = m_game.paoOpenFile55();
+            Scene garden = m_game.GetCurrentScene();
             Goal lamp = garden.__238("lamp");
             garden._446.Clear();
             // Leaving "off" tries to move the goal on again: the guard ignores it.

@@ -32,11 +32,11 @@ namespace Program.Tests
             Assert.True(m_game.songSoundtrack.audioSource.loop);
 
             Click(900, 930);
-            Until(() => m_game._259.Count > 0, 200);
-            Sound sfx = m_game._259[0];
+            Until(() => m_game.playingSfx.Count > 0, 200);
+            Sound sfx = m_game.playingSfx[0];
             Assert.True(Playing(sfx, "pickup"));
             Frames(6);
-            Assert.Empty(m_game._259);
+            Assert.Empty(m_game.playingSfx);
             Assert.Null(sfx.audioSource);
         }
 
@@ -71,15 +71,15 @@ namespace Program.Tests
             m_game.menuVoicesVolume = 0;
             m_game.menuAmbientNoiseVolume = 0;
             m_game.doPlaySong("MENU", 1f);
-            m_game.paoPlayAmbientNoise("rain", 1f);
-            m_game.paoOpenFile44("owl_hello");
-            Assert.False(m_game.paoSoundArray[0].Play(1f));
+            m_game.PlayAmbientNoise("rain", 1f);
+            m_game.PlayVoice("owl_hello");
+            Assert.False(m_game.soundArray[0].Play(1f));
             Assert.False(G.loadingFileStatus.IsBusy());
             Frames(2);
             Assert.Null(m_game.songSoundtrack);
             Assert.Null(m_game.ambientNoiseSoundtrack);
-            Assert.Null(m_game._260);
-            Assert.Empty(m_game._259);
+            Assert.Null(m_game.voiceSoundtrack);
+            Assert.Empty(m_game.playingSfx);
         }
 
         [Fact]
@@ -90,29 +90,29 @@ namespace Program.Tests
             Assert.True(G.loadingFileStatus.IsBusy());
             m_game.doStopSong();
             Assert.False(G.loadingFileStatus.IsBusy());
-            m_game.paoPlayAmbientNoise("nothing", 1f);
+            m_game.PlayAmbientNoise("nothing", 1f);
             Frames(3);
             Assert.False(G.loadingFileStatus.IsBusy());
             Assert.Null(m_game.songSoundtrack);
             Assert.Null(m_game.ambientNoiseSoundtrack);
-            Assert.Null(m_game._258.audioSource);
+            Assert.Null(m_game.musicSound.audioSource);
         }
 
         [Fact]
         public void PauseHoldsSoundsUntilResumed()
         {
-            Sound sfx = m_game.paoSoundArray[0];
+            Sound sfx = m_game.soundArray[0];
             Assert.True(sfx.Play(1f));
             camera.SendMessage("OnApplicationPause", true);
             Assert.False(sfx.audioSource.isPlaying);
             Assert.False(m_game.songSoundtrack.audioSource.isPlaying);
             Frames(30);
-            Assert.Contains(sfx, m_game._259);
+            Assert.Contains(sfx, m_game.playingSfx);
             camera.SendMessage("OnApplicationPause", false);
             Assert.True(Playing(sfx, "pickup"));
             Assert.True(Playing(m_game.songSoundtrack, "MENU"));
             Frames(6);
-            Assert.Empty(m_game._259);
+            Assert.Empty(m_game.playingSfx);
         }
 
         // The same PCM bytes of the pickup SFX decoded as 8-bit unsigned and as 16-bit signed
@@ -120,7 +120,7 @@ namespace Program.Tests
         [Fact]
         public void SfxPcmDecodesIn8And16Bits()
         {
-            Sound sfx = m_game.paoSoundArray[0];
+            Sound sfx = m_game.soundArray[0];
             Asset asset = G.LoadAsset(G.soundFilePath);
             asset.SetFilePosition(sfx.fileOffset);
             byte[] pcm = asset.ReadDataByteArray(sfx.fileLength);

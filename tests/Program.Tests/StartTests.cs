@@ -102,7 +102,7 @@ namespace Program.Tests
         // Frames until the main menu opens and takes clicks.
         public void MainMenu()
         {
-            Until(() => m_game._206.m_id == MenuGame.ID_MAIN);
+            Until(() => m_game.menuGame.m_id == MenuGame.ID_MAIN);
             Frames(10);
         }
 
@@ -131,8 +131,8 @@ namespace Program.Tests
         // Clicks the shown dialog choice with this text once the dialog takes input again.
         public void Choose(string text)
         {
-            MenuDialog dialog = m_game._207;
-            Until(() => dialog.showingChoices && m_game._24 - dialog.lastChangeTime > 0.5f);
+            MenuDialog dialog = m_game.menuDialog;
+            Until(() => dialog.showingChoices && m_game.elapsedTime - dialog.lastChangeTime > 0.5f);
             ChoiceRectangle row = dialog.choices.Find(c => c.text == text);
             Click(row.rectangle.x + 10, row.rectangle.y + 10);
         }
@@ -160,8 +160,8 @@ namespace Program.Tests
             using (TestHost host = new TestHost())
             {
                 Assert.True(G.m_isGameLoaded);
-                MenuGame menu = G.gameReference._206;
-                float[] splash = G.gameReference.paoSplashScreenRelatedFloats;
+                MenuGame menu = G.gameReference.menuGame;
+                float[] splash = G.gameReference.splashDurations;
                 int frames = (int)((splash[0] + splash[1] + 10f) * 30f);
                 host.Until(() => menu.m_id == MenuGame.ID_MAIN, frames);
                 Assert.Equal(new[] { "", "Start game", "Load", "", "Options", "Help", "Credits", "Quit" }, menu.paoListMenuItems);
