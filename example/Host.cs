@@ -150,8 +150,8 @@ public static class Host
         Scene scene = game.GetCurrentScene();
         if (scene != null)
         {
-            Line("scene", scene.pao_identifier);
-            Line("scroll", scene._324);
+            Line("scene", scene.identifier);
+            Line("scroll", scene.m_scrollX);
             if (player != null && player._395 != null)
             {
                 Line("player", player.pao_identifier + " at " + player._395._542 / 1000 + "," + player._395._543 / 1000);
@@ -165,8 +165,8 @@ public static class Host
                 Line("bar", "open" + (player != null ? ", first item " + player._324 : string.Empty));
             }
             PrintSceneState(scene, player);
-            List<SceneObj> speakers = new List<SceneObj>(scene.paoObjArray);
-            speakers.Add(scene._430);
+            List<SceneObj> speakers = new List<SceneObj>(scene.objArray);
+            speakers.Add(scene.m_narrator);
             foreach (SceneObj obj in speakers)
             {
                 if (obj != null && obj._517 != -1)
@@ -232,7 +232,7 @@ public static class Host
     // The other shown objects (position, animation, caption), the goals in a state, the labels' captions and the mask layers.
     static void PrintSceneState(Scene scene, Player player)
     {
-        foreach (SceneObj obj in scene.paoObjArray)
+        foreach (SceneObj obj in scene.objArray)
         {
             if (obj._499 == 1 && (player == null || obj != player._395))
             {
@@ -240,22 +240,22 @@ public static class Host
                 Line("object", obj.pao_currentObject.pao_identifier + " at " + obj._542 / 1000 + "," + obj._543 / 1000 + (obj._44 != null ? " " + obj._44.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
             }
         }
-        foreach (Goal goal in scene.paoGoalArray)
+        foreach (Goal goal in scene.goalArray)
         {
             if (goal._269 != -1)
             {
                 Line("goal", goal.name + " = " + goal.paoOpenFile76());
             }
         }
-        foreach (SceneLabel label in scene.paoLabelArray)
+        foreach (SceneLabel label in scene.labelArray)
         {
             Line("label", label.name + " = " + label.paoCaption.paoText());
         }
-        for (int i = 0; i < scene._424.Length; i++)
+        for (int i = 0; i < scene.m_maskLayers.Length; i++)
         {
-            if (scene._424[i] != null)
+            if (scene.m_maskLayers[i] != null)
             {
-                Line("mask " + i, scene._424[i].IsVisible() ? "alpha " + scene._424[i].sprites[0].spriteMaterial.color.a.ToString("0.##") : "hidden");
+                Line("mask " + i, scene.m_maskLayers[i].IsVisible() ? "alpha " + scene.m_maskLayers[i].sprites[0].spriteMaterial.color.a.ToString("0.##") : "hidden");
             }
         }
     }

@@ -3,7 +3,7 @@
  * Play checks the header, decodes the first image into paoTexture2D and starts the soundtrack.
  * If the soundtrack starts, m_waitingForSound holds playback until Update sees m_sound._570 set.
  * Update then turns audio time or an accumulated clock into a frame number and decodes images in
- * sequence from the stream. paoShow draws the current image. Whether playback ends or fails,
+ * sequence from the stream. Draw draws the current image. Whether playback ends or fails,
  * CompleteBox marks the box done, and Stop resets all state.
  */
 using UnityEngine;

@@ -152,7 +152,7 @@ public class Game {
 	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.paoReadBoxes.
 	// Obj:       s id, i16 hotspot x, y, i16 _349, _350, i16 walk speeds x, y (px/s), bool trail,
 	//            i16 trail period ms, b trail length, bool turn on the spot, i16 turn step ms,
-	//            C speaking, bool never drawn, T caption, bool _361, bool hit box, SP icon, SP icon 2,
+	//            C speaking, bool never drawn, T caption, bool notClickable, bool hit box, SP icon, SP icon 2,
 	//            i16 sprites, n x (SP, b PACKGROUP, s scene id), b sub-objects, n x (s name,
 	//            T caption), b anims, n x Anim, EV.
 	// Anim:      s name, b fps, i16 trigger frame, i16 loops, i16 inner loop start, i16 inner loop
@@ -173,7 +173,7 @@ public class Game {
 	//            i16 runs, n x (i16 row, i16 first column, i16 count) of cells with every turn
 	//            allowed, i16 cells, n x Cell (replacing the run cell at its place), i16 zone runs,
 	//            n x (s name, i16 row, i16 first column, i16 count)).
-	// Cell:      i16 column, i16 row, b turns (bit d = AnimDir d), bool _458, i16 _459, i16 _460,
+	// Cell:      i16 column, i16 row, b turns (bit d = AnimDir d), bool unusedFlag, i16 unusedFirstValue, i16 unusedSecondValue,
 	//            s name, approach to an object (s id, i32 box, s anim, sb direction), a label (s, i32,
 	//            s, sb), a door (s, i32, s, sb), a use (s cursor, s target, i32, s, sb), a use on
 	//            a label (s cursor, s label, i32, s, sb).
@@ -411,36 +411,36 @@ public class Game {
 	}
 	private Scene ReadScene(Asset asset) {
 		Scene scene = new Scene();
-		scene.pao_identifier = asset.ReadDataString();
+		scene.identifier = asset.ReadDataString();
 		scene.soundtrack = asset.ReadDataString();
 		scene.width = asset.ReadDataInt16();
 		scene.height = asset.ReadDataInt16();
-		scene._420 = asset.ReadBackgroundSprite();
-		scene._421 = asset.ReadDataBool();
-		scene._428 = this.FindEffect(asset.ReadDataString());
-		scene._426 = this.FindEffect(asset.ReadDataString());
+		scene.m_background = asset.ReadBackgroundSprite();
+		scene.m_backgroundVisibleAtStart = asset.ReadDataBool();
+		scene.m_backgroundEffectAtStart = this.FindEffect(asset.ReadDataString());
+		scene.m_sceneEffectAtStart = this.FindEffect(asset.ReadDataString());
 		for (int i = 0; i < 4; i++) {
-			scene._424[i] = asset.ReadBackgroundSprite();
-			scene._423[i] = asset.ReadDataBool();
-			scene._427[i] = this.FindEffect(asset.ReadDataString());
+			scene.m_maskLayers[i] = asset.ReadBackgroundSprite();
+			scene.m_maskVisibleAtStart[i] = asset.ReadDataBool();
+			scene.m_maskEffectsAtStart[i] = this.FindEffect(asset.ReadDataString());
 			scene.m_maskSpeeds[i] = asset.ReadDataInt16() / 1000f;
 		}
 		for (int i = 0; i < 2; i++) {
-			scene._425[i] = asset.ReadBackgroundSprite();
-			scene._422[i] = asset.ReadDataBool();
-			scene._429[i] = this.FindEffect(asset.ReadDataString());
+			scene.m_farLayers[i] = asset.ReadBackgroundSprite();
+			scene.m_farVisibleAtStart[i] = asset.ReadDataBool();
+			scene.m_farEffectsAtStart[i] = this.FindEffect(asset.ReadDataString());
 			scene.m_farSpeeds[i] = asset.ReadDataInt16() / 1000f;
 		}
 		// The narrator speaks for no object.
-		scene._430 = new SceneObj();
-		scene._430.paoScene = scene;
-		scene.paoObjArray = new SceneObj[asset.ReadDataByte()];
-		for (int i = 0; i < scene.paoObjArray.Length; i++) {
-			scene.paoObjArray[i] = this.ReadSceneObj(asset, scene);
+		scene.m_narrator = new SceneObj();
+		scene.m_narrator.paoScene = scene;
+		scene.objArray = new SceneObj[asset.ReadDataByte()];
+		for (int i = 0; i < scene.objArray.Length; i++) {
+			scene.objArray[i] = this.ReadSceneObj(asset, scene);
 		}
-		scene._445 = new SceneObj[scene.paoObjArray.Length];
-		scene.paoLabelArray = new SceneLabel[asset.ReadDataByte()];
-		for (int i = 0; i < scene.paoLabelArray.Length; i++) {
+		scene.m_drawOrder = new SceneObj[scene.objArray.Length];
+		scene.labelArray = new SceneLabel[asset.ReadDataByte()];
+		for (int i = 0; i < scene.labelArray.Length; i++) {
 			SceneLabel label = new SceneLabel();
 			label.paoScene = scene;
 			label.name = asset.ReadDataString();
@@ -451,10 +451,10 @@ public class Game {
 			label.paoCaption = asset.ReadDataTerm();
 			label.showTitle = asset.ReadDataBool();
 			label.forward = asset.ReadDataBool();
-			scene.paoLabelArray[i] = label;
+			scene.labelArray[i] = label;
 		}
-		scene.paoDoorArray = new SceneDoor[asset.ReadDataByte()];
-		for (int i = 0; i < scene.paoDoorArray.Length; i++) {
+		scene.doorArray = new SceneDoor[asset.ReadDataByte()];
+		for (int i = 0; i < scene.doorArray.Length; i++) {
 			SceneDoor door = new SceneDoor();
 			door.paoScene = scene;
 			door.name = asset.ReadDataString();
@@ -464,16 +464,16 @@ public class Game {
 			door.height = asset.ReadDataInt16();
 			door.paoCaption = asset.ReadDataTerm();
 			door.complyHastyOnes = asset.ReadDataBool();
-			scene.paoDoorArray[i] = door;
+			scene.doorArray[i] = door;
 		}
-		scene.pao_userEventArray = this.ReadEvents(asset);
-		for (int i = 0; i < scene.pao_userEventArray.Length; i++) {
-			if (scene.pao_userEventArray[i].type == UserEvent.EXECUTE) {
-				scene._433 = true;
+		scene.userEventArray = this.ReadEvents(asset);
+		for (int i = 0; i < scene.userEventArray.Length; i++) {
+			if (scene.userEventArray[i].type == UserEvent.EXECUTE) {
+				scene.m_hasExecuteEvent = true;
 			}
 		}
-		scene.paoGoalArray = new Goal[asset.ReadDataByte()];
-		for (int i = 0; i < scene.paoGoalArray.Length; i++) {
+		scene.goalArray = new Goal[asset.ReadDataByte()];
+		for (int i = 0; i < scene.goalArray.Length; i++) {
 			Goal goal = new Goal();
 			goal.name = asset.ReadDataString();
 			goal.paoGoalStateArray = new GoalState[asset.ReadDataByte()];
@@ -483,7 +483,7 @@ public class Game {
 				goal.paoGoalStateArray[j]._270 = asset.ReadScript();
 				goal.paoGoalStateArray[j]._39 = asset.ReadScript();
 			}
-			scene.paoGoalArray[i] = goal;
+			scene.goalArray[i] = goal;
 		}
 		return scene;
 	}
@@ -544,10 +544,10 @@ public class Game {
 			int count = asset.ReadDataInt16();
 			for (int j = 0; j < count; j++) {
 				SceneCell cell = new SceneCell();
-				cell._457 = column + j;
-				cell._58 = row;
+				cell.column = column + j;
+				cell.row = row;
 				for (int d = 0; d < 8; d++) {
-					cell._461[d] = true;
+					cell.allowedDirs[d] = true;
 				}
 				cells.Add(cell);
 			}
@@ -555,7 +555,7 @@ public class Game {
 		int detailed = asset.ReadDataInt16();
 		for (int i = 0; i < detailed; i++) {
 			SceneCell cell = this.ReadCell(asset);
-			cells.RemoveAll(c => c._457 == cell._457 && c._58 == cell._58);
+			cells.RemoveAll(c => c.column == cell.column && c.row == cell.row);
 			cells.Add(cell);
 		}
 		List<SceneCell> zones = new List<SceneCell>();
@@ -567,8 +567,8 @@ public class Game {
 			int count = asset.ReadDataInt16();
 			for (int j = 0; j < count; j++) {
 				SceneCell zone = new SceneCell();
-				zone._457 = column + j;
-				zone._58 = row;
+				zone.column = column + j;
+				zone.row = row;
 				zone.name = name;
 				zones.Add(zone);
 			}
@@ -580,38 +580,38 @@ public class Game {
 	}
 	private SceneCell ReadCell(Asset asset) {
 		SceneCell cell = new SceneCell();
-		cell._457 = asset.ReadDataInt16();
-		cell._58 = asset.ReadDataInt16();
+		cell.column = asset.ReadDataInt16();
+		cell.row = asset.ReadDataInt16();
 		int turns = asset.ReadDataByte();
 		for (int d = 0; d < 8; d++) {
-			cell._461[d] = (turns & (1 << d)) != 0;
+			cell.allowedDirs[d] = (turns & (1 << d)) != 0;
 		}
-		cell._458 = asset.ReadDataBool();
-		cell._459 = asset.ReadDataInt16();
-		cell._460 = asset.ReadDataInt16();
+		cell.unusedFlag = asset.ReadDataBool();
+		cell.unusedFirstValue = asset.ReadDataInt16();
+		cell.unusedSecondValue = asset.ReadDataInt16();
 		cell.name = asset.ReadDataString();
-		cell._462 = asset.ReadDataString();
-		cell._463 = asset.ReadDataInt32();
-		cell._464 = asset.ReadDataString();
-		cell._465 = (sbyte)asset.ReadDataSByte();
-		cell._466 = asset.ReadDataString();
-		cell._467 = asset.ReadDataInt32();
-		cell._468 = asset.ReadDataString();
-		cell._469 = (sbyte)asset.ReadDataSByte();
-		cell._470 = asset.ReadDataString();
-		cell._471 = asset.ReadDataInt32();
-		cell._472 = asset.ReadDataString();
-		cell._473 = (sbyte)asset.ReadDataSByte();
-		cell._474 = asset.ReadDataString();
-		cell._475 = asset.ReadDataString();
-		cell._476 = asset.ReadDataInt32();
-		cell._477 = asset.ReadDataString();
-		cell._478 = (sbyte)asset.ReadDataSByte();
-		cell._479 = asset.ReadDataString();
-		cell._480 = asset.ReadDataString();
-		cell._481 = asset.ReadDataInt32();
-		cell._482 = asset.ReadDataString();
-		cell._483 = (sbyte)asset.ReadDataSByte();
+		cell.objectId = asset.ReadDataString();
+		cell.objectBox = asset.ReadDataInt32();
+		cell.objectAnim = asset.ReadDataString();
+		cell.objectDir = (sbyte)asset.ReadDataSByte();
+		cell.labelName = asset.ReadDataString();
+		cell.labelBox = asset.ReadDataInt32();
+		cell.labelAnim = asset.ReadDataString();
+		cell.labelDir = (sbyte)asset.ReadDataSByte();
+		cell.doorName = asset.ReadDataString();
+		cell.doorBox = asset.ReadDataInt32();
+		cell.doorAnim = asset.ReadDataString();
+		cell.doorDir = (sbyte)asset.ReadDataSByte();
+		cell.useCursorId = asset.ReadDataString();
+		cell.useTargetId = asset.ReadDataString();
+		cell.useBox = asset.ReadDataInt32();
+		cell.useAnim = asset.ReadDataString();
+		cell.useDir = (sbyte)asset.ReadDataSByte();
+		cell.useLabelCursorId = asset.ReadDataString();
+		cell.useLabelName = asset.ReadDataString();
+		cell.useLabelBox = asset.ReadDataInt32();
+		cell.useLabelAnim = asset.ReadDataString();
+		cell.useLabelDir = (sbyte)asset.ReadDataSByte();
 		return cell;
 	}
 	private Dialog ReadDialog(Asset asset) {
@@ -721,7 +721,7 @@ public class Game {
 				this.menuDialog.Update();
 				this.scenario.paoUpdate();
 				if (this.GetCurrentScene() != null) {
-					this.GetCurrentScene().__28();
+					this.GetCurrentScene().Update();
 				}
 			}
 		}
@@ -751,8 +751,8 @@ public class Game {
 		if (this.cinematicPlayer.paoIsValid()) {
 			this.cinematicPlayer.paoShow();
 		} else if (scene != null) {
-			scene.paoShow();
-			scene.__266();
+			scene.Draw();
+			scene.DrawTexts();
 			this.ShowHoverCaption(scene);
 			Player player = this.getActivePlayer();
 			if (this.isInventoryItemBarVisible && player != null) {
@@ -782,15 +782,15 @@ public class Game {
 		int x = this.pointerSceneX;
 		int y = this.pointerSceneY;
 		Term caption = null;
-		SceneLabel label = scene.__241(x, y, true);
-		SceneObj sceneObj = (label == null) ? scene.__239(x, y, this.heldObject == null) : null;
-		SceneDoor door = scene.__242(x, y);
+		SceneLabel label = scene.FindLabelAt(x, y, true);
+		SceneObj sceneObj = (label == null) ? scene.FindObjAt(x, y, this.heldObject == null) : null;
+		SceneDoor door = scene.FindDoorAt(x, y);
 		if (label != null) {
 			caption = label.paoCaption;
 		} else if (sceneObj != null) {
-			SubObj subObj = scene.__240(sceneObj, x, y);
+			SubObj subObj = scene.FindSubObjAt(sceneObj, x, y);
 			caption = (subObj != null) ? subObj.paoCaption : sceneObj.pao_currentObject.paoCaption;
-		} else if ((label = scene.__241(x, y, false)) != null) {
+		} else if ((label = scene.FindLabelAt(x, y, false)) != null) {
 			caption = label.paoCaption;
 		} else if (door != null) {
 			caption = door.paoCaption;
@@ -880,7 +880,7 @@ public class Game {
 		this.inventoryCells[last - 1] = new Rectangle(this.screenArea.width - w, this.screenArea.height - h, w, h);
 		this.inventoryCells[last] = new Rectangle(this.screenArea.width - 10 - w, 10, w, h);
 		for (int i = 0; i < this.sceneArray.Length; i++) {
-			this.sceneArray[i].paoOpenFile21();
+			this.sceneArray[i].UpdateLayout();
 		}
 	}
 	private string OptionsPath() {
@@ -939,7 +939,7 @@ public class Game {
 	}
 	public Scene FindScene(string id) {
 		for (int i = 0; i < this.sceneArray.Length; i++) {
-			if (G.Compare(this.sceneArray[i].pao_identifier, id) == 0) {
+			if (G.Compare(this.sceneArray[i].identifier, id) == 0) {
 				return this.sceneArray[i];
 			}
 		}
@@ -986,7 +986,7 @@ public class Game {
 	// "" is the current scene.
 	public SceneObj FindSceneObject(string sceneId, string objId) {
 		Scene scene = (sceneId == string.Empty) ? this.m_currentScene : this.FindScene(sceneId);
-		return (scene == null) ? null : scene.paoOpenFile48(objId);
+		return (scene == null) ? null : scene.FindSceneObj(objId);
 	}
 	public bool IsBoxDone(int id) {
 		Box box = this.scenario.paoFindBox(id);
@@ -1010,7 +1010,7 @@ public class Game {
 	// The current scene's events first, then the object's, then the active player's (param1, "*").
 	private void FireEvent(int type, Obj obj, string param1, string param2, bool twice) {
 		Scene scene = this.GetCurrentScene();
-		bool found = scene != null && scene.__207(type, param1, param2, false, twice, null);
+		bool found = scene != null && scene.RunUserEvents(type, param1, param2, false, twice, null);
 		if (obj != null && obj.__207(type, param1, param2, found, twice)) {
 			found = true;
 		}
@@ -1037,8 +1037,8 @@ public class Game {
 		}
 		Scene next = this.FindScene(sceneId);
 		if (this.m_currentScene != null) {
-			this.FireEvent(UserEvent.EXIT, null, this.m_currentScene.pao_identifier, string.Empty, false);
-			this.m_currentScene.paoDestroySprite(next);
+			this.FireEvent(UserEvent.EXIT, null, this.m_currentScene.identifier, string.Empty, false);
+			this.m_currentScene.Unload(next);
 		}
 		this.m_currentScene = next;
 		for (int i = 0; i < this.playerArray.Length; i++) {
@@ -1047,12 +1047,12 @@ public class Game {
 		if (next == null) {
 			return;
 		}
-		next.paoOpenFile21();
-		next.paoRead();
+		next.UpdateLayout();
+		next.Read();
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i]._395 = next.paoOpenFile48(this.playerArray[i].pao_currentObject);
+			this.playerArray[i]._395 = next.FindSceneObj(this.playerArray[i].pao_currentObject);
 		}
-		this.FireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.pao_identifier, string.Empty, false);
+		this.FireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.identifier, string.Empty, false);
 	}
 	// Makes playerId active. The previous player stops, its scene and position kept; the new player
 	// goes back to the scene and position where it was left.
@@ -1080,9 +1080,9 @@ public class Game {
 		}
 		this.m_activePlayer = next;
 		if (switched && next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
-			this.GoToScene(next.m_lastScene.pao_identifier, true, true);
+			this.GoToScene(next.m_lastScene.identifier, true, true);
 		} else if (this.m_currentScene != null) {
-			next._395 = this.m_currentScene.paoOpenFile48(next.pao_currentObject);
+			next._395 = this.m_currentScene.FindSceneObj(next.pao_currentObject);
 		}
 		if (this.m_currentScene == null) {
 			return;
@@ -1093,7 +1093,7 @@ public class Game {
 			next._395._544 = next.m_lastX1K / 16000;
 			next._395._545 = next.m_lastY1K / 16000;
 		}
-		this.m_currentScene.__255();
+		this.m_currentScene.ScrollToPlayer();
 	}
 	public void SetObjectVisible(string sceneId, string objId, bool visible) {
 		SceneObj sceneObj = this.FindSceneObject(sceneId, objId);
@@ -1157,7 +1157,7 @@ public class Game {
 			sounds[i].Stop();
 		}
 		for (int i = 0; i < this.sceneArray.Length; i++) {
-			this.sceneArray[i].paoSubCaption();
+			this.sceneArray[i].Reset();
 		}
 		for (int i = 0; i < this.objectArray.Length; i++) {
 			this.objectArray[i].paoSubCaption();
@@ -1238,7 +1238,7 @@ public class Game {
 	}
 	private void SaveState(string path) {
 		MemoryStream body = new MemoryStream();
-		G.WriteString(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.pao_identifier);
+		G.WriteString(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.identifier);
 		G.WriteString(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.pao_identifier);
 		G.WriteTwoBytes(body, this.variableList.Count);
 		for (int i = 0; i < this.variableList.Count; i++) {
@@ -1252,7 +1252,7 @@ public class Game {
 			this.objectArray[i].pao_save(body);
 		}
 		for (int i = 0; i < this.sceneArray.Length; i++) {
-			this.sceneArray[i].pao_save(body);
+			this.sceneArray[i].Save(body);
 		}
 		for (int i = 0; i < this.playerArray.Length; i++) {
 			this.playerArray[i].pao_save(body);
@@ -1289,7 +1289,7 @@ public class Game {
 			this.objectArray[i].__32(asset);
 		}
 		for (int i = 0; i < this.sceneArray.Length; i++) {
-			this.sceneArray[i].__32(asset);
+			this.sceneArray[i].Load(asset);
 		}
 		for (int i = 0; i < this.playerArray.Length; i++) {
 			this.playerArray[i].__32(asset);

@@ -120,6 +120,6 @@ public class Goal
 	{
 		Scene currentScene = G.gameReference.GetCurrentScene();
 		if (currentScene != null)
-			currentScene.paoOpenFile83(this);
+			currentScene.CancelDelays(this);
 	}
 }

@@ -211,8 +211,8 @@ public class InputManager
 			}
 			else
 			{
-				x = currentScene.__243(currentScene.__251(_276));
-				y = currentScene.__244(currentScene.__252(_277));
+				x = currentScene.DocToViewX(currentScene.ScreenToDocX(_276));
+				y = currentScene.DocToViewY(currentScene.ScreenToDocY(_277));
 			}
 		}
 		else if (Input.touchCount > 0)
@@ -227,8 +227,8 @@ public class InputManager
 			}
 			else
 			{
-				x = currentScene.__243(currentScene.__251(_276));
-				y = currentScene.__244(currentScene.__252(_277));
+				x = currentScene.DocToViewX(currentScene.ScreenToDocX(_276));
+				y = currentScene.DocToViewY(currentScene.ScreenToDocY(_277));
 			}
 		}
 		else
@@ -440,7 +440,7 @@ public class InputManager
 		G.gameReference.isInventoryItemBarVisible = false;
 		
 		// check if label
-		SceneLabel labelTrg = currentScene.__241(x, y, true);
+		SceneLabel labelTrg = currentScene.FindLabelAt(x, y, true);
 		
 		// check if object
 		SceneObj objTrg = null;
@@ -448,10 +448,10 @@ public class InputManager
 
 		if (labelTrg == null)
 		{
-			objTrg = currentScene.__239(x, y, G.gameReference.heldObject == null);
+			objTrg = currentScene.FindObjAt(x, y, G.gameReference.heldObject == null);
 			if (objTrg != null)
 			{
-				subObjTrg = currentScene.__240(objTrg, x, y);
+				subObjTrg = currentScene.FindSubObjAt(objTrg, x, y);
 
 				if (objTrg == currentActivePlayer._395)
 				{
@@ -479,14 +479,14 @@ public class InputManager
 							m._342 = currentActivePlayer;
 							m._395 = objTrg;
 							m.m_subObj = subObjTrg;
-							if (cell._463 == 0 || G.gameReference.IsBoxDone(cell._463) == true)
+							if (cell.objectBox == 0 || G.gameReference.IsBoxDone(cell.objectBox) == true)
 							{
-								m._44 = currentActivePlayer.pao_currentObject.__206(cell._464);
-								m._343 = cell._465;
+								m._44 = currentActivePlayer.pao_currentObject.__206(cell.objectAnim);
+								m._343 = cell.objectDir;
 							}
 							m._344 = -2;
 							m._269 = 1;
-							currentActivePlayer._395.__288(cell.__268(), cell.__269(), m, true);
+							currentActivePlayer._395.__288(cell.GetX(), cell.GetY(), m, true);
 						}
 					}
 					else
@@ -501,7 +501,7 @@ public class InputManager
 		}
 		
 		if (labelTrg == null)
-			labelTrg = currentScene.__241(x, y, false);
+			labelTrg = currentScene.FindLabelAt(x, y, false);
 		
 		if (labelTrg != null)
 		{
@@ -512,7 +512,7 @@ public class InputManager
 				if (cell == null)
 				{
 					currentActivePlayer._395.__289(false);
-					currentScene.__259(labelTrg);
+					currentScene.RunLabelEvent(labelTrg);
 				}
 				else
 				{
@@ -520,14 +520,14 @@ public class InputManager
 					m._342 = currentActivePlayer;
 					m._55 = 5;
 					m.m_label = labelTrg;
-					if (cell._467 == 0 || G.gameReference.IsBoxDone(cell._467) == true)
+					if (cell.labelBox == 0 || G.gameReference.IsBoxDone(cell.labelBox) == true)
 					{
-						m._44 = currentActivePlayer.pao_currentObject.__206(cell._468);
-						m._343 = cell._469;
+						m._44 = currentActivePlayer.pao_currentObject.__206(cell.labelAnim);
+						m._343 = cell.labelDir;
 					}
 					m._344 = -2;
 					m._269 = 1;
-					currentActivePlayer._395.__288(cell.__268(), cell.__269(), m, true);
+					currentActivePlayer._395.__288(cell.GetX(), cell.GetY(), m, true);
 				}
 			}
 			else
@@ -547,7 +547,7 @@ public class InputManager
 		}
 		
 		//cursor at door or empty cell
-		SceneDoor door = currentScene.__242(x, y);
+		SceneDoor door = currentScene.FindDoorAt(x, y);
 					
 		if (door != null)
 		{
@@ -555,7 +555,7 @@ public class InputManager
 			if (cell == null || (isShortcutActivated && (callExtraAction || m_approachingDoor == door)))
 			{
 				currentActivePlayer._395.__289(false);
-				currentScene.__261(door);
+				currentScene.RunDoorEvent(door);
 			}
 			else
 			{
@@ -564,14 +564,14 @@ public class InputManager
 				m._55 = 6;
 				m.m_door = door;
 				Debug.Log("message = " + door.paoCaption.GetLines()[0]);
-				if (0 == cell._471 || G.gameReference.IsBoxDone(cell._471) == true)
+				if (0 == cell.doorBox || G.gameReference.IsBoxDone(cell.doorBox) == true)
 				{
-					m._44 = currentActivePlayer.pao_currentObject.__206(cell._472);
-					m._343 = cell._473;
+					m._44 = currentActivePlayer.pao_currentObject.__206(cell.doorAnim);
+					m._343 = cell.doorDir;
 				}
 				m._344 = -2;
 				m._269 = 1;
-				currentActivePlayer._395.__288(cell.__268(), cell.__269(), m, true);
+				currentActivePlayer._395.__288(cell.GetX(), cell.GetY(), m, true);
 				m_approachingDoor = door;
 				return;
 			}
@@ -579,8 +579,8 @@ public class InputManager
 		else
 		{
 			Point canTarget = new Point(x, y);
-			currentScene.__248(ref canTarget);			
-			currentScene.__258(canTarget.x, canTarget.y);
+			currentScene.ViewToDoc(ref canTarget);			
+			currentScene.RunClickEvents(canTarget.x, canTarget.y);
 			currentActivePlayer._395.__288(canTarget.x, canTarget.y, null, true);
 		}
 		
@@ -625,7 +625,7 @@ public class InputManager
 			{
 				Scene currentScene = G.gameReference.GetCurrentScene();
 				if (currentScene != null)
-					currentScene.__260(objCursor, labelTrg);
+					currentScene.RunUseLabelEvent(objCursor, labelTrg);
 			}
 		}
 		else
@@ -644,25 +644,25 @@ public class InputManager
 			
 			if (objTrg == null)
 			{
-				if (cell._481 == 0 || G.gameReference.IsBoxDone(cell._481) == true)
+				if (cell.useLabelBox == 0 || G.gameReference.IsBoxDone(cell.useLabelBox) == true)
 				{
-					m._44 = player.pao_currentObject.__206(cell._482);
-					m._343 = cell._483;
+					m._44 = player.pao_currentObject.__206(cell.useLabelAnim);
+					m._343 = cell.useLabelDir;
 				}
 			}
 			else
 			{
-				if (cell._476 == 0 || G.gameReference.IsBoxDone(cell._476) == true)
+				if (cell.useBox == 0 || G.gameReference.IsBoxDone(cell.useBox) == true)
 				{
-					m._44 = player.pao_currentObject.__206(cell._477);
-					m._343 = cell._478;
+					m._44 = player.pao_currentObject.__206(cell.useAnim);
+					m._343 = cell.useDir;
 				}
 			}
 			
 			m._344 = -2;
 			m._269 = 1;
 			
-			player._395.__288(cell.__268(), cell.__269(), m, true);
+			player._395.__288(cell.GetX(), cell.GetY(), m, true);
 		}
 	}
 }

@@ -57,29 +57,29 @@ public class Instruction
 			game.scenario.paoSucceed(int.Parse(words[0]));
 			break;
 		case "startGoal":
-			scene.__238(words[0]).paoOpenFile78(words.Length > 1 ? words[1] : string.Empty);
+			scene.FindGoal(words[0]).paoOpenFile78(words.Length > 1 ? words[1] : string.Empty);
 			break;
 		case "stopGoal":
-			scene.__238(words[0]).paoOpenFile79();
+			scene.FindGoal(words[0]).paoOpenFile79();
 			break;
 		case "nextGoal":
-			scene.__238(words[0]).paoOpenFile81();
+			scene.FindGoal(words[0]).paoOpenFile81();
 			break;
 		case "previousGoal":
-			scene.__238(words[0]).paoOpenFile82();
+			scene.FindGoal(words[0]).paoOpenFile82();
 			break;
 		case "setGoal":
-			scene.__238(words[0]).paoOpenFile80(int.Parse(words[1]));
+			scene.FindGoal(words[0]).paoOpenFile80(int.Parse(words[1]));
 			break;
 		case "delay":
-			scene._446.Add(new Delay(Delay.EVENT, Number(words[1]), words[0]));
+			scene.m_delays.Add(new Delay(Delay.EVENT, Number(words[1]), words[0]));
 			break;
 		case "delayGoal":
 		{
 			Delay delay = new Delay(Delay.GOAL, Number(words[1]), words[0]);
 			delay._455 = int.Parse(words[2]);
 			delay._456 = int.Parse(words[3]);
-			scene._446.Add(delay);
+			scene.m_delays.Add(delay);
 			break;
 		}
 		case "setVariable":
@@ -115,7 +115,7 @@ public class Instruction
 			break;
 		case "walk":
 		{
-			SceneObj walker = scene.paoOpenFile48(words[0]);
+			SceneObj walker = scene.FindSceneObj(words[0]);
 			Message message = null;
 			if (words.Length > 3)
 			{
@@ -130,11 +130,11 @@ public class Instruction
 		}
 		case "playAnim":
 		{
-			SceneObj actor = scene.paoOpenFile48(words[0]);
+			SceneObj actor = scene.FindSceneObj(words[0]);
 			actor.__274(words[1]);
 			if (words.Length > 3 && words[2] == "goal")
 			{
-				actor.m_animGoal = scene.__238(words[3]);
+				actor.m_animGoal = scene.FindGoal(words[3]);
 			}
 			else if (words.Length > 4 && words[2] == "dialog")
 			{
@@ -145,32 +145,32 @@ public class Instruction
 		}
 		case "follow":
 		{
-			SceneObj follower = scene.paoOpenFile48(words[0]);
-			follower._530 = scene.paoOpenFile48(words[1]);
+			SceneObj follower = scene.FindSceneObj(words[0]);
+			follower._530 = scene.FindSceneObj(words[1]);
 			follower._531 = int.Parse(words[2]);
 			follower._532 = int.Parse(words[3]);
 			break;
 		}
 		case "startPath":
 		{
-			SceneObj walker = scene.paoOpenFile48(words[0]);
+			SceneObj walker = scene.FindSceneObj(words[0]);
 			walker._503 = int.Parse(words[1]);
 			walker._504 = true;
 			break;
 		}
 		case "stopPath":
-			scene.paoOpenFile48(words[0])._504 = false;
+			scene.FindSceneObj(words[0])._504 = false;
 			break;
 		case "fadeMask":
 		{
 			int index = int.Parse(words[0]);
 			bool fadeIn = words[1] == "in";
-			scene._451[index] = fadeIn ? 1f : -1f;
-			scene._452[index] = 0f;
-			scene._453[index] = Number(words[2]);
+			scene.m_maskFadeDirections[index] = fadeIn ? 1f : -1f;
+			scene.m_maskFadeElapsed[index] = 0f;
+			scene.m_maskFadeDurations[index] = Number(words[2]);
 			if (fadeIn)
 			{
-				scene._424[index].SetVisible(true);
+				scene.m_maskLayers[index].SetVisible(true);
 			}
 			break;
 		}

@@ -58,7 +58,7 @@ public class MenuDialog : Menu
 		Scene scene = G.gameReference.GetCurrentScene();
 		if (scene != null)
 		{
-			scene.__255();
+			scene.ScrollToPlayer();
 		}
 	}
 

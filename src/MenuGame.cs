@@ -6,7 +6,7 @@
 /// screen), so each row's index is the action number in pao_processUserInput. __200, _playerArray
 /// and __202 work out screen rectangles from the current lists; clicks and drawing both use them.
 /// Update advances the credits scroll, the options indicator fade, the splash timers and the one-time
-/// intro song on each update. paoShow draws the background and then the rows, pictures or credits
+/// intro song on each update. Draw draws the background and then the rows, pictures or credits
 /// for the current screen.
 /// </summary>
 public class MenuGame : Menu
@@ -885,7 +885,7 @@ public class MenuGame : Menu
                                 break;
                             case 7: // view distance
                                 // View distance steps 0 to 5 and is shown as 1 to 6. Setting _340
-                                // to 0 starts the _339 indicator fade that Update and paoShow drive.
+                                // to 0 starts the _339 indicator fade that Update and Draw drive.
                                 G.gameReference.interfaceSize++;
                                 if (G.gameReference.interfaceSize > 5)
                                 {

@@ -4,7 +4,7 @@
  * frame masks of its animations, and then sets _369. While _369 stays set, later calls load only
  * the sprites packed for the new scene. Unload either releases just the leaving scene's
  * packed sprites or releases everything and clears _369. Save and Load store and restore two
- * fields, and __207 runs the object's user event scripts.
+ * fields, and RunUserEvents runs the object's user event scripts.
  */
 using System.IO;
 using UnityEngine;
@@ -107,7 +107,7 @@ public class Obj
         {
             for (int i = 0; i < _365.Length; i++)
             {
-                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)
+                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.identifier)
                 {
                     _365[i].Read(asset);
                 }
@@ -117,7 +117,7 @@ public class Obj
         {
             for (int i = 0; i < _365.Length; i++)
             {
-                if (_365[i] != null && (_365[i].packGroup == PACKGROUP.OBJ || (_365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)))
+                if (_365[i] != null && (_365[i].packGroup == PACKGROUP.OBJ || (_365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.identifier)))
                 {
                     _365[i].Read(asset);
                 }
@@ -146,11 +146,11 @@ public class Obj
         // The partial path compares scene.pao_identifier, so scene must be non-null whenever
         // nextScene.FindSceneObj returns non-null for this object; NONE sprites and masks then
         // stay loaded.
-        if (!_370 && nextScene != null && nextScene.paoOpenFile48(this) != null)
+        if (!_370 && nextScene != null && nextScene.FindSceneObj(this) != null)
         {
             for (int i = 0; i < _365.Length; i++)
             {
-                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.pao_identifier)
+                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.identifier)
                 {
                     _365[i].Unload();
                 }

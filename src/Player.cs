@@ -2,7 +2,7 @@
  * Holds one character's inventory and runs its user events. Items are Obj instances kept in
  * paoListPlayerSprites without duplicates; __215 and __216 add and remove them and, unless m_dump
  * is set, load or release each item's two sprites. _324 is the index of the first item shown and
- * is kept in range by __218. Both __219 hit-testing and paoShow drawing map visible cell i to item
+ * is kept in range by __218. Both __219 hit-testing and Draw drawing map visible cell i to item
  * _324 + i in inventoryCells[i + 1]. Save and Load write and read the same fields in the
  * same order.
  */
@@ -37,7 +37,7 @@ public class Player
     public string pao_identifier = string.Empty;
 
     /// <summary>
-    /// Defaults that paoSubCaption copies into m_pao_sceneScrolling and m_pao_smooth.
+    /// Defaults that Reset copies into m_pao_sceneScrolling and m_pao_smooth.
     /// </summary>
     public bool pao_sceneScrolling = true;
 
@@ -97,7 +97,7 @@ public class Player
         {
             G.WriteString(stream, paoListPlayerSprites[i].pao_identifier);
         }
-        G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene.pao_identifier);
+        G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene.identifier);
         G.WriteFourBytes(stream, m_lastX1K);
         G.WriteFourBytes(stream, m_lastY1K);
     }
@@ -253,7 +253,7 @@ public class Player
     }
 
     /// <summary>
-    /// Matches in the same order as Obj.__207: the exact pair, the reversed pair when twice is set
+    /// Matches in the same order as Obj.RunUserEvents: the exact pair, the reversed pair when twice is set
     /// with type 5, then (param1, "*") and ("*", "*") only when nothing ran and alreadyFound is
     /// false.
     /// </summary>

@@ -4,153 +4,153 @@ using System.IO;
 using UnityEngine;
 
 public class Scene {
-	public string pao_identifier;
+	public string identifier;
 	public string soundtrack;
-	public bool[] _422 = new bool[2];
-	public bool _421;
-	public bool[] _423 = new bool[4];
-	public BackgroundSprite _420;
-	public BackgroundSprite[] _424 = new BackgroundSprite[4];
-	public BackgroundSprite[] _425 = new BackgroundSprite[2];
-	public Effect _426;
-	public Effect[] _427 = new Effect[4];
-	public Effect _428;
-	public Effect[] _429 = new Effect[2];
-	public SceneObj _430;
-	public SceneObj[] paoObjArray;
-	public SceneLabel[] paoLabelArray;
-	public SceneDoor[] paoDoorArray;
-	public UserEvent[] pao_userEventArray;
-	public bool _433;
-	public Goal[] paoGoalArray;
+	public bool[] m_farVisibleAtStart = new bool[2];
+	public bool m_backgroundVisibleAtStart;
+	public bool[] m_maskVisibleAtStart = new bool[4];
+	public BackgroundSprite m_background;
+	public BackgroundSprite[] m_maskLayers = new BackgroundSprite[4];
+	public BackgroundSprite[] m_farLayers = new BackgroundSprite[2];
+	public Effect m_sceneEffectAtStart;
+	public Effect[] m_maskEffectsAtStart = new Effect[4];
+	public Effect m_backgroundEffectAtStart;
+	public Effect[] m_farEffectsAtStart = new Effect[2];
+	public SceneObj m_narrator;
+	public SceneObj[] objArray;
+	public SceneLabel[] labelArray;
+	public SceneDoor[] doorArray;
+	public UserEvent[] userEventArray;
+	public bool m_hasExecuteEvent;
+	public Goal[] goalArray;
 	public int width;
 	public int height;
-	public int _435;
-	public int _436;
+	public int m_unusedFirstInt;
+	public int m_unusedSecondInt;
 	public float[] m_maskSpeeds = new float[4];
 	public float[] m_farSpeeds = new float[2];
 	public Rectangle m_rcAll;
-	public Rectangle rectangle;
-	public int _441 = -1;
+	public Rectangle m_rcView;
+	public int m_scrollMode = -1;
 	public float m_zoom;
-	public float _437;
-	public int _438;
-	public int _439;
-	public Rectangle _440;
+	public float m_targetZoom;
+	public int m_zoomOffsetX;
+	public int m_zoomOffsetY;
+	public Rectangle m_rcZoom;
 	public bool m_hasScrolling;
-	public int _324;
-	public float _442;
-	public int _443;
-	public int _444;
-	public SceneObj[] _445;
-	public List<Delay> _446 = new List<Delay>();
-	public Effect _447;
-	public Effect[] _448 = new Effect[4];
-	public Effect _449;
-	public Effect[] _450 = new Effect[2];
-	public float[] _451 = new float[4];
-	public float[] _452 = new float[4];
-	public float[] _453 = new float[4];
-	public float[] _454 = new float[4];
+	public int m_scrollX;
+	public float m_scrollProgress;
+	public int m_scrollStartX;
+	public int m_scrollEndX;
+	public SceneObj[] m_drawOrder;
+	public List<Delay> m_delays = new List<Delay>();
+	public Effect m_sceneEffect;
+	public Effect[] m_maskEffects = new Effect[4];
+	public Effect m_backgroundEffect;
+	public Effect[] m_farEffects = new Effect[2];
+	public float[] m_maskFadeDirections = new float[4];
+	public float[] m_maskFadeElapsed = new float[4];
+	public float[] m_maskFadeDurations = new float[4];
+	public float[] m_maskAlphas = new float[4];
 
-	public void paoOpenFile21() {
-		this.rectangle.x = ((this.width < G.gameReference.screenArea.width) ? ((G.gameReference.screenArea.width - this.width) / 2) : 0);
-		this.rectangle.y = 0;
-		this.rectangle.width = this.width;
-		this.rectangle.height = this.height;
-		this.m_rcAll = this.rectangle;
-		if (this.rectangle.width > G.gameReference.screenArea.width) {
-			this.rectangle.width = G.gameReference.screenArea.width;
+	public void UpdateLayout() {
+		this.m_rcView.x = ((this.width < G.gameReference.screenArea.width) ? ((G.gameReference.screenArea.width - this.width) / 2) : 0);
+		this.m_rcView.y = 0;
+		this.m_rcView.width = this.width;
+		this.m_rcView.height = this.height;
+		this.m_rcAll = this.m_rcView;
+		if (this.m_rcView.width > G.gameReference.screenArea.width) {
+			this.m_rcView.width = G.gameReference.screenArea.width;
 			this.m_hasScrolling = true;
 		} else {
 			this.m_hasScrolling = false;
 		}
-		this._324 = 0;
-		this._441 = 0;
+		this.m_scrollX = 0;
+		this.m_scrollMode = 0;
 	}
-	public void paoSubCaption() {
-		this.paoDestroySprite(null);
-		this._447 = this._426;
+	public void Reset() {
+		this.Unload(null);
+		this.m_sceneEffect = this.m_sceneEffectAtStart;
 		for (int i = 0; i < 4; i++) {
-			if (this._424[i] != null) {
-				this._424[i].SetVisible(this._423[i]);
+			if (this.m_maskLayers[i] != null) {
+				this.m_maskLayers[i].SetVisible(this.m_maskVisibleAtStart[i]);
 			}
-			this._448[i] = this._427[i];
-			this._451[i] = 0f;
-			this._454[i] = 1f;
+			this.m_maskEffects[i] = this.m_maskEffectsAtStart[i];
+			this.m_maskFadeDirections[i] = 0f;
+			this.m_maskAlphas[i] = 1f;
 		}
-		this._420.SetVisible(this._421);
-		this._449 = this._428;
+		this.m_background.SetVisible(this.m_backgroundVisibleAtStart);
+		this.m_backgroundEffect = this.m_backgroundEffectAtStart;
 		for (int j = 0; j < 2; j++) {
-			if (this._425[j] != null) {
-				this._425[j].SetVisible(this._422[j]);
+			if (this.m_farLayers[j] != null) {
+				this.m_farLayers[j].SetVisible(this.m_farVisibleAtStart[j]);
 			}
-			this._450[j] = this._429[j];
+			this.m_farEffects[j] = this.m_farEffectsAtStart[j];
 		}
-		for (int k = 0; k < this.paoLabelArray.Length; k++) {
-			this.paoLabelArray[k].paoSubCaption();
+		for (int k = 0; k < this.labelArray.Length; k++) {
+			this.labelArray[k].paoSubCaption();
 		}
-		for (int l = 0; l < this.paoDoorArray.Length; l++) {
-			this.paoDoorArray[l].paoSubCaption();
+		for (int l = 0; l < this.doorArray.Length; l++) {
+			this.doorArray[l].paoSubCaption();
 		}
-		for (int m = 0; m < this.paoObjArray.Length; m++) {
-			this.paoObjArray[m].paoSubCaption();
+		for (int m = 0; m < this.objArray.Length; m++) {
+			this.objArray[m].paoSubCaption();
 		}
-		this._430.paoSubCaption();
+		this.m_narrator.paoSubCaption();
 	}
-	public void pao_save(Stream stream) {
-		G.WriteString(stream, (this._447 == null) ? string.Empty : this._447.pao_identifier);
+	public void Save(Stream stream) {
+		G.WriteString(stream, (this.m_sceneEffect == null) ? string.Empty : this.m_sceneEffect.pao_identifier);
 		for (int i = 0; i < 4; i++) {
-			G.WriteByteBool(stream, (this._424[i] != null) && this._424[i].IsVisible());
-			G.WriteString(stream, (this._448[i] == null) ? string.Empty : this._448[i].pao_identifier);
+			G.WriteByteBool(stream, (this.m_maskLayers[i] != null) && this.m_maskLayers[i].IsVisible());
+			G.WriteString(stream, (this.m_maskEffects[i] == null) ? string.Empty : this.m_maskEffects[i].pao_identifier);
 		}
-		G.WriteByteBool(stream, this._420.IsVisible());
-		G.WriteString(stream, (this._449 == null) ? string.Empty : this._449.pao_identifier);
+		G.WriteByteBool(stream, this.m_background.IsVisible());
+		G.WriteString(stream, (this.m_backgroundEffect == null) ? string.Empty : this.m_backgroundEffect.pao_identifier);
 		for (int j = 0; j < 2; j++) {
-			G.WriteByteBool(stream, (this._425[j] != null) && this._425[j].IsVisible());
-			G.WriteString(stream, (this._450[j] == null) ? string.Empty : this._450[j].pao_identifier);
+			G.WriteByteBool(stream, (this.m_farLayers[j] != null) && this.m_farLayers[j].IsVisible());
+			G.WriteString(stream, (this.m_farEffects[j] == null) ? string.Empty : this.m_farEffects[j].pao_identifier);
 		}
-		for (int k = 0; k < this.paoLabelArray.Length; k++) {
-			G.WriteByteInt(stream, this.paoLabelArray[k].paoCaption.m_sub);
+		for (int k = 0; k < this.labelArray.Length; k++) {
+			G.WriteByteInt(stream, this.labelArray[k].paoCaption.m_sub);
 		}
-		for (int l = 0; l < this.paoDoorArray.Length; l++) {
-			G.WriteByteInt(stream, this.paoDoorArray[l].paoCaption.m_sub);
+		for (int l = 0; l < this.doorArray.Length; l++) {
+			G.WriteByteInt(stream, this.doorArray[l].paoCaption.m_sub);
 		}
-		for (int m = 0; m < this.paoObjArray.Length; m++) {
-			this.paoObjArray[m].pao_save(stream);
+		for (int m = 0; m < this.objArray.Length; m++) {
+			this.objArray[m].pao_save(stream);
 		}
 	}
-	public void __32(Asset asset) {
-		this._447 = G.gameReference.FindEffect(asset.ReadDataString());
+	public void Load(Asset asset) {
+		this.m_sceneEffect = G.gameReference.FindEffect(asset.ReadDataString());
 		for (int i = 0; i < 4; i++) {
-			if (this._424[i] != null) {
-				this._424[i].SetVisible(asset.ReadDataBool());
+			if (this.m_maskLayers[i] != null) {
+				this.m_maskLayers[i].SetVisible(asset.ReadDataBool());
 			} else {
 				asset.ReadDataBool();
 			}
-			this._448[i] = G.gameReference.FindEffect(asset.ReadDataString());
+			this.m_maskEffects[i] = G.gameReference.FindEffect(asset.ReadDataString());
 		}
-		this._420.SetVisible(asset.ReadDataBool());
-		this._449 = G.gameReference.FindEffect(asset.ReadDataString());
+		this.m_background.SetVisible(asset.ReadDataBool());
+		this.m_backgroundEffect = G.gameReference.FindEffect(asset.ReadDataString());
 		for (int j = 0; j < 2; j++) {
-			if (this._425[j] != null) {
-				this._425[j].SetVisible(asset.ReadDataBool());
+			if (this.m_farLayers[j] != null) {
+				this.m_farLayers[j].SetVisible(asset.ReadDataBool());
 			} else {
 				asset.ReadDataBool();
 			}
-			this._450[j] = G.gameReference.FindEffect(asset.ReadDataString());
+			this.m_farEffects[j] = G.gameReference.FindEffect(asset.ReadDataString());
 		}
-		for (int k = 0; k < this.paoLabelArray.Length; k++) {
-			this.paoLabelArray[k].paoCaption.m_sub = asset.ReadDataByte();
+		for (int k = 0; k < this.labelArray.Length; k++) {
+			this.labelArray[k].paoCaption.m_sub = asset.ReadDataByte();
 		}
-		for (int l = 0; l < this.paoDoorArray.Length; l++) {
-			this.paoDoorArray[l].paoCaption.m_sub = asset.ReadDataByte();
+		for (int l = 0; l < this.doorArray.Length; l++) {
+			this.doorArray[l].paoCaption.m_sub = asset.ReadDataByte();
 		}
-		for (int m = 0; m < this.paoObjArray.Length; m++) {
-			this.paoObjArray[m].__32(asset);
+		for (int m = 0; m < this.objArray.Length; m++) {
+			this.objArray[m].__32(asset);
 		}
 	}
-	public void paoRead() {
+	public void Read() {
 		Asset asset = G.LoadAsset(G.graphicPath, false);
 		if (asset == null) {
 			return;
@@ -161,177 +161,177 @@ public class Scene {
 			G.gameReference.musicSound.Play(1f);
 			G.gameReference.sceneSoundtrack = G.gameReference.musicSound;
 		}
-		if (this._447 != null) {
-			this._447.paoRead();
+		if (this.m_sceneEffect != null) {
+			this.m_sceneEffect.paoRead();
 		}
 		for (int i = 0; i < 4; i++) {
-			if (this._448[i] != null) {
-				this._448[i].paoRead();
+			if (this.m_maskEffects[i] != null) {
+				this.m_maskEffects[i].paoRead();
 			}
 		}
-		if (this._449 != null) {
-			this._449.paoRead();
+		if (this.m_backgroundEffect != null) {
+			this.m_backgroundEffect.paoRead();
 		}
 		for (int j = 0; j < 2; j++) {
-			if (this._450[j] != null) {
-				this._450[j].paoRead();
+			if (this.m_farEffects[j] != null) {
+				this.m_farEffects[j].paoRead();
 			}
 		}
-		this._420.Read(asset);
+		this.m_background.Read(asset);
 		for (int k = 0; k < 4; k++) {
-			if (this._424[k] != null) {
-				this._424[k].Read(asset);
+			if (this.m_maskLayers[k] != null) {
+				this.m_maskLayers[k].Read(asset);
 			}
 		}
 		for (int l = 0; l < 2; l++) {
-			if (this._425[l] != null) {
-				this._425[l].Read(asset);
+			if (this.m_farLayers[l] != null) {
+				this.m_farLayers[l].Read(asset);
 			}
 		}
-		for (int m = 0; m < this.paoObjArray.Length; m++) {
-			this.paoObjArray[m].paoRead(asset);
+		for (int m = 0; m < this.objArray.Length; m++) {
+			this.objArray[m].paoRead(asset);
 		}
-		this._430.paoRead(asset);
-		for (int n = 0; n < this.paoObjArray.Length; n++) {
-			if (this.paoObjArray[n]._499 == -1) {
-				G.gameReference.SetObjectVisible(this.pao_identifier, this.paoObjArray[n].pao_currentObject.pao_identifier, true);
+		this.m_narrator.paoRead(asset);
+		for (int n = 0; n < this.objArray.Length; n++) {
+			if (this.objArray[n]._499 == -1) {
+				G.gameReference.SetObjectVisible(this.identifier, this.objArray[n].pao_currentObject.pao_identifier, true);
 			}
 		}
-		for (int i2 = 0; i2 < this.paoGoalArray.Length; i2++) {
-			this.paoGoalArray[i2].paoRead();
+		for (int i2 = 0; i2 < this.goalArray.Length; i2++) {
+			this.goalArray[i2].paoRead();
 		}
-		this.__263();
+		this.SortDrawOrder();
 		asset.Close();
-		this._441 = -1;
+		this.m_scrollMode = -1;
 		this.m_zoom = 1f;
-		this._437 = 0f;
-		this._438 = 0;
-		this._439 = 0;
+		this.m_targetZoom = 0f;
+		this.m_zoomOffsetX = 0;
+		this.m_zoomOffsetY = 0;
 	}
-	public void paoDestroySprite(Scene nextScene = null) {
-		for (int i = 0; i < this.paoGoalArray.Length; i++) {
-			this.paoGoalArray[i].paoDestroySprite();
+	public void Unload(Scene nextScene = null) {
+		for (int i = 0; i < this.goalArray.Length; i++) {
+			this.goalArray[i].paoDestroySprite();
 		}
-		if (this._447 != null) {
-			this._447.paoDestroySprite();
+		if (this.m_sceneEffect != null) {
+			this.m_sceneEffect.paoDestroySprite();
 		}
 		for (int j = 0; j < 4; j++) {
-			if (this._448[j] != null) {
-				this._448[j].paoDestroySprite();
+			if (this.m_maskEffects[j] != null) {
+				this.m_maskEffects[j].paoDestroySprite();
 			}
 		}
-		if (this._449 != null) {
-			this._449.paoDestroySprite();
+		if (this.m_backgroundEffect != null) {
+			this.m_backgroundEffect.paoDestroySprite();
 		}
 		for (int k = 0; k < 2; k++) {
-			if (this._450[k] != null) {
-				this._450[k].paoDestroySprite();
+			if (this.m_farEffects[k] != null) {
+				this.m_farEffects[k].paoDestroySprite();
 			}
 		}
-		this._446.Clear();
-		this._420.Unload();
+		this.m_delays.Clear();
+		this.m_background.Unload();
 		for (int l = 0; l < 4; l++) {
-			if (this._424[l] != null) {
-				this._424[l].Unload();
+			if (this.m_maskLayers[l] != null) {
+				this.m_maskLayers[l].Unload();
 			}
 		}
 		for (int m = 0; m < 2; m++) {
-			if (this._425[m] != null) {
-				this._425[m].Unload();
+			if (this.m_farLayers[m] != null) {
+				this.m_farLayers[m].Unload();
 			}
 		}
-		for (int n = 0; n < this.paoObjArray.Length; n++) {
-			this.paoObjArray[n].paoDestroySprite(nextScene);
+		for (int n = 0; n < this.objArray.Length; n++) {
+			this.objArray[n].paoDestroySprite(nextScene);
 		}
-		this._430.paoDestroySprite(nextScene);
+		this.m_narrator.paoDestroySprite(nextScene);
 		if (this.soundtrack != string.Empty) {
 			G.gameReference.musicSound.Stop();
 			G.gameReference.sceneSoundtrack = null;
 		}
 	}
-	public SceneObj paoOpenFile48(string uid) {
+	public SceneObj FindSceneObj(string uid) {
 		if (uid == string.Empty) {
 			return null;
 		}
-		for (int i = 0; i < this.paoObjArray.Length; i++) {
-			if (G.Compare(this.paoObjArray[i].pao_currentObject.pao_identifier, uid) == 0) {
-				return this.paoObjArray[i];
+		for (int i = 0; i < this.objArray.Length; i++) {
+			if (G.Compare(this.objArray[i].pao_currentObject.pao_identifier, uid) == 0) {
+				return this.objArray[i];
 			}
 		}
 		return null;
 	}
-	public SceneObj paoOpenFile48(Obj obj) {
+	public SceneObj FindSceneObj(Obj obj) {
 		if (obj == null) {
 			return null;
 		}
-		for (int i = 0; i < this.paoObjArray.Length; i++) {
-			if (this.paoObjArray[i].pao_currentObject == obj) {
-				return this.paoObjArray[i];
+		for (int i = 0; i < this.objArray.Length; i++) {
+			if (this.objArray[i].pao_currentObject == obj) {
+				return this.objArray[i];
 			}
 		}
 		return null;
 	}
-	public SceneDoor __236(string name) {
+	public SceneDoor FindDoor(string name) {
 		if (name == string.Empty) {
 			return null;
 		}
-		for (int i = 0; i < this.paoDoorArray.Length; i++) {
-			if (G.Compare(this.paoDoorArray[i].name, name) == 0) {
-				return this.paoDoorArray[i];
+		for (int i = 0; i < this.doorArray.Length; i++) {
+			if (G.Compare(this.doorArray[i].name, name) == 0) {
+				return this.doorArray[i];
 			}
 		}
 		return null;
 	}
-	public SceneLabel __237(string name) {
+	public SceneLabel FindLabel(string name) {
 		if (name == string.Empty) {
 			return null;
 		}
-		for (int i = 0; i < this.paoLabelArray.Length; i++) {
-			if (G.Compare(this.paoLabelArray[i].name, name) == 0) {
-				return this.paoLabelArray[i];
+		for (int i = 0; i < this.labelArray.Length; i++) {
+			if (G.Compare(this.labelArray[i].name, name) == 0) {
+				return this.labelArray[i];
 			}
 		}
 		return null;
 	}
-	public Goal __238(string name) {
+	public Goal FindGoal(string name) {
 		if (name == string.Empty) {
 			return null;
 		}
-		for (int i = 0; i < this.paoGoalArray.Length; i++) {
-			if (G.Compare(this.paoGoalArray[i].name, name) == 0) {
-				return this.paoGoalArray[i];
+		for (int i = 0; i < this.goalArray.Length; i++) {
+			if (G.Compare(this.goalArray[i].name, name) == 0) {
+				return this.goalArray[i];
 			}
 		}
 		return null;
 	}
-	public SceneObj __239(int xView, int yView, bool excludePlayer) {
+	public SceneObj FindObjAt(int xView, int yView, bool excludePlayer) {
 		if (!G.gameReference.screenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.inventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.m_rcView.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
 		Player activePlayer = G.gameReference.getActivePlayer();
-		for (int i = this._445.Length - 1; i >= 0; i--) {
-			SceneObj sceneObj = this._445[i];
+		for (int i = this.m_drawOrder.Length - 1; i >= 0; i--) {
+			SceneObj sceneObj = this.m_drawOrder[i];
 			if (sceneObj._499 == 1) {
 				if (excludePlayer && !(activePlayer == null)) {
 					if (sceneObj == activePlayer._395) {
 						continue;
 					}
 				}
-				bool _361 = sceneObj.pao_currentObject._361;
-				bool flag = sceneObj.pao_currentObject.paoCaption.paoText().Length != 0;
-				bool flag2 = sceneObj.pao_currentObject._367.Length != 0;
-				if (_361 || !flag) {
-					if (!flag2) {
+				bool notClickable = sceneObj.pao_currentObject._361;
+				bool hasCaption = sceneObj.pao_currentObject.paoCaption.paoText().Length != 0;
+				bool hasSubObjs = sceneObj.pao_currentObject._367.Length != 0;
+				if (notClickable || !hasCaption) {
+					if (!hasSubObjs) {
 						continue;
 					}
-					if (this.__240(sceneObj, xView, yView) == null) {
+					if (this.FindSubObjAt(sceneObj, xView, yView) == null) {
 						continue;
 					}
 				} else {
-					if (flag2 && this.__240(sceneObj, xView, yView) != null) {
+					if (hasSubObjs && this.FindSubObjAt(sceneObj, xView, yView) != null) {
 						return sceneObj;
 					}
 					if (!sceneObj._382.__225(xView, yView)) {
@@ -360,7 +360,7 @@ public class Scene {
 		}
 		return null;
 	}
-	public SubObj __240(SceneObj sceneObj, int xView, int yView) {
+	public SubObj FindSubObjAt(SceneObj sceneObj, int xView, int yView) {
 		if (sceneObj == null || sceneObj.pao_currentObject._367.Length == 0) {
 			return null;
 		}
@@ -379,89 +379,89 @@ public class Scene {
 		}
 		return null;
 	}
-	public SceneLabel __241(int xView, int yView, bool forward) {
+	public SceneLabel FindLabelAt(int xView, int yView, bool forward) {
 		if (!G.gameReference.screenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.inventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.m_rcView.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
-		for (int i = 0; i < this.paoLabelArray.Length; i++) {
-			if (this.paoLabelArray[i].forward == forward && this.paoLabelArray[i].rectangle.__225(xView, yView) && this.paoLabelArray[i].paoCaption.paoText() != string.Empty) {
-				return this.paoLabelArray[i];
+		for (int i = 0; i < this.labelArray.Length; i++) {
+			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.__225(xView, yView) && this.labelArray[i].paoCaption.paoText() != string.Empty) {
+				return this.labelArray[i];
 			}
 		}
 		return null;
 	}
-	public SceneDoor __242(int xView, int yView) {
+	public SceneDoor FindDoorAt(int xView, int yView) {
 		if (!G.gameReference.screenArea.__225(xView, yView)) {
 			return null;
 		}
-		if (G.gameReference.isInventoryItemBarVisible && yView > this.rectangle.height - G.gameReference.inventoryCellHeight) {
+		if (G.gameReference.isInventoryItemBarVisible && yView > this.m_rcView.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
-		for (int i = 0; i < this.paoDoorArray.Length; i++) {
-			if (this.paoDoorArray[i].rectangle.__225(xView, yView) && this.paoDoorArray[i].paoCaption.paoText() != string.Empty) {
-				return this.paoDoorArray[i];
+		for (int i = 0; i < this.doorArray.Length; i++) {
+			if (this.doorArray[i].rectangle.__225(xView, yView) && this.doorArray[i].paoCaption.paoText() != string.Empty) {
+				return this.doorArray[i];
 			}
 		}
 		return null;
 	}
-	public int __243(int x) {
-		return this.rectangle.x + x - this._324;
+	public int DocToViewX(int x) {
+		return this.m_rcView.x + x - this.m_scrollX;
 	}
-	public int __244(int y) {
-		return this.rectangle.y + y;
+	public int DocToViewY(int y) {
+		return this.m_rcView.y + y;
 	}
-	public void __245(ref Point pt) {
-		pt.x = this.__243(pt.x);
-		pt.y = this.__244(pt.y);
+	public void DocToView(ref Point pt) {
+		pt.x = this.DocToViewX(pt.x);
+		pt.y = this.DocToViewY(pt.y);
 	}
-	public void __245(ref Rectangle rc) {
-		rc.x = this.__243(rc.x);
-		rc.y = this.__244(rc.y);
+	public void DocToView(ref Rectangle rc) {
+		rc.x = this.DocToViewX(rc.x);
+		rc.y = this.DocToViewY(rc.y);
 	}
-	public int __246(int x) {
-		return x - this.rectangle.x + this._324;
+	public int ViewToDocX(int x) {
+		return x - this.m_rcView.x + this.m_scrollX;
 	}
-	public int __247(int y) {
-		return y - this.rectangle.y;
+	public int ViewToDocY(int y) {
+		return y - this.m_rcView.y;
 	}
-	public void __248(ref Point pt) {
-		pt.x = this.__246(pt.x);
-		pt.y = this.__247(pt.y);
+	public void ViewToDoc(ref Point pt) {
+		pt.x = this.ViewToDocX(pt.x);
+		pt.y = this.ViewToDocY(pt.y);
 	}
-	public void __248(ref Rectangle rc) {
-		rc.x = this.__246(rc.x);
-		rc.y = this.__247(rc.y);
+	public void ViewToDoc(ref Rectangle rc) {
+		rc.x = this.ViewToDocX(rc.x);
+		rc.y = this.ViewToDocY(rc.y);
 	}
-	public int __249(int x) {
-		x -= this._324;
+	public int DocToScreenX(int x) {
+		x -= this.m_scrollX;
 		x = (int)((float)x * this.m_zoom);
-		return x + ((int)((float)this.rectangle.x * this.m_zoom) - this._438);
+		return x + ((int)((float)this.m_rcView.x * this.m_zoom) - this.m_zoomOffsetX);
 	}
-	public int __250(int y) {
+	public int DocToScreenY(int y) {
 		y = (int)((float)y * this.m_zoom);
-		return y + (this.rectangle.y - this._439);
+		return y + (this.m_rcView.y - this.m_zoomOffsetY);
 	}
-	public int __251(int x) {
-		x -= (int)((float)this.rectangle.x * this.m_zoom) - this._438;
+	public int ScreenToDocX(int x) {
+		x -= (int)((float)this.m_rcView.x * this.m_zoom) - this.m_zoomOffsetX;
 		x = (int)((float)x / this.m_zoom);
-		return x + this._324;
+		return x + this.m_scrollX;
 	}
-	public int __252(int y) {
-		y -= this.rectangle.y - this._439;
+	public int ScreenToDocY(int y) {
+		y -= this.m_rcView.y - this.m_zoomOffsetY;
 		return (int)((float)y / this.m_zoom);
 	}
-	public int __253(int z, int length) {
+	public int FindDepthIndex(int z, int length) {
 		int num = 0;
 		int num2 = length;
 		while (num2 - num > 0) {
 			int num3 = (num + num2) / 2;
-			if (z == this._445[num3]._515 + this._445[num3]._487) {
+			if (z == this.m_drawOrder[num3]._515 + this.m_drawOrder[num3]._487) {
 				return num3;
 			}
-			if (z < this._445[num3]._515 + this._445[num3]._487) {
+			if (z < this.m_drawOrder[num3]._515 + this.m_drawOrder[num3]._487) {
 				num2 = num3;
 			} else {
 				num = num3 + 1;
@@ -470,52 +470,52 @@ public class Scene {
 		if (num >= length) {
 			return length;
 		}
-		if (z < this._445[num]._515 + this._445[num]._487) {
+		if (z < this.m_drawOrder[num]._515 + this.m_drawOrder[num]._487) {
 			return num;
 		}
 		return num + 1;
 	}
-	public void paoOpenFile83(Goal goal) {
-		for (int i = 0; i < this._446.Count; i++) {
-			if (G.Compare(this._446[i].name, goal.name) == 0) {
-				this._446.RemoveAt(i);
+	public void CancelDelays(Goal goal) {
+		for (int i = 0; i < this.m_delays.Count; i++) {
+			if (G.Compare(this.m_delays[i].name, goal.name) == 0) {
+				this.m_delays.RemoveAt(i);
 				i--;
 			}
 		}
 	}
-	public void __254(int x, bool leftSide) {
-		this._441 = 1;
-		this._442 = 0f;
-		this._443 = this._324;
-		this._444 = this.__256(x, leftSide);
+	public void ScrollTo(int x, bool leftSide) {
+		this.m_scrollMode = 1;
+		this.m_scrollProgress = 0f;
+		this.m_scrollStartX = this.m_scrollX;
+		this.m_scrollEndX = this.GetEdgeScrollX(x, leftSide);
 	}
-	public void __255() {
+	public void ScrollToPlayer() {
 		Player activePlayer = G.gameReference.getActivePlayer();
 		if (activePlayer != null && activePlayer._395 != null && activePlayer.m_pao_sceneScrolling) {
-			int num = this.__257(activePlayer._395.__268());
-			if (num == this._324) {
-				this._441 = 0;
+			int num = this.GetCenteredScrollX(activePlayer._395.__268());
+			if (num == this.m_scrollX) {
+				this.m_scrollMode = 0;
 				return;
 			}
-			if (this._441 != 2 || num != this._444) {
-				this._441 = 2;
-				this._442 = 0f;
-				this._443 = this._324;
-				this._444 = num;
+			if (this.m_scrollMode != 2 || num != this.m_scrollEndX) {
+				this.m_scrollMode = 2;
+				this.m_scrollProgress = 0f;
+				this.m_scrollStartX = this.m_scrollX;
+				this.m_scrollEndX = num;
 			}
 		}
 	}
-	public int __256(int x, bool leftSide) {
+	public int GetEdgeScrollX(int x, bool leftSide) {
 		if (x < 0) {
 			x = 0;
 		} else if (x > this.width) {
 			x = this.width;
 		}
-		int num = this._324;
-		this._324 = 0;
-		int num2 = this.__243(x);
-		int num3 = this.__243(this.width);
-		this._324 = num;
+		int num = this.m_scrollX;
+		this.m_scrollX = 0;
+		int num2 = this.DocToViewX(x);
+		int num3 = this.DocToViewX(this.width);
+		this.m_scrollX = num;
 		int num4 = num2;
 		if (!leftSide) {
 			num4 -= G.gameReference.screenArea.width;
@@ -527,12 +527,12 @@ public class Scene {
 		}
 		return num4;
 	}
-	public int __257(int x) {
-		int num = this._324;
-		this._324 = 0;
-		int num2 = this.__243(x);
-		int num3 = this.__243(this.width);
-		this._324 = num;
+	public int GetCenteredScrollX(int x) {
+		int num = this.m_scrollX;
+		this.m_scrollX = 0;
+		int num2 = this.DocToViewX(x);
+		int num3 = this.DocToViewX(this.width);
+		this.m_scrollX = num;
 		int num4 = num2 - G.gameReference.screenArea.width / 2;
 		if (num4 < 0) {
 			num4 = 0;
@@ -541,53 +541,53 @@ public class Scene {
 		}
 		return num4;
 	}
-	public void __258(int xDoc, int yDoc) {
-		for (int i = 0; i < this.pao_userEventArray.Length; i++) {
-			if (this.pao_userEventArray[i].type == 16) {
-				if (G.Compare(this.pao_userEventArray[i].objectName, this.pao_identifier) == 0) {
-					if (this.pao_userEventArray[i].targetName == string.Empty) {
-						this.pao_userEventArray[i].paoScript.__301();
+	public void RunClickEvents(int xDoc, int yDoc) {
+		for (int i = 0; i < this.userEventArray.Length; i++) {
+			if (this.userEventArray[i].type == 16) {
+				if (G.Compare(this.userEventArray[i].objectName, this.identifier) == 0) {
+					if (this.userEventArray[i].targetName == string.Empty) {
+						this.userEventArray[i].paoScript.__301();
 					} else {
-						string[] array = this.pao_userEventArray[i].targetName.Split(new char[]
+						string[] array = this.userEventArray[i].targetName.Split(new char[]
 						{
 							','
 						});
 						if (array.Length == 4 && xDoc >= int.Parse(array[0]) && xDoc < int.Parse(array[2]) && yDoc >= int.Parse(array[1]) && yDoc < int.Parse(array[3])) {
-							this.pao_userEventArray[i].paoScript.__301();
+							this.userEventArray[i].paoScript.__301();
 						}
 					}
 				}
 			}
 		}
 	}
-	public void __259(SceneLabel label) {
-		this.__207(3, label.name, string.Empty, false, false, null);
+	public void RunLabelEvent(SceneLabel label) {
+		this.RunUserEvents(3, label.name, string.Empty, false, false, null);
 	}
-	public void __260(Obj obj, SceneLabel label) {
-		if (!this.__207(6, obj.pao_identifier, label.name, false, false, null)) {
+	public void RunUseLabelEvent(Obj obj, SceneLabel label) {
+		if (!this.RunUserEvents(6, obj.pao_identifier, label.name, false, false, null)) {
 			Player activePlayer = G.gameReference.getActivePlayer();
 			if (activePlayer != null) {
 				activePlayer.__207(6, obj.pao_identifier, "*", false, false);
 			}
 		}
 	}
-	public void __261(SceneDoor door) {
-		this.__207(4, door.name, string.Empty, false, false, null);
+	public void RunDoorEvent(SceneDoor door) {
+		this.RunUserEvents(4, door.name, string.Empty, false, false, null);
 	}
-	public void __262(Obj obj, string name) {
-		this.__207(10, obj.pao_identifier, name, false, false, null);
+	public void RunPostEvent(Obj obj, string name) {
+		this.RunUserEvents(10, obj.pao_identifier, name, false, false, null);
 	}
-	public bool __207(int type, string param1, string param2, bool alreadyFound = false, bool twice = false, Variable result = null) {
+	public bool RunUserEvents(int type, string param1, string param2, bool alreadyFound = false, bool twice = false, Variable result = null) {
 		if (result != null) {
 			result.value = "0";
 		}
-		bool flag = false;
-		for (int i = 0; i < this.pao_userEventArray.Length; i++) {
-			if (this.pao_userEventArray[i].type == type) {
-				if (G.Compare(this.pao_userEventArray[i].objectName, param1) == 0) {
-					if (G.Compare(this.pao_userEventArray[i].targetName, param2) == 0) {
-						flag = true;
-						int num = this.pao_userEventArray[i].paoScript.__301();
+		bool found = false;
+		for (int i = 0; i < this.userEventArray.Length; i++) {
+			if (this.userEventArray[i].type == type) {
+				if (G.Compare(this.userEventArray[i].objectName, param1) == 0) {
+					if (G.Compare(this.userEventArray[i].targetName, param2) == 0) {
+						found = true;
+						int num = this.userEventArray[i].paoScript.__301();
 						if (result != null && num != 0) {
 							result.value = num.ToString();
 						}
@@ -596,12 +596,12 @@ public class Scene {
 			}
 		}
 		if (twice && type == 5) {
-			for (int j = 0; j < this.pao_userEventArray.Length; j++) {
-				if (this.pao_userEventArray[j].type == type) {
-					if (G.Compare(this.pao_userEventArray[j].objectName, param2) == 0) {
-						if (G.Compare(this.pao_userEventArray[j].targetName, param1) == 0) {
-							flag = true;
-							int num2 = this.pao_userEventArray[j].paoScript.__301();
+			for (int j = 0; j < this.userEventArray.Length; j++) {
+				if (this.userEventArray[j].type == type) {
+					if (G.Compare(this.userEventArray[j].objectName, param2) == 0) {
+						if (G.Compare(this.userEventArray[j].targetName, param1) == 0) {
+							found = true;
+							int num2 = this.userEventArray[j].paoScript.__301();
 							if (result != null && num2 != 0) {
 								result.value = num2.ToString();
 							}
@@ -610,14 +610,14 @@ public class Scene {
 				}
 			}
 		}
-		if (!flag) {
+		if (!found) {
 			if (!alreadyFound) {
-				for (int k = 0; k < this.pao_userEventArray.Length; k++) {
-					if (this.pao_userEventArray[k].type == type) {
-						if (G.Compare(this.pao_userEventArray[k].objectName, param1) == 0) {
-							if (this.pao_userEventArray[k].targetName == "*") {
-								flag = true;
-								int num3 = this.pao_userEventArray[k].paoScript.__301();
+				for (int k = 0; k < this.userEventArray.Length; k++) {
+					if (this.userEventArray[k].type == type) {
+						if (G.Compare(this.userEventArray[k].objectName, param1) == 0) {
+							if (this.userEventArray[k].targetName == "*") {
+								found = true;
+								int num3 = this.userEventArray[k].paoScript.__301();
 								if (result != null && num3 != 0) {
 									result.value = num3.ToString();
 								}
@@ -625,13 +625,13 @@ public class Scene {
 						}
 					}
 				}
-				if (!flag) {
-					for (int l = 0; l < this.pao_userEventArray.Length; l++) {
-						if (this.pao_userEventArray[l].type == type) {
-							if (this.pao_userEventArray[l].objectName == "*") {
-								if (this.pao_userEventArray[l].targetName == "*") {
-									flag = true;
-									int num4 = this.pao_userEventArray[l].paoScript.__301();
+				if (!found) {
+					for (int l = 0; l < this.userEventArray.Length; l++) {
+						if (this.userEventArray[l].type == type) {
+							if (this.userEventArray[l].objectName == "*") {
+								if (this.userEventArray[l].targetName == "*") {
+									found = true;
+									int num4 = this.userEventArray[l].paoScript.__301();
 									if (result != null && num4 != 0) {
 										result.value = num4.ToString();
 									}
@@ -642,64 +642,64 @@ public class Scene {
 				}
 			}
 		}
-		return flag;
+		return found;
 	}
-	public void __263() {
-		for (int i = 0; i < this.paoObjArray.Length; i++) {
-			int num = this.__253(this.paoObjArray[i]._515 + this.paoObjArray[i]._487, i);
+	public void SortDrawOrder() {
+		for (int i = 0; i < this.objArray.Length; i++) {
+			int num = this.FindDepthIndex(this.objArray[i]._515 + this.objArray[i]._487, i);
 			if (num != i) {
 				for (int j = i; j > num; j--) {
-					this._445[j] = this._445[j - 1];
+					this.m_drawOrder[j] = this.m_drawOrder[j - 1];
 				}
 			}
-			this._445[num] = this.paoObjArray[i];
-			this._445[num]._516 = num;
+			this.m_drawOrder[num] = this.objArray[i];
+			this.m_drawOrder[num]._516 = num;
 		}
 	}
-	public void __264() {
+	public void UpdateZoom() {
 		Player activePlayer = G.gameReference.getActivePlayer();
 		if (activePlayer == null || activePlayer._395 == null) {
 			return;
 		}
 		float num = activePlayer._395.__287(activePlayer._395.__269());
-		if (this._437 != 0f && activePlayer.m_pao_smooth) {
+		if (this.m_targetZoom != 0f && activePlayer.m_pao_smooth) {
 			float num2 = 0.05f;
 			float num3 = num2 * G.gameReference.deltaTime;
-			this._437 = num;
-			if (Mathf.Abs(this._437 - this.m_zoom) < 0.0001f) {
-				this.m_zoom = this._437;
-			} else if (this.m_zoom < this._437) {
+			this.m_targetZoom = num;
+			if (Mathf.Abs(this.m_targetZoom - this.m_zoom) < 0.0001f) {
+				this.m_zoom = this.m_targetZoom;
+			} else if (this.m_zoom < this.m_targetZoom) {
 				this.m_zoom += num3;
-				if (this.m_zoom > this._437) {
-					this.m_zoom = this._437;
+				if (this.m_zoom > this.m_targetZoom) {
+					this.m_zoom = this.m_targetZoom;
 				}
 			} else {
 				this.m_zoom -= num3;
-				if (this.m_zoom < this._437) {
-					this.m_zoom = this._437;
+				if (this.m_zoom < this.m_targetZoom) {
+					this.m_zoom = this.m_targetZoom;
 				}
 			}
 		} else {
 			this.m_zoom = num;
-			this._437 = num;
+			this.m_targetZoom = num;
 		}
 		if (this.m_zoom == 1f) {
-			this._437 = 1f;
-			this._438 = 0;
-			this._439 = 0;
+			this.m_targetZoom = 1f;
+			this.m_zoomOffsetX = 0;
+			this.m_zoomOffsetY = 0;
 			return;
 		}
-		Rectangle paoScreenArea = G.gameReference.screenArea;
-		float num4 = (float)paoScreenArea.width * this.m_zoom;
-		float num5 = (float)paoScreenArea.height * this.m_zoom;
-		this._440.width = (int)Mathf.Round(num4);
-		this._440.height = (int)Mathf.Round(num5);
-		this._438 = (int)Mathf.Round((num4 - (float)paoScreenArea.width) / 2f);
-		this._439 = (int)Mathf.Round((num5 - (float)paoScreenArea.height) / 2f);
-		this._440.x = paoScreenArea.x - this._438;
-		this._440.y = paoScreenArea.y - this._439;
+		Rectangle screenArea = G.gameReference.screenArea;
+		float num4 = (float)screenArea.width * this.m_zoom;
+		float num5 = (float)screenArea.height * this.m_zoom;
+		this.m_rcZoom.width = (int)Mathf.Round(num4);
+		this.m_rcZoom.height = (int)Mathf.Round(num5);
+		this.m_zoomOffsetX = (int)Mathf.Round((num4 - (float)screenArea.width) / 2f);
+		this.m_zoomOffsetY = (int)Mathf.Round((num5 - (float)screenArea.height) / 2f);
+		this.m_rcZoom.x = screenArea.x - this.m_zoomOffsetX;
+		this.m_rcZoom.y = screenArea.y - this.m_zoomOffsetY;
 	}
-	public void __265() {
+	public void UpdateScroll() {
 		if (!this.m_hasScrolling) {
 			return;
 		}
@@ -707,7 +707,7 @@ public class Scene {
 		if (activePlayer == null || activePlayer._395 == null || !activePlayer.m_pao_sceneScrolling) {
 			return;
 		}
-		int num = this._441;
+		int num = this.m_scrollMode;
 		if (num != -1) {
 			if (num == 0) {
 				if (activePlayer.m_pao_smooth) {
@@ -718,55 +718,55 @@ public class Scene {
 					float num6 = num3 / num4;
 					float num7 = (activePlayer._395._351 * num5 + activePlayer._395._352 * num6) * activePlayer._395.m_pao_spriteSize;
 					num7 *= 0.7f;
-					int num8 = this.__257(activePlayer._395.__268());
-					if (this._324 < num8) {
-						this._324 += (int)(num7 * G.gameReference.deltaTime);
-						if (this._324 > num8) {
-							this._324 = num8;
+					int num8 = this.GetCenteredScrollX(activePlayer._395.__268());
+					if (this.m_scrollX < num8) {
+						this.m_scrollX += (int)(num7 * G.gameReference.deltaTime);
+						if (this.m_scrollX > num8) {
+							this.m_scrollX = num8;
 						}
 					} else {
-						this._324 -= (int)(num7 * G.gameReference.deltaTime);
-						if (this._324 < num8) {
-							this._324 = num8;
+						this.m_scrollX -= (int)(num7 * G.gameReference.deltaTime);
+						if (this.m_scrollX < num8) {
+							this.m_scrollX = num8;
 						}
 					}
 				} else {
-					this._324 = this.__257(activePlayer._395.__268());
+					this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.__268());
 				}
 			} else if (num == 1) {
-				this._442 += G.gameReference.deltaTime * 1f;
-				if (this._442 > 1f) {
-					this._442 = 1f;
+				this.m_scrollProgress += G.gameReference.deltaTime * 1f;
+				if (this.m_scrollProgress > 1f) {
+					this.m_scrollProgress = 1f;
 				}
-				this._324 = G.Lerp(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
+				this.m_scrollX = G.Lerp(Mathf.Sin(this.m_scrollProgress * 1.5707964f), this.m_scrollStartX, this.m_scrollEndX);
 			} else if (num == 2) {
-				this.__255();
-				this._442 += G.gameReference.deltaTime * 1f;
-				if (this._442 > 1f) {
-					this._442 = 1f;
+				this.ScrollToPlayer();
+				this.m_scrollProgress += G.gameReference.deltaTime * 1f;
+				if (this.m_scrollProgress > 1f) {
+					this.m_scrollProgress = 1f;
 				}
-				this._324 = G.Lerp(Mathf.Sin(this._442 * 1.5707964f), this._443, this._444);
-				if (this._442 == 1f) {
-					this._441 = 0;
+				this.m_scrollX = G.Lerp(Mathf.Sin(this.m_scrollProgress * 1.5707964f), this.m_scrollStartX, this.m_scrollEndX);
+				if (this.m_scrollProgress == 1f) {
+					this.m_scrollMode = 0;
 				}
 			}
 		} else {
-			this._441 = 0;
-			this._324 = this.__257(activePlayer._395.__268());
+			this.m_scrollMode = 0;
+			this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.__268());
 		}
 	}
-	public void __28() {
-		this.__265();
-		this.__264();
+	public void Update() {
+		this.UpdateScroll();
+		this.UpdateZoom();
 		List<Delay> list = null;
-		for (int i = 0; i < this._446.Count; i++) {
-			this._446[i].pao_fadingRate += G.gameReference.deltaTime;
-			if (this._446[i].pao_fadingRate >= this._446[i]._20) {
+		for (int i = 0; i < this.m_delays.Count; i++) {
+			this.m_delays[i].pao_fadingRate += G.gameReference.deltaTime;
+			if (this.m_delays[i].pao_fadingRate >= this.m_delays[i]._20) {
 				if (list == null) {
 					list = new List<Delay>();
 				}
-				list.Add(this._446[i]);
-				this._446.RemoveAt(i);
+				list.Add(this.m_delays[i]);
+				this.m_delays.RemoveAt(i);
 				i--;
 			}
 		}
@@ -774,11 +774,11 @@ public class Scene {
 			for (int j = 0; j < list.Count; j++) {
 				switch (list[j]._55) {
 				case 1:
-					this.__207(17, list[j].name, string.Empty, false, false, null);
+					this.RunUserEvents(17, list[j].name, string.Empty, false, false, null);
 					break;
 				case 2:
 				{
-					Goal goal = this.__238(list[j].name);
+					Goal goal = this.FindGoal(list[j].name);
 					if (goal != null && goal._269 != -1 && goal._269 == list[j]._455) {
 						goal.paoOpenFile80(list[j]._456);
 					}
@@ -788,91 +788,91 @@ public class Scene {
 			}
 			list = null;
 		}
-		for (int k = 0; k < this.paoLabelArray.Length; k++) {
-			this.paoLabelArray[k].paoCreate();
+		for (int k = 0; k < this.labelArray.Length; k++) {
+			this.labelArray[k].paoCreate();
 		}
-		for (int l = 0; l < this.paoDoorArray.Length; l++) {
-			this.paoDoorArray[l].paoCreate();
+		for (int l = 0; l < this.doorArray.Length; l++) {
+			this.doorArray[l].paoCreate();
 		}
-		for (int m = 0; m < this.paoObjArray.Length; m++) {
-			this.paoObjArray[m].paoCreate();
+		for (int m = 0; m < this.objArray.Length; m++) {
+			this.objArray[m].paoCreate();
 		}
-		this._430.paoCreate();
-		for (int n = 0; n < this.paoObjArray.Length; n++) {
-			this.paoObjArray[n].__24();
+		this.m_narrator.paoCreate();
+		for (int n = 0; n < this.objArray.Length; n++) {
+			this.objArray[n].__24();
 		}
-		this.__263();
-		if (this._433) {
-			this.__207(13, this.pao_identifier, string.Empty, false, false, null);
+		this.SortDrawOrder();
+		if (this.m_hasExecuteEvent) {
+			this.RunUserEvents(13, this.identifier, string.Empty, false, false, null);
 		}
 	}
-	public void paoShow() {
+	public void Draw() {
 		Rectangle rc = this.m_rcAll;
 		int x = rc.x;
-		float num = (this.m_rcAll.width != this.rectangle.width) ? ((float)this._324 / (float)(this.m_rcAll.width - this.rectangle.width)) : 0f;
+		float num = (this.m_rcAll.width != this.m_rcView.width) ? ((float)this.m_scrollX / (float)(this.m_rcAll.width - this.m_rcView.width)) : 0f;
 		for (int i = 1; i >= 0; i--) {
-			if (this._425[i] != null && this._425[i].IsVisible()) {
+			if (this.m_farLayers[i] != null && this.m_farLayers[i].IsVisible()) {
 				Rectangle rc2 = rc;
-				rc2.height = this.rectangle.height;
-				rc2.width = (int)((float)this._425[i].width / (float)this._425[i].height * (float)rc2.height);
+				rc2.height = this.m_rcView.height;
+				rc2.width = (int)((float)this.m_farLayers[i].width / (float)this.m_farLayers[i].height * (float)rc2.height);
 				if (this.m_farSpeeds[i] == 0f) {
-					rc2.x = x - (int)((float)(rc2.width - this.rectangle.width) * num);
+					rc2.x = x - (int)((float)(rc2.width - this.m_rcView.width) * num);
 				} else {
-					rc2.x = x - (int)((float)this._324 * this.m_farSpeeds[i]);
+					rc2.x = x - (int)((float)this.m_scrollX * this.m_farSpeeds[i]);
 				}
 				while (rc2.x < this.m_rcAll.__222()) {
-					G.graphicDevice.DrawSprite(this._425[i], rc2, this._450[i]);
+					G.graphicDevice.DrawSprite(this.m_farLayers[i], rc2, this.m_farEffects[i]);
 					rc2.x += rc2.width;
 				}
 			}
 		}
-		rc.x = x - this._324;
-		if (this._420.IsVisible()) {
-			G.graphicDevice.DrawSprite(this._420, rc, this._449);
+		rc.x = x - this.m_scrollX;
+		if (this.m_background.IsVisible()) {
+			G.graphicDevice.DrawSprite(this.m_background, rc, this.m_backgroundEffect);
 		}
-		for (int j = 0; j < this._445.Length; j++) {
-			this._445[j].paoShow();
+		for (int j = 0; j < this.m_drawOrder.Length; j++) {
+			this.m_drawOrder[j].paoShow();
 		}
 		for (int k = 3; k >= 0; k--) {
-			if (this._424[k] != null && this._424[k].IsVisible()) {
-				float num2 = this._454[k];
-				if (this._451[k] != 0f) {
-					this._452[k] += G.gameReference.deltaTime;
-					if (this._452[k] >= this._453[k]) {
-						this._452[k] = this._453[k];
+			if (this.m_maskLayers[k] != null && this.m_maskLayers[k].IsVisible()) {
+				float num2 = this.m_maskAlphas[k];
+				if (this.m_maskFadeDirections[k] != 0f) {
+					this.m_maskFadeElapsed[k] += G.gameReference.deltaTime;
+					if (this.m_maskFadeElapsed[k] >= this.m_maskFadeDurations[k]) {
+						this.m_maskFadeElapsed[k] = this.m_maskFadeDurations[k];
 					}
 					float num3;
-					if (this._451[k] > 0f) {
-						num3 = this._452[k] / this._453[k];
+					if (this.m_maskFadeDirections[k] > 0f) {
+						num3 = this.m_maskFadeElapsed[k] / this.m_maskFadeDurations[k];
 						if (num3 >= 1f) {
-							this._451[k] = 0f;
+							this.m_maskFadeDirections[k] = 0f;
 						}
 					} else {
-						num3 = 1f - this._452[k] / this._453[k];
+						num3 = 1f - this.m_maskFadeElapsed[k] / this.m_maskFadeDurations[k];
 						if (num3 <= 0f) {
-							this._451[k] = 0f;
-							this._424[k].SetVisible(false);
+							this.m_maskFadeDirections[k] = 0f;
+							this.m_maskLayers[k].SetVisible(false);
 						}
 					}
 					num2 = G.Ease(G.Clamp(num3), 0f, 1f, true, true);
 				}
-				for (int l = 0; l < this._424[k].GetSpriteCount(); l++) {
+				for (int l = 0; l < this.m_maskLayers[k].GetSpriteCount(); l++) {
 					if (G.gameReference.isShaderAlphaPost) {
-						this._424[k].sprites[l].spriteMaterial.color = new Color(1f, 1f, 1f, num2);
+						this.m_maskLayers[k].sprites[l].spriteMaterial.color = new Color(1f, 1f, 1f, num2);
 					} else {
-						this._424[k].sprites[l].spriteMaterial.color = new Color(num2, num2, num2, num2);
+						this.m_maskLayers[k].sprites[l].spriteMaterial.color = new Color(num2, num2, num2, num2);
 					}
 				}
 				Rectangle rc3 = rc;
-				rc3.height = this.rectangle.height;
-				rc3.width = (int)((float)this._424[k].width / (float)this._424[k].height * (float)rc3.height);
+				rc3.height = this.m_rcView.height;
+				rc3.width = (int)((float)this.m_maskLayers[k].width / (float)this.m_maskLayers[k].height * (float)rc3.height);
 				if (this.m_maskSpeeds[k] == 0f) {
-					rc3.x = x - (int)((float)(rc3.width - this.rectangle.width) * num);
+					rc3.x = x - (int)((float)(rc3.width - this.m_rcView.width) * num);
 				} else {
-					rc3.x = x - (int)((float)this._324 * this.m_maskSpeeds[k]);
+					rc3.x = x - (int)((float)this.m_scrollX * this.m_maskSpeeds[k]);
 				}
 				while (rc3.x < this.m_rcAll.__222()) {
-					G.graphicDevice.DrawSprite(this._424[k], rc3, this._448[k]);
+					G.graphicDevice.DrawSprite(this.m_maskLayers[k], rc3, this.m_maskEffects[k]);
 					rc3.x += rc3.width;
 				}
 			}
@@ -881,19 +881,19 @@ public class Scene {
 			RenderTexture renderTexture = G.CreateRenderTarget();
 			RenderTexture renderTexture2 = G.SetNewRenderTarget(renderTexture);
 			G.m_materialOpaque.mainTexture = renderTexture2;
-			G.graphicDevice.DrawSprite(G.m_materialOpaque, this._440, 1f);
+			G.graphicDevice.DrawSprite(G.m_materialOpaque, this.m_rcZoom, 1f);
 			G.m_materialOpaque.mainTexture = null;
 			G.ReleaseRenderTarget(renderTexture2);
 		}
-		if (this._447 != null) {
+		if (this.m_sceneEffect != null) {
 			RenderTexture renderTexture3 = G.CreateRenderTarget();
 			RenderTexture renderTexture4 = G.SetNewRenderTarget(renderTexture3);
 			G.ClearTransparent();
-			G.graphicDevice.paoOpenFile92(renderTexture4, this._447);
+			G.graphicDevice.paoOpenFile92(renderTexture4, this.m_sceneEffect);
 			G.ReleaseRenderTarget(renderTexture4);
 		}
-		if (this.rectangle.x > 0) {
-			int value = (int)((float)this.rectangle.width * this.m_zoom);
+		if (this.m_rcView.x > 0) {
+			int value = (int)((float)this.m_rcView.width * this.m_zoom);
 			int num4 = G.gameReference.screenArea.width - value;
 			int num5 = num4 / 2;
 			int num6 = num4 / 2 + num4 % 2;
@@ -901,13 +901,13 @@ public class Scene {
 			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(G.gameReference.screenArea.width - num6, 0, num6, G.gameReference.screenArea.height), 1f);
 		}
 	}
-	public void __266() {
-		for (int i = 0; i < this.paoLabelArray.Length; i++) {
-			this.paoLabelArray[i].paoShow();
+	public void DrawTexts() {
+		for (int i = 0; i < this.labelArray.Length; i++) {
+			this.labelArray[i].paoShow();
 		}
-		for (int j = 0; j < this._445.Length; j++) {
-			this._445[j].pao_showText();
+		for (int j = 0; j < this.m_drawOrder.Length; j++) {
+			this.m_drawOrder[j].pao_showText();
 		}
-		this._430.pao_showText();
+		this.m_narrator.pao_showText();
 	}
 }

@@ -1,40 +1,40 @@
 public class SceneCell {
-	public SceneObj _395;
-	public int _457;
-	public int _58;
-	public bool[] _461 = new bool[8];
-	public bool _458;
-	public int _459;
-	public int _460;
+	public SceneObj sceneObj;
+	public int column;
+	public int row;
+	public bool[] allowedDirs = new bool[8];
+	public bool unusedFlag;
+	public int unusedFirstValue;
+	public int unusedSecondValue;
 	public string name;
-	public string _462;
-	public int _463;
-	public string _464;
-	public sbyte _465;
-	public string _466;
-	public int _467;
-	public string _468;
-	public sbyte _469;
-	public string _470;
-	public int _471;
-	public string _472;
-	public sbyte _473;
-	public string _474;
-	public string _475;
-	public int _476;
-	public string _477;
-	public sbyte _478;
-	public string _479;
-	public string _480;
-	public int _481;
-	public string _482;
-	public sbyte _483;
+	public string objectId;
+	public int objectBox;
+	public string objectAnim;
+	public sbyte objectDir;
+	public string labelName;
+	public int labelBox;
+	public string labelAnim;
+	public sbyte labelDir;
+	public string doorName;
+	public int doorBox;
+	public string doorAnim;
+	public sbyte doorDir;
+	public string useCursorId;
+	public string useTargetId;
+	public int useBox;
+	public string useAnim;
+	public sbyte useDir;
+	public string useLabelCursorId;
+	public string useLabelName;
+	public int useLabelBox;
+	public string useLabelAnim;
+	public sbyte useLabelDir;
 
-	public int __268() {
-		return this._457 * 16 + 8;
+	public int GetX() {
+		return this.column * 16 + 8;
 	}
 
-	public int __269() {
-		return this._58 * 16 + 8;
+	public int GetY() {
+		return this.row * 16 + 8;
 	}
 }

@@ -18,6 +18,6 @@ public class SceneDoor {
 		this.rectangle.y = this.y;
 		this.rectangle.width = this.width;
 		this.rectangle.height = this.height;
-		this.paoScene.__245(ref this.rectangle);
+		this.paoScene.DocToView(ref this.rectangle);
 	}
 }

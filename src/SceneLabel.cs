@@ -28,7 +28,7 @@ public class SceneLabel
         rectangle.y = y;
         rectangle.width = width;
         rectangle.height = height;
-        paoScene.__245(ref rectangle);
+        paoScene.DocToView(ref rectangle);
     }
 
     public void paoShow()

@@ -184,11 +184,11 @@ public class SceneObj
 		this._504 = asset.ReadDataBool();
 		this._505 = asset.ReadDataSByte();
 		this.__274(asset.ReadDataString());
-		this.m_animGoal = this.paoScene.__238(asset.ReadDataString());
+		this.m_animGoal = this.paoScene.FindGoal(asset.ReadDataString());
 		this.m_animDialog = asset.ReadDataString();
 		this.m_animSentence = (int)asset.ReadDataInt16();
 		this.__276(asset.ReadDataSByte());
-		this._530 = G.gameReference.FindSceneObject(this.paoScene.pao_identifier, asset.ReadDataString());
+		this._530 = G.gameReference.FindSceneObject(this.paoScene.identifier, asset.ReadDataString());
 		this._531 = (int)asset.ReadDataInt16();
 		this._532 = (int)asset.ReadDataInt16();
 		this.m_dataLoaded = asset.ReadDataBool();
@@ -441,7 +441,7 @@ public class SceneObj
 		y /= 16;
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (this._489[this._505]._553[i]._457 == x && this._489[this._505]._553[i]._58 == y)
+			if (this._489[this._505]._553[i].column == x && this._489[this._505]._553[i].row == y)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -475,7 +475,7 @@ public class SceneObj
 		y /= 16;
 		for (int i = 0; i < this._489[this._505]._554.Length; i++)
 		{
-			if (this._489[this._505]._554[i]._457 == x && this._489[this._505]._554[i]._58 == y)
+			if (this._489[this._505]._554[i].column == x && this._489[this._505]._554[i].row == y)
 			{
 				return this._489[this._505]._554[i].name;
 			}
@@ -493,8 +493,8 @@ public class SceneObj
 		SceneCell result = null;
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			int cx = this._489[this._505]._553[i].__268();
-			int cy = this._489[this._505]._553[i].__269();
+			int cx = this._489[this._505]._553[i].GetX();
+			int cy = this._489[this._505]._553[i].GetY();
 			int distance = G.DistanceSquared(x, y, cx, cy);
 			if (distance < bestDistance)
 			{
@@ -513,7 +513,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._462, obj.pao_identifier) == 0)
+			if (G.Compare(this._489[this._505]._553[i].objectId, obj.pao_identifier) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -529,7 +529,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._466, label.name) == 0)
+			if (G.Compare(this._489[this._505]._553[i].labelName, label.name) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -545,7 +545,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._470, door.name) == 0)
+			if (G.Compare(this._489[this._505]._553[i].doorName, door.name) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -561,7 +561,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._474, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i]._475, obj.pao_identifier) == 0)
+			if (G.Compare(this._489[this._505]._553[i].useCursorId, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i].useTargetId, obj.pao_identifier) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -577,7 +577,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this._489[this._505]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i]._479, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i]._480, label.name) == 0)
+			if (G.Compare(this._489[this._505]._553[i].useLabelCursorId, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i].useLabelName, label.name) == 0)
 			{
 				return this._489[this._505]._553[i];
 			}
@@ -708,7 +708,7 @@ public class SceneObj
 		bool turnFirst = false;
 		this._536 = -1;
 		this._540 = byUser;
-		this._541 = sheet._555.__227(this._542, this._543, this._544, this._545, sceneCell.__268(), sceneCell.__269());
+		this._541 = sheet._555.__227(this._542, this._543, this._544, this._545, sceneCell.GetX(), sceneCell.GetY());
 		if (this._541 == 1)
 		{
 			this.__290();
@@ -734,7 +734,7 @@ public class SceneObj
 			{
 				this._547 = 0f;
 			}
-			if (this.__272() == sceneCell._457 && this.__273() == sceneCell._58)
+			if (this.__272() == sceneCell.column && this.__273() == sceneCell.row)
 			{
 				turnFirst = false;
 				this.Stop();
@@ -869,7 +869,7 @@ public class SceneObj
 										{
 											this.__276(msg._343);
 										}
-										scene.__262(msg._395.pao_currentObject, msg.m_post);
+										scene.RunPostEvent(msg._395.pao_currentObject, msg.m_post);
 									}
 									else
 									{
@@ -888,7 +888,7 @@ public class SceneObj
 									{
 										this.__276(msg._343);
 									}
-									scene.__261(msg.m_door);
+									scene.RunDoorEvent(msg.m_door);
 								}
 								else
 								{
@@ -911,7 +911,7 @@ public class SceneObj
 								{
 									this.__276(msg._343);
 								}
-								scene.__259(msg.m_label);
+								scene.RunLabelEvent(msg.m_label);
 							}
 							else
 							{
@@ -938,7 +938,7 @@ public class SceneObj
 							{
 								this.__276(msg._343);
 							}
-							scene.__260(msg.m_objA, msg.m_label);
+							scene.RunUseLabelEvent(msg.m_objA, msg.m_label);
 						}
 						else
 						{
@@ -1139,7 +1139,7 @@ public class SceneObj
 			{
 				this.__274(anim.name);
 			}
-			SceneObj sceneObj = this.paoScene.paoOpenFile48(sentence.m_label);
+			SceneObj sceneObj = this.paoScene.FindSceneObj(sentence.m_label);
 			if (sceneObj != null)
 			{
 				this.__278(sceneObj);
@@ -1212,7 +1212,7 @@ public class SceneObj
 		}
 		this._524 = false;
 		this._523.x = this.__268();
-		this._523.y = this.paoScene.__247(this._382.y - 20);
+		this._523.y = this.paoScene.ViewToDocY(this._382.y - 20);
 		this._525 = 0f;
 		this._526 = Localization.GetSubtitleDuration(totalLength);
 	}
@@ -1456,16 +1456,16 @@ public class SceneObj
 					G.gameReference.FireUseEvent(objA, objB, subObj, twice);
 					break;
 				case 4:
-					scene.__260(objA, label);
+					scene.RunUseLabelEvent(objA, label);
 					break;
 				case 5:
-					scene.__259(label);
+					scene.RunLabelEvent(label);
 					break;
 				case 6:
-					scene.__261(door);
+					scene.RunDoorEvent(door);
 					break;
 				case 7:
-					scene.__262(sceneObj.pao_currentObject, post);
+					scene.RunPostEvent(sceneObj.pao_currentObject, post);
 					break;
 				}
 			}
@@ -1477,7 +1477,7 @@ public class SceneObj
 			{
 				this._512.Insert(0, frame);
 				Rectangle item = this._511;
-				item.x += this.paoScene._324 * 10;
+				item.x += this.paoScene.m_scrollX * 10;
 				this._513.Insert(0, item);
 				if (this._512.Count > this.pao_currentObject._355)
 				{
@@ -1551,7 +1551,7 @@ public class SceneObj
 			if (newDir != this._41 && this._44.__208(newDir))
 			{
 				SceneCell sceneCell = this.__280(this.__268(), this.__269());
-				if (sceneCell == null || sceneCell._461[newDir])
+				if (sceneCell == null || sceneCell.allowedDirs[newDir])
 				{
 					this.__276(newDir);
 				}
@@ -1621,7 +1621,7 @@ public class SceneObj
 				spotPath._7++;
 				if (target.name != "SPOT")
 				{
-					this.paoScene.__207(9, this.pao_currentObject.pao_identifier, target.name, false, false, null);
+					this.paoScene.RunUserEvents(9, this.pao_currentObject.pao_identifier, target.name, false, false, null);
 					if (spotPath._551)
 					{
 						break;
@@ -1655,13 +1655,13 @@ public class SceneObj
 		}
 		if (previousZone != string.Empty)
 		{
-			scene.__207(8, this.pao_currentObject.pao_identifier, previousZone, false, false, null);
+			scene.RunUserEvents(8, this.pao_currentObject.pao_identifier, previousZone, false, false, null);
 		}
 		bool blocked = false;
 		if (this._546 != string.Empty)
 		{
 			Variable variable = new Variable();
-			scene.__207(7, this.pao_currentObject.pao_identifier, this._546, false, false, variable);
+			scene.RunUserEvents(7, this.pao_currentObject.pao_identifier, this._546, false, false, variable);
 			if (variable.value != "0")
 			{
 				blocked = true;
@@ -1691,8 +1691,8 @@ public class SceneObj
 		}
 		int posY = this.__269();
 		this._515 = (this._488 ? this.y : posY);
-		int screenX = this.paoScene.__243(this.__268());
-		int screenY = this.paoScene.__244(posY);
+		int screenX = this.paoScene.DocToViewX(this.__268());
+		int screenY = this.paoScene.DocToViewY(posY);
 		this.m_pao_spriteSize = this.__286(this._515);
 		this._382.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.pao_currentObject._347) * this.m_pao_spriteSize));
 		this._382.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.pao_currentObject._348) * this.m_pao_spriteSize));
@@ -1802,7 +1802,7 @@ public class SceneObj
 				if (frame != null && frame.m_sprite != null)
 				{
 					Rectangle rectangle = this._513[i];
-					rectangle.x -= this.paoScene._324 * 10;
+					rectangle.x -= this.paoScene.m_scrollX * 10;
 					G.graphicDevice.DrawSprite(frame, rectangle, alpha);
 				}
 			}
@@ -1846,8 +1846,8 @@ public class SceneObj
 		}
 		else
 		{
-			centreX = this.paoScene.__249(this._523.x);
-			baseY = this.paoScene.__250(this._523.y);
+			centreX = this.paoScene.DocToScreenX(this._523.x);
+			baseY = this.paoScene.DocToScreenY(this._523.y);
 		}
 		if (baseY > G.gameReference.screenArea.height - halfLineHeight)
 		{
@@ -1860,30 +1860,30 @@ public class SceneObj
 			int index2 = this._517 + i;
 			if (this._522[index2].y != 0)
 			{
-				int edge = this.paoScene.__251(centreX - this._522[index2].x / 2 + this._521[index2].x);
+				int edge = this.paoScene.ScreenToDocX(centreX - this._522[index2].x / 2 + this._521[index2].x);
 				if (edge < minX)
 				{
 					minX = edge;
 				}
-				edge = this.paoScene.__251(centreX - this._522[index2].x / 2 + this._521[index2].__222());
+				edge = this.paoScene.ScreenToDocX(centreX - this._522[index2].x / 2 + this._521[index2].__222());
 				if (edge > maxX)
 				{
 					maxX = edge;
 				}
 			}
 		}
-		int leftX = this.paoScene.__243(minX);
-		int rightX = this.paoScene.__243(maxX);
+		int leftX = this.paoScene.DocToViewX(minX);
+		int rightX = this.paoScene.DocToViewX(maxX);
 		if (!this._524)
 		{
 			this._524 = true;
 			if (leftX < 0)
 			{
-				this.paoScene.__254(minX, true);
+				this.paoScene.ScrollTo(minX, true);
 			}
 			else if (rightX > G.gameReference.screenArea.width)
 			{
-				this.paoScene.__254(maxX, false);
+				this.paoScene.ScrollTo(maxX, false);
 			}
 		}
 		int topY = baseY;

@@ -196,7 +196,7 @@ public class Sentence
 
     public SceneObj GetSpeaker()
     {
-        // Player sentences and the root speak as the active player's _395. "VOICE-OVER" uses _430
+        // Player sentences and the root speak as the active player's m_sceneObj. "VOICE-OVER" uses m_narrator
         // of the Scene from GetCurrentScene. Any other speaker is looked up by name.
         if (m_isPlayer || m_parent == null)
         {
@@ -217,7 +217,7 @@ public class Sentence
                 return null;
             }
 
-            return scene._430;
+            return scene.m_narrator;
         }
 
         return G.gameReference.FindSceneObject(string.Empty, m_speaker);

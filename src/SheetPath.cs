@@ -1,7 +1,7 @@
 /*
  * The route of one walker over a Sheet. __227 plans the shortest path over the sheet's 16-pixel
  * cells with 8 moves (Dijkstra, 1000 per straight and 1414 per diagonal step; a move in direction
- * d is allowed when the cell's _461[d] is set and the next cell is in _553) and keeps one waypoint
+ * d is allowed when the cell's allowedDirs[d] is set and the next cell is in _553) and keeps one waypoint
  * per cell centre, in thousandths of a pixel. _402 is the last waypoint's index (-1 = no route),
  * _403 the waypoint being walked to and _404/_405 that waypoint. __228 moves on one waypoint.
  */
@@ -32,7 +32,7 @@ public class SheetPath
 		this.m_cells = new Dictionary<(int, int), SceneCell>();
 		for (int i = 0; i < this.m_sheet._553.Length; i++)
 		{
-			this.m_cells[(this.m_sheet._553[i]._457, this.m_sheet._553[i]._58)] = this.m_sheet._553[i];
+			this.m_cells[(this.m_sheet._553[i].column, this.m_sheet._553[i].row)] = this.m_sheet._553[i];
 		}
 		this._402 = -1;
 		this._403 = 0;
@@ -63,7 +63,7 @@ public class SheetPath
 			long best = long.MaxValue;
 			for (int i = 0; i < this.m_sheet._553.Length; i++)
 			{
-				long dx = this.m_sheet._553[i].__268() * 1000L - x1000, dy = this.m_sheet._553[i].__269() * 1000L - y1000;
+				long dx = this.m_sheet._553[i].GetX() * 1000L - x1000, dy = this.m_sheet._553[i].GetY() * 1000L - y1000;
 				if (dx * dx + dy * dy < best)
 				{
 					best = dx * dx + dy * dy;
@@ -91,7 +91,7 @@ public class SheetPath
 			}
 			for (int i = 0; i < 8; i++)
 			{
-				SceneCell next = cell._461[i] ? this.Cell(cell._457 + DX[i], cell._58 + DY[i]) : null;
+				SceneCell next = cell.allowedDirs[i] ? this.Cell(cell.column + DX[i], cell.row + DY[i]) : null;
 				int nextCost = d + (i < 4 ? 1000 : 1414);
 				int known;
 				if (next == null || (cost.TryGetValue(next, out known) && known <= nextCost))
@@ -117,8 +117,8 @@ public class SheetPath
 		this.m_wayY = new int[path.Count];
 		for (int i = 0; i < path.Count; i++)
 		{
-			this.m_wayX[i] = path[i].__268() * 1000;
-			this.m_wayY[i] = path[i].__269() * 1000;
+			this.m_wayX[i] = path[i].GetX() * 1000;
+			this.m_wayY[i] = path[i].GetY() * 1000;
 		}
 		this._402 = path.Count - 1;
 		this._403 = 0;

@@ -49,7 +49,7 @@ namespace Program.Tests
         {
             NewGame();
             Assert.False(Menu.paoIsValid());
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
         }
 
         [Fact]
@@ -147,7 +147,7 @@ namespace Program.Tests
             ClickRow(1);
             ClickPicture(2);
             Assert.False(Menu.paoIsValid());
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
             Assert.True(m_game.cinematicPlayer.paoIsValid());
         }
 
@@ -175,7 +175,7 @@ namespace Program.Tests
             ClickRow(1);
             Assert.False(Menu.paoIsValid());
             hero = m_game.getActivePlayer()._395;
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
             Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
             Assert.Equal(x / 1000, hero._542 / 1000);
             Assert.Equal(y / 1000, hero._543 / 1000);

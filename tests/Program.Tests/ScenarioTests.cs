@@ -28,7 +28,7 @@ namespace Program.Tests
             m_game.chapterBoxIds[1] = 4;
             NewGame();
             Assert.True(Find(1).m_finished && Find(2).m_finished);
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
             Assert.NotNull(m_game.getActivePlayer()._395);
             Assert.True(Find(3).m_started);
             Assert.False(Find(3).m_done);

@@ -18,7 +18,7 @@ namespace Program.Tests
         public ScenePlayTests()
         {
             NewGame();
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
         }
 
         void ClickCell(int index)
@@ -63,8 +63,8 @@ namespace Program.Tests
             string noItems = Path.Combine(saves, "noItems");
             File.WriteAllBytes(noItems, new byte[2]);
             Scene room = m_game.GetCurrentScene();
-            room._449 = new Effect();
-            room._449.paoSetupEffect(G.LoadAsset(noItems, true));
+            room.m_backgroundEffect = new Effect();
+            room.m_backgroundEffect.paoSetupEffect(G.LoadAsset(noItems, true));
             Frame();
 
             float nearScale = Hero.m_pao_spriteSize;
@@ -90,13 +90,13 @@ namespace Program.Tests
 
             m_game.GoToScene("garden", true, false);
             Scene garden = m_game.GetCurrentScene();
-            Assert.Equal(0, garden._324);
+            Assert.Equal(0, garden.m_scrollX);
             Frames(2);
             Click(1800, 950);
             Walk();
             Frames(60);
             Assert.True(Hero._542 > 1500000);
-            Assert.True(garden._324 > 0);
+            Assert.True(garden.m_scrollX > 0);
             Assert.True(garden.m_zoom > 1f);
         }
 
@@ -121,11 +121,11 @@ namespace Program.Tests
             Assert.Null(Var("hint"));
 
             Scene room = m_game.GetCurrentScene();
-            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.EXIT, "room", "", "setVariable left room");
+            room.userEventArray = With(room.userEventArray, UserEvent.EXIT, "room", "", "setVariable left room");
             Click(1830, 600);
             Walk();
             Frame();
-            Assert.Equal("garden", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("garden", m_game.GetCurrentScene().identifier);
             Assert.Equal("room", Var("left"));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
             Assert.Equal((150000, 950000), (Hero._542, Hero._543));
@@ -134,7 +134,7 @@ namespace Program.Tests
             // garden's update, and the rain of its EXIT script fades out in the room.
             Click(40, 700);
             Walk();
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
             Assert.InRange(m_game.ambientNoiseSoundtrack.GetVolume(), 0.01f, 0.59f);
             Frames(30);
             Assert.Null(m_game.ambientNoiseSoundtrack);
@@ -162,8 +162,8 @@ namespace Program.Tests
             Assert.Equal(0, hero._324);
 
             Scene room = m_game.GetCurrentScene();
-            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.SWITCH, "owl", "", "setVariable switched owl");
-            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.ENTERSWITCH, "room", "", "setVariable back room");
+            room.userEventArray = With(room.userEventArray, UserEvent.SWITCH, "owl", "", "setVariable switched owl");
+            room.userEventArray = With(room.userEventArray, UserEvent.ENTERSWITCH, "room", "", "setVariable back room");
             ClickCell(m_game.itemCellCount + 2);
             Assert.Equal("owl", m_game.getActivePlayer().pao_identifier);
             Assert.Equal("owl", Var("switched"));
@@ -185,7 +185,7 @@ namespace Program.Tests
             Assert.Equal("room", Var("back"));
             Assert.Equal((1500000, 880000), (Hero._542, Hero._543));
             ClickCell(m_game.itemCellCount + 2);
-            Assert.Equal("garden", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("garden", m_game.GetCurrentScene().identifier);
             Assert.Equal((x, "STOP"), (Hero._542, Hero._44.name));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
 
@@ -222,7 +222,7 @@ namespace Program.Tests
             Assert.Null(Var("hint"));
 
             // Key on lamp in the bar also matches the reversed pair (lamp, key).
-            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.USE, "lamp", "key", "setVariable pair reversed");
+            room.userEventArray = With(room.userEventArray, UserEvent.USE, "lamp", "key", "setVariable pair reversed");
             Click(1830, 80);
             ClickCell(1);
             ClickCell(2);
@@ -230,7 +230,7 @@ namespace Program.Tests
             Assert.False(m_game.isInventoryItemBarVisible);
 
             // A CLICK area fires only for a click inside it.
-            room.pao_userEventArray = With(room.pao_userEventArray, UserEvent.CLICK, "room", "0,900,700,1080", "setVariable area yes");
+            room.userEventArray = With(room.userEventArray, UserEvent.CLICK, "room", "0,900,700,1080", "setVariable area yes");
             Click(1200, 1000);
             Assert.Null(Var("area"));
             Click(600, 1000);
@@ -249,9 +249,9 @@ namespace Program.Tests
             // Every neighbour of the owl's approach cell (88, 57) is made a dead end.
             foreach (SceneCell cell in Hero._489[0]._553)
             {
-                if (Math.Abs(cell._457 - 88) <= 1 && Math.Abs(cell._58 - 57) <= 1 && (cell._457, cell._58) != (88, 57))
+                if (Math.Abs(cell.column - 88) <= 1 && Math.Abs(cell.row - 57) <= 1 && (cell.column, cell.row) != (88, 57))
                 {
-                    Array.Fill(cell._461, false);
+                    Array.Fill(cell.allowedDirs, false);
                 }
             }
             Click(1500, 830);
@@ -270,16 +270,16 @@ namespace Program.Tests
             // The puddle's CELLIN returns 1: the hero is put back in the cell before it.
             m_game.GoToScene("garden", true, false);
             Scene garden = m_game.GetCurrentScene();
-            Click(garden.__249(1490), garden.__250(992));
+            Click(garden.DocToScreenX(1490), garden.DocToScreenY(992));
             Walk();
             Assert.True(Hero._542 / 16000 < 90 || Hero._543 / 16000 < 61);
             Assert.Equal("STOP", Hero._44.name);
 
             // A CELLIN returning 0 lets him in; leaving fires CELLOUT.
-            garden.pao_userEventArray = Array.FindAll(garden.pao_userEventArray, e => e.type != UserEvent.CELLIN);
-            garden.pao_userEventArray = With(garden.pao_userEventArray, UserEvent.CELLIN, "hero", "puddle", "setVariable wet yes");
-            garden.pao_userEventArray = With(garden.pao_userEventArray, UserEvent.CELLOUT, "hero", "puddle", "setVariable wet no");
-            Click(garden.__249(1490), garden.__250(992));
+            garden.userEventArray = Array.FindAll(garden.userEventArray, e => e.type != UserEvent.CELLIN);
+            garden.userEventArray = With(garden.userEventArray, UserEvent.CELLIN, "hero", "puddle", "setVariable wet yes");
+            garden.userEventArray = With(garden.userEventArray, UserEvent.CELLOUT, "hero", "puddle", "setVariable wet no");
+            Click(garden.DocToScreenX(1490), garden.DocToScreenY(992));
             Walk();
             Assert.Equal("puddle", Hero._546);
             Assert.Equal("yes", Var("wet"));

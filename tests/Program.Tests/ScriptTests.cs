@@ -17,19 +17,19 @@ namespace Program.Tests
         public ScriptTests()
         {
             NewGame();
-            Assert.Equal("room", m_game.GetCurrentScene().pao_identifier);
+            Assert.Equal("room", m_game.GetCurrentScene().identifier);
         }
 
         SceneObj Obj(string id)
         {
-            return m_game.GetCurrentScene().paoOpenFile48(id);
+            return m_game.GetCurrentScene().FindSceneObj(id);
         }
 
         // Through the door of the room: the ENTER script of the garden runs on arrival.
         void WalkToGarden()
         {
             Click(1830, 700);
-            Until(() => m_game.GetCurrentScene().pao_identifier == "garden", 300);
+            Until(() => m_game.GetCurrentScene().identifier == "garden", 300);
         }
 
         [Fact]
@@ -49,7 +49,7 @@ namespace Program.Tests
         public void LampGoalMovesOnItsAnimationAndItsDelay()
         {
             WalkToGarden();
-            Goal lamp = m_game.GetCurrentScene().__238("lamp");
+            Goal lamp = m_game.GetCurrentScene().FindGoal("lamp");
             Assert.Equal("off", lamp.paoOpenFile76());
             Assert.Equal("SWITCH", Obj("lamp")._44.name);
             Assert.Equal(0, Obj("firefly")._499);
@@ -91,16 +91,16 @@ namespace Program.Tests
                 atTree |= x == 900 && y == 300;
                 atEnd |= x > 1150;
                 backAtStart |= atEnd && x < 650;
-                if (atTree && garden._424[0].IsVisible())
+                if (atTree && garden.m_maskLayers[0].IsVisible())
                 {
-                    maskAlpha = Math.Min(maskAlpha, garden._424[0].sprites[0].spriteMaterial.color.a);
+                    maskAlpha = Math.Min(maskAlpha, garden.m_maskLayers[0].sprites[0].spriteMaterial.color.a);
                 }
             }
             Assert.True(atTree && atEnd && backAtStart);
             // Its trail keeps only its last 8 frames and their places.
             Assert.Equal(new[] { 8, 8 }, new[] { firefly._512.Count, firefly._513.Count });
             Assert.True(maskAlpha < 0.5f);
-            Assert.False(garden._424[0].IsVisible());
+            Assert.False(garden.m_maskLayers[0].IsVisible());
 
             SceneObj hero = m_game.getActivePlayer()._395;
             SceneObj cat = Obj("cat");
@@ -115,7 +115,7 @@ namespace Program.Tests
         [Fact]
         public void LabelCaptionShowsTheVariableItsScriptSets()
         {
-            SceneLabel window = m_game.GetCurrentScene().paoLabelArray[0];
+            SceneLabel window = m_game.GetCurrentScene().labelArray[0];
             Assert.Equal("Window: clear", window.paoCaption.paoText());
             Assert.Equal("Hero's cat", m_game.FindObject("cat").paoCaption.paoText());
             Click(350, 350);
@@ -149,8 +149,8 @@ namespace Program.Tests
             Sc("goToScene garden").__301();
             Frame();
             Scene garden = m_game.GetCurrentScene();
-            Goal lamp = garden.__238("lamp");
-            garden._446.Clear();
+            Goal lamp = garden.FindGoal("lamp");
+            garden.m_delays.Clear();
             // Leaving "off" tries to move the goal on again: the guard ignores it.
             lamp.paoGoalStateArray[0]._39 = Sc("nextGoal lamp");
             Sc("setGoal lamp 1").__301();
