@@ -154,10 +154,10 @@ public static class Host
             Line("scroll", scene.m_scrollX);
             if (player != null && player._395 != null)
             {
-                Line("player", player.pao_identifier + " at " + player._395._542 / 1000 + "," + player._395._543 / 1000);
-                if (player._395._44 != null)
+                Line("player", player.pao_identifier + " at " + player._395.m_x1K / 1000 + "," + player._395.m_y1K / 1000);
+                if (player._395.m_anim != null)
                 {
-                    Line("animation", player._395._44.name + " dir " + player._395._41);
+                    Line("animation", player._395.m_anim.name + " dir " + player._395.m_direction);
                 }
             }
             if (game.isInventoryItemBarVisible)
@@ -169,10 +169,10 @@ public static class Host
             speakers.Add(scene.m_narrator);
             foreach (SceneObj obj in speakers)
             {
-                if (obj != null && obj._517 != -1)
+                if (obj != null && obj.m_firstSpokenLine != -1)
                 {
-                    string who = obj.pao_currentObject != null ? obj.pao_currentObject.pao_identifier : "narrator";
-                    Line("says", who + ": " + string.Join(" / ", obj._519.GetRange(obj._517, Math.Min(obj.numLinesOfSpokenText, obj._519.Count - obj._517))));
+                    string who = obj.currentObject != null ? obj.currentObject.pao_identifier : "narrator";
+                    Line("says", who + ": " + string.Join(" / ", obj.m_spokenLines.GetRange(obj.m_firstSpokenLine, Math.Min(obj.numLinesOfSpokenText, obj.m_spokenLines.Count - obj.m_firstSpokenLine))));
                     if (game.subtitleMode != SUBTITLE.NONE)
                     {
                         PrintDrawnText(game);
@@ -234,10 +234,10 @@ public static class Host
     {
         foreach (SceneObj obj in scene.objArray)
         {
-            if (obj._499 == 1 && (player == null || obj != player._395))
+            if (obj.m_visibility == 1 && (player == null || obj != player._395))
             {
-                string caption = obj.pao_currentObject.paoCaption.paoText();
-                Line("object", obj.pao_currentObject.pao_identifier + " at " + obj._542 / 1000 + "," + obj._543 / 1000 + (obj._44 != null ? " " + obj._44.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
+                string caption = obj.currentObject.paoCaption.paoText();
+                Line("object", obj.currentObject.pao_identifier + " at " + obj.m_x1K / 1000 + "," + obj.m_y1K / 1000 + (obj.m_anim != null ? " " + obj.m_anim.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
             }
         }
         foreach (Goal goal in scene.goalArray)

@@ -167,7 +167,7 @@ public class Game {
 	//            i16 speed per mille), b objects, n x SceneObj, b labels, n x (s name, R,
 	//            T caption, bool show title, bool forward), b doors, n x (s name, R, T caption,
 	//            bool hasty), EV, b goals, n x (s name, b states, n x (s name, SC enter, SC leave)).
-	// SceneObj:  s object id, i16 x, i16 y, i16 z bias, bool _488, b n, n x (i16 y, i16 scale per
+	// SceneObj:  s object id, i16 x, i16 y, i16 z bias, bool m_usePlacedY, b n, n x (i16 y, i16 scale per
 	//            mille), b n, n x (i16 y, i16 zoom per mille), 8 x spot path (b spots, n x (i16 x,
 	//            i16 y, s name, i16 speed px/s, i16 pause ms)), 8 x sheet (bool present; when true
 	//            i16 runs, n x (i16 row, i16 first column, i16 count) of cells with every turn
@@ -433,7 +433,7 @@ public class Game {
 		}
 		// The narrator speaks for no object.
 		scene.m_narrator = new SceneObj();
-		scene.m_narrator.paoScene = scene;
+		scene.m_narrator.m_scene = scene;
 		scene.objArray = new SceneObj[asset.ReadDataByte()];
 		for (int i = 0; i < scene.objArray.Length; i++) {
 			scene.objArray[i] = this.ReadSceneObj(asset, scene);
@@ -489,32 +489,32 @@ public class Game {
 	}
 	private SceneObj ReadSceneObj(Asset asset, Scene scene) {
 		SceneObj sceneObj = new SceneObj();
-		sceneObj.paoScene = scene;
-		sceneObj.pao_currentObject = this.FindObject(asset.ReadDataString());
+		sceneObj.m_scene = scene;
+		sceneObj.currentObject = this.FindObject(asset.ReadDataString());
 		sceneObj.x = asset.ReadDataInt16();
 		sceneObj.y = asset.ReadDataInt16();
-		sceneObj._487 = asset.ReadDataInt16();
-		sceneObj._488 = asset.ReadDataBool();
-		sceneObj._351 = sceneObj.pao_currentObject._351;
-		sceneObj._352 = sceneObj.pao_currentObject._352;
-		sceneObj._490 = new int[asset.ReadDataByte()];
-		sceneObj._491 = new float[sceneObj._490.Length];
-		for (int i = 0; i < sceneObj._490.Length; i++) {
-			sceneObj._490[i] = asset.ReadDataInt16();
-			sceneObj._491[i] = asset.ReadDataInt16() / 1000f;
+		sceneObj.m_depthBias = asset.ReadDataInt16();
+		sceneObj.m_usePlacedY = asset.ReadDataBool();
+		sceneObj.m_speedX = sceneObj.currentObject._351;
+		sceneObj.m_speedY = sceneObj.currentObject._352;
+		sceneObj.m_scaleYs = new int[asset.ReadDataByte()];
+		sceneObj.m_scales = new float[sceneObj.m_scaleYs.Length];
+		for (int i = 0; i < sceneObj.m_scaleYs.Length; i++) {
+			sceneObj.m_scaleYs[i] = asset.ReadDataInt16();
+			sceneObj.m_scales[i] = asset.ReadDataInt16() / 1000f;
 		}
-		sceneObj._492 = new int[asset.ReadDataByte()];
-		sceneObj._493 = new float[sceneObj._492.Length];
-		for (int i = 0; i < sceneObj._492.Length; i++) {
-			sceneObj._492[i] = asset.ReadDataInt16();
-			sceneObj._493[i] = asset.ReadDataInt16() / 1000f;
+		sceneObj.m_zoomYs = new int[asset.ReadDataByte()];
+		sceneObj.m_zooms = new float[sceneObj.m_zoomYs.Length];
+		for (int i = 0; i < sceneObj.m_zoomYs.Length; i++) {
+			sceneObj.m_zoomYs[i] = asset.ReadDataInt16();
+			sceneObj.m_zooms[i] = asset.ReadDataInt16() / 1000f;
 		}
-		sceneObj._53 = new SpotPath[8];
+		sceneObj.m_spotPaths = new SpotPath[8];
 		for (int i = 0; i < 8; i++) {
 			int spots = asset.ReadDataByte();
 			if (spots > 0) {
-				sceneObj._53[i] = new SpotPath();
-				sceneObj._53[i]._548 = new Spot[spots];
+				sceneObj.m_spotPaths[i] = new SpotPath();
+				sceneObj.m_spotPaths[i]._548 = new Spot[spots];
 				for (int j = 0; j < spots; j++) {
 					Spot spot = new Spot();
 					spot.x = asset.ReadDataInt16();
@@ -522,14 +522,14 @@ public class Game {
 					spot.name = asset.ReadDataString();
 					spot._552 = asset.ReadDataInt16();
 					spot.m_pause = asset.ReadDataInt16() / 1000f;
-					sceneObj._53[i]._548[j] = spot;
+					sceneObj.m_spotPaths[i]._548[j] = spot;
 				}
 			}
 		}
-		sceneObj._489 = new Sheet[8];
+		sceneObj.m_sheets = new Sheet[8];
 		for (int i = 0; i < 8; i++) {
 			if (asset.ReadDataBool()) {
-				sceneObj._489[i] = this.ReadSheet(asset);
+				sceneObj.m_sheets[i] = this.ReadSheet(asset);
 			}
 		}
 		return sceneObj;
@@ -789,7 +789,7 @@ public class Game {
 			caption = label.paoCaption;
 		} else if (sceneObj != null) {
 			SubObj subObj = scene.FindSubObjAt(sceneObj, x, y);
-			caption = (subObj != null) ? subObj.paoCaption : sceneObj.pao_currentObject.paoCaption;
+			caption = (subObj != null) ? subObj.paoCaption : sceneObj.currentObject.paoCaption;
 		} else if ((label = scene.FindLabelAt(x, y, false)) != null) {
 			caption = label.paoCaption;
 		} else if (door != null) {
@@ -1071,10 +1071,10 @@ public class Game {
 		bool switched = previous != null && previous != next;
 		if (switched) {
 			if (previous._395 != null) {
-				previous._395.__289(false);
+				previous._395.CancelWalk(false);
 				previous.m_lastScene = this.m_currentScene;
-				previous.m_lastX1K = previous._395._542;
-				previous.m_lastY1K = previous._395._543;
+				previous.m_lastX1K = previous._395.m_x1K;
+				previous.m_lastY1K = previous._395.m_y1K;
 			}
 			this.FireEvent(UserEvent.SWITCH, null, next.pao_identifier, string.Empty, false);
 		}
@@ -1088,17 +1088,17 @@ public class Game {
 			return;
 		}
 		if (switched && next._395 != null && next.m_lastScene == this.m_currentScene) {
-			next._395._542 = next.m_lastX1K;
-			next._395._543 = next.m_lastY1K;
-			next._395._544 = next.m_lastX1K / 16000;
-			next._395._545 = next.m_lastY1K / 16000;
+			next._395.m_x1K = next.m_lastX1K;
+			next._395.m_y1K = next.m_lastY1K;
+			next._395.m_lastCellX = next.m_lastX1K / 16000;
+			next._395.m_lastCellY = next.m_lastY1K / 16000;
 		}
 		this.m_currentScene.ScrollToPlayer();
 	}
 	public void SetObjectVisible(string sceneId, string objId, bool visible) {
 		SceneObj sceneObj = this.FindSceneObject(sceneId, objId);
 		if (sceneObj != null) {
-			sceneObj._499 = visible ? 1 : 0;
+			sceneObj.m_visibility = visible ? 1 : 0;
 		}
 	}
 	// Starts dialog at sentenceId (0 = its root) after running its start script.

@@ -265,7 +265,7 @@ public class InputManager
 
 		if (isShortcutActivated)
 		{
-			G.gameReference.menuDialog.speaker.__292();
+			G.gameReference.menuDialog.speaker.AdvanceText();
 			G.gameReference.menuDialog.scrollingChoice = -1;
 		}
 	}
@@ -457,7 +457,7 @@ public class InputManager
 				{
 					if (G.gameReference.heldObject != null)
 					{
-						CallUseEvent(currentActivePlayer, G.gameReference.heldObject, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.gameReference.heldObject, objTrg.currentObject, objTrg, subObjTrg, false, null);
 						m_approachingDoor = null;
 						return;
 					}
@@ -466,11 +466,11 @@ public class InputManager
 				{
 					if (G.gameReference.heldObject == null)
 					{
-						SceneCell cell = currentActivePlayer._395.__284(objTrg.pao_currentObject);
+						SceneCell cell = currentActivePlayer._395.FindCellFor(objTrg.currentObject);
 						if (cell == null)
 						{
-							currentActivePlayer._395.__289(false);
-							G.gameReference.FireSelectEvent(objTrg.pao_currentObject, subObjTrg);
+							currentActivePlayer._395.CancelWalk(false);
+							G.gameReference.FireSelectEvent(objTrg.currentObject, subObjTrg);
 						}
 						else
 						{
@@ -486,12 +486,12 @@ public class InputManager
 							}
 							m._344 = -2;
 							m._269 = 1;
-							currentActivePlayer._395.__288(cell.GetX(), cell.GetY(), m, true);
+							currentActivePlayer._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
 						}
 					}
 					else
 					{
-						CallUseEvent(currentActivePlayer, G.gameReference.heldObject, objTrg.pao_currentObject, objTrg, subObjTrg, false, null);
+						CallUseEvent(currentActivePlayer, G.gameReference.heldObject, objTrg.currentObject, objTrg, subObjTrg, false, null);
 					}
 					
 					m_approachingDoor = null;
@@ -507,11 +507,11 @@ public class InputManager
 		{
 			if (G.gameReference.heldObject == null)
 			{
-				SceneCell cell = currentActivePlayer._395.__284(labelTrg);
+				SceneCell cell = currentActivePlayer._395.FindCellFor(labelTrg);
 				
 				if (cell == null)
 				{
-					currentActivePlayer._395.__289(false);
+					currentActivePlayer._395.CancelWalk(false);
 					currentScene.RunLabelEvent(labelTrg);
 				}
 				else
@@ -527,7 +527,7 @@ public class InputManager
 					}
 					m._344 = -2;
 					m._269 = 1;
-					currentActivePlayer._395.__288(cell.GetX(), cell.GetY(), m, true);
+					currentActivePlayer._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
 				}
 			}
 			else
@@ -551,10 +551,10 @@ public class InputManager
 					
 		if (door != null)
 		{
-			SceneCell	cell = currentActivePlayer._395.__284(door);
+			SceneCell	cell = currentActivePlayer._395.FindCellFor(door);
 			if (cell == null || (isShortcutActivated && (callExtraAction || m_approachingDoor == door)))
 			{
-				currentActivePlayer._395.__289(false);
+				currentActivePlayer._395.CancelWalk(false);
 				currentScene.RunDoorEvent(door);
 			}
 			else
@@ -571,7 +571,7 @@ public class InputManager
 				}
 				m._344 = -2;
 				m._269 = 1;
-				currentActivePlayer._395.__288(cell.GetX(), cell.GetY(), m, true);
+				currentActivePlayer._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
 				m_approachingDoor = door;
 				return;
 			}
@@ -581,7 +581,7 @@ public class InputManager
 			Point canTarget = new Point(x, y);
 			currentScene.ViewToDoc(ref canTarget);			
 			currentScene.RunClickEvents(canTarget.x, canTarget.y);
-			currentActivePlayer._395.__288(canTarget.x, canTarget.y, null, true);
+			currentActivePlayer._395.WalkTo(canTarget.x, canTarget.y, null, true);
 		}
 		
 		m_approachingDoor = null;
@@ -610,13 +610,13 @@ public class InputManager
 	{
 		SceneCell cell = null;
 		if (objTrg != null)
-			cell = player._395.__285(objTrg, objCursor);
+			cell = player._395.FindUseCell(objTrg, objCursor);
 		else
-			cell = player._395.__285(labelTrg, objCursor);
+			cell = player._395.FindUseCell(labelTrg, objCursor);
 		
 		if (cell == null)
 		{
-			player._395.__289(false);
+			player._395.CancelWalk(false);
 			G.gameReference.heldObject = null;
 			
 			if (objTrg != null)
@@ -662,7 +662,7 @@ public class InputManager
 			m._344 = -2;
 			m._269 = 1;
 			
-			player._395.__288(cell.GetX(), cell.GetY(), m, true);
+			player._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
 		}
 	}
 }

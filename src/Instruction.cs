@@ -125,13 +125,13 @@ public class Instruction
 				message._395 = walker;
 				message.m_post = words[3];
 			}
-			walker.__288(int.Parse(words[1]), int.Parse(words[2]), message, false);
+			walker.WalkTo(int.Parse(words[1]), int.Parse(words[2]), message, false);
 			break;
 		}
 		case "playAnim":
 		{
 			SceneObj actor = scene.FindSceneObj(words[0]);
-			actor.__274(words[1]);
+			actor.PlayAnim(words[1]);
 			if (words.Length > 3 && words[2] == "goal")
 			{
 				actor.m_animGoal = scene.FindGoal(words[3]);
@@ -146,20 +146,20 @@ public class Instruction
 		case "follow":
 		{
 			SceneObj follower = scene.FindSceneObj(words[0]);
-			follower._530 = scene.FindSceneObj(words[1]);
-			follower._531 = int.Parse(words[2]);
-			follower._532 = int.Parse(words[3]);
+			follower.m_leader = scene.FindSceneObj(words[1]);
+			follower.m_followOffsetX = int.Parse(words[2]);
+			follower.m_followOffsetY = int.Parse(words[3]);
 			break;
 		}
 		case "startPath":
 		{
 			SceneObj walker = scene.FindSceneObj(words[0]);
-			walker._503 = int.Parse(words[1]);
-			walker._504 = true;
+			walker.m_spotPathIndex = int.Parse(words[1]);
+			walker.m_spotPathRunning = true;
 			break;
 		}
 		case "stopPath":
-			scene.FindSceneObj(words[0])._504 = false;
+			scene.FindSceneObj(words[0]).m_spotPathRunning = false;
 			break;
 		case "fadeMask":
 		{

@@ -43,7 +43,7 @@ public class MenuDialog : Menu
 		}
 		if (this.speaker != null)
 		{
-			this.speaker.__290();
+			this.speaker.StopTalking();
 		}
 		this.dialog.m_noGotScript.__301();
 		this.dialog = null;
@@ -161,7 +161,7 @@ public class MenuDialog : Menu
 			this.showingChoices = false;
 			if (!this.currentSentence.m_doNotSay)
 			{
-				this.variantIndex = this.speaker.__291(this.currentSentence, this.variantIndex);
+				this.variantIndex = this.speaker.Say(this.currentSentence, this.variantIndex);
 			}
 			else
 			{
@@ -239,7 +239,7 @@ public class MenuDialog : Menu
 					return;
 				}
 				this.showingChoices = false;
-				this.variantIndex = this.speaker.__291(this.currentSentence, this.variantIndex);
+				this.variantIndex = this.speaker.Say(this.currentSentence, this.variantIndex);
 			}
 		}
 	}
@@ -335,7 +335,7 @@ public class MenuDialog : Menu
 		}
 		else if (this.speaker != null)
 		{
-			this.speaker.__292();
+			this.speaker.AdvanceText();
 			this.scrollingChoice = -1;
 		}
 	}
@@ -376,7 +376,7 @@ public class MenuDialog : Menu
 					}
 				}
 			}
-			else if (this.speaker != null && !this.speaker.__293())
+			else if (this.speaker != null && !this.speaker.IsTalking())
 			{
 				this.Next(null, false, false);
 				this.scrollingChoice = -1;

@@ -1,8 +1,8 @@
 /*
- * A walk-then-act order carried by SceneObj._535: _55 says what to do on arrival (1 select,
+ * A walk-then-act order carried by SceneObj.m_message: _55 says what to do on arrival (1 select,
  * 2 select ex, 3 use, 4 use on label, 5 label, 6 door, 7 post, 8 follow/goal/dialog), _269 the
  * phase (1 walking, 2 arrival anim playing), _343 the facing on arrival (-1 = face the target) and
- * _344 the trigger frame of the arrival anim _44 (-2 = the anim's own, -1 = its end).
+ * _344 the trigger frame of the arrival anim m_anim (-2 = the anim's own, -1 = its end).
  */
 public class Message
 {

@@ -94,9 +94,9 @@ public class Scene {
 			this.doorArray[l].paoSubCaption();
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
-			this.objArray[m].paoSubCaption();
+			this.objArray[m].Reset();
 		}
-		this.m_narrator.paoSubCaption();
+		this.m_narrator.Reset();
 	}
 	public void Save(Stream stream) {
 		G.WriteString(stream, (this.m_sceneEffect == null) ? string.Empty : this.m_sceneEffect.pao_identifier);
@@ -117,7 +117,7 @@ public class Scene {
 			G.WriteByteInt(stream, this.doorArray[l].paoCaption.m_sub);
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
-			this.objArray[m].pao_save(stream);
+			this.objArray[m].Save(stream);
 		}
 	}
 	public void Load(Asset asset) {
@@ -147,7 +147,7 @@ public class Scene {
 			this.doorArray[l].paoCaption.m_sub = asset.ReadDataByte();
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
-			this.objArray[m].__32(asset);
+			this.objArray[m].Load(asset);
 		}
 	}
 	public void Read() {
@@ -189,12 +189,12 @@ public class Scene {
 			}
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
-			this.objArray[m].paoRead(asset);
+			this.objArray[m].Read(asset);
 		}
-		this.m_narrator.paoRead(asset);
+		this.m_narrator.Read(asset);
 		for (int n = 0; n < this.objArray.Length; n++) {
-			if (this.objArray[n]._499 == -1) {
-				G.gameReference.SetObjectVisible(this.identifier, this.objArray[n].pao_currentObject.pao_identifier, true);
+			if (this.objArray[n].m_visibility == -1) {
+				G.gameReference.SetObjectVisible(this.identifier, this.objArray[n].currentObject.pao_identifier, true);
 			}
 		}
 		for (int i2 = 0; i2 < this.goalArray.Length; i2++) {
@@ -241,9 +241,9 @@ public class Scene {
 			}
 		}
 		for (int n = 0; n < this.objArray.Length; n++) {
-			this.objArray[n].paoDestroySprite(nextScene);
+			this.objArray[n].Unload(nextScene);
 		}
-		this.m_narrator.paoDestroySprite(nextScene);
+		this.m_narrator.Unload(nextScene);
 		if (this.soundtrack != string.Empty) {
 			G.gameReference.musicSound.Stop();
 			G.gameReference.sceneSoundtrack = null;
@@ -254,7 +254,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.objArray.Length; i++) {
-			if (G.Compare(this.objArray[i].pao_currentObject.pao_identifier, uid) == 0) {
+			if (G.Compare(this.objArray[i].currentObject.pao_identifier, uid) == 0) {
 				return this.objArray[i];
 			}
 		}
@@ -265,7 +265,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.objArray.Length; i++) {
-			if (this.objArray[i].pao_currentObject == obj) {
+			if (this.objArray[i].currentObject == obj) {
 				return this.objArray[i];
 			}
 		}
@@ -314,15 +314,15 @@ public class Scene {
 		Player activePlayer = G.gameReference.getActivePlayer();
 		for (int i = this.m_drawOrder.Length - 1; i >= 0; i--) {
 			SceneObj sceneObj = this.m_drawOrder[i];
-			if (sceneObj._499 == 1) {
+			if (sceneObj.m_visibility == 1) {
 				if (excludePlayer && !(activePlayer == null)) {
 					if (sceneObj == activePlayer._395) {
 						continue;
 					}
 				}
-				bool notClickable = sceneObj.pao_currentObject._361;
-				bool hasCaption = sceneObj.pao_currentObject.paoCaption.paoText().Length != 0;
-				bool hasSubObjs = sceneObj.pao_currentObject._367.Length != 0;
+				bool notClickable = sceneObj.currentObject._361;
+				bool hasCaption = sceneObj.currentObject.paoCaption.paoText().Length != 0;
+				bool hasSubObjs = sceneObj.currentObject._367.Length != 0;
 				if (notClickable || !hasCaption) {
 					if (!hasSubObjs) {
 						continue;
@@ -334,18 +334,18 @@ public class Scene {
 					if (hasSubObjs && this.FindSubObjAt(sceneObj, xView, yView) != null) {
 						return sceneObj;
 					}
-					if (!sceneObj._382.__225(xView, yView)) {
+					if (!sceneObj.m_rect.__225(xView, yView)) {
 						continue;
 					}
-					if (!sceneObj.pao_currentObject._362) {
-						Frame frame = sceneObj.__279();
+					if (!sceneObj.currentObject._362) {
+						Frame frame = sceneObj.GetFrame();
 						if (frame == null || frame._384 == null) {
 							continue;
 						}
-						int num = xView - sceneObj._382.x;
-						int num2 = yView - sceneObj._382.y;
-						num = (int)((float)num / (float)sceneObj.m_pao_spriteSize);
-						num2 = (int)((float)num2 / (float)sceneObj.m_pao_spriteSize);
+						int num = xView - sceneObj.m_rect.x;
+						int num2 = yView - sceneObj.m_rect.y;
+						num = (int)((float)num / (float)sceneObj.m_spriteSize);
+						num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
 						int num3 = num2 * frame._382.width + num;
 						if (num3 >= 0 && num3 / 8 < frame._384._390.Length) {
 							byte b = frame._384._390[num3 / 8];
@@ -361,20 +361,20 @@ public class Scene {
 		return null;
 	}
 	public SubObj FindSubObjAt(SceneObj sceneObj, int xView, int yView) {
-		if (sceneObj == null || sceneObj.pao_currentObject._367.Length == 0) {
+		if (sceneObj == null || sceneObj.currentObject._367.Length == 0) {
 			return null;
 		}
-		Frame frame = sceneObj.__279();
+		Frame frame = sceneObj.GetFrame();
 		if (frame == null) {
 			return null;
 		}
-		int num = xView - sceneObj._382.x;
-		int num2 = yView - sceneObj._382.y;
-		num = (int)((float)num / (float)sceneObj.m_pao_spriteSize);
-		num2 = (int)((float)num2 / (float)sceneObj.m_pao_spriteSize);
-		for (int i = 0; i < sceneObj.pao_currentObject._367.Length; i++) {
+		int num = xView - sceneObj.m_rect.x;
+		int num2 = yView - sceneObj.m_rect.y;
+		num = (int)((float)num / (float)sceneObj.m_spriteSize);
+		num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
+		for (int i = 0; i < sceneObj.currentObject._367.Length; i++) {
 			if (num >= frame._387[i].x && num2 >= frame._387[i].y && num < frame._387[i].__222() && num2 < frame._387[i].Bottom()) {
-				return sceneObj.pao_currentObject._367[i];
+				return sceneObj.currentObject._367[i];
 			}
 		}
 		return null;
@@ -458,10 +458,10 @@ public class Scene {
 		int num2 = length;
 		while (num2 - num > 0) {
 			int num3 = (num + num2) / 2;
-			if (z == this.m_drawOrder[num3]._515 + this.m_drawOrder[num3]._487) {
+			if (z == this.m_drawOrder[num3].m_depthY + this.m_drawOrder[num3].m_depthBias) {
 				return num3;
 			}
-			if (z < this.m_drawOrder[num3]._515 + this.m_drawOrder[num3]._487) {
+			if (z < this.m_drawOrder[num3].m_depthY + this.m_drawOrder[num3].m_depthBias) {
 				num2 = num3;
 			} else {
 				num = num3 + 1;
@@ -470,7 +470,7 @@ public class Scene {
 		if (num >= length) {
 			return length;
 		}
-		if (z < this.m_drawOrder[num]._515 + this.m_drawOrder[num]._487) {
+		if (z < this.m_drawOrder[num].m_depthY + this.m_drawOrder[num].m_depthBias) {
 			return num;
 		}
 		return num + 1;
@@ -492,7 +492,7 @@ public class Scene {
 	public void ScrollToPlayer() {
 		Player activePlayer = G.gameReference.getActivePlayer();
 		if (activePlayer != null && activePlayer._395 != null && activePlayer.m_pao_sceneScrolling) {
-			int num = this.GetCenteredScrollX(activePlayer._395.__268());
+			int num = this.GetCenteredScrollX(activePlayer._395.GetX());
 			if (num == this.m_scrollX) {
 				this.m_scrollMode = 0;
 				return;
@@ -646,14 +646,14 @@ public class Scene {
 	}
 	public void SortDrawOrder() {
 		for (int i = 0; i < this.objArray.Length; i++) {
-			int num = this.FindDepthIndex(this.objArray[i]._515 + this.objArray[i]._487, i);
+			int num = this.FindDepthIndex(this.objArray[i].m_depthY + this.objArray[i].m_depthBias, i);
 			if (num != i) {
 				for (int j = i; j > num; j--) {
 					this.m_drawOrder[j] = this.m_drawOrder[j - 1];
 				}
 			}
 			this.m_drawOrder[num] = this.objArray[i];
-			this.m_drawOrder[num]._516 = num;
+			this.m_drawOrder[num].m_drawIndex = num;
 		}
 	}
 	public void UpdateZoom() {
@@ -661,7 +661,7 @@ public class Scene {
 		if (activePlayer == null || activePlayer._395 == null) {
 			return;
 		}
-		float num = activePlayer._395.__287(activePlayer._395.__269());
+		float num = activePlayer._395.GetZoom(activePlayer._395.GetY());
 		if (this.m_targetZoom != 0f && activePlayer.m_pao_smooth) {
 			float num2 = 0.05f;
 			float num3 = num2 * G.gameReference.deltaTime;
@@ -711,14 +711,14 @@ public class Scene {
 		if (num != -1) {
 			if (num == 0) {
 				if (activePlayer.m_pao_smooth) {
-					float num2 = Mathf.Abs(Mathf.Sin(activePlayer._395._547));
-					float num3 = Mathf.Abs(Mathf.Cos(activePlayer._395._547));
+					float num2 = Mathf.Abs(Mathf.Sin(activePlayer._395.m_walkAngle));
+					float num3 = Mathf.Abs(Mathf.Cos(activePlayer._395.m_walkAngle));
 					float num4 = num2 + num3;
 					float num5 = num2 / num4;
 					float num6 = num3 / num4;
-					float num7 = (activePlayer._395._351 * num5 + activePlayer._395._352 * num6) * activePlayer._395.m_pao_spriteSize;
+					float num7 = (activePlayer._395.m_speedX * num5 + activePlayer._395.m_speedY * num6) * activePlayer._395.m_spriteSize;
 					num7 *= 0.7f;
-					int num8 = this.GetCenteredScrollX(activePlayer._395.__268());
+					int num8 = this.GetCenteredScrollX(activePlayer._395.GetX());
 					if (this.m_scrollX < num8) {
 						this.m_scrollX += (int)(num7 * G.gameReference.deltaTime);
 						if (this.m_scrollX > num8) {
@@ -731,7 +731,7 @@ public class Scene {
 						}
 					}
 				} else {
-					this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.__268());
+					this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.GetX());
 				}
 			} else if (num == 1) {
 				this.m_scrollProgress += G.gameReference.deltaTime * 1f;
@@ -752,7 +752,7 @@ public class Scene {
 			}
 		} else {
 			this.m_scrollMode = 0;
-			this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.__268());
+			this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.GetX());
 		}
 	}
 	public void Update() {
@@ -795,11 +795,11 @@ public class Scene {
 			this.doorArray[l].paoCreate();
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
-			this.objArray[m].paoCreate();
+			this.objArray[m].Update();
 		}
-		this.m_narrator.paoCreate();
+		this.m_narrator.Update();
 		for (int n = 0; n < this.objArray.Length; n++) {
-			this.objArray[n].__24();
+			this.objArray[n].UpdateRect();
 		}
 		this.SortDrawOrder();
 		if (this.m_hasExecuteEvent) {
@@ -831,7 +831,7 @@ public class Scene {
 			G.graphicDevice.DrawSprite(this.m_background, rc, this.m_backgroundEffect);
 		}
 		for (int j = 0; j < this.m_drawOrder.Length; j++) {
-			this.m_drawOrder[j].paoShow();
+			this.m_drawOrder[j].Draw();
 		}
 		for (int k = 3; k >= 0; k--) {
 			if (this.m_maskLayers[k] != null && this.m_maskLayers[k].IsVisible()) {
@@ -906,8 +906,8 @@ public class Scene {
 			this.labelArray[i].paoShow();
 		}
 		for (int j = 0; j < this.m_drawOrder.Length; j++) {
-			this.m_drawOrder[j].pao_showText();
+			this.m_drawOrder[j].DrawText();
 		}
-		this.m_narrator.pao_showText();
+		this.m_narrator.DrawText();
 	}
 }

@@ -6,144 +6,144 @@ using UnityEngine;
  
 public class SceneObj
 {
-	public Scene					paoScene;
-	public Obj						pao_currentObject;
-	public int[]					_509 = new int[7];
-	public List<Frame>				_512 = new List<Frame>();
-	public List<Rectangle>			_513 = new List<Rectangle>();
+	public Scene					m_scene;
+	public Obj						currentObject;
+	public int[]					m_talkFrames = new int[7];
+	public List<Frame>				m_trailFrames = new List<Frame>();
+	public List<Rectangle>			m_trailRects = new List<Rectangle>();
 	public int						x;
 	public int						y;
-	public int						_487;
-	public bool						_488;
-	public int						_351;
-	public int						_352;
-	public SpotPath[]				_53;
-	public Sheet[]					_489;
-	public int[]					_490;
-	public float[]					_491;
-	public int[]					_492;
-	public float[]					_493;
-	public bool						m_dataLoaded;
-	public int						_494;
-	public int						_495;
-	public int						_496;
-	public int						_497;
-	public string					_498;
-	public int						_499;
-	public string					_500;
-	public string					_501;
-	public string					_502;
-	public int						_503;
-	public bool						_504;
-	public int						_505;
-	public Anim						_44;
+	public int						m_depthBias;
+	public bool						m_usePlacedY;
+	public int						m_speedX;
+	public int						m_speedY;
+	public SpotPath[]				m_spotPaths;
+	public Sheet[]					m_sheets;
+	public int[]					m_scaleYs;
+	public float[]					m_scales;
+	public int[]					m_zoomYs;
+	public float[]					m_zooms;
+	public bool						m_hasSavedPosition;
+	public int						m_savedX;
+	public int						m_savedY;
+	public int						m_savedCellX;
+	public int						m_savedCellY;
+	public string					m_savedText;
+	public int						m_visibility;
+	public string					m_stopAnimName;
+	public string					m_walkAnimName;
+	public string					m_talkAnimName;
+	public int						m_spotPathIndex;
+	public bool						m_spotPathRunning;
+	public int						m_sheetIndex;
+	public Anim						m_anim;
 	public Goal						m_animGoal;
 	public string					m_animDialog;
 	public int						m_animSentence;
-	public int						_41;
-	public int						_25;
-	public float					_506 = 0f;
-	public int						_507 = 0;
-	public int						_508 = 0;
-	public int						_510;
-	public Rectangle				_382 = new Rectangle(0, 0, 0, 0);
-	public Rectangle				_511 = new Rectangle(0, 0, 0, 0);
-	public float					_514 = 0f;
-	public int						_515 = 0;
-	public int						_516;
-	public int						_517 = -1;
-	public float					m_pao_spriteSize;
-	public List<string>				_519 = new List<string>();
-	public List<int>				_520 = new List<int>();
-	public List<Rectangle>			_521 = new List<Rectangle>();
-	public List<Point>				_522 = new List<Point>();
+	public int						m_direction;
+	public int						m_frameIndex;
+	public float					m_frameTimer = 0f;
+	public int						m_loopCount = 0;
+	public int						m_innerLoopCount = 0;
+	public int						m_talkFrameIndex;
+	public Rectangle				m_rect = new Rectangle(0, 0, 0, 0);
+	public Rectangle				m_drawRect = new Rectangle(0, 0, 0, 0);
+	public float					m_lastTrailTime = 0f;
+	public int						m_depthY = 0;
+	public int						m_drawIndex;
+	public int						m_firstSpokenLine = -1;
+	public float					m_spriteSize;
+	public List<string>				m_spokenLines = new List<string>();
+	public List<int>				m_spokenWordCounts = new List<int>();
+	public List<Rectangle>			m_spokenLineRects = new List<Rectangle>();
+	public List<Point>				m_spokenBlockSizes = new List<Point>();
 	public int						numLinesOfSpokenText = 0;
-	public bool						_524 = true;
-	public Point					_523 = new Point();
-	public float					_525 = 0f;
-	public float					_526 = 0f;
-	public int						_527;
-	public bool						_528;
-	public bool						_529;
-	public SceneObj					_530;
-	public int						_531;
-	public int						_532;
-	public int						_533 = -1;
-	public int						_534 = -1;
-	public Message					_535;
-	public int						_536 = -1;
-	public int[]					_537;
-	public float					_538;
-	public bool						_539;
-	public bool						_540;
-	public int						_541;
-	public int						_542;
-	public int						_543;
-	public int						_544;
-	public int						_545;
-	public string					_546;
-	public float					_547;
+	public bool						m_textScrolled = true;
+	public Point					m_textPosition = new Point();
+	public float					m_textTimer = 0f;
+	public float					m_textDuration = 0f;
+	public int						m_directionAfterTalk;
+	public bool						m_keepTalkAnim;
+	public bool						m_waitForTalkAnim;
+	public SceneObj					m_leader;
+	public int						m_followOffsetX;
+	public int						m_followOffsetY;
+	public int						m_leaderCellX = -1;
+	public int						m_leaderCellY = -1;
+	public Message					m_message;
+	public int						m_turnIndex = -1;
+	public int[]					m_turnDirs;
+	public float					m_turnTimer;
+	public bool						m_hasWalkAnim;
+	public bool						m_walkByUser;
+	public int						m_walkState;
+	public int						m_x1K;
+	public int						m_y1K;
+	public int						m_lastCellX;
+	public int						m_lastCellY;
+	public string					m_zone;
+	public float					m_walkAngle;
 	
 	
 	public SceneObj()
 	{
 	}
 	
-	public void paoSubCaption()
+	public void Reset()
 	{
-		this.paoDestroySprite();
-		this.m_dataLoaded = false;
-		this._500 = "STOP";
-		this._501 = "WALK";
-		this._502 = "TALK";
-		this._498 = string.Empty;
-		this._499 = -1;
-		this._503 = 0;
-		this._504 = false;
-		this._505 = 0;
-		this._44 = null;
+		this.Unload();
+		this.m_hasSavedPosition = false;
+		this.m_stopAnimName = "STOP";
+		this.m_walkAnimName = "WALK";
+		this.m_talkAnimName = "TALK";
+		this.m_savedText = string.Empty;
+		this.m_visibility = -1;
+		this.m_spotPathIndex = 0;
+		this.m_spotPathRunning = false;
+		this.m_sheetIndex = 0;
+		this.m_anim = null;
 		this.m_animGoal = null;
 		this.m_animDialog = string.Empty;
 		this.m_animSentence = 0;
-		this._41 = 1;
-		this._25 = 0;
-		this._506 = 0f;
-		this._507 = 0;
-		this._508 = 0;
-		this._517 = -1;
-		this._530 = null;
-		this._531 = 0;
-		this._532 = 0;
-		this._533 = -1;
-		this._534 = -1;
-		if (this.pao_currentObject == null)
+		this.m_direction = 1;
+		this.m_frameIndex = 0;
+		this.m_frameTimer = 0f;
+		this.m_loopCount = 0;
+		this.m_innerLoopCount = 0;
+		this.m_firstSpokenLine = -1;
+		this.m_leader = null;
+		this.m_followOffsetX = 0;
+		this.m_followOffsetY = 0;
+		this.m_leaderCellX = -1;
+		this.m_leaderCellY = -1;
+		if (this.currentObject == null)
 		{
 			return;
 		}
-		this.__274(this._500);
+		this.PlayAnim(this.m_stopAnimName);
 	}
 	
-	public void pao_save(io.Stream stream)
+	public void Save(io.Stream stream)
 	{
-		G.WriteString(stream, this._500);
-		G.WriteString(stream, this._501);
-		G.WriteString(stream, this._502);
-		G.WriteString(stream, this._498);
-		G.WriteByteInt(stream, this._499);
-		G.WriteByteInt(stream, this._503);
-		G.WriteByteBool(stream, this._504);
-		G.WriteByteInt(stream, this._505);
-		if (this._44 == null)
+		G.WriteString(stream, this.m_stopAnimName);
+		G.WriteString(stream, this.m_walkAnimName);
+		G.WriteString(stream, this.m_talkAnimName);
+		G.WriteString(stream, this.m_savedText);
+		G.WriteByteInt(stream, this.m_visibility);
+		G.WriteByteInt(stream, this.m_spotPathIndex);
+		G.WriteByteBool(stream, this.m_spotPathRunning);
+		G.WriteByteInt(stream, this.m_sheetIndex);
+		if (this.m_anim == null)
 		{
-			G.WriteString(stream, this._500);
+			G.WriteString(stream, this.m_stopAnimName);
 		}
-		else if (this._44.name == this._501 || this._44.name == this._502)
+		else if (this.m_anim.name == this.m_walkAnimName || this.m_anim.name == this.m_talkAnimName)
 		{
-			G.WriteString(stream, this._500);
+			G.WriteString(stream, this.m_stopAnimName);
 		}
 		else
 		{
-			G.WriteString(stream, this._44.name);
+			G.WriteString(stream, this.m_anim.name);
 		}
 		if (this.m_animGoal == null)
 		{
@@ -155,17 +155,17 @@ public class SceneObj
 		}
 		G.WriteString(stream, this.m_animDialog);
 		G.WriteTwoBytes(stream, this.m_animSentence);
-		G.WriteByteInt(stream, this._41);
-		G.WriteString(stream, (this._530 != null && this._530.pao_currentObject != null) ? this._530.pao_currentObject.pao_identifier : string.Empty);
-		G.WriteTwoBytes(stream, this._531);
-		G.WriteTwoBytes(stream, this._532);
-		if (G.gameReference.GetCurrentScene() == this.paoScene)
+		G.WriteByteInt(stream, this.m_direction);
+		G.WriteString(stream, (this.m_leader != null && this.m_leader.currentObject != null) ? this.m_leader.currentObject.pao_identifier : string.Empty);
+		G.WriteTwoBytes(stream, this.m_followOffsetX);
+		G.WriteTwoBytes(stream, this.m_followOffsetY);
+		if (G.gameReference.GetCurrentScene() == this.m_scene)
 		{
 			G.WriteByteBool(stream, true);
-			G.WriteTwoBytes(stream, this.__268());
-			G.WriteTwoBytes(stream, this.__269());
-			G.WriteTwoBytes(stream, this._544);
-			G.WriteTwoBytes(stream, this._545);
+			G.WriteTwoBytes(stream, this.GetX());
+			G.WriteTwoBytes(stream, this.GetY());
+			G.WriteTwoBytes(stream, this.m_lastCellX);
+			G.WriteTwoBytes(stream, this.m_lastCellY);
 		}
 		else
 		{
@@ -173,437 +173,437 @@ public class SceneObj
 		}
 	}
 	
-	public void __32(Asset asset)
+	public void Load(Asset asset)
 	{
-		this._500 = asset.ReadDataString();
-		this._501 = asset.ReadDataString();
-		this._502 = asset.ReadDataString();
-		this._498 = asset.ReadDataString();
-		this._499 = asset.ReadDataSByte();
-		this._503 = asset.ReadDataSByte();
-		this._504 = asset.ReadDataBool();
-		this._505 = asset.ReadDataSByte();
-		this.__274(asset.ReadDataString());
-		this.m_animGoal = this.paoScene.FindGoal(asset.ReadDataString());
+		this.m_stopAnimName = asset.ReadDataString();
+		this.m_walkAnimName = asset.ReadDataString();
+		this.m_talkAnimName = asset.ReadDataString();
+		this.m_savedText = asset.ReadDataString();
+		this.m_visibility = asset.ReadDataSByte();
+		this.m_spotPathIndex = asset.ReadDataSByte();
+		this.m_spotPathRunning = asset.ReadDataBool();
+		this.m_sheetIndex = asset.ReadDataSByte();
+		this.PlayAnim(asset.ReadDataString());
+		this.m_animGoal = this.m_scene.FindGoal(asset.ReadDataString());
 		this.m_animDialog = asset.ReadDataString();
 		this.m_animSentence = (int)asset.ReadDataInt16();
-		this.__276(asset.ReadDataSByte());
-		this._530 = G.gameReference.FindSceneObject(this.paoScene.identifier, asset.ReadDataString());
-		this._531 = (int)asset.ReadDataInt16();
-		this._532 = (int)asset.ReadDataInt16();
-		this.m_dataLoaded = asset.ReadDataBool();
-		if (this.m_dataLoaded)
+		this.SetDirection(asset.ReadDataSByte());
+		this.m_leader = G.gameReference.FindSceneObject(this.m_scene.identifier, asset.ReadDataString());
+		this.m_followOffsetX = (int)asset.ReadDataInt16();
+		this.m_followOffsetY = (int)asset.ReadDataInt16();
+		this.m_hasSavedPosition = asset.ReadDataBool();
+		if (this.m_hasSavedPosition)
 		{
-			this._494 = (int)asset.ReadDataInt16();
-			this._495 = (int)asset.ReadDataInt16();
-			this._496 = (int)asset.ReadDataInt16();
-			this._497 = (int)asset.ReadDataInt16();
+			this.m_savedX = (int)asset.ReadDataInt16();
+			this.m_savedY = (int)asset.ReadDataInt16();
+			this.m_savedCellX = (int)asset.ReadDataInt16();
+			this.m_savedCellY = (int)asset.ReadDataInt16();
 		}
 	}
 	
-	public void paoRead(Asset asset)
+	public void Read(Asset asset)
 	{
-		if (this.pao_currentObject == null)
+		if (this.currentObject == null)
 		{
 			return;
 		}
-		this._514 = 0f;
-		this._512.Clear();
-		this._513.Clear();
-		if (this.pao_currentObject._370 && this._499 != 0)
+		this.m_lastTrailTime = 0f;
+		this.m_trailFrames.Clear();
+		this.m_trailRects.Clear();
+		if (this.currentObject._370 && this.m_visibility != 0)
 		{
-			this._499 = 0;
+			this.m_visibility = 0;
 		}
-		this.pao_currentObject.paoRead(asset, this.paoScene);
-		if (this.m_dataLoaded)
+		this.currentObject.paoRead(asset, this.m_scene);
+		if (this.m_hasSavedPosition)
 		{
-			this.m_dataLoaded = false;
-			this._542 = this._494 * 1000;
-			this._543 = this._495 * 1000;
-			this._544 = this._496;
-			this._545 = this._497;
+			this.m_hasSavedPosition = false;
+			this.m_x1K = this.m_savedX * 1000;
+			this.m_y1K = this.m_savedY * 1000;
+			this.m_lastCellX = this.m_savedCellX;
+			this.m_lastCellY = this.m_savedCellY;
 		}
 		else
 		{
-			this._542 = this.x * 1000;
-			this._543 = this.y * 1000;
-			this._544 = this._542 / 16000;
-			this._545 = this._543 / 16000;
+			this.m_x1K = this.x * 1000;
+			this.m_y1K = this.y * 1000;
+			this.m_lastCellX = this.m_x1K / 16000;
+			this.m_lastCellY = this.m_y1K / 16000;
 		}
-		this._546 = this.__282(this.x, this.y);
-		if (this._53 != null)
+		this.m_zone = this.GetZoneAt(this.x, this.y);
+		if (this.m_spotPaths != null)
 		{
-			this._504 = false;
+			this.m_spotPathRunning = false;
 			for (int i = 0; i < 8; i++)
 			{
-				if (this._53[i] != null)
+				if (this.m_spotPaths[i] != null)
 				{
-					this._53[i]._7 = 0;
-					this._53[i]._550 = 0f;
-					this._53[i]._551 = false;
+					this.m_spotPaths[i]._7 = 0;
+					this.m_spotPaths[i]._550 = 0f;
+					this.m_spotPaths[i]._551 = false;
 				}
 			}
-			if (this._53[this._503] != null && this._53[this._503]._548.Length > 0)
+			if (this.m_spotPaths[this.m_spotPathIndex] != null && this.m_spotPaths[this.m_spotPathIndex]._548.Length > 0)
 			{
-				this._542 = this._53[this._503]._548[0].x * 1000;
-				this._543 = this._53[this._503]._548[0].y * 1000;
-				this._544 = this._542 / 16000;
-				this._545 = this._543 / 16000;
+				this.m_x1K = this.m_spotPaths[this.m_spotPathIndex]._548[0].x * 1000;
+				this.m_y1K = this.m_spotPaths[this.m_spotPathIndex]._548[0].y * 1000;
+				this.m_lastCellX = this.m_x1K / 16000;
+				this.m_lastCellY = this.m_y1K / 16000;
 			}
 		}
-		if (this._489 != null)
+		if (this.m_sheets != null)
 		{
 			for (int j = 0; j < 8; j++)
 			{
-				if (this._489[j] != null && this._489[j]._555 != null)
+				if (this.m_sheets[j] != null && this.m_sheets[j]._555 != null)
 				{
-					this._489[j]._555.paoRead();
+					this.m_sheets[j]._555.paoRead();
 				}
 			}
 		}
 	}
 	
-	public void paoDestroySprite(Scene nextScene = null)
+	public void Unload(Scene nextScene = null)
 	{
-		if (this.pao_currentObject == null)
+		if (this.currentObject == null)
 		{
 			return;
 		}
-		if (this._489 != null)
+		if (this.m_sheets != null)
 		{
 			for (int i = 0; i < 8; i++)
 			{
-				if (this._489[i] != null && this._489[i]._555 != null)
+				if (this.m_sheets[i] != null && this.m_sheets[i]._555 != null)
 				{
-					this._489[i]._555.paoDestroySprite();
+					this.m_sheets[i]._555.paoDestroySprite();
 				}
 			}
 		}
-		this._541 = 0;
-		this.pao_currentObject.paoDestroySprite(this.paoScene, nextScene);
-		this._535 = null;
-		this._533 = -1;
-		this._534 = -1;
+		this.m_walkState = 0;
+		this.currentObject.paoDestroySprite(this.m_scene, nextScene);
+		this.m_message = null;
+		this.m_leaderCellX = -1;
+		this.m_leaderCellY = -1;
 	}
 	
-	public int __272()
+	public int GetCellX()
 	{
-		return this._542 / 16000;
+		return this.m_x1K / 16000;
 	}
 	
-	public int __273()
+	public int GetCellY()
 	{
-		return this._543 / 16000;
+		return this.m_y1K / 16000;
 	}
 	
-	public int __268()
+	public int GetX()
 	{
-		return this._542 / 1000;
+		return this.m_x1K / 1000;
 	}
 	
-	public int __269()
+	public int GetY()
 	{
-		return this._543 / 1000;
+		return this.m_y1K / 1000;
 	}
 	
-	public void __274(string name)
+	public void PlayAnim(string name)
 	{
-		this.__274(this.pao_currentObject.__206(name));
+		this.PlayAnim(this.currentObject.__206(name));
 	}
 	
-	public void __274(Anim anim)
+	public void PlayAnim(Anim anim)
 	{
-		bool sameAnim = this._44 == anim;
-		if (this._44 != null && this._44._365 != null && !sameAnim)
+		bool sameAnim = this.m_anim == anim;
+		if (this.m_anim != null && this.m_anim._365 != null && !sameAnim)
 		{
-			for (int i = 0; i < this._44._365.Count; i++)
+			for (int i = 0; i < this.m_anim._365.Count; i++)
 			{
-				this._44._365[i].Unload();
+				this.m_anim._365[i].Unload();
 			}
 		}
 		G.gameReference.isInputBlocked = false;
 		this.m_animGoal = null;
 		this.m_animDialog = string.Empty;
 		this.m_animSentence = 0;
-		this._44 = anim;
-		if (this._44 == null)
+		this.m_anim = anim;
+		if (this.m_anim == null)
 		{
-			this._41 = 1;
-			this._25 = 0;
-			this._506 = 0f;
-			this._507 = 0;
-			this._508 = 0;
-			this._509[0] = -1;
-			this._510 = -1;
-			this.__297();
+			this.m_direction = 1;
+			this.m_frameIndex = 0;
+			this.m_frameTimer = 0f;
+			this.m_loopCount = 0;
+			this.m_innerLoopCount = 0;
+			this.m_talkFrames[0] = -1;
+			this.m_talkFrameIndex = -1;
+			this.NextTalkFrame();
 		}
 		else
 		{
-			bool needsReload = this._44._365 != null && this._44._365.Count > 0 && this._44._365[0].spriteMaterial == null;
-			if (this._44._365 != null && (!sameAnim || needsReload))
+			bool needsReload = this.m_anim._365 != null && this.m_anim._365.Count > 0 && this.m_anim._365[0].spriteMaterial == null;
+			if (this.m_anim._365 != null && (!sameAnim || needsReload))
 			{
 				Asset asset = G.LoadAsset(G.graphicPath);
 				if (asset != null)
 				{
-					for (int j = 0; j < this._44._365.Count; j++)
+					for (int j = 0; j < this.m_anim._365.Count; j++)
 					{
-						this._44._365[j].Read(asset);
+						this.m_anim._365[j].Read(asset);
 					}
 				}
 			}
-			this.__276(this._41);
+			this.SetDirection(this.m_direction);
 		}
 	}
 	
-	public Anim __275()
+	public Anim GetAnim()
 	{
-		return this._44;
+		return this.m_anim;
 	}
 	
-	public void __276(int dir)
+	public void SetDirection(int dir)
 	{
-		if (this._44 == null || dir == -1)
+		if (this.m_anim == null || dir == -1)
 		{
 			return;
 		}
-		if (this._44.__208(dir))
+		if (this.m_anim.__208(dir))
 		{
-			this._41 = dir;
+			this.m_direction = dir;
 		}
-		else if (!this._44.__208(this._41))
+		else if (!this.m_anim.__208(this.m_direction))
 		{
-			this._41 = this._44._379.m_id;
+			this.m_direction = this.m_anim._379.m_id;
 		}
-		this._25 = 0;
-		this._506 = 0f;
-		this._507 = 0;
-		this._508 = 0;
-		this._509[0] = -1;
-		this._510 = -1;
-		this.__297();
+		this.m_frameIndex = 0;
+		this.m_frameTimer = 0f;
+		this.m_loopCount = 0;
+		this.m_innerLoopCount = 0;
+		this.m_talkFrames[0] = -1;
+		this.m_talkFrameIndex = -1;
+		this.NextTalkFrame();
 	}
 	
-	public AnimDir __277()
+	public AnimDir GetAnimDir()
 	{
-		if (this._44 == null)
+		if (this.m_anim == null)
 		{
 			return null;
 		}
-		if (this._41 == -1)
+		if (this.m_direction == -1)
 		{
 			return null;
 		}
-		return this._44._378[this._41];
+		return this.m_anim._378[this.m_direction];
 	}
 	
-	public void __278(SceneObj sceneObj)
+	public void Face(SceneObj sceneObj)
 	{
-		if (this._44 == null || sceneObj == null)
+		if (this.m_anim == null || sceneObj == null)
 		{
 			return;
 		}
-		this.__276((this._542 <= sceneObj._542) ? 1 : 0);
+		this.SetDirection((this.m_x1K <= sceneObj.m_x1K) ? 1 : 0);
 	}
 	
-	public void __278(SceneLabel sceneLabel)
+	public void Face(SceneLabel sceneLabel)
 	{
-		if (this._44 == null || sceneLabel == null)
+		if (this.m_anim == null || sceneLabel == null)
 		{
 			return;
 		}
-		this.__276((this.__268() <= sceneLabel.paoCentreX()) ? 1 : 0);
+		this.SetDirection((this.GetX() <= sceneLabel.paoCentreX()) ? 1 : 0);
 	}
 	
-	public Frame __279()
+	public Frame GetFrame()
 	{
-		if (this._44 == null)
+		if (this.m_anim == null)
 		{
 			return null;
 		}
-		if (this._41 == -1 || this._41 >= this._44._378.Length)
+		if (this.m_direction == -1 || this.m_direction >= this.m_anim._378.Length)
 		{
 			return null;
 		}
-		if (this._25 >= this._44._378[this._41].__212())
+		if (this.m_frameIndex >= this.m_anim._378[this.m_direction].__212())
 		{
 			return null;
 		}
-		return this._44._378[this._41]._380[this._25];
+		return this.m_anim._378[this.m_direction]._380[this.m_frameIndex];
 	}
 	
-	public SceneCell __280(int x, int y)
+	public SceneCell GetCellAt(int x, int y)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
 		x /= 16;
 		y /= 16;
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (this._489[this._505]._553[i].column == x && this._489[this._505]._553[i].row == y)
+			if (this.m_sheets[this.m_sheetIndex]._553[i].column == x && this.m_sheets[this.m_sheetIndex]._553[i].row == y)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public SceneCell __281(string name)
+	public SceneCell FindCell(string name)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i].name, name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].name, name) == 0)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public string __282(int x, int y)
+	public string GetZoneAt(int x, int y)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return string.Empty;
 		}
 		x /= 16;
 		y /= 16;
-		for (int i = 0; i < this._489[this._505]._554.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._554.Length; i++)
 		{
-			if (this._489[this._505]._554[i].column == x && this._489[this._505]._554[i].row == y)
+			if (this.m_sheets[this.m_sheetIndex]._554[i].column == x && this.m_sheets[this.m_sheetIndex]._554[i].row == y)
 			{
-				return this._489[this._505]._554[i].name;
+				return this.m_sheets[this.m_sheetIndex]._554[i].name;
 			}
 		}
 		return string.Empty;
 	}
 	
-	public SceneCell __283(int x, int y)
+	public SceneCell FindNearestCell(int x, int y)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
 		int bestDistance = 268435455;
 		SceneCell result = null;
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			int cx = this._489[this._505]._553[i].GetX();
-			int cy = this._489[this._505]._553[i].GetY();
+			int cx = this.m_sheets[this.m_sheetIndex]._553[i].GetX();
+			int cy = this.m_sheets[this.m_sheetIndex]._553[i].GetY();
 			int distance = G.DistanceSquared(x, y, cx, cy);
 			if (distance < bestDistance)
 			{
 				bestDistance = distance;
-				result = this._489[this._505]._553[i];
+				result = this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return result;
 	}
 	
-	public SceneCell __284(Obj obj)
+	public SceneCell FindCellFor(Obj obj)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i].objectId, obj.pao_identifier) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].objectId, obj.pao_identifier) == 0)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public SceneCell __284(SceneLabel label)
+	public SceneCell FindCellFor(SceneLabel label)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i].labelName, label.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].labelName, label.name) == 0)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public SceneCell __284(SceneDoor door)
+	public SceneCell FindCellFor(SceneDoor door)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i].doorName, door.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].doorName, door.name) == 0)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public SceneCell __285(Obj obj, Obj cursor)
+	public SceneCell FindUseCell(Obj obj, Obj cursor)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i].useCursorId, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i].useTargetId, obj.pao_identifier) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useCursorId, cursor.pao_identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useTargetId, obj.pao_identifier) == 0)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public SceneCell __285(SceneLabel label, Obj cursor)
+	public SceneCell FindUseCell(SceneLabel label, Obj cursor)
 	{
-		if (this._489 == null || this._489[this._505] == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null)
 		{
 			return null;
 		}
-		for (int i = 0; i < this._489[this._505]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this._489[this._505]._553[i].useLabelCursorId, cursor.pao_identifier) == 0 && G.Compare(this._489[this._505]._553[i].useLabelName, label.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelCursorId, cursor.pao_identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelName, label.name) == 0)
 			{
-				return this._489[this._505]._553[i];
+				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
 		}
 		return null;
 	}
 	
-	public float __286(int y)
+	public float GetScale(int y)
 	{
 		float scale = 1f;
-		if (this._490.Length >= 2)
+		if (this.m_scaleYs.Length >= 2)
 		{
-			if (y <= this._490[0])
+			if (y <= this.m_scaleYs[0])
 			{
-				scale = this._491[0];
+				scale = this.m_scales[0];
 			}
-			else if (y >= this._490[this._490.Length - 1])
+			else if (y >= this.m_scaleYs[this.m_scaleYs.Length - 1])
 			{
-				scale = this._491[this._491.Length - 1];
+				scale = this.m_scales[this.m_scales.Length - 1];
 			}
 			else
 			{
-				for (int i = 0; i < this._490.Length - 1; i++)
+				for (int i = 0; i < this.m_scaleYs.Length - 1; i++)
 				{
-					int lower = this._490[i];
-					int upper = this._490[i + 1];
+					int lower = this.m_scaleYs[i];
+					int upper = this.m_scaleYs[i + 1];
 					if (y >= lower && y <= upper)
 					{
 						lower += 8;
@@ -621,7 +621,7 @@ public class SceneObj
 						{
 							t = (float)(y - lower) / (float)(upper - lower);
 						}
-						scale = G.Lerp(t, this._491[i], this._491[i + 1]);
+						scale = G.Lerp(t, this.m_scales[i], this.m_scales[i + 1]);
 						break;
 					}
 				}
@@ -638,25 +638,25 @@ public class SceneObj
 		return scale;
 	}
 	
-	public float __287(int y)
+	public float GetZoom(int y)
 	{
 		float factor = 1f;
-		if (this._492.Length >= 2)
+		if (this.m_zoomYs.Length >= 2)
 		{
-			if (y <= this._492[0])
+			if (y <= this.m_zoomYs[0])
 			{
-				factor = this._493[0];
+				factor = this.m_zooms[0];
 			}
-			else if (y >= this._492[this._492.Length - 1])
+			else if (y >= this.m_zoomYs[this.m_zoomYs.Length - 1])
 			{
-				factor = this._493[this._493.Length - 1];
+				factor = this.m_zooms[this.m_zooms.Length - 1];
 			}
 			else
 			{
-				for (int i = 0; i < this._492.Length - 1; i++)
+				for (int i = 0; i < this.m_zoomYs.Length - 1; i++)
 				{
-					int lower = this._492[i];
-					int upper = this._492[i + 1];
+					int lower = this.m_zoomYs[i];
+					int upper = this.m_zoomYs[i + 1];
 					if (y >= lower && y <= upper)
 					{
 						lower += 8;
@@ -674,7 +674,7 @@ public class SceneObj
 						{
 							t = (float)(y - lower) / (float)(upper - lower);
 						}
-						factor = G.Lerp(t, this._493[i], this._493[i + 1]);
+						factor = G.Lerp(t, this.m_zooms[i], this.m_zooms[i + 1]);
 						break;
 					}
 				}
@@ -691,65 +691,65 @@ public class SceneObj
 		return factor;
 	}
 	
-	public void __288(int x, int y, Message msg = null, bool byUser = true)
+	public void WalkTo(int x, int y, Message msg = null, bool byUser = true)
 	{
-		bool isWalking = this._44 != null && this._44.name == this._501;
-		this.__289(isWalking);
-		if (this._489 == null || this._489[this._505] == null || this._489[this._505]._555 == null)
+		bool isWalking = this.m_anim != null && this.m_anim.name == this.m_walkAnimName;
+		this.CancelWalk(isWalking);
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null || this.m_sheets[this.m_sheetIndex]._555 == null)
 		{
 			return;
 		}
-		Sheet sheet = this._489[this._505];
-		SceneCell sceneCell = this.__283(x, y);
+		Sheet sheet = this.m_sheets[this.m_sheetIndex];
+		SceneCell sceneCell = this.FindNearestCell(x, y);
 		if (sceneCell == null)
 		{
 			return;
 		}
 		bool turnFirst = false;
-		this._536 = -1;
-		this._540 = byUser;
-		this._541 = sheet._555.__227(this._542, this._543, this._544, this._545, sceneCell.GetX(), sceneCell.GetY());
-		if (this._541 == 1)
+		this.m_turnIndex = -1;
+		this.m_walkByUser = byUser;
+		this.m_walkState = sheet._555.__227(this.m_x1K, this.m_y1K, this.m_lastCellX, this.m_lastCellY, sceneCell.GetX(), sceneCell.GetY());
+		if (this.m_walkState == 1)
 		{
-			this.__290();
+			this.StopTalking();
 			if (!isWalking)
 			{
 				turnFirst = true;
-				Anim anim = this.pao_currentObject.__206(this._501);
+				Anim anim = this.currentObject.__206(this.m_walkAnimName);
 				if (anim == null || anim.pao_length == 0)
 				{
-					this._539 = false;
-					this.__274(this._500);
+					this.m_hasWalkAnim = false;
+					this.PlayAnim(this.m_stopAnimName);
 				}
 				else
 				{
-					this._539 = true;
-					this.__274(this._501);
+					this.m_hasWalkAnim = true;
+					this.PlayAnim(this.m_walkAnimName);
 				}
 			}
-			this._535 = msg;
-			sheet._555.__228(this._542, this._543, 0);
-			this._547 = G.Angle(this._542, this._543, sheet._555._404, sheet._555._405);
-			if (this._547 == -1f)
+			this.m_message = msg;
+			sheet._555.__228(this.m_x1K, this.m_y1K, 0);
+			this.m_walkAngle = G.Angle(this.m_x1K, this.m_y1K, sheet._555._404, sheet._555._405);
+			if (this.m_walkAngle == -1f)
 			{
-				this._547 = 0f;
+				this.m_walkAngle = 0f;
 			}
-			if (this.__272() == sceneCell.column && this.__273() == sceneCell.row)
+			if (this.GetCellX() == sceneCell.column && this.GetCellY() == sceneCell.row)
 			{
 				turnFirst = false;
 				this.Stop();
 			}
-			if (turnFirst && this.pao_currentObject._356)
+			if (turnFirst && this.currentObject._356)
 			{
-				AnimDir animDir = this.__277();
-				Anim stopAnim = this.pao_currentObject.__206(this._500);
+				AnimDir animDir = this.GetAnimDir();
+				Anim stopAnim = this.currentObject.__206(this.m_stopAnimName);
 				if (animDir != null && stopAnim != null && stopAnim.pao_length > 0)
 				{
 					int id = animDir.m_id;
-					int targetDir = G.AngleToDir(this._547);
+					int targetDir = G.AngleToDir(this.m_walkAngle);
 					if (targetDir == -1 || !stopAnim.__208(targetDir))
 					{
-						targetDir = G.AngleToFallbackDir(this._547, id);
+						targetDir = G.AngleToFallbackDir(this.m_walkAngle, id);
 					}
 					List<AnimDir> reverseAnimDirs = stopAnim.__210(id, targetDir);
 					List<AnimDir> animDirs = stopAnim.__211(id, targetDir);
@@ -771,46 +771,46 @@ public class SceneObj
 						int turnCount = chosenDirs.Count - 2;
 						if (turnCount > 0)
 						{
-							this._537 = new int[turnCount];
+							this.m_turnDirs = new int[turnCount];
 							for (int i = 0; i < turnCount; i++)
 							{
-								this._537[i] = chosenDirs[i + 1].m_id;
+								this.m_turnDirs[i] = chosenDirs[i + 1].m_id;
 							}
-							this._536 = 0;
-							this._538 = 0f;
-							this.__274(this._500);
-							this.__276(this._537[0]);
+							this.m_turnIndex = 0;
+							this.m_turnTimer = 0f;
+							this.PlayAnim(this.m_stopAnimName);
+							this.SetDirection(this.m_turnDirs[0]);
 						}
 					}
 				}
 			}
-			this._546 = string.Empty;
-			this.__294(isWalking);
+			this.m_zone = string.Empty;
+			this.WalkStep(isWalking);
 		}
 		else if (isWalking)
 		{
-			this.__274(this._500);
+			this.PlayAnim(this.m_stopAnimName);
 		}
 	}
 	
 	public void Stop()
 	{
-		if (this._541 == 0)
+		if (this.m_walkState == 0)
 		{
 			return;
 		}
-		this._541 = 0;
-		this.__274(this._500);
-		if (this._535 != null && this._535._269 == 1)
+		this.m_walkState = 0;
+		this.PlayAnim(this.m_stopAnimName);
+		if (this.m_message != null && this.m_message._269 == 1)
 		{
 			Scene scene = G.gameReference.GetCurrentScene();
 			if (scene == null)
 			{
-				this._535 = null;
+				this.m_message = null;
 				return;
 			}
-			Message msg = this._535;
-			int what = this._535._55;
+			Message msg = this.m_message;
+			int what = this.m_message._55;
 			if (what != 1)
 			{
 				if (what != 2)
@@ -829,14 +829,14 @@ public class SceneObj
 										{
 											if (msg._44 == null)
 											{
-												this._535 = null;
+												this.m_message = null;
 												if (msg._343 == -1)
 												{
-													this.__278(msg._395);
+													this.Face(msg._395);
 												}
 												else
 												{
-													this.__276(msg._343);
+													this.SetDirection(msg._343);
 												}
 												if (msg._345 != null && msg._345._269 == msg._346)
 												{
@@ -850,309 +850,309 @@ public class SceneObj
 											else
 											{
 												msg._269++;
-												this.__274(msg._44);
+												this.PlayAnim(msg._44);
 												if (msg._343 == -1)
 												{
-													this.__278(msg._395);
+													this.Face(msg._395);
 												}
 												else
 												{
-													this.__276(msg._343);
+													this.SetDirection(msg._343);
 												}
 											}
 										}
 									}
 									else if (msg._44 == null)
 									{
-										this._535 = null;
+										this.m_message = null;
 										if (msg._343 != -1)
 										{
-											this.__276(msg._343);
+											this.SetDirection(msg._343);
 										}
-										scene.RunPostEvent(msg._395.pao_currentObject, msg.m_post);
+										scene.RunPostEvent(msg._395.currentObject, msg.m_post);
 									}
 									else
 									{
 										msg._269++;
-										this.__274(msg._44);
+										this.PlayAnim(msg._44);
 										if (msg._343 != -1)
 										{
-											this.__276(msg._343);
+											this.SetDirection(msg._343);
 										}
 									}
 								}
 								else if (msg._44 == null)
 								{
-									this._535 = null;
+									this.m_message = null;
 									if (msg._343 != -1)
 									{
-										this.__276(msg._343);
+										this.SetDirection(msg._343);
 									}
 									scene.RunDoorEvent(msg.m_door);
 								}
 								else
 								{
 									msg._269++;
-									this.__274(msg._44);
+									this.PlayAnim(msg._44);
 									if (msg._343 != -1)
 									{
-										this.__276(msg._343);
+										this.SetDirection(msg._343);
 									}
 								}
 							}
 							else if (msg._44 == null)
 							{
-								this._535 = null;
+								this.m_message = null;
 								if (msg._343 == -1)
 								{
-									this.__278(msg.m_label);
+									this.Face(msg.m_label);
 								}
 								else
 								{
-									this.__276(msg._343);
+									this.SetDirection(msg._343);
 								}
 								scene.RunLabelEvent(msg.m_label);
 							}
 							else
 							{
 								msg._269++;
-								this.__274(msg._44);
+								this.PlayAnim(msg._44);
 								if (msg._343 == -1)
 								{
-									this.__278(msg.m_label);
+									this.Face(msg.m_label);
 								}
 								else
 								{
-									this.__276(msg._343);
+									this.SetDirection(msg._343);
 								}
 							}
 						}
 						else if (msg._44 == null)
 						{
-							this._535 = null;
+							this.m_message = null;
 							if (msg._343 == -1)
 							{
-								this.__278(msg.m_label);
+								this.Face(msg.m_label);
 							}
 							else
 							{
-								this.__276(msg._343);
+								this.SetDirection(msg._343);
 							}
 							scene.RunUseLabelEvent(msg.m_objA, msg.m_label);
 						}
 						else
 						{
 							msg._269++;
-							this.__274(msg._44);
+							this.PlayAnim(msg._44);
 							if (msg._343 == -1)
 							{
-								this.__278(msg.m_label);
+								this.Face(msg.m_label);
 							}
 							else
 							{
-								this.__276(msg._343);
+								this.SetDirection(msg._343);
 							}
 						}
 					}
 					else if (msg._44 == null)
 					{
-						this._535 = null;
+						this.m_message = null;
 						if (msg._343 == -1)
 						{
-							this.__278(msg._395);
+							this.Face(msg._395);
 						}
 						else
 						{
-							this.__276(msg._343);
+							this.SetDirection(msg._343);
 						}
 						G.gameReference.FireUseEvent(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
 					}
 					else
 					{
 						msg._269++;
-						this.__274(msg._44);
+						this.PlayAnim(msg._44);
 						if (msg._343 == -1)
 						{
-							this.__278(msg._395);
+							this.Face(msg._395);
 						}
 						else
 						{
-							this.__276(msg._343);
+							this.SetDirection(msg._343);
 						}
 					}
 				}
 				else if (msg._44 == null)
 				{
-					this._535 = null;
+					this.m_message = null;
 					if (msg._343 == -1)
 					{
-						this.__278(msg._395);
+						this.Face(msg._395);
 					}
 					else
 					{
-						this.__276(msg._343);
+						this.SetDirection(msg._343);
 					}
-					G.gameReference.FireSelectExEvent(msg._395.pao_currentObject, msg.m_subObj);
+					G.gameReference.FireSelectExEvent(msg._395.currentObject, msg.m_subObj);
 				}
 				else
 				{
 					msg._269++;
-					this.__274(msg._44);
+					this.PlayAnim(msg._44);
 					if (msg._343 == -1)
 					{
-						this.__278(msg._395);
+						this.Face(msg._395);
 					}
 					else
 					{
-						this.__276(msg._343);
+						this.SetDirection(msg._343);
 					}
 				}
 			}
 			else if (msg._44 == null)
 			{
-				this._535 = null;
+				this.m_message = null;
 				if (msg._343 == -1)
 				{
-					this.__278(msg._395);
+					this.Face(msg._395);
 				}
 				else
 				{
-					this.__276(msg._343);
+					this.SetDirection(msg._343);
 				}
-				G.gameReference.FireSelectEvent(msg._395.pao_currentObject, msg.m_subObj);
+				G.gameReference.FireSelectEvent(msg._395.currentObject, msg.m_subObj);
 			}
 			else
 			{
 				msg._269++;
-				this.__274(msg._44);
+				this.PlayAnim(msg._44);
 				if (msg._343 == -1)
 				{
-					this.__278(msg._395);
+					this.Face(msg._395);
 				}
 				else
 				{
-					this.__276(msg._343);
+					this.SetDirection(msg._343);
 				}
 			}
 		}
 	}
 	
-	public void __289(bool keepCurAnim = false)
+	public void CancelWalk(bool keepCurAnim = false)
 	{
-		this._541 = 0;
-		this._535 = null;
+		this.m_walkState = 0;
+		this.m_message = null;
 		if (!keepCurAnim)
 		{
-			this.__274(this._500);
+			this.PlayAnim(this.m_stopAnimName);
 		}
 	}
 	
-	public void __290()
+	public void StopTalking()
 	{
-		if (this._517 == -1)
+		if (this.m_firstSpokenLine == -1)
 		{
 			return;
 		}
-		this._517 = -1;
+		this.m_firstSpokenLine = -1;
 		this.numLinesOfSpokenText = 0;
-		this._519.Clear();
-		this._520.Clear();
-		this._521.Clear();
-		this._522.Clear();
-		this._525 = 0f;
-		this._526 = 0f;
-		if (this.pao_currentObject != null)
+		this.m_spokenLines.Clear();
+		this.m_spokenWordCounts.Clear();
+		this.m_spokenLineRects.Clear();
+		this.m_spokenBlockSizes.Clear();
+		this.m_textTimer = 0f;
+		this.m_textDuration = 0f;
+		if (this.currentObject != null)
 		{
-			if (this._528)
+			if (this.m_keepTalkAnim)
 			{
-				if (this._541 == 1)
+				if (this.m_walkState == 1)
 				{
-					this.__274(this._539 ? this._501 : this._500);
+					this.PlayAnim(this.m_hasWalkAnim ? this.m_walkAnimName : this.m_stopAnimName);
 				}
 			}
 			else
 			{
 				bool keepDirection = false;
-				if (this._541 == 1)
+				if (this.m_walkState == 1)
 				{
-					this.__274(this._539 ? this._501 : this._500);
+					this.PlayAnim(this.m_hasWalkAnim ? this.m_walkAnimName : this.m_stopAnimName);
 				}
-				else if (this.__275() == null || this.__275().name != this._500)
+				else if (this.GetAnim() == null || this.GetAnim().name != this.m_stopAnimName)
 				{
-					this.__274(this._500);
+					this.PlayAnim(this.m_stopAnimName);
 				}
 				else
 				{
 					keepDirection = true;
 				}
-				if (this._527 != -1 && !keepDirection)
+				if (this.m_directionAfterTalk != -1 && !keepDirection)
 				{
-					this.__276(this._527);
+					this.SetDirection(this.m_directionAfterTalk);
 				}
 			}
 		}
 		G.gameReference.StopVoice();
 	}
 	
-	public int __291(Sentence sentence, int indexParagraph)
+	public int Say(Sentence sentence, int indexParagraph)
 	{
-		if (this._517 != -1)
+		if (this.m_firstSpokenLine != -1)
 		{
 			return 0;
 		}
 		int maxWidth = G.gameReference.screenArea.width / 2;
-		if (this.pao_currentObject == null)
+		if (this.currentObject == null)
 		{
 			maxWidth = (int)((float)G.gameReference.screenArea.width / 1.5f);
 		}
 		else
 		{
-			AnimDir animDir = this.__277();
-			this._527 = ((animDir != null) ? animDir.m_id : -1);
-			this._529 = false;
-			this._528 = false;
+			AnimDir animDir = this.GetAnimDir();
+			this.m_directionAfterTalk = ((animDir != null) ? animDir.m_id : -1);
+			this.m_waitForTalkAnim = false;
+			this.m_keepTalkAnim = false;
 			Anim anim = null;
 			if (sentence.m_note != string.Empty)
 			{
-				anim = this.pao_currentObject.__206(sentence.m_note);
+				anim = this.currentObject.__206(sentence.m_note);
 				if (anim != null && anim.pao_length > 0 && anim._373 != -1 && anim._376 != -1)
 				{
-					this._529 = true;
+					this.m_waitForTalkAnim = true;
 				}
 			}
 			if (anim == null || anim.pao_length == 0)
 			{
-				anim = this.pao_currentObject.__206(this._502);
+				anim = this.currentObject.__206(this.m_talkAnimName);
 			}
 			else
 			{
-				this._528 = sentence.m_flagC;
+				this.m_keepTalkAnim = sentence.m_flagC;
 			}
 			if (anim == null || anim.pao_length == 0)
 			{
-				if (this.__275() == null || this.__275().name != this._500)
+				if (this.GetAnim() == null || this.GetAnim().name != this.m_stopAnimName)
 				{
-					this.__274(this._500);
+					this.PlayAnim(this.m_stopAnimName);
 				}
 			}
 			else
 			{
-				this.__274(anim.name);
+				this.PlayAnim(anim.name);
 			}
-			SceneObj sceneObj = this.paoScene.FindSceneObj(sentence.m_label);
+			SceneObj sceneObj = this.m_scene.FindSceneObj(sentence.m_label);
 			if (sceneObj != null)
 			{
-				this.__278(sceneObj);
+				this.Face(sceneObj);
 			}
 			else if (sentence.m_number != -1)
 			{
-				this.__276(sentence.m_number);
+				this.SetDirection(sentence.m_number);
 			}
-			if (sentence.m_flagB && this._41 != -1)
+			if (sentence.m_flagB && this.m_direction != -1)
 			{
-				this._527 = this._41;
+				this.m_directionAfterTalk = this.m_direction;
 			}
-			this.__24();
+			this.UpdateRect();
 		}
 		string[] paragraphs = sentence.m_text.GetLines();
 		if (indexParagraph >= paragraphs.Length)
@@ -1163,10 +1163,10 @@ public class SceneObj
 		{
 			indexParagraph = G.RandomInt(paragraphs.Length);
 		}
-		this._517 = 0;
+		this.m_firstSpokenLine = 0;
 		this.numLinesOfSpokenText = 0;
-		G.SplitTextIntoLines(this._519, this._520, this._521, this._522, paragraphs[indexParagraph], G.gameReference.GetFont(), maxWidth);
-		this.__292();
+		G.SplitTextIntoLines(this.m_spokenLines, this.m_spokenWordCounts, this.m_spokenLineRects, this.m_spokenBlockSizes, paragraphs[indexParagraph], G.gameReference.GetFont(), maxWidth);
+		this.AdvanceText();
 		if (sentence.m_voice == null)
 		{
 			G.gameReference.PlayVoice(string.Empty);
@@ -1178,28 +1178,28 @@ public class SceneObj
 		return indexParagraph;
 	}
 	
-	public void __292()
+	public void AdvanceText()
 	{
-		if (this._517 == -1)
+		if (this.m_firstSpokenLine == -1)
 		{
 			return;
 		}
 		G.gameReference.menuDialog.lastChangeTime = G.gameReference.elapsedTime;
-		this._517 += this.numLinesOfSpokenText;
-		if (this._517 >= this._519.Count)
+		this.m_firstSpokenLine += this.numLinesOfSpokenText;
+		if (this.m_firstSpokenLine >= this.m_spokenLines.Count)
 		{
-			this.__290();
+			this.StopTalking();
 			return;
 		}
-		int totalLength = 0;
+		int totalWords = 0;
 		this.numLinesOfSpokenText = 0;
-		for (int i = this._517; i < this._519.Count; i++)
+		for (int i = this.m_firstSpokenLine; i < this.m_spokenLines.Count; i++)
 		{
-			if (this._519[i] == string.Empty)
+			if (this.m_spokenLines[i] == string.Empty)
 			{
 				if (this.numLinesOfSpokenText == 0)
 				{
-					this._517++;
+					this.m_firstSpokenLine++;
 					continue;
 				}
 				break;
@@ -1207,146 +1207,146 @@ public class SceneObj
 			else
 			{
 				this.numLinesOfSpokenText++;
-				totalLength += this._520[i];
+				totalWords += this.m_spokenWordCounts[i];
 			}
 		}
-		this._524 = false;
-		this._523.x = this.__268();
-		this._523.y = this.paoScene.ViewToDocY(this._382.y - 20);
-		this._525 = 0f;
-		this._526 = Localization.GetSubtitleDuration(totalLength);
+		this.m_textScrolled = false;
+		this.m_textPosition.x = this.GetX();
+		this.m_textPosition.y = this.m_scene.ViewToDocY(this.m_rect.y - 20);
+		this.m_textTimer = 0f;
+		this.m_textDuration = Localization.GetSubtitleDuration(totalWords);
 	}
 	
-	public bool __293()
+	public bool IsTalking()
 	{
-		return this._517 != -1;
+		return this.m_firstSpokenLine != -1;
 	}
 	
-	public void paoCreate()
+	public void Update()
 	{
 		bool advancedText = false;
-		if (this.__293())
+		if (this.IsTalking())
 		{
-			this._525 += G.gameReference.deltaTime;
-			if (this._525 >= this._526 && this._526 != -1f && (G.gameReference.voiceSoundtrack == null || this._517 + this.numLinesOfSpokenText < this._519.Count) && !this._529)
+			this.m_textTimer += G.gameReference.deltaTime;
+			if (this.m_textTimer >= this.m_textDuration && this.m_textDuration != -1f && (G.gameReference.voiceSoundtrack == null || this.m_firstSpokenLine + this.numLinesOfSpokenText < this.m_spokenLines.Count) && !this.m_waitForTalkAnim)
 			{
-				this.__292();
+				this.AdvanceText();
 				advancedText = true;
 			}
 		}
-		this.__295();
-		if (this._541 == 1 && !this.__293())
+		this.FollowSpotPath();
+		if (this.m_walkState == 1 && !this.IsTalking())
 		{
-			if (this._536 != -1)
+			if (this.m_turnIndex != -1)
 			{
-				this._538 += G.gameReference.deltaTime;
-				if (this._538 >= this.pao_currentObject._357)
+				this.m_turnTimer += G.gameReference.deltaTime;
+				if (this.m_turnTimer >= this.currentObject._357)
 				{
-					this._538 = 0f;
-					this._536++;
-					if (this._536 >= this._537.Length)
+					this.m_turnTimer = 0f;
+					this.m_turnIndex++;
+					if (this.m_turnIndex >= this.m_turnDirs.Length)
 					{
-						this._536 = -1;
-						if (this._539)
+						this.m_turnIndex = -1;
+						if (this.m_hasWalkAnim)
 						{
-							this.__274(this._501);
+							this.PlayAnim(this.m_walkAnimName);
 						}
 					}
 					else
 					{
-						this.__276(this._537[this._536]);
+						this.SetDirection(this.m_turnDirs[this.m_turnIndex]);
 					}
 				}
-				if (this._536 != -1)
+				if (this.m_turnIndex != -1)
 				{
 					return;
 				}
 			}
-			this.__294(false);
+			this.WalkStep(false);
 		}
-		if (this._530 != null && !this.__293())
+		if (this.m_leader != null && !this.IsTalking())
 		{
-			int leaderCellX = this._530.__272();
-			int leaderCellY = this._530.__273();
-			if (this._533 != leaderCellX || this._534 != leaderCellY)
+			int leaderCellX = this.m_leader.GetCellX();
+			int leaderCellY = this.m_leader.GetCellY();
+			if (this.m_leaderCellX != leaderCellX || this.m_leaderCellY != leaderCellY)
 			{
-				this._533 = leaderCellX;
-				this._534 = leaderCellY;
-				int x = (this._530.__272() + this._531) * 16;
-				int y = (this._530.__273() + this._532) * 16;
+				this.m_leaderCellX = leaderCellX;
+				this.m_leaderCellY = leaderCellY;
+				int x = (this.m_leader.GetCellX() + this.m_followOffsetX) * 16;
+				int y = (this.m_leader.GetCellY() + this.m_followOffsetY) * 16;
 				Message msg = new Message();
 				msg._55 = 8;
-				msg._395 = this._530;
+				msg._395 = this.m_leader;
 				msg._269 = 1;
-				this.__288(x, y, msg, false);
+				this.WalkTo(x, y, msg, false);
 			}
 		}
-		Anim anim = this.__275();
-		AnimDir animDir = this.__277();
+		Anim anim = this.GetAnim();
+		AnimDir animDir = this.GetAnimDir();
 		if (anim == null || animDir == null)
 		{
 			return;
 		}
 		bool nextFrame = false;
-		this._506 += G.gameReference.deltaTime;
-		if (this._506 >= 1f / anim._18)
+		this.m_frameTimer += G.gameReference.deltaTime;
+		if (this.m_frameTimer >= 1f / anim._18)
 		{
-			this._506 = 0f;
+			this.m_frameTimer = 0f;
 			nextFrame = true;
 		}
-		int shownFrame = this._25;
+		int shownFrame = this.m_frameIndex;
 		bool finished = false;
 		if (nextFrame)
 		{
 			if (anim._377 != PROFILE.NONE)
 			{
-				this.__297();
+				this.NextTalkFrame();
 			}
 			else
 			{
-				this._25++;
-				shownFrame = this._25;
+				this.m_frameIndex++;
+				shownFrame = this.m_frameIndex;
 				Goal animGoal = this.m_animGoal;
 				string animDialog = this.m_animDialog;
 				int animSentence = this.m_animSentence;
 				int loopEnd = (anim._375 == -1) ? (animDir.__212() - 1) : anim._375;
-				if (this._25 > loopEnd && this._508 != -1)
+				if (this.m_frameIndex > loopEnd && this.m_innerLoopCount != -1)
 				{
 					if (anim._376 == -1)
 					{
-						this._25 = anim._374;
+						this.m_frameIndex = anim._374;
 					}
 					else if (anim._376 > 0)
 					{
-						this._508++;
-						if (this._508 <= anim._376)
+						this.m_innerLoopCount++;
+						if (this.m_innerLoopCount <= anim._376)
 						{
-							this._25 = anim._374;
+							this.m_frameIndex = anim._374;
 						}
 						else
 						{
-							this._508 = -1;
+							this.m_innerLoopCount = -1;
 						}
 					}
 					else
 					{
-						this._508 = -1;
+						this.m_innerLoopCount = -1;
 					}
 				}
-				if (this._25 >= animDir.__212())
+				if (this.m_frameIndex >= animDir.__212())
 				{
 					if (anim._373 == -1)
 					{
-						this._25 = 0;
-						this._508 = 0;
+						this.m_frameIndex = 0;
+						this.m_innerLoopCount = 0;
 					}
 					else if (anim._373 > 0)
 					{
-						this._507++;
-						if (this._507 <= anim._373)
+						this.m_loopCount++;
+						if (this.m_loopCount <= anim._373)
 						{
-							this._25 = 0;
-							this._508 = 0;
+							this.m_frameIndex = 0;
+							this.m_innerLoopCount = 0;
 						}
 						else
 						{
@@ -1360,11 +1360,11 @@ public class SceneObj
 				}
 				if (finished)
 				{
-					this._529 = false;
-					this.__274(this._500);
-					if (!advancedText && this.__293() && (G.gameReference.voiceSoundtrack == null || this._517 + this.numLinesOfSpokenText < this._519.Count))
+					this.m_waitForTalkAnim = false;
+					this.PlayAnim(this.m_stopAnimName);
+					if (!advancedText && this.IsTalking() && (G.gameReference.voiceSoundtrack == null || this.m_firstSpokenLine + this.numLinesOfSpokenText < this.m_spokenLines.Count))
 					{
-						this.__292();
+						this.AdvanceText();
 					}
 					if (animGoal != null)
 					{
@@ -1382,21 +1382,21 @@ public class SceneObj
 				}
 			}
 		}
-		this.__24();
-		if (this._535 != null && this._535._269 == 2 && G.gameReference.GetCurrentScene() != null)
+		this.UpdateRect();
+		if (this.m_message != null && this.m_message._269 == 2 && G.gameReference.GetCurrentScene() != null)
 		{
 			bool triggerReached = false;
-			switch (this._535._344)
+			switch (this.m_message._344)
 			{
 			case -2:
-				if (this._535._44._372 == -1)
+				if (this.m_message._44._372 == -1)
 				{
 					if (shownFrame >= animDir.__212() && finished)
 					{
 						triggerReached = true;
 					}
 				}
-				else if (shownFrame >= this._535._44._372)
+				else if (shownFrame >= this.m_message._44._372)
 				{
 					triggerReached = true;
 				}
@@ -1408,7 +1408,7 @@ public class SceneObj
 				}
 				break;
 			default:
-				if (shownFrame >= this._535._344)
+				if (shownFrame >= this.m_message._344)
 				{
 					triggerReached = true;
 				}
@@ -1417,20 +1417,20 @@ public class SceneObj
 			if (triggerReached)
 			{
 				Scene scene = G.gameReference.GetCurrentScene();
-				int what = this._535._55;
-				SceneObj sceneObj = this._535._395;
-				SubObj subObj = this._535.m_subObj;
-				Obj objA = this._535.m_objA;
-				Obj objB = this._535.m_objB;
-				bool twice = this._535.m_twice;
-				SceneLabel label = this._535.m_label;
-				SceneDoor door = this._535.m_door;
-				string post = this._535.m_post;
-				string dialogName = this._535._31;
-				int dialogSentenceId = this._535._321;
-				Goal commandGoal = this._535._345;
-				int commandGoalId = this._535._346;
-				this._535 = null;
+				int what = this.m_message._55;
+				SceneObj sceneObj = this.m_message._395;
+				SubObj subObj = this.m_message.m_subObj;
+				Obj objA = this.m_message.m_objA;
+				Obj objB = this.m_message.m_objB;
+				bool twice = this.m_message.m_twice;
+				SceneLabel label = this.m_message.m_label;
+				SceneDoor door = this.m_message.m_door;
+				string post = this.m_message.m_post;
+				string dialogName = this.m_message._31;
+				int dialogSentenceId = this.m_message._321;
+				Goal commandGoal = this.m_message._345;
+				int commandGoalId = this.m_message._346;
+				this.m_message = null;
 				switch (what)
 				{
 				default:
@@ -1447,10 +1447,10 @@ public class SceneObj
 					}
 					break;
 				case 1:
-					G.gameReference.FireSelectEvent(sceneObj.pao_currentObject, subObj);
+					G.gameReference.FireSelectEvent(sceneObj.currentObject, subObj);
 					break;
 				case 2:
-					G.gameReference.FireSelectExEvent(sceneObj.pao_currentObject, subObj);
+					G.gameReference.FireSelectExEvent(sceneObj.currentObject, subObj);
 					break;
 				case 3:
 					G.gameReference.FireUseEvent(objA, objB, subObj, twice);
@@ -1465,118 +1465,118 @@ public class SceneObj
 					scene.RunDoorEvent(door);
 					break;
 				case 7:
-					scene.RunPostEvent(sceneObj.pao_currentObject, post);
+					scene.RunPostEvent(sceneObj.currentObject, post);
 					break;
 				}
 			}
 		}
-		if (this.pao_currentObject._353 && (float)G.gameReference.elapsedTime - this._514 > (float)this.pao_currentObject._354)
+		if (this.currentObject._353 && (float)G.gameReference.elapsedTime - this.m_lastTrailTime > (float)this.currentObject._354)
 		{
-			Frame frame = this.__279();
+			Frame frame = this.GetFrame();
 			if (frame != null)
 			{
-				this._512.Insert(0, frame);
-				Rectangle item = this._511;
-				item.x += this.paoScene.m_scrollX * 10;
-				this._513.Insert(0, item);
-				if (this._512.Count > this.pao_currentObject._355)
+				this.m_trailFrames.Insert(0, frame);
+				Rectangle item = this.m_drawRect;
+				item.x += this.m_scene.m_scrollX * 10;
+				this.m_trailRects.Insert(0, item);
+				if (this.m_trailFrames.Count > this.currentObject._355)
 				{
-					this._512.RemoveRange(this.pao_currentObject._355, this._512.Count - this.pao_currentObject._355);
-					this._513.RemoveRange(this.pao_currentObject._355, this._513.Count - this.pao_currentObject._355);
+					this.m_trailFrames.RemoveRange(this.currentObject._355, this.m_trailFrames.Count - this.currentObject._355);
+					this.m_trailRects.RemoveRange(this.currentObject._355, this.m_trailRects.Count - this.currentObject._355);
 				}
-				this._514 = (float)G.gameReference.elapsedTime;
+				this.m_lastTrailTime = (float)G.gameReference.elapsedTime;
 			}
 		}
 	}
 	
-	public void __294(bool pao_isWalking = false)
+	public void WalkStep(bool isWalking = false)
 	{
-		if (this._536 != -1)
+		if (this.m_turnIndex != -1)
 		{
 			return;
 		}
-		Sheet sheet = this._489[this._505];
-		this.m_pao_spriteSize = this.__286(this.__269());
-		int paoDestinationX = sheet._555._404;
-		int paoDestinationY = sheet._555._405;
-		int startX = this._542;
-		int startY = this._543;
-		float sinAbs = Mathf.Abs(Mathf.Sin(this._547));
-		float cosAbs = Mathf.Abs(Mathf.Cos(this._547));
+		Sheet sheet = this.m_sheets[this.m_sheetIndex];
+		this.m_spriteSize = this.GetScale(this.GetY());
+		int waypointX = sheet._555._404;
+		int waypointY = sheet._555._405;
+		int startX = this.m_x1K;
+		int startY = this.m_y1K;
+		float sinAbs = Mathf.Abs(Mathf.Sin(this.m_walkAngle));
+		float cosAbs = Mathf.Abs(Mathf.Cos(this.m_walkAngle));
 		float sum = sinAbs + cosAbs;
 		float sinWeight = sinAbs / sum;
 		float cosWeight = cosAbs / sum;
-		float speed = ((float)this._351 * sinWeight + (float)this._352 * cosWeight) * this.m_pao_spriteSize;
+		float speed = ((float)this.m_speedX * sinWeight + (float)this.m_speedY * cosWeight) * this.m_spriteSize;
 		int step = (int)(speed * G.gameReference.deltaTime * 1000f);
 		if (step > 16000)
 		{
 			step = 16000;
 		}
-		if (pao_isWalking)
+		if (isWalking)
 		{
 			step = 16000;
 			Debug.Log("Acceleration!");
 		}
-		bool arrived = sheet._555.__228(this._542, this._543, step);
-		this._542 += (int)(Mathf.Sin(this._547) * (float)step);
-		this._543 += (int)(Mathf.Cos(this._547) * (float)step);
-		float moveAngle = G.Angle(startX, startY, this._542, this._543);
+		bool arrived = sheet._555.__228(this.m_x1K, this.m_y1K, step);
+		this.m_x1K += (int)(Mathf.Sin(this.m_walkAngle) * (float)step);
+		this.m_y1K += (int)(Mathf.Cos(this.m_walkAngle) * (float)step);
+		float moveAngle = G.Angle(startX, startY, this.m_x1K, this.m_y1K);
 		if (arrived)
 		{
-			this._542 = paoDestinationX;
-			this._543 = paoDestinationY;
-			this._544 = this._542 / 16000;
-			this._545 = this._543 / 16000;
-			this._547 = G.Angle(this._542, this._543, sheet._555._404, sheet._555._405);
-			if (this._547 == -1f)
+			this.m_x1K = waypointX;
+			this.m_y1K = waypointY;
+			this.m_lastCellX = this.m_x1K / 16000;
+			this.m_lastCellY = this.m_y1K / 16000;
+			this.m_walkAngle = G.Angle(this.m_x1K, this.m_y1K, sheet._555._404, sheet._555._405);
+			if (this.m_walkAngle == -1f)
 			{
-				this._547 = 0f;
+				this.m_walkAngle = 0f;
 			}
 		}
 		if (sheet._555._403 == sheet._555._402 && startX == sheet._555._404 && startY == sheet._555._405)
 		{
-			this._542 = sheet._555._404;
-			this._543 = sheet._555._405;
-			this._544 = this._542 / 16000;
-			this._545 = this._543 / 16000;
+			this.m_x1K = sheet._555._404;
+			this.m_y1K = sheet._555._405;
+			this.m_lastCellX = this.m_x1K / 16000;
+			this.m_lastCellY = this.m_y1K / 16000;
 			this.Stop();
 		}
 		else if (moveAngle != -1f)
 		{
 			int newDir = G.AngleToDir(moveAngle);
-			if (newDir != this._41 && this._44 != null && !this._44.__208(newDir))
+			if (newDir != this.m_direction && this.m_anim != null && !this.m_anim.__208(newDir))
 			{
-				newDir = G.AngleToFallbackDir(moveAngle, this._41);
+				newDir = G.AngleToFallbackDir(moveAngle, this.m_direction);
 			}
-			if (newDir != this._41 && this._44.__208(newDir))
+			if (newDir != this.m_direction && this.m_anim.__208(newDir))
 			{
-				SceneCell sceneCell = this.__280(this.__268(), this.__269());
+				SceneCell sceneCell = this.GetCellAt(this.GetX(), this.GetY());
 				if (sceneCell == null || sceneCell.allowedDirs[newDir])
 				{
-					this.__276(newDir);
+					this.SetDirection(newDir);
 				}
 			}
 		}
-		if (!this.__296())
+		if (!this.UpdateZone())
 		{
-			this.__289(false);
-			this._542 = startX / 16000 * 16000 + 8000;
-			this._543 = startY / 16000 * 16000 + 8000;
-			this._544 = this._542 / 16000;
-			this._545 = this._543 / 16000;
-			this._547 = 0f;
-			this._546 = string.Empty;
+			this.CancelWalk(false);
+			this.m_x1K = startX / 16000 * 16000 + 8000;
+			this.m_y1K = startY / 16000 * 16000 + 8000;
+			this.m_lastCellX = this.m_x1K / 16000;
+			this.m_lastCellY = this.m_y1K / 16000;
+			this.m_walkAngle = 0f;
+			this.m_zone = string.Empty;
 		}
 	}
 	
-	public void __295()
+	public void FollowSpotPath()
 	{
-		if (this._53 == null || this._53[this._503] == null || !this._504)
+		if (this.m_spotPaths == null || this.m_spotPaths[this.m_spotPathIndex] == null || !this.m_spotPathRunning)
 		{
 			return;
 		}
-		SpotPath spotPath = this._53[this._503];
-		if (this.pao_currentObject == null || spotPath._548.Length < 2 || spotPath._7 >= spotPath._548.Length || spotPath._551)
+		SpotPath spotPath = this.m_spotPaths[this.m_spotPathIndex];
+		if (this.currentObject == null || spotPath._548.Length < 2 || spotPath._7 >= spotPath._548.Length || spotPath._551)
 		{
 			return;
 		}
@@ -1591,8 +1591,8 @@ public class SceneObj
 			spotPath._550 = 0f;
 		}
 		float remaining = spot._552 * G.gameReference.deltaTime;
-		float posX = (float)this._542 / 1000f;
-		float posY = (float)this._543 / 1000f;
+		float posX = (float)this.m_x1K / 1000f;
+		float posY = (float)this.m_y1K / 1000f;
 		int nextIndex = spotPath._7;
 		while (remaining > 0f)
 		{
@@ -1621,7 +1621,7 @@ public class SceneObj
 				spotPath._7++;
 				if (target.name != "SPOT")
 				{
-					this.paoScene.RunUserEvents(9, this.pao_currentObject.pao_identifier, target.name, false, false, null);
+					this.m_scene.RunUserEvents(9, this.currentObject.pao_identifier, target.name, false, false, null);
 					if (spotPath._551)
 					{
 						break;
@@ -1636,15 +1636,15 @@ public class SceneObj
 				}
 			}
 		}
-		this._542 = (int)(posX * 1000f);
-		this._543 = (int)(posY * 1000f);
+		this.m_x1K = (int)(posX * 1000f);
+		this.m_y1K = (int)(posY * 1000f);
 	}
 	
-	public bool __296()
+	public bool UpdateZone()
 	{
-		string previousZone = this._546;
-		this._546 = this.__282(this.__268(), this.__269());
-		if (this._546 == previousZone)
+		string previousZone = this.m_zone;
+		this.m_zone = this.GetZoneAt(this.GetX(), this.GetY());
+		if (this.m_zone == previousZone)
 		{
 			return true;
 		}
@@ -1655,13 +1655,13 @@ public class SceneObj
 		}
 		if (previousZone != string.Empty)
 		{
-			scene.RunUserEvents(8, this.pao_currentObject.pao_identifier, previousZone, false, false, null);
+			scene.RunUserEvents(8, this.currentObject.pao_identifier, previousZone, false, false, null);
 		}
 		bool blocked = false;
-		if (this._546 != string.Empty)
+		if (this.m_zone != string.Empty)
 		{
 			Variable variable = new Variable();
-			scene.RunUserEvents(7, this.pao_currentObject.pao_identifier, this._546, false, false, variable);
+			scene.RunUserEvents(7, this.currentObject.pao_identifier, this.m_zone, false, false, variable);
 			if (variable.value != "0")
 			{
 				blocked = true;
@@ -1670,13 +1670,13 @@ public class SceneObj
 		return !blocked;
 	}
 	
-	public void __24()
+	public void UpdateRect()
 	{
-		if (this.pao_currentObject == null)
+		if (this.currentObject == null)
 		{
 			return;
 		}
-		Frame frame = this.__279();
+		Frame frame = this.GetFrame();
 		Rectangle rectangle;
 		Rectangle rectangle2;
 		if (frame == null)
@@ -1689,37 +1689,37 @@ public class SceneObj
 			rectangle = frame._382;
 			rectangle2 = rectangle;
 		}
-		int posY = this.__269();
-		this._515 = (this._488 ? this.y : posY);
-		int screenX = this.paoScene.DocToViewX(this.__268());
-		int screenY = this.paoScene.DocToViewY(posY);
-		this.m_pao_spriteSize = this.__286(this._515);
-		this._382.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.pao_currentObject._347) * this.m_pao_spriteSize));
-		this._382.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.pao_currentObject._348) * this.m_pao_spriteSize));
-		this._382.width = (int)Mathf.Round((float)((float)rectangle.width * this.m_pao_spriteSize));
-		this._382.height = (int)Mathf.Round((float)((float)rectangle.height * this.m_pao_spriteSize));
-		this._511.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.pao_currentObject._347) * this.m_pao_spriteSize * 10f));
-		this._511.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.pao_currentObject._348) * this.m_pao_spriteSize * 10f));
-		this._511.width = (int)((float)rectangle2.width * this.m_pao_spriteSize * 10f);
-		this._511.height = (int)((float)rectangle2.height * this.m_pao_spriteSize * 10f);
+		int posY = this.GetY();
+		this.m_depthY = (this.m_usePlacedY ? this.y : posY);
+		int screenX = this.m_scene.DocToViewX(this.GetX());
+		int screenY = this.m_scene.DocToViewY(posY);
+		this.m_spriteSize = this.GetScale(this.m_depthY);
+		this.m_rect.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.currentObject._347) * this.m_spriteSize));
+		this.m_rect.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.currentObject._348) * this.m_spriteSize));
+		this.m_rect.width = (int)Mathf.Round((float)((float)rectangle.width * this.m_spriteSize));
+		this.m_rect.height = (int)Mathf.Round((float)((float)rectangle.height * this.m_spriteSize));
+		this.m_drawRect.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.currentObject._347) * this.m_spriteSize * 10f));
+		this.m_drawRect.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.currentObject._348) * this.m_spriteSize * 10f));
+		this.m_drawRect.width = (int)((float)rectangle2.width * this.m_spriteSize * 10f);
+		this.m_drawRect.height = (int)((float)rectangle2.height * this.m_spriteSize * 10f);
 	}
 	
-	public void __297()
+	public void NextTalkFrame()
 	{
-		AnimDir animDir = this.__277();
+		AnimDir animDir = this.GetAnimDir();
 		if (animDir == null || animDir.__212() == 0)
 		{
 			return;
 		}
-		this._510++;
-		int nextFrame = this._509[this._510];
+		this.m_talkFrameIndex++;
+		int nextFrame = this.m_talkFrames[this.m_talkFrameIndex];
 		if (nextFrame != -1)
 		{
-			this._25 = ((nextFrame >= animDir.__212()) ? 0 : nextFrame);
+			this.m_frameIndex = ((nextFrame >= animDir.__212()) ? 0 : nextFrame);
 			return;
 		}
 		int count = 0;
-		switch (this._44._377)
+		switch (this.m_anim._377)
 		{
 		case PROFILE.MODEST:
 		case PROFILE.CALM:
@@ -1740,14 +1740,14 @@ public class SceneObj
 		int segment = animDir.__212() / 3;
 		if (segment == 0)
 		{
-			this._510 = -1;
+			this.m_talkFrameIndex = -1;
 			return;
 		}
-		int currentSegment = this._25 / segment;
+		int currentSegment = this.m_frameIndex / segment;
 		int segmentIndex = 0;
 		if (currentSegment == 0)
 		{
-			switch (this._44._377)
+			switch (this.m_anim._377)
 			{
 			case PROFILE.NEUTRAL:
 			case PROFILE.HYSTERIC:
@@ -1766,65 +1766,65 @@ public class SceneObj
 				break;
 			}
 		}
-		this._510 = 0;
-		this._509[count] = -1;
+		this.m_talkFrameIndex = 0;
+		this.m_talkFrames[count] = -1;
 		for (int i = 0; i < count; i++)
 		{
 			int frame = segmentIndex * segment + G.RandomInt(segment);
-			if (segment > 1 && i > 0 && frame == this._509[i - 1])
+			if (segment > 1 && i > 0 && frame == this.m_talkFrames[i - 1])
 			{
 				i--;
 			}
-			else if (this._44._377 == PROFILE.NEUTRAL && segment > 1 && i > 0 && this._509[i - 1] % segment == frame % segment)
+			else if (this.m_anim._377 == PROFILE.NEUTRAL && segment > 1 && i > 0 && this.m_talkFrames[i - 1] % segment == frame % segment)
 			{
 				i--;
 			}
 			else
 			{
-				this._509[i] = frame;
+				this.m_talkFrames[i] = frame;
 			}
 		}
-		this._25 = ((this._509[this._510] == -1) ? 0 : this._509[this._510]);
+		this.m_frameIndex = ((this.m_talkFrames[this.m_talkFrameIndex] == -1) ? 0 : this.m_talkFrames[this.m_talkFrameIndex]);
 	}
 	
-	public void paoShow()
+	public void Draw()
 	{
-		if (this._499 != 1 || this.pao_currentObject._358)
+		if (this.m_visibility != 1 || this.currentObject._358)
 		{
 			return;
 		}
-		if (this.pao_currentObject._353)
+		if (this.currentObject._353)
 		{
-			for (int i = 0; i < this._512.Count; i++)
+			for (int i = 0; i < this.m_trailFrames.Count; i++)
 			{
-				float alpha = 1f - (float)(i + 1) / (float)this.pao_currentObject._355;
-				Frame frame = this._512[i];
+				float alpha = 1f - (float)(i + 1) / (float)this.currentObject._355;
+				Frame frame = this.m_trailFrames[i];
 				if (frame != null && frame.m_sprite != null)
 				{
-					Rectangle rectangle = this._513[i];
-					rectangle.x -= this.paoScene.m_scrollX * 10;
+					Rectangle rectangle = this.m_trailRects[i];
+					rectangle.x -= this.m_scene.m_scrollX * 10;
 					G.graphicDevice.DrawSprite(frame, rectangle, alpha);
 				}
 			}
 		}
-		Frame currentFrame = this.__279();
+		Frame currentFrame = this.GetFrame();
 		if (currentFrame != null && currentFrame.m_sprite != null)
 		{
-			G.graphicDevice.DrawSprite(currentFrame, this._511, 1f);
+			G.graphicDevice.DrawSprite(currentFrame, this.m_drawRect, 1f);
 		}
 	}
 	
-	public void pao_showText()
+	public void DrawText()
 	{
-		if (this._517 == -1 || G.gameReference.subtitleMode == SUBTITLE.NONE)
+		if (this.m_firstSpokenLine == -1 || G.gameReference.subtitleMode == SUBTITLE.NONE)
 		{
 			return;
 		}
 		int visibleLines = 0;
 		for (int i = 0; i < this.numLinesOfSpokenText; i++)
 		{
-			int index = this._517 + i;
-			if (this._522[index].y != 0)
+			int index = this.m_firstSpokenLine + i;
+			if (this.m_spokenBlockSizes[index].y != 0)
 			{
 				visibleLines++;
 			}
@@ -1839,66 +1839,66 @@ public class SceneObj
 		int halfLineHeight = G.gameReference.GetFont().m_lineDistance / 2;
 		int centreX = 0;
 		int baseY = 0;
-		if (this.pao_currentObject == null)
+		if (this.currentObject == null)
 		{
 			centreX = G.gameReference.screenArea.width / 2;
 			baseY = G.gameReference.screenArea.height;
 		}
 		else
 		{
-			centreX = this.paoScene.DocToScreenX(this._523.x);
-			baseY = this.paoScene.DocToScreenY(this._523.y);
+			centreX = this.m_scene.DocToScreenX(this.m_textPosition.x);
+			baseY = this.m_scene.DocToScreenY(this.m_textPosition.y);
 		}
 		if (baseY > G.gameReference.screenArea.height - halfLineHeight)
 		{
 			baseY = G.gameReference.screenArea.height - halfLineHeight;
 		}
-		int minX = this.paoScene.width;
+		int minX = this.m_scene.width;
 		int maxX = 0;
 		for (int i = 0; i < this.numLinesOfSpokenText; i++)
 		{
-			int index2 = this._517 + i;
-			if (this._522[index2].y != 0)
+			int index2 = this.m_firstSpokenLine + i;
+			if (this.m_spokenBlockSizes[index2].y != 0)
 			{
-				int edge = this.paoScene.ScreenToDocX(centreX - this._522[index2].x / 2 + this._521[index2].x);
+				int edge = this.m_scene.ScreenToDocX(centreX - this.m_spokenBlockSizes[index2].x / 2 + this.m_spokenLineRects[index2].x);
 				if (edge < minX)
 				{
 					minX = edge;
 				}
-				edge = this.paoScene.ScreenToDocX(centreX - this._522[index2].x / 2 + this._521[index2].__222());
+				edge = this.m_scene.ScreenToDocX(centreX - this.m_spokenBlockSizes[index2].x / 2 + this.m_spokenLineRects[index2].__222());
 				if (edge > maxX)
 				{
 					maxX = edge;
 				}
 			}
 		}
-		int leftX = this.paoScene.DocToViewX(minX);
-		int rightX = this.paoScene.DocToViewX(maxX);
-		if (!this._524)
+		int leftX = this.m_scene.DocToViewX(minX);
+		int rightX = this.m_scene.DocToViewX(maxX);
+		if (!this.m_textScrolled)
 		{
-			this._524 = true;
+			this.m_textScrolled = true;
 			if (leftX < 0)
 			{
-				this.paoScene.ScrollTo(minX, true);
+				this.m_scene.ScrollTo(minX, true);
 			}
 			else if (rightX > G.gameReference.screenArea.width)
 			{
-				this.paoScene.ScrollTo(maxX, false);
+				this.m_scene.ScrollTo(maxX, false);
 			}
 		}
 		int topY = baseY;
-		if (baseY - this._522[this._517].y < 0)
+		if (baseY - this.m_spokenBlockSizes[this.m_firstSpokenLine].y < 0)
 		{
-			topY = baseY - (baseY - this._522[this._517].y);
+			topY = baseY - (baseY - this.m_spokenBlockSizes[this.m_firstSpokenLine].y);
 		}
 		int shiftRight = 0;
 		int shiftLeft = 0;
 		for (int i = 0; i < this.numLinesOfSpokenText; i++)
 		{
-			int index3 = this._517 + i;
-			if (this._522[index3].y != 0)
+			int index3 = this.m_firstSpokenLine + i;
+			if (this.m_spokenBlockSizes[index3].y != 0)
 			{
-				int lineX = centreX - this._522[index3].x / 2 + this._521[index3].x;
+				int lineX = centreX - this.m_spokenBlockSizes[index3].x / 2 + this.m_spokenLineRects[index3].x;
 				if (lineX < margin)
 				{
 					lineX = margin - lineX;
@@ -1907,9 +1907,9 @@ public class SceneObj
 						shiftRight = lineX;
 					}
 				}
-				else if (lineX + this._521[index3].width > G.gameReference.screenArea.width - margin)
+				else if (lineX + this.m_spokenLineRects[index3].width > G.gameReference.screenArea.width - margin)
 				{
-					lineX = lineX + this._521[index3].width - (G.gameReference.screenArea.width - margin);
+					lineX = lineX + this.m_spokenLineRects[index3].width - (G.gameReference.screenArea.width - margin);
 					if (lineX > shiftLeft)
 					{
 						shiftLeft = lineX;
@@ -1927,32 +1927,32 @@ public class SceneObj
 		int slot = 0;
 		while (line < this.numLinesOfSpokenText)
 		{
-			int index4 = this._517 + line;
-			if (this._522[index4].y != 0)
+			int index4 = this.m_firstSpokenLine + line;
+			if (this.m_spokenBlockSizes[index4].y != 0)
 			{
-				int posX = centreX - this._522[index4].x / 2 + this._521[index4].x;
+				int posX = centreX - this.m_spokenBlockSizes[index4].x / 2 + this.m_spokenLineRects[index4].x;
 				posX += shiftRight;
 				posX -= shiftLeft;
-				int posY = topY - this._522[index4].y + this._521[index4].y;
-				lines[slot] = this._519[index4];
+				int posY = topY - this.m_spokenBlockSizes[index4].y + this.m_spokenLineRects[index4].y;
+				lines[slot] = this.m_spokenLines[index4];
 				positions[slot] = new Point(posX, posY);
 				slot++;
 				boxX = ((posX > boxX) ? boxX : posX);
-				boxWidth = ((this._522[index4].x - 2 * this._521[index4].x < boxWidth) ? boxWidth : (this._522[index4].x - 2 * this._521[index4].x));
+				boxWidth = ((this.m_spokenBlockSizes[index4].x - 2 * this.m_spokenLineRects[index4].x < boxWidth) ? boxWidth : (this.m_spokenBlockSizes[index4].x - 2 * this.m_spokenLineRects[index4].x));
 				boxX -= 10;
 				boxWidth += 20;
 			}
 			line++;
 		}
-		boxY = topY - this._522[this._517].y + this._521[this._517].y;
-		boxHeight = this._522[this._517].y;
-		if (this.pao_currentObject == null)
+		boxY = topY - this.m_spokenBlockSizes[this.m_firstSpokenLine].y + this.m_spokenLineRects[this.m_firstSpokenLine].y;
+		boxHeight = this.m_spokenBlockSizes[this.m_firstSpokenLine].y;
+		if (this.currentObject == null)
 		{
 			G.gameReference.GetFont().paoFormatText(G.gameReference.subtitleColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 		else
 		{
-			G.gameReference.GetFont().paoFormatText(this.pao_currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.GetFont().paoFormatText(this.currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 	}
 }

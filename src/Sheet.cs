@@ -1,5 +1,5 @@
 /*
- * One walk grid of a SceneObj (SceneObj._489[_505]): _553 the walkable 16-pixel cells, _554 the
+ * One walk grid of a SceneObj (SceneObj.m_sheets[m_sheetIndex]): _553 the walkable 16-pixel cells, _554 the
  * zone cells, _555 the route of this sheet's walker.
  */
 public class Sheet

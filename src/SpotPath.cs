@@ -1,5 +1,5 @@
 /*
- * A scripted patrol of a SceneObj (SceneObj._53[_503]): the spots _548 in order, _7 the last spot
+ * A scripted patrol of a SceneObj (SceneObj.m_spotPaths[m_spotPathIndex]): the spots _548 in order, _7 the last spot
  * reached, _549 the seconds waited there, _550 the pause in effect (0 = moving), _551 halted.
  */
 public class SpotPath

@@ -392,7 +392,7 @@ public static class GameMaker
 
     static Action[] None = new Action[0];
 
-    // Talk frames: six, two in each third of a direction, where SceneObj.__297 picks random frames.
+    // Talk frames: six, two in each third of a direction, where SceneObj.NextTalkFrame picks random frames.
     static Action[] Talk(Func<int, Action> frame)
     {
         Action[] frames = new Action[6];

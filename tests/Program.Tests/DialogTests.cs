@@ -32,12 +32,12 @@ namespace Program.Tests
         void Talk()
         {
             Click(1500, 850);
-            Until(() => Menu.paoIsValid() && Owl.__293());
+            Until(() => Menu.paoIsValid() && Owl.IsTalking());
         }
 
         static List<string> Page(SceneObj speaker)
         {
-            return speaker._519.GetRange(speaker._517, speaker.numLinesOfSpokenText);
+            return speaker.m_spokenLines.GetRange(speaker.m_firstSpokenLine, speaker.numLinesOfSpokenText);
         }
 
         static List<string> Choices()
@@ -71,7 +71,7 @@ namespace Program.Tests
             Assert.Equal("owl_hello", m_game.voiceSoundtrack.name);
 
             // The second page has two lines; its box covers both.
-            Until(() => Owl._517 > 0);
+            Until(() => Owl.m_firstSpokenLine > 0);
             Assert.Equal(2, Page(Owl).Count);
             FontType font = m_game.GetFont();
             Mesh box = (Mesh)typeof(FontType).GetField("backgroundOfText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
@@ -79,8 +79,8 @@ namespace Program.Tests
             Assert.Equal(text.vertices[0].y, box.vertices[0].y, 3);
 
             // The last page outlasts its time while the voice plays, and ends with it.
-            Until(() => Owl._525 > Owl._526 + 0.5f);
-            Assert.True(Owl.__293());
+            Until(() => Owl.m_textTimer > Owl.m_textDuration + 0.5f);
+            Assert.True(Owl.IsTalking());
             Assert.NotNull(m_game.voiceSoundtrack);
             Until(() => Menu.showingChoices);
             Assert.Null(m_game.voiceSoundtrack);
@@ -88,12 +88,12 @@ namespace Program.Tests
 
             // Sent off while he speaks, without a walk animation: he glides in his stop animation.
             SceneObj hero = m_game.getActivePlayer()._395;
-            hero._501 = "GLIDE";
+            hero.m_walkAnimName = "GLIDE";
             Choose("Have you seen anything?");
             Assert.Equal(new[] { "Have you seen anything?" }, Page(hero));
             Sc("walk hero 300 950").__301();
-            Until(() => Owl.__293());
-            Assert.Equal("STOP", hero._44.name);
+            Until(() => Owl.IsTalking());
+            Assert.Equal("STOP", hero.m_anim.name);
             Assert.Equal(new[] { "A lamp blinks in the garden." }, Page(Owl));
             Until(() => Menu.showingChoices);
             Assert.Equal(new[] { "Hello, owl.", "Thank you. Goodbye.", "Bye." }, Choices());
@@ -119,12 +119,12 @@ namespace Program.Tests
 
             Choose("Have you seen anything?");
             SceneObj hero = m_game.getActivePlayer()._395;
-            Assert.True(hero.__293());
+            Assert.True(hero.IsTalking());
             Frames(16);
-            Assert.False(hero.__293());
-            Until(() => Owl.__293(), 5);
+            Assert.False(hero.IsTalking());
+            Until(() => Owl.IsTalking(), 5);
             Frames(16);
-            Assert.False(Owl.__293());
+            Assert.False(Owl.IsTalking());
         }
 
         [Fact]
@@ -176,7 +176,7 @@ namespace Program.Tests
             Line(5).m_conditionsCount = -1;
             Talk();
             Choose("Have you seen anything?");
-            Until(() => Owl.__293() && Page(Owl)[0] == "A lamp blinks in the garden.");
+            Until(() => Owl.IsTalking() && Page(Owl)[0] == "A lamp blinks in the garden.");
             Frames(16);
             Click(960, 300);
             Assert.Equal(new[] { "Hoo! Who is there?" }, Page(Owl));
@@ -207,8 +207,8 @@ namespace Program.Tests
             HashSet<string> said = new HashSet<string>();
             for (int i = 0; i < 8; i++)
             {
-                Owl.__290();
-                Owl.__291(Line(3), 0);
+                Owl.StopTalking();
+                Owl.Say(Line(3), 0);
                 Assert.Contains(Page(Owl)[0], Line(3).m_text.GetLines());
                 said.Add(Page(Owl)[0]);
             }

@@ -160,7 +160,7 @@ namespace Program.Tests
             Click(500, 960);
             Frames(120);
             SceneObj hero = m_game.getActivePlayer()._395;
-            int x = hero._542, y = hero._543;
+            int x = hero.m_x1K, y = hero.m_y1K;
             Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
             OpenMenuInGame();
             ClickRow(3);
@@ -177,8 +177,8 @@ namespace Program.Tests
             hero = m_game.getActivePlayer()._395;
             Assert.Equal("room", m_game.GetCurrentScene().identifier);
             Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
-            Assert.Equal(x / 1000, hero._542 / 1000);
-            Assert.Equal(y / 1000, hero._543 / 1000);
+            Assert.Equal(x / 1000, hero.m_x1K / 1000);
+            Assert.Equal(y / 1000, hero.m_y1K / 1000);
         }
 
         [Fact]

@@ -33,11 +33,11 @@ namespace Program.Tests
         List<(int, int)> Walk(HashSet<int> dirs = null)
         {
             List<(int, int)> cells = new List<(int, int)>();
-            for (int i = 0; i < 600 && Hero._541 == 1; i++)
+            for (int i = 0; i < 600 && Hero.m_walkState == 1; i++)
             {
                 Frame();
-                cells.Add((Hero._542 / 16000, Hero._543 / 16000));
-                dirs?.Add(Hero._41);
+                cells.Add((Hero.m_x1K / 16000, Hero.m_y1K / 16000));
+                dirs?.Add(Hero.m_direction);
             }
             Frames(2);
             return cells;
@@ -67,26 +67,26 @@ namespace Program.Tests
             room.m_backgroundEffect.paoSetupEffect(G.LoadAsset(noItems, true));
             Frame();
 
-            float nearScale = Hero.m_pao_spriteSize;
+            float nearScale = Hero.m_spriteSize;
             Click(1030, 855);
-            Assert.Equal("WALK", Hero._44.name);
+            Assert.Equal("WALK", Hero.m_anim.name);
             // His walk animation shows its two frames in turn.
-            int last = Hero._25, changes = 0;
+            int last = Hero.m_frameIndex, changes = 0;
             for (int i = 0; i < 32; i++)
             {
                 Frame();
-                changes += Hero._25 != last ? 1 : 0;
-                last = Hero._25;
+                changes += Hero.m_frameIndex != last ? 1 : 0;
+                last = Hero.m_frameIndex;
             }
             Assert.InRange(changes, 7, 8);
             HashSet<int> dirs = new HashSet<int>();
             List<(int, int)> cells = Walk(dirs);
             Assert.Contains(cells, c => c.Item1 >= 58 && c.Item1 <= 61);
             Assert.DoesNotContain(cells, c => c.Item1 >= 58 && c.Item1 <= 61 && c.Item2 <= 57);
-            Assert.Equal((1032000, 856000), (Hero._542, Hero._543));
-            Assert.Equal("STOP", Hero._44.name);
+            Assert.Equal((1032000, 856000), (Hero.m_x1K, Hero.m_y1K));
+            Assert.Equal("STOP", Hero.m_anim.name);
             Assert.Superset(new HashSet<int> { AnimDir.RIGHT, AnimDir.BACK }, dirs);
-            Assert.True(Hero.m_pao_spriteSize < nearScale);
+            Assert.True(Hero.m_spriteSize < nearScale);
 
             m_game.GoToScene("garden", true, false);
             Scene garden = m_game.GetCurrentScene();
@@ -95,7 +95,7 @@ namespace Program.Tests
             Click(1800, 950);
             Walk();
             Frames(60);
-            Assert.True(Hero._542 > 1500000);
+            Assert.True(Hero.m_x1K > 1500000);
             Assert.True(garden.m_scrollX > 0);
             Assert.True(garden.m_zoom > 1f);
         }
@@ -107,7 +107,7 @@ namespace Program.Tests
             Click(900, 930);
             Walk();
             Assert.Equal(new[] { "key" }, hero.paoListPlayerSprites.ConvertAll(o => o.pao_identifier));
-            Assert.Equal(0, m_game.FindSceneObject("", "key")._499);
+            Assert.Equal(0, m_game.FindSceneObject("", "key").m_visibility);
 
             Click(1830, 80);
             Assert.True(m_game.isInventoryItemBarVisible);
@@ -128,7 +128,7 @@ namespace Program.Tests
             Assert.Equal("garden", m_game.GetCurrentScene().identifier);
             Assert.Equal("room", Var("left"));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
-            Assert.Equal((150000, 950000), (Hero._542, Hero._543));
+            Assert.Equal((150000, 950000), (Hero.m_x1K, Hero.m_y1K));
 
             // Back through the garden's door while the cat follows: the scene changes after the
             // garden's update, and the rain of its EXIT script fades out in the room.
@@ -179,14 +179,14 @@ namespace Program.Tests
             Click(700, 950);
             Frames(20);
             Click(1830, 80);
-            int x = Hero._542;
+            int x = Hero.m_x1K;
             ClickCell(m_game.itemCellCount + 2);
             Assert.Same(room, m_game.GetCurrentScene());
             Assert.Equal("room", Var("back"));
-            Assert.Equal((1500000, 880000), (Hero._542, Hero._543));
+            Assert.Equal((1500000, 880000), (Hero.m_x1K, Hero.m_y1K));
             ClickCell(m_game.itemCellCount + 2);
             Assert.Equal("garden", m_game.GetCurrentScene().identifier);
-            Assert.Equal((x, "STOP"), (Hero._542, Hero._44.name));
+            Assert.Equal((x, "STOP"), (Hero.m_x1K, Hero.m_anim.name));
             Assert.Equal("rain", m_game.ambientNoiseSoundtrack.name);
 
             m_game.isSaveDisabled = true;
@@ -247,7 +247,7 @@ namespace Program.Tests
         public void BlockedZonesAndUnreachableCellsStopTheWalk()
         {
             // Every neighbour of the owl's approach cell (88, 57) is made a dead end.
-            foreach (SceneCell cell in Hero._489[0]._553)
+            foreach (SceneCell cell in Hero.m_sheets[0]._553)
             {
                 if (Math.Abs(cell.column - 88) <= 1 && Math.Abs(cell.row - 57) <= 1 && (cell.column, cell.row) != (88, 57))
                 {
@@ -256,24 +256,24 @@ namespace Program.Tests
             }
             Click(1500, 830);
             Frames(30);
-            Assert.Equal((300000, 950000), (Hero._542, Hero._543));
+            Assert.Equal((300000, 950000), (Hero.m_x1K, Hero.m_y1K));
             Assert.Null(m_game.menuDialog.dialog);
 
             // Clicked while he walks, he stops where he is, in his stop animation, facing his way.
             Click(1000, 950);
-            Assert.Equal("WALK", Hero._44.name);
+            Assert.Equal("WALK", Hero.m_anim.name);
             Click(1500, 830);
-            int x = Hero._542;
+            int x = Hero.m_x1K;
             Frames(10);
-            Assert.Equal((x, "STOP", AnimDir.RIGHT), (Hero._542, Hero._44.name, Hero._41));
+            Assert.Equal((x, "STOP", AnimDir.RIGHT), (Hero.m_x1K, Hero.m_anim.name, Hero.m_direction));
 
             // The puddle's CELLIN returns 1: the hero is put back in the cell before it.
             m_game.GoToScene("garden", true, false);
             Scene garden = m_game.GetCurrentScene();
             Click(garden.DocToScreenX(1490), garden.DocToScreenY(992));
             Walk();
-            Assert.True(Hero._542 / 16000 < 90 || Hero._543 / 16000 < 61);
-            Assert.Equal("STOP", Hero._44.name);
+            Assert.True(Hero.m_x1K / 16000 < 90 || Hero.m_y1K / 16000 < 61);
+            Assert.Equal("STOP", Hero.m_anim.name);
 
             // A CELLIN returning 0 lets him in; leaving fires CELLOUT.
             garden.userEventArray = Array.FindAll(garden.userEventArray, e => e.type != UserEvent.CELLIN);
@@ -281,7 +281,7 @@ namespace Program.Tests
             garden.userEventArray = With(garden.userEventArray, UserEvent.CELLOUT, "hero", "puddle", "setVariable wet no");
             Click(garden.DocToScreenX(1490), garden.DocToScreenY(992));
             Walk();
-            Assert.Equal("puddle", Hero._546);
+            Assert.Equal("puddle", Hero.m_zone);
             Assert.Equal("yes", Var("wet"));
             Click(700, 950);
             Walk();

@@ -36,13 +36,13 @@ namespace Program.Tests
         public void ClickOnTheLockRunsItsScript()
         {
             Click(1200, 796);
-            Until(() => Obj("owl")._44.name == "HOOT", 200);
+            Until(() => Obj("owl").m_anim.name == "HOOT", 200);
             Assert.Equal("locked", m_game.FindVariable("chest").value);
             Assert.Null(m_game.menuDialog.dialog);
             Until(() => m_game.menuDialog.dialog != null, 30);
             Assert.Equal("owlTalk", m_game.menuDialog.dialog.pao_identifier);
             Assert.Equal(5, m_game.menuDialog.currentSentence.m_id);
-            Assert.Equal("A lamp blinks in the garden.", Obj("owl")._519[0]);
+            Assert.Equal("A lamp blinks in the garden.", Obj("owl").m_spokenLines[0]);
         }
 
         [Fact]
@@ -51,8 +51,8 @@ namespace Program.Tests
             WalkToGarden();
             Goal lamp = m_game.GetCurrentScene().FindGoal("lamp");
             Assert.Equal("off", lamp.paoOpenFile76());
-            Assert.Equal("SWITCH", Obj("lamp")._44.name);
-            Assert.Equal(0, Obj("firefly")._499);
+            Assert.Equal("SWITCH", Obj("lamp").m_anim.name);
+            Assert.Equal(0, Obj("firefly").m_visibility);
             // The switch animation ends after 2 s and moves the goal on; the thunder at 3 s sets it
             // on again, and its delay of 2 s then sets it off.
             List<string> states = new List<string>();
@@ -72,7 +72,7 @@ namespace Program.Tests
             Assert.InRange(frames[1], 55, 65);
             Assert.InRange(frames[2], 145, 155);
             Assert.True(thunder);
-            Assert.Equal(1, Obj("firefly")._499);
+            Assert.Equal(1, Obj("firefly").m_visibility);
         }
 
         [Fact]
@@ -80,14 +80,14 @@ namespace Program.Tests
         {
             WalkToGarden();
             SceneObj firefly = Obj("firefly");
-            firefly.pao_currentObject._353 = true;
+            firefly.currentObject._353 = true;
             Scene garden = m_game.GetCurrentScene();
             bool atTree = false, atEnd = false, backAtStart = false;
             float maskAlpha = 1f;
             for (int i = 0; i < 300; i++)
             {
                 Frame();
-                int x = firefly.__268(), y = firefly.__269();
+                int x = firefly.GetX(), y = firefly.GetY();
                 atTree |= x == 900 && y == 300;
                 atEnd |= x > 1150;
                 backAtStart |= atEnd && x < 650;
@@ -98,7 +98,7 @@ namespace Program.Tests
             }
             Assert.True(atTree && atEnd && backAtStart);
             // Its trail keeps only its last 8 frames and their places.
-            Assert.Equal(new[] { 8, 8 }, new[] { firefly._512.Count, firefly._513.Count });
+            Assert.Equal(new[] { 8, 8 }, new[] { firefly.m_trailFrames.Count, firefly.m_trailRects.Count });
             Assert.True(maskAlpha < 0.5f);
             Assert.False(garden.m_maskLayers[0].IsVisible());
 
@@ -106,10 +106,10 @@ namespace Program.Tests
             SceneObj cat = Obj("cat");
             Click(1000, 950);
             Frames(150);
-            Assert.Equal(0, hero._541);
-            Assert.Equal(0, cat._541);
-            Assert.True(cat.__268() > 800 && cat.__268() < hero.__268());
-            Assert.InRange(hero.__272() - cat.__272(), 2, 4);
+            Assert.Equal(0, hero.m_walkState);
+            Assert.Equal(0, cat.m_walkState);
+            Assert.True(cat.GetX() > 800 && cat.GetX() < hero.GetX());
+            Assert.InRange(hero.GetCellX() - cat.GetCellX(), 2, 4);
         }
 
         [Fact]
@@ -155,7 +155,7 @@ namespace Program.Tests
             lamp.paoGoalStateArray[0]._39 = Sc("nextGoal lamp");
             Sc("setGoal lamp 1").__301();
             Assert.Equal("on", lamp.paoOpenFile76());
-            Assert.Equal("ON", Obj("lamp")._44.name);
+            Assert.Equal("ON", Obj("lamp").m_anim.name);
 
             // Set from "off", this delay finds the goal "on" and is dropped; the one "on" set
             // still moves it off at 2 s.
