@@ -152,17 +152,17 @@ public static class Host
         {
             Line("scene", scene.identifier);
             Line("scroll", scene.m_scrollX);
-            if (player != null && player._395 != null)
+            if (player != null && player.m_sceneObj != null)
             {
-                Line("player", player.pao_identifier + " at " + player._395.m_x1K / 1000 + "," + player._395.m_y1K / 1000);
-                if (player._395.m_anim != null)
+                Line("player", player.identifier + " at " + player.m_sceneObj.m_x1K / 1000 + "," + player.m_sceneObj.m_y1K / 1000);
+                if (player.m_sceneObj.m_anim != null)
                 {
-                    Line("animation", player._395.m_anim.name + " dir " + player._395.m_direction);
+                    Line("animation", player.m_sceneObj.m_anim.name + " dir " + player.m_sceneObj.m_direction);
                 }
             }
             if (game.isInventoryItemBarVisible)
             {
-                Line("bar", "open" + (player != null ? ", first item " + player._324 : string.Empty));
+                Line("bar", "open" + (player != null ? ", first item " + player.m_itemScroll : string.Empty));
             }
             PrintSceneState(scene, player);
             List<SceneObj> speakers = new List<SceneObj>(scene.objArray);
@@ -171,7 +171,7 @@ public static class Host
             {
                 if (obj != null && obj.m_firstSpokenLine != -1)
                 {
-                    string who = obj.currentObject != null ? obj.currentObject.pao_identifier : "narrator";
+                    string who = obj.currentObject != null ? obj.currentObject.identifier : "narrator";
                     Line("says", who + ": " + string.Join(" / ", obj.m_spokenLines.GetRange(obj.m_firstSpokenLine, Math.Min(obj.numLinesOfSpokenText, obj.m_spokenLines.Count - obj.m_firstSpokenLine))));
                     if (game.subtitleMode != SUBTITLE.NONE)
                     {
@@ -180,13 +180,13 @@ public static class Host
                 }
             }
         }
-        if (player != null && player.paoListPlayerSprites.Count > 0)
+        if (player != null && player.inventory.Count > 0)
         {
-            Line("items", string.Join(", ", player.paoListPlayerSprites.ConvertAll(o => o.pao_identifier)));
+            Line("items", string.Join(", ", player.inventory.ConvertAll(o => o.identifier)));
         }
         if (game.heldObject != null)
         {
-            Line("held", game.heldObject.pao_identifier);
+            Line("held", game.heldObject.identifier);
         }
 
         MenuDialog dialog = game.menuDialog;
@@ -234,10 +234,10 @@ public static class Host
     {
         foreach (SceneObj obj in scene.objArray)
         {
-            if (obj.m_visibility == 1 && (player == null || obj != player._395))
+            if (obj.m_visibility == 1 && (player == null || obj != player.m_sceneObj))
             {
-                string caption = obj.currentObject.paoCaption.paoText();
-                Line("object", obj.currentObject.pao_identifier + " at " + obj.m_x1K / 1000 + "," + obj.m_y1K / 1000 + (obj.m_anim != null ? " " + obj.m_anim.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
+                string caption = obj.currentObject.caption.paoText();
+                Line("object", obj.currentObject.identifier + " at " + obj.m_x1K / 1000 + "," + obj.m_y1K / 1000 + (obj.m_anim != null ? " " + obj.m_anim.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
             }
         }
         foreach (Goal goal in scene.goalArray)
@@ -249,7 +249,7 @@ public static class Host
         }
         foreach (SceneLabel label in scene.labelArray)
         {
-            Line("label", label.name + " = " + label.paoCaption.paoText());
+            Line("label", label.name + " = " + label.caption.paoText());
         }
         for (int i = 0; i < scene.m_maskLayers.Length; i++)
         {

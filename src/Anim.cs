@@ -1,6 +1,6 @@
 /*
- * Holds one named animation whose direction slots live in _378, indexed by the AnimDir constants;
- * a slot counts as available only if it has frames. __210 and __211 collect the available
+ * Holds one named animation whose direction slots live in directions, indexed by the AnimDir constants;
+ * a slot counts as available only if it has frames. GetTurnDirectionsReverse and GetTurnDirections collect the available
  * directions met while stepping from a source position to a target position, downward or upward,
  * wrapping between 0 and 7. Positions come from G.DirToPosition, and G.PositionToDir turns each position back into a
  * slot index.
@@ -12,46 +12,46 @@ public class Anim
 {
     public string name;
 
-    public int _18;
+    public int fps;
 
-    public int _372;
+    public int triggerFrame;
 
-    public int _373;
+    public int loopCount;
 
-    public int _374;
+    public int innerLoopStart;
 
-    public int _375;
+    public int innerLoopEnd;
 
-    public int _376;
+    public int innerLoopCount;
 
-    public PROFILE _377;
+    public PROFILE profile;
 
-    public int pao_length;
+    public int frameCount;
 
-    public AnimDir[] _378;
+    public AnimDir[] directions;
 
-    public AnimDir _379;
+    public AnimDir defaultDirection;
 
-    public List<Sprite> _365;
+    public List<Sprite> sprites;
 
     /// <summary>
-    /// An index of -1 gives false; any other index must lie within _378.
+    /// An index of -1 gives false; any other index must lie within directions.
     /// </summary>
-    public bool __208(int index)
+    public bool HasDirection(int index)
     {
         if (index == -1)
         {
             return false;
         }
-        return _378[index].__212() > 0;
+        return directions[index].GetFrameCount() > 0;
     }
 
-    public int __209()
+    public int CountDirections()
     {
         int result = 0;
-        for (int i = 0; i < this._378.Length; i++)
+        for (int i = 0; i < this.directions.Length; i++)
         {
-            if (this.__208(i))
+            if (this.HasDirection(i))
             {
                 result++;
             }
@@ -63,7 +63,7 @@ public class Anim
     /// Walks positions downward from source to target, both included. Example: source 2, target 5
     /// gives 2, 1, 0, then wraps to 7, 6, 5; source 5, target 2 gives 5, 4, 3, 2.
     /// </summary>
-    public List<AnimDir> __210(int idSrc, int idTrg)
+    public List<AnimDir> GetTurnDirectionsReverse(int idSrc, int idTrg)
     {
         List<AnimDir> list = new List<AnimDir>();
         int num = G.DirToPosition(idSrc);
@@ -72,9 +72,9 @@ public class Anim
         for (int i = num; i >= low; i--)
         {
             int num3 = G.PositionToDir(i);
-            if (this.__208(num3))
+            if (this.HasDirection(num3))
             {
-                list.Add(this._378[num3]);
+                list.Add(this.directions[num3]);
             }
         }
         if (num2 > num)
@@ -82,9 +82,9 @@ public class Anim
             for (int i = 7; i >= num2; i--)
             {
                 int num3 = G.PositionToDir(i);
-                if (this.__208(num3))
+                if (this.HasDirection(num3))
                 {
-                    list.Add(this._378[num3]);
+                    list.Add(this.directions[num3]);
                 }
             }
         }
@@ -92,9 +92,9 @@ public class Anim
     }
 
     /// <summary>
-    /// Upward mirror of __210: source 5, target 2 gives 5, 6, 7, then wraps to 0, 1, 2.
+    /// Upward mirror of GetTurnDirectionsReverse: source 5, target 2 gives 5, 6, 7, then wraps to 0, 1, 2.
     /// </summary>
-    public List<AnimDir> __211(int idSrc, int idTrg)
+    public List<AnimDir> GetTurnDirections(int idSrc, int idTrg)
     {
         List<AnimDir> list = new List<AnimDir>();
         int num = G.DirToPosition(idSrc);
@@ -103,9 +103,9 @@ public class Anim
         for (int i = num; i <= high; i++)
         {
             int num3 = G.PositionToDir(i);
-            if (this.__208(num3))
+            if (this.HasDirection(num3))
             {
-                list.Add(this._378[num3]);
+                list.Add(this.directions[num3]);
             }
         }
         if (num2 < num)
@@ -113,9 +113,9 @@ public class Anim
             for (int i = 0; i <= num2; i++)
             {
                 int num3 = G.PositionToDir(i);
-                if (this.__208(num3))
+                if (this.HasDirection(num3))
                 {
-                    list.Add(this._378[num3]);
+                    list.Add(this.directions[num3]);
                 }
             }
         }

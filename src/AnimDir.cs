@@ -1,6 +1,6 @@
 /// <summary>
-/// Holds the frames of one direction, where m_id is one of the constants LEFT through BR. __212
-/// gives the frame count, which Anim uses to decide whether the direction is available. __213
+/// Holds the frames of one direction, where m_id is one of the constants LEFT through BR. GetFrameCount
+/// gives the frame count, which Anim uses to decide whether the direction is available. GetName
 /// returns the constant's name, or an empty string for any id outside 0 to 7.
 /// </summary>
 public class AnimDir
@@ -25,14 +25,14 @@ public class AnimDir
 
     public int m_id;
 
-    public Frame[] _380;
+    public Frame[] m_frames;
 
-    public int __212()
+    public int GetFrameCount()
     {
-        return this._380.Length;
+        return this.m_frames.Length;
     }
 
-    public string __213()
+    public string GetName()
     {
         switch (this.m_id)
         {

@@ -365,8 +365,8 @@ public class Asset
 
         Mask mask = new Mask
         {
-            _388 = offsetInParentFile,
-            m_paoFileLength = fileSize
+            m_fileOffset = offsetInParentFile,
+            m_fileLength = fileSize
         };
 
         return mask;

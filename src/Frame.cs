@@ -1,26 +1,26 @@
 /// <summary>
-/// One animation frame with its sprite, rectangles and an optional Mask, which Obj skips when _383
+/// One animation frame with its sprite, rectangles and an optional Mask, which Obj skips when m_noMask
 /// is set.
 /// </summary>
 public class Frame
 {
-    public int _7;
+    public int m_unusedA;
 
-    public int _381;
+    public int m_unusedB;
 
-    public Rectangle _382;
+    public Rectangle m_destination;
 
-    public bool _383;
+    public bool m_noMask;
 
-    public Mask _384;
+    public Mask m_mask;
 
     public Sprite m_sprite;
 
     public Rectangle m_source;
 
-    public bool _385;
+    public bool m_rotated;
 
-    public bool _386;
+    public bool m_flipped;
 
-    public Rectangle[] _387;
+    public Rectangle[] m_subObjRects;
 }

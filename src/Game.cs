@@ -150,7 +150,7 @@ public class Game {
 	//            style); i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
 	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.paoReadBoxes.
-	// Obj:       s id, i16 hotspot x, y, i16 _349, _350, i16 walk speeds x, y (px/s), bool trail,
+	// Obj:       s id, i16 hotspot x, y, i16 unusedA, unusedB, i16 walk speeds x, y (px/s), bool trail,
 	//            i16 trail period ms, b trail length, bool turn on the spot, i16 turn step ms,
 	//            C speaking, bool never drawn, T caption, bool notClickable, bool hit box, SP icon, SP icon 2,
 	//            i16 sprites, n x (SP, b PACKGROUP, s scene id), b sub-objects, n x (s name,
@@ -158,7 +158,7 @@ public class Game {
 	// Anim:      s name, b fps, i16 trigger frame, i16 loops, i16 inner loop start, i16 inner loop
 	//            end, i16 inner repeats, b PROFILE, 8 x (b frames, n x Frame) in AnimDir order,
 	//            b default direction, b sprites to load, n x i16 index into the Obj's sprites.
-	// Frame:     i16 _7, i16 _381, R, bool no mask, mask (i32 size, i32 offset: Asset.ReadMask),
+	// Frame:     i16 m_unusedA, i16 m_unusedB, R, bool no mask, mask (i32 size, i32 offset: Asset.ReadMask),
 	//            i16 sprite index (-1 none), R source, bool rotated, bool flipped, b n, n x R.
 	// Player:    s id, bool scene scrolling, bool smooth, bool dump, SP portrait, EV.
 	// Scene:     s id, s soundtrack, i16 width, i16 height, BG background, bool visible,
@@ -282,8 +282,8 @@ public class Game {
 			}
 		}
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			if (this.playerArray[i]._363 != null) {
-				this.playerArray[i]._363.Read(graphicsAsset);
+			if (this.playerArray[i].icon != null) {
+				this.playerArray[i].icon.Read(graphicsAsset);
 			}
 		}
 		this.UpdateLayout(true);
@@ -314,99 +314,99 @@ public class Game {
 	}
 	private Obj ReadObj(Asset asset) {
 		Obj obj = new Obj();
-		obj.pao_identifier = asset.ReadDataString();
-		obj._347 = asset.ReadDataInt16();
-		obj._348 = asset.ReadDataInt16();
-		obj._349 = asset.ReadDataInt16();
-		obj._350 = asset.ReadDataInt16();
-		obj._351 = asset.ReadDataInt16();
-		obj._352 = asset.ReadDataInt16();
-		obj._353 = asset.ReadDataBool();
-		obj._354 = asset.ReadDataInt16() / 1000f;
-		obj._355 = asset.ReadDataByte();
-		obj._356 = asset.ReadDataBool();
-		obj._357 = asset.ReadDataInt16() / 1000f;
-		obj.pao_speakingColor = asset.ReadColor();
-		obj._358 = asset.ReadDataBool();
-		obj.paoCaption = asset.ReadDataTerm();
-		obj._361 = asset.ReadDataBool();
-		obj._362 = asset.ReadDataBool();
-		obj._363 = asset.ReadSprite();
-		obj._364 = asset.ReadSprite();
-		obj._365 = new Sprite[asset.ReadDataInt16()];
-		for (int i = 0; i < obj._365.Length; i++) {
-			obj._365[i] = asset.ReadSprite();
-			obj._365[i].packGroup = (PACKGROUP)asset.ReadDataByte();
-			obj._365[i].label = asset.ReadDataString();
+		obj.identifier = asset.ReadDataString();
+		obj.hotspotX = asset.ReadDataInt16();
+		obj.hotspotY = asset.ReadDataInt16();
+		obj.unusedA = asset.ReadDataInt16();
+		obj.unusedB = asset.ReadDataInt16();
+		obj.walkSpeedX = asset.ReadDataInt16();
+		obj.walkSpeedY = asset.ReadDataInt16();
+		obj.hasTrail = asset.ReadDataBool();
+		obj.trailPeriod = asset.ReadDataInt16() / 1000f;
+		obj.trailLength = asset.ReadDataByte();
+		obj.turnOnTheSpot = asset.ReadDataBool();
+		obj.turnStepTime = asset.ReadDataInt16() / 1000f;
+		obj.speakingColor = asset.ReadColor();
+		obj.neverDrawn = asset.ReadDataBool();
+		obj.caption = asset.ReadDataTerm();
+		obj.notClickable = asset.ReadDataBool();
+		obj.useHitBox = asset.ReadDataBool();
+		obj.icon = asset.ReadSprite();
+		obj.secondIcon = asset.ReadSprite();
+		obj.sprites = new Sprite[asset.ReadDataInt16()];
+		for (int i = 0; i < obj.sprites.Length; i++) {
+			obj.sprites[i] = asset.ReadSprite();
+			obj.sprites[i].packGroup = (PACKGROUP)asset.ReadDataByte();
+			obj.sprites[i].label = asset.ReadDataString();
 		}
-		obj._367 = new SubObj[asset.ReadDataByte()];
-		for (int i = 0; i < obj._367.Length; i++) {
-			obj._367[i] = new SubObj();
-			obj._367[i].pao_currentObject = obj;
-			obj._367[i].name = asset.ReadDataString();
-			obj._367[i].paoCaption = asset.ReadDataTerm();
+		obj.subObjects = new SubObj[asset.ReadDataByte()];
+		for (int i = 0; i < obj.subObjects.Length; i++) {
+			obj.subObjects[i] = new SubObj();
+			obj.subObjects[i].owner = obj;
+			obj.subObjects[i].name = asset.ReadDataString();
+			obj.subObjects[i].caption = asset.ReadDataTerm();
 		}
-		obj._366 = new Anim[asset.ReadDataByte()];
-		for (int i = 0; i < obj._366.Length; i++) {
-			obj._366[i] = this.ReadAnim(asset, obj);
+		obj.anims = new Anim[asset.ReadDataByte()];
+		for (int i = 0; i < obj.anims.Length; i++) {
+			obj.anims[i] = this.ReadAnim(asset, obj);
 		}
-		obj.pao_userEventArray = this.ReadEvents(asset);
+		obj.userEventArray = this.ReadEvents(asset);
 		return obj;
 	}
 	private Anim ReadAnim(Asset asset, Obj obj) {
 		Anim anim = new Anim();
 		anim.name = asset.ReadDataString();
-		anim._18 = asset.ReadDataByte();
-		anim._372 = asset.ReadDataInt16();
-		anim._373 = asset.ReadDataInt16();
-		anim._374 = asset.ReadDataInt16();
-		anim._375 = asset.ReadDataInt16();
-		anim._376 = asset.ReadDataInt16();
-		anim._377 = (PROFILE)asset.ReadDataByte();
-		anim._378 = new AnimDir[AnimDir.COUNT];
+		anim.fps = asset.ReadDataByte();
+		anim.triggerFrame = asset.ReadDataInt16();
+		anim.loopCount = asset.ReadDataInt16();
+		anim.innerLoopStart = asset.ReadDataInt16();
+		anim.innerLoopEnd = asset.ReadDataInt16();
+		anim.innerLoopCount = asset.ReadDataInt16();
+		anim.profile = (PROFILE)asset.ReadDataByte();
+		anim.directions = new AnimDir[AnimDir.COUNT];
 		for (int d = 0; d < AnimDir.COUNT; d++) {
-			anim._378[d] = new AnimDir();
-			anim._378[d].m_id = d;
-			anim._378[d]._380 = new Frame[asset.ReadDataByte()];
-			for (int f = 0; f < anim._378[d]._380.Length; f++) {
-				anim._378[d]._380[f] = this.ReadFrame(asset, obj);
+			anim.directions[d] = new AnimDir();
+			anim.directions[d].m_id = d;
+			anim.directions[d].m_frames = new Frame[asset.ReadDataByte()];
+			for (int f = 0; f < anim.directions[d].m_frames.Length; f++) {
+				anim.directions[d].m_frames[f] = this.ReadFrame(asset, obj);
 			}
-			anim.pao_length += anim._378[d]._380.Length;
+			anim.frameCount += anim.directions[d].m_frames.Length;
 		}
-		anim._379 = anim._378[asset.ReadDataByte()];
-		anim._365 = new List<Sprite>();
+		anim.defaultDirection = anim.directions[asset.ReadDataByte()];
+		anim.sprites = new List<Sprite>();
 		int count = asset.ReadDataByte();
 		for (int i = 0; i < count; i++) {
-			anim._365.Add(obj._365[asset.ReadDataInt16()]);
+			anim.sprites.Add(obj.sprites[asset.ReadDataInt16()]);
 		}
 		return anim;
 	}
 	private Frame ReadFrame(Asset asset, Obj obj) {
 		Frame frame = new Frame();
-		frame._7 = asset.ReadDataInt16();
-		frame._381 = asset.ReadDataInt16();
-		frame._382 = this.ReadRect(asset);
-		frame._383 = asset.ReadDataBool();
-		frame._384 = asset.ReadMask();
+		frame.m_unusedA = asset.ReadDataInt16();
+		frame.m_unusedB = asset.ReadDataInt16();
+		frame.m_destination = this.ReadRect(asset);
+		frame.m_noMask = asset.ReadDataBool();
+		frame.m_mask = asset.ReadMask();
 		int sprite = asset.ReadDataInt16();
-		frame.m_sprite = (sprite == -1) ? null : obj._365[sprite];
+		frame.m_sprite = (sprite == -1) ? null : obj.sprites[sprite];
 		frame.m_source = this.ReadRect(asset);
-		frame._385 = asset.ReadDataBool();
-		frame._386 = asset.ReadDataBool();
-		frame._387 = new Rectangle[asset.ReadDataByte()];
-		for (int i = 0; i < frame._387.Length; i++) {
-			frame._387[i] = this.ReadRect(asset);
+		frame.m_rotated = asset.ReadDataBool();
+		frame.m_flipped = asset.ReadDataBool();
+		frame.m_subObjRects = new Rectangle[asset.ReadDataByte()];
+		for (int i = 0; i < frame.m_subObjRects.Length; i++) {
+			frame.m_subObjRects[i] = this.ReadRect(asset);
 		}
 		return frame;
 	}
 	private Player ReadPlayer(Asset asset) {
 		Player player = new Player();
-		player.pao_identifier = asset.ReadDataString();
-		player.pao_sceneScrolling = asset.ReadDataBool();
-		player.pao_smooth = asset.ReadDataBool();
-		player.m_dump = asset.ReadDataBool();
-		player._363 = asset.ReadSprite();
-		player.pao_userEventArray = this.ReadEvents(asset);
+		player.identifier = asset.ReadDataString();
+		player.sceneScrolling = asset.ReadDataBool();
+		player.smooth = asset.ReadDataBool();
+		player.m_skipItemIcons = asset.ReadDataBool();
+		player.icon = asset.ReadSprite();
+		player.userEventArray = this.ReadEvents(asset);
 		return player;
 	}
 	private Scene ReadScene(Asset asset) {
@@ -442,13 +442,13 @@ public class Game {
 		scene.labelArray = new SceneLabel[asset.ReadDataByte()];
 		for (int i = 0; i < scene.labelArray.Length; i++) {
 			SceneLabel label = new SceneLabel();
-			label.paoScene = scene;
+			label.scene = scene;
 			label.name = asset.ReadDataString();
 			label.x = asset.ReadDataInt16();
 			label.y = asset.ReadDataInt16();
 			label.width = asset.ReadDataInt16();
 			label.height = asset.ReadDataInt16();
-			label.paoCaption = asset.ReadDataTerm();
+			label.caption = asset.ReadDataTerm();
 			label.showTitle = asset.ReadDataBool();
 			label.forward = asset.ReadDataBool();
 			scene.labelArray[i] = label;
@@ -456,13 +456,13 @@ public class Game {
 		scene.doorArray = new SceneDoor[asset.ReadDataByte()];
 		for (int i = 0; i < scene.doorArray.Length; i++) {
 			SceneDoor door = new SceneDoor();
-			door.paoScene = scene;
+			door.scene = scene;
 			door.name = asset.ReadDataString();
 			door.x = asset.ReadDataInt16();
 			door.y = asset.ReadDataInt16();
 			door.width = asset.ReadDataInt16();
 			door.height = asset.ReadDataInt16();
-			door.paoCaption = asset.ReadDataTerm();
+			door.caption = asset.ReadDataTerm();
 			door.complyHastyOnes = asset.ReadDataBool();
 			scene.doorArray[i] = door;
 		}
@@ -495,8 +495,8 @@ public class Game {
 		sceneObj.y = asset.ReadDataInt16();
 		sceneObj.m_depthBias = asset.ReadDataInt16();
 		sceneObj.m_usePlacedY = asset.ReadDataBool();
-		sceneObj.m_speedX = sceneObj.currentObject._351;
-		sceneObj.m_speedY = sceneObj.currentObject._352;
+		sceneObj.m_speedX = sceneObj.currentObject.walkSpeedX;
+		sceneObj.m_speedY = sceneObj.currentObject.walkSpeedY;
 		sceneObj.m_scaleYs = new int[asset.ReadDataByte()];
 		sceneObj.m_scales = new float[sceneObj.m_scaleYs.Length];
 		for (int i = 0; i < sceneObj.m_scaleYs.Length; i++) {
@@ -758,9 +758,9 @@ public class Game {
 			if (this.isInventoryItemBarVisible && player != null) {
 				int n = this.itemCellCount;
 				G.graphicDevice.DrawSprite(this.blackSquareSprite.spriteMaterial, new Rectangle(0, this.screenArea.height - this.inventoryCellHeight, this.screenArea.width, this.inventoryCellHeight), 0.5f);
-				G.graphicDevice.DrawSprite(((player._324 > 0) ? this.itemLeftSprite : this.itemLeftDisabledSprite).spriteMaterial, this.inventoryCells[0], 1f);
-				G.graphicDevice.DrawSprite(((player._324 + n < player.paoListPlayerSprites.Count) ? this.itemRightSprite : this.itemRightDisabledSprite).spriteMaterial, this.inventoryCells[n + 1], 1f);
-				player.paoShow();
+				G.graphicDevice.DrawSprite(((player.m_itemScroll > 0) ? this.itemLeftSprite : this.itemLeftDisabledSprite).spriteMaterial, this.inventoryCells[0], 1f);
+				G.graphicDevice.DrawSprite(((player.m_itemScroll + n < player.inventory.Count) ? this.itemRightSprite : this.itemRightDisabledSprite).spriteMaterial, this.inventoryCells[n + 1], 1f);
+				player.Draw();
 			}
 			if (!this.isInventoryDisabled && this.menuGame._339 != null) {
 				G.graphicDevice.DrawSprite(this.menuGame._339.spriteMaterial, this.inventoryCells[this.inventoryCells.Length - 1], 1f);
@@ -769,7 +769,7 @@ public class Game {
 		this.menuDialog.paoShow();
 		this.menuGame.paoShow();
 		if (!G.m_isTouchMode) {
-			Sprite cursor = (this.heldObject != null) ? this.heldObject._363 : this.cursorSprite;
+			Sprite cursor = (this.heldObject != null) ? this.heldObject.icon : this.cursorSprite;
 			G.graphicDevice.DrawSprite(cursor.spriteMaterial, cursor.rectangle, 1f);
 		}
 		G.graphicDevice.paoOpenFile91();
@@ -786,14 +786,14 @@ public class Game {
 		SceneObj sceneObj = (label == null) ? scene.FindObjAt(x, y, this.heldObject == null) : null;
 		SceneDoor door = scene.FindDoorAt(x, y);
 		if (label != null) {
-			caption = label.paoCaption;
+			caption = label.caption;
 		} else if (sceneObj != null) {
 			SubObj subObj = scene.FindSubObjAt(sceneObj, x, y);
-			caption = (subObj != null) ? subObj.paoCaption : sceneObj.currentObject.paoCaption;
+			caption = (subObj != null) ? subObj.caption : sceneObj.currentObject.caption;
 		} else if ((label = scene.FindLabelAt(x, y, false)) != null) {
-			caption = label.paoCaption;
+			caption = label.caption;
 		} else if (door != null) {
-			caption = door.paoCaption;
+			caption = door.caption;
 		}
 		if (caption == null || caption.paoText().Length == 0) {
 			return;
@@ -947,7 +947,7 @@ public class Game {
 	}
 	public Obj FindObject(string id) {
 		for (int i = 0; i < this.objectArray.Length; i++) {
-			if (G.Compare(this.objectArray[i].pao_identifier, id) == 0) {
+			if (G.Compare(this.objectArray[i].identifier, id) == 0) {
 				return this.objectArray[i];
 			}
 		}
@@ -1011,21 +1011,21 @@ public class Game {
 	private void FireEvent(int type, Obj obj, string param1, string param2, bool twice) {
 		Scene scene = this.GetCurrentScene();
 		bool found = scene != null && scene.RunUserEvents(type, param1, param2, false, twice, null);
-		if (obj != null && obj.__207(type, param1, param2, found, twice)) {
+		if (obj != null && obj.RunUserEvents(type, param1, param2, found, twice)) {
 			found = true;
 		}
 		if (!found && this.m_activePlayer != null) {
-			this.m_activePlayer.__207(type, param1, "*", false, false);
+			this.m_activePlayer.RunUserEvents(type, param1, "*", false, false);
 		}
 	}
 	public void FireSelectEvent(Obj obj, SubObj subObj) {
-		this.FireEvent(UserEvent.SELECT, obj, obj.pao_identifier, (subObj == null) ? string.Empty : subObj.name, false);
+		this.FireEvent(UserEvent.SELECT, obj, obj.identifier, (subObj == null) ? string.Empty : subObj.name, false);
 	}
 	public void FireSelectExEvent(Obj obj, SubObj subObj) {
-		this.FireEvent(UserEvent.SELECTEX, obj, obj.pao_identifier, (subObj == null) ? string.Empty : subObj.name, false);
+		this.FireEvent(UserEvent.SELECTEX, obj, obj.identifier, (subObj == null) ? string.Empty : subObj.name, false);
 	}
 	public void FireUseEvent(Obj objA, Obj objB, SubObj subObj, bool twice) {
-		this.FireEvent(UserEvent.USE, objB, objA.pao_identifier, objB.pao_identifier, twice);
+		this.FireEvent(UserEvent.USE, objB, objA.identifier, objB.identifier, twice);
 	}
 	// Leaves the current scene (EXIT) and enters sceneId (ENTER, or ENTERSWITCH when bySwitch);
 	// "" leaves to no scene. Not immediate (a script's goToScene), the change waits for the start of
@@ -1042,7 +1042,7 @@ public class Game {
 		}
 		this.m_currentScene = next;
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i]._395 = null;
+			this.playerArray[i].m_sceneObj = null;
 		}
 		if (next == null) {
 			return;
@@ -1050,7 +1050,7 @@ public class Game {
 		next.UpdateLayout();
 		next.Read();
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i]._395 = next.FindSceneObj(this.playerArray[i].pao_currentObject);
+			this.playerArray[i].m_sceneObj = next.FindSceneObj(this.playerArray[i].currentObject);
 		}
 		this.FireEvent(bySwitch ? UserEvent.ENTERSWITCH : UserEvent.ENTER, null, next.identifier, string.Empty, false);
 	}
@@ -1059,7 +1059,7 @@ public class Game {
 	public void SetActivePlayer(string playerId) {
 		Player next = null;
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			if (G.Compare(this.playerArray[i].pao_identifier, playerId) == 0) {
+			if (G.Compare(this.playerArray[i].identifier, playerId) == 0) {
 				next = this.playerArray[i];
 				break;
 			}
@@ -1070,28 +1070,28 @@ public class Game {
 		Player previous = this.m_activePlayer;
 		bool switched = previous != null && previous != next;
 		if (switched) {
-			if (previous._395 != null) {
-				previous._395.CancelWalk(false);
+			if (previous.m_sceneObj != null) {
+				previous.m_sceneObj.CancelWalk(false);
 				previous.m_lastScene = this.m_currentScene;
-				previous.m_lastX1K = previous._395.m_x1K;
-				previous.m_lastY1K = previous._395.m_y1K;
+				previous.m_lastX1K = previous.m_sceneObj.m_x1K;
+				previous.m_lastY1K = previous.m_sceneObj.m_y1K;
 			}
-			this.FireEvent(UserEvent.SWITCH, null, next.pao_identifier, string.Empty, false);
+			this.FireEvent(UserEvent.SWITCH, null, next.identifier, string.Empty, false);
 		}
 		this.m_activePlayer = next;
 		if (switched && next.m_lastScene != null && next.m_lastScene != this.m_currentScene) {
 			this.GoToScene(next.m_lastScene.identifier, true, true);
 		} else if (this.m_currentScene != null) {
-			next._395 = this.m_currentScene.FindSceneObj(next.pao_currentObject);
+			next.m_sceneObj = this.m_currentScene.FindSceneObj(next.currentObject);
 		}
 		if (this.m_currentScene == null) {
 			return;
 		}
-		if (switched && next._395 != null && next.m_lastScene == this.m_currentScene) {
-			next._395.m_x1K = next.m_lastX1K;
-			next._395.m_y1K = next.m_lastY1K;
-			next._395.m_lastCellX = next.m_lastX1K / 16000;
-			next._395.m_lastCellY = next.m_lastY1K / 16000;
+		if (switched && next.m_sceneObj != null && next.m_lastScene == this.m_currentScene) {
+			next.m_sceneObj.m_x1K = next.m_lastX1K;
+			next.m_sceneObj.m_y1K = next.m_lastY1K;
+			next.m_sceneObj.m_lastCellX = next.m_lastX1K / 16000;
+			next.m_sceneObj.m_lastCellY = next.m_lastY1K / 16000;
 		}
 		this.m_currentScene.ScrollToPlayer();
 	}
@@ -1160,10 +1160,10 @@ public class Game {
 			this.sceneArray[i].Reset();
 		}
 		for (int i = 0; i < this.objectArray.Length; i++) {
-			this.objectArray[i].paoSubCaption();
+			this.objectArray[i].Reset();
 		}
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i].paoSubCaption();
+			this.playerArray[i].Reset();
 		}
 		for (int i = 0; i < this.dialogArray.Length; i++) {
 			this.dialogArray[i].paoSubCaption();
@@ -1239,7 +1239,7 @@ public class Game {
 	private void SaveState(string path) {
 		MemoryStream body = new MemoryStream();
 		G.WriteString(body, (this.m_currentScene == null) ? string.Empty : this.m_currentScene.identifier);
-		G.WriteString(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.pao_identifier);
+		G.WriteString(body, (this.m_activePlayer == null) ? string.Empty : this.m_activePlayer.identifier);
 		G.WriteTwoBytes(body, this.variableList.Count);
 		for (int i = 0; i < this.variableList.Count; i++) {
 			G.WriteString(body, this.variableList[i].name);
@@ -1249,13 +1249,13 @@ public class Game {
 		G.WriteByteBool(body, this.isInventoryDisabled);
 		this.scenario.pao_save(body);
 		for (int i = 0; i < this.objectArray.Length; i++) {
-			this.objectArray[i].pao_save(body);
+			this.objectArray[i].Save(body);
 		}
 		for (int i = 0; i < this.sceneArray.Length; i++) {
 			this.sceneArray[i].Save(body);
 		}
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i].pao_save(body);
+			this.playerArray[i].Save(body);
 		}
 		for (int i = 0; i < this.dialogArray.Length; i++) {
 			this.dialogArray[i].pao_save(body);
@@ -1286,13 +1286,13 @@ public class Game {
 		this.isInventoryDisabled = asset.ReadDataBool();
 		this.scenario.paoLoad(asset);
 		for (int i = 0; i < this.objectArray.Length; i++) {
-			this.objectArray[i].__32(asset);
+			this.objectArray[i].Load(asset);
 		}
 		for (int i = 0; i < this.sceneArray.Length; i++) {
 			this.sceneArray[i].Load(asset);
 		}
 		for (int i = 0; i < this.playerArray.Length; i++) {
-			this.playerArray[i].__32(asset);
+			this.playerArray[i].Load(asset);
 		}
 		for (int i = 0; i < this.dialogArray.Length; i++) {
 			this.dialogArray[i].Load(asset);

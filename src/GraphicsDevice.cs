@@ -214,7 +214,7 @@ public class GraphicsDevice
 	{
 		paoOpenFile88(rc);
 
-		paoOpenFile89(frame.m_source, frame.m_sprite.textureWidth, frame.m_sprite.textureHeight, frame._385, frame._386);
+		paoOpenFile89(frame.m_source, frame.m_sprite.textureWidth, frame.m_sprite.textureHeight, frame.m_rotated, frame.m_flipped);
 
 		// bind texture
 		pao_assignMaterial(frame.m_sprite.spriteMaterial, opacity);

@@ -248,10 +248,10 @@ public class InputManager
 		G.gameReference.cursorSprite.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 		if (G.gameReference.heldObject != null)
 		{
-			G.gameReference.heldObject._363.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+			G.gameReference.heldObject.icon.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 
-			if (G.gameReference.heldObject._364 != null)
-				G.gameReference.heldObject._364.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+			if (G.gameReference.heldObject.secondIcon != null)
+				G.gameReference.heldObject.secondIcon.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 		}
 
 		if (isLeftButtonPressed || isTouchDown || isTouchMove || isTouchSecond || isMiddleButtonPressed)
@@ -309,7 +309,7 @@ public class InputManager
 		
 		Player currentActivePlayer = G.gameReference.getActivePlayer();
 		
-		if (currentActivePlayer == null || currentActivePlayer._395 == null)
+		if (currentActivePlayer == null || currentActivePlayer.m_sceneObj == null)
 			return;
 
 		// toggle inventory item bar with a second touch
@@ -342,15 +342,15 @@ public class InputManager
 		{
 			if (G.gameReference.inventoryCells[0].__225(_276, _277))
 			{
-				currentActivePlayer._324--;
-				currentActivePlayer.__218();
+				currentActivePlayer.m_itemScroll--;
+				currentActivePlayer.ClampItemScroll();
 				_280 = G.gameReference.elapsedTime;
 				return;
 			}
 			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount+1].__225(_276, _277))
 			{
-				currentActivePlayer._324++;
-				currentActivePlayer.__218();
+				currentActivePlayer.m_itemScroll++;
+				currentActivePlayer.ClampItemScroll();
 				_280 = G.gameReference.elapsedTime;
 				return;
 			}
@@ -361,7 +361,7 @@ public class InputManager
 
 		if (_277 > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight) && G.gameReference.isInventoryItemBarVisible)
 		{					
-			Obj inventoryObj = currentActivePlayer.__219(_276, _277);
+			Obj inventoryObj = currentActivePlayer.GetItemAt(_276, _277);
 			
 			if (inventoryObj != null)
 			{
@@ -369,9 +369,9 @@ public class InputManager
 				{
 					G.gameReference.heldObject = inventoryObj;
 
-					G.gameReference.heldObject._363.Set(0, 0, 0, 0);
-					if (G.gameReference.heldObject._364 != null)
-						G.gameReference.heldObject._364.Set(0, 0, 0, 0);
+					G.gameReference.heldObject.icon.Set(0, 0, 0, 0);
+					if (G.gameReference.heldObject.secondIcon != null)
+						G.gameReference.heldObject.secondIcon.Set(0, 0, 0, 0);
 				}
 				else if (!toIgnore && inventoryObj != G.gameReference.heldObject)
 				{
@@ -389,9 +389,9 @@ public class InputManager
 			if (player != null)
 			{
 				if (G.gameReference.heldObject == null)
-					G.gameReference.SetActivePlayer(player.pao_identifier);
-				else if (player.pao_currentObject != null)
-					CallUseEvent(currentActivePlayer, G.gameReference.heldObject, player.pao_currentObject, null, null, false, null);
+					G.gameReference.SetActivePlayer(player.identifier);
+				else if (player.currentObject != null)
+					CallUseEvent(currentActivePlayer, G.gameReference.heldObject, player.currentObject, null, null, false, null);
 				
 				return;
 			}
@@ -405,16 +405,16 @@ public class InputManager
 			{
 				if (G.m_isTouchMode)
 					G.gameReference.heldObject = null;
-				currentActivePlayer._324--;
-				currentActivePlayer.__218();
+				currentActivePlayer.m_itemScroll--;
+				currentActivePlayer.ClampItemScroll();
 				return;
 			}
 			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount + 1].__225(_276, _277))
 			{
 				if (G.m_isTouchMode)
 					G.gameReference.heldObject = null;
-				currentActivePlayer._324++;
-				currentActivePlayer.__218();
+				currentActivePlayer.m_itemScroll++;
+				currentActivePlayer.ClampItemScroll();
 				return;
 			}
 			else if (G.m_isTouchMode)
@@ -453,7 +453,7 @@ public class InputManager
 			{
 				subObjTrg = currentScene.FindSubObjAt(objTrg, x, y);
 
-				if (objTrg == currentActivePlayer._395)
+				if (objTrg == currentActivePlayer.m_sceneObj)
 				{
 					if (G.gameReference.heldObject != null)
 					{
@@ -466,10 +466,10 @@ public class InputManager
 				{
 					if (G.gameReference.heldObject == null)
 					{
-						SceneCell cell = currentActivePlayer._395.FindCellFor(objTrg.currentObject);
+						SceneCell cell = currentActivePlayer.m_sceneObj.FindCellFor(objTrg.currentObject);
 						if (cell == null)
 						{
-							currentActivePlayer._395.CancelWalk(false);
+							currentActivePlayer.m_sceneObj.CancelWalk(false);
 							G.gameReference.FireSelectEvent(objTrg.currentObject, subObjTrg);
 						}
 						else
@@ -481,12 +481,12 @@ public class InputManager
 							m.m_subObj = subObjTrg;
 							if (cell.objectBox == 0 || G.gameReference.IsBoxDone(cell.objectBox) == true)
 							{
-								m._44 = currentActivePlayer.pao_currentObject.__206(cell.objectAnim);
+								m._44 = currentActivePlayer.currentObject.FindAnim(cell.objectAnim);
 								m._343 = cell.objectDir;
 							}
 							m._344 = -2;
 							m._269 = 1;
-							currentActivePlayer._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
+							currentActivePlayer.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 						}
 					}
 					else
@@ -507,11 +507,11 @@ public class InputManager
 		{
 			if (G.gameReference.heldObject == null)
 			{
-				SceneCell cell = currentActivePlayer._395.FindCellFor(labelTrg);
+				SceneCell cell = currentActivePlayer.m_sceneObj.FindCellFor(labelTrg);
 				
 				if (cell == null)
 				{
-					currentActivePlayer._395.CancelWalk(false);
+					currentActivePlayer.m_sceneObj.CancelWalk(false);
 					currentScene.RunLabelEvent(labelTrg);
 				}
 				else
@@ -522,12 +522,12 @@ public class InputManager
 					m.m_label = labelTrg;
 					if (cell.labelBox == 0 || G.gameReference.IsBoxDone(cell.labelBox) == true)
 					{
-						m._44 = currentActivePlayer.pao_currentObject.__206(cell.labelAnim);
+						m._44 = currentActivePlayer.currentObject.FindAnim(cell.labelAnim);
 						m._343 = cell.labelDir;
 					}
 					m._344 = -2;
 					m._269 = 1;
-					currentActivePlayer._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
+					currentActivePlayer.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 				}
 			}
 			else
@@ -551,10 +551,10 @@ public class InputManager
 					
 		if (door != null)
 		{
-			SceneCell	cell = currentActivePlayer._395.FindCellFor(door);
+			SceneCell	cell = currentActivePlayer.m_sceneObj.FindCellFor(door);
 			if (cell == null || (isShortcutActivated && (callExtraAction || m_approachingDoor == door)))
 			{
-				currentActivePlayer._395.CancelWalk(false);
+				currentActivePlayer.m_sceneObj.CancelWalk(false);
 				currentScene.RunDoorEvent(door);
 			}
 			else
@@ -563,15 +563,15 @@ public class InputManager
 				m._342 = currentActivePlayer;
 				m._55 = 6;
 				m.m_door = door;
-				Debug.Log("message = " + door.paoCaption.GetLines()[0]);
+				Debug.Log("message = " + door.caption.GetLines()[0]);
 				if (0 == cell.doorBox || G.gameReference.IsBoxDone(cell.doorBox) == true)
 				{
-					m._44 = currentActivePlayer.pao_currentObject.__206(cell.doorAnim);
+					m._44 = currentActivePlayer.currentObject.FindAnim(cell.doorAnim);
 					m._343 = cell.doorDir;
 				}
 				m._344 = -2;
 				m._269 = 1;
-				currentActivePlayer._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
+				currentActivePlayer.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 				m_approachingDoor = door;
 				return;
 			}
@@ -581,7 +581,7 @@ public class InputManager
 			Point canTarget = new Point(x, y);
 			currentScene.ViewToDoc(ref canTarget);			
 			currentScene.RunClickEvents(canTarget.x, canTarget.y);
-			currentActivePlayer._395.WalkTo(canTarget.x, canTarget.y, null, true);
+			currentActivePlayer.m_sceneObj.WalkTo(canTarget.x, canTarget.y, null, true);
 		}
 		
 		m_approachingDoor = null;
@@ -610,13 +610,13 @@ public class InputManager
 	{
 		SceneCell cell = null;
 		if (objTrg != null)
-			cell = player._395.FindUseCell(objTrg, objCursor);
+			cell = player.m_sceneObj.FindUseCell(objTrg, objCursor);
 		else
-			cell = player._395.FindUseCell(labelTrg, objCursor);
+			cell = player.m_sceneObj.FindUseCell(labelTrg, objCursor);
 		
 		if (cell == null)
 		{
-			player._395.CancelWalk(false);
+			player.m_sceneObj.CancelWalk(false);
 			G.gameReference.heldObject = null;
 			
 			if (objTrg != null)
@@ -646,7 +646,7 @@ public class InputManager
 			{
 				if (cell.useLabelBox == 0 || G.gameReference.IsBoxDone(cell.useLabelBox) == true)
 				{
-					m._44 = player.pao_currentObject.__206(cell.useLabelAnim);
+					m._44 = player.currentObject.FindAnim(cell.useLabelAnim);
 					m._343 = cell.useLabelDir;
 				}
 			}
@@ -654,7 +654,7 @@ public class InputManager
 			{
 				if (cell.useBox == 0 || G.gameReference.IsBoxDone(cell.useBox) == true)
 				{
-					m._44 = player.pao_currentObject.__206(cell.useAnim);
+					m._44 = player.currentObject.FindAnim(cell.useAnim);
 					m._343 = cell.useDir;
 				}
 			}
@@ -662,7 +662,7 @@ public class InputManager
 			m._344 = -2;
 			m._269 = 1;
 			
-			player._395.WalkTo(cell.GetX(), cell.GetY(), m, true);
+			player.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 		}
 	}
 }

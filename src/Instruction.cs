@@ -30,19 +30,19 @@ public class Instruction
 		case "setPlayer":
 			for (int i = 0; i < game.playerArray.Length; i++)
 			{
-				if (G.Compare(game.playerArray[i].pao_identifier, words[0]) == 0)
+				if (G.Compare(game.playerArray[i].identifier, words[0]) == 0)
 				{
-					game.playerArray[i].pao_currentObject = game.FindObject(words[1]);
+					game.playerArray[i].currentObject = game.FindObject(words[1]);
 					break;
 				}
 			}
 			game.SetActivePlayer(words[0]);
 			break;
 		case "addItem":
-			game.getActivePlayer().__215(game.FindObject(words[0]));
+			game.getActivePlayer().AddItem(game.FindObject(words[0]));
 			break;
 		case "removeItem":
-			game.getActivePlayer().__216(game.FindObject(words[0]));
+			game.getActivePlayer().RemoveItem(game.FindObject(words[0]));
 			break;
 		case "showObject":
 			game.SetObjectVisible(string.Empty, words[0], true);
@@ -95,7 +95,7 @@ public class Instruction
 			break;
 		}
 		case "setCaption":
-			game.FindObject(words[0]).paoCaption.m_sub = int.Parse(words[1]);
+			game.FindObject(words[0]).caption.m_sub = int.Parse(words[1]);
 			break;
 		case "playSound":
 			for (int i = 0; i < game.soundArray.Length; i++)

@@ -1,29 +1,29 @@
 /// <summary>
-/// Holds a frame's mask bytes. Read reads m_paoFileLength bytes from offset _388, or leaves none
-/// when _388 is 0, and Unload drops them.
+/// Holds a frame's mask bytes. Read reads m_fileLength bytes from offset m_fileOffset, or leaves none
+/// when m_fileOffset is 0, and Unload drops them.
 /// </summary>
 public class Mask
 {
-    public int _388;
+    public int m_fileOffset;
 
-    public int m_paoFileLength;
+    public int m_fileLength;
 
-    public byte[] _390;
+    public byte[] m_bits;
 
-    public void paoRead(Asset asset)
+    public void Read(Asset asset)
     {
-        this._390 = null;
-        if (this._388 == 0)
+        this.m_bits = null;
+        if (this.m_fileOffset == 0)
         {
             return;
         }
 
-        asset.SetFilePosition(this._388);
-        this._390 = asset.ReadDataByteArray(this.m_paoFileLength);
+        asset.SetFilePosition(this.m_fileOffset);
+        this.m_bits = asset.ReadDataByteArray(this.m_fileLength);
     }
 
-    public void paoDestroySprite()
+    public void Unload()
     {
-        this._390 = null;
+        this.m_bits = null;
     }
 }

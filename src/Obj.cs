@@ -1,9 +1,9 @@
 /*
  * Describes a scene object and manages how its graphics are loaded and released as scenes change.
- * Read loads the sprites in _365 that belong to no pack group or to the given scene, plus the
- * frame masks of its animations, and then sets _369. While _369 stays set, later calls load only
+ * Read loads the sprites in sprites that belong to no pack group or to the given scene, plus the
+ * frame masks of its animations, and then sets isLoaded. While isLoaded stays set, later calls load only
  * the sprites packed for the new scene. Unload either releases just the leaving scene's
- * packed sprites or releases everything and clears _369. Save and Load store and restore two
+ * packed sprites or releases everything and clears isLoaded. Save and Load store and restore two
  * fields, and RunUserEvents runs the object's user event scripts.
  */
 using System.IO;
@@ -11,209 +11,209 @@ using UnityEngine;
 
 public class Obj
 {
-    public string pao_identifier;
+    public string identifier;
 
-    public float _354 = 0.02f;
+    public float trailPeriod = 0.02f;
 
-    public int _355 = 8;
+    public int trailLength = 8;
 
-    public int _347;
+    public int hotspotX;
 
-    public int _348;
+    public int hotspotY;
 
-    public int _349;
+    public int unusedA;
 
-    public int _350;
+    public int unusedB;
 
-    public int _351;
+    public int walkSpeedX;
 
-    public int _352;
+    public int walkSpeedY;
 
-    public bool _353;
+    public bool hasTrail;
 
-    public float _357 = 0.1f;
+    public float turnStepTime = 0.1f;
 
-    public bool _356;
+    public bool turnOnTheSpot;
 
-    public Color pao_speakingColor;
+    public Color speakingColor;
 
-    public bool _358;
+    public bool neverDrawn;
 
-    public Term paoCaption;
+    public Term caption;
 
-    public bool _361;
+    public bool notClickable;
 
-    public bool _362;
+    public bool useHitBox;
 
-    public Sprite _363;
+    public Sprite icon;
 
-    public Sprite _364;
+    public Sprite secondIcon;
 
-    public Sprite[] _365;
+    public Sprite[] sprites;
 
-    public Anim[] _366;
+    public Anim[] anims;
 
-    public SubObj[] _367;
+    public SubObj[] subObjects;
 
-    public UserEvent[] pao_userEventArray;
+    public UserEvent[] userEventArray;
 
     /// <summary>
     /// Set once Read has done a full load; Unload clears it only on its full-release
     /// path.
     /// </summary>
-    public bool _369;
+    public bool isLoaded;
 
     /// <summary>
     /// While set, Read loads nothing and Unload always takes its full-release path.
     /// </summary>
-    public bool _370;
+    public bool isDisabled;
 
     /// <summary>
     /// Passing a null next scene makes Unload release every sprite and mask before the
-    /// caption sub and _370 are cleared.
+    /// caption sub and isDisabled are cleared.
     /// </summary>
-    public void paoSubCaption()
+    public void Reset()
     {
-        paoDestroySprite(null, null);
-        paoCaption.m_sub = 0;
-        _370 = false;
+        Unload(null, null);
+        caption.m_sub = 0;
+        isDisabled = false;
     }
 
     /// <summary>
-    /// Writes the caption sub and then _370; Load must read them back in exactly this order.
+    /// Writes the caption sub and then isDisabled; Load must read them back in exactly this order.
     /// </summary>
-    public void pao_save(Stream stream)
+    public void Save(Stream stream)
     {
-        G.WriteByteInt(stream, paoCaption.m_sub);
-        G.WriteByteBool(stream, _370);
+        G.WriteByteInt(stream, caption.m_sub);
+        G.WriteByteBool(stream, isDisabled);
     }
 
-    public void __32(Asset asset)
+    public void Load(Asset asset)
     {
-        paoCaption.m_sub = asset.ReadDataByte();
-        _370 = asset.ReadDataBool();
+        caption.m_sub = asset.ReadDataByte();
+        isDisabled = asset.ReadDataBool();
     }
 
-    public void paoRead(Asset asset, Scene scene)
+    public void Read(Asset asset, Scene scene)
     {
-        if (_370)
+        if (isDisabled)
         {
             return;
         }
 
         // Already fully loaded: group NONE sprites and masks survived the partial release, so only
         // sprites packed for this scene are read.
-        if (_369)
+        if (isLoaded)
         {
-            for (int i = 0; i < _365.Length; i++)
+            for (int i = 0; i < sprites.Length; i++)
             {
-                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.identifier)
+                if (sprites[i] != null && sprites[i].packGroup == PACKGROUP.SCN && sprites[i].label == scene.identifier)
                 {
-                    _365[i].Read(asset);
+                    sprites[i].Read(asset);
                 }
             }
         }
         else
         {
-            for (int i = 0; i < _365.Length; i++)
+            for (int i = 0; i < sprites.Length; i++)
             {
-                if (_365[i] != null && (_365[i].packGroup == PACKGROUP.OBJ || (_365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.identifier)))
+                if (sprites[i] != null && (sprites[i].packGroup == PACKGROUP.OBJ || (sprites[i].packGroup == PACKGROUP.SCN && sprites[i].label == scene.identifier)))
                 {
-                    _365[i].Read(asset);
+                    sprites[i].Read(asset);
                 }
             }
-            // Masks are loaded only on the first full load and skipped for frames with _383 set;
+            // Masks are loaded only on the first full load and skipped for frames with m_noMask set;
             // Unload uses the same filter when releasing them.
-            for (int i = 0; i < _366.Length; i++)
+            for (int i = 0; i < anims.Length; i++)
             {
-                for (int j = 0; j < _366[i]._378.Length; j++)
+                for (int j = 0; j < anims[i].directions.Length; j++)
                 {
-                    for (int k = 0; k < _366[i]._378[j].__212(); k++)
+                    for (int k = 0; k < anims[i].directions[j].GetFrameCount(); k++)
                     {
-                        if (_366[i]._378[j]._380[k]._384 != null && !_366[i]._378[j]._380[k]._383)
+                        if (anims[i].directions[j].m_frames[k].m_mask != null && !anims[i].directions[j].m_frames[k].m_noMask)
                         {
-                            _366[i]._378[j]._380[k]._384.paoRead(asset);
+                            anims[i].directions[j].m_frames[k].m_mask.Read(asset);
                         }
                     }
                 }
             }
-            _369 = true;
+            isLoaded = true;
         }
     }
 
-    public void paoDestroySprite(Scene scene, Scene nextScene)
+    public void Unload(Scene scene, Scene nextScene)
     {
-        // The partial path compares scene.pao_identifier, so scene must be non-null whenever
+        // The partial path compares scene.identifier, so scene must be non-null whenever
         // nextScene.FindSceneObj returns non-null for this object; NONE sprites and masks then
         // stay loaded.
-        if (!_370 && nextScene != null && nextScene.FindSceneObj(this) != null)
+        if (!isDisabled && nextScene != null && nextScene.FindSceneObj(this) != null)
         {
-            for (int i = 0; i < _365.Length; i++)
+            for (int i = 0; i < sprites.Length; i++)
             {
-                if (_365[i] != null && _365[i].packGroup == PACKGROUP.SCN && _365[i].label == scene.identifier)
+                if (sprites[i] != null && sprites[i].packGroup == PACKGROUP.SCN && sprites[i].label == scene.identifier)
                 {
-                    _365[i].Unload();
+                    sprites[i].Unload();
                 }
             }
-            // _369 stays set, so the next Read takes its partial path and loads only the new
+            // isLoaded stays set, so the next Read takes its partial path and loads only the new
             // scene's packed sprites.
             return;
         }
 
-        for (int i = 0; i < _365.Length; i++)
+        for (int i = 0; i < sprites.Length; i++)
         {
-            if (_365[i] != null)
+            if (sprites[i] != null)
             {
-                _365[i].Unload();
+                sprites[i].Unload();
             }
         }
-        for (int i = 0; i < _366.Length; i++)
+        for (int i = 0; i < anims.Length; i++)
         {
-            for (int j = 0; j < _366[i]._378.Length; j++)
+            for (int j = 0; j < anims[i].directions.Length; j++)
             {
-                for (int k = 0; k < _366[i]._378[j].__212(); k++)
+                for (int k = 0; k < anims[i].directions[j].GetFrameCount(); k++)
                 {
-                    if (_366[i]._378[j]._380[k]._384 != null && !_366[i]._378[j]._380[k]._383)
+                    if (anims[i].directions[j].m_frames[k].m_mask != null && !anims[i].directions[j].m_frames[k].m_noMask)
                     {
-                        _366[i]._378[j]._380[k]._384.paoDestroySprite();
+                        anims[i].directions[j].m_frames[k].m_mask.Unload();
                     }
                 }
             }
         }
-        _369 = false;
+        isLoaded = false;
     }
 
     /// <summary>
     /// Returns the first sub-object that G.Compare reports equal to name, or null for an empty name
-    /// or no match; __206 searches _366 the same way.
+    /// or no match; FindAnim searches anims the same way.
     /// </summary>
-    public SubObj __205(string name)
+    public SubObj FindSubObj(string name)
     {
         if (name == string.Empty)
         {
             return null;
         }
-        for (int i = 0; i < _367.Length; i++)
+        for (int i = 0; i < subObjects.Length; i++)
         {
-            if (G.Compare(_367[i].name, name) == 0)
+            if (G.Compare(subObjects[i].name, name) == 0)
             {
-                return _367[i];
+                return subObjects[i];
             }
         }
         return null;
     }
 
-    public Anim __206(string name)
+    public Anim FindAnim(string name)
     {
         if (name == string.Empty)
         {
             return null;
         }
-        for (int i = 0; i < _366.Length; i++)
+        for (int i = 0; i < anims.Length; i++)
         {
-            if (G.Compare(_366[i].name, name) == 0)
+            if (G.Compare(anims[i].name, name) == 0)
             {
-                return _366[i];
+                return anims[i];
             }
         }
         return null;
@@ -223,13 +223,13 @@ public class Obj
     /// Returns the first player whose item list holds this exact instance, compared by reference,
     /// or null when none does.
     /// </summary>
-    public Player getActivePlayer()
+    public Player GetHolder()
     {
         for (int i = 0; i < G.gameReference.playerArray.Length; i++)
         {
-            for (int j = 0; j < G.gameReference.playerArray[i].paoListPlayerSprites.Count; j++)
+            for (int j = 0; j < G.gameReference.playerArray[i].inventory.Count; j++)
             {
-                if (G.gameReference.playerArray[i].paoListPlayerSprites[j] == this)
+                if (G.gameReference.playerArray[i].inventory[j] == this)
                 {
                     return G.gameReference.playerArray[i];
                 }
@@ -246,46 +246,46 @@ public class Obj
     /// "*") if that also finds nothing. Example: "a", "b" with only an ("a", "*") event runs it and
     /// returns true. Matching uses ordinal ==, unlike the G.Compare name lookups.
     /// </summary>
-    public bool __207(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
+    public bool RunUserEvents(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
     {
         bool returnValue = false;
-        for (int i = 0; i < pao_userEventArray.Length; i++)
+        for (int i = 0; i < userEventArray.Length; i++)
         {
-            if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == param2)
+            if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == param2)
             {
                 returnValue = true;
-                pao_userEventArray[i].paoScript.__301();
+                userEventArray[i].paoScript.__301();
             }
         }
         if (twice && type == 5)
         {
-            for (int i = 0; i < pao_userEventArray.Length; i++)
+            for (int i = 0; i < userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param2 && pao_userEventArray[i].targetName == param1)
+                if (userEventArray[i].type == type && userEventArray[i].objectName == param2 && userEventArray[i].targetName == param1)
                 {
                     returnValue = true;
-                    pao_userEventArray[i].paoScript.__301();
+                    userEventArray[i].paoScript.__301();
                 }
             }
         }
         if (!returnValue && !alreadyFound)
         {
-            for (int i = 0; i < pao_userEventArray.Length; i++)
+            for (int i = 0; i < userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == "*")
+                if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == "*")
                 {
                     returnValue = true;
-                    pao_userEventArray[i].paoScript.__301();
+                    userEventArray[i].paoScript.__301();
                 }
             }
             if (!returnValue)
             {
-                for (int i = 0; i < pao_userEventArray.Length; i++)
+                for (int i = 0; i < userEventArray.Length; i++)
                 {
-                    if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == "*" && pao_userEventArray[i].targetName == "*")
+                    if (userEventArray[i].type == type && userEventArray[i].objectName == "*" && userEventArray[i].targetName == "*")
                     {
                         returnValue = true;
-                        pao_userEventArray[i].paoScript.__301();
+                        userEventArray[i].paoScript.__301();
                     }
                 }
             }

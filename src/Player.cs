@@ -1,9 +1,9 @@
 /*
  * Holds one character's inventory and runs its user events. Items are Obj instances kept in
- * paoListPlayerSprites without duplicates; __215 and __216 add and remove them and, unless m_dump
- * is set, load or release each item's two sprites. _324 is the index of the first item shown and
- * is kept in range by __218. Both __219 hit-testing and Draw drawing map visible cell i to item
- * _324 + i in inventoryCells[i + 1]. Save and Load write and read the same fields in the
+ * inventory without duplicates; AddItem and RemoveItem add and remove them and, unless m_skipItemIcons
+ * is set, load or release each item's two sprites. m_itemScroll is the index of the first item shown and
+ * is kept in range by ClampItemScroll. Both GetItemAt hit-testing and Draw drawing map visible cell i to item
+ * m_itemScroll + i in inventoryCells[i + 1]. Save and Load write and read the same fields in the
  * same order.
  */
 using System;
@@ -13,37 +13,37 @@ using UnityEngine;
 
 public class Player
 {
-    public bool m_dump;
+    public bool m_skipItemIcons;
 
-    public bool m_pao_sceneScrolling;
+    public bool m_sceneScrolling;
 
-    public bool m_pao_smooth;
+    public bool m_smooth;
 
-    public UserEvent[] pao_userEventArray;
+    public UserEvent[] userEventArray;
 
-    public Sprite _363;
+    public Sprite icon;
 
-    public Obj pao_currentObject;
+    public Obj currentObject;
 
-    public SceneObj _395;
+    public SceneObj m_sceneObj;
 
     /// <summary>
     /// Index of the first item shown in the inventory bar; it is 0 whenever all items fit.
     /// </summary>
-    public int _324;
+    public int m_itemScroll;
 
     public Scene m_lastScene;
 
-    public string pao_identifier = string.Empty;
+    public string identifier = string.Empty;
 
     /// <summary>
-    /// Defaults that Reset copies into m_pao_sceneScrolling and m_pao_smooth.
+    /// Defaults that Reset copies into m_sceneScrolling and m_smooth.
     /// </summary>
-    public bool pao_sceneScrolling = true;
+    public bool sceneScrolling = true;
 
-    public bool pao_smooth = true;
+    public bool smooth = true;
 
-    public List<Obj> paoListPlayerSprites = new List<Obj>();
+    public List<Obj> inventory = new List<Obj>();
 
     /// <summary>
     /// Set to -1 by a reset, and saved and restored alongside m_lastScene.
@@ -53,30 +53,30 @@ public class Player
     public int m_lastY1K = -1;
 
     /// <summary>
-    /// Releases every item's sprites before clearing the list, so nothing loaded by __215 stays
+    /// Releases every item's sprites before clearing the list, so nothing loaded by AddItem stays
     /// behind. It then restores the live flags from their defaults and clears the last scene and
     /// coordinates.
     /// </summary>
-    public void paoSubCaption()
+    public void Reset()
     {
-        paoDestroySprite();
-        _395 = null;
+        Unload();
+        m_sceneObj = null;
 
-        for (int i = 0; i < paoListPlayerSprites.Count; i++)
+        for (int i = 0; i < inventory.Count; i++)
         {
-            if (paoListPlayerSprites[i]._363 != null)
+            if (inventory[i].icon != null)
             {
-                paoListPlayerSprites[i]._363.Unload();
+                inventory[i].icon.Unload();
             }
-            if (paoListPlayerSprites[i]._364 != null)
+            if (inventory[i].secondIcon != null)
             {
-                paoListPlayerSprites[i]._364.Unload();
+                inventory[i].secondIcon.Unload();
             }
         }
-        paoListPlayerSprites.Clear();
-        pao_currentObject = null;
-        m_pao_sceneScrolling = pao_sceneScrolling;
-        m_pao_smooth = pao_smooth;
+        inventory.Clear();
+        currentObject = null;
+        m_sceneScrolling = sceneScrolling;
+        m_smooth = smooth;
         m_lastScene = null;
         m_lastX1K = -1;
         m_lastY1K = -1;
@@ -87,15 +87,15 @@ public class Player
     /// each item's identifier, the last scene's identifier (empty when null) and the two
     /// coordinates; Load reads exactly this sequence.
     /// </summary>
-    public void pao_save(Stream stream)
+    public void Save(Stream stream)
     {
-        G.WriteByteBool(stream, m_pao_sceneScrolling);
-        G.WriteByteBool(stream, m_pao_smooth);
-        G.WriteString(stream, pao_currentObject == null ? string.Empty : pao_currentObject.pao_identifier);
-        G.WriteFourBytes(stream, paoListPlayerSprites.Count);
-        for (int i = 0; i < paoListPlayerSprites.Count; i++)
+        G.WriteByteBool(stream, m_sceneScrolling);
+        G.WriteByteBool(stream, m_smooth);
+        G.WriteString(stream, currentObject == null ? string.Empty : currentObject.identifier);
+        G.WriteFourBytes(stream, inventory.Count);
+        for (int i = 0; i < inventory.Count; i++)
         {
-            G.WriteString(stream, paoListPlayerSprites[i].pao_identifier);
+            G.WriteString(stream, inventory[i].identifier);
         }
         G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene.identifier);
         G.WriteFourBytes(stream, m_lastX1K);
@@ -103,36 +103,36 @@ public class Player
     }
 
     /// <summary>
-    /// Items are appended through __215, so duplicates and identifiers that FindObject resolves
-    /// to null are skipped. Each restored item gets its sprites loaded unless m_dump is set.
+    /// Items are appended through AddItem, so duplicates and identifiers that FindObject resolves
+    /// to null are skipped. Each restored item gets its sprites loaded unless m_skipItemIcons is set.
     /// </summary>
-    public void __32(Asset asset)
+    public void Load(Asset asset)
     {
-        m_pao_sceneScrolling = asset.ReadDataBool();
-        m_pao_smooth = asset.ReadDataBool();
-        pao_currentObject = G.gameReference.FindObject(asset.ReadDataString());
+        m_sceneScrolling = asset.ReadDataBool();
+        m_smooth = asset.ReadDataBool();
+        currentObject = G.gameReference.FindObject(asset.ReadDataString());
         int num = asset.ReadDataInt32();
         for (int i = 0; i < num; i++)
         {
-            __215(G.gameReference.FindObject(asset.ReadDataString()));
+            AddItem(G.gameReference.FindObject(asset.ReadDataString()));
         }
         m_lastScene = G.gameReference.FindScene(asset.ReadDataString());
         m_lastX1K = asset.ReadDataInt32();
         m_lastY1K = asset.ReadDataInt32();
     }
 
-    public void paoRead()
+    public void Read()
     {
     }
 
-    public void paoDestroySprite()
+    public void Unload()
     {
-        _324 = 0;
+        m_itemScroll = 0;
     }
 
-    public bool __214()
+    public bool HasNoIdentifier()
     {
-        return pao_identifier == string.Empty;
+        return identifier == string.Empty;
     }
 
     /// <summary>
@@ -140,23 +140,23 @@ public class Player
     /// after both sprites are read; if G.LoadAsset returns null, the item is still added but its
     /// sprites stay unloaded.
     /// </summary>
-    public void __215(Obj obj)
+    public void AddItem(Obj obj)
     {
-        if (obj != null && paoListPlayerSprites.IndexOf(obj) == -1)
+        if (obj != null && inventory.IndexOf(obj) == -1)
         {
-            paoListPlayerSprites.Add(obj);
-            if (!m_dump)
+            inventory.Add(obj);
+            if (!m_skipItemIcons)
             {
                 Asset asset = G.LoadAsset(G.graphicPath);
                 if (asset != null)
                 {
-                    if (obj._363 != null)
+                    if (obj.icon != null)
                     {
-                        obj._363.Read(asset);
+                        obj.icon.Read(asset);
                     }
-                    if (obj._364 != null)
+                    if (obj.secondIcon != null)
                     {
-                        obj._364.Read(asset);
+                        obj.secondIcon.Read(asset);
                     }
                     asset.Close();
                 }
@@ -165,33 +165,33 @@ public class Player
     }
 
     /// <summary>
-    /// Removal can leave _324 past the last full page, so __218 re-clamps it before the sprites are
+    /// Removal can leave m_itemScroll past the last full page, so ClampItemScroll re-clamps it before the sprites are
     /// released; an item not held changes nothing.
     /// </summary>
-    public void __216(Obj obj)
+    public void RemoveItem(Obj obj)
     {
-        int num = paoListPlayerSprites.IndexOf(obj);
+        int num = inventory.IndexOf(obj);
         if (num != -1)
         {
-            paoListPlayerSprites.RemoveAt(num);
-            __218();
-            if (!m_dump)
+            inventory.RemoveAt(num);
+            ClampItemScroll();
+            if (!m_skipItemIcons)
             {
-                if (obj._363 != null)
+                if (obj.icon != null)
                 {
-                    obj._363.Unload();
+                    obj.icon.Unload();
                 }
-                if (obj._364 != null)
+                if (obj.secondIcon != null)
                 {
-                    obj._364.Unload();
+                    obj.secondIcon.Unload();
                 }
             }
         }
     }
 
-    public bool __217(Obj obj)
+    public bool HasItem(Obj obj)
     {
-        return obj != null && paoListPlayerSprites.IndexOf(obj) != -1;
+        return obj != null && inventory.IndexOf(obj) != -1;
     }
 
     /// <summary>
@@ -199,33 +199,33 @@ public class Player
     /// otherwise it is capped at items minus cells. Example: 4 cells and 6 items give num -2, so an
     /// offset of 3 drops to 2 and items 2 to 5 are shown. A negative offset becomes 0.
     /// </summary>
-    public void __218()
+    public void ClampItemScroll()
     {
-        if (_324 < 0)
+        if (m_itemScroll < 0)
         {
-            _324 = 0;
+            m_itemScroll = 0;
         }
         else
         {
-            int num = G.gameReference.itemCellCount - paoListPlayerSprites.Count;
+            int num = G.gameReference.itemCellCount - inventory.Count;
             if (num >= 0)
             {
-                _324 = 0;
+                m_itemScroll = 0;
             }
-            else if (_324 > -num)
+            else if (m_itemScroll > -num)
             {
-                _324 = paoListPlayerSprites.Count - G.gameReference.itemCellCount;
+                m_itemScroll = inventory.Count - G.gameReference.itemCellCount;
             }
         }
     }
 
     /// <summary>
     /// Returns null when the bar is hidden or the point lies outside screenArea. Cell i is
-    /// inventoryCells[i + 1] and holds item _324 + i, and the loop stops when items run out, so
-    /// empty cells return null. Example: with _324 = 2, a click in inventoryCells[2] returns
+    /// inventoryCells[i + 1] and holds item m_itemScroll + i, and the loop stops when items run out, so
+    /// empty cells return null. Example: with m_itemScroll = 2, a click in inventoryCells[2] returns
     /// item 3.
     /// </summary>
-    public Obj __219(int xView, int yView)
+    public Obj GetItemAt(int xView, int yView)
     {
         if (!G.gameReference.isInventoryItemBarVisible)
         {
@@ -235,17 +235,17 @@ public class Player
         {
             return null;
         }
-        int num = _324;
+        int num = m_itemScroll;
         for (int i = 0; i < G.gameReference.itemCellCount; i++)
         {
-            if (num >= paoListPlayerSprites.Count)
+            if (num >= inventory.Count)
             {
                 break;
             }
             Rectangle rectangle = G.gameReference.inventoryCells[i + 1];
             if (rectangle.__225(xView, yView))
             {
-                return paoListPlayerSprites[num];
+                return inventory[num];
             }
             num++;
         }
@@ -257,46 +257,46 @@ public class Player
     /// with type 5, then (param1, "*") and ("*", "*") only when nothing ran and alreadyFound is
     /// false.
     /// </summary>
-    public bool __207(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
+    public bool RunUserEvents(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
     {
         bool returnValue = false;
-        for (int i = 0; i < pao_userEventArray.Length; i++)
+        for (int i = 0; i < userEventArray.Length; i++)
         {
-            if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == param2)
+            if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == param2)
             {
                 returnValue = true;
-                pao_userEventArray[i].paoScript.__301();
+                userEventArray[i].paoScript.__301();
             }
         }
         if (twice && type == 5)
         {
-            for (int i = 0; i < pao_userEventArray.Length; i++)
+            for (int i = 0; i < userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param2 && pao_userEventArray[i].targetName == param1)
+                if (userEventArray[i].type == type && userEventArray[i].objectName == param2 && userEventArray[i].targetName == param1)
                 {
                     returnValue = true;
-                    pao_userEventArray[i].paoScript.__301();
+                    userEventArray[i].paoScript.__301();
                 }
             }
         }
         if (!returnValue && !alreadyFound)
         {
-            for (int i = 0; i < pao_userEventArray.Length; i++)
+            for (int i = 0; i < userEventArray.Length; i++)
             {
-                if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == param1 && pao_userEventArray[i].targetName == "*")
+                if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == "*")
                 {
                     returnValue = true;
-                    pao_userEventArray[i].paoScript.__301();
+                    userEventArray[i].paoScript.__301();
                 }
             }
             if (!returnValue)
             {
-                for (int i = 0; i < pao_userEventArray.Length; i++)
+                for (int i = 0; i < userEventArray.Length; i++)
                 {
-                    if (pao_userEventArray[i].type == type && pao_userEventArray[i].objectName == "*" && pao_userEventArray[i].targetName == "*")
+                    if (userEventArray[i].type == type && userEventArray[i].objectName == "*" && userEventArray[i].targetName == "*")
                     {
                         returnValue = true;
-                        pao_userEventArray[i].paoScript.__301();
+                        userEventArray[i].paoScript.__301();
                     }
                 }
             }
@@ -305,26 +305,26 @@ public class Player
     }
 
     /// <summary>
-    /// Items go into cells 1 to itemCellCount, and other players' _363 sprites go into cells from
+    /// Items go into cells 1 to itemCellCount, and other players' icon sprites go into cells from
     /// itemCellCount + 2 on.
     /// </summary>
-    public void paoShow()
+    public void Draw()
     {
         if (!G.gameReference.isInventoryItemBarVisible)
         {
             return;
         }
-        int num = _324;
+        int num = m_itemScroll;
         for (int i = 0; i < G.gameReference.itemCellCount; i++)
         {
-            if (num >= paoListPlayerSprites.Count)
+            if (num >= inventory.Count)
             {
                 break;
             }
-            Obj o = paoListPlayerSprites[num];
-            if (o != null && o._363 != null && o._363.spriteMaterial != null)
+            Obj o = inventory[num];
+            if (o != null && o.icon != null && o.icon.spriteMaterial != null)
             {
-                G.graphicDevice.DrawSprite(o._363.spriteMaterial, G.gameReference.inventoryCells[i + 1], 1f);
+                G.graphicDevice.DrawSprite(o.icon.spriteMaterial, G.gameReference.inventoryCells[i + 1], 1f);
             }
             num++;
         }
@@ -340,9 +340,9 @@ public class Player
             {
                 continue;
             }
-            if (player != null && player._363 != null && player._363.spriteMaterial != null)
+            if (player != null && player.icon != null && player.icon.spriteMaterial != null)
             {
-                G.graphicDevice.DrawSprite(player._363.spriteMaterial, G.gameReference.inventoryCells[num2], 1f);
+                G.graphicDevice.DrawSprite(player.icon.spriteMaterial, G.gameReference.inventoryCells[num2], 1f);
             }
             num2++;
         }

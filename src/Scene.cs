@@ -88,10 +88,10 @@ public class Scene {
 			this.m_farEffects[j] = this.m_farEffectsAtStart[j];
 		}
 		for (int k = 0; k < this.labelArray.Length; k++) {
-			this.labelArray[k].paoSubCaption();
+			this.labelArray[k].Reset();
 		}
 		for (int l = 0; l < this.doorArray.Length; l++) {
-			this.doorArray[l].paoSubCaption();
+			this.doorArray[l].Reset();
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
 			this.objArray[m].Reset();
@@ -111,10 +111,10 @@ public class Scene {
 			G.WriteString(stream, (this.m_farEffects[j] == null) ? string.Empty : this.m_farEffects[j].pao_identifier);
 		}
 		for (int k = 0; k < this.labelArray.Length; k++) {
-			G.WriteByteInt(stream, this.labelArray[k].paoCaption.m_sub);
+			G.WriteByteInt(stream, this.labelArray[k].caption.m_sub);
 		}
 		for (int l = 0; l < this.doorArray.Length; l++) {
-			G.WriteByteInt(stream, this.doorArray[l].paoCaption.m_sub);
+			G.WriteByteInt(stream, this.doorArray[l].caption.m_sub);
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
 			this.objArray[m].Save(stream);
@@ -141,10 +141,10 @@ public class Scene {
 			this.m_farEffects[j] = G.gameReference.FindEffect(asset.ReadDataString());
 		}
 		for (int k = 0; k < this.labelArray.Length; k++) {
-			this.labelArray[k].paoCaption.m_sub = asset.ReadDataByte();
+			this.labelArray[k].caption.m_sub = asset.ReadDataByte();
 		}
 		for (int l = 0; l < this.doorArray.Length; l++) {
-			this.doorArray[l].paoCaption.m_sub = asset.ReadDataByte();
+			this.doorArray[l].caption.m_sub = asset.ReadDataByte();
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
 			this.objArray[m].Load(asset);
@@ -194,7 +194,7 @@ public class Scene {
 		this.m_narrator.Read(asset);
 		for (int n = 0; n < this.objArray.Length; n++) {
 			if (this.objArray[n].m_visibility == -1) {
-				G.gameReference.SetObjectVisible(this.identifier, this.objArray[n].currentObject.pao_identifier, true);
+				G.gameReference.SetObjectVisible(this.identifier, this.objArray[n].currentObject.identifier, true);
 			}
 		}
 		for (int i2 = 0; i2 < this.goalArray.Length; i2++) {
@@ -254,7 +254,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.objArray.Length; i++) {
-			if (G.Compare(this.objArray[i].currentObject.pao_identifier, uid) == 0) {
+			if (G.Compare(this.objArray[i].currentObject.identifier, uid) == 0) {
 				return this.objArray[i];
 			}
 		}
@@ -316,13 +316,13 @@ public class Scene {
 			SceneObj sceneObj = this.m_drawOrder[i];
 			if (sceneObj.m_visibility == 1) {
 				if (excludePlayer && !(activePlayer == null)) {
-					if (sceneObj == activePlayer._395) {
+					if (sceneObj == activePlayer.m_sceneObj) {
 						continue;
 					}
 				}
-				bool notClickable = sceneObj.currentObject._361;
-				bool hasCaption = sceneObj.currentObject.paoCaption.paoText().Length != 0;
-				bool hasSubObjs = sceneObj.currentObject._367.Length != 0;
+				bool notClickable = sceneObj.currentObject.notClickable;
+				bool hasCaption = sceneObj.currentObject.caption.paoText().Length != 0;
+				bool hasSubObjs = sceneObj.currentObject.subObjects.Length != 0;
 				if (notClickable || !hasCaption) {
 					if (!hasSubObjs) {
 						continue;
@@ -337,18 +337,18 @@ public class Scene {
 					if (!sceneObj.m_rect.__225(xView, yView)) {
 						continue;
 					}
-					if (!sceneObj.currentObject._362) {
+					if (!sceneObj.currentObject.useHitBox) {
 						Frame frame = sceneObj.GetFrame();
-						if (frame == null || frame._384 == null) {
+						if (frame == null || frame.m_mask == null) {
 							continue;
 						}
 						int num = xView - sceneObj.m_rect.x;
 						int num2 = yView - sceneObj.m_rect.y;
 						num = (int)((float)num / (float)sceneObj.m_spriteSize);
 						num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
-						int num3 = num2 * frame._382.width + num;
-						if (num3 >= 0 && num3 / 8 < frame._384._390.Length) {
-							byte b = frame._384._390[num3 / 8];
+						int num3 = num2 * frame.m_destination.width + num;
+						if (num3 >= 0 && num3 / 8 < frame.m_mask.m_bits.Length) {
+							byte b = frame.m_mask.m_bits[num3 / 8];
 							if ((b & 1 << 7 - num3 % 8) == 0) {
 								continue;
 							}
@@ -361,7 +361,7 @@ public class Scene {
 		return null;
 	}
 	public SubObj FindSubObjAt(SceneObj sceneObj, int xView, int yView) {
-		if (sceneObj == null || sceneObj.currentObject._367.Length == 0) {
+		if (sceneObj == null || sceneObj.currentObject.subObjects.Length == 0) {
 			return null;
 		}
 		Frame frame = sceneObj.GetFrame();
@@ -372,9 +372,9 @@ public class Scene {
 		int num2 = yView - sceneObj.m_rect.y;
 		num = (int)((float)num / (float)sceneObj.m_spriteSize);
 		num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
-		for (int i = 0; i < sceneObj.currentObject._367.Length; i++) {
-			if (num >= frame._387[i].x && num2 >= frame._387[i].y && num < frame._387[i].__222() && num2 < frame._387[i].Bottom()) {
-				return sceneObj.currentObject._367[i];
+		for (int i = 0; i < sceneObj.currentObject.subObjects.Length; i++) {
+			if (num >= frame.m_subObjRects[i].x && num2 >= frame.m_subObjRects[i].y && num < frame.m_subObjRects[i].__222() && num2 < frame.m_subObjRects[i].Bottom()) {
+				return sceneObj.currentObject.subObjects[i];
 			}
 		}
 		return null;
@@ -387,7 +387,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.labelArray.Length; i++) {
-			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.__225(xView, yView) && this.labelArray[i].paoCaption.paoText() != string.Empty) {
+			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.__225(xView, yView) && this.labelArray[i].caption.paoText() != string.Empty) {
 				return this.labelArray[i];
 			}
 		}
@@ -401,7 +401,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.doorArray.Length; i++) {
-			if (this.doorArray[i].rectangle.__225(xView, yView) && this.doorArray[i].paoCaption.paoText() != string.Empty) {
+			if (this.doorArray[i].rectangle.__225(xView, yView) && this.doorArray[i].caption.paoText() != string.Empty) {
 				return this.doorArray[i];
 			}
 		}
@@ -491,8 +491,8 @@ public class Scene {
 	}
 	public void ScrollToPlayer() {
 		Player activePlayer = G.gameReference.getActivePlayer();
-		if (activePlayer != null && activePlayer._395 != null && activePlayer.m_pao_sceneScrolling) {
-			int num = this.GetCenteredScrollX(activePlayer._395.GetX());
+		if (activePlayer != null && activePlayer.m_sceneObj != null && activePlayer.m_sceneScrolling) {
+			int num = this.GetCenteredScrollX(activePlayer.m_sceneObj.GetX());
 			if (num == this.m_scrollX) {
 				this.m_scrollMode = 0;
 				return;
@@ -564,10 +564,10 @@ public class Scene {
 		this.RunUserEvents(3, label.name, string.Empty, false, false, null);
 	}
 	public void RunUseLabelEvent(Obj obj, SceneLabel label) {
-		if (!this.RunUserEvents(6, obj.pao_identifier, label.name, false, false, null)) {
+		if (!this.RunUserEvents(6, obj.identifier, label.name, false, false, null)) {
 			Player activePlayer = G.gameReference.getActivePlayer();
 			if (activePlayer != null) {
-				activePlayer.__207(6, obj.pao_identifier, "*", false, false);
+				activePlayer.RunUserEvents(6, obj.identifier, "*", false, false);
 			}
 		}
 	}
@@ -575,7 +575,7 @@ public class Scene {
 		this.RunUserEvents(4, door.name, string.Empty, false, false, null);
 	}
 	public void RunPostEvent(Obj obj, string name) {
-		this.RunUserEvents(10, obj.pao_identifier, name, false, false, null);
+		this.RunUserEvents(10, obj.identifier, name, false, false, null);
 	}
 	public bool RunUserEvents(int type, string param1, string param2, bool alreadyFound = false, bool twice = false, Variable result = null) {
 		if (result != null) {
@@ -658,11 +658,11 @@ public class Scene {
 	}
 	public void UpdateZoom() {
 		Player activePlayer = G.gameReference.getActivePlayer();
-		if (activePlayer == null || activePlayer._395 == null) {
+		if (activePlayer == null || activePlayer.m_sceneObj == null) {
 			return;
 		}
-		float num = activePlayer._395.GetZoom(activePlayer._395.GetY());
-		if (this.m_targetZoom != 0f && activePlayer.m_pao_smooth) {
+		float num = activePlayer.m_sceneObj.GetZoom(activePlayer.m_sceneObj.GetY());
+		if (this.m_targetZoom != 0f && activePlayer.m_smooth) {
 			float num2 = 0.05f;
 			float num3 = num2 * G.gameReference.deltaTime;
 			this.m_targetZoom = num;
@@ -704,21 +704,21 @@ public class Scene {
 			return;
 		}
 		Player activePlayer = G.gameReference.getActivePlayer();
-		if (activePlayer == null || activePlayer._395 == null || !activePlayer.m_pao_sceneScrolling) {
+		if (activePlayer == null || activePlayer.m_sceneObj == null || !activePlayer.m_sceneScrolling) {
 			return;
 		}
 		int num = this.m_scrollMode;
 		if (num != -1) {
 			if (num == 0) {
-				if (activePlayer.m_pao_smooth) {
-					float num2 = Mathf.Abs(Mathf.Sin(activePlayer._395.m_walkAngle));
-					float num3 = Mathf.Abs(Mathf.Cos(activePlayer._395.m_walkAngle));
+				if (activePlayer.m_smooth) {
+					float num2 = Mathf.Abs(Mathf.Sin(activePlayer.m_sceneObj.m_walkAngle));
+					float num3 = Mathf.Abs(Mathf.Cos(activePlayer.m_sceneObj.m_walkAngle));
 					float num4 = num2 + num3;
 					float num5 = num2 / num4;
 					float num6 = num3 / num4;
-					float num7 = (activePlayer._395.m_speedX * num5 + activePlayer._395.m_speedY * num6) * activePlayer._395.m_spriteSize;
+					float num7 = (activePlayer.m_sceneObj.m_speedX * num5 + activePlayer.m_sceneObj.m_speedY * num6) * activePlayer.m_sceneObj.m_spriteSize;
 					num7 *= 0.7f;
-					int num8 = this.GetCenteredScrollX(activePlayer._395.GetX());
+					int num8 = this.GetCenteredScrollX(activePlayer.m_sceneObj.GetX());
 					if (this.m_scrollX < num8) {
 						this.m_scrollX += (int)(num7 * G.gameReference.deltaTime);
 						if (this.m_scrollX > num8) {
@@ -731,7 +731,7 @@ public class Scene {
 						}
 					}
 				} else {
-					this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.GetX());
+					this.m_scrollX = this.GetCenteredScrollX(activePlayer.m_sceneObj.GetX());
 				}
 			} else if (num == 1) {
 				this.m_scrollProgress += G.gameReference.deltaTime * 1f;
@@ -752,7 +752,7 @@ public class Scene {
 			}
 		} else {
 			this.m_scrollMode = 0;
-			this.m_scrollX = this.GetCenteredScrollX(activePlayer._395.GetX());
+			this.m_scrollX = this.GetCenteredScrollX(activePlayer.m_sceneObj.GetX());
 		}
 	}
 	public void Update() {
@@ -789,10 +789,10 @@ public class Scene {
 			list = null;
 		}
 		for (int k = 0; k < this.labelArray.Length; k++) {
-			this.labelArray[k].paoCreate();
+			this.labelArray[k].Update();
 		}
 		for (int l = 0; l < this.doorArray.Length; l++) {
-			this.doorArray[l].paoCreate();
+			this.doorArray[l].Update();
 		}
 		for (int m = 0; m < this.objArray.Length; m++) {
 			this.objArray[m].Update();
@@ -903,7 +903,7 @@ public class Scene {
 	}
 	public void DrawTexts() {
 		for (int i = 0; i < this.labelArray.Length; i++) {
-			this.labelArray[i].paoShow();
+			this.labelArray[i].Draw();
 		}
 		for (int j = 0; j < this.m_drawOrder.Length; j++) {
 			this.m_drawOrder[j].DrawText();

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class SceneLabel
 {
-    public Scene paoScene;
+    public Scene scene;
     public string name;
     public int x;
     public int y;
     public int width;
     public int height;
-    public Term paoCaption;
+    public Term caption;
     public bool showTitle;
     public bool forward;
     public Rectangle rectangle;
@@ -17,30 +17,30 @@ public class SceneLabel
     {
     }
 
-    public void paoSubCaption()
+    public void Reset()
     {
-        paoCaption.m_sub = 0;
+        caption.m_sub = 0;
     }
 
-    public void paoCreate()
+    public void Update()
     {
         rectangle.x = x;
         rectangle.y = y;
         rectangle.width = width;
         rectangle.height = height;
-        paoScene.DocToView(ref rectangle);
+        scene.DocToView(ref rectangle);
     }
 
-    public void paoShow()
+    public void Draw()
     {
         if (!showTitle)
         {
             return;
         }
-        G.gameReference.GetFont().paoFormatText(paoCaption.paoText(), rectangle.x, rectangle.y, Color.white, 1f);
+        G.gameReference.GetFont().paoFormatText(caption.paoText(), rectangle.x, rectangle.y, Color.white, 1f);
     }
 
-    public int paoCentreX()
+    public int CentreX()
     {
         return x + width / 2;
     }

@@ -156,7 +156,7 @@ public class SceneObj
 		G.WriteString(stream, this.m_animDialog);
 		G.WriteTwoBytes(stream, this.m_animSentence);
 		G.WriteByteInt(stream, this.m_direction);
-		G.WriteString(stream, (this.m_leader != null && this.m_leader.currentObject != null) ? this.m_leader.currentObject.pao_identifier : string.Empty);
+		G.WriteString(stream, (this.m_leader != null && this.m_leader.currentObject != null) ? this.m_leader.currentObject.identifier : string.Empty);
 		G.WriteTwoBytes(stream, this.m_followOffsetX);
 		G.WriteTwoBytes(stream, this.m_followOffsetY);
 		if (G.gameReference.GetCurrentScene() == this.m_scene)
@@ -210,11 +210,11 @@ public class SceneObj
 		this.m_lastTrailTime = 0f;
 		this.m_trailFrames.Clear();
 		this.m_trailRects.Clear();
-		if (this.currentObject._370 && this.m_visibility != 0)
+		if (this.currentObject.isDisabled && this.m_visibility != 0)
 		{
 			this.m_visibility = 0;
 		}
-		this.currentObject.paoRead(asset, this.m_scene);
+		this.currentObject.Read(asset, this.m_scene);
 		if (this.m_hasSavedPosition)
 		{
 			this.m_hasSavedPosition = false;
@@ -280,7 +280,7 @@ public class SceneObj
 			}
 		}
 		this.m_walkState = 0;
-		this.currentObject.paoDestroySprite(this.m_scene, nextScene);
+		this.currentObject.Unload(this.m_scene, nextScene);
 		this.m_message = null;
 		this.m_leaderCellX = -1;
 		this.m_leaderCellY = -1;
@@ -308,17 +308,17 @@ public class SceneObj
 	
 	public void PlayAnim(string name)
 	{
-		this.PlayAnim(this.currentObject.__206(name));
+		this.PlayAnim(this.currentObject.FindAnim(name));
 	}
 	
 	public void PlayAnim(Anim anim)
 	{
 		bool sameAnim = this.m_anim == anim;
-		if (this.m_anim != null && this.m_anim._365 != null && !sameAnim)
+		if (this.m_anim != null && this.m_anim.sprites != null && !sameAnim)
 		{
-			for (int i = 0; i < this.m_anim._365.Count; i++)
+			for (int i = 0; i < this.m_anim.sprites.Count; i++)
 			{
-				this.m_anim._365[i].Unload();
+				this.m_anim.sprites[i].Unload();
 			}
 		}
 		G.gameReference.isInputBlocked = false;
@@ -339,15 +339,15 @@ public class SceneObj
 		}
 		else
 		{
-			bool needsReload = this.m_anim._365 != null && this.m_anim._365.Count > 0 && this.m_anim._365[0].spriteMaterial == null;
-			if (this.m_anim._365 != null && (!sameAnim || needsReload))
+			bool needsReload = this.m_anim.sprites != null && this.m_anim.sprites.Count > 0 && this.m_anim.sprites[0].spriteMaterial == null;
+			if (this.m_anim.sprites != null && (!sameAnim || needsReload))
 			{
 				Asset asset = G.LoadAsset(G.graphicPath);
 				if (asset != null)
 				{
-					for (int j = 0; j < this.m_anim._365.Count; j++)
+					for (int j = 0; j < this.m_anim.sprites.Count; j++)
 					{
-						this.m_anim._365[j].Read(asset);
+						this.m_anim.sprites[j].Read(asset);
 					}
 				}
 			}
@@ -366,13 +366,13 @@ public class SceneObj
 		{
 			return;
 		}
-		if (this.m_anim.__208(dir))
+		if (this.m_anim.HasDirection(dir))
 		{
 			this.m_direction = dir;
 		}
-		else if (!this.m_anim.__208(this.m_direction))
+		else if (!this.m_anim.HasDirection(this.m_direction))
 		{
-			this.m_direction = this.m_anim._379.m_id;
+			this.m_direction = this.m_anim.defaultDirection.m_id;
 		}
 		this.m_frameIndex = 0;
 		this.m_frameTimer = 0f;
@@ -393,7 +393,7 @@ public class SceneObj
 		{
 			return null;
 		}
-		return this.m_anim._378[this.m_direction];
+		return this.m_anim.directions[this.m_direction];
 	}
 	
 	public void Face(SceneObj sceneObj)
@@ -411,7 +411,7 @@ public class SceneObj
 		{
 			return;
 		}
-		this.SetDirection((this.GetX() <= sceneLabel.paoCentreX()) ? 1 : 0);
+		this.SetDirection((this.GetX() <= sceneLabel.CentreX()) ? 1 : 0);
 	}
 	
 	public Frame GetFrame()
@@ -420,15 +420,15 @@ public class SceneObj
 		{
 			return null;
 		}
-		if (this.m_direction == -1 || this.m_direction >= this.m_anim._378.Length)
+		if (this.m_direction == -1 || this.m_direction >= this.m_anim.directions.Length)
 		{
 			return null;
 		}
-		if (this.m_frameIndex >= this.m_anim._378[this.m_direction].__212())
+		if (this.m_frameIndex >= this.m_anim.directions[this.m_direction].GetFrameCount())
 		{
 			return null;
 		}
-		return this.m_anim._378[this.m_direction]._380[this.m_frameIndex];
+		return this.m_anim.directions[this.m_direction].m_frames[this.m_frameIndex];
 	}
 	
 	public SceneCell GetCellAt(int x, int y)
@@ -513,7 +513,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].objectId, obj.pao_identifier) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].objectId, obj.identifier) == 0)
 			{
 				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
@@ -561,7 +561,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useCursorId, cursor.pao_identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useTargetId, obj.pao_identifier) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useCursorId, cursor.identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useTargetId, obj.identifier) == 0)
 			{
 				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
@@ -577,7 +577,7 @@ public class SceneObj
 		}
 		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelCursorId, cursor.pao_identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelName, label.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelCursorId, cursor.identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelName, label.name) == 0)
 			{
 				return this.m_sheets[this.m_sheetIndex]._553[i];
 			}
@@ -715,8 +715,8 @@ public class SceneObj
 			if (!isWalking)
 			{
 				turnFirst = true;
-				Anim anim = this.currentObject.__206(this.m_walkAnimName);
-				if (anim == null || anim.pao_length == 0)
+				Anim anim = this.currentObject.FindAnim(this.m_walkAnimName);
+				if (anim == null || anim.frameCount == 0)
 				{
 					this.m_hasWalkAnim = false;
 					this.PlayAnim(this.m_stopAnimName);
@@ -739,20 +739,20 @@ public class SceneObj
 				turnFirst = false;
 				this.Stop();
 			}
-			if (turnFirst && this.currentObject._356)
+			if (turnFirst && this.currentObject.turnOnTheSpot)
 			{
 				AnimDir animDir = this.GetAnimDir();
-				Anim stopAnim = this.currentObject.__206(this.m_stopAnimName);
-				if (animDir != null && stopAnim != null && stopAnim.pao_length > 0)
+				Anim stopAnim = this.currentObject.FindAnim(this.m_stopAnimName);
+				if (animDir != null && stopAnim != null && stopAnim.frameCount > 0)
 				{
 					int id = animDir.m_id;
 					int targetDir = G.AngleToDir(this.m_walkAngle);
-					if (targetDir == -1 || !stopAnim.__208(targetDir))
+					if (targetDir == -1 || !stopAnim.HasDirection(targetDir))
 					{
 						targetDir = G.AngleToFallbackDir(this.m_walkAngle, id);
 					}
-					List<AnimDir> reverseAnimDirs = stopAnim.__210(id, targetDir);
-					List<AnimDir> animDirs = stopAnim.__211(id, targetDir);
+					List<AnimDir> reverseAnimDirs = stopAnim.GetTurnDirectionsReverse(id, targetDir);
+					List<AnimDir> animDirs = stopAnim.GetTurnDirections(id, targetDir);
 					if (reverseAnimDirs.Count != 0 && animDirs.Count != 0)
 					{
 						List<AnimDir> chosenDirs = animDirs;
@@ -1114,21 +1114,21 @@ public class SceneObj
 			Anim anim = null;
 			if (sentence.m_note != string.Empty)
 			{
-				anim = this.currentObject.__206(sentence.m_note);
-				if (anim != null && anim.pao_length > 0 && anim._373 != -1 && anim._376 != -1)
+				anim = this.currentObject.FindAnim(sentence.m_note);
+				if (anim != null && anim.frameCount > 0 && anim.loopCount != -1 && anim.innerLoopCount != -1)
 				{
 					this.m_waitForTalkAnim = true;
 				}
 			}
-			if (anim == null || anim.pao_length == 0)
+			if (anim == null || anim.frameCount == 0)
 			{
-				anim = this.currentObject.__206(this.m_talkAnimName);
+				anim = this.currentObject.FindAnim(this.m_talkAnimName);
 			}
 			else
 			{
 				this.m_keepTalkAnim = sentence.m_flagC;
 			}
-			if (anim == null || anim.pao_length == 0)
+			if (anim == null || anim.frameCount == 0)
 			{
 				if (this.GetAnim() == null || this.GetAnim().name != this.m_stopAnimName)
 				{
@@ -1240,7 +1240,7 @@ public class SceneObj
 			if (this.m_turnIndex != -1)
 			{
 				this.m_turnTimer += G.gameReference.deltaTime;
-				if (this.m_turnTimer >= this.currentObject._357)
+				if (this.m_turnTimer >= this.currentObject.turnStepTime)
 				{
 					this.m_turnTimer = 0f;
 					this.m_turnIndex++;
@@ -1289,7 +1289,7 @@ public class SceneObj
 		}
 		bool nextFrame = false;
 		this.m_frameTimer += G.gameReference.deltaTime;
-		if (this.m_frameTimer >= 1f / anim._18)
+		if (this.m_frameTimer >= 1f / anim.fps)
 		{
 			this.m_frameTimer = 0f;
 			nextFrame = true;
@@ -1298,7 +1298,7 @@ public class SceneObj
 		bool finished = false;
 		if (nextFrame)
 		{
-			if (anim._377 != PROFILE.NONE)
+			if (anim.profile != PROFILE.NONE)
 			{
 				this.NextTalkFrame();
 			}
@@ -1309,19 +1309,19 @@ public class SceneObj
 				Goal animGoal = this.m_animGoal;
 				string animDialog = this.m_animDialog;
 				int animSentence = this.m_animSentence;
-				int loopEnd = (anim._375 == -1) ? (animDir.__212() - 1) : anim._375;
+				int loopEnd = (anim.innerLoopEnd == -1) ? (animDir.GetFrameCount() - 1) : anim.innerLoopEnd;
 				if (this.m_frameIndex > loopEnd && this.m_innerLoopCount != -1)
 				{
-					if (anim._376 == -1)
+					if (anim.innerLoopCount == -1)
 					{
-						this.m_frameIndex = anim._374;
+						this.m_frameIndex = anim.innerLoopStart;
 					}
-					else if (anim._376 > 0)
+					else if (anim.innerLoopCount > 0)
 					{
 						this.m_innerLoopCount++;
-						if (this.m_innerLoopCount <= anim._376)
+						if (this.m_innerLoopCount <= anim.innerLoopCount)
 						{
-							this.m_frameIndex = anim._374;
+							this.m_frameIndex = anim.innerLoopStart;
 						}
 						else
 						{
@@ -1333,17 +1333,17 @@ public class SceneObj
 						this.m_innerLoopCount = -1;
 					}
 				}
-				if (this.m_frameIndex >= animDir.__212())
+				if (this.m_frameIndex >= animDir.GetFrameCount())
 				{
-					if (anim._373 == -1)
+					if (anim.loopCount == -1)
 					{
 						this.m_frameIndex = 0;
 						this.m_innerLoopCount = 0;
 					}
-					else if (anim._373 > 0)
+					else if (anim.loopCount > 0)
 					{
 						this.m_loopCount++;
-						if (this.m_loopCount <= anim._373)
+						if (this.m_loopCount <= anim.loopCount)
 						{
 							this.m_frameIndex = 0;
 							this.m_innerLoopCount = 0;
@@ -1389,20 +1389,20 @@ public class SceneObj
 			switch (this.m_message._344)
 			{
 			case -2:
-				if (this.m_message._44._372 == -1)
+				if (this.m_message._44.triggerFrame == -1)
 				{
-					if (shownFrame >= animDir.__212() && finished)
+					if (shownFrame >= animDir.GetFrameCount() && finished)
 					{
 						triggerReached = true;
 					}
 				}
-				else if (shownFrame >= this.m_message._44._372)
+				else if (shownFrame >= this.m_message._44.triggerFrame)
 				{
 					triggerReached = true;
 				}
 				break;
 			case -1:
-				if (shownFrame >= animDir.__212() && finished)
+				if (shownFrame >= animDir.GetFrameCount() && finished)
 				{
 					triggerReached = true;
 				}
@@ -1470,7 +1470,7 @@ public class SceneObj
 				}
 			}
 		}
-		if (this.currentObject._353 && (float)G.gameReference.elapsedTime - this.m_lastTrailTime > (float)this.currentObject._354)
+		if (this.currentObject.hasTrail && (float)G.gameReference.elapsedTime - this.m_lastTrailTime > (float)this.currentObject.trailPeriod)
 		{
 			Frame frame = this.GetFrame();
 			if (frame != null)
@@ -1479,10 +1479,10 @@ public class SceneObj
 				Rectangle item = this.m_drawRect;
 				item.x += this.m_scene.m_scrollX * 10;
 				this.m_trailRects.Insert(0, item);
-				if (this.m_trailFrames.Count > this.currentObject._355)
+				if (this.m_trailFrames.Count > this.currentObject.trailLength)
 				{
-					this.m_trailFrames.RemoveRange(this.currentObject._355, this.m_trailFrames.Count - this.currentObject._355);
-					this.m_trailRects.RemoveRange(this.currentObject._355, this.m_trailRects.Count - this.currentObject._355);
+					this.m_trailFrames.RemoveRange(this.currentObject.trailLength, this.m_trailFrames.Count - this.currentObject.trailLength);
+					this.m_trailRects.RemoveRange(this.currentObject.trailLength, this.m_trailRects.Count - this.currentObject.trailLength);
 				}
 				this.m_lastTrailTime = (float)G.gameReference.elapsedTime;
 			}
@@ -1544,11 +1544,11 @@ public class SceneObj
 		else if (moveAngle != -1f)
 		{
 			int newDir = G.AngleToDir(moveAngle);
-			if (newDir != this.m_direction && this.m_anim != null && !this.m_anim.__208(newDir))
+			if (newDir != this.m_direction && this.m_anim != null && !this.m_anim.HasDirection(newDir))
 			{
 				newDir = G.AngleToFallbackDir(moveAngle, this.m_direction);
 			}
-			if (newDir != this.m_direction && this.m_anim.__208(newDir))
+			if (newDir != this.m_direction && this.m_anim.HasDirection(newDir))
 			{
 				SceneCell sceneCell = this.GetCellAt(this.GetX(), this.GetY());
 				if (sceneCell == null || sceneCell.allowedDirs[newDir])
@@ -1621,7 +1621,7 @@ public class SceneObj
 				spotPath._7++;
 				if (target.name != "SPOT")
 				{
-					this.m_scene.RunUserEvents(9, this.currentObject.pao_identifier, target.name, false, false, null);
+					this.m_scene.RunUserEvents(9, this.currentObject.identifier, target.name, false, false, null);
 					if (spotPath._551)
 					{
 						break;
@@ -1655,13 +1655,13 @@ public class SceneObj
 		}
 		if (previousZone != string.Empty)
 		{
-			scene.RunUserEvents(8, this.currentObject.pao_identifier, previousZone, false, false, null);
+			scene.RunUserEvents(8, this.currentObject.identifier, previousZone, false, false, null);
 		}
 		bool blocked = false;
 		if (this.m_zone != string.Empty)
 		{
 			Variable variable = new Variable();
-			scene.RunUserEvents(7, this.currentObject.pao_identifier, this.m_zone, false, false, variable);
+			scene.RunUserEvents(7, this.currentObject.identifier, this.m_zone, false, false, variable);
 			if (variable.value != "0")
 			{
 				blocked = true;
@@ -1686,7 +1686,7 @@ public class SceneObj
 		}
 		else
 		{
-			rectangle = frame._382;
+			rectangle = frame.m_destination;
 			rectangle2 = rectangle;
 		}
 		int posY = this.GetY();
@@ -1694,12 +1694,12 @@ public class SceneObj
 		int screenX = this.m_scene.DocToViewX(this.GetX());
 		int screenY = this.m_scene.DocToViewY(posY);
 		this.m_spriteSize = this.GetScale(this.m_depthY);
-		this.m_rect.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.currentObject._347) * this.m_spriteSize));
-		this.m_rect.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.currentObject._348) * this.m_spriteSize));
+		this.m_rect.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.currentObject.hotspotX) * this.m_spriteSize));
+		this.m_rect.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.currentObject.hotspotY) * this.m_spriteSize));
 		this.m_rect.width = (int)Mathf.Round((float)((float)rectangle.width * this.m_spriteSize));
 		this.m_rect.height = (int)Mathf.Round((float)((float)rectangle.height * this.m_spriteSize));
-		this.m_drawRect.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.currentObject._347) * this.m_spriteSize * 10f));
-		this.m_drawRect.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.currentObject._348) * this.m_spriteSize * 10f));
+		this.m_drawRect.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.currentObject.hotspotX) * this.m_spriteSize * 10f));
+		this.m_drawRect.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.currentObject.hotspotY) * this.m_spriteSize * 10f));
 		this.m_drawRect.width = (int)((float)rectangle2.width * this.m_spriteSize * 10f);
 		this.m_drawRect.height = (int)((float)rectangle2.height * this.m_spriteSize * 10f);
 	}
@@ -1707,7 +1707,7 @@ public class SceneObj
 	public void NextTalkFrame()
 	{
 		AnimDir animDir = this.GetAnimDir();
-		if (animDir == null || animDir.__212() == 0)
+		if (animDir == null || animDir.GetFrameCount() == 0)
 		{
 			return;
 		}
@@ -1715,11 +1715,11 @@ public class SceneObj
 		int nextFrame = this.m_talkFrames[this.m_talkFrameIndex];
 		if (nextFrame != -1)
 		{
-			this.m_frameIndex = ((nextFrame >= animDir.__212()) ? 0 : nextFrame);
+			this.m_frameIndex = ((nextFrame >= animDir.GetFrameCount()) ? 0 : nextFrame);
 			return;
 		}
 		int count = 0;
-		switch (this.m_anim._377)
+		switch (this.m_anim.profile)
 		{
 		case PROFILE.MODEST:
 		case PROFILE.CALM:
@@ -1737,7 +1737,7 @@ public class SceneObj
 			count = G.RandomInt(1, 3);
 			break;
 		}
-		int segment = animDir.__212() / 3;
+		int segment = animDir.GetFrameCount() / 3;
 		if (segment == 0)
 		{
 			this.m_talkFrameIndex = -1;
@@ -1747,7 +1747,7 @@ public class SceneObj
 		int segmentIndex = 0;
 		if (currentSegment == 0)
 		{
-			switch (this.m_anim._377)
+			switch (this.m_anim.profile)
 			{
 			case PROFILE.NEUTRAL:
 			case PROFILE.HYSTERIC:
@@ -1775,7 +1775,7 @@ public class SceneObj
 			{
 				i--;
 			}
-			else if (this.m_anim._377 == PROFILE.NEUTRAL && segment > 1 && i > 0 && this.m_talkFrames[i - 1] % segment == frame % segment)
+			else if (this.m_anim.profile == PROFILE.NEUTRAL && segment > 1 && i > 0 && this.m_talkFrames[i - 1] % segment == frame % segment)
 			{
 				i--;
 			}
@@ -1789,15 +1789,15 @@ public class SceneObj
 	
 	public void Draw()
 	{
-		if (this.m_visibility != 1 || this.currentObject._358)
+		if (this.m_visibility != 1 || this.currentObject.neverDrawn)
 		{
 			return;
 		}
-		if (this.currentObject._353)
+		if (this.currentObject.hasTrail)
 		{
 			for (int i = 0; i < this.m_trailFrames.Count; i++)
 			{
-				float alpha = 1f - (float)(i + 1) / (float)this.currentObject._355;
+				float alpha = 1f - (float)(i + 1) / (float)this.currentObject.trailLength;
 				Frame frame = this.m_trailFrames[i];
 				if (frame != null && frame.m_sprite != null)
 				{
@@ -1952,7 +1952,7 @@ public class SceneObj
 		}
 		else
 		{
-			G.gameReference.GetFont().paoFormatText(this.currentObject.pao_speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.GetFont().paoFormatText(this.currentObject.speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 	}
 }

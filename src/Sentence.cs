@@ -206,7 +206,7 @@ public class Sentence
                 return null;
             }
 
-            return p._395;
+            return p.m_sceneObj;
         }
         
         if (m_speaker == "VOICE-OVER")

@@ -1,11 +1,11 @@
 /// <summary>
-/// Named part of an Obj with its own caption, found by name through Obj.__205.
+/// Named part of an Obj with its own caption, found by name through Obj.FindSubObj.
 /// </summary>
 public class SubObj
 {
-    public Obj pao_currentObject;
+    public Obj owner;
 
     public string name;
 
-    public Term paoCaption;
+    public Term caption;
 }

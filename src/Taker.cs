@@ -1,5 +1,5 @@
 public class Taker {
-    public Obj pao_currentObject;
+    public Obj currentObject;
     public float progress;
     public int x;
     public int y;

@@ -34,7 +34,7 @@ public class Term {
             if (obj == null) {
                 num = num3 + 1;
             } else {
-                string text2 = obj.paoCaption.paoText();
+                string text2 = obj.caption.paoText();
                 text = text.Substring(0, num) + text2 + text.Substring(num3 + 1);
                 num += text2.Length;
             }

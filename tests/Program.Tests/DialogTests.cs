@@ -87,7 +87,7 @@ namespace Program.Tests
             Assert.Equal(new[] { "Hello, owl.", "Have you seen anything?", "Bye." }, Choices());
 
             // Sent off while he speaks, without a walk animation: he glides in his stop animation.
-            SceneObj hero = m_game.getActivePlayer()._395;
+            SceneObj hero = m_game.getActivePlayer().m_sceneObj;
             hero.m_walkAnimName = "GLIDE";
             Choose("Have you seen anything?");
             Assert.Equal(new[] { "Have you seen anything?" }, Page(hero));
@@ -118,7 +118,7 @@ namespace Program.Tests
             Assert.Equal(drawnWithText - 2, Graphics.drawMeshNowCount - before);
 
             Choose("Have you seen anything?");
-            SceneObj hero = m_game.getActivePlayer()._395;
+            SceneObj hero = m_game.getActivePlayer().m_sceneObj;
             Assert.True(hero.IsTalking());
             Frames(16);
             Assert.False(hero.IsTalking());
@@ -131,9 +131,9 @@ namespace Program.Tests
         public void DialogRules()
         {
             // The owl talks with the neutral profile and one frame in each third of its talk.
-            Anim talk = m_game.FindObject("owl").__206("TALK");
-            talk._377 = PROFILE.NEUTRAL;
-            talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..3];
+            Anim talk = m_game.FindObject("owl").FindAnim("TALK");
+            talk.profile = PROFILE.NEUTRAL;
+            talk.directions[AnimDir.FRONT].m_frames = talk.directions[AnimDir.FRONT].m_frames[..3];
             // The greeting plays the owl's once-only HOOT: its pages then move on by themselves.
             Line(8).m_note = "HOOT";
             StartAndTalk();
@@ -156,7 +156,7 @@ namespace Program.Tests
 
             // A required choice: neither a right click nor the bar cell leaves. The talk has two
             // frames now, too few for thirds.
-            talk._378[AnimDir.FRONT]._380 = talk._378[AnimDir.FRONT]._380[..2];
+            talk.directions[AnimDir.FRONT].m_frames = talk.directions[AnimDir.FRONT].m_frames[..2];
             m_game.dialogArray[0].paoSubCaption();
             Line(2).m_flagE = true;
             Talk();

@@ -159,9 +159,9 @@ namespace Program.Tests
             Frames(150);
             Click(500, 960);
             Frames(120);
-            SceneObj hero = m_game.getActivePlayer()._395;
+            SceneObj hero = m_game.getActivePlayer().m_sceneObj;
             int x = hero.m_x1K, y = hero.m_y1K;
-            Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
+            Assert.Equal("key", m_game.getActivePlayer().inventory[0].identifier);
             OpenMenuInGame();
             ClickRow(3);
             ClickRow(1);
@@ -169,14 +169,14 @@ namespace Program.Tests
 
             OpenMenuInGame();
             NewGameFromTheFirstChapter();
-            Assert.Empty(m_game.getActivePlayer().paoListPlayerSprites);
+            Assert.Empty(m_game.getActivePlayer().inventory);
             OpenMenuInGame();
             ClickRow(2);
             ClickRow(1);
             Assert.False(Menu.paoIsValid());
-            hero = m_game.getActivePlayer()._395;
+            hero = m_game.getActivePlayer().m_sceneObj;
             Assert.Equal("room", m_game.GetCurrentScene().identifier);
-            Assert.Equal("key", m_game.getActivePlayer().paoListPlayerSprites[0].pao_identifier);
+            Assert.Equal("key", m_game.getActivePlayer().inventory[0].identifier);
             Assert.Equal(x / 1000, hero.m_x1K / 1000);
             Assert.Equal(y / 1000, hero.m_y1K / 1000);
         }

@@ -29,7 +29,7 @@ namespace Program.Tests
             NewGame();
             Assert.True(Find(1).m_finished && Find(2).m_finished);
             Assert.Equal("room", m_game.GetCurrentScene().identifier);
-            Assert.NotNull(m_game.getActivePlayer()._395);
+            Assert.NotNull(m_game.getActivePlayer().m_sceneObj);
             Assert.True(Find(3).m_started);
             Assert.False(Find(3).m_done);
 

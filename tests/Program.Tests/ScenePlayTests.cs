@@ -27,7 +27,7 @@ namespace Program.Tests
             Click(cell.x + cell.width / 2, cell.y + cell.height / 2);
         }
 
-        SceneObj Hero { get { return m_game.getActivePlayer()._395; } }
+        SceneObj Hero { get { return m_game.getActivePlayer().m_sceneObj; } }
 
         // Frames until the active player stops walking; returns the cells it stood in.
         List<(int, int)> Walk(HashSet<int> dirs = null)
@@ -106,18 +106,18 @@ namespace Program.Tests
             Player hero = m_game.getActivePlayer();
             Click(900, 930);
             Walk();
-            Assert.Equal(new[] { "key" }, hero.paoListPlayerSprites.ConvertAll(o => o.pao_identifier));
+            Assert.Equal(new[] { "key" }, hero.inventory.ConvertAll(o => o.identifier));
             Assert.Equal(0, m_game.FindSceneObject("", "key").m_visibility);
 
             Click(1830, 80);
             Assert.True(m_game.isInventoryItemBarVisible);
             ClickCell(1);
-            Assert.Equal("key", m_game.heldObject.pao_identifier);
+            Assert.Equal("key", m_game.heldObject.identifier);
             Click(1200, 800);
             Assert.Null(m_game.heldObject);
             Walk();
-            Assert.Empty(hero.paoListPlayerSprites);
-            Assert.Equal(1, m_game.FindObject("chest").paoCaption.m_sub);
+            Assert.Empty(hero.inventory);
+            Assert.Equal(1, m_game.FindObject("chest").caption.m_sub);
             Assert.Null(Var("hint"));
 
             Scene room = m_game.GetCurrentScene();
@@ -153,19 +153,19 @@ namespace Program.Tests
 
             for (int i = 0; i <= m_game.itemCellCount; i++)
             {
-                hero.__215(new Obj { pao_identifier = "item" + i });
+                hero.AddItem(new Obj { identifier = "item" + i });
             }
             ClickCell(m_game.itemCellCount + 1);
             ClickCell(m_game.itemCellCount + 1);
-            Assert.Equal(1, hero._324);
+            Assert.Equal(1, hero.m_itemScroll);
             ClickCell(0);
-            Assert.Equal(0, hero._324);
+            Assert.Equal(0, hero.m_itemScroll);
 
             Scene room = m_game.GetCurrentScene();
             room.userEventArray = With(room.userEventArray, UserEvent.SWITCH, "owl", "", "setVariable switched owl");
             room.userEventArray = With(room.userEventArray, UserEvent.ENTERSWITCH, "room", "", "setVariable back room");
             ClickCell(m_game.itemCellCount + 2);
-            Assert.Equal("owl", m_game.getActivePlayer().pao_identifier);
+            Assert.Equal("owl", m_game.getActivePlayer().identifier);
             Assert.Equal("owl", Var("switched"));
             Assert.Equal((room, 300000, 950000), (hero.m_lastScene, hero.m_lastX1K, hero.m_lastY1K));
             ClickCell(m_game.itemCellCount + 2);
@@ -202,8 +202,8 @@ namespace Program.Tests
             Player hero = m_game.getActivePlayer();
             Scene room = m_game.GetCurrentScene();
             Obj owl = m_game.FindObject("owl");
-            hero.__215(m_game.FindObject("key"));
-            hero.__215(m_game.FindObject("lamp"));
+            hero.AddItem(m_game.FindObject("key"));
+            hero.AddItem(m_game.FindObject("lamp"));
 
             // No scene or owl event for the key: the hero's (key, "*") runs.
             Click(1830, 80);
@@ -214,7 +214,7 @@ namespace Program.Tests
 
             // An event of the owl itself runs instead, and the hero's fallback does not.
             m_game.variableList.Clear();
-            owl.pao_userEventArray = With(owl.pao_userEventArray, UserEvent.USE, "key", "owl", "setVariable owl used");
+            owl.userEventArray = With(owl.userEventArray, UserEvent.USE, "key", "owl", "setVariable owl used");
             Click(1830, 80);
             ClickCell(1);
             Click(1500, 830);

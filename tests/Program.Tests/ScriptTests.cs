@@ -80,7 +80,7 @@ namespace Program.Tests
         {
             WalkToGarden();
             SceneObj firefly = Obj("firefly");
-            firefly.currentObject._353 = true;
+            firefly.currentObject.hasTrail = true;
             Scene garden = m_game.GetCurrentScene();
             bool atTree = false, atEnd = false, backAtStart = false;
             float maskAlpha = 1f;
@@ -102,7 +102,7 @@ namespace Program.Tests
             Assert.True(maskAlpha < 0.5f);
             Assert.False(garden.m_maskLayers[0].IsVisible());
 
-            SceneObj hero = m_game.getActivePlayer()._395;
+            SceneObj hero = m_game.getActivePlayer().m_sceneObj;
             SceneObj cat = Obj("cat");
             Click(1000, 950);
             Frames(150);
@@ -116,17 +116,17 @@ namespace Program.Tests
         public void LabelCaptionShowsTheVariableItsScriptSets()
         {
             SceneLabel window = m_game.GetCurrentScene().labelArray[0];
-            Assert.Equal("Window: clear", window.paoCaption.paoText());
-            Assert.Equal("Hero's cat", m_game.FindObject("cat").paoCaption.paoText());
+            Assert.Equal("Window: clear", window.caption.paoText());
+            Assert.Equal("Hero's cat", m_game.FindObject("cat").caption.paoText());
             Click(350, 350);
             Frames(40);
-            Assert.Equal("Window: rain", window.paoCaption.paoText());
+            Assert.Equal("Window: rain", window.caption.paoText());
 
             // Placeholders side by side are each replaced.
-            window.paoCaption.texts[m_game.textLanguage] = "{weather}{weather}";
-            Assert.Equal("rainrain", window.paoCaption.paoText());
-            window.paoCaption.texts[m_game.textLanguage] = "[hero][hero]";
-            Assert.Equal("HeroHero", window.paoCaption.paoText());
+            window.caption.texts[m_game.textLanguage] = "{weather}{weather}";
+            Assert.Equal("rainrain", window.caption.paoText());
+            window.caption.texts[m_game.textLanguage] = "[hero][hero]";
+            Assert.Equal("HeroHero", window.caption.paoText());
         }
 
         [Fact]
