@@ -117,8 +117,8 @@ public static class Host
             Line("menu", s_screenNames[menu.m_id]);
             if (menu.m_id == MenuGame.ID_NEWGAME)
             {
-                Line("chapters", (menu._341 + 1) + " and " + (menu._341 + 2));
-                for (int i = menu._341; i < menu._341 + 2 && i < game.chapterCount; i++)
+                Line("chapters", (menu.m_leftChapter + 1) + " and " + (menu.m_leftChapter + 2));
+                for (int i = menu.m_leftChapter; i < menu.m_leftChapter + 2 && i < game.chapterCount; i++)
                 {
                     Line("chapter " + (i + 1), i <= game.m_lastUnlockedChapter || game.isDeveloperMode ? "open" : "locked");
                 }
@@ -129,19 +129,19 @@ public static class Host
             }
             if (menu.m_id == MenuGame.ID_CREDITS)
             {
-                Line("credits scroll", (int)menu._337);
-                foreach (Term credit in menu._334)
+                Line("credits scroll", (int)menu.m_creditsScroll);
+                foreach (Term credit in menu.creditLines)
                 {
                     string text = credit.paoText();
                     Line("credit", text.StartsWith("@") ? text.Substring(1) + " (highlighted)" : text);
                 }
             }
-            for (int i = 0; i < menu.paoListMenuItems.Count; i++)
+            for (int i = 0; i < menu.menuItemsText.Count; i++)
             {
-                if (menu.paoListMenuItems[i] != string.Empty)
+                if (menu.menuItemsText[i] != string.Empty)
                 {
                     string value = i < menu.optionsValuesText.Count ? " = " + menu.optionsValuesText[i] : string.Empty;
-                    Line("row " + i, menu.paoListMenuItems[i] + value);
+                    Line("row " + i, menu.menuItemsText[i] + value);
                 }
             }
         }
@@ -198,7 +198,7 @@ public static class Host
                 for (int i = 0; i < dialog.choices.Count; i++)
                 {
                     Rectangle rc = dialog.choices[i].rectangle;
-                    bool hovered = rc.__225(game.pointerX, game.pointerY);
+                    bool hovered = rc.Contains(game.pointerX, game.pointerY);
                     Line("choice " + i, dialog.choices[i].text + " at " + rc.x + "," + rc.y + (hovered ? ", hovered" : string.Empty) + (i == dialog.scrollingChoice ? ", scrolled " + (int)dialog.scrollOffset : string.Empty));
                 }
             }
@@ -218,9 +218,9 @@ public static class Host
         PrintSound("cinematic sound", game.cinematicPlayer.m_sound);
 
         CinematicPlayer cinematic = game.cinematicPlayer;
-        if (cinematic.paoIsValid())
+        if (cinematic.IsActive())
         {
-            Line("cinematic", cinematic.m_cinematic.pao_identifier + (cinematic.m_waitingForSound ? " waiting for its sound" : " frame " + cinematic.m_frame + " of " + cinematic.pao_length));
+            Line("cinematic", cinematic.m_cinematic.m_identifier + (cinematic.m_waitingForSound ? " waiting for its sound" : " frame " + cinematic.m_frame + " of " + cinematic.m_frameCount));
             CinematicText subtitle = cinematic.m_isPlaying && game.subtitleMode != SUBTITLE.NONE ? cinematic.m_cinematic.GetSubtitle(cinematic.m_time, cinematic.m_lastSubtitle) : null;
             if (subtitle != null)
             {
@@ -267,7 +267,7 @@ public static class Host
         FontType font = game.GetFont();
         Mesh text = font.meshes[1 - font.numMesh];
         Mesh box = (Mesh)typeof(FontType).GetField("backgroundOfText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
-        Color c = font.paoSpriteMaterial.color;
+        Color c = font.material.color;
         string colour = Math.Round(c.r * 255) + "," + Math.Round(c.g * 255) + "," + Math.Round(c.b * 255);
         string boxText = box.vertices.Length == 4 ? ", box " + Pixel(game, box.vertices[0]) + " to " + Pixel(game, box.vertices[2]) : string.Empty;
         Line("text", "colour " + colour + " at " + Pixel(game, text.vertices[0]) + boxText);

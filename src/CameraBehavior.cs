@@ -48,7 +48,7 @@ public class CameraBehavior : MonoBehaviour
 
                 G.graphicDevice.DrawSprite(G.loadingSprite.spriteMaterial, rc, 1);
 
-                G.m_fontType.paoFormatText(loadingProgress,
+                G.m_fontType.DrawText(loadingProgress,
                     G.gameReference.screenArea.width / 2 - G.m_fontType.GetTextSize(loadingProgress).x / 2,
                     rc.Bottom(),
                     Color.white,
@@ -69,8 +69,8 @@ public class CameraBehavior : MonoBehaviour
 
             GL.Clear(true, true, Color.black);
 
-            G.graphicDevice.paoOpenFile86(rc);
-            G.graphicDevice.pao_assignMaterial(G.m_spriteForMissingObbError.spriteMaterial, 1);
+            G.graphicDevice.SetScreenTransform(rc);
+            G.graphicDevice.DrawMaterial(G.m_spriteForMissingObbError.spriteMaterial, 1);
         }
     }
 

@@ -6,14 +6,14 @@ using UnityEngine;
 
 public class Cinematic
 {
-    public string pao_identifier;
+    public string m_identifier;
 
     public string[] m_paths;
     public string[] m_soundtracks;
     public List<CinematicText>[] m_subtitles;
     public float m_aspectRatio; // width / height
     public bool m_hasSubtitles;
-    public bool _6; // a click may skip this cinematic
+    public bool m_canSkip; // a click may skip this cinematic
 
     public CinematicText GetSubtitle(float time, int lastSub = 0)
     {

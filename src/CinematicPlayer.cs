@@ -1,6 +1,6 @@
 /*
  * Plays a frame-by-frame video file read through an Asset, with its soundtrack and subtitles.
- * Play checks the header, decodes the first image into paoTexture2D and starts the soundtrack.
+ * Play checks the header, decodes the first image into m_texture and starts the soundtrack.
  * If the soundtrack starts, m_waitingForSound holds playback until Update sees m_sound._570 set.
  * Update then turns audio time or an accumulated clock into a frame number and decodes images in
  * sequence from the stream. Draw draws the current image. Whether playback ends or fails,
@@ -12,17 +12,17 @@ public class CinematicPlayer
 {
     public Cinematic m_cinematic;
     public Box m_box;
-    public Material paoSpriteMaterial;
+    public Material m_material;
 
     public Asset m_asset = new Asset();
     public Sound m_sound = new Sound(Sound.TYPE.CINEMATIC);
-    public Texture2D paoTexture2D;
+    public Texture2D m_texture;
 
     public Color[] m_pixels;
 
     public int width, height;
     public int m_fps; // frames per second (FPS)
-    public int pao_length; // number of frames in this Cinematic
+    public int m_frameCount; // number of frames in this Cinematic
     public float m_duration; // the length of this Cinematic
     public Rectangle rectangle;
 
@@ -42,7 +42,7 @@ public class CinematicPlayer
         m_asset.m_isRaw = true;
     }
 
-    public bool paoIsValid()
+    public bool IsActive()
     {
         return m_isPlaying || m_waitingForSound;
     }
@@ -66,7 +66,7 @@ public class CinematicPlayer
         }
     }
 
-    public bool paoPlay(Box box)
+    public bool Play(Box box)
     {
         Stop();
         m_sound.Stop();
@@ -115,20 +115,20 @@ public class CinematicPlayer
 
         m_fps = m_asset.ReadDataByte();
 
-        pao_length = m_asset.ReadDataInt32();
+        m_frameCount = m_asset.ReadDataInt32();
 
         // E.g. 300 frames at 25 fps last 12 seconds.
-        m_duration = (float)pao_length / (float)m_fps;
+        m_duration = (float)m_frameCount / (float)m_fps;
 
         int size = m_asset.ReadDataInt32();
         // The header ends with a size-prefixed encoded image; LoadImage replaces the 4×4
         // placeholder with the image at its real size.
         byte[] buffer = m_asset.ReadDataByteArray(size);
 
-        paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
-        paoTexture2D.LoadImage(buffer);
-        paoTexture2D.filterMode = FilterMode.Bilinear;
-        paoTexture2D.wrapMode = TextureWrapMode.Clamp;
+        m_texture = new Texture2D(4, 4, TextureFormat.RGB24, false);
+        m_texture.LoadImage(buffer);
+        m_texture.filterMode = FilterMode.Bilinear;
+        m_texture.wrapMode = TextureWrapMode.Clamp;
 
         str = cinematic.m_soundtracks[G.gameReference.voiceLanguage];
         m_sound.name = str;
@@ -142,9 +142,9 @@ public class CinematicPlayer
         m_cinematic = G.gameReference.FindCinematic(box.m_cinematicName);
         m_box = box;
 
-        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.OPAQUE));
-        paoSpriteMaterial.color = new Color(1, 1, 1, 1);
-        paoSpriteMaterial.mainTexture = paoTexture2D;
+        m_material = new Material(G.gameReference.GetShader(SHADER.OPAQUE));
+        m_material.color = new Color(1, 1, 1, 1);
+        m_material.mainTexture = m_texture;
 
         UpdateRectangle();
 
@@ -165,10 +165,10 @@ public class CinematicPlayer
     {
         m_cinematic = null;
         m_box = null;
-        G.objectDestroyImmediate(paoSpriteMaterial);
-        paoSpriteMaterial = null;
-        G.objectDestroyImmediate(paoTexture2D);
-        paoTexture2D = null;
+        G.objectDestroyImmediate(m_material);
+        m_material = null;
+        G.objectDestroyImmediate(m_texture);
+        m_texture = null;
         m_asset.Close();
         m_sound.Stop();
         m_waitingForSound = false;
@@ -225,14 +225,14 @@ public class CinematicPlayer
             m_time = m_sound.audioSource.time;
         }
 
-        // Time 3.0 in a 12-second, 300-frame video gives frame 75. Reaching pao_length finishes
+        // Time 3.0 in a 12-second, 300-frame video gives frame 75. Reaching m_frameCount finishes
         // playback and completes the box.
-        int newPos = (int)(m_time / m_duration * pao_length); // the current frame we're suposed to be on
+        int newPos = (int)(m_time / m_duration * m_frameCount); // the current frame we're suposed to be on
         if (newPos != m_frame)
         {
-            if (newPos >= pao_length)
+            if (newPos >= m_frameCount)
             {
-                m_frame = pao_length;
+                m_frame = m_frameCount;
                 m_isPlaying = false;
                 Finish();
                 return;
@@ -256,14 +256,14 @@ public class CinematicPlayer
                 else
                 {
                     byte[] b = m_asset.ReadDataByteArray(frameSize);
-                    paoTexture2D.LoadImage(b);
+                    m_texture.LoadImage(b);
                 }
             }
             m_frame = newPos;
         }
     }
 
-    public void paoShow()
+    public void Draw()
     {
         // The screen is cleared even while waiting for sound, so it stays black until frames play.
         G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, G.gameReference.screenArea, 1);
@@ -273,7 +273,7 @@ public class CinematicPlayer
             return;
         }
 
-        G.graphicDevice.DrawSprite(paoSpriteMaterial, rectangle, 1);
+        G.graphicDevice.DrawSprite(m_material, rectangle, 1);
 
         if (G.gameReference.subtitleMode != SUBTITLE.NONE)
         {
@@ -283,7 +283,7 @@ public class CinematicPlayer
             if (t != null)
             {
                 m_lastSubtitle = t.m_index;
-                G.gameReference.GetFont().paoCreateSubtitle(t.m_text, Color.white, G.gameReference.screenArea.width * 2 / 3, 24, true);
+                G.gameReference.GetFont().DrawSubtitle(t.m_text, Color.white, G.gameReference.screenArea.width * 2 / 3, 24, true);
             }
         }
     }

@@ -8,11 +8,11 @@ using UnityEngine;
 
 public class Effect
 {
-    public string pao_identifier;
+    public string identifier;
 
-    public Material paoSpriteMaterial;
+    public Material outputMaterial;
     
-    public EffectItem[] paoEffectArray;
+    public EffectItem[] items;
 
     public EffectItem CreateItem(string name)
     {
@@ -26,81 +26,81 @@ public class Effect
         return null;
     }
 
-    public void paoSetupEffect(Asset asset)
+    public void SetupEffect(Asset asset)
     {
-        // A count of 0 leaves paoEffectArray null, so GetItemCount returns 0 and the texture is
-        // drawn through paoSpriteMaterial as it is.
+        // A count of 0 leaves items null, so GetItemCount returns 0 and the texture is
+        // drawn through outputMaterial as it is.
         int size = asset.ReadDataInt16();
 
-        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.ALPHAPOST));
-        paoSpriteMaterial.color = new Color(1, 1, 1, 1);
+        outputMaterial = new Material(G.gameReference.GetShader(SHADER.ALPHAPOST));
+        outputMaterial.color = new Color(1, 1, 1, 1);
 
         if (size == 0)
         {
             return;
         }
 
-        paoEffectArray = new EffectItem[size];
+        items = new EffectItem[size];
 
         // The stream alternates each item's name with its own data, which that item's
-        // paoSetupEffect reads.
+        // SetupEffect reads.
         for (int i = 0; i < size; i++)
         {
-            paoEffectArray[i] = CreateItem(asset.ReadDataString());
-            paoEffectArray[i].paoSetupEffect(asset);
+            items[i] = CreateItem(asset.ReadDataString());
+            items[i].SetupEffect(asset);
         }
     }
 
     public void Release()
     {
-        G.objectDestroyImmediate(paoSpriteMaterial);
-        paoSpriteMaterial = null;
+        G.objectDestroyImmediate(outputMaterial);
+        outputMaterial = null;
 
-        if (paoEffectArray != null)
+        if (items != null)
         {
-            for (int i = 0; i < paoEffectArray.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
                 // Each item gets __52 before it is dropped.
-                paoEffectArray[i].cleanMemory();
-                paoEffectArray[i] = null;
+                items[i].cleanMemory();
+                items[i] = null;
             }
-            paoEffectArray = null;
+            items = null;
         }
     }
 
-    public void paoSubCaption()
+    public void Reset()
     {
-        if (paoEffectArray != null)
+        if (items != null)
         {
-            for (int i = 0; i < paoEffectArray.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
-                paoEffectArray[i].paoSubCaption();
+                items[i].Reset();
             }
         }
     }
 
     public int GetItemCount()
     {
-        return (paoEffectArray == null ? 0 : paoEffectArray.Length);
+        return (items == null ? 0 : items.Length);
     }
 
-    public void paoRead()
+    public void Read()
     {
     }
 
-    public void paoDestroySprite()
+    public void Unload()
     {
     }
 
-    public void paoFormatText(Texture texture, Rectangle rc, bool isSprite)
+    public void Draw(Texture texture, Rectangle rc, bool isSprite)
     {
         if (GetItemCount() == 0)
         {
-            pao_assignMaterial(texture, rc, false, -1);
+            DrawMaterial(texture, rc, false, -1);
         }
         else if (GetItemCount() == 1)
         {
-            paoEffectArray[0].paoFormatText(texture, rc, isSprite);
+            items[0].Draw(texture, rc, isSprite);
         }
         else
         {
@@ -115,7 +115,7 @@ public class Effect
             
             RenderTexture previousRenderTarget = G.SetNewRenderTarget(renderTextures[index]);
 
-            for (int i = 0; i < paoEffectArray.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
                 if (i > 0)
                 {
@@ -137,59 +137,59 @@ public class Effect
                     }
                 }
 
-                paoEffectArray[i].paoFormatText(texture, rc, isSprite);
+                items[i].Draw(texture, rc, isSprite);
                 texture = renderTextures[index];
             }
 
             // The caller's target is restored before the final draw, so the result lands where the
             // caller was drawing.
             G.SetNewRenderTarget(previousRenderTarget);
-            pao_assignMaterial(texture, rc, true, -1);
+            DrawMaterial(texture, rc, true, -1);
 
             G.ReleaseRenderTarget(renderTextures[0]);
             G.ReleaseRenderTarget(renderTextures[1]);
         }
     }
 
-    public void pao_assignMaterial(Material material, Rectangle rc, bool updateUVs, int pass)
+    public void DrawMaterial(Material material, Rectangle rc, bool updateUVs, int pass)
     {
-        // With updateUVs, the draw is bracketed by paoOpenFile89, given rc and the screen size,
-        // and paoOpenFile90. Pass -1 uses pao_assignMaterial; any other value goes to
-        // paoOpenFile94 as the pass.
+        // With updateUVs, the draw is bracketed by SetUVs, given rc and the screen size,
+        // and ResetUVs. Pass -1 uses DrawMaterial; any other value goes to
+        // DrawMaterialPass as the pass.
         if (updateUVs)
         {
-            G.graphicDevice.paoOpenFile89(rc, G.gameReference.screenArea.width, G.gameReference.screenArea.height, false, false);
+            G.graphicDevice.SetUVs(rc, G.gameReference.screenArea.width, G.gameReference.screenArea.height, false, false);
             if (pass == -1)
-                G.graphicDevice.pao_assignMaterial(material, 1);
+                G.graphicDevice.DrawMaterial(material, 1);
             else
-                G.graphicDevice.paoOpenFile94(material, pass, 1);
-            G.graphicDevice.paoOpenFile90();
+                G.graphicDevice.DrawMaterialPass(material, pass, 1);
+            G.graphicDevice.ResetUVs();
         }
         else
         {
             if (pass == -1)
-                G.graphicDevice.pao_assignMaterial(material, 1);
+                G.graphicDevice.DrawMaterial(material, 1);
             else
-                G.graphicDevice.paoOpenFile94(material, pass, 1);
+                G.graphicDevice.DrawMaterialPass(material, pass, 1);
         }
     }
 
-    public void pao_assignMaterial(Texture texture, Rectangle rc, bool updateUVs, int pass)
+    public void DrawMaterial(Texture texture, Rectangle rc, bool updateUVs, int pass)
     {
         // The texture is bound to the shared material only for this draw and cleared after it.
-        paoSpriteMaterial.mainTexture = texture;
-        pao_assignMaterial(paoSpriteMaterial, rc, updateUVs, pass);
-        paoSpriteMaterial.mainTexture = null;
+        outputMaterial.mainTexture = texture;
+        DrawMaterial(outputMaterial, rc, updateUVs, pass);
+        outputMaterial.mainTexture = null;
     }
 
-    public void pao_assignMaterial(Material material, Rectangle rc, bool updateUVs, int pass, params Vector2[] offsets)
+    public void DrawMaterial(Material material, Rectangle rc, bool updateUVs, int pass, params Vector2[] offsets)
     {
         // Draws once per offset, first setting _BlurOffsets to (x, y, 0, 0); no offsets means no
         // draw.
         for (int i = 0; i < offsets.Length; i++)
         {
             material.SetVector("_BlurOffsets", new Vector4(offsets[i].x, offsets[i].y, 0, 0));
-            pao_assignMaterial(material, rc, updateUVs, pass);
+            DrawMaterial(material, rc, updateUVs, pass);
         }
     }
 }

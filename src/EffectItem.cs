@@ -12,7 +12,7 @@ public class EffectItem
 	}
 
 	
-    public virtual void paoSetupEffect (Asset asset)
+    public virtual void SetupEffect (Asset asset)
     {
         int numParameters = asset.ReadDataInt16();
         parameters = new Dictionary<string, string>();
@@ -27,12 +27,12 @@ public class EffectItem
 		parameters = null;
 	} 
 	
-    public virtual void paoSubCaption ()
+    public virtual void Reset ()
     {
     }
 
 
-    public virtual void paoFormatText (Texture texture, Rectangle rc, bool isSprite)
+    public virtual void Draw (Texture texture, Rectangle rc, bool isSprite)
     {
     }
 } 

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class EffectItem_ColorFilter : EffectItem
 {
-    public Material paoSpriteMaterial;
+    public Material material_colorFilter;
     public Material material_grayscale;
     
     public int shaderType;
@@ -15,10 +15,10 @@ public class EffectItem_ColorFilter : EffectItem
     } 
 
 
-    public override void paoSetupEffect (Asset asset)
+    public override void SetupEffect (Asset asset)
     {
-        base.paoSetupEffect(asset); 
-        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.COLORFILTER)); 
+        base.SetupEffect(asset); 
+        material_colorFilter = new Material(G.gameReference.GetShader(SHADER.COLORFILTER)); 
         material_grayscale = new Material(G.gameReference.GetShader(SHADER.GRAYSCALE)); 
 
         shaderType = G.gameReference.colorFilterStyles[parameters["Style"]];
@@ -27,33 +27,33 @@ public class EffectItem_ColorFilter : EffectItem
 
 	public override void cleanMemory ()
 	{ 
-        G.objectDestroyImmediate(paoSpriteMaterial);
-        paoSpriteMaterial = null;
+        G.objectDestroyImmediate(material_colorFilter);
+        material_colorFilter = null;
         G.objectDestroyImmediate(material_grayscale);
         material_grayscale = null;
         
         base.cleanMemory();
     }
     
-    public override void paoFormatText (Texture texture, Rectangle rc, bool isSprite)
+    public override void Draw (Texture texture, Rectangle rc, bool isSprite)
     {
         if (shaderType == 0) {
             material_grayscale.mainTexture = texture;
             
-            effect.pao_assignMaterial (material_grayscale, rc, false, -1);
+            effect.DrawMaterial (material_grayscale, rc, false, -1);
             
             material_grayscale.mainTexture = null;
         } 
         else { 
-            paoSpriteMaterial.mainTexture = texture; 
+            material_colorFilter.mainTexture = texture; 
             
-            paoSpriteMaterial.SetTexture("_FilterTex", G.gameReference.filterTexture);
+            material_colorFilter.SetTexture("_FilterTex", G.gameReference.filterTexture);
             
-            paoSpriteMaterial.SetFloat("_row", mapRow);
+            material_colorFilter.SetFloat("_row", mapRow);
             
-            effect.pao_assignMaterial (paoSpriteMaterial, rc, false, -1);
+            effect.DrawMaterial (material_colorFilter, rc, false, -1);
             
-            paoSpriteMaterial.mainTexture = null; 
+            material_colorFilter.mainTexture = null; 
         }
     }
 } 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class EffectItem_Grayscale : EffectItem
 {
-    public Material paoSpriteMaterial; 
+    public Material material_grayscale; 
     
 	
     public EffectItem_Grayscale (Effect parent)
@@ -14,24 +14,24 @@ public class EffectItem_Grayscale : EffectItem
     } 
 
 
-    public override void paoSetupEffect (Asset asset)
+    public override void SetupEffect (Asset asset)
     {
-        base.paoSetupEffect(asset); 
-        paoSpriteMaterial = new Material(G.gameReference.GetShader(SHADER.GRAYSCALE)); 
+        base.SetupEffect(asset); 
+        material_grayscale = new Material(G.gameReference.GetShader(SHADER.GRAYSCALE)); 
     }
 
 	public override void cleanMemory ()
 	{ 
-        G.objectDestroyImmediate(paoSpriteMaterial);
-        paoSpriteMaterial = null;
+        G.objectDestroyImmediate(material_grayscale);
+        material_grayscale = null;
         base.cleanMemory();
     }
 
 
-    public override void paoFormatText (Texture texture, Rectangle rc, bool isSprite)
+    public override void Draw (Texture texture, Rectangle rc, bool isSprite)
     {
-        paoSpriteMaterial.mainTexture = texture; 
-        effect.pao_assignMaterial (paoSpriteMaterial, rc, false, -1); 
-        paoSpriteMaterial.mainTexture = null; 
+        material_grayscale.mainTexture = texture; 
+        effect.DrawMaterial (material_grayscale, rc, false, -1); 
+        material_grayscale.mainTexture = null; 
     }
 } 

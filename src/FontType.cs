@@ -6,22 +6,22 @@ using UnityEngine;
 public class FontType
 {
 	public Shader shader;
-	public Shader shader2;
-	public Texture2D paoTexture2D; 
+	public Shader shaderTextBackground;
+	public Texture2D texture; 
 	public Texture2D textureTextBackground;
-	public Material paoSpriteMaterial;
+	public Material material;
 	public Material materialTextBackground;
 
 
 	public int m_textureSize;
 	public int m_lineDistance;
 	public int spaceWidth;
-	public int m_paoNumCharacterRect;
+	public int m_numCharacterRects;
 
 	public string m_availableCharacters;
 	public Dictionary<char,int> m_dictionaryOfAvailableCharacters = new Dictionary<char,int>();
 
-	public Rectangle[] m_paoCharacterRectArray;
+	public Rectangle[] m_characterRects;
 
 	public float m_fontSize = 1.0f;   
 
@@ -39,13 +39,13 @@ public class FontType
 	
 	
 	
-	public void paoSetupText ()
+	public void LoadFromResources ()
     {
-        paoTexture2D = (Texture2D)Resources.Load("Textures/font", typeof(Texture2D));
+        texture = (Texture2D)Resources.Load("Textures/font", typeof(Texture2D));
 
         shader = Shader.Find("AGE/Text");
-        paoSpriteMaterial = new Material(shader);
-        paoSpriteMaterial.mainTexture = paoTexture2D;
+        material = new Material(shader);
+        material.mainTexture = texture;
         
         //
         //---------------------------------------------------
@@ -62,20 +62,20 @@ public class FontType
         //
         m_lineDistance = G.ReadDataByte(textAsset.bytes, ref offset);
         spaceWidth = G.ReadDataByte(textAsset.bytes, ref offset);
-        m_paoNumCharacterRect = G.ReadDataByte(textAsset.bytes, ref offset);
+        m_numCharacterRects = G.ReadDataByte(textAsset.bytes, ref offset);
         m_availableCharacters = G.ReadDataString(textAsset.bytes, ref offset);
         //
         //---------------------------------------------------
         //
-        m_paoCharacterRectArray = new Rectangle[m_paoNumCharacterRect];
+        m_characterRects = new Rectangle[m_numCharacterRects];
 
-        for (int i = 0; i < m_paoNumCharacterRect; i++) {
-            m_paoCharacterRectArray[i] = new Rectangle();
+        for (int i = 0; i < m_numCharacterRects; i++) {
+            m_characterRects[i] = new Rectangle();
 
-            m_paoCharacterRectArray[i].x = G.ReadDataInt16(textAsset.bytes, ref offset);
-            m_paoCharacterRectArray[i].y = G.ReadDataInt16(textAsset.bytes, ref offset);
-            m_paoCharacterRectArray[i].width = G.ReadDataInt16(textAsset.bytes, ref offset);
-            m_paoCharacterRectArray[i].height = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_characterRects[i].x = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_characterRects[i].y = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_characterRects[i].width = G.ReadDataInt16(textAsset.bytes, ref offset);
+            m_characterRects[i].height = G.ReadDataInt16(textAsset.bytes, ref offset);
         }
         //
         //---------------------------------------------------
@@ -96,7 +96,7 @@ public class FontType
         backgroundOfText.MarkDynamic();
     }
 	
-	public void paoSetupGameTextArray (Asset asset, Asset assetGraphics)
+	public void ReadFromAsset (Asset asset, Asset assetGraphics)
     {
         int imageFilePosition = asset.ReadDataInt32();
         int imageFileSize = asset.ReadDataInt32();
@@ -106,40 +106,40 @@ public class FontType
         byte[] imageData = assetGraphics.ReadDataByteArray(imageFileSize);
 
 
-        paoTexture2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
-        paoTexture2D.LoadImage(imageData);
-        paoTexture2D.filterMode = FilterMode.Bilinear;
-        paoTexture2D.wrapMode = TextureWrapMode.Clamp;
+        texture = new Texture2D(4, 4, TextureFormat.RGB24, false);
+        texture.LoadImage(imageData);
+        texture.filterMode = FilterMode.Bilinear;
+        texture.wrapMode = TextureWrapMode.Clamp;
 
 
         shader = Shader.Find("AGE/Text");
-        paoSpriteMaterial = new Material(shader);
-        paoSpriteMaterial.mainTexture = paoTexture2D;
+        material = new Material(shader);
+        material.mainTexture = texture;
 
 
         textureTextBackground = (Texture2D)Resources.Load("Textures/backgroundText", typeof(Texture2D));
-        shader2 = Shader.Find("AGE/ClearPaoShadow");
-        materialTextBackground = new Material(shader2);
+        shaderTextBackground = Shader.Find("AGE/ClearPaoShadow");
+        materialTextBackground = new Material(shaderTextBackground);
         //
         //---------------------------------------------------
         //
         m_textureSize = asset.ReadDataInt16();
         m_lineDistance = asset.ReadDataByte();
         spaceWidth = asset.ReadDataByte();
-        m_paoNumCharacterRect = asset.ReadDataByte();
+        m_numCharacterRects = asset.ReadDataByte();
         m_availableCharacters = asset.ReadDataString();
         //
         //---------------------------------------------------
         //
-        m_paoCharacterRectArray = new Rectangle[m_paoNumCharacterRect];
+        m_characterRects = new Rectangle[m_numCharacterRects];
 
-        for (int i = 0; i < m_paoNumCharacterRect; i++) {
-            m_paoCharacterRectArray[i] = new Rectangle();
+        for (int i = 0; i < m_numCharacterRects; i++) {
+            m_characterRects[i] = new Rectangle();
 
-            m_paoCharacterRectArray[i].x = asset.ReadDataInt16();
-            m_paoCharacterRectArray[i].y = asset.ReadDataInt16();
-            m_paoCharacterRectArray[i].width = asset.ReadDataInt16();
-            m_paoCharacterRectArray[i].height = asset.ReadDataInt16();
+            m_characterRects[i].x = asset.ReadDataInt16();
+            m_characterRects[i].y = asset.ReadDataInt16();
+            m_characterRects[i].width = asset.ReadDataInt16();
+            m_characterRects[i].height = asset.ReadDataInt16();
         }
         //
         //---------------------------------------------------
@@ -185,13 +185,13 @@ public class FontType
         //
         //---------------------------------------------------
         //
-        G.objectDestroyImmediate(paoSpriteMaterial);
-        paoSpriteMaterial = null;
+        G.objectDestroyImmediate(material);
+        material = null;
         //
         //---------------------------------------------------
         //
-        G.objectDestroyImmediate(paoTexture2D);        
-        paoTexture2D = null;
+        G.objectDestroyImmediate(texture);        
+        texture = null;
 
         G.objectDestroyImmediate(materialTextBackground);
         materialTextBackground = null;
@@ -202,17 +202,17 @@ public class FontType
         //---------------------------------------------------
         //
         shader = null;
-        shader2 = null;
+        shaderTextBackground = null;
         //
         //---------------------------------------------------
         //
-        m_paoCharacterRectArray = null;
+        m_characterRects = null;
         m_availableCharacters = string.Empty;
         m_dictionaryOfAvailableCharacters.Clear();
         //
         //---------------------------------------------------
         //
-        m_paoNumCharacterRect = 0;
+        m_numCharacterRects = 0;
         spaceWidth = 0;
         m_lineDistance = 0;
         m_textureSize = 0;
@@ -245,10 +245,10 @@ public class FontType
                     w += spaceWidth;
                 }
                 else { 
-                    w += m_paoCharacterRectArray[chIndex].width;
+                    w += m_characterRects[chIndex].width;
 
-                    if (m_paoCharacterRectArray[chIndex].height > h) { 
-                        h = m_paoCharacterRectArray[chIndex].height;
+                    if (m_characterRects[chIndex].height > h) { 
+                        h = m_characterRects[chIndex].height;
                     }
                 }
             }
@@ -259,22 +259,22 @@ public class FontType
     }
 
 
-    public void paoFormatText (string text, int x, int y, Color color, float opacity = 1.0f)
+    public void DrawText (string text, int x, int y, Color color, float opacity = 1.0f)
     {
         //
         //---------------------------------------------------
         //
-        string[] paoLineArray = new string[1];
-        paoLineArray[0] = text;
+        string[] lines = new string[1];
+        lines[0] = text;
 
-        Point[] paoPositionArray = new Point[1];
-        paoPositionArray[0] = new Point(x, y);
+        Point[] positions = new Point[1];
+        positions[0] = new Point(x, y);
 
-        paoFormatText(color, ref paoLineArray, ref paoPositionArray, 0, 0, 0, 0, opacity);
+        DrawText(color, ref lines, ref positions, 0, 0, 0, 0, opacity);
     }
 
 
-	public void paoFormatText (Color color, ref string[] lines, ref Point[] positions, int xLabel, int xLabelLength, int yLabel, int yLabelLength, float opacity = 1.0f)
+	public void DrawText (Color color, ref string[] lines, ref Point[] positions, int xLabel, int xLabelLength, int yLabel, int yLabelLength, float opacity = 1.0f)
     {
         if(G.gameReference == null) { 
             return;
@@ -383,7 +383,7 @@ public class FontType
             //
             //---------------------------------------------------
             //
-            G.graphicDevice.pao_drawMesh(backgroundOfText, materialTextBackground);
+            G.graphicDevice.DrawMesh(backgroundOfText, materialTextBackground);
         }
 
         //
@@ -424,7 +424,7 @@ public class FontType
 
 
 
-                float w = (m_paoCharacterRectArray[chIndex].width * m_fontSize) / refWidth * 2.0f;
+                float w = (m_characterRects[chIndex].width * m_fontSize) / refWidth * 2.0f;
 
 
                 w *= screenRatio;
@@ -449,14 +449,14 @@ public class FontType
                 //
                 //---------------------------------------------------
                 //
-                uv[indexVertices + 0].x = m_paoCharacterRectArray[chIndex].x / (float)m_textureSize;
-                uv[indexVertices + 0].y = 1.0f - (m_paoCharacterRectArray[chIndex].y / (float)m_textureSize);
-                uv[indexVertices + 1].x = m_paoCharacterRectArray[chIndex].__222() / (float)m_textureSize;
-                uv[indexVertices + 1].y = 1.0f - (m_paoCharacterRectArray[chIndex].y / (float)m_textureSize);
-                uv[indexVertices + 2].x = m_paoCharacterRectArray[chIndex].__222() / (float)m_textureSize;
-                uv[indexVertices + 2].y = 1.0f - (m_paoCharacterRectArray[chIndex].Bottom() / (float)m_textureSize);
-                uv[indexVertices + 3].x = m_paoCharacterRectArray[chIndex].x / (float)m_textureSize;
-                uv[indexVertices + 3].y = 1.0f - (m_paoCharacterRectArray[chIndex].Bottom() / (float)m_textureSize);
+                uv[indexVertices + 0].x = m_characterRects[chIndex].x / (float)m_textureSize;
+                uv[indexVertices + 0].y = 1.0f - (m_characterRects[chIndex].y / (float)m_textureSize);
+                uv[indexVertices + 1].x = m_characterRects[chIndex].Right() / (float)m_textureSize;
+                uv[indexVertices + 1].y = 1.0f - (m_characterRects[chIndex].y / (float)m_textureSize);
+                uv[indexVertices + 2].x = m_characterRects[chIndex].Right() / (float)m_textureSize;
+                uv[indexVertices + 2].y = 1.0f - (m_characterRects[chIndex].Bottom() / (float)m_textureSize);
+                uv[indexVertices + 3].x = m_characterRects[chIndex].x / (float)m_textureSize;
+                uv[indexVertices + 3].y = 1.0f - (m_characterRects[chIndex].Bottom() / (float)m_textureSize);
                 //
                 //---------------------------------------------------
                 //
@@ -482,10 +482,10 @@ public class FontType
         //
         //---------------------------------------------------
         //
-        paoSpriteMaterial.color = new Color(color.r, color.g, color.b, opacity);
+        material.color = new Color(color.r, color.g, color.b, opacity);
 
         if (meshes[numMesh] != null) {
-            G.graphicDevice.pao_drawMesh(meshes[numMesh], paoSpriteMaterial);
+            G.graphicDevice.DrawMesh(meshes[numMesh], material);
         }
         //
         //---------------------------------------------------
@@ -493,19 +493,19 @@ public class FontType
         numMesh = 1 - numMesh;
     }
 
-    public void paoCreateSubtitle (string text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
+    public void DrawSubtitle (string text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
     {
         //
         //---------------------------------------------------
         //
         List<string> sentences = new List<string>();
         List<int> sentenceWidth = new List<int>();
-        List<Rectangle> paoRectArray = new List<Rectangle>();
+        List<Rectangle> lineRects = new List<Rectangle>();
         List<Point> positions = new List<Point>();
         //
         //---------------------------------------------------
         //
-        G.SplitTextIntoLines(sentences, sentenceWidth, paoRectArray, positions, text, this, maxRowWidth);
+        G.SplitTextIntoLines(sentences, sentenceWidth, lineRects, positions, text, this, maxRowWidth);
         //
         //---------------------------------------------------
         //
@@ -513,26 +513,26 @@ public class FontType
             int yy = G.gameReference.screenArea.height - vertMargin;
 
             for (int i = 0; i < sentences.Count; i++) {
-                yy -= paoRectArray[i].height;
+                yy -= lineRects[i].height;
             }
 
             for (int i = 0; i < sentences.Count; i++) {
-                int xx = (G.gameReference.screenArea.width / 2) - (paoRectArray[i].width / 2);
+                int xx = (G.gameReference.screenArea.width / 2) - (lineRects[i].width / 2);
 
-                paoFormatText(sentences[i], xx, yy, color, 1.0f);
+                DrawText(sentences[i], xx, yy, color, 1.0f);
 
-                yy += paoRectArray[i].height;
+                yy += lineRects[i].height;
             }
         }
         else {   
             int yy = vertMargin;
 
             for(int i = 0; i < sentences.Count; i++)  { 
-                int xx = (G.gameReference.screenArea.width / 2) - (paoRectArray[i].width / 2);
+                int xx = (G.gameReference.screenArea.width / 2) - (lineRects[i].width / 2);
                 
-                paoFormatText(sentences[i], xx, yy, color, 1.0f);
+                DrawText(sentences[i], xx, yy, color, 1.0f);
                 
-                yy += paoRectArray[i].height;
+                yy += lineRects[i].height;
             }
         }
     }

@@ -123,7 +123,7 @@ public static class G
         m_materialOpaqueBlack.color = Color.black;
 
         m_fontType = new FontType();
-        m_fontType.paoSetupText();
+        m_fontType.LoadFromResources();
 
         loadingSprite = new Sprite();
         loadingSprite.texture2D = (Texture2D)Resources.Load("Textures/loading", typeof(Texture2D));

@@ -5,7 +5,7 @@
  * and ReadOptions and UpdateLayout(true) apply the options before the first frame.
  * Event parameters: SELECT, SELECTEX (object id, sub-object name or ""), USE (held id, target id),
  * ENTER, ENTERSWITCH, EXIT, LOAD (scene id, ""), SWITCH (new player id, ""), CINEMATIC (box data, "").
- * Option value texts: subtitles NONE..MANUAL are term28..term31, quality HIGH, LOW term32, term33.
+ * Option value texts: subtitles NONE..MANUAL are termSubtitlesNone..termSubtitlesManual, quality HIGH, LOW termQualityHigh, termQualityLow.
  */
 using System;
 using System.Collections.Generic;
@@ -140,14 +140,14 @@ public class Game {
 	// (4 x i16: x, y, width, height), EV events: i16 n, n x (b type, s param1, s param2, SC). Times
 	// are i16 milliseconds and ratios i16 per mille unless said otherwise.
 	// Game:      b languages, n x (s name, b Localization.ALPHABET); bool isDeveloperMode, bool isSingleLanguage, s volumeMode,
-	//            bool playMenuSong, bool hasSaveAndLoad, 2 x i16 splash ms; 36 T (Localization.paoReadMenuInfo);
-	//            font (FontType.paoSetupGameTextArray); 5 C (subtitle, hovered choice, credits
+	//            bool playMenuSong, bool hasSaveAndLoad, 2 x i16 splash ms; 36 T (Localization.ReadMenuInfo);
+	//            font (FontType.ReadFromAsset); 5 C (subtitle, hovered choice, credits
 	//            highlight, credits normal, option values); SP menu, help, splash 1, splash 2, arrows
-	//            left, left2, right, right2, cursor, black square, options preview menuGame._339;
+	//            left, left2, right, right2, cursor, black square, options preview menuGame.m_inventoryButtonSprite;
 	//            i32 chapters, n x (i32 box id, SP picture, SP locked picture); i16 credits, n x T;
 	//            i16 COLOR FILTER styles, n x (s style, i16 colorFilterStyles value: 0 plain grayscale,
 	//            n >= 1 row n from the top of the filter); SP filter (filterTexture, one row per
-	//            style); i16 effects, n x (s id, Effect.paoSetupEffect); i16 objects, n x Obj; b players,
+	//            style); i16 effects, n x (s id, Effect.SetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
 	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.paoReadBoxes.
 	// Obj:       s id, i16 hotspot x, y, i16 unusedA, unusedB, i16 walk speeds x, y (px/s), bool trail,
@@ -203,9 +203,9 @@ public class Game {
 		this.hasSaveAndLoad = asset.ReadDataBool();
 		this.splashDurations[0] = asset.ReadDataInt16() / 1000f;
 		this.splashDurations[1] = asset.ReadDataInt16() / 1000f;
-		Localization.paoReadMenuInfo(asset);
+		Localization.ReadMenuInfo(asset);
 		this.latinFont = new FontType();
-		this.latinFont.paoSetupGameTextArray(asset, graphicsAsset);
+		this.latinFont.ReadFromAsset(asset, graphicsAsset);
 		this.subtitleColor = asset.ReadColor();
 		this.hoveredChoiceColor = asset.ReadColor();
 		this.creditsHighlightColor = asset.ReadColor();
@@ -221,7 +221,7 @@ public class Game {
 		this.itemRightDisabledSprite = asset.ReadSprite();
 		this.cursorSprite = asset.ReadSprite();
 		this.blackSquareSprite = asset.ReadSprite();
-		this.menuGame._339 = asset.ReadSprite();
+		this.menuGame.m_inventoryButtonSprite = asset.ReadSprite();
 		this.chapterCount = asset.ReadDataInt32();
 		this.chapterBoxIds = new int[this.chapterCount];
 		this.chapterSprites = new Sprite[this.chapterCount];
@@ -233,7 +233,7 @@ public class Game {
 		}
 		int credits = asset.ReadDataInt16();
 		for (int i = 0; i < credits; i++) {
-			this.menuGame._334.Add(asset.ReadDataTerm());
+			this.menuGame.creditLines.Add(asset.ReadDataTerm());
 		}
 		int styles = asset.ReadDataInt16();
 		for (int i = 0; i < styles; i++) {
@@ -245,8 +245,8 @@ public class Game {
 		this.effectArray = new Effect[asset.ReadDataInt16()];
 		for (int i = 0; i < this.effectArray.Length; i++) {
 			this.effectArray[i] = new Effect();
-			this.effectArray[i].pao_identifier = asset.ReadDataString();
-			this.effectArray[i].paoSetupEffect(asset);
+			this.effectArray[i].identifier = asset.ReadDataString();
+			this.effectArray[i].SetupEffect(asset);
 		}
 		this.objectArray = new Obj[asset.ReadDataInt16()];
 		for (int i = 0; i < this.objectArray.Length; i++) {
@@ -275,7 +275,7 @@ public class Game {
 		this.scenario.paoReadBoxes(asset);
 		asset.Close();
 		// Sprites kept loaded: menu, arrows, cursor, black square, options preview, portraits.
-		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeftDisabledSprite, this.itemRightSprite, this.itemRightDisabledSprite, this.cursorSprite, this.blackSquareSprite, this.menuGame._339 };
+		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeftDisabledSprite, this.itemRightSprite, this.itemRightDisabledSprite, this.cursorSprite, this.blackSquareSprite, this.menuGame.m_inventoryButtonSprite };
 		for (int i = 0; i < kept.Length; i++) {
 			if (kept[i] != null) {
 				kept[i].Read(graphicsAsset);
@@ -296,7 +296,7 @@ public class Game {
 			}
 		}
 		graphicsAsset.Close();
-		this.menuGame.paoOpenFile((this.splashScreens[0] != null) ? MenuGame.ID_SPLASH1 : MenuGame.ID_MAIN, true);
+		this.menuGame.Open((this.splashScreens[0] != null) ? MenuGame.ID_SPLASH1 : MenuGame.ID_MAIN, true);
 	}
 	private Rectangle ReadRect(Asset asset) {
 		return new Rectangle(asset.ReadDataInt16(), asset.ReadDataInt16(), asset.ReadDataInt16(), asset.ReadDataInt16());
@@ -678,7 +678,7 @@ public class Game {
 	}
 	private Cinematic ReadCinematic(Asset asset) {
 		Cinematic cinematic = new Cinematic();
-		cinematic.pao_identifier = asset.ReadDataString();
+		cinematic.m_identifier = asset.ReadDataString();
 		cinematic.m_paths = new string[this.languages.Length];
 		cinematic.m_soundtracks = new string[this.languages.Length];
 		cinematic.m_subtitles = new List<CinematicText>[this.languages.Length];
@@ -698,7 +698,7 @@ public class Game {
 		}
 		cinematic.m_aspectRatio = asset.ReadDataInt16() / 1000f;
 		cinematic.m_hasSubtitles = asset.ReadDataBool();
-		cinematic._6 = asset.ReadDataBool();
+		cinematic.m_canSkip = asset.ReadDataBool();
 		return cinematic;
 	}
 
@@ -712,10 +712,10 @@ public class Game {
 			this.m_nextSceneId = null;
 			this.GoToScene(sceneId, true, false);
 		}
-		this.m_inputManager.__28();
+		this.m_inputManager.Update();
 		this.menuGame.Update();
-		if (!this.menuGame.paoIsValid()) {
-			if (this.cinematicPlayer.paoIsValid()) {
+		if (!this.menuGame.IsOpen()) {
+			if (this.cinematicPlayer.IsActive()) {
 				this.cinematicPlayer.Update();
 			} else {
 				this.menuDialog.Update();
@@ -744,12 +744,12 @@ public class Game {
 			}
 		}
 	}
-	// Draw into a temporary target; paoOpenFile91 blits it to previousRenderTarget and releases it.
+	// Draw into a temporary target; PresentFrame blits it to previousRenderTarget and releases it.
 	public void Draw() {
 		this.previousRenderTarget = G.SetNewRenderTarget(G.CreateRenderTarget());
 		Scene scene = this.GetCurrentScene();
-		if (this.cinematicPlayer.paoIsValid()) {
-			this.cinematicPlayer.paoShow();
+		if (this.cinematicPlayer.IsActive()) {
+			this.cinematicPlayer.Draw();
 		} else if (scene != null) {
 			scene.Draw();
 			scene.DrawTexts();
@@ -762,17 +762,17 @@ public class Game {
 				G.graphicDevice.DrawSprite(((player.m_itemScroll + n < player.inventory.Count) ? this.itemRightSprite : this.itemRightDisabledSprite).spriteMaterial, this.inventoryCells[n + 1], 1f);
 				player.Draw();
 			}
-			if (!this.isInventoryDisabled && this.menuGame._339 != null) {
-				G.graphicDevice.DrawSprite(this.menuGame._339.spriteMaterial, this.inventoryCells[this.inventoryCells.Length - 1], 1f);
+			if (!this.isInventoryDisabled && this.menuGame.m_inventoryButtonSprite != null) {
+				G.graphicDevice.DrawSprite(this.menuGame.m_inventoryButtonSprite.spriteMaterial, this.inventoryCells[this.inventoryCells.Length - 1], 1f);
 			}
 		}
-		this.menuDialog.paoShow();
-		this.menuGame.paoShow();
+		this.menuDialog.Draw();
+		this.menuGame.Draw();
 		if (!G.m_isTouchMode) {
 			Sprite cursor = (this.heldObject != null) ? this.heldObject.icon : this.cursorSprite;
 			G.graphicDevice.DrawSprite(cursor.spriteMaterial, cursor.rectangle, 1f);
 		}
-		G.graphicDevice.paoOpenFile91();
+		G.graphicDevice.PresentFrame();
 	}
 	// Caption of the label, object or door under the pointer, drawn above the pointer.
 	private void ShowHoverCaption(Scene scene) {
@@ -799,7 +799,7 @@ public class Game {
 			return;
 		}
 		Point size = this.GetFont().GetTextSize(caption.paoText());
-		this.GetFont().paoFormatText(caption.paoText(), this.pointerX - size.x / 2, this.pointerY - this.inventoryCellHeight / 2 - size.y, Color.white, 1f);
+		this.GetFont().DrawText(caption.paoText(), this.pointerX - size.x / 2, this.pointerY - this.inventoryCellHeight / 2 - size.y, Color.white, 1f);
 	}
 	// Pause: every sound playing is paused, and resumed with the game; Update leaves them alone meanwhile.
 	public void SetPause(bool pause) {
@@ -830,11 +830,11 @@ public class Game {
 		return this.languages[this.voiceLanguage];
 	}
 	public string GetSubtitleModeText() {
-		Term[] names = { Localization.term28, Localization.term29, Localization.term30, Localization.term31 };
+		Term[] names = { Localization.termSubtitlesNone, Localization.termSubtitlesSlow, Localization.termSubtitlesFast, Localization.termSubtitlesManual };
 		return names[(int)this.subtitleMode].paoText();
 	}
 	public string GetQualityText() {
-		return ((this.quality == QUALITY.HIGH) ? Localization.term32 : Localization.term33).paoText();
+		return ((this.quality == QUALITY.HIGH) ? Localization.termQualityHigh : Localization.termQualityLow).paoText();
 	}
 	public bool IsHighQuality() {
 		return this.quality == QUALITY.HIGH;
@@ -955,7 +955,7 @@ public class Game {
 	}
 	public Cinematic FindCinematic(string id) {
 		for (int i = 0; i < this.cinematicArray.Length; i++) {
-			if (G.Compare(this.cinematicArray[i].pao_identifier, id) == 0) {
+			if (G.Compare(this.cinematicArray[i].m_identifier, id) == 0) {
 				return this.cinematicArray[i];
 			}
 		}
@@ -966,7 +966,7 @@ public class Game {
 			return null;
 		}
 		for (int i = 0; i < this.effectArray.Length; i++) {
-			if (G.Compare(this.effectArray[i].pao_identifier, id) == 0) {
+			if (G.Compare(this.effectArray[i].identifier, id) == 0) {
 				return this.effectArray[i];
 			}
 		}
@@ -999,7 +999,7 @@ public class Game {
 			if (this.playerArray[i] == this.m_activePlayer) {
 				continue;
 			}
-			if (this.inventoryCells[cell].__225(x, y)) {
+			if (this.inventoryCells[cell].Contains(x, y)) {
 				return this.playerArray[i];
 			}
 			cell++;
@@ -1183,10 +1183,10 @@ public class Game {
 	}
 	// Opens the main menu from the game.
 	public void OpenMenu(bool open) {
-		if (open && !this.menuGame.paoIsValid()) {
+		if (open && !this.menuGame.IsOpen()) {
 			this.heldObject = null;
 			this.isInventoryItemBarVisible = false;
-			this.menuGame.paoOpenFile(MenuGame.ID_MAIN, false, this.isSaveDisabled, false);
+			this.menuGame.Open(MenuGame.ID_MAIN, false, this.isSaveDisabled, false);
 		}
 	}
 	public bool IsInputEnabled() {

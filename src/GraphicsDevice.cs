@@ -7,14 +7,14 @@ public class GraphicsDevice
 	public Vector2[] tempUVs;
 	public int[] triangles;
 	public Mesh mesh;
-	public Matrix4x4 pao4x4Transform;
+	public Matrix4x4 quadTransform;
 
-	public void paoResetGraphicDevice()
+	public void ResetTransform()
 	{
-		pao4x4Transform.SetTRS(new Vector3(-1, 1, 0), Quaternion.identity, new Vector3(2, 2, 1));
+		quadTransform.SetTRS(new Vector3(-1, 1, 0), Quaternion.identity, new Vector3(2, 2, 1));
 	}
 
-	public void paoOpenFile86(Rectangle rc)
+	public void SetScreenTransform(Rectangle rc)
 	{
 		float w = (rc.width / (float)G.screenView.width) * G.viewRatio * 2;
 		float h = (rc.height / (float)G.screenView.height) * 2;
@@ -22,10 +22,10 @@ public class GraphicsDevice
 		Vector3 position = new Vector3(rc.x, rc.y, 0);
 		position = Camera.main.ScreenToWorldPoint(position);
 
-		pao4x4Transform.SetTRS(new Vector3(position.x, -position.y, 0), Quaternion.identity, new Vector3(w, h, 1));
+		quadTransform.SetTRS(new Vector3(position.x, -position.y, 0), Quaternion.identity, new Vector3(w, h, 1));
 	}
 
-	public void paoSetup4x4Transform(Rectangle rc)
+	public void SetTransform(Rectangle rc)
 	{
 		float screenWidth;
 		float screenHeight;
@@ -52,10 +52,10 @@ public class GraphicsDevice
 		position.y = (float)-rc.y / screenHeight * 2f + 1f;
 		position.z = 0;
 
-		pao4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
+		quadTransform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
 	}
 
-	public void paoOpenFile88(Rectangle rc)
+	public void SetTransformInTenths(Rectangle rc)
 	{
 		float w = ((float)rc.width / 10f / G.gameReference.screenArea.width) * G.viewRatio * 2;
 		float h = ((float)rc.height / 10f / G.gameReference.screenArea.height) * 2;
@@ -65,7 +65,7 @@ public class GraphicsDevice
 		position.y = (float)-rc.y / 10f / G.gameReference.screenArea.height * 2f + 1f;
 		position.z = 0;
 
-		pao4x4Transform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
+		quadTransform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
 	}
 
 	public GraphicsDevice()
@@ -114,11 +114,11 @@ public class GraphicsDevice
 		mesh.Optimize();
 	}
 
-	public void paoOpenFile89(Rectangle rc, int width, int height, bool rotated = false, bool flipped = false)
+	public void SetUVs(Rectangle rc, int width, int height, bool rotated = false, bool flipped = false)
 	{
 		float u = rc.x / (float)width;
 		float v = 1f - rc.y / (float)height;
-		float u2 = rc.__222() / (float)width;
+		float u2 = rc.Right() / (float)width;
 		float v2 = 1f - rc.Bottom() / (float)height;
 
 		if (rotated)
@@ -156,20 +156,20 @@ public class GraphicsDevice
 		mesh.uv = tempUVs;
 	}
 
-	public void paoOpenFile90()
+	public void ResetUVs()
 	{
 		mesh.uv = uvs;
 	}
 
-	public void paoOpenFile91()
+	public void PresentFrame()
 	{
-		paoOpenFile86(G.viewportRect);
+		SetScreenTransform(G.viewportRect);
 
 		RenderTexture old = G.SetNewRenderTarget(G.gameReference.previousRenderTarget);
 		G.ClearBlack();
 
 		G.m_materialOpaque.mainTexture = old;
-		pao_assignMaterial(G.m_materialOpaque);
+		DrawMaterial(G.m_materialOpaque);
 		G.m_materialOpaque.mainTexture = null;
 		G.ReleaseRenderTarget(old);
 
@@ -179,47 +179,47 @@ public class GraphicsDevice
 			int left = extra / 2;
 			int right = extra / 2 + extra % 2;
 
-			paoOpenFile86(new Rectangle(0, 0, left, G.screenView.height));
-			pao_assignMaterial(G.m_materialOpaqueBlack);
-			paoOpenFile86(new Rectangle(G.screenView.width - right, 0, right, G.screenView.height));
-			pao_assignMaterial(G.m_materialOpaqueBlack);
+			SetScreenTransform(new Rectangle(0, 0, left, G.screenView.height));
+			DrawMaterial(G.m_materialOpaqueBlack);
+			SetScreenTransform(new Rectangle(G.screenView.width - right, 0, right, G.screenView.height));
+			DrawMaterial(G.m_materialOpaqueBlack);
 		}
 	}
 
-	public void paoOpenFile92(Texture texture, Effect fx)
+	public void DrawFullScreen(Texture texture, Effect fx)
 	{
-		paoSetup4x4Transform(G.gameReference.screenArea);
+		SetTransform(G.gameReference.screenArea);
 
 		// bind texture
-		fx.paoFormatText(texture, G.gameReference.screenArea, false);
+		fx.Draw(texture, G.gameReference.screenArea, false);
 	}
 
 	public void DrawSprite(Material material, Rectangle rc, float opacity = 1f)
 	{
-		paoSetup4x4Transform(rc);
+		SetTransform(rc);
 
 		// bind texture
-		pao_assignMaterial(material, opacity);
+		DrawMaterial(material, opacity);
 	}
 
 	public void DrawSprite(Texture2D texture, Effect fx, Rectangle rc)
 	{
-		paoSetup4x4Transform(rc);
+		SetTransform(rc);
 
 		// bind texture
-		fx.paoFormatText(texture, rc, true);
+		fx.Draw(texture, rc, true);
 	}
 
 	public void DrawSprite(Frame frame, Rectangle rc, float opacity = 1)
 	{
-		paoOpenFile88(rc);
+		SetTransformInTenths(rc);
 
-		paoOpenFile89(frame.m_source, frame.m_sprite.textureWidth, frame.m_sprite.textureHeight, frame.m_rotated, frame.m_flipped);
+		SetUVs(frame.m_source, frame.m_sprite.textureWidth, frame.m_sprite.textureHeight, frame.m_rotated, frame.m_flipped);
 
 		// bind texture
-		pao_assignMaterial(frame.m_sprite.spriteMaterial, opacity);
+		DrawMaterial(frame.m_sprite.spriteMaterial, opacity);
 
-		paoOpenFile90();
+		ResetUVs();
 	}
 
 	public void DrawSprite(BackgroundSprite sprite, Rectangle rc, Effect fx)
@@ -247,18 +247,18 @@ public class GraphicsDevice
 					int index = (y * (sprite.tileColumns) + x);
 
 					Rectangle newRc = new Rectangle(rc.x + x * w, rc.y + y * h, w, h);
-					paoSetup4x4Transform(newRc);
+					SetTransform(newRc);
 
 					if (fx == null)
-						pao_assignMaterial(sprite.sprites[index].spriteMaterial);
+						DrawMaterial(sprite.sprites[index].spriteMaterial);
 					else
-						fx.paoFormatText(sprite.sprites[index].texture2D, newRc, true);
+						fx.Draw(sprite.sprites[index].texture2D, newRc, true);
 				}
 			}
 		}
 	}
 
-	public void pao_assignMaterial(Material material, float opacity = 1)
+	public void DrawMaterial(Material material, float opacity = 1)
 	{
 		if (material != null)
 		{
@@ -274,7 +274,7 @@ public class GraphicsDevice
 			{
 				if (material.SetPass(i))
 				{
-					Graphics.DrawMeshNow(mesh, pao4x4Transform);
+					Graphics.DrawMeshNow(mesh, quadTransform);
 				}
 			}
 
@@ -284,7 +284,7 @@ public class GraphicsDevice
 		}
 	}
 
-	public void paoOpenFile94(Material material, int pass, float opacity = 1)
+	public void DrawMaterialPass(Material material, int pass, float opacity = 1)
 	{
 		if (material != null)
 		{
@@ -298,7 +298,7 @@ public class GraphicsDevice
 
 			if (material.SetPass(pass))
 			{
-				Graphics.DrawMeshNow(mesh, pao4x4Transform);
+				Graphics.DrawMeshNow(mesh, quadTransform);
 			}
 
 			// reset
@@ -307,7 +307,7 @@ public class GraphicsDevice
 		}
 	}
 
-	public void pao_drawMesh(Mesh mesh, Material material)
+	public void DrawMesh(Mesh mesh, Material material)
 	{
 		for (int i = 0; i < material.passCount; i++)
 		{

@@ -4,12 +4,12 @@ public class InputManager
 {
 	public int x;
 	public int y;
-	public int _276;	// iScrX
-	public int _277;	// iScrY
+	public int screenX;	// iScrX
+	public int screenY;	// iScrY
 
-	public bool _278;
-	public float _279;
-	public float _280;
+	public bool m_isLeftDown;
+	public float m_isLeftDownTime;
+	public float m_lastInventoryScrollTime;
 
 	public float m_isSecondDownTime;
 
@@ -25,7 +25,7 @@ public class InputManager
 	{
 	}
 	
-	public void __28()
+	public void Update()
 	{
 		bool isTouchDown = false;
 		bool isTouchMove = false;
@@ -55,18 +55,18 @@ public class InputManager
 		{
 			bool isDown = Input.GetMouseButton(0);
 
-			if (_278)
+			if (m_isLeftDown)
 			{
-				if (!isDown && (G.gameReference.elapsedTime - _279) > 0.1f)
+				if (!isDown && (G.gameReference.elapsedTime - m_isLeftDownTime) > 0.1f)
 				{
-					_278 = false;
-					_279 = 0;
+					m_isLeftDown = false;
+					m_isLeftDownTime = 0;
 				}
 			}
 			else if (isDown)
 			{
-				_278 = true;
-				_279 = G.gameReference.elapsedTime;
+				m_isLeftDown = true;
+				m_isLeftDownTime = G.gameReference.elapsedTime;
 				isLeftButtonPressed = true;
 			}
 
@@ -125,8 +125,8 @@ public class InputManager
 				{
 				case TouchPhase.Ended:
 					isLeftButtonPressed = true;
-					_278 = false;
-					_279 = 0;
+					m_isLeftDown = false;
+					m_isLeftDownTime = 0;
 					break;
 				case TouchPhase.Began:
 				case TouchPhase.Stationary:
@@ -136,22 +136,22 @@ public class InputManager
 					else if (touch.phase == TouchPhase.Moved)
 						isTouchMove = true;
 
-					if (!_278)
+					if (!m_isLeftDown)
 					{
-						_278 = true;
-						_279 = G.gameReference.elapsedTime;
+						m_isLeftDown = true;
+						m_isLeftDownTime = G.gameReference.elapsedTime;
 					}
 					break;
 				default:
-					_278 = false;
-					_279 = 0;
+					m_isLeftDown = false;
+					m_isLeftDownTime = 0;
 					break;
 				}
 			}
 			else
 			{
-				_278 = false;
-				_279 = 0;
+				m_isLeftDown = false;
+				m_isLeftDownTime = 0;
 			}
 		}
 
@@ -201,62 +201,62 @@ public class InputManager
 
 		if (!G.m_isTouchMode)
 		{
-			_276 = (int)((float)Input.mousePosition.x / (float)G.screenView.width * G.gameReference.screenArea.width);
-			_277 = G.gameReference.screenArea.height - (int)((float)Input.mousePosition.y / (float)G.screenView.height * G.gameReference.screenArea.height);
+			screenX = (int)((float)Input.mousePosition.x / (float)G.screenView.width * G.gameReference.screenArea.width);
+			screenY = G.gameReference.screenArea.height - (int)((float)Input.mousePosition.y / (float)G.screenView.height * G.gameReference.screenArea.height);
 
 			if (currentScene == null)
 			{
-				x = _276;
-				y = _277;
+				x = screenX;
+				y = screenY;
 			}
 			else
 			{
-				x = currentScene.DocToViewX(currentScene.ScreenToDocX(_276));
-				y = currentScene.DocToViewY(currentScene.ScreenToDocY(_277));
+				x = currentScene.DocToViewX(currentScene.ScreenToDocX(screenX));
+				y = currentScene.DocToViewY(currentScene.ScreenToDocY(screenY));
 			}
 		}
 		else if (Input.touchCount > 0)
 		{
-			_276 = (int)((float)Input.touches[0].position.x / (float)G.screenView.width * G.gameReference.screenArea.width);
-			_277 = G.gameReference.screenArea.height - (int)((float)Input.touches[0].position.y / (float)G.screenView.height * G.gameReference.screenArea.height);
+			screenX = (int)((float)Input.touches[0].position.x / (float)G.screenView.width * G.gameReference.screenArea.width);
+			screenY = G.gameReference.screenArea.height - (int)((float)Input.touches[0].position.y / (float)G.screenView.height * G.gameReference.screenArea.height);
 
 			if (currentScene == null)
 			{
-				x = _276;
-				y = _277;
+				x = screenX;
+				y = screenY;
 			}
 			else
 			{
-				x = currentScene.DocToViewX(currentScene.ScreenToDocX(_276));
-				y = currentScene.DocToViewY(currentScene.ScreenToDocY(_277));
+				x = currentScene.DocToViewX(currentScene.ScreenToDocX(screenX));
+				y = currentScene.DocToViewY(currentScene.ScreenToDocY(screenY));
 			}
 		}
 		else
 		{
-			_276 = -65535;
-			_277 = -65535;
+			screenX = -65535;
+			screenY = -65535;
 
-			x = _276;
-			y = _277;
+			x = screenX;
+			y = screenY;
 		}
 
 		// update mouse cursor
-		G.gameReference.pointerX = _276;
-		G.gameReference.pointerY = _277;
+		G.gameReference.pointerX = screenX;
+		G.gameReference.pointerY = screenY;
 		G.gameReference.pointerSceneX = x;
 		G.gameReference.pointerSceneY = y;
-		G.gameReference.cursorSprite.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+		G.gameReference.cursorSprite.Set(screenX - G.gameReference.inventoryCellWidth / 2, screenY - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 		if (G.gameReference.heldObject != null)
 		{
-			G.gameReference.heldObject.icon.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+			G.gameReference.heldObject.icon.Set(screenX - G.gameReference.inventoryCellWidth / 2, screenY - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 
 			if (G.gameReference.heldObject.secondIcon != null)
-				G.gameReference.heldObject.secondIcon.Set(_276 - G.gameReference.inventoryCellWidth / 2, _277 - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+				G.gameReference.heldObject.secondIcon.Set(screenX - G.gameReference.inventoryCellWidth / 2, screenY - G.gameReference.inventoryCellHeight / 2, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 		}
 
 		if (isLeftButtonPressed || isTouchDown || isTouchMove || isTouchSecond || isMiddleButtonPressed)
 		{
-			pao_processUserInput(isTouchDown, isTouchMove, isTouchSecond, isMiddleButtonPressed, callExtraAction);
+			ProcessUserInput(isTouchDown, isTouchMove, isTouchSecond, isMiddleButtonPressed, callExtraAction);
 		}
 		else if (isRightButtonPressed)
 		{
@@ -270,24 +270,24 @@ public class InputManager
 		}
 	}
 
-	void pao_processUserInput(bool isTouchDown, bool isTouchMove, bool isTouchSecond, bool callExtraAction, bool isShortcutActivated)
+	void ProcessUserInput(bool isTouchDown, bool isTouchMove, bool isTouchSecond, bool callExtraAction, bool isShortcutActivated)
 	{
 		bool toIgnore = isTouchDown || isTouchMove || isTouchSecond;
 
 		if (G.gameReference.m_pause)
 			return;
-		if (G.gameReference.cinematicPlayer.paoIsValid())
+		if (G.gameReference.cinematicPlayer.IsActive())
 		{
-			if (!toIgnore && !G.gameReference.IsSkipBlocked() && G.gameReference.cinematicPlayer.m_cinematic._6)
+			if (!toIgnore && !G.gameReference.IsSkipBlocked() && G.gameReference.cinematicPlayer.m_cinematic.m_canSkip)
 				G.gameReference.cinematicPlayer.Finish();
 			
 			return;
 		}
 
-		if (G.gameReference.menuGame.paoIsValid())
+		if (G.gameReference.menuGame.IsOpen())
 		{
 			if (!toIgnore)
-				G.gameReference.menuGame.pao_processUserInput(_276, _277);
+				G.gameReference.menuGame.ProcessUserInput(screenX, screenY);
 			
 			return;
 		}
@@ -295,7 +295,7 @@ public class InputManager
 		if (G.gameReference.menuDialog.paoIsValid())
 		{
 			if (!toIgnore)
-				G.gameReference.menuDialog.pao_processUserInput(_276, _277);
+				G.gameReference.menuDialog.pao_processUserInput(screenX, screenY);
 			
 			return;
 		}
@@ -323,8 +323,8 @@ public class InputManager
 		}
 
 		// try to get inventory item bar
-		if (!G.gameReference.isInventoryDisabled && _277 < G.gameReference.inventoryCellHeight
-		    && G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length-1].__225(_276, _277))
+		if (!G.gameReference.isInventoryDisabled && screenY < G.gameReference.inventoryCellHeight
+		    && G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length-1].Contains(screenX, screenY))
 		{
 			if (!toIgnore)
 				G.gameReference.isInventoryItemBarVisible = !G.gameReference.isInventoryItemBarVisible;
@@ -337,21 +337,21 @@ public class InputManager
 		}
 
 		if (G.m_isTouchMode && isTouchMove && G.gameReference.heldObject != null
-		    && _277 > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight)
-		    && (G.gameReference.isInventoryItemBarVisible) && G.gameReference.elapsedTime - _280 > 0.5f)
+		    && screenY > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight)
+		    && (G.gameReference.isInventoryItemBarVisible) && G.gameReference.elapsedTime - m_lastInventoryScrollTime > 0.5f)
 		{
-			if (G.gameReference.inventoryCells[0].__225(_276, _277))
+			if (G.gameReference.inventoryCells[0].Contains(screenX, screenY))
 			{
 				currentActivePlayer.m_itemScroll--;
 				currentActivePlayer.ClampItemScroll();
-				_280 = G.gameReference.elapsedTime;
+				m_lastInventoryScrollTime = G.gameReference.elapsedTime;
 				return;
 			}
-			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount+1].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount+1].Contains(screenX, screenY))
 			{
 				currentActivePlayer.m_itemScroll++;
 				currentActivePlayer.ClampItemScroll();
-				_280 = G.gameReference.elapsedTime;
+				m_lastInventoryScrollTime = G.gameReference.elapsedTime;
 				return;
 			}
 		}
@@ -359,9 +359,9 @@ public class InputManager
 		if (isTouchMove)
 			return;
 
-		if (_277 > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight) && G.gameReference.isInventoryItemBarVisible)
+		if (screenY > (G.gameReference.screenArea.height - G.gameReference.inventoryCellHeight) && G.gameReference.isInventoryItemBarVisible)
 		{					
-			Obj inventoryObj = currentActivePlayer.GetItemAt(_276, _277);
+			Obj inventoryObj = currentActivePlayer.GetItemAt(screenX, screenY);
 			
 			if (inventoryObj != null)
 			{
@@ -384,7 +384,7 @@ public class InputManager
 			else if (isTouchDown)
 				return;
 			
-			Player player = G.gameReference.FindPlayerAt(_276, _277);
+			Player player = G.gameReference.FindPlayerAt(screenX, screenY);
 			
 			if (player != null)
 			{
@@ -395,13 +395,13 @@ public class InputManager
 				
 				return;
 			}
-			else if (G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length-2].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length-2].Contains(screenX, screenY))
 			{
 				G.gameReference.heldObject = null;
 				G.gameReference.isInventoryItemBarVisible = false;
-				G.gameReference.menuGame.paoOpenFile(1, false, G.gameReference.isSaveDisabled, false);	// closes inventory
+				G.gameReference.menuGame.Open(1, false, G.gameReference.isSaveDisabled, false);	// closes inventory
 			}
-			else if (G.gameReference.inventoryCells[0].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[0].Contains(screenX, screenY))
 			{
 				if (G.m_isTouchMode)
 					G.gameReference.heldObject = null;
@@ -409,7 +409,7 @@ public class InputManager
 				currentActivePlayer.ClampItemScroll();
 				return;
 			}
-			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount + 1].__225(_276, _277))
+			else if (G.gameReference.inventoryCells[G.gameReference.itemCellCount + 1].Contains(screenX, screenY))
 			{
 				if (G.m_isTouchMode)
 					G.gameReference.heldObject = null;
@@ -422,7 +422,7 @@ public class InputManager
 				// touch to drop item
 				for (int i = 0; i < G.gameReference.itemCellCount; ++i)
 				{
-					if (G.gameReference.inventoryCells[i + 1].__225(_276, _277))
+					if (G.gameReference.inventoryCells[i + 1].Contains(screenX, screenY))
 					{
 						G.gameReference.heldObject = null;
 						break;

@@ -11,71 +11,71 @@ public static class Localization
 
 	public static Localization.ALPHABET[] alphabets;
 
-	public static Term term01;
+	public static Term termStartGame;
 
-	public static Term term02;
+	public static Term termLoadGame;
 
-	public static Term term03;
+	public static Term termSaveGame;
 
 	public static Term term04;
 
 	public static Term term05;
 
-	public static Term term06;
+	public static Term termResume;
 
-	public static Term term07;
+	public static Term termOptions;
 
-	public static Term term08;
+	public static Term termHelp;
 
-	public static Term term09;
+	public static Term termCredits;
 
-	public static Term term10;
+	public static Term termQuit;
 
-	public static Term term11;
+	public static Term termBack;
 
-	public static Term term12;
+	public static Term termReturnToGame;
 
-	public static Term term13;
+	public static Term termLanguage;
 
-	public static Term term14;
+	public static Term termVoicesLanguage;
 
-	public static Term term15;
+	public static Term termTextsLanguage;
 
-	public static Term term16;
+	public static Term termSubtitles;
 
 	public static Term term17;
 
-	public static Term term18;
+	public static Term termSounds;
 
-	public static Term term19;
+	public static Term termMusic;
 
-	public static Term term20;
+	public static Term termVoices;
 
-	public static Term term21;
+	public static Term termTextSize;
 
-	public static Term term22;
+	public static Term termInterfaceSize;
 
-	public static Term term23;
+	public static Term termGraphicsQuality;
 
-	public static Term term24;
+	public static Term termScreenMode;
 
-	public static Term term25;
+	public static Term termFullScreen;
 
-	public static Term term26;
+	public static Term termOn;
 
-	public static Term term27;
+	public static Term termOff;
 
-	public static Term term28;
+	public static Term termSubtitlesNone;
 
-	public static Term term29;
+	public static Term termSubtitlesSlow;
 
-	public static Term term30;
+	public static Term termSubtitlesFast;
 
-	public static Term term31;
+	public static Term termSubtitlesManual;
 
-	public static Term term32;
+	public static Term termQualityHigh;
 
-	public static Term term33;
+	public static Term termQualityLow;
 
 	public static Term term34;
 
@@ -91,47 +91,47 @@ public static class Localization
 
 	private static bool m_loaded;
 
-	public static void paoReadMenuInfo(Asset asset)
+	public static void ReadMenuInfo(Asset asset)
 	{
 		if (Localization.m_loaded)
 		{
 			return;
 		}
 		Localization.m_loaded = true;
-		Localization.term01 = asset.ReadDataTerm();
-		Localization.term02 = asset.ReadDataTerm();
-		Localization.term03 = asset.ReadDataTerm();
+		Localization.termStartGame = asset.ReadDataTerm();
+		Localization.termLoadGame = asset.ReadDataTerm();
+		Localization.termSaveGame = asset.ReadDataTerm();
 		Localization.term04 = asset.ReadDataTerm();
 		Localization.term05 = asset.ReadDataTerm();
-		Localization.term06 = asset.ReadDataTerm();
-		Localization.term07 = asset.ReadDataTerm();
-		Localization.term08 = asset.ReadDataTerm();
-		Localization.term09 = asset.ReadDataTerm();
-		UnityEngine.Debug.Log("term09 = " + Localization.term09.paoText());
-		Localization.term10 = asset.ReadDataTerm();
-		Localization.term11 = asset.ReadDataTerm();
-		Localization.term12 = asset.ReadDataTerm();
-		Localization.term13 = asset.ReadDataTerm();
-		Localization.term14 = asset.ReadDataTerm();
-		Localization.term15 = asset.ReadDataTerm();
-		Localization.term16 = asset.ReadDataTerm();
+		Localization.termResume = asset.ReadDataTerm();
+		Localization.termOptions = asset.ReadDataTerm();
+		Localization.termHelp = asset.ReadDataTerm();
+		Localization.termCredits = asset.ReadDataTerm();
+		UnityEngine.Debug.Log("term09 = " + Localization.termCredits.paoText());
+		Localization.termQuit = asset.ReadDataTerm();
+		Localization.termBack = asset.ReadDataTerm();
+		Localization.termReturnToGame = asset.ReadDataTerm();
+		Localization.termLanguage = asset.ReadDataTerm();
+		Localization.termVoicesLanguage = asset.ReadDataTerm();
+		Localization.termTextsLanguage = asset.ReadDataTerm();
+		Localization.termSubtitles = asset.ReadDataTerm();
 		Localization.term17 = asset.ReadDataTerm();
-		Localization.term18 = asset.ReadDataTerm();
-		Localization.term19 = asset.ReadDataTerm();
-		Localization.term20 = asset.ReadDataTerm();
-		Localization.term21 = asset.ReadDataTerm();
-		Localization.term22 = asset.ReadDataTerm();
-		Localization.term23 = asset.ReadDataTerm();
-		Localization.term24 = asset.ReadDataTerm();
-		Localization.term25 = asset.ReadDataTerm();
-		Localization.term26 = asset.ReadDataTerm();
-		Localization.term27 = asset.ReadDataTerm();
-		Localization.term28 = asset.ReadDataTerm();
-		Localization.term29 = asset.ReadDataTerm();
-		Localization.term30 = asset.ReadDataTerm();
-		Localization.term31 = asset.ReadDataTerm();
-		Localization.term32 = asset.ReadDataTerm();
-		Localization.term33 = asset.ReadDataTerm();
+		Localization.termSounds = asset.ReadDataTerm();
+		Localization.termMusic = asset.ReadDataTerm();
+		Localization.termVoices = asset.ReadDataTerm();
+		Localization.termTextSize = asset.ReadDataTerm();
+		Localization.termInterfaceSize = asset.ReadDataTerm();
+		Localization.termGraphicsQuality = asset.ReadDataTerm();
+		Localization.termScreenMode = asset.ReadDataTerm();
+		Localization.termFullScreen = asset.ReadDataTerm();
+		Localization.termOn = asset.ReadDataTerm();
+		Localization.termOff = asset.ReadDataTerm();
+		Localization.termSubtitlesNone = asset.ReadDataTerm();
+		Localization.termSubtitlesSlow = asset.ReadDataTerm();
+		Localization.termSubtitlesFast = asset.ReadDataTerm();
+		Localization.termSubtitlesManual = asset.ReadDataTerm();
+		Localization.termQualityHigh = asset.ReadDataTerm();
+		Localization.termQualityLow = asset.ReadDataTerm();
 		Localization.term34 = asset.ReadDataTerm();
 		Localization.term35 = asset.ReadDataTerm();
 		Localization.term36 = asset.ReadDataTerm();

@@ -4,7 +4,7 @@ public class Menu
 	{
 	}
 
-	public virtual void paoShow()
+	public virtual void Draw()
 	{
 	}
 }

@@ -303,7 +303,7 @@ public class MenuDialog : Menu
 			bool missed = true;
 			for (int i = 0; i < this.choices.Count; i++)
 			{
-				if (this.choices[i].rectangle.__225(x, y))
+				if (this.choices[i].rectangle.Contains(x, y))
 				{
 					missed = false;
 					this.variantIndex = this.choices[i].variantIndex;
@@ -325,7 +325,7 @@ public class MenuDialog : Menu
 				}
 				if (y < G.gameReference.inventoryCellHeight)
 				{
-					if (G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length - 1].__225(x, y))
+					if (G.gameReference.inventoryCells[G.gameReference.inventoryCells.Length - 1].Contains(x, y))
 					{
 						this.Quit();
 						return;
@@ -349,7 +349,7 @@ public class MenuDialog : Menu
 				int hoveredChoice = -1;
 				for (int i = 0; i < this.choices.Count; i++)
 				{
-					if (this.choices[i].rectangle.__225(G.gameReference.pointerX, G.gameReference.pointerY))
+					if (this.choices[i].rectangle.Contains(G.gameReference.pointerX, G.gameReference.pointerY))
 					{
 						hoveredChoice = i;
 						break;
@@ -385,7 +385,7 @@ public class MenuDialog : Menu
 		base.Update();
 	}
 
-	public override void paoShow()
+	public override void Draw()
 	{
 		if (this.paoIsValid() && this.showingChoices)
 		{
@@ -397,13 +397,13 @@ public class MenuDialog : Menu
 				{
 					if (this.currentSentence.m_children[this.choices[i].sentenceIndex].m_isPlayer)
 					{
-						Color color = (!this.choices[i].rectangle.__225(G.gameReference.pointerX, G.gameReference.pointerY)) ? G.gameReference.subtitleColor : G.gameReference.hoveredChoiceColor;
+						Color color = (!this.choices[i].rectangle.Contains(G.gameReference.pointerX, G.gameReference.pointerY)) ? G.gameReference.subtitleColor : G.gameReference.hoveredChoiceColor;
 						int offset = (i != this.scrollingChoice) ? 0 : ((int)this.scrollOffset);
-						G.gameReference.GetFont().paoFormatText(this.choices[i].text, this.choices[i].rectangle.x - offset, this.choices[i].rectangle.y, color, 1f);
+						G.gameReference.GetFont().DrawText(this.choices[i].text, this.choices[i].rectangle.x - offset, this.choices[i].rectangle.y, color, 1f);
 					}
 				}
 			}
 		}
-		base.paoShow();
+		base.Draw();
 	}
 }

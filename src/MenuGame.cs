@@ -1,10 +1,10 @@
 /// <summary>
 /// Drives a full-screen menu that switches between several screens (main list, chapter picture
 /// picker, load and save slots, options, help image, scrolling credits and two splash images), with
-/// m_id naming the current one and 0 meaning none is open. paoOpenFile closes the previous screen,
-/// loads that screen's sprites, and fills paoListMenuItems (plus optionsValuesText on the options
-/// screen), so each row's index is the action number in pao_processUserInput. __200, _playerArray
-/// and __202 work out screen rectangles from the current lists; clicks and drawing both use them.
+/// m_id naming the current one and 0 meaning none is open. Open closes the previous screen,
+/// loads that screen's sprites, and fills menuItemsText (plus optionsValuesText on the options
+/// screen), so each row's index is the action number in ProcessUserInput. GetItemRects, GetValueRects
+/// and GetChapterPickerRects work out screen rectangles from the current lists; clicks and drawing both use them.
 /// Update advances the credits scroll, the options indicator fade, the splash timers and the one-time
 /// intro song on each update. Draw draws the background and then the rows, pictures or credits
 /// for the current screen.
@@ -13,7 +13,7 @@ public class MenuGame : Menu
 {
     /// <summary>
     /// Screen ids stored in m_id; they start at 1 because 0 is kept for "no screen open", which
-    /// paoIsValid tests.
+    /// IsOpen tests.
     /// </summary>
     public const int ID_MAIN = 1;
     public const int ID_NEWGAME = 2;
@@ -29,12 +29,12 @@ public class MenuGame : Menu
     /// Set once the first non-splash intro screen has started the menu song; nothing shown here
     /// clears it, so the song request is made at most once per instance.
     /// </summary>
-    public bool _330;
+    public bool m_introSongRequested;
     /// <summary>
     /// Value of G.gameReference.elapsedTime taken when the current screen opened; clicks, highlighting
     /// and splash timing compare against it.
     /// </summary>
-    public float _331;
+    public float m_openTime;
 
     /// <summary>
     /// Current screen id, one of the ID_ constants, or 0 after Close.
@@ -43,25 +43,25 @@ public class MenuGame : Menu
 
     /// <summary>
     /// Row texts of the current screen; a row's index is the case number handled in
-    /// pao_processUserInput, so unused rows are filled with empty strings rather than skipped.
+    /// ProcessUserInput, so unused rows are filled with empty strings rather than skipped.
     /// </summary>
-    public System.Collections.Generic.List<string> paoListMenuItems = new System.Collections.Generic.List<string>();
+    public System.Collections.Generic.List<string> menuItemsText = new System.Collections.Generic.List<string>();
     /// <summary>
     /// Value texts on the options screen, one per option row at the same index; it has one item
-    /// fewer than paoListMenuItems because the final apply row has no value.
+    /// fewer than menuItemsText because the final apply row has no value.
     /// </summary>
     public System.Collections.Generic.List<string> optionsValuesText = new System.Collections.Generic.List<string>();
     /// <summary>
     /// Four rectangles for the new-game screen in this order: left arrow, left picture, right
-    /// picture, right arrow. Built by __202 and set to null by Close.
+    /// picture, right arrow. Built by GetChapterPickerRects and set to null by Close.
     /// </summary>
-    public System.Collections.Generic.List<Rectangle> paoListInventoryArrows;
+    public System.Collections.Generic.List<Rectangle> chapterPickerRects;
 
     /// <summary>
     /// Credit lines drawn from top to bottom; a line starting with '@' is drawn in the highlight
     /// colour with the '@' removed.
     /// </summary>
-    public System.Collections.Generic.List<Term> _334 = new System.Collections.Generic.List<Term>();
+    public System.Collections.Generic.List<Term> creditLines = new System.Collections.Generic.List<Term>();
 
     public bool m_isIntro;
     public bool m_disableSave;
@@ -70,25 +70,25 @@ public class MenuGame : Menu
     /// How far the credits have scrolled up, in pixels; reset to 0 when credits open and when the
     /// last line has left the top of the screen.
     /// </summary>
-    public float _337;
+    public float m_creditsScroll;
 
     /// <summary>
     /// Set when the screen mode or full-screen row changes, so the apply row calls UpdateLayout
     /// only when there is something to apply; reopening a screen clears it.
     /// </summary>
-    public bool _338;
-    public Sprite _339;
+    public bool m_screenModeChanged;
+    public Sprite m_inventoryButtonSprite;
     /// <summary>
-    /// Fade counter for the _339 indicator on the options screen; -1 means hidden, and any other
+    /// Fade counter for the m_inventoryButtonSprite indicator on the options screen; -1 means hidden, and any other
     /// value counts up from 0 to just past 5 before it is reset to -1.
     /// </summary>
-    public float _340 = -1f;
+    public float m_inventoryButtonFade = -1f;
 
     /// <summary>
-    /// Index of the picture shown on the left of the new-game screen; the right picture is _341 +
+    /// Index of the picture shown on the left of the new-game screen; the right picture is m_leftChapter +
     /// 1.
     /// </summary>
-    public int _341;
+    public int m_leftChapter;
 
     public MenuGame() { }
 
@@ -98,7 +98,7 @@ public class MenuGame : Menu
     /// alters its rows. Close runs first so the old screen's sprites are freed and both text lists
     /// are empty before the new rows are added.
     /// </summary>
-    public void paoOpenFile(int id, bool intro = false, bool disableSave = false, bool force = false)
+    public void Open(int id, bool intro = false, bool disableSave = false, bool force = false)
     {
         if (id == m_id && !force)
         {
@@ -107,71 +107,71 @@ public class MenuGame : Menu
 
         Close();
         // Starts the 0.25 input delay and the splash timers from this moment.
-        _331 = G.gameReference.elapsedTime;
+        m_openTime = G.gameReference.elapsedTime;
 
         m_isIntro = intro;
         m_disableSave = disableSave;
         // A forced rebuild of the same screen keeps a screen change that waits for apply.
-        _338 = force && _338;
+        m_screenModeChanged = force && m_screenModeChanged;
 
         this.m_id = id;
         // Hides the options indicator on every screen change.
-        _340 = -1f;
+        m_inventoryButtonFade = -1f;
 
         switch (m_id)
         {
             case ID_MAIN:
                 // Main rows in order: 0 resume, 1 start, 2 load, 3 save, 4 options, 5 help, 6
                 // credits, 7 quit. Resume is left blank in the intro or while isGameOver is set.
-                paoListMenuItems.Add(m_isIntro || G.gameReference.isGameOver ? string.Empty : Localization.term06.paoText());
-                paoListMenuItems.Add(Localization.term01.paoText());
+                menuItemsText.Add(m_isIntro || G.gameReference.isGameOver ? string.Empty : Localization.termResume.paoText());
+                menuItemsText.Add(Localization.termStartGame.paoText());
 
                 // When G.IsWebPlayer() is true, load and save are both blank and the quit row is not
                 // added, so the main list has seven rows instead of eight.
                 if (G.IsWebPlayer())
                 {
-                    paoListMenuItems.Add(string.Empty);
-                    paoListMenuItems.Add(string.Empty);
+                    menuItemsText.Add(string.Empty);
+                    menuItemsText.Add(string.Empty);
                 }
                 else if (G.gameReference.hasSaveAndLoad)
                 {
-                    paoListMenuItems.Add(Localization.term02.paoText());
+                    menuItemsText.Add(Localization.termLoadGame.paoText());
 
                     // Save is offered only when it is not disabled, not in the intro and isGameOver is
                     // not set. Load still shows as long as hasSaveAndLoad is true.
                     if (!disableSave && !m_isIntro && !G.gameReference.isGameOver)
                     {
-                        paoListMenuItems.Add(Localization.term03.paoText());
+                        menuItemsText.Add(Localization.termSaveGame.paoText());
                     }
                     else
                     {
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                     }
                 }
                 else
                 {
-                    paoListMenuItems.Add(string.Empty);
-                    paoListMenuItems.Add(string.Empty);
+                    menuItemsText.Add(string.Empty);
+                    menuItemsText.Add(string.Empty);
                 }
 
-                paoListMenuItems.Add(Localization.term07.paoText());
+                menuItemsText.Add(Localization.termOptions.paoText());
 
                 // Help is left blank when there is no help sprite, because opening ID_HELP reads
                 // and draws that sprite.
                 if (G.gameReference.helpSprite == null)
                 {
-                    paoListMenuItems.Add(string.Empty);
+                    menuItemsText.Add(string.Empty);
                 }
                 else
                 {
-                    paoListMenuItems.Add(Localization.term08.paoText());
+                    menuItemsText.Add(Localization.termHelp.paoText());
                 }
 
-                paoListMenuItems.Add(Localization.term09.paoText());
+                menuItemsText.Add(Localization.termCredits.paoText());
 
                 if (!G.IsWebPlayer())
                 {
-                    paoListMenuItems.Add(Localization.term10.paoText());
+                    menuItemsText.Add(Localization.termQuit.paoText());
                 }
                 break;
             case ID_NEWGAME:
@@ -197,9 +197,9 @@ public class MenuGame : Menu
                 }
 
                 // Each visit to the picker starts with the first two pictures.
-                _341 = 0;
+                m_leftChapter = 0;
 
-                paoListInventoryArrows = __202();
+                chapterPickerRects = GetChapterPickerRects();
                 break;
             case ID_LOADGAME:
                 // Slots are numbered 1 to 4. A slot that fails IsSaveValid is deleted before its
@@ -217,15 +217,15 @@ public class MenuGame : Menu
                     // shown as "01.02".
                     timeStamp = timeStamp.Replace('/', '.');
 
-                    paoListMenuItems.Add(timeStamp);
+                    menuItemsText.Add(timeStamp);
                 }
                 // Row 4 goes back to the main menu and row 5 resumes. In the intro, or once the
                 // game has ended (isGameOver), load has no row 5.
-                paoListMenuItems.Add(Localization.term11.paoText());
+                menuItemsText.Add(Localization.termBack.paoText());
 
                 if (!intro && !G.gameReference.isGameOver)
                 {
-                    paoListMenuItems.Add(Localization.term12.paoText());
+                    menuItemsText.Add(Localization.termReturnToGame.paoText());
                 }
                 break;
             case ID_SAVEGAME:
@@ -239,10 +239,10 @@ public class MenuGame : Menu
                     string timeStamp = G.readTimeStampForSavingAndLoadingGame(i + 1);
                     timeStamp = timeStamp.Replace('/', '.');
 
-                    paoListMenuItems.Add(timeStamp);
+                    menuItemsText.Add(timeStamp);
                 }
-                paoListMenuItems.Add(Localization.term11.paoText());
-                paoListMenuItems.Add(Localization.term12.paoText());
+                menuItemsText.Add(Localization.termBack.paoText());
+                menuItemsText.Add(Localization.termReturnToGame.paoText());
                 break;
             case ID_OPTIONS:
                 {
@@ -250,22 +250,22 @@ public class MenuGame : Menu
                     // row 0 is shown, under a different label.
                     if (G.gameReference.isSingleLanguage)
                     {
-                        paoListMenuItems.Add(Localization.term13.paoText());
+                        menuItemsText.Add(Localization.termLanguage.paoText());
                         optionsValuesText.Add(G.gameReference.GetVoiceLanguageName());
 
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
                     else
                     {
-                        paoListMenuItems.Add(Localization.term14.paoText());
+                        menuItemsText.Add(Localization.termVoicesLanguage.paoText());
                         optionsValuesText.Add(G.gameReference.GetVoiceLanguageName());
 
-                        paoListMenuItems.Add(Localization.term15.paoText());
+                        menuItemsText.Add(Localization.termTextsLanguage.paoText());
                         optionsValuesText.Add(G.gameReference.GetTextLanguageName());
                     }
 
-                    paoListMenuItems.Add(Localization.term16.paoText());
+                    menuItemsText.Add(Localization.termSubtitles.paoText());
                     optionsValuesText.Add(G.gameReference.GetSubtitleModeText());
 
                     // Volume rows 3 to 5 depend on the volumeMode mode text. "Global" shows sound and
@@ -273,80 +273,80 @@ public class MenuGame : Menu
                     // value blanks all three so later rows keep their indices.
                     if (G.gameReference.volumeMode == "Global")
                     {
-                        paoListMenuItems.Add(Localization.term18.paoText());
+                        menuItemsText.Add(Localization.termSounds.paoText());
                         // A volume of 0 shows the _309 text, which is also the text for the
                         // full-screen row when isFullScreen is false; any other volume is shown as its
                         // number.
-                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSoundsVolume.ToString());
 
-                        paoListMenuItems.Add(Localization.term19.paoText());
-                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString());
+                        menuItemsText.Add(Localization.termMusic.paoText());
+                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSongVolume.ToString());
 
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
                     else if (G.gameReference.volumeMode == "Separate")
                     {
-                        paoListMenuItems.Add(Localization.term18.paoText());
-                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString());
+                        menuItemsText.Add(Localization.termSounds.paoText());
+                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSoundsVolume.ToString());
 
-                        paoListMenuItems.Add(Localization.term19.paoText());
-                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString());
+                        menuItemsText.Add(Localization.termMusic.paoText());
+                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSongVolume.ToString());
 
-                        paoListMenuItems.Add(Localization.term20.paoText());
-                        optionsValuesText.Add(G.gameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuVoicesVolume.ToString());
+                        menuItemsText.Add(Localization.termVoices.paoText());
+                        optionsValuesText.Add(G.gameReference.menuVoicesVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuVoicesVolume.ToString());
                     }
                     else
                     {
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
 
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
 
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
 
-                    paoListMenuItems.Add(Localization.term21.paoText());
+                    menuItemsText.Add(Localization.termTextSize.paoText());
                     // Detail and view distance are stored from 0 and shown from 1, so a stored 0
                     // reads "1".
                     optionsValuesText.Add((G.gameReference.textSize + 1).ToString());
 
-                    paoListMenuItems.Add(Localization.term22.paoText());
+                    menuItemsText.Add(Localization.termInterfaceSize.paoText());
                     optionsValuesText.Add((G.gameReference.interfaceSize + 1).ToString());
 
-                    paoListMenuItems.Add(Localization.term23.paoText());
+                    menuItemsText.Add(Localization.termGraphicsQuality.paoText());
                     optionsValuesText.Add(G.gameReference.GetQualityText());
 
                     // The screen mode and full-screen rows appear only when G.CanChangeScreenMode() is true and
                     // G.IsWebPlayer() is false; otherwise blank rows keep the apply row at index 11.
                     if (G.CanChangeScreenMode() && !G.IsWebPlayer())
                     {
-                        paoListMenuItems.Add(Localization.term24.paoText());
+                        menuItemsText.Add(Localization.termScreenMode.paoText());
                         // A resolutionIndex of -1 is shown as entry 0 of the resolution list.
                         optionsValuesText.Add(G.gameReference.screenResolutions[G.gameReference.resolutionIndex == -1 ? 0 : G.gameReference.resolutionIndex]);
 
-                        paoListMenuItems.Add(Localization.term25.paoText());
-                        optionsValuesText.Add(G.gameReference.isFullScreen ? Localization.term26.paoText() : Localization.term27.paoText());
+                        menuItemsText.Add(Localization.termFullScreen.paoText());
+                        optionsValuesText.Add(G.gameReference.isFullScreen ? Localization.termOn.paoText() : Localization.termOff.paoText());
                     }
                     else
                     {
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
 
-                        paoListMenuItems.Add(string.Empty);
+                        menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
 
-                    // Apply row (index 11). It has no value text, so __200 centres it instead of
+                    // Apply row (index 11). It has no value text, so GetItemRects centres it instead of
                     // aligning it right.
-                    paoListMenuItems.Add(Localization.term11.paoText());
+                    menuItemsText.Add(Localization.termBack.paoText());
                     break;
                 }
             case ID_CREDITS:
                 // Credits always start scrolling from the bottom of the screen.
-                _337 = 0f;
+                m_creditsScroll = 0f;
 
                 break;
             case ID_SPLASH1:
@@ -367,7 +367,7 @@ public class MenuGame : Menu
 
     /// <summary>
     /// Frees sprites that only the current screen uses, then sets m_id to 0 and empties both text
-    /// lists, so paoIsValid is false until a screen is opened again. Splash sprites are freed when
+    /// lists, so IsOpen is false until a screen is opened again. Splash sprites are freed when
     /// leaving a splash, so each splash is shown only once in a row.
     /// </summary>
     public void Close()
@@ -375,7 +375,7 @@ public class MenuGame : Menu
         switch (m_id)
         {
             case ID_NEWGAME:
-                paoListInventoryArrows = null;
+                chapterPickerRects = null;
 
                 for (int i = 0; i < G.gameReference.chapterSprites.Length; i++)
                 {
@@ -402,14 +402,14 @@ public class MenuGame : Menu
         }
 
         this.m_id = 0;
-        paoListMenuItems.Clear();
+        menuItemsText.Clear();
         optionsValuesText.Clear();
     }
 
     /// <summary>
     /// True while any screen is open, that is while m_id is not 0.
     /// </summary>
-    public bool paoIsValid()
+    public bool IsOpen()
     {
         return !(m_id == 0);
     }
@@ -418,7 +418,7 @@ public class MenuGame : Menu
     /// True only for the screens that are built from clickable rows or pictures: main, new game,
     /// load, save and options.
     /// </summary>
-    public bool paoIsChoiceInRange()
+    public bool IsChoiceScreen()
     {
         switch (m_id)
         {
@@ -434,12 +434,12 @@ public class MenuGame : Menu
     }
 
     /// <summary>
-    /// Lays out one rectangle per row of paoListMenuItems, centred vertically as a block. Each
+    /// Lays out one rectangle per row of menuItemsText, centred vertically as a block. Each
     /// row's step is twice (int)(textHeight / 1.75), and the last row only adds one step to the
     /// block height. For example, three rows 35 high give a step of 20, so rows sit at 0, 40 and 80
     /// and the block is 100 high; on a 600-high screen they move down by 250 to 250, 290 and 330.
     /// </summary>
-    public System.Collections.Generic.List<Rectangle> __200()
+    public System.Collections.Generic.List<Rectangle> GetItemRects()
     {
         int width = G.gameReference.screenArea.width,
             height = G.gameReference.screenArea.height;
@@ -449,16 +449,16 @@ public class MenuGame : Menu
         Rectangle rect = new Rectangle();
         int offsetY = 0;
 
-        for (int i = 0; i < paoListMenuItems.Count; i++)
+        for (int i = 0; i < menuItemsText.Count; i++)
         {
-            Point textSize = G.gameReference.GetFont().GetTextSize(paoListMenuItems[i]);
+            Point textSize = G.gameReference.GetFont().GetTextSize(menuItemsText[i]);
             rect.width = textSize.x;
             rect.height = textSize.y;
             rect.y = offsetY;
             // Option labels are right-aligned to end 8 pixels left of centre, across from their
             // values, which start 8 pixels right of centre. The last row and every other screen's
             // rows are centred.
-            if (m_id == ID_OPTIONS && i < paoListMenuItems.Count - 1)
+            if (m_id == ID_OPTIONS && i < menuItemsText.Count - 1)
             {
                 rect.x = width / 2 - rect.width - 8;
             }
@@ -468,7 +468,7 @@ public class MenuGame : Menu
             }
             rects.Add(rect);
 
-            if (i == paoListMenuItems.Count - 1)
+            if (i == menuItemsText.Count - 1)
             {
                 offsetY = rect.y + (int)(rect.height / 1.75f);
             }
@@ -480,7 +480,7 @@ public class MenuGame : Menu
 
         offsetY = height / 2 - offsetY / 2;
 
-        for (int i = 0; i < paoListMenuItems.Count; i++)
+        for (int i = 0; i < menuItemsText.Count; i++)
         {
             rect = rects[i];
             rect.y += offsetY;
@@ -494,7 +494,7 @@ public class MenuGame : Menu
     /// Places each options value text 8 pixels right of the screen centre, level with the row of
     /// mainRects at the same index. It returns an empty list on screens with no value texts.
     /// </summary>
-    public System.Collections.Generic.List<Rectangle> _playerArray(System.Collections.Generic.List<Rectangle> mainRects)
+    public System.Collections.Generic.List<Rectangle> GetValueRects(System.Collections.Generic.List<Rectangle> mainRects)
     {
         int width = G.gameReference.screenArea.width;
 
@@ -522,7 +522,7 @@ public class MenuGame : Menu
     /// - 24 - 270 - 3 = 43, so x positions are 43, 127, 403 and 697, and the right arrow ends at
     /// 757, leaving 43 pixels on each side.
     /// </summary>
-    public System.Collections.Generic.List<Rectangle> __202()
+    public System.Collections.Generic.List<Rectangle> GetChapterPickerRects()
     {
         int width = G.gameReference.screenArea.width,
             height = G.gameReference.screenArea.height;
@@ -571,7 +571,7 @@ public class MenuGame : Menu
     /// Used when a new game starts without a chosen chapter. In the intro it only stops the song;
     /// otherwise it calls Reset. In both cases the menu then closes.
     /// </summary>
-    public void __203()
+    public void StartNewGame()
     {
         if (m_isIntro)
         {
@@ -591,9 +591,9 @@ public class MenuGame : Menu
     /// rectangle containing the point decides the action. A click that hits no rectangle closes the
     /// picker, credits or help, or skips a splash that has no timer.
     /// </summary>
-    public void pao_processUserInput(int x, int y)
+    public void ProcessUserInput(int x, int y)
     {
-        if (!paoIsValid() || G.gameReference.elapsedTime - _331 < 0.25f)
+        if (!IsOpen() || G.gameReference.elapsedTime - m_openTime < 0.25f)
         {
             return;
         }
@@ -604,16 +604,16 @@ public class MenuGame : Menu
         switch (m_id)
         {
             case ID_NEWGAME:
-                rects = __202();
+                rects = GetChapterPickerRects();
                 break;
             default:
-                rects = __200();
+                rects = GetItemRects();
                 break;
         }
 
         for (int i = 0; i < rects.Count; i++)
         {
-            if (rects[i].__225(x,y))
+            if (rects[i].Contains(x,y))
             {
                 switch (m_id)
                 {
@@ -628,27 +628,27 @@ public class MenuGame : Menu
                                 // begins at once.
                                 if (G.gameReference.chapterCount == 0)
                                 {
-                                    __203();
+                                    StartNewGame();
                                 }
                                 else
                                 {
-                                    paoOpenFile(ID_NEWGAME, m_isIntro, m_disableSave);
+                                    Open(ID_NEWGAME, m_isIntro, m_disableSave);
                                 }
                                 break;
                             case 2:// load game
-                                paoOpenFile(ID_LOADGAME, m_isIntro, m_disableSave);
+                                Open(ID_LOADGAME, m_isIntro, m_disableSave);
                                 break;
                             case 3:// save game
-                                paoOpenFile(ID_SAVEGAME, m_isIntro, m_disableSave);
+                                Open(ID_SAVEGAME, m_isIntro, m_disableSave);
                                 break;
                             case 4:// options
-                                paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave);
+                                Open(ID_OPTIONS, m_isIntro, m_disableSave);
                                 break;
                             case 5:// help
-                                paoOpenFile(ID_HELP, m_isIntro, m_disableSave);
+                                Open(ID_HELP, m_isIntro, m_disableSave);
                                 break;
                             case 6:// credits
-                                paoOpenFile(ID_CREDITS, m_isIntro, m_disableSave);
+                                Open(ID_CREDITS, m_isIntro, m_disableSave);
                                 break;
                             case 7:// quit
                                 UnityEngine.Application.Quit();
@@ -660,18 +660,18 @@ public class MenuGame : Menu
                         {
                             case 0:// back
                                 // The left arrow stops at the first picture.
-                                if (_341 > 0)
+                                if (m_leftChapter > 0)
                                 {
-                                    _341--;
+                                    m_leftChapter--;
                                 }
                                 break;
                             case 1:
                             case 2:
-                                // Clicking the right picture picks the index one past _341. A
+                                // Clicking the right picture picks the index one past m_leftChapter. A
                                 // chapter can be picked only if it has a picture and its index is
                                 // at most m_lastUnlockedChapter, or if isDeveloperMode is set. A chapterBoxIds entry of 0
-                                // for that chapter takes the __203 path instead of Load.
-                                int temp_index = _341;
+                                // for that chapter takes the StartNewGame path instead of Load.
+                                int temp_index = m_leftChapter;
 
                                 if (i == 2)
                                 {
@@ -682,7 +682,7 @@ public class MenuGame : Menu
                                 {
                                     if (G.gameReference.chapterBoxIds[temp_index] == 0)
                                     {
-                                        __203();
+                                        StartNewGame();
                                     }
                                     else
                                     {
@@ -700,11 +700,11 @@ public class MenuGame : Menu
                                 break;
                             case 3:
                                 // The right arrow moves only while a picture exists past the
-                                // current right one. With 5 pictures, _341 stops at 3, so the
+                                // current right one. With 5 pictures, m_leftChapter stops at 3, so the
                                 // right picture index stops at 4.
-                                if (_341 + 2 < G.gameReference.chapterCount)
+                                if (m_leftChapter + 2 < G.gameReference.chapterCount)
                                 {
-                                    _341++;
+                                    m_leftChapter++;
                                 }
                                 break;
                         }
@@ -729,7 +729,7 @@ public class MenuGame : Menu
                                 }
                                 break;
                             case 4:// back
-                                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                                Open(ID_MAIN, m_isIntro, m_disableSave);
                                 break;
                             case 5:// resume
                                 Close();
@@ -749,7 +749,7 @@ public class MenuGame : Menu
                                 Close();
                                 break;
                             case 4:// back
-                                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                                Open(ID_MAIN, m_isIntro, m_disableSave);
                                 break;
                             case 5:// resume
                                 Close();
@@ -780,7 +780,7 @@ public class MenuGame : Menu
 
                                 if (G.gameReference.isSingleLanguage)
                                 {
-                                    paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
+                                    Open(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 }
                                 break;
                             case 1:// resolution for windowed mode
@@ -796,7 +796,7 @@ public class MenuGame : Menu
 
                                 G.gameReference.writeOutOptions();
 
-                                paoOpenFile(ID_OPTIONS, m_isIntro, m_disableSave, true);
+                                Open(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 break;
                             case 2:// subtitles
                                 G.gameReference.subtitleMode++;
@@ -828,7 +828,7 @@ public class MenuGame : Menu
                                     G.gameReference.menuAmbientNoiseVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.menuSoundsVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSoundsVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSoundsVolume.ToString();
 
                                 G.gameReference.writeOutOptions();
 
@@ -846,7 +846,7 @@ public class MenuGame : Menu
                                     G.gameReference.menuSongVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.menuSongVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuSongVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuSongVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSongVolume.ToString();
 
                                 G.gameReference.writeOutOptions();
 
@@ -862,7 +862,7 @@ public class MenuGame : Menu
                                     G.gameReference.menuVoicesVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.menuVoicesVolume == 0 ? Localization.term27.paoText() : G.gameReference.menuVoicesVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuVoicesVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuVoicesVolume.ToString();
 
                                 G.gameReference.writeOutOptions();
                                 break;
@@ -884,8 +884,8 @@ public class MenuGame : Menu
                                 G.gameReference.writeOutOptions();
                                 break;
                             case 7: // view distance
-                                // View distance steps 0 to 5 and is shown as 1 to 6. Setting _340
-                                // to 0 starts the _339 indicator fade that Update and Draw drive.
+                                // View distance steps 0 to 5 and is shown as 1 to 6. Setting m_inventoryButtonFade
+                                // to 0 starts the m_inventoryButtonSprite indicator fade that Update and Draw drive.
                                 G.gameReference.interfaceSize++;
                                 if (G.gameReference.interfaceSize > 5)
                                 {
@@ -899,7 +899,7 @@ public class MenuGame : Menu
 
                                 G.gameReference.writeOutOptions();
 
-                                _340 = 0f;
+                                m_inventoryButtonFade = 0f;
                                 break;
                             case 8: // graphic quality
                                 G.gameReference.quality++;
@@ -940,27 +940,27 @@ public class MenuGame : Menu
 
                                 // Screen mode and full screen are saved at once but applied only
                                 // by the apply row.
-                                _338 = true;
+                                m_screenModeChanged = true;
 
                                 break;
                             case 10: // full screen
                                 G.gameReference.isFullScreen = !G.gameReference.isFullScreen;
 
-                                optionsValuesText[i] = G.gameReference.isFullScreen ? Localization.term26.paoText() : Localization.term27.paoText();
+                                optionsValuesText[i] = G.gameReference.isFullScreen ? Localization.termOn.paoText() : Localization.termOff.paoText();
 
                                 G.gameReference.writeOutOptions();
 
-                                _338 = true;
+                                m_screenModeChanged = true;
                                 break;
                             case 11:// apply
                                 // Apply calls UpdateLayout only if the screen mode or full screen
-                                // changed, then goes back to main, which clears _338.
-                                if (_338)
+                                // changed, then goes back to main, which clears m_screenModeChanged.
+                                if (m_screenModeChanged)
                                 {
                                     G.gameReference.UpdateLayout(false);
                                 }
 
-                                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                                Open(ID_MAIN, m_isIntro, m_disableSave);
                                 break;
                         }
                         break;
@@ -977,7 +977,7 @@ public class MenuGame : Menu
             case ID_NEWGAME:
             case ID_CREDITS:
             case ID_HELP:
-                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                Open(ID_MAIN, m_isIntro, m_disableSave);
                 break;
             case ID_SPLASH1:
                 // A splash with a duration of 0 waits for a click. Splash one goes to splash two
@@ -986,18 +986,18 @@ public class MenuGame : Menu
                 {
                     if (G.gameReference.splashScreens[1] == null)
                     {
-                        paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                        Open(ID_MAIN, m_isIntro, m_disableSave);
                     }
                     else
                     {
-                        paoOpenFile(ID_SPLASH2, m_isIntro, m_disableSave);
+                        Open(ID_SPLASH2, m_isIntro, m_disableSave);
                     }
                 }
                 break;
             case ID_SPLASH2:
                 if (G.gameReference.splashDurations[1] == 0f)
                 {
-                    paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                    Open(ID_MAIN, m_isIntro, m_disableSave);
                 }
                 break;
         }
@@ -1009,13 +1009,13 @@ public class MenuGame : Menu
     /// </summary>
     public override void Update()
     {
-        if (paoIsValid())
+        if (IsOpen())
         {
             // The song waits until the intro reaches a non-splash screen. It is requested only
             // when playMenuSong is set and no music is already playing.
-            if (m_isIntro && !_330 && m_id != ID_SPLASH1 && m_id != ID_SPLASH2)
+            if (m_isIntro && !m_introSongRequested && m_id != ID_SPLASH1 && m_id != ID_SPLASH2)
             {
-                _330 = true;
+                m_introSongRequested = true;
 
                 if (G.gameReference.playMenuSong && !G.gameReference.isMusicOn())
                 {
@@ -1023,45 +1023,45 @@ public class MenuGame : Menu
                 }
             }
 
-            if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
+            if (m_id == ID_OPTIONS && m_inventoryButtonSprite != null && m_inventoryButtonFade != -1f)
             {
                 // The fade counter grows by deltaTime each update, and once it passes 5 it is
                 // set back to -1, which hides the indicator.
-                _340 += G.gameReference.deltaTime;
+                m_inventoryButtonFade += G.gameReference.deltaTime;
 
-                if (_340 > 5f)
+                if (m_inventoryButtonFade > 5f)
                 {
-                    _340 = -1f;
+                    m_inventoryButtonFade = -1f;
                 }
             }
 
             if (m_id == ID_CREDITS)
             {
-                // Scroll speed grows with screen height: for a 600-pixel screen, _337 grows by 30
+                // Scroll speed grows with screen height: for a 600-pixel screen, m_creditsScroll grows by 30
                 // times deltaTime per update.
                 float rate = G.gameReference.screenArea.height / 20f;
-                _337 += G.gameReference.deltaTime * rate;
+                m_creditsScroll += G.gameReference.deltaTime * rate;
             }
 
             if (m_id == ID_SPLASH1)
             {
-                // A nonzero splash duration ends the splash once elapsedTime has moved that far past _331;
+                // A nonzero splash duration ends the splash once elapsedTime has moved that far past m_openTime;
                 // a duration of 0 leaves it to a click.
-                if (G.gameReference.splashDurations[0] != 0f && G.gameReference.elapsedTime - _331 >= G.gameReference.splashDurations[0])
+                if (G.gameReference.splashDurations[0] != 0f && G.gameReference.elapsedTime - m_openTime >= G.gameReference.splashDurations[0])
                 {
                     if (G.gameReference.splashScreens[1] == null)
                     {
-                        paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                        Open(ID_MAIN, m_isIntro, m_disableSave);
                     }
                     else
                     {
-                        paoOpenFile(ID_SPLASH2, m_isIntro, m_disableSave);
+                        Open(ID_SPLASH2, m_isIntro, m_disableSave);
                     }
                 }
             }
-            else if (m_id == ID_SPLASH2 && G.gameReference.splashDurations[1] != 0f && G.gameReference.elapsedTime - _331 >= G.gameReference.splashDurations[1])
+            else if (m_id == ID_SPLASH2 && G.gameReference.splashDurations[1] != 0f && G.gameReference.elapsedTime - m_openTime >= G.gameReference.splashDurations[1])
             {
-                paoOpenFile(ID_MAIN, m_isIntro, m_disableSave);
+                Open(ID_MAIN, m_isIntro, m_disableSave);
             }
         }
         base.Update();
@@ -1072,21 +1072,21 @@ public class MenuGame : Menu
     /// options indicator, and either the credits or the text rows with their values, before the
     /// base drawing.
     /// </summary>
-    public override void paoShow()
+    public override void Draw()
     {
-        if (paoIsValid())
+        if (IsOpen())
         {
             // Hover highlighting uses the same 0.25 delay as clicks, so rows do not light up
             // before they can be picked.
-            bool showHighlight = (G.gameReference.elapsedTime - _331) > 0.25f;
+            bool showHighlight = (G.gameReference.elapsedTime - m_openTime) > 0.25f;
 
-            Rectangle rectangle0 = new Rectangle();
-            rectangle0.width = G.gameReference.screenArea.width;
-            rectangle0.height = G.gameReference.screenArea.height;
+            Rectangle backgroundRect = new Rectangle();
+            backgroundRect.width = G.gameReference.screenArea.width;
+            backgroundRect.height = G.gameReference.screenArea.height;
             // With a width equal to the screen width this is always 0; the background covers the
             // whole screen area.
-            rectangle0.x = G.gameReference.screenArea.width / 2 - rectangle0.width / 2;
-            rectangle0.y = 0;
+            backgroundRect.x = G.gameReference.screenArea.width / 2 - backgroundRect.width / 2;
+            backgroundRect.y = 0;
 
             G.ClearTransparent();
             switch (m_id)
@@ -1094,16 +1094,16 @@ public class MenuGame : Menu
                 case ID_NEWGAME:
                     break;
                 case ID_SPLASH1:
-                    G.graphicDevice.DrawSprite(G.gameReference.splashScreens[0].spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.splashScreens[0].spriteMaterial, backgroundRect, 1f);
                     break;
                 case ID_SPLASH2:
-                    G.graphicDevice.DrawSprite(G.gameReference.splashScreens[1].spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.splashScreens[1].spriteMaterial, backgroundRect, 1f);
                     break;
                 case ID_HELP:
-                    G.graphicDevice.DrawSprite(G.gameReference.helpSprite.spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.helpSprite.spriteMaterial, backgroundRect, 1f);
                     break;
                 default:
-                    G.graphicDevice.DrawSprite(G.gameReference.menuSprite.spriteMaterial, rectangle0, 1f);
+                    G.graphicDevice.DrawSprite(G.gameReference.menuSprite.spriteMaterial, backgroundRect, 1f);
                     break;
             }
 
@@ -1114,32 +1114,32 @@ public class MenuGame : Menu
                 // The grey arrow variants (itemLeftDisabledSprite and itemRightDisabledSprite) are drawn when
                 // the picker cannot move further in that direction, using the same tests as the
                 // click handler.
-                Sprite arrow = _341 > 0 ? G.gameReference.itemLeftSprite : G.gameReference.itemLeftDisabledSprite;
-                G.graphicDevice.DrawSprite(arrow.spriteMaterial, paoListInventoryArrows[0], 1f);
+                Sprite arrow = m_leftChapter > 0 ? G.gameReference.itemLeftSprite : G.gameReference.itemLeftDisabledSprite;
+                G.graphicDevice.DrawSprite(arrow.spriteMaterial, chapterPickerRects[0], 1f);
 
-                arrow = _341 + 2 < G.gameReference.chapterCount ? G.gameReference.itemRightSprite : G.gameReference.itemRightDisabledSprite;
-                G.graphicDevice.DrawSprite(arrow.spriteMaterial, paoListInventoryArrows[3], 1f);
+                arrow = m_leftChapter + 2 < G.gameReference.chapterCount ? G.gameReference.itemRightSprite : G.gameReference.itemRightDisabledSprite;
+                G.graphicDevice.DrawSprite(arrow.spriteMaterial, chapterPickerRects[3], 1f);
 
-                UnityEngine.Debug.Log("iLeftPic = " + _341);
+                UnityEngine.Debug.Log("iLeftPic = " + m_leftChapter);
                 UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.gameReference.m_lastUnlockedChapter);
 
-                if (_341 < pictureCount)
+                if (m_leftChapter < pictureCount)
                 {
                     // A picture that cannot be picked is drawn from chapterLockedSprites at full alpha when that
                     // entry exists (usingBlackAndWhite). Without it, the normal chapterSprites picture is
                     // drawn at 0.3 alpha.
-                    bool available = _341 <= G.gameReference.m_lastUnlockedChapter || G.gameReference.isDeveloperMode;
+                    bool available = m_leftChapter <= G.gameReference.m_lastUnlockedChapter || G.gameReference.isDeveloperMode;
 
                     bool usingBlackAndWhite = false;
 
                     Sprite sprite = null;
-                    if (available || G.gameReference.chapterLockedSprites[_341] == null)
+                    if (available || G.gameReference.chapterLockedSprites[m_leftChapter] == null)
                     {
-                        sprite = G.gameReference.chapterSprites[_341];
+                        sprite = G.gameReference.chapterSprites[m_leftChapter];
                     }
                     else
                     {
-                        sprite = G.gameReference.chapterLockedSprites[_341];
+                        sprite = G.gameReference.chapterLockedSprites[m_leftChapter];
                         usingBlackAndWhite = true;
                     }
 
@@ -1148,13 +1148,13 @@ public class MenuGame : Menu
                     {
                         float alpha = available || usingBlackAndWhite ? 1f : 0.3f;
 
-                        G.graphicDevice.DrawSprite(sprite.spriteMaterial, paoListInventoryArrows[1], alpha);
+                        G.graphicDevice.DrawSprite(sprite.spriteMaterial, chapterPickerRects[1], alpha);
                     }
                 }
 
-                // The right slot is drawn only when a picture exists at _341 + 1, so an odd last
+                // The right slot is drawn only when a picture exists at m_leftChapter + 1, so an odd last
                 // picture leaves it empty.
-                int rightIndex = _341 + 1;
+                int rightIndex = m_leftChapter + 1;
                 if (rightIndex < pictureCount)
                 {
                     bool available = rightIndex <= G.gameReference.m_lastUnlockedChapter || G.gameReference.isDeveloperMode;
@@ -1177,20 +1177,20 @@ public class MenuGame : Menu
                     {
                         float alpha = available || usingBlackAndWhite ? 1f : 0.3f;
 
-                        G.graphicDevice.DrawSprite(sprite.spriteMaterial, paoListInventoryArrows[2], alpha);
+                        G.graphicDevice.DrawSprite(sprite.spriteMaterial, chapterPickerRects[2], alpha);
                     }
                 }
             }
 
-            if (m_id == ID_OPTIONS && _339 != null && _340 != -1f)
+            if (m_id == ID_OPTIONS && m_inventoryButtonSprite != null && m_inventoryButtonFade != -1f)
             {
-                Rectangle rectangle1 = new Rectangle(G.gameReference.screenArea.width - 10 - G.gameReference.inventoryCellWidth, 10, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
+                Rectangle previewRect = new Rectangle(G.gameReference.screenArea.width - 10 - G.gameReference.inventoryCellWidth, 10, G.gameReference.inventoryCellWidth, G.gameReference.inventoryCellHeight);
 
                 // The indicator is fully opaque while the counter is below 3 and then fades
                 // linearly to 0 at 5. For example, a counter of 4 gives alpha 1 - 1/2 = 0.5.
-                float alpha = _340 < 3f ? 1f : 1f - (_340 - 3f) / (5f - 3f);
+                float alpha = m_inventoryButtonFade < 3f ? 1f : 1f - (m_inventoryButtonFade - 3f) / (5f - 3f);
 
-                G.graphicDevice.DrawSprite(_339.spriteMaterial, rectangle1, alpha);
+                G.graphicDevice.DrawSprite(m_inventoryButtonSprite.spriteMaterial, previewRect, alpha);
             }
 
             if (m_id == ID_CREDITS)
@@ -1199,12 +1199,12 @@ public class MenuGame : Menu
                 Point point;
                 point.x = point.y = 0;
                 // Lines are laid out from the bottom of the screen minus the scroll distance, so a
-                // larger _337 moves every line up.
-                int top = G.gameReference.screenArea.height - (int)_337;
+                // larger m_creditsScroll moves every line up.
+                int top = G.gameReference.screenArea.height - (int)m_creditsScroll;
 
-                for (int i = 0; i < _334.Count; i++)
+                for (int i = 0; i < creditLines.Count; i++)
                 {
-                    string text = _334[i].paoText();
+                    string text = creditLines[i].paoText();
 
                     // An empty credit line becomes a space so the '@' test on its first character
                     // cannot go out of range.
@@ -1231,7 +1231,7 @@ public class MenuGame : Menu
                     else
                     {
                         int left = G.gameReference.screenArea.width / 2 - point.x / 2;
-                        fontType.paoFormatText(text, left, top, color, 1f);
+                        fontType.DrawText(text, left, top, color, 1f);
                         top += point.y;
                     }
                 }
@@ -1241,35 +1241,35 @@ public class MenuGame : Menu
                 // restarts from the bottom.
                 if (top < -point.y)
                 {
-                    _337 = 0f;
+                    m_creditsScroll = 0f;
                 }
             }
             else
             {
                 FontType fontType = G.gameReference.GetFont();
-                // Text rows are laid out again each frame with __200. The picker, splash and help
+                // Text rows are laid out again each frame with GetItemRects. The picker, splash and help
                 // screens have empty lists, so nothing is drawn here for them. The highlight
                 // colour marks the row under the player's pointer position.
-                System.Collections.Generic.List<Rectangle> rects = __200();
+                System.Collections.Generic.List<Rectangle> rects = GetItemRects();
                 for (int i = 0; i < rects.Count; i++)
                 {
-                    UnityEngine.Color color = showHighlight && rects[i].__225(G.gameReference.pointerX, G.gameReference.pointerY) ?
+                    UnityEngine.Color color = showHighlight && rects[i].Contains(G.gameReference.pointerX, G.gameReference.pointerY) ?
                         G.gameReference.creditsHighlightColor :
                         G.gameReference.creditsNormalColor;
 
-                    fontType.paoFormatText(paoListMenuItems[i], rects[i].x, rects[i].y, color, 1f);
+                    fontType.DrawText(menuItemsText[i], rects[i].x, rects[i].y, color, 1f);
                 }
 
                 // Value texts exist only on the options screen; they share each label's vertical
                 // position and use optionsValuesColor without highlighting.
-                rects = _playerArray(rects);
+                rects = GetValueRects(rects);
                 for (int i = 0; i < rects.Count; i++)
                 {
-                    fontType.paoFormatText(optionsValuesText[i], rects[i].x, rects[i].y, G.gameReference.optionsValuesColor, 1f);
+                    fontType.DrawText(optionsValuesText[i], rects[i].x, rects[i].y, G.gameReference.optionsValuesColor, 1f);
                 }
             }
         }
 
-        base.paoShow();
+        base.Draw();
     }
 }

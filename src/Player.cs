@@ -231,7 +231,7 @@ public class Player
         {
             return null;
         }
-        if (!G.gameReference.screenArea.__225(xView, yView))
+        if (!G.gameReference.screenArea.Contains(xView, yView))
         {
             return null;
         }
@@ -243,7 +243,7 @@ public class Player
                 break;
             }
             Rectangle rectangle = G.gameReference.inventoryCells[i + 1];
-            if (rectangle.__225(xView, yView))
+            if (rectangle.Contains(xView, yView))
             {
                 return inventory[num];
             }

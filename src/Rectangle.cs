@@ -1,6 +1,6 @@
 /// <summary>
-/// Integer rectangle with origin x, y plus width and height. __222 and Bottom give the exclusive
-/// right and bottom edges, and __224 gives the centre, rounded down by integer division. __225
+/// Integer rectangle with origin x, y plus width and height. Right and Bottom give the exclusive
+/// right and bottom edges, and Center gives the centre, rounded down by integer division. Contains
 /// includes the top and left edges but excludes the right and bottom ones. Example: for (10, 10, 4,
 /// 4), 13 is inside and 14 is outside.
 /// </summary>
@@ -24,7 +24,7 @@ public struct Rectangle
         height = h;
     }
 
-    public int __222()
+    public int Right()
     {
         return x + width;
     }
@@ -34,12 +34,12 @@ public struct Rectangle
         return y + height;
     }
 
-    public Point __224()
+    public Point Center()
     {
         return new Point(x + width / 2, y + height / 2);
     }
 
-    public bool __225(int xx, int yy)
+    public bool Contains(int xx, int yy)
     {
         if (xx >= x && xx < x + width && yy >= y && yy < y + height)
         {

@@ -218,7 +218,7 @@ public class Scenario {
 
 			case Box.TYPE.CINEMATIC:
 				if(!box.m_done) {
-					G.gameReference.cinematicPlayer.paoPlay(box);
+					G.gameReference.cinematicPlayer.Play(box);
 				}
 				break;
 			}
@@ -266,7 +266,7 @@ public class Scenario {
 				G.gameReference.GoToScene(string.Empty, true, false);
 				G.gameReference.isGameOver = true;
 				
-				G.gameReference.menuGame.paoOpenFile(7, false, true, false);
+				G.gameReference.menuGame.Open(7, false, true, false);
 			}
 		}
 	}

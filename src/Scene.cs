@@ -99,16 +99,16 @@ public class Scene {
 		this.m_narrator.Reset();
 	}
 	public void Save(Stream stream) {
-		G.WriteString(stream, (this.m_sceneEffect == null) ? string.Empty : this.m_sceneEffect.pao_identifier);
+		G.WriteString(stream, (this.m_sceneEffect == null) ? string.Empty : this.m_sceneEffect.identifier);
 		for (int i = 0; i < 4; i++) {
 			G.WriteByteBool(stream, (this.m_maskLayers[i] != null) && this.m_maskLayers[i].IsVisible());
-			G.WriteString(stream, (this.m_maskEffects[i] == null) ? string.Empty : this.m_maskEffects[i].pao_identifier);
+			G.WriteString(stream, (this.m_maskEffects[i] == null) ? string.Empty : this.m_maskEffects[i].identifier);
 		}
 		G.WriteByteBool(stream, this.m_background.IsVisible());
-		G.WriteString(stream, (this.m_backgroundEffect == null) ? string.Empty : this.m_backgroundEffect.pao_identifier);
+		G.WriteString(stream, (this.m_backgroundEffect == null) ? string.Empty : this.m_backgroundEffect.identifier);
 		for (int j = 0; j < 2; j++) {
 			G.WriteByteBool(stream, (this.m_farLayers[j] != null) && this.m_farLayers[j].IsVisible());
-			G.WriteString(stream, (this.m_farEffects[j] == null) ? string.Empty : this.m_farEffects[j].pao_identifier);
+			G.WriteString(stream, (this.m_farEffects[j] == null) ? string.Empty : this.m_farEffects[j].identifier);
 		}
 		for (int k = 0; k < this.labelArray.Length; k++) {
 			G.WriteByteInt(stream, this.labelArray[k].caption.m_sub);
@@ -162,19 +162,19 @@ public class Scene {
 			G.gameReference.sceneSoundtrack = G.gameReference.musicSound;
 		}
 		if (this.m_sceneEffect != null) {
-			this.m_sceneEffect.paoRead();
+			this.m_sceneEffect.Read();
 		}
 		for (int i = 0; i < 4; i++) {
 			if (this.m_maskEffects[i] != null) {
-				this.m_maskEffects[i].paoRead();
+				this.m_maskEffects[i].Read();
 			}
 		}
 		if (this.m_backgroundEffect != null) {
-			this.m_backgroundEffect.paoRead();
+			this.m_backgroundEffect.Read();
 		}
 		for (int j = 0; j < 2; j++) {
 			if (this.m_farEffects[j] != null) {
-				this.m_farEffects[j].paoRead();
+				this.m_farEffects[j].Read();
 			}
 		}
 		this.m_background.Read(asset);
@@ -213,19 +213,19 @@ public class Scene {
 			this.goalArray[i].paoDestroySprite();
 		}
 		if (this.m_sceneEffect != null) {
-			this.m_sceneEffect.paoDestroySprite();
+			this.m_sceneEffect.Unload();
 		}
 		for (int j = 0; j < 4; j++) {
 			if (this.m_maskEffects[j] != null) {
-				this.m_maskEffects[j].paoDestroySprite();
+				this.m_maskEffects[j].Unload();
 			}
 		}
 		if (this.m_backgroundEffect != null) {
-			this.m_backgroundEffect.paoDestroySprite();
+			this.m_backgroundEffect.Unload();
 		}
 		for (int k = 0; k < 2; k++) {
 			if (this.m_farEffects[k] != null) {
-				this.m_farEffects[k].paoDestroySprite();
+				this.m_farEffects[k].Unload();
 			}
 		}
 		this.m_delays.Clear();
@@ -305,7 +305,7 @@ public class Scene {
 		return null;
 	}
 	public SceneObj FindObjAt(int xView, int yView, bool excludePlayer) {
-		if (!G.gameReference.screenArea.__225(xView, yView)) {
+		if (!G.gameReference.screenArea.Contains(xView, yView)) {
 			return null;
 		}
 		if (G.gameReference.isInventoryItemBarVisible && yView > this.m_rcView.height - G.gameReference.inventoryCellHeight) {
@@ -334,7 +334,7 @@ public class Scene {
 					if (hasSubObjs && this.FindSubObjAt(sceneObj, xView, yView) != null) {
 						return sceneObj;
 					}
-					if (!sceneObj.m_rect.__225(xView, yView)) {
+					if (!sceneObj.m_rect.Contains(xView, yView)) {
 						continue;
 					}
 					if (!sceneObj.currentObject.useHitBox) {
@@ -373,35 +373,35 @@ public class Scene {
 		num = (int)((float)num / (float)sceneObj.m_spriteSize);
 		num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
 		for (int i = 0; i < sceneObj.currentObject.subObjects.Length; i++) {
-			if (num >= frame.m_subObjRects[i].x && num2 >= frame.m_subObjRects[i].y && num < frame.m_subObjRects[i].__222() && num2 < frame.m_subObjRects[i].Bottom()) {
+			if (num >= frame.m_subObjRects[i].x && num2 >= frame.m_subObjRects[i].y && num < frame.m_subObjRects[i].Right() && num2 < frame.m_subObjRects[i].Bottom()) {
 				return sceneObj.currentObject.subObjects[i];
 			}
 		}
 		return null;
 	}
 	public SceneLabel FindLabelAt(int xView, int yView, bool forward) {
-		if (!G.gameReference.screenArea.__225(xView, yView)) {
+		if (!G.gameReference.screenArea.Contains(xView, yView)) {
 			return null;
 		}
 		if (G.gameReference.isInventoryItemBarVisible && yView > this.m_rcView.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
 		for (int i = 0; i < this.labelArray.Length; i++) {
-			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.__225(xView, yView) && this.labelArray[i].caption.paoText() != string.Empty) {
+			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.Contains(xView, yView) && this.labelArray[i].caption.paoText() != string.Empty) {
 				return this.labelArray[i];
 			}
 		}
 		return null;
 	}
 	public SceneDoor FindDoorAt(int xView, int yView) {
-		if (!G.gameReference.screenArea.__225(xView, yView)) {
+		if (!G.gameReference.screenArea.Contains(xView, yView)) {
 			return null;
 		}
 		if (G.gameReference.isInventoryItemBarVisible && yView > this.m_rcView.height - G.gameReference.inventoryCellHeight) {
 			return null;
 		}
 		for (int i = 0; i < this.doorArray.Length; i++) {
-			if (this.doorArray[i].rectangle.__225(xView, yView) && this.doorArray[i].caption.paoText() != string.Empty) {
+			if (this.doorArray[i].rectangle.Contains(xView, yView) && this.doorArray[i].caption.paoText() != string.Empty) {
 				return this.doorArray[i];
 			}
 		}
@@ -820,7 +820,7 @@ public class Scene {
 				} else {
 					rc2.x = x - (int)((float)this.m_scrollX * this.m_farSpeeds[i]);
 				}
-				while (rc2.x < this.m_rcAll.__222()) {
+				while (rc2.x < this.m_rcAll.Right()) {
 					G.graphicDevice.DrawSprite(this.m_farLayers[i], rc2, this.m_farEffects[i]);
 					rc2.x += rc2.width;
 				}
@@ -871,7 +871,7 @@ public class Scene {
 				} else {
 					rc3.x = x - (int)((float)this.m_scrollX * this.m_maskSpeeds[k]);
 				}
-				while (rc3.x < this.m_rcAll.__222()) {
+				while (rc3.x < this.m_rcAll.Right()) {
 					G.graphicDevice.DrawSprite(this.m_maskLayers[k], rc3, this.m_maskEffects[k]);
 					rc3.x += rc3.width;
 				}
@@ -889,7 +889,7 @@ public class Scene {
 			RenderTexture renderTexture3 = G.CreateRenderTarget();
 			RenderTexture renderTexture4 = G.SetNewRenderTarget(renderTexture3);
 			G.ClearTransparent();
-			G.graphicDevice.paoOpenFile92(renderTexture4, this.m_sceneEffect);
+			G.graphicDevice.DrawFullScreen(renderTexture4, this.m_sceneEffect);
 			G.ReleaseRenderTarget(renderTexture4);
 		}
 		if (this.m_rcView.x > 0) {

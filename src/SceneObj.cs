@@ -1865,7 +1865,7 @@ public class SceneObj
 				{
 					minX = edge;
 				}
-				edge = this.m_scene.ScreenToDocX(centreX - this.m_spokenBlockSizes[index2].x / 2 + this.m_spokenLineRects[index2].__222());
+				edge = this.m_scene.ScreenToDocX(centreX - this.m_spokenBlockSizes[index2].x / 2 + this.m_spokenLineRects[index2].Right());
 				if (edge > maxX)
 				{
 					maxX = edge;
@@ -1948,11 +1948,11 @@ public class SceneObj
 		boxHeight = this.m_spokenBlockSizes[this.m_firstSpokenLine].y;
 		if (this.currentObject == null)
 		{
-			G.gameReference.GetFont().paoFormatText(G.gameReference.subtitleColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.GetFont().DrawText(G.gameReference.subtitleColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 		else
 		{
-			G.gameReference.GetFont().paoFormatText(this.currentObject.speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
+			G.gameReference.GetFont().DrawText(this.currentObject.speakingColor, ref lines, ref positions, boxX, boxWidth, boxY, boxHeight, 1f);
 		}
 	}
 }

@@ -290,11 +290,11 @@ public static class GameMaker
         T("Full screen", "Plein écran");
         T("On", "Oui");
         T("Off", "Non");
-        T("None", "Aucun");          // term28..31: subtitle modes NONE, SLOW, FAST, MANUAL
+        T("None", "Aucun");          // termSubtitlesNone..31: subtitle modes NONE, SLOW, FAST, MANUAL
         T("Slow", "Lents");
         T("Fast", "Rapides");
         T("Manual", "Manuels");
-        T("High", "Haute");          // term32, term33: quality HIGH, LOW
+        T("High", "Haute");          // termQualityHigh, termQualityLow: quality HIGH, LOW
         T("Low", "Basse");
         T("Empty", "Vide");
         T("Yes", "Oui");

@@ -28,12 +28,12 @@ namespace Program.Tests
 
         void ClickRow(int row)
         {
-            ClickCentre(Menu.__200()[row]);
+            ClickCentre(Menu.GetItemRects()[row]);
         }
 
         void ClickPicture(int picture)
         {
-            ClickCentre(Menu.__202()[picture]);
+            ClickCentre(Menu.GetChapterPickerRects()[picture]);
         }
 
         // The bar's toggle cell at the top, then its menu cell.
@@ -48,7 +48,7 @@ namespace Program.Tests
         void NewGameFromTheFirstChapter()
         {
             NewGame();
-            Assert.False(Menu.paoIsValid());
+            Assert.False(Menu.IsOpen());
             Assert.Equal("room", m_game.GetCurrentScene().identifier);
         }
 
@@ -62,7 +62,7 @@ namespace Program.Tests
             ClickRow(6);
             Assert.Equal(MenuGame.ID_CREDITS, Menu.m_id);
             Frames(30);
-            Assert.True(Menu._337 > 0f);
+            Assert.True(Menu.m_creditsScroll > 0f);
             Click(10, 10);
             ClickRow(2);
             Assert.Equal(MenuGame.ID_LOADGAME, Menu.m_id);
@@ -76,9 +76,9 @@ namespace Program.Tests
             ClickRow(3);
             Assert.Equal(MenuGame.ID_SAVEGAME, Menu.m_id);
             ClickRow(4);
-            Assert.Equal(Localization.term06.paoText(), Menu.paoListMenuItems[0]);
+            Assert.Equal(Localization.termResume.paoText(), Menu.menuItemsText[0]);
             ClickRow(0);
-            Assert.False(Menu.paoIsValid());
+            Assert.False(Menu.IsOpen());
             OpenMenuInGame();
             ClickRow(7);
             Assert.True(Application.isQuitting);
@@ -88,7 +88,7 @@ namespace Program.Tests
         public void OptionRowsChangeAndSurviveARestart()
         {
             ClickRow(4);
-            string back = Menu.paoListMenuItems[11];
+            string back = Menu.menuItemsText[11];
             for (int row = 0; row <= 10; row++)
             {
                 string before = Menu.optionsValuesText[row];
@@ -96,16 +96,16 @@ namespace Program.Tests
                 Assert.NotEqual(before, Menu.optionsValuesText[row]);
             }
             // The text language changed every label at once.
-            Assert.NotEqual(back, Menu.paoListMenuItems[11]);
-            Assert.Equal(Localization.term27.paoText(), Menu.optionsValuesText[3]);
+            Assert.NotEqual(back, Menu.menuItemsText[11]);
+            Assert.Equal(Localization.termOff.paoText(), Menu.optionsValuesText[3]);
             string[] shown = Menu.optionsValuesText.ToArray();
-            string[] labels = Menu.paoListMenuItems.ToArray();
+            string[] labels = Menu.menuItemsText.ToArray();
 
             Restart();
             MainMenu();
             ClickRow(4);
             Assert.Equal(shown, Menu.optionsValuesText.ToArray());
-            Assert.Equal(labels, Menu.paoListMenuItems.ToArray());
+            Assert.Equal(labels, Menu.menuItemsText.ToArray());
 
             // Full screen waits for apply, also when the text language rebuilt the screen.
             ClickRow(10);
@@ -146,9 +146,9 @@ namespace Program.Tests
             MainMenu();
             ClickRow(1);
             ClickPicture(2);
-            Assert.False(Menu.paoIsValid());
+            Assert.False(Menu.IsOpen());
             Assert.Equal("room", m_game.GetCurrentScene().identifier);
-            Assert.True(m_game.cinematicPlayer.paoIsValid());
+            Assert.True(m_game.cinematicPlayer.IsActive());
         }
 
         [Fact]
@@ -173,7 +173,7 @@ namespace Program.Tests
             OpenMenuInGame();
             ClickRow(2);
             ClickRow(1);
-            Assert.False(Menu.paoIsValid());
+            Assert.False(Menu.IsOpen());
             hero = m_game.getActivePlayer().m_sceneObj;
             Assert.Equal("room", m_game.GetCurrentScene().identifier);
             Assert.Equal("key", m_game.getActivePlayer().inventory[0].identifier);
@@ -195,7 +195,7 @@ namespace Program.Tests
             ClickRow(0);
             Assert.Equal(m_game.languages[0], Menu.optionsValuesText[0]);
             ClickRow(3);
-            Assert.Equal(Localization.term27.paoText(), Menu.optionsValuesText[3]);
+            Assert.Equal(Localization.termOff.paoText(), Menu.optionsValuesText[3]);
             Assert.Equal(10, m_game.menuAmbientNoiseVolume);
             ClickRow(3);
             Assert.Equal("1", Menu.optionsValuesText[3]);

@@ -36,7 +36,7 @@ namespace Program.Tests
             Click(1500, 850);
             Choose("Have you seen anything?");
             Choose("Thank you. Goodbye.");
-            Until(() => m_game.cinematicPlayer.paoIsValid());
+            Until(() => m_game.cinematicPlayer.IsActive());
             Assert.True(Find(3).m_succeeded);
             Assert.Equal(0, m_game.m_lastUnlockedChapter);
 
@@ -50,12 +50,12 @@ namespace Program.Tests
             Frames(10);
             Click(960, 540);
             Assert.Equal(MenuGame.ID_MAIN, m_game.menuGame.m_id);
-            Assert.Equal(string.Empty, m_game.menuGame.paoListMenuItems[0]);
+            Assert.Equal(string.Empty, m_game.menuGame.menuItemsText[0]);
             // Nor does the load screen offer a return to the ended game.
             Frames(10);
             Click(960, 480);
             Assert.Equal(MenuGame.ID_LOADGAME, m_game.menuGame.m_id);
-            Assert.Equal(5, m_game.menuGame.paoListMenuItems.Count);
+            Assert.Equal(5, m_game.menuGame.menuItemsText.Count);
         }
 
         [Fact]
@@ -64,8 +64,8 @@ namespace Program.Tests
             NewGame();
             new Instruction { _561 = "success", extraArrNames = new[] { "3" } }.__301();
             CinematicPlayer player = m_game.cinematicPlayer;
-            Until(() => player.paoIsValid());
-            Assert.Equal("ending", player.m_cinematic.pao_identifier);
+            Until(() => player.IsActive());
+            Assert.Equal("ending", player.m_cinematic.m_identifier);
             Assert.True(player.m_waitingForSound);
             Assert.Equal(0, player.m_frame);
 
@@ -77,7 +77,7 @@ namespace Program.Tests
             Assert.Equal(1, player.m_lastSubtitle);
 
             Click(960, 540);
-            Assert.False(player.paoIsValid());
+            Assert.False(player.IsActive());
             Assert.False(player.m_sound.isAudioSourcePlaying());
             Assert.True(Find(4).m_finished);
             Assert.Equal(MenuGame.ID_CREDITS, m_game.menuGame.m_id);
@@ -88,15 +88,15 @@ namespace Program.Tests
         {
             NewGame();
             m_game.subtitleMode = SUBTITLE.NONE;
-            m_game.FindCinematic("ending")._6 = false;
+            m_game.FindCinematic("ending").m_canSkip = false;
             m_game.scenario.paoSucceed(3);
             CinematicPlayer player = m_game.cinematicPlayer;
             Until(() => player.m_isPlaying);
             Frames(40);
             Click(960, 540);
-            Assert.True(player.paoIsValid());
+            Assert.True(player.IsActive());
             Assert.Equal(0, player.m_lastSubtitle);
-            Until(() => !player.paoIsValid());
+            Until(() => !player.IsActive());
             Assert.True(Find(4).m_done);
         }
 

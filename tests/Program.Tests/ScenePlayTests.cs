@@ -64,7 +64,7 @@ namespace Program.Tests
             File.WriteAllBytes(noItems, new byte[2]);
             Scene room = m_game.GetCurrentScene();
             room.m_backgroundEffect = new Effect();
-            room.m_backgroundEffect.paoSetupEffect(G.LoadAsset(noItems, true));
+            room.m_backgroundEffect.SetupEffect(G.LoadAsset(noItems, true));
             Frame();
 
             float nearScale = Hero.m_spriteSize;
@@ -193,7 +193,7 @@ namespace Program.Tests
             ClickCell(m_game.inventoryCells.Length - 2);
             Assert.Equal(MenuGame.ID_MAIN, m_game.menuGame.m_id);
             Assert.False(m_game.isInventoryItemBarVisible);
-            Assert.Equal(string.Empty, m_game.menuGame.paoListMenuItems[3]);
+            Assert.Equal(string.Empty, m_game.menuGame.menuItemsText[3]);
         }
 
         [Fact]

@@ -164,7 +164,7 @@ namespace Program.Tests
                 float[] splash = G.gameReference.splashDurations;
                 int frames = (int)((splash[0] + splash[1] + 10f) * 30f);
                 host.Until(() => menu.m_id == MenuGame.ID_MAIN, frames);
-                Assert.Equal(new[] { "", "Start game", "Load", "", "Options", "Help", "Credits", "Quit" }, menu.paoListMenuItems);
+                Assert.Equal(new[] { "", "Start game", "Load", "", "Options", "Help", "Credits", "Quit" }, menu.menuItemsText);
                 Assert.Null(G.m_spriteForMissingObbError);
             }
         }
