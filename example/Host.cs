@@ -132,7 +132,7 @@ public static class Host
                 Line("credits scroll", (int)menu.m_creditsScroll);
                 foreach (Term credit in menu.creditLines)
                 {
-                    string text = credit.paoText();
+                    string text = credit.GetText();
                     Line("credit", text.StartsWith("@") ? text.Substring(1) + " (highlighted)" : text);
                 }
             }
@@ -192,7 +192,7 @@ public static class Host
         MenuDialog dialog = game.menuDialog;
         if (dialog != null && dialog.dialog != null)
         {
-            Line("dialog", dialog.dialog.pao_identifier);
+            Line("dialog", dialog.dialog.m_identifier);
             if (dialog.showingChoices && dialog.choices != null)
             {
                 for (int i = 0; i < dialog.choices.Count; i++)
@@ -236,20 +236,20 @@ public static class Host
         {
             if (obj.m_visibility == 1 && (player == null || obj != player.m_sceneObj))
             {
-                string caption = obj.currentObject.caption.paoText();
+                string caption = obj.currentObject.caption.GetText();
                 Line("object", obj.currentObject.identifier + " at " + obj.m_x1K / 1000 + "," + obj.m_y1K / 1000 + (obj.m_anim != null ? " " + obj.m_anim.name : string.Empty) + (caption != string.Empty ? " \"" + caption + "\"" : string.Empty));
             }
         }
         foreach (Goal goal in scene.goalArray)
         {
-            if (goal._269 != -1)
+            if (goal.currentState != -1)
             {
-                Line("goal", goal.name + " = " + goal.paoOpenFile76());
+                Line("goal", goal.name + " = " + goal.GetStateName());
             }
         }
         foreach (SceneLabel label in scene.labelArray)
         {
-            Line("label", label.name + " = " + label.caption.paoText());
+            Line("label", label.name + " = " + label.caption.GetText());
         }
         for (int i = 0; i < scene.m_maskLayers.Length; i++)
         {

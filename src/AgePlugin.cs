@@ -1,5 +1,5 @@
 /*
- * Turns a plugin command string into an Instruction and runs it with __301; unknown first words
+ * Turns a plugin command string into an Instruction and runs it with Run; unknown first words
  * return false.
  */
 using System;
@@ -14,20 +14,20 @@ public static class AgePlugin
         if (arguments[0] == "playAmbientNoise")
         {
             Instruction instruction = new Instruction();
-            instruction.extraArrNames = new string[2];
-            instruction._561 = "playAmbientNoise";
-            instruction.extraArrNames[0] = arguments[1];
+            instruction.words = new string[2];
+            instruction.command = "playAmbientNoise";
+            instruction.words[0] = arguments[1];
             // An absent third word becomes "100", e.g. "playAmbientNoise rain" gives rain and 100.
-            instruction.extraArrNames[1] = arguments.Length == 3 ? arguments[2] : "100";
-            instruction.__301();
+            instruction.words[1] = arguments.Length == 3 ? arguments[2] : "100";
+            instruction.Run();
         }
         else if (arguments[0] == "stopAmbientNoise")
         {
             Instruction instruction = new Instruction();
-            instruction.extraArrNames = new string[1];
-            instruction._561 = "stopAmbientNoise";
-            instruction.extraArrNames[0] = arguments.Length == 2 ? arguments[1] : "0";
-            instruction.__301();
+            instruction.words = new string[1];
+            instruction.command = "stopAmbientNoise";
+            instruction.words[0] = arguments.Length == 2 ? arguments[1] : "0";
+            instruction.Run();
         }
         else
         {

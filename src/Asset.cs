@@ -292,7 +292,7 @@ public class Asset
     public Script ReadScript()
     {
         Script script = new Script();
-        script.paoReadScript(this);
+        script.ReadScript(this);
         return script;
     }
 

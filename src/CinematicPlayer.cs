@@ -189,7 +189,7 @@ public class CinematicPlayer
 
     public void CompleteBox(Box box)
     {
-        box.paoSetDone();
+        box.SetDone();
         G.gameReference.OnCinematicEnd(box.m_cinematicData);
     }
 

@@ -9,19 +9,19 @@ using System.IO;
 public class Dialog
 {
     public int[] m_ids;
-    public Script m_gotScript; // got sentence
-    public Script m_noGotScript; // nogot sentence
+    public Script m_startScript; // got sentence
+    public Script m_endScript; // nogot sentence
     public Sentence m_root;
-    public string pao_identifier;
+    public string m_identifier;
 
-    public void paoSubCaption()
+    public void Reset()
     {
-        m_root.paoSubCaption();
+        m_root.Reset();
     }
 
-    public void pao_save(Stream stream)
+    public void Save(Stream stream)
     {
-        m_root.pao_save(stream);
+        m_root.Save(stream);
     }
 
     public void Load(Asset asset)
@@ -49,10 +49,10 @@ public class Dialog
         if (CanShow(idToShow)) // all conditions were fulfilled; ok to show Sentence with such ID
         {
             Sentence s = FindSentence(idToShow);
-            if (s != null && !s.IsPuzzlePending() && !s.m_removed) // given Sentence exists and needs to be shown
+            if (s != null && !s.IsPuzzlePending() && !s.m_said) // given Sentence exists and needs to be shown
             {
                 s.m_visible = true; // show the Sentence
-                G.gameReference.scenario.paoSucceed(s.m_onShow);
+                G.gameReference.scenario.Succeed(s.m_onShow);
             }
         }
     }

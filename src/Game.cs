@@ -149,7 +149,7 @@ public class Game {
 	//            n >= 1 row n from the top of the filter); SP filter (filterTexture, one row per
 	//            style); i16 effects, n x (s id, Effect.SetupEffect); i16 objects, n x Obj; b players,
 	//            n x Player; b scenes, n x Scene; i16 dialogs, n x Dialog; b cinematics,
-	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.paoReadBoxes.
+	//            n x Cinematic; i16 SFX, n x Asset.ReadSound(SFX); Scenario.ReadBoxes.
 	// Obj:       s id, i16 hotspot x, y, i16 unusedA, unusedB, i16 walk speeds x, y (px/s), bool trail,
 	//            i16 trail period ms, b trail length, bool turn on the spot, i16 turn step ms,
 	//            C speaking, bool never drawn, T caption, bool notClickable, bool hit box, SP icon, SP icon 2,
@@ -179,7 +179,7 @@ public class Game {
 	//            a label (s cursor, s label, i32, s, sb).
 	// Dialog:    s id, SC got, SC no got, Sentence (the root).
 	// Sentence:  i16 id, bool player, s speaker, T text, bool voice (when true, per language b n,
-	//            n x s), bool m_flagA, i16 goto, b n, n x i16 ids shown once said, bool quit after,
+	//            n x s), bool m_closeBranch, i16 goto, b n, n x i16 ids shown once said, bool quit after,
 	//            sb direction, s object to face, bool keep facing, s talk anim, bool keep anim,
 	//            bool random variant, bool never picked automatically, bool choice required,
 	//            bool never hide, bool show at start, bool not said, i32 box on show, i32 box on
@@ -272,7 +272,7 @@ public class Game {
 		for (int i = 0; i < this.soundArray.Length; i++) {
 			this.soundArray[i] = asset.ReadSound(Sound.TYPE.SFX);
 		}
-		this.scenario.paoReadBoxes(asset);
+		this.scenario.ReadBoxes(asset);
 		asset.Close();
 		// Sprites kept loaded: menu, arrows, cursor, black square, options preview, portraits.
 		Sprite[] kept = { this.menuSprite, this.itemLeftSprite, this.itemLeftDisabledSprite, this.itemRightSprite, this.itemRightDisabledSprite, this.cursorSprite, this.blackSquareSprite, this.menuGame.m_inventoryButtonSprite };
@@ -308,7 +308,7 @@ public class Game {
 			events[i].type = asset.ReadDataByte();
 			events[i].objectName = asset.ReadDataString();
 			events[i].targetName = asset.ReadDataString();
-			events[i].paoScript = asset.ReadScript();
+			events[i].script = asset.ReadScript();
 		}
 		return events;
 	}
@@ -476,12 +476,12 @@ public class Game {
 		for (int i = 0; i < scene.goalArray.Length; i++) {
 			Goal goal = new Goal();
 			goal.name = asset.ReadDataString();
-			goal.paoGoalStateArray = new GoalState[asset.ReadDataByte()];
-			for (int j = 0; j < goal.paoGoalStateArray.Length; j++) {
-				goal.paoGoalStateArray[j] = new GoalState();
-				goal.paoGoalStateArray[j].name = asset.ReadDataString();
-				goal.paoGoalStateArray[j]._270 = asset.ReadScript();
-				goal.paoGoalStateArray[j]._39 = asset.ReadScript();
+			goal.goalStateArray = new GoalState[asset.ReadDataByte()];
+			for (int j = 0; j < goal.goalStateArray.Length; j++) {
+				goal.goalStateArray[j] = new GoalState();
+				goal.goalStateArray[j].name = asset.ReadDataString();
+				goal.goalStateArray[j].enterScript = asset.ReadScript();
+				goal.goalStateArray[j].leaveScript = asset.ReadScript();
 			}
 			scene.goalArray[i] = goal;
 		}
@@ -514,15 +514,15 @@ public class Game {
 			int spots = asset.ReadDataByte();
 			if (spots > 0) {
 				sceneObj.m_spotPaths[i] = new SpotPath();
-				sceneObj.m_spotPaths[i]._548 = new Spot[spots];
+				sceneObj.m_spotPaths[i].m_spots = new Spot[spots];
 				for (int j = 0; j < spots; j++) {
 					Spot spot = new Spot();
 					spot.x = asset.ReadDataInt16();
 					spot.y = asset.ReadDataInt16();
 					spot.name = asset.ReadDataString();
-					spot._552 = asset.ReadDataInt16();
+					spot.m_speed = asset.ReadDataInt16();
 					spot.m_pause = asset.ReadDataInt16() / 1000f;
-					sceneObj.m_spotPaths[i]._548[j] = spot;
+					sceneObj.m_spotPaths[i].m_spots[j] = spot;
 				}
 			}
 		}
@@ -573,9 +573,9 @@ public class Game {
 				zones.Add(zone);
 			}
 		}
-		sheet._553 = cells.ToArray();
-		sheet._554 = zones.ToArray();
-		sheet._555 = new SheetPath(sheet);
+		sheet.m_cells = cells.ToArray();
+		sheet.m_zones = zones.ToArray();
+		sheet.m_path = new SheetPath(sheet);
 		return sheet;
 	}
 	private SceneCell ReadCell(Asset asset) {
@@ -616,9 +616,9 @@ public class Game {
 	}
 	private Dialog ReadDialog(Asset asset) {
 		Dialog dialog = new Dialog();
-		dialog.pao_identifier = asset.ReadDataString();
-		dialog.m_gotScript = asset.ReadScript();
-		dialog.m_noGotScript = asset.ReadScript();
+		dialog.m_identifier = asset.ReadDataString();
+		dialog.m_startScript = asset.ReadScript();
+		dialog.m_endScript = asset.ReadScript();
 		List<int> ids = new List<int>();
 		dialog.m_root = this.ReadSentence(asset, dialog, null, 0, ids);
 		dialog.m_ids = ids.ToArray();
@@ -642,28 +642,28 @@ public class Game {
 				}
 			}
 		}
-		sentence.m_flagA = asset.ReadDataBool();
-		sentence.m_conditionsCount = asset.ReadDataInt16();
-		sentence.m_excludedIds = new int[asset.ReadDataByte()];
-		for (int i = 0; i < sentence.m_excludedIds.Length; i++) {
-			sentence.m_excludedIds[i] = asset.ReadDataInt16();
+		sentence.m_closeBranch = asset.ReadDataBool();
+		sentence.m_goToId = asset.ReadDataInt16();
+		sentence.m_idsToShow = new int[asset.ReadDataByte()];
+		for (int i = 0; i < sentence.m_idsToShow.Length; i++) {
+			sentence.m_idsToShow[i] = asset.ReadDataInt16();
 		}
-		sentence.m_young = asset.ReadDataBool();
-		sentence.m_number = asset.ReadDataSByte();
-		sentence.m_label = asset.ReadDataString();
-		sentence.m_flagB = asset.ReadDataBool();
-		sentence.m_note = asset.ReadDataString();
-		sentence.m_flagC = asset.ReadDataBool();
-		sentence.m_flagD = asset.ReadDataBool();
-		sentence.m_accessGranted = asset.ReadDataBool();
-		sentence.m_flagE = asset.ReadDataBool();
+		sentence.m_quitAfter = asset.ReadDataBool();
+		sentence.m_direction = asset.ReadDataSByte();
+		sentence.m_faceObject = asset.ReadDataString();
+		sentence.m_keepDirection = asset.ReadDataBool();
+		sentence.m_animName = asset.ReadDataString();
+		sentence.m_keepAnim = asset.ReadDataBool();
+		sentence.m_randomVariant = asset.ReadDataBool();
+		sentence.m_noFallThrough = asset.ReadDataBool();
+		sentence.m_choiceRequired = asset.ReadDataBool();
 		sentence.m_neverHide = asset.ReadDataBool();
 		sentence.m_showAtStart = asset.ReadDataBool();
 		sentence.m_doNotSay = asset.ReadDataBool();
 		sentence.m_onShow = asset.ReadDataInt32();
 		sentence.m_onSuccess = asset.ReadDataInt32();
 		sentence.m_tag = asset.ReadDataString();
-		sentence.paoScript = asset.ReadScript();
+		sentence.m_script = asset.ReadScript();
 		int children = asset.ReadDataByte();
 		// A leaf keeps m_children null: MenuDialog reads m_children[0] whenever it is not null.
 		if (children > 0) {
@@ -719,7 +719,7 @@ public class Game {
 				this.cinematicPlayer.Update();
 			} else {
 				this.menuDialog.Update();
-				this.scenario.paoUpdate();
+				this.scenario.Update();
 				if (this.GetCurrentScene() != null) {
 					this.GetCurrentScene().Update();
 				}
@@ -776,7 +776,7 @@ public class Game {
 	}
 	// Caption of the label, object or door under the pointer, drawn above the pointer.
 	private void ShowHoverCaption(Scene scene) {
-		if (this.menuDialog.paoIsValid() || !this.IsInputEnabled()) {
+		if (this.menuDialog.IsActive() || !this.IsInputEnabled()) {
 			return;
 		}
 		int x = this.pointerSceneX;
@@ -795,11 +795,11 @@ public class Game {
 		} else if (door != null) {
 			caption = door.caption;
 		}
-		if (caption == null || caption.paoText().Length == 0) {
+		if (caption == null || caption.GetText().Length == 0) {
 			return;
 		}
-		Point size = this.GetFont().GetTextSize(caption.paoText());
-		this.GetFont().DrawText(caption.paoText(), this.pointerX - size.x / 2, this.pointerY - this.inventoryCellHeight / 2 - size.y, Color.white, 1f);
+		Point size = this.GetFont().GetTextSize(caption.GetText());
+		this.GetFont().DrawText(caption.GetText(), this.pointerX - size.x / 2, this.pointerY - this.inventoryCellHeight / 2 - size.y, Color.white, 1f);
 	}
 	// Pause: every sound playing is paused, and resumed with the game; Update leaves them alone meanwhile.
 	public void SetPause(bool pause) {
@@ -831,10 +831,10 @@ public class Game {
 	}
 	public string GetSubtitleModeText() {
 		Term[] names = { Localization.termSubtitlesNone, Localization.termSubtitlesSlow, Localization.termSubtitlesFast, Localization.termSubtitlesManual };
-		return names[(int)this.subtitleMode].paoText();
+		return names[(int)this.subtitleMode].GetText();
 	}
 	public string GetQualityText() {
-		return ((this.quality == QUALITY.HIGH) ? Localization.termQualityHigh : Localization.termQualityLow).paoText();
+		return ((this.quality == QUALITY.HIGH) ? Localization.termQualityHigh : Localization.termQualityLow).GetText();
 	}
 	public bool IsHighQuality() {
 		return this.quality == QUALITY.HIGH;
@@ -887,7 +887,7 @@ public class Game {
 		return Path.Combine(Application.persistentDataPath, "options.sav");
 	}
 	public void writeOutOptions() {
-		// m_lastUnlockedChapter rose (Box.paoSetDone): the game as it is now is that chapter's start.
+		// m_lastUnlockedChapter rose (Box.SetDone): the game as it is now is that chapter's start.
 		if (this.m_lastUnlockedChapter > this.m_chapterSaved) {
 			this.m_chapterSaved = this.m_lastUnlockedChapter;
 			this.SaveState(this.ChapterPath(this.m_lastUnlockedChapter));
@@ -989,7 +989,7 @@ public class Game {
 		return (scene == null) ? null : scene.FindSceneObj(objId);
 	}
 	public bool IsBoxDone(int id) {
-		Box box = this.scenario.paoFindBox(id);
+		Box box = this.scenario.FindBox(id);
 		return box != null && box.m_done;
 	}
 	// Portraits of the players other than the active one, from cell itemCellCount + 2 on.
@@ -1105,7 +1105,7 @@ public class Game {
 	public void StartDialog(string dialog, int sentenceId) {
 		Dialog found = null;
 		for (int i = 0; i < this.dialogArray.Length; i++) {
-			if (G.Compare(this.dialogArray[i].pao_identifier, dialog) == 0) {
+			if (G.Compare(this.dialogArray[i].m_identifier, dialog) == 0) {
 				found = this.dialogArray[i];
 				break;
 			}
@@ -1121,7 +1121,7 @@ public class Game {
 		this.menuDialog.dialog = found;
 		this.menuDialog.currentSentence = sentence;
 		this.menuDialog.dialogGeneration++;
-		found.m_gotScript.__301();
+		found.m_startScript.Run();
 		this.menuDialog.Next(sentence, false, true);
 	}
 	public void StopVoice() {
@@ -1147,7 +1147,7 @@ public class Game {
 	// New game from the game: everything back to its start state; the scenario restarts at box 0.
 	public void Reset() {
 		this.cinematicPlayer.Stop();
-		this.menuDialog.paoSubCaption();
+		this.menuDialog.Reset();
 		this.m_currentScene = null;
 		this.doStopSong();
 		this.StopAmbientNoise(0f);
@@ -1166,7 +1166,7 @@ public class Game {
 			this.playerArray[i].Reset();
 		}
 		for (int i = 0; i < this.dialogArray.Length; i++) {
-			this.dialogArray[i].paoSubCaption();
+			this.dialogArray[i].Reset();
 		}
 		this.variableList.Clear();
 		this.m_activePlayer = null;
@@ -1176,7 +1176,7 @@ public class Game {
 		this.isSaveDisabled = false;
 		this.isInventoryDisabled = false;
 		this.isInputBlocked = false;
-		this.scenario.paoSubCaption();
+		this.scenario.Reset();
 	}
 	public void Log(string text) {
 		Debug.Log(text);
@@ -1247,7 +1247,7 @@ public class Game {
 		}
 		G.WriteByteBool(body, this.isSaveDisabled);
 		G.WriteByteBool(body, this.isInventoryDisabled);
-		this.scenario.pao_save(body);
+		this.scenario.Save(body);
 		for (int i = 0; i < this.objectArray.Length; i++) {
 			this.objectArray[i].Save(body);
 		}
@@ -1258,7 +1258,7 @@ public class Game {
 			this.playerArray[i].Save(body);
 		}
 		for (int i = 0; i < this.dialogArray.Length; i++) {
-			this.dialogArray[i].pao_save(body);
+			this.dialogArray[i].Save(body);
 		}
 		using (FileStream stream = File.Create(path)) {
 			G.WriteString(stream, DateTime.Now.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture));
@@ -1284,7 +1284,7 @@ public class Game {
 		}
 		this.isSaveDisabled = asset.ReadDataBool();
 		this.isInventoryDisabled = asset.ReadDataBool();
-		this.scenario.paoLoad(asset);
+		this.scenario.Load(asset);
 		for (int i = 0; i < this.objectArray.Length; i++) {
 			this.objectArray[i].Load(asset);
 		}

@@ -1,122 +1,122 @@
 public class Goal
 {
 	public string name;
-	public GoalState[] paoGoalStateArray;
-	public int _269;
-	public bool _228;
+	public GoalState[] goalStateArray;
+	public int currentState;
+	public bool leaving;
 
 	public Goal()
 	{
 	}
 
-	public void paoRead()
+	public void Read()
 	{
-		_269 = -1;
+		currentState = -1;
 	}
 
-	public void paoDestroySprite()
+	public void Unload()
 	{
-		_269 = -1;
+		currentState = -1;
 	}
 
-	public int __36()
+	public int GetStateCount()
 	{
-		return paoGoalStateArray.Length;
+		return goalStateArray.Length;
 	}
 
-	public string paoOpenFile76()
+	public string GetStateName()
 	{
-		if (_269 < 0 || _269 >= __36())
+		if (currentState < 0 || currentState >= GetStateCount())
 			return string.Empty;
 
-		return paoGoalStateArray[_269].name;
+		return goalStateArray[currentState].name;
 	}
 
-	public int paoOpenFile77(string name)
+	public int FindState(string name)
 	{
 		// find the goal name match
 		
-		for (int i = 0; i < paoGoalStateArray.Length; ++i)
+		for (int i = 0; i < goalStateArray.Length; ++i)
 		{
-			if (G.Compare(paoGoalStateArray[i].name, name) == 0)
+			if (G.Compare(goalStateArray[i].name, name) == 0)
 				return i;
 		}
 
 		return -1;
 	}
 
-	public void paoOpenFile78(string state = "")
+	public void Start(string state = "")
 	{
-		if (_228)
+		if (leaving)
 			return;
 
-		paoOpenFile83();
+		CancelDelays();
 
 		int index = 0;
 
 		if (state != string.Empty)
 		{
-			index = paoOpenFile77(state);
+			index = FindState(state);
 
 			if (index == -1)
 				return;
 		}
 
-		_269 = index;
+		currentState = index;
 
-		paoGoalStateArray[_269]._270.__301();
+		goalStateArray[currentState].enterScript.Run();
 	}
 	
-	public void paoOpenFile79()
+	public void Stop()
 	{
-		if (_269 == -1 || _228)
+		if (currentState == -1 || leaving)
 			return;
 
-		_269 = -1;
+		currentState = -1;
 
-		paoOpenFile83();
+		CancelDelays();
 	}
 
-	public void paoOpenFile80(int index)
+	public void SetState(int index)
 	{
-		if (_269 == -1 || _228)
+		if (currentState == -1 || leaving)
 			return;
 
-		if (index < -1 || index >= __36())
+		if (index < -1 || index >= GetStateCount())
 			return;
 
-		paoOpenFile83();
+		CancelDelays();
 
-		_228 = true;
-		paoGoalStateArray[_269]._39.__301();
-		_228 = false;
+		leaving = true;
+		goalStateArray[currentState].leaveScript.Run();
+		leaving = false;
 
-		_269 = index;
+		currentState = index;
 
-		if (_269 != -1)
-			paoGoalStateArray[_269]._270.__301();
+		if (currentState != -1)
+			goalStateArray[currentState].enterScript.Run();
 	}
 
-	public void paoOpenFile81()
+	public void Next()
 	{
-		if (_269 == -1 || _228)
+		if (currentState == -1 || leaving)
 			return;
 
-		if (_269 + 1 >= __36())
-			paoOpenFile80(-1);
+		if (currentState + 1 >= GetStateCount())
+			SetState(-1);
 		else
-			paoOpenFile80(_269 + 1);
+			SetState(currentState + 1);
 	}
 
-	public void paoOpenFile82()
+	public void Previous()
 	{
-		if (_269 <= 0 || _228)
+		if (currentState <= 0 || leaving)
 			return;
 
-		paoOpenFile80(_269 - 1);
+		SetState(currentState - 1);
 	}
 
-	public void paoOpenFile83()
+	public void CancelDelays()
 	{
 		Scene currentScene = G.gameReference.GetCurrentScene();
 		if (currentScene != null)

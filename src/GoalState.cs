@@ -1,8 +1,8 @@
 public class GoalState
 {
 	public string name;
-	public Script _270;
-	public Script _39;
+	public Script enterScript;
+	public Script leaveScript;
 
 	public GoalState()
 	{

@@ -72,7 +72,7 @@ public class InputManager
 
 			if (G.gameReference.isDeveloperMode)
 			{
-				if (G.gameReference.menuDialog.paoIsValid())
+				if (G.gameReference.menuDialog.IsActive())
 				{
 					if (G.gameReference.menuDialog.speaker != null)
 					{
@@ -94,7 +94,7 @@ public class InputManager
 
 			if (G.gameReference.isDeveloperMode)
 			{
-				if (G.gameReference.menuDialog.paoIsValid())
+				if (G.gameReference.menuDialog.IsActive())
 				{
 					if (G.gameReference.menuDialog.speaker != null)
 					{
@@ -292,10 +292,10 @@ public class InputManager
 			return;
 		}
 		
-		if (G.gameReference.menuDialog.paoIsValid())
+		if (G.gameReference.menuDialog.IsActive())
 		{
 			if (!toIgnore)
-				G.gameReference.menuDialog.pao_processUserInput(screenX, screenY);
+				G.gameReference.menuDialog.ProcessUserInput(screenX, screenY);
 			
 			return;
 		}
@@ -475,17 +475,17 @@ public class InputManager
 						else
 						{
 							Message m = new Message();
-							m._55 = 1;
-							m._342 = currentActivePlayer;
-							m._395 = objTrg;
+							m.m_type = 1;
+							m.m_player = currentActivePlayer;
+							m.m_sceneObj = objTrg;
 							m.m_subObj = subObjTrg;
 							if (cell.objectBox == 0 || G.gameReference.IsBoxDone(cell.objectBox) == true)
 							{
-								m._44 = currentActivePlayer.currentObject.FindAnim(cell.objectAnim);
-								m._343 = cell.objectDir;
+								m.m_anim = currentActivePlayer.currentObject.FindAnim(cell.objectAnim);
+								m.m_direction = cell.objectDir;
 							}
-							m._344 = -2;
-							m._269 = 1;
+							m.m_triggerFrame = -2;
+							m.m_state = 1;
 							currentActivePlayer.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 						}
 					}
@@ -517,16 +517,16 @@ public class InputManager
 				else
 				{
 					Message m = new Message();
-					m._342 = currentActivePlayer;
-					m._55 = 5;
+					m.m_player = currentActivePlayer;
+					m.m_type = 5;
 					m.m_label = labelTrg;
 					if (cell.labelBox == 0 || G.gameReference.IsBoxDone(cell.labelBox) == true)
 					{
-						m._44 = currentActivePlayer.currentObject.FindAnim(cell.labelAnim);
-						m._343 = cell.labelDir;
+						m.m_anim = currentActivePlayer.currentObject.FindAnim(cell.labelAnim);
+						m.m_direction = cell.labelDir;
 					}
-					m._344 = -2;
-					m._269 = 1;
+					m.m_triggerFrame = -2;
+					m.m_state = 1;
 					currentActivePlayer.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 				}
 			}
@@ -560,17 +560,17 @@ public class InputManager
 			else
 			{
 				Message m = new Message();
-				m._342 = currentActivePlayer;
-				m._55 = 6;
+				m.m_player = currentActivePlayer;
+				m.m_type = 6;
 				m.m_door = door;
 				Debug.Log("message = " + door.caption.GetLines()[0]);
 				if (0 == cell.doorBox || G.gameReference.IsBoxDone(cell.doorBox) == true)
 				{
-					m._44 = currentActivePlayer.currentObject.FindAnim(cell.doorAnim);
-					m._343 = cell.doorDir;
+					m.m_anim = currentActivePlayer.currentObject.FindAnim(cell.doorAnim);
+					m.m_direction = cell.doorDir;
 				}
-				m._344 = -2;
-				m._269 = 1;
+				m.m_triggerFrame = -2;
+				m.m_state = 1;
 				currentActivePlayer.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 				m_approachingDoor = door;
 				return;
@@ -591,7 +591,7 @@ public class InputManager
 
 	void OnAltAction()
 	{
-		if (G.gameReference.menuDialog.paoIsValid() && G.gameReference.menuDialog.showingChoices)
+		if (G.gameReference.menuDialog.IsActive() && G.gameReference.menuDialog.showingChoices)
 		{
 			if (!G.gameReference.menuDialog.choiceRequired)
 				G.gameReference.menuDialog.Quit();
@@ -631,9 +631,9 @@ public class InputManager
 		else
 		{
 			Message m = new Message();
-			m._55 = (objTrg != null ? 3 : 4);
-			m._342 = player;
-			m._395 = sceneObjTrg;
+			m.m_type = (objTrg != null ? 3 : 4);
+			m.m_player = player;
+			m.m_sceneObj = sceneObjTrg;
 			m.m_subObj = subObjTrg;
 			m.m_objA = objCursor;
 			m.m_objB = objTrg;
@@ -646,21 +646,21 @@ public class InputManager
 			{
 				if (cell.useLabelBox == 0 || G.gameReference.IsBoxDone(cell.useLabelBox) == true)
 				{
-					m._44 = player.currentObject.FindAnim(cell.useLabelAnim);
-					m._343 = cell.useLabelDir;
+					m.m_anim = player.currentObject.FindAnim(cell.useLabelAnim);
+					m.m_direction = cell.useLabelDir;
 				}
 			}
 			else
 			{
 				if (cell.useBox == 0 || G.gameReference.IsBoxDone(cell.useBox) == true)
 				{
-					m._44 = player.currentObject.FindAnim(cell.useAnim);
-					m._343 = cell.useDir;
+					m.m_anim = player.currentObject.FindAnim(cell.useAnim);
+					m.m_direction = cell.useDir;
 				}
 			}
 			
-			m._344 = -2;
-			m._269 = 1;
+			m.m_triggerFrame = -2;
+			m.m_state = 1;
 			
 			player.m_sceneObj.WalkTo(cell.GetX(), cell.GetY(), m, true);
 		}

@@ -1,5 +1,5 @@
 /*
- * One script command: _561 is the command and extraArrNames its words. __301 runs it and returns
+ * One script command: command is the command and words its words. Run runs it and returns
  * its result, which is the value of a return command and 0 for every other one. Object, scene,
  * goal and dialog words are the content's identifiers; goals and scene objects are looked up in
  * the current scene. An unknown command only writes an error.
@@ -8,15 +8,15 @@ using System.Globalization;
 
 public class Instruction
 {
-	public string _561;
-	public string[] extraArrNames;
+	public string command;
+	public string[] words;
 
-	public int __301()
+	public int Run()
 	{
 		Game game = G.gameReference;
 		Scene scene = game.GetCurrentScene();
-		string[] words = this.extraArrNames;
-		switch (this._561)
+		string[] words = this.words;
+		switch (this.command)
 		{
 		case "playAmbientNoise":
 			game.PlayAmbientNoise(words[0], Number(words[1]) / 100f);
@@ -54,22 +54,22 @@ public class Instruction
 			game.StartDialog(words[0], words.Length > 1 ? int.Parse(words[1]) : 0);
 			break;
 		case "success":
-			game.scenario.paoSucceed(int.Parse(words[0]));
+			game.scenario.Succeed(int.Parse(words[0]));
 			break;
 		case "startGoal":
-			scene.FindGoal(words[0]).paoOpenFile78(words.Length > 1 ? words[1] : string.Empty);
+			scene.FindGoal(words[0]).Start(words.Length > 1 ? words[1] : string.Empty);
 			break;
 		case "stopGoal":
-			scene.FindGoal(words[0]).paoOpenFile79();
+			scene.FindGoal(words[0]).Stop();
 			break;
 		case "nextGoal":
-			scene.FindGoal(words[0]).paoOpenFile81();
+			scene.FindGoal(words[0]).Next();
 			break;
 		case "previousGoal":
-			scene.FindGoal(words[0]).paoOpenFile82();
+			scene.FindGoal(words[0]).Previous();
 			break;
 		case "setGoal":
-			scene.FindGoal(words[0]).paoOpenFile80(int.Parse(words[1]));
+			scene.FindGoal(words[0]).SetState(int.Parse(words[1]));
 			break;
 		case "delay":
 			scene.m_delays.Add(new Delay(Delay.EVENT, Number(words[1]), words[0]));
@@ -77,8 +77,8 @@ public class Instruction
 		case "delayGoal":
 		{
 			Delay delay = new Delay(Delay.GOAL, Number(words[1]), words[0]);
-			delay._455 = int.Parse(words[2]);
-			delay._456 = int.Parse(words[3]);
+			delay.fromState = int.Parse(words[2]);
+			delay.toState = int.Parse(words[3]);
 			scene.m_delays.Add(delay);
 			break;
 		}
@@ -120,9 +120,9 @@ public class Instruction
 			if (words.Length > 3)
 			{
 				message = new Message();
-				message._55 = 7;
-				message._269 = 1;
-				message._395 = walker;
+				message.m_type = 7;
+				message.m_state = 1;
+				message.m_sceneObj = walker;
 				message.m_post = words[3];
 			}
 			walker.WalkTo(int.Parse(words[1]), int.Parse(words[2]), message, false);
@@ -177,7 +177,7 @@ public class Instruction
 		case "return":
 			return int.Parse(words[0]);
 		default:
-			G.WriteOutError("Unknown script command: " + this._561);
+			G.WriteOutError("Unknown script command: " + this.command);
 			break;
 		}
 		return 0;

@@ -29,7 +29,7 @@ public class MenuDialog : Menu
 
 	public List<ChoiceRectangle> choices;
 
-	public void paoSubCaption()
+	public void Reset()
 	{
 		this.Quit();
 		this.dialogGeneration = 0;
@@ -37,7 +37,7 @@ public class MenuDialog : Menu
 
 	public void Quit()
 	{
-		if (!this.paoIsValid())
+		if (!this.IsActive())
 		{
 			return;
 		}
@@ -45,7 +45,7 @@ public class MenuDialog : Menu
 		{
 			this.speaker.StopTalking();
 		}
-		this.dialog.m_noGotScript.__301();
+		this.dialog.m_endScript.Run();
 		this.dialog = null;
 		this.speaker = null;
 		this.currentSentence = null;
@@ -62,39 +62,39 @@ public class MenuDialog : Menu
 		}
 	}
 
-	public bool paoIsValid()
+	public bool IsActive()
 	{
 		return !(this.dialog == null);
 	}
 
 	public void Next(Sentence sentence, bool byUser, bool init)
 	{
-		if (!this.paoIsValid())
+		if (!this.IsActive())
 		{
 			return;
 		}
 		this.lastChangeTime = G.gameReference.elapsedTime;
 		if (!init)
 		{
-			this.currentSentence.m_removed = true;
-			if (this.currentSentence.m_excludedIds != null)
+			this.currentSentence.m_said = true;
+			if (this.currentSentence.m_idsToShow != null)
 			{
-				for (int i = 0; i < this.currentSentence.m_excludedIds.Length; i++)
+				for (int i = 0; i < this.currentSentence.m_idsToShow.Length; i++)
 				{
-					this.currentSentence.m_dialog.ShowSentence(this.currentSentence.m_excludedIds[i]);
+					this.currentSentence.m_dialog.ShowSentence(this.currentSentence.m_idsToShow[i]);
 				}
 			}
 		}
-		if (!init && this.currentSentence.paoScript != null)
+		if (!init && this.currentSentence.m_script != null)
 		{
 			int generation = this.dialogGeneration;
-			this.currentSentence.paoScript.__301();
-			if (!this.paoIsValid() || generation != this.dialogGeneration)
+			this.currentSentence.m_script.Run();
+			if (!this.IsActive() || generation != this.dialogGeneration)
 			{
 				return;
 			}
 		}
-		if (!init && this.currentSentence.m_flagA)
+		if (!init && this.currentSentence.m_closeBranch)
 		{
 			for (Sentence ancestor = this.currentSentence; ancestor != null; ancestor = ancestor.m_parent)
 			{
@@ -104,23 +104,23 @@ public class MenuDialog : Menu
 				}
 			}
 		}
-		if (!init && this.currentSentence.m_young)
+		if (!init && this.currentSentence.m_quitAfter)
 		{
 			this.Quit();
 			return;
 		}
-		if (!init && this.currentSentence.m_conditionsCount != 0)
+		if (!init && this.currentSentence.m_goToId != 0)
 		{
-			if (this.currentSentence.m_conditionsCount == -1)
+			if (this.currentSentence.m_goToId == -1)
 			{
 				sentence = this.dialog.m_root;
 			}
 			else
 			{
-				sentence = this.dialog.FindSentence(this.currentSentence.m_conditionsCount);
+				sentence = this.dialog.FindSentence(this.currentSentence.m_goToId);
 			}
 		}
-		if (!init && this.currentSentence.m_flagA && this.currentSentence.m_conditionsCount == 0)
+		if (!init && this.currentSentence.m_closeBranch && this.currentSentence.m_goToId == 0)
 		{
 			sentence = this.dialog.m_root;
 			byUser = true;
@@ -145,7 +145,7 @@ public class MenuDialog : Menu
 			return;
 		}
 		this.currentSentence = sentence;
-		this.choiceRequired = (this.currentSentence != null && this.currentSentence.m_flagE);
+		this.choiceRequired = (this.currentSentence != null && this.currentSentence.m_choiceRequired);
 		this.speaker = this.currentSentence.GetSpeaker();
 		if (this.speaker == null)
 		{
@@ -181,7 +181,7 @@ public class MenuDialog : Menu
 						{
 							break;
 						}
-						if (sibling.m_text.paoText().Length == 0)
+						if (sibling.m_text.GetText().Length == 0)
 						{
 							if (i + 1 == this.currentSentence.m_parent.m_children.Length)
 							{
@@ -199,7 +199,7 @@ public class MenuDialog : Menu
 					}
 					else if (sibling.m_visible)
 					{
-						if (sibling.m_accessGranted)
+						if (sibling.m_noFallThrough)
 						{
 							this.Quit();
 							return;
@@ -217,7 +217,7 @@ public class MenuDialog : Menu
 			}
 			if (this.currentSentence.m_isPlayer)
 			{
-				if (this.currentSentence.m_text.paoText().Length == 0)
+				if (this.currentSentence.m_text.GetText().Length == 0)
 				{
 					this.Next(this.currentSentence, true, false);
 					return;
@@ -258,7 +258,7 @@ public class MenuDialog : Menu
 			{
 				if (this.currentSentence.m_children[i].m_isPlayer)
 				{
-					bool pickRandomVariant = this.currentSentence.m_children[i].m_flagD;
+					bool pickRandomVariant = this.currentSentence.m_children[i].m_randomVariant;
 					string[] variants = this.currentSentence.m_children[i].m_text.GetLines();
 					for (int j = variants.Length - 1; j >= 0; j--)
 					{
@@ -287,10 +287,10 @@ public class MenuDialog : Menu
 		}
 	}
 
-	public void pao_processUserInput(int x, int y)
+	public void ProcessUserInput(int x, int y)
 	{
 		float inputDelay = 0.5f;
-		if (!this.paoIsValid())
+		if (!this.IsActive())
 		{
 			return;
 		}
@@ -342,7 +342,7 @@ public class MenuDialog : Menu
 
 	public override void Update()
 	{
-		if (this.paoIsValid())
+		if (this.IsActive())
 		{
 			if (this.showingChoices)
 			{
@@ -387,7 +387,7 @@ public class MenuDialog : Menu
 
 	public override void Draw()
 	{
-		if (this.paoIsValid() && this.showingChoices)
+		if (this.IsActive() && this.showingChoices)
 		{
 			int top = (this.choices.Count != 0) ? (this.choices[0].rectangle.y - 8) : 0;
 			G.graphicDevice.DrawSprite(G.gameReference.blackSquareSprite.spriteMaterial, new Rectangle(0, top, G.gameReference.screenArea.width, G.gameReference.screenArea.height - top), 1f);

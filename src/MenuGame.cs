@@ -123,8 +123,8 @@ public class MenuGame : Menu
             case ID_MAIN:
                 // Main rows in order: 0 resume, 1 start, 2 load, 3 save, 4 options, 5 help, 6
                 // credits, 7 quit. Resume is left blank in the intro or while isGameOver is set.
-                menuItemsText.Add(m_isIntro || G.gameReference.isGameOver ? string.Empty : Localization.termResume.paoText());
-                menuItemsText.Add(Localization.termStartGame.paoText());
+                menuItemsText.Add(m_isIntro || G.gameReference.isGameOver ? string.Empty : Localization.termResume.GetText());
+                menuItemsText.Add(Localization.termStartGame.GetText());
 
                 // When G.IsWebPlayer() is true, load and save are both blank and the quit row is not
                 // added, so the main list has seven rows instead of eight.
@@ -135,13 +135,13 @@ public class MenuGame : Menu
                 }
                 else if (G.gameReference.hasSaveAndLoad)
                 {
-                    menuItemsText.Add(Localization.termLoadGame.paoText());
+                    menuItemsText.Add(Localization.termLoadGame.GetText());
 
                     // Save is offered only when it is not disabled, not in the intro and isGameOver is
                     // not set. Load still shows as long as hasSaveAndLoad is true.
                     if (!disableSave && !m_isIntro && !G.gameReference.isGameOver)
                     {
-                        menuItemsText.Add(Localization.termSaveGame.paoText());
+                        menuItemsText.Add(Localization.termSaveGame.GetText());
                     }
                     else
                     {
@@ -154,7 +154,7 @@ public class MenuGame : Menu
                     menuItemsText.Add(string.Empty);
                 }
 
-                menuItemsText.Add(Localization.termOptions.paoText());
+                menuItemsText.Add(Localization.termOptions.GetText());
 
                 // Help is left blank when there is no help sprite, because opening ID_HELP reads
                 // and draws that sprite.
@@ -164,14 +164,14 @@ public class MenuGame : Menu
                 }
                 else
                 {
-                    menuItemsText.Add(Localization.termHelp.paoText());
+                    menuItemsText.Add(Localization.termHelp.GetText());
                 }
 
-                menuItemsText.Add(Localization.termCredits.paoText());
+                menuItemsText.Add(Localization.termCredits.GetText());
 
                 if (!G.IsWebPlayer())
                 {
-                    menuItemsText.Add(Localization.termQuit.paoText());
+                    menuItemsText.Add(Localization.termQuit.GetText());
                 }
                 break;
             case ID_NEWGAME:
@@ -221,11 +221,11 @@ public class MenuGame : Menu
                 }
                 // Row 4 goes back to the main menu and row 5 resumes. In the intro, or once the
                 // game has ended (isGameOver), load has no row 5.
-                menuItemsText.Add(Localization.termBack.paoText());
+                menuItemsText.Add(Localization.termBack.GetText());
 
                 if (!intro && !G.gameReference.isGameOver)
                 {
-                    menuItemsText.Add(Localization.termReturnToGame.paoText());
+                    menuItemsText.Add(Localization.termReturnToGame.GetText());
                 }
                 break;
             case ID_SAVEGAME:
@@ -241,8 +241,8 @@ public class MenuGame : Menu
 
                     menuItemsText.Add(timeStamp);
                 }
-                menuItemsText.Add(Localization.termBack.paoText());
-                menuItemsText.Add(Localization.termReturnToGame.paoText());
+                menuItemsText.Add(Localization.termBack.GetText());
+                menuItemsText.Add(Localization.termReturnToGame.GetText());
                 break;
             case ID_OPTIONS:
                 {
@@ -250,7 +250,7 @@ public class MenuGame : Menu
                     // row 0 is shown, under a different label.
                     if (G.gameReference.isSingleLanguage)
                     {
-                        menuItemsText.Add(Localization.termLanguage.paoText());
+                        menuItemsText.Add(Localization.termLanguage.GetText());
                         optionsValuesText.Add(G.gameReference.GetVoiceLanguageName());
 
                         menuItemsText.Add(string.Empty);
@@ -258,14 +258,14 @@ public class MenuGame : Menu
                     }
                     else
                     {
-                        menuItemsText.Add(Localization.termVoicesLanguage.paoText());
+                        menuItemsText.Add(Localization.termVoicesLanguage.GetText());
                         optionsValuesText.Add(G.gameReference.GetVoiceLanguageName());
 
-                        menuItemsText.Add(Localization.termTextsLanguage.paoText());
+                        menuItemsText.Add(Localization.termTextsLanguage.GetText());
                         optionsValuesText.Add(G.gameReference.GetTextLanguageName());
                     }
 
-                    menuItemsText.Add(Localization.termSubtitles.paoText());
+                    menuItemsText.Add(Localization.termSubtitles.GetText());
                     optionsValuesText.Add(G.gameReference.GetSubtitleModeText());
 
                     // Volume rows 3 to 5 depend on the volumeMode mode text. "Global" shows sound and
@@ -273,28 +273,28 @@ public class MenuGame : Menu
                     // value blanks all three so later rows keep their indices.
                     if (G.gameReference.volumeMode == "Global")
                     {
-                        menuItemsText.Add(Localization.termSounds.paoText());
+                        menuItemsText.Add(Localization.termSounds.GetText());
                         // A volume of 0 shows the _309 text, which is also the text for the
                         // full-screen row when isFullScreen is false; any other volume is shown as its
                         // number.
-                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSoundsVolume.ToString());
+                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSoundsVolume.ToString());
 
-                        menuItemsText.Add(Localization.termMusic.paoText());
-                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSongVolume.ToString());
+                        menuItemsText.Add(Localization.termMusic.GetText());
+                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSongVolume.ToString());
 
                         menuItemsText.Add(string.Empty);
                         optionsValuesText.Add(string.Empty);
                     }
                     else if (G.gameReference.volumeMode == "Separate")
                     {
-                        menuItemsText.Add(Localization.termSounds.paoText());
-                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSoundsVolume.ToString());
+                        menuItemsText.Add(Localization.termSounds.GetText());
+                        optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSoundsVolume.ToString());
 
-                        menuItemsText.Add(Localization.termMusic.paoText());
-                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSongVolume.ToString());
+                        menuItemsText.Add(Localization.termMusic.GetText());
+                        optionsValuesText.Add(G.gameReference.menuSongVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSongVolume.ToString());
 
-                        menuItemsText.Add(Localization.termVoices.paoText());
-                        optionsValuesText.Add(G.gameReference.menuVoicesVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuVoicesVolume.ToString());
+                        menuItemsText.Add(Localization.termVoices.GetText());
+                        optionsValuesText.Add(G.gameReference.menuVoicesVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuVoicesVolume.ToString());
                     }
                     else
                     {
@@ -308,27 +308,27 @@ public class MenuGame : Menu
                         optionsValuesText.Add(string.Empty);
                     }
 
-                    menuItemsText.Add(Localization.termTextSize.paoText());
+                    menuItemsText.Add(Localization.termTextSize.GetText());
                     // Detail and view distance are stored from 0 and shown from 1, so a stored 0
                     // reads "1".
                     optionsValuesText.Add((G.gameReference.textSize + 1).ToString());
 
-                    menuItemsText.Add(Localization.termInterfaceSize.paoText());
+                    menuItemsText.Add(Localization.termInterfaceSize.GetText());
                     optionsValuesText.Add((G.gameReference.interfaceSize + 1).ToString());
 
-                    menuItemsText.Add(Localization.termGraphicsQuality.paoText());
+                    menuItemsText.Add(Localization.termGraphicsQuality.GetText());
                     optionsValuesText.Add(G.gameReference.GetQualityText());
 
                     // The screen mode and full-screen rows appear only when G.CanChangeScreenMode() is true and
                     // G.IsWebPlayer() is false; otherwise blank rows keep the apply row at index 11.
                     if (G.CanChangeScreenMode() && !G.IsWebPlayer())
                     {
-                        menuItemsText.Add(Localization.termScreenMode.paoText());
+                        menuItemsText.Add(Localization.termScreenMode.GetText());
                         // A resolutionIndex of -1 is shown as entry 0 of the resolution list.
                         optionsValuesText.Add(G.gameReference.screenResolutions[G.gameReference.resolutionIndex == -1 ? 0 : G.gameReference.resolutionIndex]);
 
-                        menuItemsText.Add(Localization.termFullScreen.paoText());
-                        optionsValuesText.Add(G.gameReference.isFullScreen ? Localization.termOn.paoText() : Localization.termOff.paoText());
+                        menuItemsText.Add(Localization.termFullScreen.GetText());
+                        optionsValuesText.Add(G.gameReference.isFullScreen ? Localization.termOn.GetText() : Localization.termOff.GetText());
                     }
                     else
                     {
@@ -341,7 +341,7 @@ public class MenuGame : Menu
 
                     // Apply row (index 11). It has no value text, so GetItemRects centres it instead of
                     // aligning it right.
-                    menuItemsText.Add(Localization.termBack.paoText());
+                    menuItemsText.Add(Localization.termBack.GetText());
                     break;
                 }
             case ID_CREDITS:
@@ -828,7 +828,7 @@ public class MenuGame : Menu
                                     G.gameReference.menuAmbientNoiseVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSoundsVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSoundsVolume.ToString();
 
                                 G.gameReference.writeOutOptions();
 
@@ -846,7 +846,7 @@ public class MenuGame : Menu
                                     G.gameReference.menuSongVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.menuSongVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuSongVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuSongVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSongVolume.ToString();
 
                                 G.gameReference.writeOutOptions();
 
@@ -862,7 +862,7 @@ public class MenuGame : Menu
                                     G.gameReference.menuVoicesVolume = 0;
                                 }
 
-                                optionsValuesText[i] = G.gameReference.menuVoicesVolume == 0 ? Localization.termOff.paoText() : G.gameReference.menuVoicesVolume.ToString();
+                                optionsValuesText[i] = G.gameReference.menuVoicesVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuVoicesVolume.ToString();
 
                                 G.gameReference.writeOutOptions();
                                 break;
@@ -946,7 +946,7 @@ public class MenuGame : Menu
                             case 10: // full screen
                                 G.gameReference.isFullScreen = !G.gameReference.isFullScreen;
 
-                                optionsValuesText[i] = G.gameReference.isFullScreen ? Localization.termOn.paoText() : Localization.termOff.paoText();
+                                optionsValuesText[i] = G.gameReference.isFullScreen ? Localization.termOn.GetText() : Localization.termOff.GetText();
 
                                 G.gameReference.writeOutOptions();
 
@@ -1204,7 +1204,7 @@ public class MenuGame : Menu
 
                 for (int i = 0; i < creditLines.Count; i++)
                 {
-                    string text = creditLines[i].paoText();
+                    string text = creditLines[i].GetText();
 
                     // An empty credit line becomes a space so the '@' test on its first character
                     // cannot go out of range.

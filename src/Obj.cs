@@ -254,7 +254,7 @@ public class Obj
             if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == param2)
             {
                 returnValue = true;
-                userEventArray[i].paoScript.__301();
+                userEventArray[i].script.Run();
             }
         }
         if (twice && type == 5)
@@ -264,7 +264,7 @@ public class Obj
                 if (userEventArray[i].type == type && userEventArray[i].objectName == param2 && userEventArray[i].targetName == param1)
                 {
                     returnValue = true;
-                    userEventArray[i].paoScript.__301();
+                    userEventArray[i].script.Run();
                 }
             }
         }
@@ -275,7 +275,7 @@ public class Obj
                 if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == "*")
                 {
                     returnValue = true;
-                    userEventArray[i].paoScript.__301();
+                    userEventArray[i].script.Run();
                 }
             }
             if (!returnValue)
@@ -285,7 +285,7 @@ public class Obj
                     if (userEventArray[i].type == type && userEventArray[i].objectName == "*" && userEventArray[i].targetName == "*")
                     {
                         returnValue = true;
-                        userEventArray[i].paoScript.__301();
+                        userEventArray[i].script.Run();
                     }
                 }
             }

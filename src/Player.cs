@@ -265,7 +265,7 @@ public class Player
             if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == param2)
             {
                 returnValue = true;
-                userEventArray[i].paoScript.__301();
+                userEventArray[i].script.Run();
             }
         }
         if (twice && type == 5)
@@ -275,7 +275,7 @@ public class Player
                 if (userEventArray[i].type == type && userEventArray[i].objectName == param2 && userEventArray[i].targetName == param1)
                 {
                     returnValue = true;
-                    userEventArray[i].paoScript.__301();
+                    userEventArray[i].script.Run();
                 }
             }
         }
@@ -286,7 +286,7 @@ public class Player
                 if (userEventArray[i].type == type && userEventArray[i].objectName == param1 && userEventArray[i].targetName == "*")
                 {
                     returnValue = true;
-                    userEventArray[i].paoScript.__301();
+                    userEventArray[i].script.Run();
                 }
             }
             if (!returnValue)
@@ -296,7 +296,7 @@ public class Player
                     if (userEventArray[i].type == type && userEventArray[i].objectName == "*" && userEventArray[i].targetName == "*")
                     {
                         returnValue = true;
-                        userEventArray[i].paoScript.__301();
+                        userEventArray[i].script.Run();
                     }
                 }
             }

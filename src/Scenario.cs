@@ -20,7 +20,7 @@ public class Scenario {
 	
 	//------------------------------------------------------------------
 
-	public void paoReadBoxes(Asset asset) {
+	public void ReadBoxes(Asset asset) {
 		m_boxes = new Box[ asset.ReadDataInt32() ];
 
 		for(int i = 0; i < m_boxes.Length; ++i) {
@@ -39,10 +39,10 @@ public class Scenario {
 			}
 
 			m_boxes[i].m_scriptStart = asset.ReadScript();
-			m_boxes[i].m_scriptStart._10 = m_boxes[i];
+			m_boxes[i].m_scriptStart.m_box = m_boxes[i];
 
 			m_boxes[i].m_scriptEnd = asset.ReadScript();
-			m_boxes[i].m_scriptEnd._10 = m_boxes[i];
+			m_boxes[i].m_scriptEnd.m_box = m_boxes[i];
 
 			m_boxes[i].m_path = asset.ReadDataString();
 
@@ -68,22 +68,22 @@ public class Scenario {
 
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			for(int j = 0; j < m_boxes[i].m_parents.Length; ++j) {
-				m_boxes[i].m_parents[j] = paoFindBox(m_boxes[i].m_parentIds[j]);
+				m_boxes[i].m_parents[j] = FindBox(m_boxes[i].m_parentIds[j]);
 			}
 			for(int k = 0; k < m_boxes[i].m_children.Length; ++k) {
-				m_boxes[i].m_children[k] = paoFindBox(m_boxes[i].m_childIds[k]);
+				m_boxes[i].m_children[k] = FindBox(m_boxes[i].m_childIds[k]);
 			}
 
 			m_boxes[i].m_parentIds = null;
 			m_boxes[i].m_childIds = null;
 		}
 
-		paoSubCaption();
+		Reset();
 	}
 
 	//------------------------------------------------------------------
 	
-	public void paoSubCaption() {
+	public void Reset() {
 
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			m_boxes[i].m_children = m_boxes[i].m_defaultChildren;
@@ -95,7 +95,7 @@ public class Scenario {
 		}
 
 		m_boxes[0].m_started = true;
-		m_boxes[0].paoSetDone();
+		m_boxes[0].SetDone();
 		m_stack.Clear();
 		m_stack.Add(m_boxes[0]);
 		
@@ -114,7 +114,7 @@ public class Scenario {
 	
 	//------------------------------------------------------------------
 	
-	public void pao_save(Stream stream) {
+	public void Save(Stream stream) {
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			if(m_boxes[i].m_children == m_boxes[i].m_defaultChildren) {
 				G.WriteByteBool(stream, false);
@@ -138,11 +138,11 @@ public class Scenario {
 	
 	//------------------------------------------------------------------
 
-	public void paoLoad(Asset asset) {
+	public void Load(Asset asset) {
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			if(asset.ReadDataBool()) {
 				m_boxes[i].m_children = new Box[1];
-				m_boxes[i].m_children[0] = paoFindBox(asset.ReadDataInt32());
+				m_boxes[i].m_children[0] = FindBox(asset.ReadDataInt32());
 			}
 
 			m_boxes[i].m_done = asset.ReadDataBool();
@@ -154,20 +154,20 @@ public class Scenario {
 		m_stack.Clear();
 		int number = asset.ReadDataInt32();
 		for(int i = 0; i < number; ++i) {
-			m_stack.Add(paoFindBox(asset.ReadDataInt32()));
+			m_stack.Add(FindBox(asset.ReadDataInt32()));
 		}
 	}
 
 	//------------------------------------------------------------------
 
-	public void paoUpdate() {
+	public void Update() {
 		List<Box> newStack = new List<Box>();
 		
 		do {
 			newStack.Clear();
 
 			for(int i = 0; i < m_stack.Count; ++i) {
-				paoUpdateBox(m_stack[i], newStack);
+				UpdateBox(m_stack[i], newStack);
 			}
 
 			for(int i = 0; i < m_stack.Count; ++i) {
@@ -186,11 +186,11 @@ public class Scenario {
 
 	//------------------------------------------------------------------
 
-	public void paoUpdateBox(Box box, List<Box> newStack) {
+	public void UpdateBox(Box box, List<Box> newStack) {
 		if(!box.m_started) {
 			int boxesDone = 0;
 			for(int i = 0; i < box.m_parents.Length; ++i) {
-				if(box.m_parents[i].paoGetDepth() > box.paoGetDepth()) {
+				if(box.m_parents[i].GetDepth() > box.GetDepth()) {
 					if(box.m_parents[i].m_finished) {
 						boxesDone++;
 					}
@@ -206,14 +206,14 @@ public class Scenario {
 				return;
 			}
 			
-			box.m_scriptStart.__301();
+			box.m_scriptStart.Run();
 			box.m_started = true;
 			
 			switch(box.m_type) {
 			case Box.TYPE.START:
 			case Box.TYPE.STEP:
 			case Box.TYPE.END:
-				box.paoSetDone();
+				box.SetDone();
 				break;
 
 			case Box.TYPE.CINEMATIC:
@@ -230,13 +230,13 @@ public class Scenario {
 			}
 
 			if(!box.m_succeeded) {
-				box.m_scriptEnd.__301();
+				box.m_scriptEnd.Run();
 			}
 			box.m_finished = true;
 
             if (box.m_type == Box.TYPE.DESTINY && box.m_children.Length > 1)
             {
-                Box childBox = G.gameReference.scenario.paoFindBox(box.m_idDestinyChoice);
+                Box childBox = G.gameReference.scenario.FindBox(box.m_idDestinyChoice);
                 if(childBox == null){
                     childBox = box.m_children[0];
                 }
@@ -273,7 +273,7 @@ public class Scenario {
 	
 	//------------------------------------------------------------------
 	
-	public Box paoFindBox(int id) {
+	public Box FindBox(int id) {
 		for(int i = 0; i < m_boxes.Length; ++i) {
 			if(m_boxes[i].m_id == id) {
 				return m_boxes[i];
@@ -284,11 +284,11 @@ public class Scenario {
 	
 	//------------------------------------------------------------------
 	
-	public bool paoSucceed(int id) {
+	public bool Succeed(int id) {
 		if(id == 0) {
 			return false;
 		}
-		Box puzzleBox = paoFindBox(id);
+		Box puzzleBox = FindBox(id);
 		if(puzzleBox == null || puzzleBox.m_type != Box.TYPE.PUZZLE) {
 			return false;
 		}
@@ -313,7 +313,7 @@ public class Scenario {
 			return true;
 		}
 		
-		puzzleBox.paoSetDone();
+		puzzleBox.SetDone();
 
 		for(int i = 0; i < G.gameReference.allSentences.Count; ++i) {
 			Sentence dialog = G.gameReference.allSentences[i];
@@ -324,7 +324,7 @@ public class Scenario {
 		}
 		
 		puzzleBox.m_succeeded = true;
-		puzzleBox.m_scriptEnd.__301();
+		puzzleBox.m_scriptEnd.Run();
 		return true;
 	}
 }
@@ -398,7 +398,7 @@ public class Box {
 
 	//------------------------------------------------------------------
 	
-	public int paoGetDepth() {
+	public int GetDepth() {
 		int number = 1;
 		for(int i = 0; i < m_path.Length; ++i) {
 			if(m_path[i] == '.') {
@@ -410,7 +410,7 @@ public class Box {
 	
 	//------------------------------------------------------------------
 	
-	public bool paoHasChildDoneAtStart() {
+	public bool HasChildDoneAtStart() {
 		for(int i = 0; i < m_children.Length; ++i) {
 			if(m_children[i].m_doneAtStart) {
 				return true;
@@ -421,7 +421,7 @@ public class Box {
 
 	//------------------------------------------------------------------
 
-	public void paoSetDone() {
+	public void SetDone() {
 		if(m_done) {
 			return;
 		}

@@ -198,7 +198,7 @@ public class Scene {
 			}
 		}
 		for (int i2 = 0; i2 < this.goalArray.Length; i2++) {
-			this.goalArray[i2].paoRead();
+			this.goalArray[i2].Read();
 		}
 		this.SortDrawOrder();
 		asset.Close();
@@ -210,7 +210,7 @@ public class Scene {
 	}
 	public void Unload(Scene nextScene = null) {
 		for (int i = 0; i < this.goalArray.Length; i++) {
-			this.goalArray[i].paoDestroySprite();
+			this.goalArray[i].Unload();
 		}
 		if (this.m_sceneEffect != null) {
 			this.m_sceneEffect.Unload();
@@ -321,7 +321,7 @@ public class Scene {
 					}
 				}
 				bool notClickable = sceneObj.currentObject.notClickable;
-				bool hasCaption = sceneObj.currentObject.caption.paoText().Length != 0;
+				bool hasCaption = sceneObj.currentObject.caption.GetText().Length != 0;
 				bool hasSubObjs = sceneObj.currentObject.subObjects.Length != 0;
 				if (notClickable || !hasCaption) {
 					if (!hasSubObjs) {
@@ -387,7 +387,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.labelArray.Length; i++) {
-			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.Contains(xView, yView) && this.labelArray[i].caption.paoText() != string.Empty) {
+			if (this.labelArray[i].forward == forward && this.labelArray[i].rectangle.Contains(xView, yView) && this.labelArray[i].caption.GetText() != string.Empty) {
 				return this.labelArray[i];
 			}
 		}
@@ -401,7 +401,7 @@ public class Scene {
 			return null;
 		}
 		for (int i = 0; i < this.doorArray.Length; i++) {
-			if (this.doorArray[i].rectangle.Contains(xView, yView) && this.doorArray[i].caption.paoText() != string.Empty) {
+			if (this.doorArray[i].rectangle.Contains(xView, yView) && this.doorArray[i].caption.GetText() != string.Empty) {
 				return this.doorArray[i];
 			}
 		}
@@ -546,14 +546,14 @@ public class Scene {
 			if (this.userEventArray[i].type == 16) {
 				if (G.Compare(this.userEventArray[i].objectName, this.identifier) == 0) {
 					if (this.userEventArray[i].targetName == string.Empty) {
-						this.userEventArray[i].paoScript.__301();
+						this.userEventArray[i].script.Run();
 					} else {
 						string[] array = this.userEventArray[i].targetName.Split(new char[]
 						{
 							','
 						});
 						if (array.Length == 4 && xDoc >= int.Parse(array[0]) && xDoc < int.Parse(array[2]) && yDoc >= int.Parse(array[1]) && yDoc < int.Parse(array[3])) {
-							this.userEventArray[i].paoScript.__301();
+							this.userEventArray[i].script.Run();
 						}
 					}
 				}
@@ -587,7 +587,7 @@ public class Scene {
 				if (G.Compare(this.userEventArray[i].objectName, param1) == 0) {
 					if (G.Compare(this.userEventArray[i].targetName, param2) == 0) {
 						found = true;
-						int num = this.userEventArray[i].paoScript.__301();
+						int num = this.userEventArray[i].script.Run();
 						if (result != null && num != 0) {
 							result.value = num.ToString();
 						}
@@ -601,7 +601,7 @@ public class Scene {
 					if (G.Compare(this.userEventArray[j].objectName, param2) == 0) {
 						if (G.Compare(this.userEventArray[j].targetName, param1) == 0) {
 							found = true;
-							int num2 = this.userEventArray[j].paoScript.__301();
+							int num2 = this.userEventArray[j].script.Run();
 							if (result != null && num2 != 0) {
 								result.value = num2.ToString();
 							}
@@ -617,7 +617,7 @@ public class Scene {
 						if (G.Compare(this.userEventArray[k].objectName, param1) == 0) {
 							if (this.userEventArray[k].targetName == "*") {
 								found = true;
-								int num3 = this.userEventArray[k].paoScript.__301();
+								int num3 = this.userEventArray[k].script.Run();
 								if (result != null && num3 != 0) {
 									result.value = num3.ToString();
 								}
@@ -631,7 +631,7 @@ public class Scene {
 							if (this.userEventArray[l].objectName == "*") {
 								if (this.userEventArray[l].targetName == "*") {
 									found = true;
-									int num4 = this.userEventArray[l].paoScript.__301();
+									int num4 = this.userEventArray[l].script.Run();
 									if (result != null && num4 != 0) {
 										result.value = num4.ToString();
 									}
@@ -760,8 +760,8 @@ public class Scene {
 		this.UpdateZoom();
 		List<Delay> list = null;
 		for (int i = 0; i < this.m_delays.Count; i++) {
-			this.m_delays[i].pao_fadingRate += G.gameReference.deltaTime;
-			if (this.m_delays[i].pao_fadingRate >= this.m_delays[i]._20) {
+			this.m_delays[i].elapsed += G.gameReference.deltaTime;
+			if (this.m_delays[i].elapsed >= this.m_delays[i].duration) {
 				if (list == null) {
 					list = new List<Delay>();
 				}
@@ -772,15 +772,15 @@ public class Scene {
 		}
 		if (list != null) {
 			for (int j = 0; j < list.Count; j++) {
-				switch (list[j]._55) {
+				switch (list[j].type) {
 				case 1:
 					this.RunUserEvents(17, list[j].name, string.Empty, false, false, null);
 					break;
 				case 2:
 				{
 					Goal goal = this.FindGoal(list[j].name);
-					if (goal != null && goal._269 != -1 && goal._269 == list[j]._455) {
-						goal.paoOpenFile80(list[j]._456);
+					if (goal != null && goal.currentState != -1 && goal.currentState == list[j].fromState) {
+						goal.SetState(list[j].toState);
 					}
 					break;
 				}

@@ -37,7 +37,7 @@ public class SceneLabel
         {
             return;
         }
-        G.gameReference.GetFont().DrawText(caption.paoText(), rectangle.x, rectangle.y, Color.white, 1f);
+        G.gameReference.GetFont().DrawText(caption.GetText(), rectangle.x, rectangle.y, Color.white, 1f);
     }
 
     public int CentreX()

@@ -238,15 +238,15 @@ public class SceneObj
 			{
 				if (this.m_spotPaths[i] != null)
 				{
-					this.m_spotPaths[i]._7 = 0;
-					this.m_spotPaths[i]._550 = 0f;
-					this.m_spotPaths[i]._551 = false;
+					this.m_spotPaths[i].m_index = 0;
+					this.m_spotPaths[i].m_pause = 0f;
+					this.m_spotPaths[i].m_halted = false;
 				}
 			}
-			if (this.m_spotPaths[this.m_spotPathIndex] != null && this.m_spotPaths[this.m_spotPathIndex]._548.Length > 0)
+			if (this.m_spotPaths[this.m_spotPathIndex] != null && this.m_spotPaths[this.m_spotPathIndex].m_spots.Length > 0)
 			{
-				this.m_x1K = this.m_spotPaths[this.m_spotPathIndex]._548[0].x * 1000;
-				this.m_y1K = this.m_spotPaths[this.m_spotPathIndex]._548[0].y * 1000;
+				this.m_x1K = this.m_spotPaths[this.m_spotPathIndex].m_spots[0].x * 1000;
+				this.m_y1K = this.m_spotPaths[this.m_spotPathIndex].m_spots[0].y * 1000;
 				this.m_lastCellX = this.m_x1K / 16000;
 				this.m_lastCellY = this.m_y1K / 16000;
 			}
@@ -255,9 +255,9 @@ public class SceneObj
 		{
 			for (int j = 0; j < 8; j++)
 			{
-				if (this.m_sheets[j] != null && this.m_sheets[j]._555 != null)
+				if (this.m_sheets[j] != null && this.m_sheets[j].m_path != null)
 				{
-					this.m_sheets[j]._555.paoRead();
+					this.m_sheets[j].m_path.Read();
 				}
 			}
 		}
@@ -273,9 +273,9 @@ public class SceneObj
 		{
 			for (int i = 0; i < 8; i++)
 			{
-				if (this.m_sheets[i] != null && this.m_sheets[i]._555 != null)
+				if (this.m_sheets[i] != null && this.m_sheets[i].m_path != null)
 				{
-					this.m_sheets[i]._555.paoDestroySprite();
+					this.m_sheets[i].m_path.Unload();
 				}
 			}
 		}
@@ -439,11 +439,11 @@ public class SceneObj
 		}
 		x /= 16;
 		y /= 16;
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (this.m_sheets[this.m_sheetIndex]._553[i].column == x && this.m_sheets[this.m_sheetIndex]._553[i].row == y)
+			if (this.m_sheets[this.m_sheetIndex].m_cells[i].column == x && this.m_sheets[this.m_sheetIndex].m_cells[i].row == y)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -455,11 +455,11 @@ public class SceneObj
 		{
 			return null;
 		}
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].name, name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].name, name) == 0)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -473,11 +473,11 @@ public class SceneObj
 		}
 		x /= 16;
 		y /= 16;
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._554.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_zones.Length; i++)
 		{
-			if (this.m_sheets[this.m_sheetIndex]._554[i].column == x && this.m_sheets[this.m_sheetIndex]._554[i].row == y)
+			if (this.m_sheets[this.m_sheetIndex].m_zones[i].column == x && this.m_sheets[this.m_sheetIndex].m_zones[i].row == y)
 			{
-				return this.m_sheets[this.m_sheetIndex]._554[i].name;
+				return this.m_sheets[this.m_sheetIndex].m_zones[i].name;
 			}
 		}
 		return string.Empty;
@@ -491,15 +491,15 @@ public class SceneObj
 		}
 		int bestDistance = 268435455;
 		SceneCell result = null;
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			int cx = this.m_sheets[this.m_sheetIndex]._553[i].GetX();
-			int cy = this.m_sheets[this.m_sheetIndex]._553[i].GetY();
+			int cx = this.m_sheets[this.m_sheetIndex].m_cells[i].GetX();
+			int cy = this.m_sheets[this.m_sheetIndex].m_cells[i].GetY();
 			int distance = G.DistanceSquared(x, y, cx, cy);
 			if (distance < bestDistance)
 			{
 				bestDistance = distance;
-				result = this.m_sheets[this.m_sheetIndex]._553[i];
+				result = this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return result;
@@ -511,11 +511,11 @@ public class SceneObj
 		{
 			return null;
 		}
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].objectId, obj.identifier) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].objectId, obj.identifier) == 0)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -527,11 +527,11 @@ public class SceneObj
 		{
 			return null;
 		}
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].labelName, label.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].labelName, label.name) == 0)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -543,11 +543,11 @@ public class SceneObj
 		{
 			return null;
 		}
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].doorName, door.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].doorName, door.name) == 0)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -559,11 +559,11 @@ public class SceneObj
 		{
 			return null;
 		}
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useCursorId, cursor.identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useTargetId, obj.identifier) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].useCursorId, cursor.identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].useTargetId, obj.identifier) == 0)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -575,11 +575,11 @@ public class SceneObj
 		{
 			return null;
 		}
-		for (int i = 0; i < this.m_sheets[this.m_sheetIndex]._553.Length; i++)
+		for (int i = 0; i < this.m_sheets[this.m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelCursorId, cursor.identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex]._553[i].useLabelName, label.name) == 0)
+			if (G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].useLabelCursorId, cursor.identifier) == 0 && G.Compare(this.m_sheets[this.m_sheetIndex].m_cells[i].useLabelName, label.name) == 0)
 			{
-				return this.m_sheets[this.m_sheetIndex]._553[i];
+				return this.m_sheets[this.m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
@@ -695,7 +695,7 @@ public class SceneObj
 	{
 		bool isWalking = this.m_anim != null && this.m_anim.name == this.m_walkAnimName;
 		this.CancelWalk(isWalking);
-		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null || this.m_sheets[this.m_sheetIndex]._555 == null)
+		if (this.m_sheets == null || this.m_sheets[this.m_sheetIndex] == null || this.m_sheets[this.m_sheetIndex].m_path == null)
 		{
 			return;
 		}
@@ -708,7 +708,7 @@ public class SceneObj
 		bool turnFirst = false;
 		this.m_turnIndex = -1;
 		this.m_walkByUser = byUser;
-		this.m_walkState = sheet._555.__227(this.m_x1K, this.m_y1K, this.m_lastCellX, this.m_lastCellY, sceneCell.GetX(), sceneCell.GetY());
+		this.m_walkState = sheet.m_path.FindRoute(this.m_x1K, this.m_y1K, this.m_lastCellX, this.m_lastCellY, sceneCell.GetX(), sceneCell.GetY());
 		if (this.m_walkState == 1)
 		{
 			this.StopTalking();
@@ -728,8 +728,8 @@ public class SceneObj
 				}
 			}
 			this.m_message = msg;
-			sheet._555.__228(this.m_x1K, this.m_y1K, 0);
-			this.m_walkAngle = G.Angle(this.m_x1K, this.m_y1K, sheet._555._404, sheet._555._405);
+			sheet.m_path.ReachWaypoint(this.m_x1K, this.m_y1K, 0);
+			this.m_walkAngle = G.Angle(this.m_x1K, this.m_y1K, sheet.m_path.m_currentWayX, sheet.m_path.m_currentWayY);
 			if (this.m_walkAngle == -1f)
 			{
 				this.m_walkAngle = 0f;
@@ -801,7 +801,7 @@ public class SceneObj
 		}
 		this.m_walkState = 0;
 		this.PlayAnim(this.m_stopAnimName);
-		if (this.m_message != null && this.m_message._269 == 1)
+		if (this.m_message != null && this.m_message.m_state == 1)
 		{
 			Scene scene = G.gameReference.GetCurrentScene();
 			if (scene == null)
@@ -810,7 +810,7 @@ public class SceneObj
 				return;
 			}
 			Message msg = this.m_message;
-			int what = this.m_message._55;
+			int what = this.m_message.m_type;
 			if (what != 1)
 			{
 				if (what != 2)
@@ -827,211 +827,211 @@ public class SceneObj
 									{
 										if (what == 8)
 										{
-											if (msg._44 == null)
+											if (msg.m_anim == null)
 											{
 												this.m_message = null;
-												if (msg._343 == -1)
+												if (msg.m_direction == -1)
 												{
-													this.Face(msg._395);
+													this.Face(msg.m_sceneObj);
 												}
 												else
 												{
-													this.SetDirection(msg._343);
+													this.SetDirection(msg.m_direction);
 												}
-												if (msg._345 != null && msg._345._269 == msg._346)
+												if (msg.m_goal != null && msg.m_goal.currentState == msg.m_goalState)
 												{
-													msg._345.paoOpenFile81();
+													msg.m_goal.Next();
 												}
-												if (msg._31 != string.Empty)
+												if (msg.m_dialogName != string.Empty)
 												{
-													G.gameReference.StartDialog(msg._31, msg._321);
+													G.gameReference.StartDialog(msg.m_dialogName, msg.m_dialogSentenceId);
 												}
 											}
 											else
 											{
-												msg._269++;
-												this.PlayAnim(msg._44);
-												if (msg._343 == -1)
+												msg.m_state++;
+												this.PlayAnim(msg.m_anim);
+												if (msg.m_direction == -1)
 												{
-													this.Face(msg._395);
+													this.Face(msg.m_sceneObj);
 												}
 												else
 												{
-													this.SetDirection(msg._343);
+													this.SetDirection(msg.m_direction);
 												}
 											}
 										}
 									}
-									else if (msg._44 == null)
+									else if (msg.m_anim == null)
 									{
 										this.m_message = null;
-										if (msg._343 != -1)
+										if (msg.m_direction != -1)
 										{
-											this.SetDirection(msg._343);
+											this.SetDirection(msg.m_direction);
 										}
-										scene.RunPostEvent(msg._395.currentObject, msg.m_post);
+										scene.RunPostEvent(msg.m_sceneObj.currentObject, msg.m_post);
 									}
 									else
 									{
-										msg._269++;
-										this.PlayAnim(msg._44);
-										if (msg._343 != -1)
+										msg.m_state++;
+										this.PlayAnim(msg.m_anim);
+										if (msg.m_direction != -1)
 										{
-											this.SetDirection(msg._343);
+											this.SetDirection(msg.m_direction);
 										}
 									}
 								}
-								else if (msg._44 == null)
+								else if (msg.m_anim == null)
 								{
 									this.m_message = null;
-									if (msg._343 != -1)
+									if (msg.m_direction != -1)
 									{
-										this.SetDirection(msg._343);
+										this.SetDirection(msg.m_direction);
 									}
 									scene.RunDoorEvent(msg.m_door);
 								}
 								else
 								{
-									msg._269++;
-									this.PlayAnim(msg._44);
-									if (msg._343 != -1)
+									msg.m_state++;
+									this.PlayAnim(msg.m_anim);
+									if (msg.m_direction != -1)
 									{
-										this.SetDirection(msg._343);
+										this.SetDirection(msg.m_direction);
 									}
 								}
 							}
-							else if (msg._44 == null)
+							else if (msg.m_anim == null)
 							{
 								this.m_message = null;
-								if (msg._343 == -1)
+								if (msg.m_direction == -1)
 								{
 									this.Face(msg.m_label);
 								}
 								else
 								{
-									this.SetDirection(msg._343);
+									this.SetDirection(msg.m_direction);
 								}
 								scene.RunLabelEvent(msg.m_label);
 							}
 							else
 							{
-								msg._269++;
-								this.PlayAnim(msg._44);
-								if (msg._343 == -1)
+								msg.m_state++;
+								this.PlayAnim(msg.m_anim);
+								if (msg.m_direction == -1)
 								{
 									this.Face(msg.m_label);
 								}
 								else
 								{
-									this.SetDirection(msg._343);
+									this.SetDirection(msg.m_direction);
 								}
 							}
 						}
-						else if (msg._44 == null)
+						else if (msg.m_anim == null)
 						{
 							this.m_message = null;
-							if (msg._343 == -1)
+							if (msg.m_direction == -1)
 							{
 								this.Face(msg.m_label);
 							}
 							else
 							{
-								this.SetDirection(msg._343);
+								this.SetDirection(msg.m_direction);
 							}
 							scene.RunUseLabelEvent(msg.m_objA, msg.m_label);
 						}
 						else
 						{
-							msg._269++;
-							this.PlayAnim(msg._44);
-							if (msg._343 == -1)
+							msg.m_state++;
+							this.PlayAnim(msg.m_anim);
+							if (msg.m_direction == -1)
 							{
 								this.Face(msg.m_label);
 							}
 							else
 							{
-								this.SetDirection(msg._343);
+								this.SetDirection(msg.m_direction);
 							}
 						}
 					}
-					else if (msg._44 == null)
+					else if (msg.m_anim == null)
 					{
 						this.m_message = null;
-						if (msg._343 == -1)
+						if (msg.m_direction == -1)
 						{
-							this.Face(msg._395);
+							this.Face(msg.m_sceneObj);
 						}
 						else
 						{
-							this.SetDirection(msg._343);
+							this.SetDirection(msg.m_direction);
 						}
 						G.gameReference.FireUseEvent(msg.m_objA, msg.m_objB, msg.m_subObj, msg.m_twice);
 					}
 					else
 					{
-						msg._269++;
-						this.PlayAnim(msg._44);
-						if (msg._343 == -1)
+						msg.m_state++;
+						this.PlayAnim(msg.m_anim);
+						if (msg.m_direction == -1)
 						{
-							this.Face(msg._395);
+							this.Face(msg.m_sceneObj);
 						}
 						else
 						{
-							this.SetDirection(msg._343);
+							this.SetDirection(msg.m_direction);
 						}
 					}
 				}
-				else if (msg._44 == null)
+				else if (msg.m_anim == null)
 				{
 					this.m_message = null;
-					if (msg._343 == -1)
+					if (msg.m_direction == -1)
 					{
-						this.Face(msg._395);
+						this.Face(msg.m_sceneObj);
 					}
 					else
 					{
-						this.SetDirection(msg._343);
+						this.SetDirection(msg.m_direction);
 					}
-					G.gameReference.FireSelectExEvent(msg._395.currentObject, msg.m_subObj);
+					G.gameReference.FireSelectExEvent(msg.m_sceneObj.currentObject, msg.m_subObj);
 				}
 				else
 				{
-					msg._269++;
-					this.PlayAnim(msg._44);
-					if (msg._343 == -1)
+					msg.m_state++;
+					this.PlayAnim(msg.m_anim);
+					if (msg.m_direction == -1)
 					{
-						this.Face(msg._395);
+						this.Face(msg.m_sceneObj);
 					}
 					else
 					{
-						this.SetDirection(msg._343);
+						this.SetDirection(msg.m_direction);
 					}
 				}
 			}
-			else if (msg._44 == null)
+			else if (msg.m_anim == null)
 			{
 				this.m_message = null;
-				if (msg._343 == -1)
+				if (msg.m_direction == -1)
 				{
-					this.Face(msg._395);
+					this.Face(msg.m_sceneObj);
 				}
 				else
 				{
-					this.SetDirection(msg._343);
+					this.SetDirection(msg.m_direction);
 				}
-				G.gameReference.FireSelectEvent(msg._395.currentObject, msg.m_subObj);
+				G.gameReference.FireSelectEvent(msg.m_sceneObj.currentObject, msg.m_subObj);
 			}
 			else
 			{
-				msg._269++;
-				this.PlayAnim(msg._44);
-				if (msg._343 == -1)
+				msg.m_state++;
+				this.PlayAnim(msg.m_anim);
+				if (msg.m_direction == -1)
 				{
-					this.Face(msg._395);
+					this.Face(msg.m_sceneObj);
 				}
 				else
 				{
-					this.SetDirection(msg._343);
+					this.SetDirection(msg.m_direction);
 				}
 			}
 		}
@@ -1112,9 +1112,9 @@ public class SceneObj
 			this.m_waitForTalkAnim = false;
 			this.m_keepTalkAnim = false;
 			Anim anim = null;
-			if (sentence.m_note != string.Empty)
+			if (sentence.m_animName != string.Empty)
 			{
-				anim = this.currentObject.FindAnim(sentence.m_note);
+				anim = this.currentObject.FindAnim(sentence.m_animName);
 				if (anim != null && anim.frameCount > 0 && anim.loopCount != -1 && anim.innerLoopCount != -1)
 				{
 					this.m_waitForTalkAnim = true;
@@ -1126,7 +1126,7 @@ public class SceneObj
 			}
 			else
 			{
-				this.m_keepTalkAnim = sentence.m_flagC;
+				this.m_keepTalkAnim = sentence.m_keepAnim;
 			}
 			if (anim == null || anim.frameCount == 0)
 			{
@@ -1139,16 +1139,16 @@ public class SceneObj
 			{
 				this.PlayAnim(anim.name);
 			}
-			SceneObj sceneObj = this.m_scene.FindSceneObj(sentence.m_label);
+			SceneObj sceneObj = this.m_scene.FindSceneObj(sentence.m_faceObject);
 			if (sceneObj != null)
 			{
 				this.Face(sceneObj);
 			}
-			else if (sentence.m_number != -1)
+			else if (sentence.m_direction != -1)
 			{
-				this.SetDirection(sentence.m_number);
+				this.SetDirection(sentence.m_direction);
 			}
-			if (sentence.m_flagB && this.m_direction != -1)
+			if (sentence.m_keepDirection && this.m_direction != -1)
 			{
 				this.m_directionAfterTalk = this.m_direction;
 			}
@@ -1159,7 +1159,7 @@ public class SceneObj
 		{
 			indexParagraph = 0;
 		}
-		if (!sentence.m_isPlayer && sentence.m_flagD)
+		if (!sentence.m_isPlayer && sentence.m_randomVariant)
 		{
 			indexParagraph = G.RandomInt(paragraphs.Length);
 		}
@@ -1275,9 +1275,9 @@ public class SceneObj
 				int x = (this.m_leader.GetCellX() + this.m_followOffsetX) * 16;
 				int y = (this.m_leader.GetCellY() + this.m_followOffsetY) * 16;
 				Message msg = new Message();
-				msg._55 = 8;
-				msg._395 = this.m_leader;
-				msg._269 = 1;
+				msg.m_type = 8;
+				msg.m_sceneObj = this.m_leader;
+				msg.m_state = 1;
 				this.WalkTo(x, y, msg, false);
 			}
 		}
@@ -1370,7 +1370,7 @@ public class SceneObj
 					{
 						G.gameReference.isInputBlocked = false;
 						this.m_animGoal = null;
-						animGoal.paoOpenFile81();
+						animGoal.Next();
 					}
 					if (animDialog != string.Empty)
 					{
@@ -1383,20 +1383,20 @@ public class SceneObj
 			}
 		}
 		this.UpdateRect();
-		if (this.m_message != null && this.m_message._269 == 2 && G.gameReference.GetCurrentScene() != null)
+		if (this.m_message != null && this.m_message.m_state == 2 && G.gameReference.GetCurrentScene() != null)
 		{
 			bool triggerReached = false;
-			switch (this.m_message._344)
+			switch (this.m_message.m_triggerFrame)
 			{
 			case -2:
-				if (this.m_message._44.triggerFrame == -1)
+				if (this.m_message.m_anim.triggerFrame == -1)
 				{
 					if (shownFrame >= animDir.GetFrameCount() && finished)
 					{
 						triggerReached = true;
 					}
 				}
-				else if (shownFrame >= this.m_message._44.triggerFrame)
+				else if (shownFrame >= this.m_message.m_anim.triggerFrame)
 				{
 					triggerReached = true;
 				}
@@ -1408,7 +1408,7 @@ public class SceneObj
 				}
 				break;
 			default:
-				if (shownFrame >= this.m_message._344)
+				if (shownFrame >= this.m_message.m_triggerFrame)
 				{
 					triggerReached = true;
 				}
@@ -1417,8 +1417,8 @@ public class SceneObj
 			if (triggerReached)
 			{
 				Scene scene = G.gameReference.GetCurrentScene();
-				int what = this.m_message._55;
-				SceneObj sceneObj = this.m_message._395;
+				int what = this.m_message.m_type;
+				SceneObj sceneObj = this.m_message.m_sceneObj;
 				SubObj subObj = this.m_message.m_subObj;
 				Obj objA = this.m_message.m_objA;
 				Obj objB = this.m_message.m_objB;
@@ -1426,19 +1426,19 @@ public class SceneObj
 				SceneLabel label = this.m_message.m_label;
 				SceneDoor door = this.m_message.m_door;
 				string post = this.m_message.m_post;
-				string dialogName = this.m_message._31;
-				int dialogSentenceId = this.m_message._321;
-				Goal commandGoal = this.m_message._345;
-				int commandGoalId = this.m_message._346;
+				string dialogName = this.m_message.m_dialogName;
+				int dialogSentenceId = this.m_message.m_dialogSentenceId;
+				Goal commandGoal = this.m_message.m_goal;
+				int commandGoalId = this.m_message.m_goalState;
 				this.m_message = null;
 				switch (what)
 				{
 				default:
 					if (what == 8)
 					{
-						if (commandGoal != null && commandGoal._269 == commandGoalId)
+						if (commandGoal != null && commandGoal.currentState == commandGoalId)
 						{
-							commandGoal.paoOpenFile81();
+							commandGoal.Next();
 						}
 						if (dialogName != string.Empty)
 						{
@@ -1497,8 +1497,8 @@ public class SceneObj
 		}
 		Sheet sheet = this.m_sheets[this.m_sheetIndex];
 		this.m_spriteSize = this.GetScale(this.GetY());
-		int waypointX = sheet._555._404;
-		int waypointY = sheet._555._405;
+		int waypointX = sheet.m_path.m_currentWayX;
+		int waypointY = sheet.m_path.m_currentWayY;
 		int startX = this.m_x1K;
 		int startY = this.m_y1K;
 		float sinAbs = Mathf.Abs(Mathf.Sin(this.m_walkAngle));
@@ -1517,7 +1517,7 @@ public class SceneObj
 			step = 16000;
 			Debug.Log("Acceleration!");
 		}
-		bool arrived = sheet._555.__228(this.m_x1K, this.m_y1K, step);
+		bool arrived = sheet.m_path.ReachWaypoint(this.m_x1K, this.m_y1K, step);
 		this.m_x1K += (int)(Mathf.Sin(this.m_walkAngle) * (float)step);
 		this.m_y1K += (int)(Mathf.Cos(this.m_walkAngle) * (float)step);
 		float moveAngle = G.Angle(startX, startY, this.m_x1K, this.m_y1K);
@@ -1527,16 +1527,16 @@ public class SceneObj
 			this.m_y1K = waypointY;
 			this.m_lastCellX = this.m_x1K / 16000;
 			this.m_lastCellY = this.m_y1K / 16000;
-			this.m_walkAngle = G.Angle(this.m_x1K, this.m_y1K, sheet._555._404, sheet._555._405);
+			this.m_walkAngle = G.Angle(this.m_x1K, this.m_y1K, sheet.m_path.m_currentWayX, sheet.m_path.m_currentWayY);
 			if (this.m_walkAngle == -1f)
 			{
 				this.m_walkAngle = 0f;
 			}
 		}
-		if (sheet._555._403 == sheet._555._402 && startX == sheet._555._404 && startY == sheet._555._405)
+		if (sheet.m_path.m_currentWay == sheet.m_path.m_lastWay && startX == sheet.m_path.m_currentWayX && startY == sheet.m_path.m_currentWayY)
 		{
-			this.m_x1K = sheet._555._404;
-			this.m_y1K = sheet._555._405;
+			this.m_x1K = sheet.m_path.m_currentWayX;
+			this.m_y1K = sheet.m_path.m_currentWayY;
 			this.m_lastCellX = this.m_x1K / 16000;
 			this.m_lastCellY = this.m_y1K / 16000;
 			this.Stop();
@@ -1576,35 +1576,35 @@ public class SceneObj
 			return;
 		}
 		SpotPath spotPath = this.m_spotPaths[this.m_spotPathIndex];
-		if (this.currentObject == null || spotPath._548.Length < 2 || spotPath._7 >= spotPath._548.Length || spotPath._551)
+		if (this.currentObject == null || spotPath.m_spots.Length < 2 || spotPath.m_index >= spotPath.m_spots.Length || spotPath.m_halted)
 		{
 			return;
 		}
-		Spot spot = spotPath._548[spotPath._7];
-		if (spotPath._550 > 0f)
+		Spot spot = spotPath.m_spots[spotPath.m_index];
+		if (spotPath.m_pause > 0f)
 		{
-			spotPath._549 += G.gameReference.deltaTime;
-			if (spotPath._549 < spotPath._550)
+			spotPath.m_waited += G.gameReference.deltaTime;
+			if (spotPath.m_waited < spotPath.m_pause)
 			{
 				return;
 			}
-			spotPath._550 = 0f;
+			spotPath.m_pause = 0f;
 		}
-		float remaining = spot._552 * G.gameReference.deltaTime;
+		float remaining = spot.m_speed * G.gameReference.deltaTime;
 		float posX = (float)this.m_x1K / 1000f;
 		float posY = (float)this.m_y1K / 1000f;
-		int nextIndex = spotPath._7;
+		int nextIndex = spotPath.m_index;
 		while (remaining > 0f)
 		{
 			nextIndex++;
-			if (nextIndex >= spotPath._548.Length)
+			if (nextIndex >= spotPath.m_spots.Length)
 			{
-				posX = spotPath._548[0].x;
-				posY = spotPath._548[0].y;
-				spotPath._7 = 0;
+				posX = spotPath.m_spots[0].x;
+				posY = spotPath.m_spots[0].y;
+				spotPath.m_index = 0;
 				break;
 			}
-			Spot target = spotPath._548[nextIndex];
+			Spot target = spotPath.m_spots[nextIndex];
 			float angle = G.Angle((int)posX, (int)posY, target.x, target.y);
 			float distance = G.Distance((int)posX, (int)posY, target.x, target.y);
 			if (remaining < distance)
@@ -1618,20 +1618,20 @@ public class SceneObj
 				posX += Mathf.Sin(angle) * distance;
 				posY += Mathf.Cos(angle) * distance;
 				remaining -= distance;
-				spotPath._7++;
+				spotPath.m_index++;
 				if (target.name != "SPOT")
 				{
 					this.m_scene.RunUserEvents(9, this.currentObject.identifier, target.name, false, false, null);
-					if (spotPath._551)
+					if (spotPath.m_halted)
 					{
 						break;
 					}
 				}
-				float pause = spotPath._548[spotPath._7].m_pause;
+				float pause = spotPath.m_spots[spotPath.m_index].m_pause;
 				if (pause > 0f)
 				{
-					spotPath._550 = pause;
-					spotPath._549 = 0f;
+					spotPath.m_pause = pause;
+					spotPath.m_waited = 0f;
 					break;
 				}
 			}

@@ -11,49 +11,49 @@ using UnityEngine;
 
 public class Sentence
 {
-    public int[] m_excludedIds;
+    public int[] m_idsToShow;
     public Dialog m_dialog;
     public Sentence m_parent;
     public int m_index;
     public int m_id;
     public bool m_isPlayer;
-    public bool m_flagA;
-    public int m_conditionsCount;
+    public bool m_closeBranch;
+    public int m_goToId;
     public string m_speaker = string.Empty;
-    public int m_number = -1;
-    public string m_label = string.Empty;
-    public bool m_flagB;
-    public string m_note = string.Empty;
+    public int m_direction = -1;
+    public string m_faceObject = string.Empty;
+    public bool m_keepDirection;
+    public string m_animName = string.Empty;
     public int m_onShow, m_onSuccess;
     public bool m_neverHide;
     public string m_tag = string.Empty;
-    public bool m_flagE;
+    public bool m_choiceRequired;
     public bool m_showAtStart = true; // pristine (Show at Start)
     public bool m_doNotSay = true; // Hide Response When Said
     public SentenceVoice m_voice;
     public Term m_text;
-    public Script paoScript;
-    public bool m_young;
-    public bool m_flagC;
-    public bool m_flagD;
-    public bool m_accessGranted;
+    public Script m_script;
+    public bool m_quitAfter;
+    public bool m_keepAnim;
+    public bool m_randomVariant;
+    public bool m_noFallThrough;
     public Sentence[] m_children;
     public bool m_visible;
-    public bool m_removed;
+    public bool m_said;
 
     /// <summary>
     /// Restores the play-start state for the whole subtree: removed is cleared and visibility is
     /// set from m_showAtStart.
     /// </summary>
-    public void paoSubCaption()
+    public void Reset()
     {
-        m_removed = false;
+        m_said = false;
         m_visible = m_showAtStart;
         if (m_children != null)
         {
             for (int i = 0; i < m_children.Length; i++)
             {
-                m_children[i].paoSubCaption();
+                m_children[i].Reset();
             }
         }
     }
@@ -62,16 +62,16 @@ public class Sentence
     /// A root with two leaf children writes visible, removed, index1, visible, removed, index2,
     /// visible, removed.
     /// </summary>
-    public void pao_save(Stream stream)
+    public void Save(Stream stream)
     {
         G.WriteByteBool(stream, m_visible);
-        G.WriteByteBool(stream, m_removed);
+        G.WriteByteBool(stream, m_said);
         if (m_children != null)
         {
             for (int i = 0; i < m_children.Length; i++)
             {
                 G.WriteByteInt(stream, m_children[i].m_index);
-                m_children[i].pao_save(stream);
+                m_children[i].Save(stream);
             }
         }
     }
@@ -79,7 +79,7 @@ public class Sentence
     public void Load(Asset asset)
     {
         m_visible = asset.ReadDataBool();
-        m_removed = asset.ReadDataBool();
+        m_said = asset.ReadDataBool();
         if (m_children != null)
         {
             for (int i = 0; i < m_children.Length; i++)
@@ -96,7 +96,7 @@ public class Sentence
                     Debug.Log("index = " + index);
                     if (index > 0)
                     {
-                        Debug.Log("_4[index - 1] = " + m_children[index - 1].paoScript);
+                        Debug.Log("_4[index - 1] = " + m_children[index - 1].m_script);
                     }
                     // The rest of the stream can't be read in step, so the load stops here.
                     throw;
@@ -179,14 +179,14 @@ public class Sentence
     /// </summary>
     public bool IsExcluded(int id)
     {
-        if (id == 0 || m_excludedIds == null)
+        if (id == 0 || m_idsToShow == null)
         {
             return false;
         }
 
-        for (int i = 0; i < m_excludedIds.Length; i++)
+        for (int i = 0; i < m_idsToShow.Length; i++)
         {
-            if (m_excludedIds[i] == id)
+            if (m_idsToShow[i] == id)
             {
                 return true;
             }
@@ -271,7 +271,7 @@ public class Sentence
 
     /// <summary>
     /// Climbs through ancestors until a parent has visible children. Returns that parent's first
-    /// visible child not yet m_accessGranted, or null. The search covers the parent's children, so
+    /// visible child not yet m_noFallThrough, or null. The search covers the parent's children, so
     /// this node itself can be returned.
     /// </summary>
     public Sentence FindNextAvailable()
@@ -284,7 +284,7 @@ public class Sentence
             for (int i = 0; i < m_parent.m_children.Length; i++)
             {
                 Sentence s = m_parent.m_children[i];
-                if (s.m_visible && !s.m_accessGranted)
+                if (s.m_visible && !s.m_noFallThrough)
                 {
                     return s;
                 }
@@ -359,9 +359,9 @@ public class Sentence
             return false;
         }
 
-        // False when any non-removed node in the subtree lists the id in m_excludedIds. Removed
+        // False when any non-removed node in the subtree lists the id in m_idsToShow. Removed
         // nodes' own lists are ignored, but their children are still checked.
-        if (!m_removed && IsExcluded(idToShow))
+        if (!m_said && IsExcluded(idToShow))
         {
             return false;
         }
@@ -391,7 +391,7 @@ public class Sentence
             return false;
         }
 
-        Box box = G.gameReference.scenario.paoFindBox(m_onSuccess);
+        Box box = G.gameReference.scenario.FindBox(m_onSuccess);
         if (box == null || box.m_type != Box.TYPE.PUZZLE)
         {
             return false;

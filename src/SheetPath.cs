@@ -1,9 +1,9 @@
 /*
- * The route of one walker over a Sheet. __227 plans the shortest path over the sheet's 16-pixel
+ * The route of one walker over a Sheet. FindRoute plans the shortest path over the sheet's 16-pixel
  * cells with 8 moves (Dijkstra, 1000 per straight and 1414 per diagonal step; a move in direction
- * d is allowed when the cell's allowedDirs[d] is set and the next cell is in _553) and keeps one waypoint
- * per cell centre, in thousandths of a pixel. _402 is the last waypoint's index (-1 = no route),
- * _403 the waypoint being walked to and _404/_405 that waypoint. __228 moves on one waypoint.
+ * d is allowed when the cell's allowedDirs[d] is set and the next cell is in m_cells) and keeps one waypoint
+ * per cell centre, in thousandths of a pixel. m_lastWay is the last waypoint's index (-1 = no route),
+ * m_currentWay the waypoint being walked to and m_currentWayX/m_currentWayY that waypoint. ReachWaypoint moves on one waypoint.
  */
 using System.Collections.Generic;
 
@@ -13,10 +13,10 @@ public class SheetPath
 	private static readonly int[] DX = { -1, 1, 0, 0, -1, 1, -1, 1 };
 	private static readonly int[] DY = { 0, 0, 1, -1, 1, 1, -1, -1 };
 
-	public int		_402 = -1;
-	public int		_403;
-	public int		_404;
-	public int		_405;
+	public int		m_lastWay = -1;
+	public int		m_currentWay;
+	public int		m_currentWayX;
+	public int		m_currentWayY;
 	private Sheet	m_sheet;
 	private Dictionary<(int, int), SceneCell> m_cells;
 	private int[]	m_wayX;
@@ -27,24 +27,24 @@ public class SheetPath
 		this.m_sheet = sheet;
 	}
 
-	public void paoRead()
+	public void Read()
 	{
 		this.m_cells = new Dictionary<(int, int), SceneCell>();
-		for (int i = 0; i < this.m_sheet._553.Length; i++)
+		for (int i = 0; i < this.m_sheet.m_cells.Length; i++)
 		{
-			this.m_cells[(this.m_sheet._553[i].column, this.m_sheet._553[i].row)] = this.m_sheet._553[i];
+			this.m_cells[(this.m_sheet.m_cells[i].column, this.m_sheet.m_cells[i].row)] = this.m_sheet.m_cells[i];
 		}
-		this._402 = -1;
-		this._403 = 0;
+		this.m_lastWay = -1;
+		this.m_currentWay = 0;
 	}
 
-	public void paoDestroySprite()
+	public void Unload()
 	{
 		this.m_cells = null;
 		this.m_wayX = null;
 		this.m_wayY = null;
-		this._402 = -1;
-		this._403 = 0;
+		this.m_lastWay = -1;
+		this.m_currentWay = 0;
 	}
 
 	private SceneCell Cell(int col, int row)
@@ -55,19 +55,19 @@ public class SheetPath
 	}
 
 	// Returns 1 when a route from the walker's cell to the cell of (targetX, targetY) is ready, 0 when the target can't be reached.
-	public int __227(int x1000, int y1000, int cellX, int cellY, int targetX, int targetY)
+	public int FindRoute(int x1000, int y1000, int cellX, int cellY, int targetX, int targetY)
 	{
 		SceneCell start = this.Cell(cellX, cellY) ?? this.Cell(x1000 / 16000, y1000 / 16000);
 		if (start == null)
 		{
 			long best = long.MaxValue;
-			for (int i = 0; i < this.m_sheet._553.Length; i++)
+			for (int i = 0; i < this.m_sheet.m_cells.Length; i++)
 			{
-				long dx = this.m_sheet._553[i].GetX() * 1000L - x1000, dy = this.m_sheet._553[i].GetY() * 1000L - y1000;
+				long dx = this.m_sheet.m_cells[i].GetX() * 1000L - x1000, dy = this.m_sheet.m_cells[i].GetY() * 1000L - y1000;
 				if (dx * dx + dy * dy < best)
 				{
 					best = dx * dx + dy * dy;
-					start = this.m_sheet._553[i];
+					start = this.m_sheet.m_cells[i];
 				}
 			}
 		}
@@ -120,30 +120,30 @@ public class SheetPath
 			this.m_wayX[i] = path[i].GetX() * 1000;
 			this.m_wayY[i] = path[i].GetY() * 1000;
 		}
-		this._402 = path.Count - 1;
-		this._403 = 0;
-		this._404 = this.m_wayX[0];
-		this._405 = this.m_wayY[0];
+		this.m_lastWay = path.Count - 1;
+		this.m_currentWay = 0;
+		this.m_currentWayX = this.m_wayX[0];
+		this.m_currentWayY = this.m_wayY[0];
 		return 1;
 	}
 
 	// Returns true when the waypoint current at the call is within step of (x, y), and then targets the next one.
-	public bool __228(int x, int y, int step)
+	public bool ReachWaypoint(int x, int y, int step)
 	{
-		if (this._402 < 0)
+		if (this.m_lastWay < 0)
 		{
 			return true;
 		}
-		long dx = this._404 - x, dy = this._405 - y;
+		long dx = this.m_currentWayX - x, dy = this.m_currentWayY - y;
 		if (dx * dx + dy * dy > (long)step * step)
 		{
 			return false;
 		}
-		if (this._403 < this._402)
+		if (this.m_currentWay < this.m_lastWay)
 		{
-			this._403++;
-			this._404 = this.m_wayX[this._403];
-			this._405 = this.m_wayY[this._403];
+			this.m_currentWay++;
+			this.m_currentWayX = this.m_wayX[this.m_currentWay];
+			this.m_currentWayY = this.m_wayY[this.m_currentWay];
 		}
 		return true;
 	}

@@ -1,12 +1,12 @@
 /*
- * A scripted patrol of a SceneObj (SceneObj.m_spotPaths[m_spotPathIndex]): the spots _548 in order, _7 the last spot
- * reached, _549 the seconds waited there, _550 the pause in effect (0 = moving), _551 halted.
+ * A scripted patrol of a SceneObj (SceneObj.m_spotPaths[m_spotPathIndex]): the spots m_spots in order, m_index the last spot
+ * reached, m_waited the seconds waited there, m_pause the pause in effect (0 = moving), m_halted halted.
  */
 public class SpotPath
 {
-	public Spot[]	_548;
-	public int		_7;
-	public float	_549;
-	public float	_550;
-	public bool		_551;
+	public Spot[]	m_spots;
+	public int		m_index;
+	public float	m_waited;
+	public float	m_pause;
+	public bool		m_halted;
 }

@@ -5,7 +5,7 @@ public class Term {
     public Term() {
         this.texts = new string[G.gameReference.languages.Length];
     }
-    public string paoText() {
+    public string GetText() {
         string text = this.texts[G.gameReference.textLanguage];
         if (text == null || text == string.Empty) {
             return string.Empty;
@@ -34,7 +34,7 @@ public class Term {
             if (obj == null) {
                 num = num3 + 1;
             } else {
-                string text2 = obj.caption.paoText();
+                string text2 = obj.caption.GetText();
                 text = text.Substring(0, num) + text2 + text.Substring(num3 + 1);
                 num += text2.Length;
             }
@@ -48,7 +48,7 @@ public class Term {
         return array[this.m_sub];
     }
     public string[] GetLines() {
-        string text = this.paoText();
+        string text = this.GetText();
         string[] parts = text.Split(new char[] {
             '|'
         });

@@ -22,7 +22,7 @@ public class UserEvent {
     public const int SWITCH = 20;
     public const int CINEMATIC = 21;
     public int type;
-    public Script paoScript = new Script();
+    public Script script = new Script();
     public string objectName = string.Empty;
     public string targetName = string.Empty;
 }

@@ -1,7 +1,7 @@
 public class Variable {
     public string name;
     public string value;
-    public void paoSubCaption() {
+    public void Reset() {
         this.name = string.Empty;
         this.value = string.Empty;
     }

@@ -32,7 +32,7 @@ namespace Program.Tests
         void Talk()
         {
             Click(1500, 850);
-            Until(() => Menu.paoIsValid() && Owl.IsTalking());
+            Until(() => Menu.IsActive() && Owl.IsTalking());
         }
 
         static List<string> Page(SceneObj speaker)
@@ -54,7 +54,7 @@ namespace Program.Tests
         // choices or the dialog's end.
         void SkipToChoices()
         {
-            for (int i = 0; i < 20 && Menu.paoIsValid() && !Menu.showingChoices; i++)
+            for (int i = 0; i < 20 && Menu.IsActive() && !Menu.showingChoices; i++)
             {
                 Frames(16);
                 Click(960, 300);
@@ -91,7 +91,7 @@ namespace Program.Tests
             hero.m_walkAnimName = "GLIDE";
             Choose("Have you seen anything?");
             Assert.Equal(new[] { "Have you seen anything?" }, Page(hero));
-            Sc("walk hero 300 950").__301();
+            Sc("walk hero 300 950").Run();
             Until(() => Owl.IsTalking());
             Assert.Equal("STOP", hero.m_anim.name);
             Assert.Equal(new[] { "A lamp blinks in the garden." }, Page(Owl));
@@ -100,7 +100,7 @@ namespace Program.Tests
 
             Assert.False(m_game.IsBoxDone(3));
             Choose("Thank you. Goodbye.");
-            Until(() => !Menu.paoIsValid());
+            Until(() => !Menu.IsActive());
             Assert.True(m_game.IsBoxDone(3));
             Assert.False(Menu.showingChoices);
         }
@@ -135,58 +135,58 @@ namespace Program.Tests
             talk.profile = PROFILE.NEUTRAL;
             talk.directions[AnimDir.FRONT].m_frames = talk.directions[AnimDir.FRONT].m_frames[..3];
             // The greeting plays the owl's once-only HOOT: its pages then move on by themselves.
-            Line(8).m_note = "HOOT";
+            Line(8).m_animName = "HOOT";
             StartAndTalk();
             Until(() => Menu.showingChoices);
-            Line(8).m_note = string.Empty;
+            Line(8).m_animName = string.Empty;
 
             // An exhausted branch is hidden; a never-hidden one stays; leaving closes the band.
             Choose("Hello, owl.");
             SkipToChoices();
-            string[] left = { "Have you seen anything?", Line(10).m_text.paoText(), "Bye." };
+            string[] left = { "Have you seen anything?", Line(10).m_text.GetText(), "Bye." };
             Assert.Equal(left, Choices());
             Choose("Bye.");
-            Until(() => !Menu.paoIsValid());
+            Until(() => !Menu.IsActive());
             // Talked to again from the owl's approach cell, where the hero already stands.
             Talk();
             SkipToChoices();
             Assert.Equal(left, Choices());
             Click(960, 300, 1);
-            Assert.False(Menu.paoIsValid());
+            Assert.False(Menu.IsActive());
 
             // A required choice: neither a right click nor the bar cell leaves. The talk has two
             // frames now, too few for thirds.
             talk.directions[AnimDir.FRONT].m_frames = talk.directions[AnimDir.FRONT].m_frames[..2];
-            m_game.dialogArray[0].paoSubCaption();
-            Line(2).m_flagE = true;
+            m_game.dialogArray[0].Reset();
+            Line(2).m_choiceRequired = true;
             Talk();
             SkipToChoices();
             Rectangle bar = m_game.inventoryCells[m_game.inventoryCells.Length - 1];
             Click(960, 300, 1);
             Click(bar.x + 5, bar.y + 5);
             Assert.True(Menu.showingChoices);
-            Line(2).m_flagE = false;
+            Line(2).m_choiceRequired = false;
             Choose("Hello, owl.");
             SkipToChoices();
             Click(bar.x + 5, bar.y + 5);
-            Assert.False(Menu.paoIsValid());
+            Assert.False(Menu.IsActive());
 
             // Goto root: after the owl's answer the greeting starts again.
-            m_game.dialogArray[0].paoSubCaption();
-            Line(5).m_conditionsCount = -1;
+            m_game.dialogArray[0].Reset();
+            Line(5).m_goToId = -1;
             Talk();
             Choose("Have you seen anything?");
             Until(() => Owl.IsTalking() && Page(Owl)[0] == "A lamp blinks in the garden.");
             Frames(16);
             Click(960, 300);
             Assert.Equal(new[] { "Hoo! Who is there?" }, Page(Owl));
-            Line(5).m_conditionsCount = 0;
+            Line(5).m_goToId = 0;
             SkipToChoices();
             Click(960, 300, 1);
 
             // A sentence two others list shows once both are said, and solves its box on show.
-            m_game.dialogArray[0].paoSubCaption();
-            Line(2).m_excludedIds = new[] { 6 };
+            m_game.dialogArray[0].Reset();
+            Line(2).m_idsToShow = new[] { 6 };
             Line(6).m_onShow = 3;
             Talk();
             Choose("Have you seen anything?");

@@ -76,7 +76,7 @@ namespace Program.Tests
             ClickRow(3);
             Assert.Equal(MenuGame.ID_SAVEGAME, Menu.m_id);
             ClickRow(4);
-            Assert.Equal(Localization.termResume.paoText(), Menu.menuItemsText[0]);
+            Assert.Equal(Localization.termResume.GetText(), Menu.menuItemsText[0]);
             ClickRow(0);
             Assert.False(Menu.IsOpen());
             OpenMenuInGame();
@@ -97,7 +97,7 @@ namespace Program.Tests
             }
             // The text language changed every label at once.
             Assert.NotEqual(back, Menu.menuItemsText[11]);
-            Assert.Equal(Localization.termOff.paoText(), Menu.optionsValuesText[3]);
+            Assert.Equal(Localization.termOff.GetText(), Menu.optionsValuesText[3]);
             string[] shown = Menu.optionsValuesText.ToArray();
             string[] labels = Menu.menuItemsText.ToArray();
 
@@ -130,7 +130,7 @@ namespace Program.Tests
             ClickPicture(1);
             Click(1500, 850);
             Until(() => m_game.menuDialog.dialog != null);
-            Assert.Equal("owlTalk", m_game.menuDialog.dialog.pao_identifier);
+            Assert.Equal("owlTalk", m_game.menuDialog.dialog.m_identifier);
             Choose("Have you seen anything?");
             Choose("Thank you. Goodbye.");
             Frames(100);
@@ -195,7 +195,7 @@ namespace Program.Tests
             ClickRow(0);
             Assert.Equal(m_game.languages[0], Menu.optionsValuesText[0]);
             ClickRow(3);
-            Assert.Equal(Localization.termOff.paoText(), Menu.optionsValuesText[3]);
+            Assert.Equal(Localization.termOff.GetText(), Menu.optionsValuesText[3]);
             Assert.Equal(10, m_game.menuAmbientNoiseVolume);
             ClickRow(3);
             Assert.Equal("1", Menu.optionsValuesText[3]);

@@ -18,7 +18,7 @@ namespace Program.Tests
 
         Box Find(int id)
         {
-            return m_game.scenario.paoFindBox(id);
+            return m_game.scenario.FindBox(id);
         }
 
         [Fact]
@@ -62,7 +62,7 @@ namespace Program.Tests
         public void CinematicFollowsItsSoundShowsSubtitlesAndIsSkippedByAClick()
         {
             NewGame();
-            new Instruction { _561 = "success", extraArrNames = new[] { "3" } }.__301();
+            new Instruction { command = "success", words = new[] { "3" } }.Run();
             CinematicPlayer player = m_game.cinematicPlayer;
             Until(() => player.IsActive());
             Assert.Equal("ending", player.m_cinematic.m_identifier);
@@ -89,7 +89,7 @@ namespace Program.Tests
             NewGame();
             m_game.subtitleMode = SUBTITLE.NONE;
             m_game.FindCinematic("ending").m_canSkip = false;
-            m_game.scenario.paoSucceed(3);
+            m_game.scenario.Succeed(3);
             CinematicPlayer player = m_game.cinematicPlayer;
             Until(() => player.m_isPlaying);
             Frames(40);
@@ -103,14 +103,14 @@ namespace Program.Tests
         [Fact]
         public void PuzzleSuccessIsRefusedBeforeItsBoxStarts()
         {
-            Assert.False(m_game.scenario.paoSucceed(3));
-            Assert.False(m_game.scenario.paoSucceed(1));
+            Assert.False(m_game.scenario.Succeed(3));
+            Assert.False(m_game.scenario.Succeed(1));
             Assert.False(Find(3).m_done);
             Assert.Equal(0, m_game.m_lastUnlockedChapter);
 
             NewGame();
-            Assert.True(m_game.scenario.paoSucceed(3));
-            Assert.True(m_game.scenario.paoSucceed(3));
+            Assert.True(m_game.scenario.Succeed(3));
+            Assert.True(m_game.scenario.Succeed(3));
             Assert.Single(m_game.playingSfx);
         }
 
@@ -122,19 +122,19 @@ namespace Program.Tests
             string path = Path.Combine(Application.persistentDataPath, "scenario.sav");
             using (FileStream stream = File.Create(path))
             {
-                m_game.scenario.pao_save(stream);
+                m_game.scenario.Save(stream);
             }
-            m_game.scenario.paoSucceed(3);
-            m_game.scenario.paoUpdate();
+            m_game.scenario.Succeed(3);
+            m_game.scenario.Update();
             Assert.True(Find(4).m_started);
 
             Asset asset = G.LoadAsset(path, true);
-            m_game.scenario.paoLoad(asset);
+            m_game.scenario.Load(asset);
             asset.Close();
             Assert.True(Find(2).m_finished && Find(3).m_started);
             Assert.False(Find(3).m_done || Find(4).m_started);
             Assert.Equal(new[] { Find(3) }, m_game.scenario.m_stack);
-            Assert.True(m_game.scenario.paoSucceed(3));
+            Assert.True(m_game.scenario.Succeed(3));
         }
 
         // START 1 -> DESTINY 2 (done at start) -> STEP 3 or END 4: the chosen child runs, or the
@@ -151,8 +151,8 @@ namespace Program.Tests
                 destiny.m_idDestinyChoice = choice;
                 m_game.scenario = new Scenario();
                 m_game.scenario.m_boxes = new[] { start, destiny, step, end };
-                m_game.scenario.paoSubCaption();
-                m_game.scenario.paoUpdate();
+                m_game.scenario.Reset();
+                m_game.scenario.Update();
 
                 Assert.Equal(choice == 4, end.m_finished);
                 Assert.Equal(choice != 4, step.m_finished);

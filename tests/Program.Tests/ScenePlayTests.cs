@@ -52,7 +52,7 @@ namespace Program.Tests
         // Adds an event whose script is the given lines.
         static UserEvent[] With(UserEvent[] events, int type, string param1, string param2, params string[] lines)
         {
-            UserEvent e = new UserEvent { type = type, objectName = param1, targetName = param2, paoScript = Sc(lines) };
+            UserEvent e = new UserEvent { type = type, objectName = param1, targetName = param2, script = Sc(lines) };
             return new List<UserEvent>(events) { e }.ToArray();
         }
 
@@ -247,7 +247,7 @@ namespace Program.Tests
         public void BlockedZonesAndUnreachableCellsStopTheWalk()
         {
             // Every neighbour of the owl's approach cell (88, 57) is made a dead end.
-            foreach (SceneCell cell in Hero.m_sheets[0]._553)
+            foreach (SceneCell cell in Hero.m_sheets[0].m_cells)
             {
                 if (Math.Abs(cell.column - 88) <= 1 && Math.Abs(cell.row - 57) <= 1 && (cell.column, cell.row) != (88, 57))
                 {

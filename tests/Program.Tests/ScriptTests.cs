@@ -40,7 +40,7 @@ namespace Program.Tests
             Assert.Equal("locked", m_game.FindVariable("chest").value);
             Assert.Null(m_game.menuDialog.dialog);
             Until(() => m_game.menuDialog.dialog != null, 30);
-            Assert.Equal("owlTalk", m_game.menuDialog.dialog.pao_identifier);
+            Assert.Equal("owlTalk", m_game.menuDialog.dialog.m_identifier);
             Assert.Equal(5, m_game.menuDialog.currentSentence.m_id);
             Assert.Equal("A lamp blinks in the garden.", Obj("owl").m_spokenLines[0]);
         }
@@ -50,7 +50,7 @@ namespace Program.Tests
         {
             WalkToGarden();
             Goal lamp = m_game.GetCurrentScene().FindGoal("lamp");
-            Assert.Equal("off", lamp.paoOpenFile76());
+            Assert.Equal("off", lamp.GetStateName());
             Assert.Equal("SWITCH", Obj("lamp").m_anim.name);
             Assert.Equal(0, Obj("firefly").m_visibility);
             // The switch animation ends after 2 s and moves the goal on; the thunder at 3 s sets it
@@ -61,9 +61,9 @@ namespace Program.Tests
             for (int i = 1; i <= 180; i++)
             {
                 Frame();
-                if (states.Count == 0 || states[states.Count - 1] != lamp.paoOpenFile76())
+                if (states.Count == 0 || states[states.Count - 1] != lamp.GetStateName())
                 {
-                    states.Add(lamp.paoOpenFile76());
+                    states.Add(lamp.GetStateName());
                     frames.Add(i);
                 }
                 thunder |= m_game.playingSfx.Exists(s => s.name == "door" && s.audioSource.isPlaying);
@@ -116,17 +116,17 @@ namespace Program.Tests
         public void LabelCaptionShowsTheVariableItsScriptSets()
         {
             SceneLabel window = m_game.GetCurrentScene().labelArray[0];
-            Assert.Equal("Window: clear", window.caption.paoText());
-            Assert.Equal("Hero's cat", m_game.FindObject("cat").caption.paoText());
+            Assert.Equal("Window: clear", window.caption.GetText());
+            Assert.Equal("Hero's cat", m_game.FindObject("cat").caption.GetText());
             Click(350, 350);
             Frames(40);
-            Assert.Equal("Window: rain", window.caption.paoText());
+            Assert.Equal("Window: rain", window.caption.GetText());
 
             // Placeholders side by side are each replaced.
             window.caption.texts[m_game.textLanguage] = "{weather}{weather}";
-            Assert.Equal("rainrain", window.caption.paoText());
+            Assert.Equal("rainrain", window.caption.GetText());
             window.caption.texts[m_game.textLanguage] = "[hero][hero]";
-            Assert.Equal("HeroHero", window.caption.paoText());
+            Assert.Equal("HeroHero", window.caption.GetText());
         }
 
         [Fact]
@@ -135,35 +135,35 @@ namespace Program.Tests
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
-            int result = Sc("jump hero", "setVariable a 1", "return 2", "setVariable a 3").__301();
+            int result = Sc("jump hero", "setVariable a 1", "return 2", "setVariable a 3").Run();
             Console.SetOut(console);
             Assert.Equal(2, result);
             Assert.Equal("1", m_game.FindVariable("a").value);
             Assert.Contains("jump", output.ToString());
-            Assert.Equal(0, Sc("setVariable b 1").__301());
+            Assert.Equal(0, Sc("setVariable b 1").Run());
         }
 
         [Fact]
         public void GoalGuardsItsLeaveScriptAndIgnoresADelayFromAnotherState()
         {
-            Sc("goToScene garden").__301();
+            Sc("goToScene garden").Run();
             Frame();
             Scene garden = m_game.GetCurrentScene();
             Goal lamp = garden.FindGoal("lamp");
             garden.m_delays.Clear();
             // Leaving "off" tries to move the goal on again: the guard ignores it.
-            lamp.paoGoalStateArray[0]._39 = Sc("nextGoal lamp");
-            Sc("setGoal lamp 1").__301();
-            Assert.Equal("on", lamp.paoOpenFile76());
+            lamp.goalStateArray[0].leaveScript = Sc("nextGoal lamp");
+            Sc("setGoal lamp 1").Run();
+            Assert.Equal("on", lamp.GetStateName());
             Assert.Equal("ON", Obj("lamp").m_anim.name);
 
             // Set from "off", this delay finds the goal "on" and is dropped; the one "on" set
             // still moves it off at 2 s.
-            Sc("delayGoal lamp 0.5 0 -1").__301();
+            Sc("delayGoal lamp 0.5 0 -1").Run();
             Frames(45);
-            Assert.Equal("on", lamp.paoOpenFile76());
+            Assert.Equal("on", lamp.GetStateName());
             Frames(20);
-            Assert.Equal("off", lamp.paoOpenFile76());
+            Assert.Equal("off", lamp.GetStateName());
         }
     }
 }

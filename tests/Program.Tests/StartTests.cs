@@ -123,7 +123,7 @@ namespace Program.Tests
             foreach (string line in lines)
             {
                 string[] words = line.Split(' ');
-                script.m_instructions.Add(new Instruction { _561 = words[0], extraArrNames = words[1..] });
+                script.m_instructions.Add(new Instruction { command = words[0], words = words[1..] });
             }
             return script;
         }
