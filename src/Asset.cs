@@ -276,7 +276,7 @@ public class Asset
 	public Term ReadDataTerm()
 	{
 		Term term = new Term();
-		// Reads one string per entry of G.gameReference.languages, into the matching slot of _583.
+		// Reads one string per entry of G.gameReference.languages, into the matching slot of Term.texts.
 		for (int i=0; i<G.gameReference.languages.Length; i++)
 		{
             term.texts[i] = ReadDataString();

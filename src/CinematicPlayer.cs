@@ -1,7 +1,7 @@
 /*
  * Plays a frame-by-frame video file read through an Asset, with its soundtrack and subtitles.
  * Play checks the header, decodes the first image into m_texture and starts the soundtrack.
- * If the soundtrack starts, m_waitingForSound holds playback until Update sees m_sound._570 set.
+ * If the soundtrack starts, m_waitingForSound holds playback until Update sees m_sound.audioClip set.
  * Update then turns audio time or an accumulated clock into a frame number and decodes images in
  * sequence from the stream. Draw draws the current image. Whether playback ends or fails,
  * CompleteBox marks the box done, and Stop resets all state.
@@ -195,7 +195,7 @@ public class CinematicPlayer
 
     public void Update()
     {
-        // Nothing advances until the sound reports _570; then time and frame restart at zero.
+        // Nothing advances until the sound reports its audioClip; then time and frame restart at zero.
         if (m_waitingForSound)
         {
             if (m_sound.audioClip == null)

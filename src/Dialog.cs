@@ -2,7 +2,7 @@
  * Wraps the root Sentence of one dialogue tree and forwards reset, save, load and lookups to it.
  * ShowSentence first asks the whole tree through CanShow whether any sentence excludes the id. It
  * then makes the found sentence visible, unless a puzzle is pending or the sentence was removed.
- * Finally it passes the sentence's m_onShow to G.gameReference.scenario.__27.
+ * Finally it passes the sentence's m_onShow to G.gameReference.scenario.Succeed.
  */
 using System.IO;
 

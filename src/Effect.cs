@@ -60,7 +60,7 @@ public class Effect
         {
             for (int i = 0; i < items.Length; i++)
             {
-                // Each item gets __52 before it is dropped.
+                // Each item gets cleanMemory before it is dropped.
                 items[i].cleanMemory();
                 items[i] = null;
             }

@@ -274,7 +274,7 @@ public class MenuGame : Menu
                     if (G.gameReference.volumeMode == "Global")
                     {
                         menuItemsText.Add(Localization.termSounds.GetText());
-                        // A volume of 0 shows the _309 text, which is also the text for the
+                        // A volume of 0 shows the termOff text, which is also the text for the
                         // full-screen row when isFullScreen is false; any other volume is shown as its
                         // number.
                         optionsValuesText.Add(G.gameReference.menuSoundsVolume == 0 ? Localization.termOff.GetText() : G.gameReference.menuSoundsVolume.ToString());
@@ -800,7 +800,7 @@ public class MenuGame : Menu
                                 break;
                             case 2:// subtitles
                                 G.gameReference.subtitleMode++;
-                                // Cycles the subtitle setting from NONE up to SUBTITLE._214 and
+                                // Cycles the subtitle setting from NONE up to SUBTITLE.MANUAL and
                                 // then back to NONE.
                                 if (G.gameReference.subtitleMode > SUBTITLE.MANUAL)
                                 {
@@ -1222,7 +1222,7 @@ public class MenuGame : Menu
 
                     point = fontType.GetTextSize(text);
 
-                    // A line with no measured height still moves down by _60 times the font size,
+                    // A line with no measured height still moves down by m_lineDistance times the font size,
                     // so blank lines leave a gap.
                     if (point.y == 0)
                     {

@@ -381,8 +381,8 @@ public class Sentence
     }
 
     /// <summary>
-    /// Pending only when m_onSuccess names, via scenario.__230, a PUZZLE box whose _419 is still false.
-    /// CinematicPlayer.CompleteBox is one place that sets _419.
+    /// Pending only when m_onSuccess names, via scenario.FindBox, a PUZZLE box whose m_done is still false.
+    /// CinematicPlayer.CompleteBox is one place that sets m_done.
     /// </summary>
     public bool IsPuzzlePending()
     {

@@ -2,7 +2,7 @@
  * GameMaker, the small replacement for the game's editor, which can't be had: the file formats
  * around the sample game's data. Blank placeholder PNGs (one colour, the right size), short tone
  * WAVs, the AGEV video CinematicPlayer reads, the key encoding Asset.LoadKey undoes and the pack
- * index G.StartGame reads. Fields are written with the game's own writers (G.paoWrite*,
+ * index G.StartGame reads. Fields are written with the game's own writers (G.Write*,
  * G.WriteString); PNG's big-endian chunks are written here.
  */
 using System;
