@@ -4,8 +4,8 @@ public class InputManager
 {
 	public int x;
 	public int y;
-	public int screenX;	// iScrX
-	public int screenY;	// iScrY
+	public int screenX;
+	public int screenY;
 
 	public bool m_isLeftDown;
 	public float m_isLeftDownTime;
