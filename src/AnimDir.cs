@@ -36,21 +36,21 @@ public class AnimDir
     {
         switch (this.m_id)
         {
-            case 0:
+            case LEFT:
                 return "LEFT";
-            case 1:
+            case RIGHT:
                 return "RIGHT";
-            case 2:
+            case FRONT:
                 return "FRONT";
-            case 3:
+            case BACK:
                 return "BACK";
-            case 4:
+            case FL:
                 return "FL";
-            case 5:
+            case FR:
                 return "FR";
-            case 6:
+            case BL:
                 return "BL";
-            case 7:
+            case BR:
                 return "BR";
             default:
                 return string.Empty;

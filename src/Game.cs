@@ -177,7 +177,7 @@ public class Game {
 	//            s name, approach to an object (s id, i32 box, s anim, sb direction), a label (s, i32,
 	//            s, sb), a door (s, i32, s, sb), a use (s cursor, s target, i32, s, sb), a use on
 	//            a label (s cursor, s label, i32, s, sb).
-	// Dialog:    s id, SC got, SC no got, Sentence (the root).
+	// Dialog:    s id, SC start, SC end, Sentence (the root).
 	// Sentence:  i16 id, bool player, s speaker, T text, bool voice (when true, per language b n,
 	//            n x s), bool m_closeBranch, i16 goto, b n, n x i16 ids shown once said, bool quit after,
 	//            sb direction, s object to face, bool keep facing, s talk anim, bool keep anim,
@@ -546,7 +546,7 @@ public class Game {
 				SceneCell cell = new SceneCell();
 				cell.column = column + j;
 				cell.row = row;
-				for (int d = 0; d < 8; d++) {
+				for (int d = 0; d < AnimDir.COUNT; d++) {
 					cell.allowedDirs[d] = true;
 				}
 				cells.Add(cell);
@@ -583,7 +583,7 @@ public class Game {
 		cell.column = asset.ReadDataInt16();
 		cell.row = asset.ReadDataInt16();
 		int turns = asset.ReadDataByte();
-		for (int d = 0; d < 8; d++) {
+		for (int d = 0; d < AnimDir.COUNT; d++) {
 			cell.allowedDirs[d] = (turns & (1 << d)) != 0;
 		}
 		cell.unusedFlag = asset.ReadDataBool();

@@ -34,7 +34,7 @@ public class Goal
 
 	public int FindState(string name)
 	{
-		// find the goal name match
+		// find the state name match
 		
 		for (int i = 0; i < goalStateArray.Length; ++i)
 		{

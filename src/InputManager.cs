@@ -201,8 +201,8 @@ public class InputManager
 
 		if (!G.m_isTouchMode)
 		{
-			screenX = (int)((float)Input.mousePosition.x / (float)G.screenView.width * G.gameReference.screenArea.width);
-			screenY = G.gameReference.screenArea.height - (int)((float)Input.mousePosition.y / (float)G.screenView.height * G.gameReference.screenArea.height);
+			screenX = (int)(Input.mousePosition.x / G.screenView.width * G.gameReference.screenArea.width);
+			screenY = G.gameReference.screenArea.height - (int)(Input.mousePosition.y / G.screenView.height * G.gameReference.screenArea.height);
 
 			if (currentScene == null)
 			{
@@ -217,8 +217,8 @@ public class InputManager
 		}
 		else if (Input.touchCount > 0)
 		{
-			screenX = (int)((float)Input.touches[0].position.x / (float)G.screenView.width * G.gameReference.screenArea.width);
-			screenY = G.gameReference.screenArea.height - (int)((float)Input.touches[0].position.y / (float)G.screenView.height * G.gameReference.screenArea.height);
+			screenX = (int)(Input.touches[0].position.x / G.screenView.width * G.gameReference.screenArea.width);
+			screenY = G.gameReference.screenArea.height - (int)(Input.touches[0].position.y / G.screenView.height * G.gameReference.screenArea.height);
 
 			if (currentScene == null)
 			{
@@ -399,7 +399,7 @@ public class InputManager
 			{
 				G.gameReference.heldObject = null;
 				G.gameReference.isInventoryItemBarVisible = false;
-				G.gameReference.menuGame.Open(1, false, G.gameReference.isSaveDisabled, false);	// closes inventory
+				G.gameReference.menuGame.Open(MenuGame.ID_MAIN, false, G.gameReference.isSaveDisabled, false);	// opens the main menu
 			}
 			else if (G.gameReference.inventoryCells[0].Contains(screenX, screenY))
 			{

@@ -1,6 +1,6 @@
 /*
  * Describes a scene object and manages how its graphics are loaded and released as scenes change.
- * Read loads the sprites in sprites that belong to no pack group or to the given scene, plus the
+ * Read loads the sprites in sprites that are in the OBJ pack group or packed for the given scene, plus the
  * frame masks of its animations, and then sets isLoaded. While isLoaded stays set, later calls load only
  * the sprites packed for the new scene. Unload either releases just the leaving scene's
  * packed sprites or releases everything and clears isLoaded. Save and Load store and restore two
@@ -101,7 +101,7 @@ public class Obj
             return;
         }
 
-        // Already fully loaded: group NONE sprites and masks survived the partial release, so only
+        // Already fully loaded: group OBJ sprites and masks survived the partial release, so only
         // sprites packed for this scene are read.
         if (isLoaded)
         {
@@ -144,7 +144,7 @@ public class Obj
     public void Unload(Scene scene, Scene nextScene)
     {
         // The partial path compares scene.identifier, so scene must be non-null whenever
-        // nextScene.FindSceneObj returns non-null for this object; NONE sprites and masks then
+        // nextScene.FindSceneObj returns non-null for this object; OBJ sprites and masks then
         // stay loaded.
         if (!isDisabled && nextScene != null && nextScene.FindSceneObj(this) != null)
         {
@@ -257,7 +257,7 @@ public class Obj
                 userEventArray[i].script.Run();
             }
         }
-        if (twice && type == 5)
+        if (twice && type == UserEvent.USE)
         {
             for (int i = 0; i < userEventArray.Length; i++)
             {

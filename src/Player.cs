@@ -268,7 +268,7 @@ public class Player
                 userEventArray[i].script.Run();
             }
         }
-        if (twice && type == 5)
+        if (twice && type == UserEvent.USE)
         {
             for (int i = 0; i < userEventArray.Length; i++)
             {

@@ -266,7 +266,7 @@ public class Scenario {
 				G.gameReference.GoToScene(string.Empty, true, false);
 				G.gameReference.isGameOver = true;
 				
-				G.gameReference.menuGame.Open(7, false, true, false);
+				G.gameReference.menuGame.Open(MenuGame.ID_CREDITS, false, true, false);
 			}
 		}
 	}

@@ -344,8 +344,8 @@ public class Scene {
 						}
 						int num = xView - sceneObj.m_rect.x;
 						int num2 = yView - sceneObj.m_rect.y;
-						num = (int)((float)num / (float)sceneObj.m_spriteSize);
-						num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
+						num = (int)(num / sceneObj.m_spriteSize);
+						num2 = (int)(num2 / sceneObj.m_spriteSize);
 						int num3 = num2 * frame.m_destination.width + num;
 						if (num3 >= 0 && num3 / 8 < frame.m_mask.m_bits.Length) {
 							byte b = frame.m_mask.m_bits[num3 / 8];
@@ -370,8 +370,8 @@ public class Scene {
 		}
 		int num = xView - sceneObj.m_rect.x;
 		int num2 = yView - sceneObj.m_rect.y;
-		num = (int)((float)num / (float)sceneObj.m_spriteSize);
-		num2 = (int)((float)num2 / (float)sceneObj.m_spriteSize);
+		num = (int)(num / sceneObj.m_spriteSize);
+		num2 = (int)(num2 / sceneObj.m_spriteSize);
 		for (int i = 0; i < sceneObj.currentObject.subObjects.Length; i++) {
 			if (num >= frame.m_subObjRects[i].x && num2 >= frame.m_subObjRects[i].y && num < frame.m_subObjRects[i].Right() && num2 < frame.m_subObjRects[i].Bottom()) {
 				return sceneObj.currentObject.subObjects[i];
@@ -437,21 +437,21 @@ public class Scene {
 	}
 	public int DocToScreenX(int x) {
 		x -= this.m_scrollX;
-		x = (int)((float)x * this.m_zoom);
-		return x + ((int)((float)this.m_rcView.x * this.m_zoom) - this.m_zoomOffsetX);
+		x = (int)(x * this.m_zoom);
+		return x + ((int)(this.m_rcView.x * this.m_zoom) - this.m_zoomOffsetX);
 	}
 	public int DocToScreenY(int y) {
-		y = (int)((float)y * this.m_zoom);
+		y = (int)(y * this.m_zoom);
 		return y + (this.m_rcView.y - this.m_zoomOffsetY);
 	}
 	public int ScreenToDocX(int x) {
-		x -= (int)((float)this.m_rcView.x * this.m_zoom) - this.m_zoomOffsetX;
-		x = (int)((float)x / this.m_zoom);
+		x -= (int)(this.m_rcView.x * this.m_zoom) - this.m_zoomOffsetX;
+		x = (int)(x / this.m_zoom);
 		return x + this.m_scrollX;
 	}
 	public int ScreenToDocY(int y) {
 		y -= this.m_rcView.y - this.m_zoomOffsetY;
-		return (int)((float)y / this.m_zoom);
+		return (int)(y / this.m_zoom);
 	}
 	public int FindDepthIndex(int z, int length) {
 		int num = 0;
@@ -543,7 +543,7 @@ public class Scene {
 	}
 	public void RunClickEvents(int xDoc, int yDoc) {
 		for (int i = 0; i < this.userEventArray.Length; i++) {
-			if (this.userEventArray[i].type == 16) {
+			if (this.userEventArray[i].type == UserEvent.CLICK) {
 				if (G.Compare(this.userEventArray[i].objectName, this.identifier) == 0) {
 					if (this.userEventArray[i].targetName == string.Empty) {
 						this.userEventArray[i].script.Run();
@@ -561,21 +561,21 @@ public class Scene {
 		}
 	}
 	public void RunLabelEvent(SceneLabel label) {
-		this.RunUserEvents(3, label.name, string.Empty, false, false, null);
+		this.RunUserEvents(UserEvent.LABEL, label.name, string.Empty, false, false, null);
 	}
 	public void RunUseLabelEvent(Obj obj, SceneLabel label) {
-		if (!this.RunUserEvents(6, obj.identifier, label.name, false, false, null)) {
+		if (!this.RunUserEvents(UserEvent.USELABEL, obj.identifier, label.name, false, false, null)) {
 			Player activePlayer = G.gameReference.getActivePlayer();
 			if (activePlayer != null) {
-				activePlayer.RunUserEvents(6, obj.identifier, "*", false, false);
+				activePlayer.RunUserEvents(UserEvent.USELABEL, obj.identifier, "*", false, false);
 			}
 		}
 	}
 	public void RunDoorEvent(SceneDoor door) {
-		this.RunUserEvents(4, door.name, string.Empty, false, false, null);
+		this.RunUserEvents(UserEvent.DOOR, door.name, string.Empty, false, false, null);
 	}
 	public void RunPostEvent(Obj obj, string name) {
-		this.RunUserEvents(10, obj.identifier, name, false, false, null);
+		this.RunUserEvents(UserEvent.POST, obj.identifier, name, false, false, null);
 	}
 	public bool RunUserEvents(int type, string param1, string param2, bool alreadyFound = false, bool twice = false, Variable result = null) {
 		if (result != null) {
@@ -595,7 +595,7 @@ public class Scene {
 				}
 			}
 		}
-		if (twice && type == 5) {
+		if (twice && type == UserEvent.USE) {
 			for (int j = 0; j < this.userEventArray.Length; j++) {
 				if (this.userEventArray[j].type == type) {
 					if (G.Compare(this.userEventArray[j].objectName, param2) == 0) {
@@ -663,8 +663,7 @@ public class Scene {
 		}
 		float num = activePlayer.m_sceneObj.GetZoom(activePlayer.m_sceneObj.GetY());
 		if (this.m_targetZoom != 0f && activePlayer.m_smooth) {
-			float num2 = 0.05f;
-			float num3 = num2 * G.gameReference.deltaTime;
+			float num3 = 0.05f * G.gameReference.deltaTime;
 			this.m_targetZoom = num;
 			if (Mathf.Abs(this.m_targetZoom - this.m_zoom) < 0.0001f) {
 				this.m_zoom = this.m_targetZoom;
@@ -690,12 +689,12 @@ public class Scene {
 			return;
 		}
 		Rectangle screenArea = G.gameReference.screenArea;
-		float num4 = (float)screenArea.width * this.m_zoom;
-		float num5 = (float)screenArea.height * this.m_zoom;
+		float num4 = screenArea.width * this.m_zoom;
+		float num5 = screenArea.height * this.m_zoom;
 		this.m_rcZoom.width = (int)Mathf.Round(num4);
 		this.m_rcZoom.height = (int)Mathf.Round(num5);
-		this.m_zoomOffsetX = (int)Mathf.Round((num4 - (float)screenArea.width) / 2f);
-		this.m_zoomOffsetY = (int)Mathf.Round((num5 - (float)screenArea.height) / 2f);
+		this.m_zoomOffsetX = (int)Mathf.Round((num4 - screenArea.width) / 2f);
+		this.m_zoomOffsetY = (int)Mathf.Round((num5 - screenArea.height) / 2f);
 		this.m_rcZoom.x = screenArea.x - this.m_zoomOffsetX;
 		this.m_rcZoom.y = screenArea.y - this.m_zoomOffsetY;
 	}
@@ -773,10 +772,10 @@ public class Scene {
 		if (list != null) {
 			for (int j = 0; j < list.Count; j++) {
 				switch (list[j].type) {
-				case 1:
-					this.RunUserEvents(17, list[j].name, string.Empty, false, false, null);
+				case Delay.EVENT:
+					this.RunUserEvents(UserEvent.DELAY, list[j].name, string.Empty, false, false, null);
 					break;
-				case 2:
+				case Delay.GOAL:
 				{
 					Goal goal = this.FindGoal(list[j].name);
 					if (goal != null && goal.currentState != -1 && goal.currentState == list[j].fromState) {
@@ -803,7 +802,7 @@ public class Scene {
 		}
 		this.SortDrawOrder();
 		if (this.m_hasExecuteEvent) {
-			this.RunUserEvents(13, this.identifier, string.Empty, false, false, null);
+			this.RunUserEvents(UserEvent.EXECUTE, this.identifier, string.Empty, false, false, null);
 		}
 	}
 	public void Draw() {
@@ -814,11 +813,11 @@ public class Scene {
 			if (this.m_farLayers[i] != null && this.m_farLayers[i].IsVisible()) {
 				Rectangle rc2 = rc;
 				rc2.height = this.m_rcView.height;
-				rc2.width = (int)((float)this.m_farLayers[i].width / (float)this.m_farLayers[i].height * (float)rc2.height);
+				rc2.width = (int)((float)this.m_farLayers[i].width / (float)this.m_farLayers[i].height * rc2.height);
 				if (this.m_farSpeeds[i] == 0f) {
-					rc2.x = x - (int)((float)(rc2.width - this.m_rcView.width) * num);
+					rc2.x = x - (int)((rc2.width - this.m_rcView.width) * num);
 				} else {
-					rc2.x = x - (int)((float)this.m_scrollX * this.m_farSpeeds[i]);
+					rc2.x = x - (int)(this.m_scrollX * this.m_farSpeeds[i]);
 				}
 				while (rc2.x < this.m_rcAll.Right()) {
 					G.graphicDevice.DrawSprite(this.m_farLayers[i], rc2, this.m_farEffects[i]);
@@ -865,11 +864,11 @@ public class Scene {
 				}
 				Rectangle rc3 = rc;
 				rc3.height = this.m_rcView.height;
-				rc3.width = (int)((float)this.m_maskLayers[k].width / (float)this.m_maskLayers[k].height * (float)rc3.height);
+				rc3.width = (int)((float)this.m_maskLayers[k].width / (float)this.m_maskLayers[k].height * rc3.height);
 				if (this.m_maskSpeeds[k] == 0f) {
-					rc3.x = x - (int)((float)(rc3.width - this.m_rcView.width) * num);
+					rc3.x = x - (int)((rc3.width - this.m_rcView.width) * num);
 				} else {
-					rc3.x = x - (int)((float)this.m_scrollX * this.m_maskSpeeds[k]);
+					rc3.x = x - (int)(this.m_scrollX * this.m_maskSpeeds[k]);
 				}
 				while (rc3.x < this.m_rcAll.Right()) {
 					G.graphicDevice.DrawSprite(this.m_maskLayers[k], rc3, this.m_maskEffects[k]);
@@ -893,8 +892,7 @@ public class Scene {
 			G.ReleaseRenderTarget(renderTexture4);
 		}
 		if (this.m_rcView.x > 0) {
-			int value = (int)((float)this.m_rcView.width * this.m_zoom);
-			int num4 = G.gameReference.screenArea.width - value;
+			int num4 = G.gameReference.screenArea.width - (int)(this.m_rcView.width * this.m_zoom);
 			int num5 = num4 / 2;
 			int num6 = num4 / 2 + num4 % 2;
 			G.graphicDevice.DrawSprite(G.m_materialOpaqueBlack, new Rectangle(0, 0, num5, G.gameReference.screenArea.height), 1f);

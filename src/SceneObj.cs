@@ -105,7 +105,7 @@ public class SceneObj
 		this.m_animGoal = null;
 		this.m_animDialog = string.Empty;
 		this.m_animSentence = 0;
-		this.m_direction = 1;
+		this.m_direction = AnimDir.RIGHT;
 		this.m_frameIndex = 0;
 		this.m_frameTimer = 0f;
 		this.m_loopCount = 0;
@@ -186,18 +186,18 @@ public class SceneObj
 		this.PlayAnim(asset.ReadDataString());
 		this.m_animGoal = this.m_scene.FindGoal(asset.ReadDataString());
 		this.m_animDialog = asset.ReadDataString();
-		this.m_animSentence = (int)asset.ReadDataInt16();
+		this.m_animSentence = asset.ReadDataInt16();
 		this.SetDirection(asset.ReadDataSByte());
 		this.m_leader = G.gameReference.FindSceneObject(this.m_scene.identifier, asset.ReadDataString());
-		this.m_followOffsetX = (int)asset.ReadDataInt16();
-		this.m_followOffsetY = (int)asset.ReadDataInt16();
+		this.m_followOffsetX = asset.ReadDataInt16();
+		this.m_followOffsetY = asset.ReadDataInt16();
 		this.m_hasSavedPosition = asset.ReadDataBool();
 		if (this.m_hasSavedPosition)
 		{
-			this.m_savedX = (int)asset.ReadDataInt16();
-			this.m_savedY = (int)asset.ReadDataInt16();
-			this.m_savedCellX = (int)asset.ReadDataInt16();
-			this.m_savedCellY = (int)asset.ReadDataInt16();
+			this.m_savedX = asset.ReadDataInt16();
+			this.m_savedY = asset.ReadDataInt16();
+			this.m_savedCellX = asset.ReadDataInt16();
+			this.m_savedCellY = asset.ReadDataInt16();
 		}
 	}
 	
@@ -328,7 +328,7 @@ public class SceneObj
 		this.m_anim = anim;
 		if (this.m_anim == null)
 		{
-			this.m_direction = 1;
+			this.m_direction = AnimDir.RIGHT;
 			this.m_frameIndex = 0;
 			this.m_frameTimer = 0f;
 			this.m_loopCount = 0;
@@ -402,7 +402,7 @@ public class SceneObj
 		{
 			return;
 		}
-		this.SetDirection((this.m_x1K <= sceneObj.m_x1K) ? 1 : 0);
+		this.SetDirection((this.m_x1K <= sceneObj.m_x1K) ? AnimDir.RIGHT : AnimDir.LEFT);
 	}
 	
 	public void Face(SceneLabel sceneLabel)
@@ -411,7 +411,7 @@ public class SceneObj
 		{
 			return;
 		}
-		this.SetDirection((this.GetX() <= sceneLabel.CentreX()) ? 1 : 0);
+		this.SetDirection((this.GetX() <= sceneLabel.CentreX()) ? AnimDir.RIGHT : AnimDir.LEFT);
 	}
 	
 	public Frame GetFrame()
@@ -764,7 +764,7 @@ public class SceneObj
 						{
 							chosenDirs = animDirs;
 						}
-						else if (id == 1 && targetDir == 0)
+						else if (id == AnimDir.RIGHT && targetDir == AnimDir.LEFT)
 						{
 							chosenDirs = reverseAnimDirs;
 						}
@@ -1103,7 +1103,7 @@ public class SceneObj
 		int maxWidth = G.gameReference.screenArea.width / 2;
 		if (this.currentObject == null)
 		{
-			maxWidth = (int)((float)G.gameReference.screenArea.width / 1.5f);
+			maxWidth = (int)(G.gameReference.screenArea.width / 1.5f);
 		}
 		else
 		{
@@ -1470,7 +1470,7 @@ public class SceneObj
 				}
 			}
 		}
-		if (this.currentObject.hasTrail && (float)G.gameReference.elapsedTime - this.m_lastTrailTime > (float)this.currentObject.trailPeriod)
+		if (this.currentObject.hasTrail && G.gameReference.elapsedTime - this.m_lastTrailTime > this.currentObject.trailPeriod)
 		{
 			Frame frame = this.GetFrame();
 			if (frame != null)
@@ -1484,7 +1484,7 @@ public class SceneObj
 					this.m_trailFrames.RemoveRange(this.currentObject.trailLength, this.m_trailFrames.Count - this.currentObject.trailLength);
 					this.m_trailRects.RemoveRange(this.currentObject.trailLength, this.m_trailRects.Count - this.currentObject.trailLength);
 				}
-				this.m_lastTrailTime = (float)G.gameReference.elapsedTime;
+				this.m_lastTrailTime = G.gameReference.elapsedTime;
 			}
 		}
 	}
@@ -1506,7 +1506,7 @@ public class SceneObj
 		float sum = sinAbs + cosAbs;
 		float sinWeight = sinAbs / sum;
 		float cosWeight = cosAbs / sum;
-		float speed = ((float)this.m_speedX * sinWeight + (float)this.m_speedY * cosWeight) * this.m_spriteSize;
+		float speed = (this.m_speedX * sinWeight + this.m_speedY * cosWeight) * this.m_spriteSize;
 		int step = (int)(speed * G.gameReference.deltaTime * 1000f);
 		if (step > 16000)
 		{
@@ -1518,8 +1518,8 @@ public class SceneObj
 			Debug.Log("Acceleration!");
 		}
 		bool arrived = sheet.m_path.ReachWaypoint(this.m_x1K, this.m_y1K, step);
-		this.m_x1K += (int)(Mathf.Sin(this.m_walkAngle) * (float)step);
-		this.m_y1K += (int)(Mathf.Cos(this.m_walkAngle) * (float)step);
+		this.m_x1K += (int)(Mathf.Sin(this.m_walkAngle) * step);
+		this.m_y1K += (int)(Mathf.Cos(this.m_walkAngle) * step);
 		float moveAngle = G.Angle(startX, startY, this.m_x1K, this.m_y1K);
 		if (arrived)
 		{
@@ -1591,8 +1591,8 @@ public class SceneObj
 			spotPath.m_pause = 0f;
 		}
 		float remaining = spot.m_speed * G.gameReference.deltaTime;
-		float posX = (float)this.m_x1K / 1000f;
-		float posY = (float)this.m_y1K / 1000f;
+		float posX = this.m_x1K / 1000f;
+		float posY = this.m_y1K / 1000f;
 		int nextIndex = spotPath.m_index;
 		while (remaining > 0f)
 		{
@@ -1621,7 +1621,7 @@ public class SceneObj
 				spotPath.m_index++;
 				if (target.name != "SPOT")
 				{
-					this.m_scene.RunUserEvents(9, this.currentObject.identifier, target.name, false, false, null);
+					this.m_scene.RunUserEvents(UserEvent.SPOT, this.currentObject.identifier, target.name, false, false, null);
 					if (spotPath.m_halted)
 					{
 						break;
@@ -1655,13 +1655,13 @@ public class SceneObj
 		}
 		if (previousZone != string.Empty)
 		{
-			scene.RunUserEvents(8, this.currentObject.identifier, previousZone, false, false, null);
+			scene.RunUserEvents(UserEvent.CELLOUT, this.currentObject.identifier, previousZone, false, false, null);
 		}
 		bool blocked = false;
 		if (this.m_zone != string.Empty)
 		{
 			Variable variable = new Variable();
-			scene.RunUserEvents(7, this.currentObject.identifier, this.m_zone, false, false, variable);
+			scene.RunUserEvents(UserEvent.CELLIN, this.currentObject.identifier, this.m_zone, false, false, variable);
 			if (variable.value != "0")
 			{
 				blocked = true;
@@ -1694,14 +1694,14 @@ public class SceneObj
 		int screenX = this.m_scene.DocToViewX(this.GetX());
 		int screenY = this.m_scene.DocToViewY(posY);
 		this.m_spriteSize = this.GetScale(this.m_depthY);
-		this.m_rect.x = screenX + (int)Mathf.Round((float)((float)(rectangle.x - this.currentObject.hotspotX) * this.m_spriteSize));
-		this.m_rect.y = screenY + (int)Mathf.Round((float)((float)(rectangle.y - this.currentObject.hotspotY) * this.m_spriteSize));
-		this.m_rect.width = (int)Mathf.Round((float)((float)rectangle.width * this.m_spriteSize));
-		this.m_rect.height = (int)Mathf.Round((float)((float)rectangle.height * this.m_spriteSize));
-		this.m_drawRect.x = (int)((float)screenX * 10f + (float)((rectangle2.x - this.currentObject.hotspotX) * this.m_spriteSize * 10f));
-		this.m_drawRect.y = (int)((float)screenY * 10f + (float)((rectangle2.y - this.currentObject.hotspotY) * this.m_spriteSize * 10f));
-		this.m_drawRect.width = (int)((float)rectangle2.width * this.m_spriteSize * 10f);
-		this.m_drawRect.height = (int)((float)rectangle2.height * this.m_spriteSize * 10f);
+		this.m_rect.x = screenX + (int)Mathf.Round((rectangle.x - this.currentObject.hotspotX) * this.m_spriteSize);
+		this.m_rect.y = screenY + (int)Mathf.Round((rectangle.y - this.currentObject.hotspotY) * this.m_spriteSize);
+		this.m_rect.width = (int)Mathf.Round(rectangle.width * this.m_spriteSize);
+		this.m_rect.height = (int)Mathf.Round(rectangle.height * this.m_spriteSize);
+		this.m_drawRect.x = (int)(screenX * 10f + (rectangle2.x - this.currentObject.hotspotX) * this.m_spriteSize * 10f);
+		this.m_drawRect.y = (int)(screenY * 10f + (rectangle2.y - this.currentObject.hotspotY) * this.m_spriteSize * 10f);
+		this.m_drawRect.width = (int)(rectangle2.width * this.m_spriteSize * 10f);
+		this.m_drawRect.height = (int)(rectangle2.height * this.m_spriteSize * 10f);
 	}
 	
 	public void NextTalkFrame()

@@ -89,7 +89,7 @@ public class SheetPath
 			{
 				continue;
 			}
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < AnimDir.COUNT; i++)
 			{
 				SceneCell next = cell.allowedDirs[i] ? this.Cell(cell.column + DX[i], cell.row + DY[i]) : null;
 				int nextCost = d + (i < 4 ? 1000 : 1414);
