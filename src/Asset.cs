@@ -241,7 +241,7 @@ public class Asset
             int b = Read();
             if (b == 0 || b == -1)
                 break;
-            s += (char)(byte)b;
+            s += (char)b;
         }
         return s;
     }
@@ -340,8 +340,8 @@ public class Asset
         }
 
         BackgroundSprite backgroundSprite = new BackgroundSprite();
-        backgroundSprite.tileRows = ReadDataByte(); // offset colum
-        backgroundSprite.tileColumns = ReadDataByte(); // offset row
+        backgroundSprite.tileRows = ReadDataByte(); // tile row count
+        backgroundSprite.tileColumns = ReadDataByte(); // tile column count
         backgroundSprite.width = ReadDataInt16(); // full image width
         backgroundSprite.height = ReadDataInt16(); // full image height
         backgroundSprite.sprites = new Sprite[j];

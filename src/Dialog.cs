@@ -9,8 +9,8 @@ using System.IO;
 public class Dialog
 {
     public int[] m_ids;
-    public Script m_startScript; // got sentence
-    public Script m_endScript; // nogot sentence
+    public Script m_startScript; // run when the dialog starts
+    public Script m_endScript; // run when the dialog ends
     public Sentence m_root;
     public string m_identifier;
 

@@ -255,7 +255,7 @@ public class FontType
         }
 
 
-        return new Point((int)((float)w * m_fontSize), (int)((float)h * m_fontSize));
+        return new Point((int)(w * m_fontSize), (int)(h * m_fontSize));
     }
 
 

@@ -48,8 +48,8 @@ public class GraphicsDevice
 		h = (rc.height / screenHeight) * 2;
 
 		position = new Vector3();
-		position.x = ((float)rc.x / screenWidth * 2f - 1f) * G.viewRatio;
-		position.y = (float)-rc.y / screenHeight * 2f + 1f;
+		position.x = (rc.x / screenWidth * 2f - 1f) * G.viewRatio;
+		position.y = -rc.y / screenHeight * 2f + 1f;
 		position.z = 0;
 
 		quadTransform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));
@@ -57,12 +57,12 @@ public class GraphicsDevice
 
 	public void SetTransformInTenths(Rectangle rc)
 	{
-		float w = ((float)rc.width / 10f / G.gameReference.screenArea.width) * G.viewRatio * 2;
-		float h = ((float)rc.height / 10f / G.gameReference.screenArea.height) * 2;
+		float w = (rc.width / 10f / G.gameReference.screenArea.width) * G.viewRatio * 2;
+		float h = (rc.height / 10f / G.gameReference.screenArea.height) * 2;
 
 		Vector3 position = new Vector3();
-		position.x = ((float)rc.x / 10f / G.gameReference.screenArea.width * 2f - 1f) * G.viewRatio;
-		position.y = (float)-rc.y / 10f / G.gameReference.screenArea.height * 2f + 1f;
+		position.x = (rc.x / 10f / G.gameReference.screenArea.width * 2f - 1f) * G.viewRatio;
+		position.y = -rc.y / 10f / G.gameReference.screenArea.height * 2f + 1f;
 		position.z = 0;
 
 		quadTransform.SetTRS(position, Quaternion.identity, new Vector3(w, h, 1));

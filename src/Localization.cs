@@ -203,12 +203,12 @@ public static class Localization
 			}
 			else
 			{
-				seconds = (float)wordCount * Localization.fastSecondsPerWord[G.gameReference.textLanguage];
+				seconds = wordCount * Localization.fastSecondsPerWord[G.gameReference.textLanguage];
 			}
 		}
 		else
 		{
-			seconds = (float)wordCount * Localization.slowSecondsPerWord[G.gameReference.textLanguage];
+			seconds = wordCount * Localization.slowSecondsPerWord[G.gameReference.textLanguage];
 		}
 		if (subtitleSpeed != SUBTITLE.NONE && seconds < 2f)
 		{

@@ -251,7 +251,7 @@ public class MenuDialog : Menu
 		{
 			return;
 		}
-		int y = G.gameReference.screenArea.Bottom() - 20;
+		int y = G.gameReference.screenArea.Bottom() - TEXT_OFFSET_Y;
 		for (int i = this.currentSentence.m_children.Length - 1; i >= 0; i--)
 		{
 			if (this.currentSentence.m_children[i].m_visible)
@@ -273,7 +273,7 @@ public class MenuDialog : Menu
 						choice.textSize = G.gameReference.GetFont().GetTextSize(choice.text);
 						choice.rectangle.width = choice.textSize.x;
 						choice.rectangle.height = choice.textSize.y;
-						choice.rectangle.x = 20;
+						choice.rectangle.x = TEXT_OFFSET_X;
 						choice.rectangle.y = y - choice.rectangle.height;
 						this.choices.Insert(0, choice);
 						y = choice.rectangle.y;
@@ -363,13 +363,13 @@ public class MenuDialog : Menu
 				if (hoveredChoice != this.scrollingChoice)
 				{
 					this.scrollOffset = 0f;
-					this.scrollingChoice = ((textWidth > G.gameReference.screenArea.width - 20) ? hoveredChoice : -1);
+					this.scrollingChoice = ((textWidth > G.gameReference.screenArea.width - TEXT_OFFSET_X) ? hoveredChoice : -1);
 				}
 				if (this.scrollingChoice != -1)
 				{
-					float scrollSpeed = (float)G.gameReference.GetFont().m_lineDistance * G.gameReference.GetFont().m_fontSize / (float)G.gameReference.screenArea.height * 2000f;
+					float scrollSpeed = G.gameReference.GetFont().m_lineDistance * G.gameReference.GetFont().m_fontSize / G.gameReference.screenArea.height * 2000f;
 					this.scrollOffset += G.gameReference.deltaTime * scrollSpeed;
-					float maxOffset = (float)(textWidth - (G.gameReference.screenArea.width - 20));
+					float maxOffset = textWidth - (G.gameReference.screenArea.width - TEXT_OFFSET_X);
 					if (this.scrollOffset > maxOffset)
 					{
 						this.scrollOffset = maxOffset;

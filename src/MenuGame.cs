@@ -246,7 +246,7 @@ public class MenuGame : Menu
                 break;
             case ID_OPTIONS:
                 {
-                    // Rows 0 and 1 are resolution rows. When isSingleLanguage is set, row 1 is blank and only
+                    // Rows 0 and 1 are language rows. When isSingleLanguage is set, row 1 is blank and only
                     // row 0 is shown, under a different label.
                     if (G.gameReference.isSingleLanguage)
                     {
@@ -309,7 +309,7 @@ public class MenuGame : Menu
                     }
 
                     menuItemsText.Add(Localization.termTextSize.GetText());
-                    // Detail and view distance are stored from 0 and shown from 1, so a stored 0
+                    // Text size and interface size are stored from 0 and shown from 1, so a stored 0
                     // reads "1".
                     optionsValuesText.Add((G.gameReference.textSize + 1).ToString());
 
@@ -759,9 +759,9 @@ public class MenuGame : Menu
                     case ID_OPTIONS:
                         switch (i)
                         {
-                            case 0:// resolution
+                            case 0:// voice language
                                 // Moves through languages and wraps to 0 after the last entry. When
-                                // isSingleLanguage is set, the windowed index textLanguage follows, and the screen is
+                                // isSingleLanguage is set, textLanguage follows, and the screen is
                                 // rebuilt with force so row 0's text comes from GetVoiceLanguageName
                                 // again.
                                 G.gameReference.voiceLanguage++;
@@ -783,7 +783,7 @@ public class MenuGame : Menu
                                     Open(ID_OPTIONS, m_isIntro, m_disableSave, true);
                                 }
                                 break;
-                            case 1:// resolution for windowed mode
+                            case 1:// text language
                                 // Moves through the same languages list for textLanguage, saves, and then
                                 // rebuilds the options screen with force, since an unforced call
                                 // for the open screen would return at once.
@@ -866,8 +866,8 @@ public class MenuGame : Menu
 
                                 G.gameReference.writeOutOptions();
                                 break;
-                            case 6: // detail
-                                // Detail steps 0 to 9 and is shown as 1 to 10. The change is
+                            case 6: // text size
+                                // Text size steps 0 to 9 and is shown as 1 to 10. The change is
                                 // applied through ApplyTextSize and UpdateLayout before the
                                 // options are written.
                                 G.gameReference.textSize++;
@@ -883,8 +883,8 @@ public class MenuGame : Menu
 
                                 G.gameReference.writeOutOptions();
                                 break;
-                            case 7: // view distance
-                                // View distance steps 0 to 5 and is shown as 1 to 6. Setting m_inventoryButtonFade
+                            case 7: // interface size
+                                // Interface size steps 0 to 5 and is shown as 1 to 6. Setting m_inventoryButtonFade
                                 // to 0 starts the m_inventoryButtonSprite indicator fade that Update and Draw drive.
                                 G.gameReference.interfaceSize++;
                                 if (G.gameReference.interfaceSize > 5)
@@ -1039,8 +1039,7 @@ public class MenuGame : Menu
             {
                 // Scroll speed grows with screen height: for a 600-pixel screen, m_creditsScroll grows by 30
                 // times deltaTime per update.
-                float rate = G.gameReference.screenArea.height / 20f;
-                m_creditsScroll += G.gameReference.deltaTime * rate;
+                m_creditsScroll += G.gameReference.deltaTime * (G.gameReference.screenArea.height / 20f);
             }
 
             if (m_id == ID_SPLASH1)

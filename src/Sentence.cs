@@ -29,7 +29,7 @@ public class Sentence
     public string m_tag = string.Empty;
     public bool m_choiceRequired;
     public bool m_showAtStart = true; // pristine (Show at Start)
-    public bool m_doNotSay = true; // Hide Response When Said
+    public bool m_doNotSay = true; // when chosen, skip saying it and go on
     public SentenceVoice m_voice;
     public Term m_text;
     public Script m_script;

@@ -21,8 +21,7 @@ public class Sound {
         if (!this.IsValid()) {
             return true;
         }
-        bool a = !this.isAudioSourcePlaying();
-        if (a) {
+        if (!this.isAudioSourcePlaying()) {
             if (this.isLoop) {
                 return false;
             } else {
@@ -57,14 +56,14 @@ public class Sound {
                 int i = 0;
                 int num2 = 0;
                 while (i < this.fileLength - 1) {
-                    int num3 = (int)(dataByteArray[i] | (short)(dataByteArray[i + 1] << 8));
-                    array[num2] = (float)(num3 + 32768) / 65535f * 2f - 1f;
+                    int num3 = dataByteArray[i] | (short)(dataByteArray[i + 1] << 8);
+                    array[num2] = (num3 + 32768) / 65535f * 2f - 1f;
                     i += 2;
                     num2++;
                 }
             } else {
                 for (int j = 0; j < this.fileLength; j++) {
-                    array[j] = (float)dataByteArray[j] / 255f * 2f - 1f;
+                    array[j] = dataByteArray[j] / 255f * 2f - 1f;
                 }
             }
             this.audioClip.SetData(array, 0);
@@ -77,8 +76,7 @@ public class Sound {
             }
             this.volume = volume;
             {
-                string text5 = G.voicesPath + this.name + G.audioExtension;
-                G.loadingFileStatus.OpenAudioFile(this, text5);
+                G.loadingFileStatus.OpenAudioFile(this, G.voicesPath + this.name + G.audioExtension);
             }
             break;
         case Sound.TYPE.MUSIC:
@@ -87,8 +85,7 @@ public class Sound {
             }
             this.volume = volume;
             {
-                string text = G.songsPath + this.name + G.audioExtension;
-                G.loadingFileStatus.OpenAudioFile(this, text);
+                G.loadingFileStatus.OpenAudioFile(this, G.songsPath + this.name + G.audioExtension);
             }
             break;
         case Sound.TYPE.CINEMATIC:
@@ -97,8 +94,7 @@ public class Sound {
             }
             this.volume = volume;
             {
-                string text3 = G.cinematicSoundsPath + this.name + G.audioExtension;
-                G.loadingFileStatus.OpenAudioFile(this, text3);
+                G.loadingFileStatus.OpenAudioFile(this, G.cinematicSoundsPath + this.name + G.audioExtension);
             }
             break;
         case Sound.TYPE.AMBIENT_NOISE:
@@ -107,8 +103,7 @@ public class Sound {
             }
             this.volume = volume;
             {
-                string text2 = G.ambientNoisesPath + this.name + G.audioExtension;
-                G.loadingFileStatus.OpenAudioFile(this, text2);
+                G.loadingFileStatus.OpenAudioFile(this, G.ambientNoisesPath + this.name + G.audioExtension);
             }
             break;
         }
@@ -138,7 +133,7 @@ public class Sound {
             break;
         case Sound.TYPE.MUSIC:
             G.gameReference.songSoundtrack = this;
-            UnityEngine.Debug.Log((object)("songSoundtrack = " + G.gameReference.songSoundtrack.GetVolume()));
+            UnityEngine.Debug.Log("songSoundtrack = " + G.gameReference.songSoundtrack.GetVolume());
             break;
         case Sound.TYPE.AMBIENT_NOISE:
             G.gameReference.ambientNoiseSoundtrack = this;
@@ -147,7 +142,7 @@ public class Sound {
         return true;
     }
     public void OnPlayerError() {
-        UnityEngine.Debug.Log((object)("Sound: PostPlayerError " + this.name));
+        UnityEngine.Debug.Log("Sound: PostPlayerError " + this.name);
     }
     public void OnPlayerEvent() {
     }
@@ -183,7 +178,7 @@ public class Sound {
     }
     public void SetVolume(int volume) {
         if (this.audioSource != null) {
-            this.audioSource.volume = (float)volume / 10f;
+            this.audioSource.volume = volume / 10f;
         }
     }
     public void SetVolume(float volume) {
