@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using io = System.IO;
+using System.IO;
  
 using UnityEngine;
  
@@ -123,7 +123,7 @@ public class SceneObj
 		this.PlayAnim(this.m_stopAnimName);
 	}
 	
-	public void Save(io.Stream stream)
+	public void Save(Stream stream)
 	{
 		G.WriteString(stream, this.m_stopAnimName);
 		G.WriteString(stream, this.m_walkAnimName);
