@@ -107,7 +107,7 @@ public static class Localization
 		Localization.termOptions = asset.ReadDataTerm();
 		Localization.termHelp = asset.ReadDataTerm();
 		Localization.termCredits = asset.ReadDataTerm();
-		UnityEngine.Debug.Log("term09 = " + Localization.termCredits.GetText());
+		UnityEngine.Debug.Log("termCredits = " + Localization.termCredits.GetText());
 		Localization.termQuit = asset.ReadDataTerm();
 		Localization.termBack = asset.ReadDataTerm();
 		Localization.termReturnToGame = asset.ReadDataTerm();

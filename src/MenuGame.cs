@@ -1120,7 +1120,7 @@ public class MenuGame : Menu
                 G.graphicDevice.DrawSprite(arrow.spriteMaterial, chapterPickerRects[3], 1f);
 
                 UnityEngine.Debug.Log("iLeftPic = " + m_leftChapter);
-                UnityEngine.Debug.Log("G.paoGameReference.m_optionNewgame = " + G.gameReference.m_lastUnlockedChapter);
+                UnityEngine.Debug.Log("G.gameReference.m_lastUnlockedChapter = " + G.gameReference.m_lastUnlockedChapter);
 
                 if (m_leftChapter < pictureCount)
                 {

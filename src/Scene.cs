@@ -156,7 +156,7 @@ public class Scene {
 			return;
 		}
 		if (this.soundtrack != string.Empty) {
-			Debug.Log("Scene257 = " + this.soundtrack);
+			Debug.Log("soundtrack = " + this.soundtrack);
 			G.gameReference.musicSound.name = this.soundtrack;
 			G.gameReference.musicSound.Play(1f);
 			G.gameReference.sceneSoundtrack = G.gameReference.musicSound;

@@ -96,7 +96,7 @@ public class Sentence
                     Debug.Log("index = " + index);
                     if (index > 0)
                     {
-                        Debug.Log("_4[index - 1] = " + m_children[index - 1].m_script);
+                        Debug.Log("m_children[index - 1] = " + m_children[index - 1].m_script);
                     }
                     // The rest of the stream can't be read in step, so the load stops here.
                     throw;
