@@ -271,7 +271,7 @@ public class Sentence
 
     /// <summary>
     /// Climbs through ancestors until a parent has visible children. Returns that parent's first
-    /// visible child not yet m_noFallThrough, or null. The search covers the parent's children, so
+    /// visible child without m_noFallThrough, or null. The search covers the parent's children, so
     /// this node itself can be returned.
     /// </summary>
     public Sentence FindNextAvailable()
